@@ -1,0 +1,13 @@
+namespace Eco.Handles.Design
+{
+    /// <summary>
+    /// Ordered most severe first: Error is 0, Info is 3.
+    /// </summary>
+    public enum Severity
+    {
+        Error,
+        Warning,
+        Hint,
+        Info
+    }
+}

@@ -1,0 +1,17 @@
+using Eco.Handles;
+using Eco.ViewModel.Runtime;
+
+namespace Eco.MVC
+{
+    public class AngularModel
+    {
+        public EcoSpace EcoSpace { get; set; }
+     
+        public string ViewName { get; set; }
+        public string RootId { get; set; }
+
+        public bool IsPopUp { get; set;}
+        public bool AngularJSComponentRendering { get; set; }
+        public bool GlobalModalOfferOpenStandalone { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace NorviRen.Net.Http
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class StateChange
+    {
+    }
+}

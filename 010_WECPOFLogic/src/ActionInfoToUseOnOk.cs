@@ -1,0 +1,16 @@
+using Eco.ObjectRepresentation;
+using Eco.Actions.Runtime;
+using Eco.ViewModel.Views;
+
+namespace WECPOFLogic
+{
+  /// <summary>
+  /// Keeps the root, action and variables together so the action can run later.
+  /// </summary>
+  public class ActionInfoToUseOnOk
+  {
+    public IEcoObject Root;
+    public AbstractActionRuntime AbstractAction;
+    public IExternalVariableList Variables;
+  }
+}

@@ -1,0 +1,10 @@
+namespace Eco.Persistence {
+    /// <summary>
+    /// Shape of a persistent-storage query result: a list of objects, a single element or tuples.
+    /// </summary>
+    public enum PsMode {
+        ObjectList,
+        Element,
+        Tuple,
+    }
+}

@@ -1,0 +1,22 @@
+using System;
+
+namespace Eco.Services {
+    public interface INorviRenUITranslation {
+        string DefaultLanguage { get; }
+        void SetDefaultLanguage(string lang);
+        /// <summary>
+        /// Translates into the default language; TranslateToLang names the language explicitly.
+        /// </summary>
+        string Translate(string translatable);
+        string TranslateToLang(string translatable,string lang);
+        /// <summary>
+        /// Writes out strings that had no translation.
+        /// </summary>
+        void SpoolMissedTranslations();
+        void ResetCache();
+        /// <summary>
+        /// Time the translation cache was last filled; ResetCache clears it.
+        /// </summary>
+        DateTime CacheTime();
+    }
+}

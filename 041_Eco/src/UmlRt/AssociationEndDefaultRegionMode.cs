@@ -1,0 +1,4 @@
+namespace Eco.UmlRt
+{
+    public enum AssociationEndDefaultRegionMode { Default, None, Cascade, IndependentCascade, Existence };
+}

@@ -1,0 +1,13 @@
+namespace Eco.UmlRt
+{
+
+    /// <summary>
+    /// Summary description for IClassCollection.
+    /// </summary>
+    public interface IClassCollection : System.Collections.ICollection
+    {
+        IClass GetItemByName(string name);
+
+        IClass this[int index] { get; }
+    }
+}

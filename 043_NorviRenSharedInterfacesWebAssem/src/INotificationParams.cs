@@ -1,0 +1,8 @@
+namespace NorviRen.SharedInterfaces.WebAssembly
+{
+    public interface INotificationParams
+    {
+        string Message { get; }
+        string Icon { get; }
+    }
+}

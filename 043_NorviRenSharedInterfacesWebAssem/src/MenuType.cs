@@ -1,0 +1,11 @@
+namespace NorviRen.SharedInterfaces.WebAssembly
+{
+    /// <summary>
+    /// Selects which variant of the context menu is shown.
+    /// </summary>
+    public enum MenuType
+    {
+        normal,
+        seekergridmore
+    }
+}

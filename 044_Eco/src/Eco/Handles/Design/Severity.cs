@@ -1,0 +1,13 @@
+namespace Eco.Handles.Design
+{
+	/// <summary>
+	/// Ordered from most to least serious.
+	/// </summary>
+	public enum Severity
+	{
+		Error,
+		Warning,
+		Hint,
+		Info,
+	} ;
+}

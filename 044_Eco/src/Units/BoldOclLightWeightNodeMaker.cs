@@ -1,0 +1,23 @@
+using Eco.UmlRt;
+
+namespace Units
+{
+	public class BoldOclLightWeightNodeMaker
+	{
+        /// <summary>
+        /// True only for role ends whose main association end is persistent. Attributes and other
+        /// end kinds give false.
+        /// </summary>
+        public static bool MainRolePersistent(IStructuralFeature Member)
+        {
+            bool Result = false;
+            if (Member.FeatureType == FeatureType.ftAssociationEnd)
+            {
+                IAssociationEnd AssociationEnd = (IAssociationEnd)Member;
+                if (AssociationEnd.AssociationEndKind == AssociationEndKind.aekRole)
+                    Result = AssociationEnd.MainAssociationEnd.Persistent;
+            }
+            return Result;
+        }
+	}
+}

@@ -1,0 +1,9 @@
+namespace Eco.MVC
+{
+    /// <summary>
+    /// Holds no state.
+    /// </summary>
+    public class EcoSpaceRequestInfo
+    {
+    }
+}

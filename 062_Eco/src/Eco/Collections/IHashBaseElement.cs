@@ -1,0 +1,9 @@
+using System;
+
+namespace Eco.Collections
+{
+  public interface IHashBaseElement
+  {
+    Object GetHashKey();
+  }
+}
