@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Runtime.Serialization;
 using System.Threading;
-using Eco.Collections.Pooled;
+using Collections.Pooled;
 using Eco.Support;
 
 namespace Eco.DataRepresentation

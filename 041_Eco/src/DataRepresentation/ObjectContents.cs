@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using System.Threading;
-using Eco.Collections.Pooled;
+using Collections.Pooled;
 using Eco.ObjectRepresentation;
 using Eco.Support;
 

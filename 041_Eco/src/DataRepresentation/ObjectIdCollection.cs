@@ -1,6 +1,6 @@
 using System;
 using System.Threading;
-using Eco.Collections.Pooled;
+using Collections.Pooled;
 using System.Collections;
 using System.Text;
 using Eco.Support;

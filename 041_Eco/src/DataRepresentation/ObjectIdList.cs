@@ -1,6 +1,6 @@
 using System;
 using System.Diagnostics;
-using Eco.Collections.Pooled;
+using Collections.Pooled;
 using System.Text;
 using System.Threading;
 using Eco.Support;

@@ -1,9 +1,6 @@
 using System.ComponentModel;
 using Eco.UmlRt;
 using Eco.DataRepresentation;
-using Eco.PersistenceMapping;
-using Eco.DataAccess.Sql;
-using Eco.DataAccess.Sync;
 namespace Eco.Persistence
 {
     /// <summary>

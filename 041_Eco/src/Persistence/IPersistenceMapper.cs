@@ -1,7 +1,6 @@
 using System;
 using Eco.DataRepresentation;
 using Eco.Framework;
-using Eco.ObjectStorage.Objects;
 using Eco.Persistence.Connection;
 
 namespace Eco.Persistence {

@@ -1,3 +1,4 @@
+using Eco.Internal.DefaultImpl;
 using Eco.Persistence.Connection;
 using Eco.Services;
 

@@ -15,7 +15,7 @@ namespace Eco.Services
 		public Eco.ObjectRepresentation.IProperty Member;
 		public Eco.UmlRt.EcoTaggedValues.BusinessDeleteRuleEnum BusinessDeleteSetting;
 		public Eco.ObjectRepresentation.IObject BrokenDeleteConstraintObject;
-		public Eco.Ocl.Support.ErrorLevel BrokenDeleteConstraintErrorLevel;
+		public Eco.UmlRt.ErrorLevel BrokenDeleteConstraintErrorLevel;
 		public Eco.UmlRt.IConstraint BrokenDeleteConstraint;
 	}
 }

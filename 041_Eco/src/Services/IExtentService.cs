@@ -3,7 +3,6 @@ using System;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
 using Eco.Subscription;
-using Eco.Subscription.Impl;
 using System.Runtime.InteropServices;
 
 namespace Eco.Services

@@ -107,7 +107,7 @@ namespace Eco.Support
                 case ',':
                   result.Add(stringBuilder.ToString());
                   stringBuilder = new StringBuilder();
-                  state = State.Between;
+                  state = State.BetweenDelimiterFound;
                   break;
                 // Unquoted values drop every space, including inner ones: "a b" parses as "ab".
                 case ' ':

@@ -1,4 +1,4 @@
-using Eco.Persistence.ORMapping;
+using Eco.Persistence;
 using Eco.Persistence.Connection;
 
 namespace Eco.Internal.DefaultImpl

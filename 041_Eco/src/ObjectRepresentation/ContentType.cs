@@ -1,0 +1,13 @@
+namespace Eco.ObjectRepresentation
+{
+    /// <summary>
+    /// The kind of value an element holds.
+    /// </summary>
+    public enum ContentType
+    {
+        None,
+        ObjectReference,
+        ObjectList,
+        Collection
+    }
+}

@@ -1,0 +1,10 @@
+namespace Eco.ObjectRepresentation
+{
+    /// <summary>
+    /// Something that stands for an element, such as a handle or a rendered row.
+    /// </summary>
+    public interface IElementProvider
+    {
+        IElement Element { get; }
+    }
+}

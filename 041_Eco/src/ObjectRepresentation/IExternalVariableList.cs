@@ -1,0 +1,20 @@
+namespace Eco.ObjectRepresentation
+{
+    using System.Collections;
+    using Eco.Subscription;
+
+    /// <summary>
+    /// The variables that an expression is evaluated with.
+    /// </summary>
+    public interface IExternalVariableList
+    {
+        int Count { get; }
+        IExternalVariable this[int index] { get; }
+        /// <summary>The variable with that name, or null.</summary>
+        IExternalVariable this[string name] { get; }
+        /// <summary>Enumerates the IExternalVariables.</summary>
+        IEnumerator GetEnumerator();
+        /// <summary>The subscriber is told when variables are added or removed.</summary>
+        void Subscribe(ISubscriber subscriber);
+    }
+}

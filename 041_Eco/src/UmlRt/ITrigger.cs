@@ -1,0 +1,9 @@
+namespace Eco.UmlRt
+{
+    /// <summary>
+    /// What fires a transition.
+    /// </summary>
+    public interface ITrigger
+    {
+    }
+}
