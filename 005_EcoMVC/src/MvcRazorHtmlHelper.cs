@@ -313,7 +313,7 @@ namespace Eco.MVC
                 if (memtarget is VMNativeTypeAttribute)
                 {
                     VMNativeTypeAttribute vtm = memtarget as VMNativeTypeAttribute;
-                    if (vtm.ClassifierOnAttribute.ClassifierType == ClassifierType.Enum)
+                    if (vtm.ClassifierOnAttribute.ClassifierType == ClassifierType.Enumeration)
                         return vtm.Value;
 
                     if (vtm.Value != null && vtm.Value is DefaultLoopback)

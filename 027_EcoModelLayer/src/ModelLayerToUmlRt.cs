@@ -306,7 +306,7 @@ namespace Eco.ModelLayer
       }
       public override Eco.UmlRt.ClassifierType ClassifierType
       {
-        get { return Eco.UmlRt.ClassifierType.EnumerationType; }
+        get { return Eco.UmlRt.ClassifierType.Enumeration; }
       }
       public Eco.UmlRt.IEnumerationLiteralCollection Literals
       {

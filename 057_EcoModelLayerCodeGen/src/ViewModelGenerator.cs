@@ -416,7 +416,7 @@ namespace Eco.ModelLayer.CodeGen
                         typeName = "Nullable<" + typeName + ">";
                     }
                 }
-                else if (desc.MemberType.ClassifierType == Eco.UmlRt.ClassifierType.CollectionType && (desc.MemberType as ICollectionType).ElementType.ClassifierType == Eco.UmlRt.ClassifierType.Enumeration)
+                else if (desc.MemberType.ClassifierType == Eco.UmlRt.ClassifierType.Collection && (desc.MemberType as ICollectionType).ElementType.ClassifierType == Eco.UmlRt.ClassifierType.Enumeration)
                 {
                     typeName = "IEnumerable<" + ((IModelElement)(desc.MemberType as ICollectionType).ElementType).Name + ">";
                     string nativeTypeCollectionTypeName = "Eco.ViewModel.Runtime.VMNativeTypeCollection<" + ((IModelElement)(desc.MemberType as ICollectionType).ElementType).Name + ">";
@@ -460,7 +460,7 @@ namespace Eco.ModelLayer.CodeGen
                 }
                 else
                 {
-                    if (desc.MemberType.ClassifierType == Eco.UmlRt.ClassifierType.CollectionType)
+                    if (desc.MemberType.ClassifierType == Eco.UmlRt.ClassifierType.Collection)
                     {
                         // Collections of classes are read-only; the runtime type carries the full
                         // namespace looked up by package id.

@@ -487,7 +487,7 @@ namespace ViewModelForAspNet
                     int colIdx = gv.Columns.Count - 1;
                     // Editable only when the value is mutable, the form is not read-only, and the
                     // type is a plain datatype; object-valued columns stay read-only.
-                    col.ReadOnly = !(!vcol.ExpressionResultIsImmutable && !ReadOnly) || vcol.ExpressionResultType.ClassifierType != ClassifierType.Datatype;
+                    col.ReadOnly = !(!vcol.ExpressionResultIsImmutable && !ReadOnly) || vcol.ExpressionResultType.ClassifierType != ClassifierType.Primitive;
                     
                     ((Dictionary<string, object>)vcol.SpawnedArtifacts).Add("column", col);
                     col.ControlStyle.CssClass = vcol.StyleRef;

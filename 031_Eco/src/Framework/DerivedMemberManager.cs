@@ -122,6 +122,23 @@ namespace Eco.Framework
 
 		private readonly List<Dictionary<IFeatured, DerivedMember>> m_MemberLists = new List<Dictionary<IFeatured, DerivedMember>>();
 
+		/// <summary>
+		/// Drops the subscriptions of all derived members and forgets them, along with the handlers
+		/// of ValueChanged; values asked for afterwards are derived anew.
+		/// </summary>
+		public void CleanForFree()
+		{
+			foreach (Dictionary<IFeatured, DerivedMember> memberList in m_MemberLists)
+			{
+				if (memberList == null)
+					continue;
+				foreach (DerivedMember derivedMember in memberList.Values)
+					derivedMember.Free();
+			}
+			m_MemberLists.Clear();
+			ValueChanged = null;
+		}
+
 		internal void SendEvent(IProperty prop, EventArgs args)
 		{
 			// Raised only when at least one handler is attached.

@@ -391,6 +391,7 @@ namespace Eco.Interfaces
 		/// </summary>
 		static public string sDerivedAssociationWithLinkClass(object param0, object param1) { return String.Format("Association {0} is derived and has an association class ({1}))",param0, param1); }
 		static public string sInheritedStateMachinesMustHaveUniqueNames(object param0, object param1) { return String.Format("Inherited statemachines must have unique region names ({0}.{1})",param0, param1); }
+		static public string sInheritedStateMachinesCanNotBeModifiedYet(object param0) { return String.Format("An inherited state machine can not be modified yet ({0})",param0); }
 		static public string sTypeNotFound(object param0, object param1, object param2) { return String.Format("{0}.{1}, type {2} not found",param0, param1, param2); }
 		static public string sTypeIsNotAValidSimpleType(object param0) { return String.Format("Type {0} is not a valid \"SimpleType\", only valuetypes, strings, enums and arrays are allowed.",param0); }
 		static public string sInvalidAssociation(object param0, object param1) { return String.Format("Invalid association: {0}.{1} does not point to a class",param0, param1); }

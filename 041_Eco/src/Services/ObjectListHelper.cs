@@ -39,5 +39,20 @@ namespace Eco.Services
 				}
 			}
 		}
+
+		/// <summary>
+		/// Enumerates the objects of the list through its indexer, so that each object not yet
+		/// loaded has its page fetched when it is reached rather than one object at a time.
+		/// </summary>
+		/// <param name="list">List</param>
+		public static IEnumerator<IObjectInstance> GetObjectListEnumerator(IObjectList list)
+		{
+			if (list == null)
+				throw new ArgumentNullException("list");
+			// Count is read on every step, so objects added or removed while enumerating are
+			// taken into account.
+			for (int i = 0; i < list.Count; i++)
+				yield return list[i];
+		}
 	}
 }

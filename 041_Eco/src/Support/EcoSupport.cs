@@ -36,7 +36,7 @@ namespace Eco.Support
 	    /// <param name="s1">The first string</param>
 	    /// <param name="s2">The second string</param>
 	    /// <returns>True if the strings are equal</returns>
-	    public static bool CaseIndependentEqual(string s1, string s2)
+	    public static bool CaseIndependentEqual(this string s1, string s2)
 	    {
 	        return CultureInfo.InvariantCulture.CompareInfo.Compare(s1, s2, CompareOptions.IgnoreCase) == 0;
 	    }
@@ -82,7 +82,7 @@ namespace Eco.Support
 		    return sb.ToString();
 		}
 
-		public static string StringsToLines(IEnumerable objs)
+		public static string StringsToLines(this IEnumerable objs)
 		{
 			StringBuilder sb = new StringBuilder();
 			foreach (object obj in objs)

@@ -8,5 +8,5 @@ namespace Eco.UmlRt
     /// </summary>
     [Guid("16EC33D6-D18E-4E9B-9B00-679A7451FDA9")]
     [ComVisible(true)]
-    public enum ClassifierType { Class, Collection, Primitive, Enumeration, Tuple };
+    public enum ClassifierType { Class, Collection, Primitive, Enumeration, Tuple, Type, AssociationClass };
 }

@@ -11,10 +11,10 @@ namespace Units
         public static bool MainRolePersistent(IStructuralFeature Member)
         {
             bool Result = false;
-            if (Member.FeatureType == FeatureType.ftAssociationEnd)
+            if (Member.FeatureType == FeatureType.AssociationEnd)
             {
                 IAssociationEnd AssociationEnd = (IAssociationEnd)Member;
-                if (AssociationEnd.AssociationEndKind == AssociationEndKind.aekRole)
+                if (AssociationEnd.AssociationEndKind == AssociationEndKind.Normal)
                     Result = AssociationEnd.MainAssociationEnd.Persistent;
             }
             return Result;

@@ -235,7 +235,7 @@ namespace Eco.MVC
             string displayFormat = GetDisplayFilter(vcol);
             // Outside a grid, object-typed columns display through the vCurrent helper and are
             // given the class name; every other case reads the member from the row variable.
-            if (!vcol.ViewModelClass.DisplayAsGrid && (vcol.ExpressionResultType.ClassifierType == UmlRt.ClassifierType.EcoClass || vcol.ExpressionResultType.ClassifierType == UmlRt.ClassifierType.EcoObjectType)) //Beware with HTML escaping at e.g. column.IClass.Description!!
+            if (!vcol.ViewModelClass.DisplayAsGrid && (vcol.ExpressionResultType.ClassifierType == UmlRt.ClassifierType.Class || vcol.ExpressionResultType.ClassifierType == UmlRt.ClassifierType.Class)) //Beware with HTML escaping at e.g. column.IClass.Description!!
                 return "@" + startEncode + RazorFunction("Html", MvcRazorHtmlHelper.DisplayMemberForvCurrent_nameof, RazorParam(vcol.ViewModelClass.RuntimeName), RazorParam(vcol.RuntimeName), RazorParam(displayFormat)) + stopEncode;
             else
                 return "@" + startEncode + RazorFunction("Html", MvcRazorHtmlHelper.DisplayMember_nameOf, RazorParam("row" + vcol.ViewModelClass.NestingLevelPostfix, false), RazorParam(vcol.RuntimeName), RazorParam(displayFormat)) + stopEncode; //false=noQuoting

@@ -143,7 +143,7 @@ namespace BoldSQLQuery
 
 		public int Offset { get; set; }
 
-		public PsMode PsMode {get {return fNameSpace != null ? fNameSpace.PsMode : PsMode.Table; }}
+		public PsMode PsMode {get {return fNameSpace != null ? fNameSpace.PsMode : PsMode.ObjectList; }}
 
 		public int HistoryVersion { get; private set; }
 
@@ -161,7 +161,7 @@ namespace BoldSQLQuery
 		{
 			switch (Mode)
 			{
-				case TBoldSQLQueryMode.sqlSELECT:
+				case TBoldSQLQueryMode.qmSelect:
 					GenerateSelect(Strings);
 					break;
 			}
@@ -298,7 +298,7 @@ namespace BoldSQLQuery
 					if (OrderByColumn.OrderByMapping != null)
 						orderByCol =OrderByColumn.OrderByMapping.GetOrderableColumn(orderByCol);
                     orderByStr = orderByStr + orderByCol;
-					if (OrderByColumn.Direction == OclSortDirection.Descending)
+					if (OrderByColumn.Direction == OclSortDirection.descending)
 					{
 						orderByStr = orderByStr + " DESC";
 					}

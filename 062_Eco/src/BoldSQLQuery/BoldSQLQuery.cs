@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using Eco.Persistence;
 using Eco.Persistence.Impl;
-using Eco.Utilities;
 using Eco.Persistence.ORMapping;
 using Eco.Support;
 using Eco.Persistence.Configuration;

@@ -648,7 +648,7 @@ namespace BoldSQLQuery
         {
             get
             {
-                return _psmode == Eco.Persistence.PsMode.ValueFetch;
+                return _psmode == Eco.Persistence.PsMode.Element;
             }
         }
         public Eco.Persistence.PsMode PsMode

@@ -1,15 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Eco.MemberInfo;
 using System.Diagnostics;
 using System.Globalization;
-using Eco.ObjectAndClassInformation;
-using Eco.Handle;
 using System.Collections;
-using System.Data.OleDb;
-using Eco.Kernel;
-using Eco.Util.Collections;
 using Eco.Persistence;
 using Eco.Persistence.ORMapping;
 using Eco.Persistence.Impl;

@@ -1,10 +1,4 @@
 using System;
-using Eco.MemberInfo;
-using Eco.ObjectAndClassInformation;
-using Eco.Handle;
-using System.Data.OleDb;
-using Eco.Kernel;
-using Eco.Util.Collections;
 using Eco.Persistence.Impl;
 using Eco.Persistence.ORMapping;
 using Eco.Persistence;

@@ -4,7 +4,6 @@ using BoldSqlNodes;
 using Eco.Persistence;
 using Eco.Persistence.ORMapping;
 using Eco.Persistence.Impl;
-using Eco.Persistence.SqlNodes;
 using Eco.Exceptions;
 using Eco.Ocl.Support;
 
@@ -48,7 +47,7 @@ namespace BoldSqlSymbols
                   // An argument with only a sub-query in its WCF adds that WCF and copies its
                   // joins, without merging alias references.
                   q.AddWCF(arg.WCF);
-                  foreach (var j in WQ.Joins)
+                  foreach (TBoldSQLJoin j in WQ.Joins)
                   {
                      q.AddJoin(j.fColumnRef1, j.fColumnRef2, false);
                   }

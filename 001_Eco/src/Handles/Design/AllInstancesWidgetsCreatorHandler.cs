@@ -86,7 +86,7 @@ namespace Eco.Handles.Design
 				string reqCreatoryFilter = null;
 				IStructuralFeature associationEnd = feature as IStructuralFeature;
 				// Association ends are split by multiplicity, single or multi.
-				if (feature.FeatureType == FeatureType.ftAssociationEnd)
+				if (feature.FeatureType == FeatureType.AssociationEnd)
 				{
 					if (associationEnd.Multiplicity.IsSingle)
 						reqCreatoryFilter = "AssociationEnd.Single";

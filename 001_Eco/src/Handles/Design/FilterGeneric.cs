@@ -14,7 +14,7 @@ namespace Eco.Handles.Design
 			if (ifeaturedType==null) return false;
 
 			// Allows only components whose static type is a collection.
-			return (ifeaturedType.ClassifierType == Eco.UmlRt.ClassifierType.ctCollection);
+			return (ifeaturedType.ClassifierType == Eco.UmlRt.ClassifierType.Collection);
 		}
 	}
 	internal class FilterAllowClass : IComponentSetFilter
@@ -28,7 +28,7 @@ namespace Eco.Handles.Design
 			if (ifeaturedType==null) return false;
 
 			// Allows only components whose static type is a single class.
-			return (ifeaturedType.ClassifierType == Eco.UmlRt.ClassifierType.ctClass);
+			return (ifeaturedType.ClassifierType == Eco.UmlRt.ClassifierType.Class);
 		}
 	}
 

@@ -188,10 +188,10 @@ namespace Eco.Handles.Design
 		private void GenerateNodes(TreeNodeExtended rootNode, Eco.UmlRt.IEcoTypeSystem model, Eco.UmlRt.ClassifierType[] ApprovedTypes)
 		{
 			// Each classifier kind is added only when the filter contains it.
-			if (SetContains(ApprovedTypes,Eco.UmlRt.ClassifierType.ctClass)) AddClassNodes(rootNode, model.AllClasses);
-			if (SetContains(ApprovedTypes,Eco.UmlRt.ClassifierType.ctCollection)) AddCollectionNodes(rootNode, model);
+			if (SetContains(ApprovedTypes,Eco.UmlRt.ClassifierType.Class)) AddClassNodes(rootNode, model.AllClasses);
+			if (SetContains(ApprovedTypes,Eco.UmlRt.ClassifierType.Collection)) AddCollectionNodes(rootNode, model);
 			// Enums and primitives share a single data-type branch, so either one turns it on.
-			if ((SetContains(ApprovedTypes,Eco.UmlRt.ClassifierType.ctPrimitive)) || (SetContains(ApprovedTypes,Eco.UmlRt.ClassifierType.ctEnum))) AddDataTypeNodes(rootNode, model.AllDatatypes);
+			if ((SetContains(ApprovedTypes,Eco.UmlRt.ClassifierType.Primitive)) || (SetContains(ApprovedTypes,Eco.UmlRt.ClassifierType.Enumeration))) AddDataTypeNodes(rootNode, model.AllDatatypes);
 		}
 
 		private static void MakeNewNode(TreeNodeExtended parentNode, Eco.UmlRt.IClassifier classifier,NodeType nodeType)
@@ -428,10 +428,10 @@ namespace Eco.Handles.Design
 		{
 			// Shows every kind: enums, primitives, classes and collections.
 			return new Eco.UmlRt.ClassifierType[] {  
-													   Eco.UmlRt.ClassifierType.ctEnum,
-													   Eco.UmlRt.ClassifierType.ctPrimitive,
-													   Eco.UmlRt.ClassifierType.ctClass,
-													   Eco.UmlRt.ClassifierType.ctCollection};
+													   Eco.UmlRt.ClassifierType.Enumeration,
+													   Eco.UmlRt.ClassifierType.Primitive,
+													   Eco.UmlRt.ClassifierType.Class,
+													   Eco.UmlRt.ClassifierType.Collection};
 
 		}
 	}
@@ -448,9 +448,9 @@ namespace Eco.Handles.Design
 		{
 			// The same as the full filter, but without collections.
 			return new Eco.UmlRt.ClassifierType[] {
-													   Eco.UmlRt.ClassifierType.ctEnum,
-													   Eco.UmlRt.ClassifierType.ctPrimitive,
-													   Eco.UmlRt.ClassifierType.ctClass};
+													   Eco.UmlRt.ClassifierType.Enumeration,
+													   Eco.UmlRt.ClassifierType.Primitive,
+													   Eco.UmlRt.ClassifierType.Class};
 
 		}
 	}

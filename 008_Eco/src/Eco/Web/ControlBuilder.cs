@@ -225,7 +225,7 @@ namespace Eco.Web
 			if (hostControl == null) throw new ArgumentNullException("hostControl");
 			if (handle == null) throw new ArgumentNullException("handle");
 			if (classifier == null) throw new ArgumentNullException("classifier");
-			if (classifier.ClassifierType == ClassifierType.cPrimitive)
+			if (classifier.ClassifierType == ClassifierType.Primitive)
 			{
 				var tb = MakeNewTextBox(controlName, hostControl);
 				var expressionHandle = new ExpressionHandle();
@@ -239,7 +239,7 @@ namespace Eco.Web
 				checkBox.Enabled = !readOnly;
 				return checkBox;
 			}
-			if (classifier.ClassifierType == ClassifierType.cEnumeration)
+			if (classifier.ClassifierType == ClassifierType.Enumeration)
 			{
 				var dropList = MakeDropDownList(controlName, hostControl);
 				dropList.DataSource = Enum.GetValues(classifier.ObjectType);

@@ -376,7 +376,7 @@ namespace Eco.Web
                 for (int i = 0; i < features.Count; i++)
                 {
                     IStructuralFeature feature = features[i];
-                    if (feature.FeatureType == FeatureType.ftAttribute)
+                    if (feature.FeatureType == FeatureType.Attribute)
                     {
                         OclColumn column = new OclColumn();
                         column.Expression = "self." + feature.Name;
@@ -387,12 +387,12 @@ namespace Eco.Web
                         propColumn.HeaderText = feature.Name;
                         Columns.Add(propColumn);
                     }
-                    else if (feature.FeatureType == FeatureType.ftAssociationEnd)
+                    else if (feature.FeatureType == FeatureType.AssociationEnd)
                     {
                         IAssociationEnd assocEnd = feature as IAssociationEnd;
                         // Only single-valued, non-composite ends become link columns. Each one
                         // adds two OCL columns: the asString text and the externalId for the link.
-                        if (assocEnd.Multiplicity.IsSingle && assocEnd.AssociationEndKind != AssociationEndKind.aekComposition)
+                        if (assocEnd.Multiplicity.IsSingle && assocEnd.AssociationEndKind != AssociationEndKind.InnerLink)
                         {
                             OclColumn column = new OclColumn();
                             // If the end is empty, the text and id come out empty and the link has
@@ -446,14 +446,14 @@ namespace Eco.Web
                     for (int i = 0; i < features.Count; i++)
                     {
                         IStructuralFeature feature = features[i];
-                        if (feature.FeatureType == FeatureType.ftAssociationEnd)
+                        if (feature.FeatureType == FeatureType.AssociationEnd)
                         {
                             IAssociationEnd assocEnd = feature as IAssociationEnd;
                             // Only single-valued, non-derived, non-composite and non-embedded ends
                             // get their related objects preloaded. These are the ends shown as
                             // link columns, so each row's link text and target id do not cause one
                             // fetch per row.
-                            if (assocEnd.Multiplicity.IsSingle && !assocEnd.Association.IsDerived && assocEnd.AssociationEndKind != AssociationEndKind.aekComposition && !EcoTaggedValues.Embed.GetValue(assocEnd.TaggedValues))
+                            if (assocEnd.Multiplicity.IsSingle && !assocEnd.Association.IsDerived && assocEnd.AssociationEndKind != AssociationEndKind.InnerLink && !EcoTaggedValues.Embed.GetValue(assocEnd.TaggedValues))
                             {
                                 if (copylist != null)
                                 {

@@ -36,7 +36,7 @@ namespace Eco.Web
 			// association-class end, which is handled by the next check.
 			if (feature.FeatureType == FeatureType.AssociationEnd
 				&& (associationEnd.Multiplicity.Upper > 1)
-				&& (associationEnd.AssociationEndKind != AssociationEndKind.AssociationClass)
+				&& (associationEnd.AssociationEndKind != AssociationEndKind.ToLinkObject)
 				) 
 				return EcoPropertyType.MultiLink;
 			
@@ -45,7 +45,7 @@ namespace Eco.Web
 			// ends as Undefined.
 			if ( associationEnd != null &&
 				(associationEnd.Multiplicity.Upper > 1) &&
-				(associationEnd.AssociationEndKind == AssociationEndKind.AssociationClass) &&
+				(associationEnd.AssociationEndKind == AssociationEndKind.ToLinkObject) &&
 				!IsImplicitLinkClass(associationEnd.Association.AssociationClass)
 				)
 				return EcoPropertyType.ExplicitLinkRole;

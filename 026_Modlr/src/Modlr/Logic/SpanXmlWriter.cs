@@ -67,7 +67,7 @@ namespace Modlr.Logic
                         // Simple types write their non-nullable type name, collections and classes
                         // write markers, tuples are written as string.
                         string behandle = "";
-                        if (res.ClassifierType == ClassifierType.Simple && res.ObjectType != null)
+                        if (res.ClassifierType == ClassifierType.Primitive && res.ObjectType != null)
                             behandle = TypeSupport.StripNullable(res.ObjectType).Name;
                         else if (res.ClassifierType == ClassifierType.Collection)
                             behandle = "*Collection";

@@ -211,7 +211,7 @@ namespace NorviRen.ASPNETIdentity
 
                     //Try to call custom method that may have been introduced in the model
                     var customMethod = singleton.UmlClass.Features.GetItemByName("OnCurrentUserChanged");
-                    if (customMethod != null && customMethod.FeatureType == FeatureType.InstanceMethod)
+                    if (customMethod != null && customMethod.FeatureType == FeatureType.Method)
                     {
                         sp.GetEcoService<IAsyncSupportService>().PerformTaskNowIfInAsyncThread(() =>
                         { // A savepoint is really required here, subtransaction in one installation scenario, the user can be removed from EcoSpace nd deleted if there is a validation error in this call

@@ -1,6 +1,6 @@
 using Eco.Cache;
 using Eco.Framework;
-using Eco.Locking;
+using Eco.FrameworkImpl.LockRegions;
 using Eco.Services;
 
 namespace Eco.Internal.CoreGate

@@ -1,5 +1,5 @@
 using Eco.Cache;
-using Eco.Locking;
+using Eco.FrameworkImpl.LockRegions;
 using Eco.Persistence;
 
 namespace Eco.Internal.CoreGate

@@ -1,5 +1,5 @@
 using Eco.Cache;
-using Eco.Locking;
+using Eco.FrameworkImpl.LockRegions;
 
 namespace Eco.Internal.CoreGate
 {

@@ -1,17 +1,13 @@
 using System;
 using System.Collections.Specialized;
-using System.Data.SqlClient;
 using System.Data.Common;
 using Eco.DataRepresentation;
 using Eco.Persistence;
 using Eco.Persistence.Connection;
 using Eco.Persistence.Configuration;
-using Eco.Persistence.UpdateStrategy;
 using Eco.UmlRt;
 using Eco.UmlRt.Impl;
 using Eco.Services;
-using Eco.Internal.DbUpgrScript;
-using Eco.Internal.DefaultImpl.Evolutor;
 using Eco.Persistence.ORMapping;
 		
 namespace Eco.Internal.DefaultImpl {

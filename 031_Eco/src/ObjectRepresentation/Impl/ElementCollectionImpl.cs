@@ -275,6 +275,35 @@ namespace Eco.ObjectRepresentation.Impl
 				return m_UmlCollectionType;
 			}
 		}
+
+		public IEcoServiceProvider ServiceProvider
+		{
+			get
+			{
+				return m_ElementImplContext == null ? null : m_ElementImplContext.ServiceProvider;
+			}
+		}
+
+		/// <summary>
+		/// Raised through the collection's own subscriptions, so a collection that publishes no
+		/// changes (a constant) never raises it.
+		/// </summary>
+		event EventHandler IElement.ValueChanged
+		{
+			add
+			{
+				if (m_ValueChangedEvent == null)
+					m_ValueChangedEvent = new ElementValueChangedEvent(this);
+				m_ValueChangedEvent.Add(value);
+			}
+			remove
+			{
+				if (m_ValueChangedEvent != null)
+					m_ValueChangedEvent.Remove(value);
+			}
+		}
+
+		ElementValueChangedEvent m_ValueChangedEvent;
 		protected IElement InternalGetByIndex(int index)
 		{
 			return m_Content[index];

@@ -124,6 +124,26 @@ namespace Eco.ObjectRepresentation.Impl
         }
 
 
+        /// <summary>
+        /// Adds the object instance the model object stands for.
+        /// </summary>
+        void IObjectList.Add(IEcoObject value)
+        {
+            if (value == null)
+                throw new ArgumentNullException("value");
+
+            Add(value.AsIObject());
+        }
+
+
+        System.Collections.Generic.IEnumerator<IObjectInstance> System.Collections.Generic.IEnumerable<IObjectInstance>.GetEnumerator()
+        {
+            AutoSubscribe();
+
+            return ObjectListHelper.GetObjectListEnumerator(this);
+        }
+
+
         bool IObjectList.Contains(IObject value)
         {
             return Contains(value);
@@ -218,7 +238,7 @@ namespace Eco.ObjectRepresentation.Impl
         {
             AutoSubscribe();
             IObject element = base.GetByIndex(index) as IObject;
-            ObjectListHelper.EnsureFetchedPage(this, element, index);
+            ObjectListHelper.EnsureFetchedPage(this, element.ObjectInstance);
             return element;
         }
 

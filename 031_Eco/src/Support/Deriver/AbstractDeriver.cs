@@ -123,6 +123,21 @@ namespace Eco.Support.Deriver
 			{
 				return m_ReevaluateAdapter.IsAlive();
 			}
+			public bool IsActive()
+			{
+				return IsAlive();
+			}
+			/// <summary>
+			/// The negated key of the wrapped adapter: adapter keys are positive and unique, so this
+			/// one is unique too and stays fixed for the adapter's lifetime.
+			/// </summary>
+			public int HashKey
+			{
+				get
+				{
+					return -m_ReevaluateAdapter.HashKey;
+				}
+			}
 			public ISubscriber ResubscribeSubscriber
 			{
 				get

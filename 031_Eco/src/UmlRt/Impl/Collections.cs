@@ -9,7 +9,7 @@ namespace Eco.UmlRt.Impl
   /// The explicit implementations expose the typed members through the non-generic
   /// IClassifierCollection interface.
   /// </summary>
-  public class ClassifierCollectionBase<T> : ModelElementCollectionBase<T>, IClassifierCollection where T : IClassifier
+  public class ClassifierCollectionBase<T> : ModelElementCollectionBaseY<T>, IClassifierCollection where T : IClassifier
   {
     #region IClassifierCollection Members
 
@@ -43,7 +43,7 @@ namespace Eco.UmlRt.Impl
   /// <summary>
   /// This does the same for IClass elements and also implements IClassCollection.
   /// </summary>
-  public class ClassCollection : ModelElementCollectionBase<IClass>, IClassifierCollection, IClassCollection
+  public class ClassCollection : ModelElementCollectionBaseY<IClass>, IClassifierCollection, IClassCollection
   {
     IClassifier IClassifierCollection.GetItemByName(string Name)
     {
@@ -66,7 +66,7 @@ namespace Eco.UmlRt.Impl
     private static ClassCollection m_Empty = new ClassCollection();
   }
 
-  public class PackageCollection : ModelElementCollectionBase<IPackage>, IPackageCollection
+  public class PackageCollection : ModelElementCollectionBaseY<IPackage>, IPackageCollection
   {
     /// <summary>
     /// Returns a sorted copy and leaves the collection's own order unchanged. The comparison uses
@@ -90,7 +90,7 @@ namespace Eco.UmlRt.Impl
     }
   }
 
-  public class StructuralFeatureCollection : ModelElementCollectionBase<IStructuralFeature>, IStructuralFeatureCollection
+  public class StructuralFeatureCollection : ModelElementCollectionBaseY<IStructuralFeature>, IStructuralFeatureCollection
   {
     public static StructuralFeatureCollection Empty
     {
@@ -113,6 +113,7 @@ namespace Eco.UmlRt.Impl
     }
   }
 
+#if OLDER_UMLRT_COLLECTIONS // these ten are built from 056_Eco/src/UmlRt/Impl
   public class MethodCollection : ModelElementCollectionBase<IMethod>, IMethodCollection
   {
     IFeature IFeatureCollection.GetItemByName(string Name)
@@ -190,4 +191,5 @@ namespace Eco.UmlRt.Impl
   public class StateRepresentationPartCollection : CollectionBase<IStateRepresentationPart>, IStateRepresentationPartCollection
   {
   }
+#endif
 }

@@ -3,7 +3,6 @@ using System.Data;
 using System.Collections.Generic;
 using System.Globalization;
 using Eco.Exceptions;
-using Eco.UmlMeta;
 using Eco.UmlRt;
 using Eco.Support;
 using Eco.Interfaces;

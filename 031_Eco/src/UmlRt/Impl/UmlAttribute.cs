@@ -128,6 +128,20 @@ namespace Eco.UmlRt.Impl {
         public string DefaultDbValue {
             get { EnsureEcoified(); return m_DefaultDbValue; }
         }
+
+        /// <summary>
+        /// Tag Eco.Precision; -1 when not set.
+        /// </summary>
+        public int Precision {
+            get { return EcoTaggedValues.Precision.GetValue(TaggedValues); }
+        }
+
+        /// <summary>
+        /// Tag Eco.Scale; -1 when not set.
+        /// </summary>
+        public int Scale {
+            get { return EcoTaggedValues.Scale.GetValue(TaggedValues); }
+        }
         #endregion IEcoAttribute implementation
 
 

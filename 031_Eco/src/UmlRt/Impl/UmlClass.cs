@@ -320,6 +320,41 @@ namespace Eco.UmlRt.Impl
       return m_MemberIndexByLoopbackIndex[loopbackIndex];
     }
 
+    /// <summary>
+    /// The OCL that sets the feature when a derived member is assigned (tag Eco.DerivationOCLSet of
+    /// the feature); empty when there is none.
+    /// </summary>
+    public string GetDerivationOclSettable(IStructuralFeature feature)
+    {
+      return EcoTaggedValues.DerivationOCLSet.GetValue(feature.TaggedValues, "");
+    }
+
+    /// <summary>
+    /// Tag Eco.VersionedStopTimeOnAllTables; a class without the tag follows its superclass.
+    /// </summary>
+    public bool VersionedStopTimeOnAllTables
+    {
+      get
+      {
+        return EcoTaggedValues.VersionedStopTimeOnAllTables.GetValue(TaggedValues, SuperClass != null && SuperClass.VersionedStopTimeOnAllTables);
+      }
+    }
+
+    /// <summary>
+    /// Tag Eco.Presentation with "&lt;Name&gt;" replaced by the class name; the name when the tag
+    /// is empty.
+    /// </summary>
+    public string Presentation
+    {
+      get
+      {
+        string presentation = EcoTaggedValues.Presentation.GetValue(TaggedValues, "");
+        if (string.IsNullOrEmpty(presentation))
+          return Name;
+        return presentation.Replace(EcoTaggedValues.Name, Name);
+      }
+    }
+
     #endregion
 
     #region Internals
@@ -474,7 +509,7 @@ namespace Eco.UmlRt.Impl
     {
       // The superclass must already have run this, because its array is copied and its length
       // read.
-      StringCollection overrideExpressions = CommaTextSupport.CommaTextToStringCollection(EcoTaggedValues.DerivationExpressions.GetValue(TaggedValues, ""));
+      var overrideExpressions = CommaTextSupport.CommaTextToStringCollection(EcoTaggedValues.DerivationExpressions.GetValue(TaggedValues, ""));
       // Collect Override Expression
       Dictionary<string, string> overrideHash = new Dictionary<string, string>();
 

@@ -256,7 +256,7 @@ namespace NorviRen.ASPNETIdentity
                         Debug.Print("EcoSpace cleared of user object.");
                     }
                     var onlocurrentuserchangedmethod = singleton.UmlClass.Features.GetItemByName("OnCurrentUserChanged");
-                    if (onlocurrentuserchangedmethod != null && onlocurrentuserchangedmethod.FeatureType == Eco.UmlRt.FeatureType.ftMethod)
+                    if (onlocurrentuserchangedmethod != null && onlocurrentuserchangedmethod.FeatureType == Eco.UmlRt.FeatureType.Method)
                     {
                         sp.GetEcoService<IAsyncSupportService>().PerformTaskNowIfInAsyncThread(() =>
                         {

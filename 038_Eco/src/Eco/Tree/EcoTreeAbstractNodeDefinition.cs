@@ -169,7 +169,7 @@ namespace Eco.Tree
                     {
                         // A sub node matches a link by name. If several link properties share the
                         // name, each one is walked.
-                        if (io.Properties[i].StructuralFeature.FeatureType == FeatureType.Link && io.Properties[i].StructuralFeature.Name == etsnd.Navigation)   // Links only
+                        if (io.Properties[i].StructuralFeature.FeatureType == FeatureType.AssociationEnd && io.Properties[i].StructuralFeature.Name == etsnd.Navigation)   // Links only
                         {
                             // Objects reached over this link are walked in the context returned
                             // for the link. For example, AttributesToXElements returns a new

@@ -14,7 +14,7 @@ namespace Eco.Tree
         /// <param name="usercontext"></param>
         public static object AttributesToXElements(IProperty prop, object usercontext)
         {
-            if (prop.StructuralFeature.FeatureType == FeatureType.Link)
+            if (prop.StructuralFeature.FeatureType == FeatureType.AssociationEnd)
             {   // A navigation CAN also be used as an attribute
                 XElement xa;
                 xa = new XElement("link",

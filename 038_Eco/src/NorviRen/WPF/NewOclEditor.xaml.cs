@@ -1670,7 +1670,7 @@ namespace NorviRen.WPF
                            roleNodes.Add(NewNode(lItemExpr.Trim(), cnt, pre, post, whattheuserenteredsofar, ai, null));
                         }
                      }
-                     else if (f.FeatureType == FeatureType.OpOper)
+                     else if (f.FeatureType == FeatureType.Method)
                      {
                         var cnt = "." + ((IModelElement) f).Name;
                         var lItemExpr = cnt;
@@ -3325,7 +3325,7 @@ namespace NorviRen.WPF
          {
             get
             {
-               if (ModelElement is IFeature && (ModelElement as IFeature).FeatureType == FeatureType.OpOper)
+               if (ModelElement is IFeature && (ModelElement as IFeature).FeatureType == FeatureType.Method)
                   return true;
                return (ModelElement != null &&
                        CheckIsTransient(ModelElement) &&

@@ -8,10 +8,12 @@ namespace Eco.Ocl.Impl
     /// OCL condition that the persistence mapper runs as SQL: RootNode is the expression as a light
     /// OCL tree, Env holds the variable bindings of the expression (self and the external
     /// variables, whose values the mapper puts into the SQL), PSMode tells what the result is.
-    /// A ClassId of -1 means the expression has no class of its own.
+    /// A ClassId of -1 means the expression has no class of its own. The bindings of Env are
+    /// declared as a known type because the list holds them as plain objects.
     /// </summary>
     [Serializable]
     [DataContract]
+    [KnownType(typeof(TBoldOLWVariableBinding))]
     public class TBoldOclCondition : OclCondition
     {
         /// <summary>

@@ -4,7 +4,6 @@ using Eco.Cache;
 using Eco.DataRepresentation;
 using Eco.Persistence;
 using Eco.Services;
-using Eco.Utilities;
 using Eco.UmlRt;
 
 namespace Eco.Framework

@@ -618,8 +618,8 @@ namespace Eco.Ocl.Impl
             N.MemberOf.AcceptVisitor(this);
             memberType = N.MemberOf.OclType;
             if (memberType.HasUmlType() &&
-                ((((IModelElement) memberType.UMLType).ClassifierType == ClassifierType.ctClass) ||
-                 (((IModelElement) memberType.UMLType).ClassifierType == ClassifierType.ctAssociationClass)))
+                ((((IModelElement) memberType.UMLType).ClassifierType == ClassifierType.Class) ||
+                 (((IModelElement) memberType.UMLType).ClassifierType == ClassifierType.AssociationClass)))
             {
                 IObject memberObject = null;
                 if (N.MemberOf.Element != null)

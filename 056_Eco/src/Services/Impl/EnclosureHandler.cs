@@ -109,7 +109,7 @@ namespace Eco.Services.Impl
       {
         Locator examineLocator = m_LocatorList[i];
         foreach (IStructuralFeature sf in ((IFeaturedType) m_Cache.GetUmlClass(examineLocator)).AllStructuralFeatures)
-          if (sf.FeatureType == FeatureType.Association)
+          if (sf.FeatureType == FeatureType.AssociationEnd)
             HandleAssociationEnd(examineLocator, (IAssociationEnd) sf);
 
         // One missing locator is enough to fail validation, so the walk stops early.

@@ -21,7 +21,7 @@ namespace BoldPMappers.Units {
 		/// Trims the format string before formatting, so leading and trailing whitespace in a
 		/// template never reaches the log.
 		/// </summary>
-		public static void BoldPMLogFmtx(string s, object[] Args) {
+		public static void BoldPMLogFmtx(string s, params object[] Args) {
 			BoldPMLog(string.Format(s.Trim(), Args));
 		}
 	}

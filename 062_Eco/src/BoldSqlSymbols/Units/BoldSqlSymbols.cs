@@ -7,8 +7,6 @@ using Eco.Persistence.Impl;
 using Eco.Persistence.ORMapping;
 using Eco.Persistence.Configuration;
 using Eco.Support;
-using Eco.Utilities;
-using Eco.SystemTypes;
 using Eco;
 using Eco.Exceptions;
 using Eco.DataRepresentation;

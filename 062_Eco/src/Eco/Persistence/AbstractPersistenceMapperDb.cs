@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Globalization;
 using WeltaRia.Units;
-using Eco.Kernel;
 using Eco.Interfaces;
 using Eco.Services;
 using Eco.Persistence.Validator;
@@ -12,11 +11,11 @@ using Eco.Persistence.ORMapping;
 using Eco.Persistence.Connection;
 using Eco.Persistence.Impl;
 using Eco.Persistence.Evolutor;
-using Eco.Helpers;
 using Eco.Globalization;
 using Eco.Cache;
 using Eco.Support;
 using Eco.UmlRt;
+using Eco.Internal.DefaultImpl;
 
 namespace Eco.Persistence
 {

@@ -232,7 +232,7 @@ namespace Eco.Persistence
 		/// <inheritdoc />
 		public IdAllocationMode GetIdAllocationMode()
 		{
-			return IdAllocationMode.AttribIdAlloc;
+			return IdAllocationMode.FromAttributes;
 		}
 
 		/// <inheritdoc />
@@ -425,7 +425,7 @@ namespace Eco.Persistence
 		/// <inheritdoc />
 		public IdAllocationMode GetIdAllocationMode()
 		{
-			return IdAllocationMode.EcoIdPreAlloc;
+			return IdAllocationMode.PreUpdate;
 		}
 
 		/// <inheritdoc />
@@ -989,7 +989,7 @@ namespace Eco.Persistence
 		/// <inheritdoc />
 		public IdAllocationMode GetIdAllocationMode()
 		{
-			return IdAllocationMode.AutoIncPostAlloc;
+			return IdAllocationMode.PostUpdate;
 		}
 
 		/// <inheritdoc />
@@ -1133,7 +1133,7 @@ namespace Eco.Persistence
 		/// <inheritdoc />
 		public IdAllocationMode GetIdAllocationMode()
 		{
-			return IdAllocationMode.AutoIncPostAlloc;
+			return IdAllocationMode.PostUpdate;
 		}
 
 		/// <inheritdoc />

@@ -1,4 +1,3 @@
-using Eco.Kernel;
 using Eco.Interfaces;
 using Eco.Services;
 

@@ -1,7 +1,6 @@
 using System;
 using Eco.Interfaces;
 using Eco.Services;
-using Eco.Kernel;
 using Eco.Persistence.ORMapping;
 using Eco.Persistence.Impl;
 using Eco.Persistence.Connection;

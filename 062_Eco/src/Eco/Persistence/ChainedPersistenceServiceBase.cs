@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Eco.Services;
-using Eco.Services.Synchronization;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
 using Eco.Framework;

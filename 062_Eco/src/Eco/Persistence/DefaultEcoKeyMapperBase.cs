@@ -132,7 +132,7 @@ namespace Eco.Persistence
 
     public IdAllocationMode GetIdAllocationMode()
     {
-      return IdAllocationMode.HighLow;
+      return IdAllocationMode.PreUpdate;
     }
 
 

@@ -1,5 +1,4 @@
 using System;
-using Eco.Broker;
 using System.Collections.Generic;
 namespace Eco.Persistence
 {

@@ -91,7 +91,7 @@ namespace Eco.Persistence
   /// A typesafe collection of <see cref="PMapperDef"/>
   /// </summary>
   [Serializable]
-  public sealed class PersistenceMapperDbCollection : CollectionBase
+  public sealed class PersistenceMapperDbCollection : System.Collections.CollectionBase
   {
     /// <summary>
     /// Initializes a new instance of the <see cref="PersistenceMapperDbCollection"/> class.

@@ -4,7 +4,6 @@ using System.ComponentModel;
 
 using Eco.Persistence.Connection;
 using Eco.Persistence.ORMapping;
-using Eco.Persistence.DB;
 using Eco.Globalization;
 
 using Eco.ObjectRepresentation;

@@ -8,7 +8,6 @@ using Eco.Persistence.ORMapping;
 using Eco.Persistence.Configuration;
 using Eco.Persistence.Connection;
 using Eco.Persistence.Evolutor;
-using Eco.Persistence.SQLgenerator;
 using Eco.Exceptions;
 using Eco.Globalization;
 using Eco.Support;
@@ -17,6 +16,7 @@ using Eco.DesignTimeAttributes;
 using Eco.Services;
 using Eco.Framework;
 using Eco.Interfaces;
+using Eco.Internal.DefaultImpl;
 
 namespace Eco.Persistence
 {
@@ -536,7 +536,7 @@ namespace Eco.Persistence
     /// </summary>
     private static IDatabaseCollection GetDatabaseCollection(IDatabase db, string name)
     {
-      var databases = new DatabaseCollection(new LocalTransactionManager());
+      var databases = new Connection.DatabaseCollection(new LocalTransactionManager());
       databases.Add(db, name);
       return databases;
     }
@@ -642,7 +642,7 @@ namespace Eco.Persistence
       private IDatabaseCollection GetAsDatabaseCollection(IDatabase db)
       {
         string dbName = m_PersistenceMapperDb.GetRuntimeDbName();
-        var databases = new DatabaseCollection(new LocalTransactionManager());
+        var databases = new Connection.DatabaseCollection(new LocalTransactionManager());
         databases.Add(db, dbName);
         return databases;
       }

@@ -1,5 +1,4 @@
 using System;
-using Eco.ObjectSpace;
 using Eco.Persistence;
 using Eco.Handles;
 namespace Eco.Persistence

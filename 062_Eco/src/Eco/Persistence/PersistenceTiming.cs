@@ -1,7 +1,6 @@
 using System;
 
 using Eco.Support;
-using Eco.Broker;
 using Eco.Persistence;
 
 namespace Eco.Persistence

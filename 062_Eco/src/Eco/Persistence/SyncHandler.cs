@@ -179,7 +179,7 @@ namespace Eco.Persistence
 		/// they will get once drained.
 		/// </summary>
 		SyncVersion ISyncSink.Submit(
-			Eco.DataRepresentation.CommitBlock commitBlock,
+			CommitBlock commitBlock,
 			object operationsParams, Eco.UmlRt.IEcoTypeSystem typeSystem)
 		{
 			var id = -1;
@@ -349,7 +349,7 @@ namespace Eco.Persistence
 				{
 					pos = "pos2 Getting feature " + i.ToString() + " from " + classlInfo.Name;
 					var sf = classlInfo.AllStructuralFeatures[i];
-					if (sf.FeatureType == Eco.UmlRt.FeatureType.Association
+					if (sf.FeatureType == Eco.UmlRt.FeatureType.AssociationEnd
 						&& sf.Persistent
 						&& sf.IsStoredInObject
 						)
@@ -504,10 +504,10 @@ namespace Eco.Persistence
 						if (nBlockInnerIndex <= changeNo)
 						{
 							var change = changes[c.ObjectId];
-							if (c.Kind == DBChange.ChangeKind.Created)
+							if (c.Kind == DBChange.ChangeKind.ObjectCreated)
 								change.ObjectCreated();
 							else
-								if (c.Kind == DBChange.ChangeKind.Deleted)
+								if (c.Kind == DBChange.ChangeKind.ObjectDeleted)
 								change.ObjectDeleted();
 							else
 							{

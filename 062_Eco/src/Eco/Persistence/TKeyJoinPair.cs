@@ -1,7 +1,6 @@
 using System;
 using Eco.Persistence.Configuration;
 using Eco.Persistence.ORMapping;
-using Eco.ObjectSpace;
 using Eco.Handles;
 using Eco.Persistence;
 using System.Collections.Generic;

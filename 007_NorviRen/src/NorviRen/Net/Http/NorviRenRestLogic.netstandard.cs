@@ -183,7 +183,7 @@ namespace NorviRen.Net.Http
 
                         if (feat != null)
                         {
-                            if (feat.FeatureType == FeatureType.Association)
+                            if (feat.FeatureType == FeatureType.AssociationEnd)
                             {
                                 if (e.Value is IDictionary<string, JToken>)
                                 {

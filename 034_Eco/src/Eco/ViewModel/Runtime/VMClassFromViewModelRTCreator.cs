@@ -119,12 +119,12 @@ namespace Eco.ViewModel.Runtime
                 // not a plain class-typed value with no pick list and no detail; for example, a
                 // class-typed column with a pick list qualifies.
                 if (vcol.ExpressionResultType != null &&
-                    (!(vcol.ColumnForPickList == null && vcol.DetailAssociation == null && vcol.ExpressionResultType.ClassifierType != ClassifierType.DataType) ||
+                    (!(vcol.ColumnForPickList == null && vcol.DetailAssociation == null && vcol.ExpressionResultType.ClassifierType != ClassifierType.Primitive) ||
                      vcol.ExpressionResultType.ClassifierType == ClassifierType.Enumeration))
                 {
                     // Create ExternalId Attribute here
                     ITypeSystemService ts = _vm.EcoServiceProvider.GetEcoService<ITypeSystemService>();
-                    vMClassDescriptor.AddAttribute_AsExternalId(vcol.RuntimeName, vcol.Expression, ts.TypeSystem.AllDatatypes.GetItemByName("System.String"), vcol.AllowNull, vcol.ExpressionResultType.ClassifierType == ClassifierType.DataType);
+                    vMClassDescriptor.AddAttribute_AsExternalId(vcol.RuntimeName, vcol.Expression, ts.TypeSystem.AllDatatypes.GetItemByName("System.String"), vcol.AllowNull, vcol.ExpressionResultType.ClassifierType == ClassifierType.Primitive);
                 }
 
                 // Create ComboboxPresentation Attribute here

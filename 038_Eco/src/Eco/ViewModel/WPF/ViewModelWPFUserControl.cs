@@ -728,7 +728,7 @@ namespace Eco.ViewModel.WPF
             if (vc != null && vc.CurrencyHandle as CurrencyManagerHandleWPF != null)
             {
                 if (vc.RootColumn == null
-                    || (vc.RootColumn.ExpressionResultType != null && vc.RootColumn.ExpressionResultType.ClassifierType != ClassifierType.ValueObject))
+                    || (vc.RootColumn.ExpressionResultType != null && vc.RootColumn.ExpressionResultType.ClassifierType != ClassifierType.Primitive))
                     return (vc.CurrencyHandle as CurrencyManagerHandleWPF).RootHandle.Element;
                 else
                     return (vc.CurrencyHandle as CurrencyManagerHandleWPF).CurrentElement();

@@ -1561,7 +1561,7 @@ namespace Eco.Persistence.Configuration
             // through the system tables.
             cfg.DropColumnTemplate = "ALTER TABLE <TableName> DROP COLUMN <ColumnName>";
             // Identifiers may use Unicode characters, as with SqlClient.
-            cfg.IdentifierCharacterMode = IdentifierCharacterMode.Unicode;
+            cfg.IdentifierCharacterMode = IdentifierCharacterMode.AllowUnicode;
             // These three repeat the common values. A change made only in
             // InitializeSQLServerCommon leaves SqlCe with the values set here.
             cfg.DateTimeFormat = "\"'\"yyyyMMdd\"'\"";
@@ -1576,7 +1576,7 @@ namespace Eco.Persistence.Configuration
         {
             InitializeSQLServerCommon(cfg);
             // Set after the common step, which does not assign this property.
-            cfg.IdentifierCharacterMode = IdentifierCharacterMode.Unicode;
+            cfg.IdentifierCharacterMode = IdentifierCharacterMode.AllowUnicode;
         }
 
         /// <summary>
@@ -1845,7 +1845,7 @@ namespace Eco.Persistence.Configuration
         /// </summary>
         private static void InitializeVistaClient(SqlDatabaseConfig cfg)
         {
-            cfg.IdentifierCharacterMode = IdentifierCharacterMode.Unicode;
+            cfg.IdentifierCharacterMode = IdentifierCharacterMode.AllowUnicode;
             cfg.DateTimeFormat = "\"'\"yyyy-MM-dd\"'\"";
             cfg.GuidFormat = "D";
             cfg.DefaultDateTime = new DateTime(1900, 1, 1);

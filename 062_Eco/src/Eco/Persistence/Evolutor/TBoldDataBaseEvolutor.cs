@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
-using Eco.Impl;
 using Eco.UmlRt;
 using Eco.Persistence.Impl;
 using Eco.Persistence.Connection;
 using Eco.Persistence.ORMapping;
 using Eco.Persistence.Evolutor;
-using Eco.Persistence.Evolutor.Utils;
-using Eco.Persistence.Exceptions;
 using Eco.Persistence.Configuration;
 using System.Collections;
 using System.Globalization;
@@ -18,7 +15,7 @@ using Eco.Support;
 using Eco.Interfaces;
 using System.Linq;
 using Eco.Persistence;
-using Eco.Persistence.Connection.Base;
+using Eco.Internal.DefaultImpl;
 
 
 namespace Eco.Persistence.Evolutor

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using Eco.Base;
 using Eco.Interfaces;
 using Eco.Persistence.Configuration;
 using Eco.Persistence.Connection;
@@ -148,7 +147,7 @@ namespace Eco.Persistence.Evolutor
                 // Builds two parallel lists from the same columns in the same order, e.g. "Id int,
                 // Name nvarchar(50)" for create and "Id, Name" for the copy, so the template can
                 // keep every remaining column.
-                foreach (var cd in tableDefinition.Columns)
+                foreach (ColumnDefinition cd in tableDefinition.Columns)
                 {
                     if (!first)
                     {

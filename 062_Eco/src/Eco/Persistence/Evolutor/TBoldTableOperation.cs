@@ -3,16 +3,11 @@ using System.Transactions;
 using Eco.Interfaces;
 using Eco.Support;
 using Eco.UmlRt;
-using Eco.Impl;
 using Eco.Persistence.Impl;
 using Eco.Persistence.Connection;
 using Eco.Persistence.ORMapping;
 using Eco.Persistence.Evolutor;
-using Eco.Persistence.Evolutor.Utils;
-using Eco.Persistence.Exceptions;
 using Eco.Persistence.Configuration;
-using Eco.Persistence.Connection.Base;
-using Eco.Persistence.Impl.InSqlQuery;
 
 namespace Eco.Persistence.Evolutor
 {

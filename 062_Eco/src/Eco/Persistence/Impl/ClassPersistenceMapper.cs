@@ -937,12 +937,12 @@ namespace Eco.Persistence.Impl
                 else if (Member.FeatureType == FeatureType.AssociationEnd)
                 {
                     IAssociationEnd AssocEnd = (IAssociationEnd) Member;
-                    if (AssocEnd.Persistent || (AssocEnd.AssociationEndKind == AssociationEndKind.LinkObject &&
+                    if (AssocEnd.Persistent || (AssocEnd.AssociationEndKind == AssociationEndKind.ToLinkObject &&
                                                 AssocEnd.MainAssociationEnd.Persistent))
                     {
                         switch (AssocEnd.AssociationEndKind)
                         {
-                            case AssociationEndKind.AssociationEnd:
+                            case AssociationEndKind.Normal:
                             {
                                 bool Indirect = (AssocEnd.AssociationClass != null);
                                 if (!AssocEnd.Multiplicity.IsSingle)
@@ -981,7 +981,7 @@ namespace Eco.Persistence.Impl
                                 }
                                 break;
                             }
-                            case AssociationEndKind.LinkObject:
+                            case AssociationEndKind.ToLinkObject:
                             {
                                 if (AssocEnd.Multiplicity.IsSingle)
                                     AMapper = new TBoldDirectSingleLinkDefaultMapper(umlClass, this, i,

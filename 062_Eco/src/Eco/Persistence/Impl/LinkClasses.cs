@@ -32,7 +32,7 @@ namespace Eco.Persistence.Impl
       // Only Normal and LinkObject ends count as stored in the object; any other end kind leaves
       // this false even when IsStoredInObject is true.
       fIsStoredInObject = IsStoredInObject && (new ArrayList(
-        new AssociationEndKind[] { AssociationEndKind.Normal, AssociationEndKind.LinkObject }
+        new AssociationEndKind[] { AssociationEndKind.Normal, AssociationEndKind.ToLinkObject }
         ).Contains(associationEnd.AssociationEndKind));
     }
 

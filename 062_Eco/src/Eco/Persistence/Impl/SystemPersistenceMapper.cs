@@ -13,6 +13,7 @@ using Eco.Persistence.Connection;
 using Eco.Persistence.ORMapping;
 using Eco.Support;
 using global::System.Globalization;
+using Eco.Internal.DefaultImpl;
 
 namespace Eco.Persistence.Impl
 {
@@ -82,7 +83,7 @@ namespace Eco.Persistence.Impl
 				throw new Eco.Exceptions.EcoException("Internal: ORMapping is not validated");
 			if (mapping.HasErrors)
 				throw new Eco.Exceptions.InvalidMappingException(
-					"Mapping errors: \r\n" + Eco.Support.EcoSupport.SeparateStringCollection(mapping.Messages, "\r\n"));
+					"Mapping errors: \r\n" + Eco.Support.EcoSupport.SeparateStringCollection(mapping.Messages, "\r\n", "", ""));
 
 			// Initialize object persistence mappers per class in the domain model 
 			ObjectPersistenceMappers = new ClassPersistenceMapper[TypeSystem.AllClasses.Count];
@@ -103,7 +104,7 @@ namespace Eco.Persistence.Impl
 			BuildMappingStructs(databases);
 			if (m_MappingErrors.Count > 0)
 			{
-				throw new Eco.Exceptions.InvalidMappingException(Eco.Support.EcoSupport.SeparateStringCollection(m_MappingErrors, "\r\n"));
+				throw new Eco.Exceptions.InvalidMappingException(Eco.Support.EcoSupport.SeparateStringCollection(m_MappingErrors, "\r\n", "", ""));
 			}
 			CalculateStaticConstraintOrder();
 		}
@@ -322,7 +323,7 @@ namespace Eco.Persistence.Impl
                     else
                     {
                         //Try with first database - use maxResults = -1, Offset = 0
-						if (OclCondition.PSMode == PsMode.ByExpression)
+						if (OclCondition.PSMode == PsMode.ObjectList)
 							database = databases.GetDatabase(ObjectPersistenceMappers[0].DbName);
 						else
 						{
@@ -1334,7 +1335,7 @@ namespace Eco.Persistence.Impl
                     //it is a new or newly-deleted object 
                 {
                     IKeyMapper keyMapper = ObjectPersistenceMappers[anId.ClassId].IdMapper;
-                    if (keyMapper.GetIdAllocationMode() == IdAllocationMode.ExternalReservableById)
+                    if (keyMapper.GetIdAllocationMode() == IdAllocationMode.PreUpdate)
                     {
                         keyMapper.ReserveId();
                     }
@@ -1348,7 +1349,7 @@ namespace Eco.Persistence.Impl
                 {
                     ClassPersistenceMapper aOM = ObjectPersistenceMappers[anId.ClassId];	//What class is alloc compatible with this id
                     IKeyMapper keyMapper = aOM.IdMapper;
-                    if (keyMapper.GetIdAllocationMode() == IdAllocationMode.ExternalReservableById)
+                    if (keyMapper.GetIdAllocationMode() == IdAllocationMode.PreUpdate)
                     { //The id mapper for the class can allocate the id
                         ObjectId newID = keyMapper.NewIdPreUpdate(Databases.GetDatabase(aOM.DbName), anId);
                         TranslationList.AddTranslation(anId, newID);
@@ -1369,7 +1370,7 @@ namespace Eco.Persistence.Impl
                 {
                     ClassPersistenceMapper aOM = ObjectPersistenceMappers[anId.ClassId];
                     IKeyMapper keyMapper = aOM.IdMapper;
-                    if (keyMapper.GetIdAllocationMode() == IdAllocationMode.DeriveId)
+                    if (keyMapper.GetIdAllocationMode() == IdAllocationMode.FromAttributes)
                     {   //no external resources, calculate new id from attributes
                         ObjectContents oc = dataBlock.GetObjectContents(anId);
                         ObjectId newID = keyMapper.NewIdFromAttributes(oc, aOM.MemberIndexListForKeyDefinition(aOM.IdKey), TranslationList);
@@ -1681,7 +1682,7 @@ namespace Eco.Persistence.Impl
                     {
                         // A non-id, non-autoinc key, or an id key that derives its ids, must map
                         // onto attribute columns, so that NewIdFromAttributes can build the id.
-                        if ((!(ki.IsId || ki.IsAutoInc)) || (ki.IsId && aPM.IdMapper.GetIdAllocationMode() == IdAllocationMode.DeriveId))
+                        if ((!(ki.IsId || ki.IsAutoInc)) || (ki.IsId && aPM.IdMapper.GetIdAllocationMode() == IdAllocationMode.FromAttributes))
                         {
                             if (!aPM.fMemberIndexListForKeyDefinition.ContainsKey(ki))
                             {
@@ -1799,7 +1800,7 @@ namespace Eco.Persistence.Impl
                 IdAllocationMode aim = singleLinkMapper.Key.KeyMapper.GetIdAllocationMode();
                 // Links to database-allocated or derived keys are also treated as constrained,
                 // because the target's key must exist before the link can be written.
-                constrained = constrained || aim == IdAllocationMode.AllocatedByDb || aim == IdAllocationMode.DeriveId;
+                constrained = constrained || aim == IdAllocationMode.PostUpdate || aim == IdAllocationMode.FromAttributes;
             }
 
             if (!constrained)
@@ -2151,7 +2152,7 @@ namespace Eco.Persistence.Impl
                     {
                         ClassPersistenceMapper aOM = SplitOnClassId(processNow, processLater);
                         IDatabase Database = Databases.GetDatabase(aOM.DbName);
-                        BoldSQLQuery.TBoldSQLNameSpace aNameSpace = new BoldSQLQuery.TBoldSQLNameSpace(Database, PsMode.ByXPath);
+                        BoldSQLQuery.TBoldSQLNameSpace aNameSpace = new BoldSQLQuery.TBoldSQLNameSpace(Database, PsMode.ObjectList);
                         IQuery q = Database.GetQuery();
                         try
                         {

@@ -6,14 +6,11 @@ using Eco.Persistence.Configuration;
 using Eco.Persistence.Connection;
 using System.Globalization;
 using Eco.Support;
-using Eco.Resources;
 using Eco.Logging;
 using Eco.Globalization;
 using Eco.Persistence.ORMapping;
 using Eco.Exceptions;
 using System.Data;
-using Eco.Reflection;
-using Eco.Persistence.Impl.OCLMapper;
 
 namespace Eco.Persistence.Impl
 {

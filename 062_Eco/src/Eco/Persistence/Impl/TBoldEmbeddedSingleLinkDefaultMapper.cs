@@ -208,7 +208,7 @@ namespace Eco.Persistence.Impl
         public TBoldEmbeddedSingleLinkDefaultMapper(SingleLinkDefinition SingleLinkDef, IClass umlClass, ClassPersistenceMapper Owner, int MemberIndex, IAssociationEnd associationEnd) : base(umlClass, Owner, MemberIndex, associationEnd)
         {
             IClass otherEndType = associationEnd.Class_;
-            fIsInnerLink = (associationEnd.AssociationEndKind == AssociationEndKind.Embedded);
+            fIsInnerLink = (associationEnd.AssociationEndKind == AssociationEndKind.InnerLink);
             if (!(SingleLinkDef == null)) {
                 if (SingleLinkDef.Key == null) {
                     if (umlClass.TypeSystem.AllClasses.GetItemByName(SingleLinkDef.OtherEnd.Name) == null) {
@@ -238,8 +238,8 @@ namespace Eco.Persistence.Impl
             }
             // Only simple and embedded association ends can keep the link in the object's own row.
             fIsStoredInObject = IsStoredInObject && new ArrayList(new object[] {
-AssociationEndKind.SimpleAssociation,
-AssociationEndKind.Embedded}).Contains(associationEnd.AssociationEndKind);
+AssociationEndKind.Normal,
+AssociationEndKind.InnerLink}).Contains(associationEnd.AssociationEndKind);
             OtherEndObjectPMIndex = otherEndType.InternalIndex;
             // When the other end class has no subtypes, its ids are exact and no exactification is
             // needed.

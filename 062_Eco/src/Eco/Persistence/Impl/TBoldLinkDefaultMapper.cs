@@ -1,5 +1,4 @@
 using Eco.UmlRt;
-using Eco.Persistence.DbRepresentation;
 using Eco.Persistence.ORMapping;
 
 namespace Eco.Persistence.Impl

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
-using Base.Util;
 using static BoldPMappers.Units.BoldPMappers;
 using BoldSQLQuery;
 using Eco.DataRepresentation;
@@ -10,8 +9,6 @@ using Eco.Persistence.Connection;
 using Eco.UmlRt;
 using Eco.Persistence.ORMapping;
 using System.Reflection;
-using Eco.Expression;
-using Eco.ValueTypes;
 using Eco.Persistence.Impl;
 using Collections.Pooled;
 using System.Data.Common;
@@ -219,7 +216,7 @@ namespace Eco.Persistence.Impl
                 // An association end is stored in the object only when it is persistent and either
                 // marked as stored in the object or a composition.
                 IsStoredInObject = StructuralFeature.Persistent &&
-                    (StructuralFeature.IsStoredInObject || (end.AssociationEndKind == AssociationEndKind.Composition));
+                    (StructuralFeature.IsStoredInObject || (end.AssociationEndKind == AssociationEndKind.InnerLink));
             }
         }
 

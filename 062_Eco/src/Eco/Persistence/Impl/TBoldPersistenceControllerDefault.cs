@@ -10,7 +10,6 @@ using Eco.Persistence.Impl;
 using Eco.Ocl.Impl;
 using System.Transactions;
 using Eco.Framework;
-using Base.Util;
 
 namespace Eco.Persistence.Impl
 {
@@ -192,7 +191,7 @@ namespace Eco.Persistence.Impl
         private List<IDatabase> GetCleanDatabases(IDatabaseCollection databases)
         {
             var result = new List<IDatabase>();
-            foreach (var database in databases)
+            foreach (IDatabase database in databases)
             {
                 if (!database.InTransaction)
                     result.Add(database);

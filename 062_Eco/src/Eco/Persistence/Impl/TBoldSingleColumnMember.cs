@@ -1,5 +1,4 @@
 using Eco.UmlRt;
-using Eco.Persistence.DbRepresentation;
 
 namespace Eco.Persistence.Impl
 {

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.Text;
-using Eco.Persistence.Expressions;
 using Eco.Persistence.Connection;
 using Eco.Persistence.Configuration;
-using Eco.Persistence.Common;
 using Eco.Collections;
 
 namespace Eco.Persistence.ORMapping

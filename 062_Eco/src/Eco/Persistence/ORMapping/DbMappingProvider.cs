@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Data;
 using System.IO;
 using System.Xml;
 using System.Collections.Generic;
@@ -12,7 +13,6 @@ using Eco.UmlRt;
 using Eco.Persistence.Connection;
 using Eco.Support;
 using Eco.Persistence.Configuration;
-using Eco.Persistence.Metadata;
 using Eco.Persistence.Default;
 
 namespace Eco.Persistence.ORMapping

@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Collections.Generic;
 using Eco.Persistence.Configuration;
-using Eco.Persistence.Metadata;
 
 
 namespace Eco.Persistence.ORMapping

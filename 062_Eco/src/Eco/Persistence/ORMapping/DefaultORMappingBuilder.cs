@@ -9,7 +9,6 @@ namespace Eco.Persistence.ORMapping
     using Eco.Persistence.Connection;
     using Eco.Persistence.Configuration;
     using Eco.UmlRt;
-    using Eco.UmlRt.UmlTaggedValues;
 
     [
     ToolboxItem(true),
@@ -541,7 +540,7 @@ namespace Eco.Persistence.ORMapping
                             if (feature is IAssociationEnd)
                             {
                                 IAssociationEnd ae = feature as IAssociationEnd;
-                                if (ae.AssociationEndKind == AssociationEndKind.PartWhole)
+                                if (ae.AssociationEndKind == AssociationEndKind.InnerLink)
                                 {
                                     // For a part-whole end, the signature is read from the end
                                     // opposite the main association end, not from the end itself.
@@ -761,7 +760,7 @@ namespace Eco.Persistence.ORMapping
                             // Auto-increment is detected by the mapper type implementing
                             // IAutoIncIdMapper, matched by interface name through
                             // MyInterfaceFilter.
-                            if(mapper.Mapper.FindInterfaces(new System.Reflection.TypeFilter(MyInterfaceFilter), typeof(Eco.Persistence.Connection.IAutoIncIdMapper)).Length > 0)
+                            if(mapper.Mapper.FindInterfaces(new System.Reflection.TypeFilter(MyInterfaceFilter), typeof(Eco.Persistence.IAutoIncIdMapper)).Length > 0)
                                 pk.AutoInc = true;
                         }
                     }
@@ -1089,7 +1088,7 @@ namespace Eco.Persistence.ORMapping
             // ends stored elsewhere are skipped.
             if (
                 ae.Multiplicity.Upper == 1 && 
-                (ae.AssociationEndKind == AssociationEndKind.Simple || ae.AssociationEndKind == AssociationEndKind.PartWhole) &&
+                (ae.AssociationEndKind == AssociationEndKind.Normal || ae.AssociationEndKind == AssociationEndKind.InnerLink) &&
                 ae.Persistent && ae.IsStoredInObject)
             {
                 bool unique = false;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Eco.Collections;
 using Eco.Interfaces;
-using Eco.Models;
 using Eco.Persistence.Configuration;
 using Eco.Support;
 using Eco.UmlRt;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Text;
 using System.IO;
 using System.Xml;
-using Eco.Persistence.Mapping;
 using ORMappingString=System.String;
 
 namespace Eco.Persistence.ORMapping

@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using System.Globalization;
-using Eco.Data;
 using Eco.Interfaces;
 using System.Collections.Generic;
 using System.ComponentModel;

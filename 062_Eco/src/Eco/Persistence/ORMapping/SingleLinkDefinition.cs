@@ -1,9 +1,7 @@
 using Eco.Interfaces;
 using Eco.Collections;
 using Eco.UmlRt;
-using Eco.Persistence.Expressions;
 using Eco.Persistence.Configuration;
-using Eco.Persistence.Common;
 
 namespace Eco.Persistence.ORMapping
 {

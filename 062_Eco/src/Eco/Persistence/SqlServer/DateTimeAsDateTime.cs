@@ -1,12 +1,9 @@
 using System;
 using System.Data.SqlTypes;
 using System.Data;
-using Eco.CodeJitter;
 using Eco.Persistence.Default;
-using System.Data.SqlClient;
 using Eco.Persistence.Configuration;
 using Eco.Globalization;
-using Eco.Persistence.Interfaces;
 
 namespace Eco.Persistence.SqlServer
 {

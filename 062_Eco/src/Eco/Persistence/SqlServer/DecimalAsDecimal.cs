@@ -1,13 +1,10 @@
 using System;
 using System.Data.SqlTypes;
 using System.Data;
-using Eco.CodeJitter;
 using Eco.Persistence.Default;
-using System.Data.SqlClient;
 using Eco.Persistence.Connection;
 using System.Globalization;
 using Eco.Globalization;
-using Eco.Persistence.Interfaces;
 
 namespace Eco.Persistence.SqlServer
 {

@@ -1,11 +1,8 @@
 using System;
 using System.Data.SqlTypes;
 using System.Data;
-using Eco.CodeJitter;
 using Eco.Persistence.Default;
-using System.Data.SqlClient;
 using Eco.Persistence.Connection;
-using Eco.Persistence.Interfaces;
 
 namespace Eco.Persistence.SqlServer
 {

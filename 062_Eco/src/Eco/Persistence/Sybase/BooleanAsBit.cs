@@ -1,14 +1,11 @@
 using System;
 using System.Data.SqlTypes;
 using System.Data;
-using Eco.CodeJitter;
 using Eco.Persistence.Default;
-using System.Data.SqlClient;
 using System.Globalization;
 using Eco.Persistence.Configuration;
 using Eco.Globalization;
 using Eco.Persistence.Connection;
-using Eco.Persistence.Interfaces;
 
 namespace Eco.Persistence.Sybase
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Data.SqlTypes;
 using System.Data;
-using Eco.CodeJitter;
 using Eco.Persistence.Default;
-using System.Data.SqlClient;
 using Eco.Persistence.Connection;
 using Eco.Persistence.Configuration;
 

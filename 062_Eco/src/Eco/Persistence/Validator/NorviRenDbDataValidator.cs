@@ -210,7 +210,7 @@ namespace Eco.Persistence.Validator
 							IAssociationEnd end= ObjectSQLMapper.UmlClass.AllStructuralFeatures[sle.MemberIndex] as IAssociationEnd;
 							// An inner link belongs to a link object, so the suggestion is to
 							// delete the owning object rather than null the link.
-							if (end.AssociationEndKind==AssociationEndKind.ckInnerLink) //do not delete parts!!!!
+							if (end.AssociationEndKind==AssociationEndKind.InnerLink) //do not delete parts!!!!
 							{
 								string act="delete";
 								Remedy.Add(string.Format("-- Class {0} points to non existing ids for innerlink named {1} pointing to {2}, suggesting deleting link objects, ids:{3} <br/>", ObjectSQLMapper.UmlClass.Name, sle.ExpressionName, sle.OtherEndObjectMapper.UmlClass.Name, "{" + CommaTextSupport.StringCollectionToCommaText(idlist) + "}"));

@@ -1,0 +1,11 @@
+namespace Eco.Cache
+{
+    /// <summary>
+    /// Base of the factories that make the locators of the default cache. An EcoSpace gives its
+    /// cache one such factory, so that the locators it hands out can carry what the EcoSpace
+    /// needs of them.
+    /// </summary>
+    public abstract class AbstractDefaultCacheLocatorFactory
+    {
+    }
+}
