@@ -823,12 +823,39 @@ namespace Eco.Persistence.ORMapping
 			}
 		}
 
+		/// <summary>
+		/// Reads what the generator writes. Its IsCaseSensitive attribute carries IsCaseInsensitive.
+		/// An unknown column throws, which the document-level catch reports as an error.
+		/// </summary>
 		private void ReadIndex(XmlNode node, TableDefinition tableDef)
 		{
+			if (tableDef == null)
+				return;
+			IndexDefinition index = new IndexDefinition(tableDef, GetAttribute(node, "Name"));
+			foreach (string colname in GetAttribute(node, "Columns", ','))
+				index.Columns.Add(tableDef.GetColumn(colname));
+			index.IsUnique = GetBoolAttribute(node, "IsUnique");
+			index.IsCaseInsensitive = GetBoolAttribute(node, "IsCaseSensitive");
+			index.IsPrimary = GetBoolAttribute(node, "IsPrimary");
+			index.IsDescending = GetBoolAttribute(node, "IsDescending");
+			index.IsFilteredOnNotNull = GetBoolAttribute(node, "IsFilteredOnNotNull");
+			tableDef.Indices.Add(index);
 		}
 
+		/// <summary>
+		/// The foreign table is looked up in the same database as the owning table.
+		/// </summary>
 		private void ReadForeignKey(XmlNode node, TableDefinition tableDef)
 		{
+			if (tableDef == null)
+				return;
+			ForeignKeyDefinition fk = new ForeignKeyDefinition(tableDef, GetAttribute(node, "Name"));
+			TableDefinition foreignTable = tableDef.Database.GetTable(GetAttribute(node, "Table"));
+			foreach (string colname in GetAttribute(node, "Columns", ','))
+				fk.OwnColumns.Add(tableDef.GetColumn(colname));
+			foreach (string colname in GetAttribute(node, "ForeignColumns", ','))
+				fk.ForeignColumns.Add(foreignTable.GetColumn(colname));
+			tableDef.ForeignKeys.Add(fk);
 		}
 
 		private void ReadColumn(XmlNode node, TableDefinition tableDef)

@@ -1,0 +1,39 @@
+using System.Xml;
+using Eco.Persistence.ORMapping;
+using Xunit;
+
+namespace Eco.Core.Tests
+{
+  public class ORMappingXmlTests
+  {
+    [Fact]
+    public void GeneratedMappingReadsBackToTheSameXml()
+    {
+      var mapping = TestModel.Mapping(TestModel.Build(), TestModel.Config());
+      Assert.False(mapping.HasErrors, string.Join("\n", mapping.Messages));
+      XmlDocument xml = new ORMappingXmlGenerator().GenerateMappingXml(mapping);
+
+      var read = new ORMappingXmlReader().ReadMappingXml(xml);
+
+      Assert.False(read.HasErrors, string.Join("\n", read.Messages));
+      Assert.Equal(xml.OuterXml, new ORMappingXmlGenerator().GenerateMappingXml(read).OuterXml);
+      Assert.Equal("Car", ((SingleLinkDefinition)read.Classes["Person"].Features["Vehicle"]).OtherEnd.Name);
+      TableDefinition person = read.Databases[""].Tables["Person"];
+      Assert.Equal("ECO_ID,ECO_TYPE,Name,Vehicle", person.Columns.CommaList());
+      Assert.Equal("NVARCHAR(255)", person.Columns["Name"].SqlType);
+      Assert.True(person.HasPrimaryKeyIndex);
+      Assert.Equal("Vehicle", person.Indices[1].Columns.CommaList());
+      ForeignKeyDefinition fk = person.ForeignKeys["FK_Person_Vehicle"];
+      Assert.Same(read.Databases[""].Tables["Car"].Columns["ECO_ID"], fk.ForeignColumns[0]);
+    }
+
+    [Fact]
+    public void IndexOnAnUndefinedColumnIsAMappingError()
+    {
+      var xml = new XmlDocument();
+      xml.LoadXml("<ORMapping><Database Name=''><Table Name='T'><Column Name='A'/>" +
+        "<Index Name='IX' Columns='A, B'/></Table></Database></ORMapping>");
+      Assert.True(new ORMappingXmlReader().ReadMappingXml(xml).HasErrors);
+    }
+  }
+}
