@@ -8,7 +8,7 @@ namespace Eco.Framework
 	/// <summary>
 	/// Handles and manages derilved members.
 	/// </summary>
-	public sealed class DerivedMemberManager : IDerivedMemberManager
+	public sealed class DerivedMemberManager : IDerivedMemberManager, IExecutionAndDebug
 	{
 		private readonly IAutoSubscriptionService m_AutoSubscriptionService;
 
@@ -137,6 +137,52 @@ namespace Eco.Framework
 			}
 			m_MemberLists.Clear();
 			ValueChanged = null;
+		}
+
+		/// <summary>
+		/// Frees the derived members of deleted objects; they cannot be read again.
+		/// </summary>
+		public void PruneResources(bool LowMemoryCondition)
+		{
+			foreach (Dictionary<IFeatured, DerivedMember> memberList in m_MemberLists)
+			{
+				if (memberList == null)
+					continue;
+				List<IFeatured> deleted = new List<IFeatured>();
+				foreach (KeyValuePair<IFeatured, DerivedMember> entry in memberList)
+				{
+					IObject obj = entry.Key as IObject;
+					if (obj != null && obj.Deleted)
+						deleted.Add(entry.Key);
+				}
+				foreach (IFeatured owner in deleted)
+				{
+					memberList[owner].Free();
+					memberList.Remove(owner);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Counts of the derived members the manager holds.
+		/// </summary>
+		public class DerivedMemberManagerRuntimeInformation : EcoRuntimeInformation
+		{
+			public int DerivedMemberCount;
+			public int MemberWithDerivedValuesCount;
+		}
+
+		public EcoRuntimeInformation GetRuntimeInformation(IExecutionAndDebug owner, DebugSettingsStack settings, int depth = 10)
+		{
+			DerivedMemberManagerRuntimeInformation result = new DerivedMemberManagerRuntimeInformation();
+			foreach (Dictionary<IFeatured, DerivedMember> memberList in m_MemberLists)
+			{
+				if (memberList == null || memberList.Count == 0)
+					continue;
+				result.MemberWithDerivedValuesCount++;
+				result.DerivedMemberCount += memberList.Count;
+			}
+			return result;
 		}
 
 		internal void SendEvent(IProperty prop, EventArgs args)

@@ -1,3 +1,6 @@
+using Eco.DataRepresentation;
+using Eco.UmlRt;
+
 namespace Eco.Cache
 {
     /// <summary>
@@ -7,5 +10,9 @@ namespace Eco.Cache
     /// </summary>
     public abstract class AbstractDefaultCacheLocatorFactory
     {
+        /// <summary>
+        /// Makes the locator for a new cache entry of an object with the id and class.
+        /// </summary>
+        public abstract Locator CreateLocator(ObjectId id, IClass umlClass);
     }
 }

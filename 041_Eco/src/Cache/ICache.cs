@@ -52,6 +52,16 @@ namespace Eco.Cache
         ExistenceState GetExistenceState(Locator locator);
 
         /// <summary>
+        /// Created for a new object, Deleted when it is deleted, Existing once it is in storage.
+        /// </summary>
+        void SetExistenceState(Locator locator, ExistenceState state);
+
+        /// <summary>
+        /// Drops the object from the cache, as when a deleted object has been removed from storage.
+        /// </summary>
+        void RemoveLocator(Locator locator);
+
+        /// <summary>
         /// Value of the member as the program sees it. Single links hold the Locator of the
         /// object linked to, or null.
         /// </summary>
@@ -80,7 +90,7 @@ namespace Eco.Cache
         void ApplyTranslationList(IdTranslationList translationList);
 
         /// <summary>
-        /// Raised when an object becomes dirty or clean.
+        /// Raised when an object becomes dirty or clean, and when its existence state changes.
         /// </summary>
         event EventHandler<LocatorEventArgs> DirtyChanged;
 

@@ -39,7 +39,7 @@ namespace Eco.Handles
 	/// is bound to this collection as its owner.
 	/// </summary>
 	[Serializable()]
-	[System.ComponentModel.Editor("Eco.Handles.Design.ColumnCollectionEditor, Eco.Handles.Design, Version=7.1.0.0, Culture=neutral, PublicKeyToken=46a833be9e90de8c", typeof(UITypeEditor))]
+	[System.ComponentModel.Editor("Eco.Handles.Design.ColumnCollectionEditor, Eco.Handles.Design, Version=7.1.0.0, Culture=neutral, PublicKeyToken=46a833be9e90de8c", "UITypeEditor")]
 	[ListBindable(false)]
 	public sealed class ColumnCollection : System.Collections.CollectionBase
 	{

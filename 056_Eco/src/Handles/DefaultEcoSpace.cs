@@ -12,7 +12,6 @@ using Eco.Framework;
 using Eco.Framework.DefaultImpl;
 using Eco.Framework.Impl;
 using Eco.Framework.Impl.Frontside;
-using Eco.Framework.Mapping;
 using Eco.FrameworkImpl.LockRegions;
 using Eco.ObjectRepresentation;
 using Eco.Persistence;
@@ -1257,11 +1256,11 @@ namespace Eco.Handles
                 var SysDocBatchElements = opposite2.OppositeEnd.Owner as UmlRt.IClass;
                 if (viewmodels && SysDocBatchElements != null)
                 {
-                    var foo = SysDocBatchElements.Properties["InfoOnFailed"] != null;
-                    var bar = SysDocBatchElements.Properties["DocData"] != null;
-                    var xxx = SysDocBatchElements.Properties["DocName"] != null;
-                    var yyy = SysDocBatchElements.Properties["DocDirectory"] != null;
-                    var zzz = SysDocBatchElements.Properties["IsReport"] != null;
+                    var foo = SysDocBatchElements.AllStructuralFeatures.GetItemByName("InfoOnFailed") != null;
+                    var bar = SysDocBatchElements.AllStructuralFeatures.GetItemByName("DocData") != null;
+                    var xxx = SysDocBatchElements.AllStructuralFeatures.GetItemByName("DocName") != null;
+                    var yyy = SysDocBatchElements.AllStructuralFeatures.GetItemByName("DocDirectory") != null;
+                    var zzz = SysDocBatchElements.AllStructuralFeatures.GetItemByName("IsReport") != null;
                     this._ModelPatternCheck_SysDocBatchResult = foo && bar && xxx && yyy && zzz;
                 }
             }
@@ -1282,7 +1281,7 @@ namespace Eco.Handles
             var SysViewStateCookie = this.TypeSystem.GetClassifierByName("SysViewStateCookie") as UmlRt.IClass;
             if (SysViewStateCookie != null)
             {
-                var propertynames = SysViewStateCookie.Properties["Cookie"] != null && SysViewStateCookie.Properties["OptionalTag"] != null && SysViewStateCookie.Properties["RootId"] != null && SysViewStateCookie.Properties["View"] != null;
+                var propertynames = SysViewStateCookie.AllStructuralFeatures.GetItemByName("Cookie") != null && SysViewStateCookie.AllStructuralFeatures.GetItemByName("OptionalTag") != null && SysViewStateCookie.AllStructuralFeatures.GetItemByName("RootId") != null && SysViewStateCookie.AllStructuralFeatures.GetItemByName("View") != null;
                 this._ModelPatternCheck_SysViewStateCookie_Result = propertynames;
             }
             this._ModelPatternCheck_SysViewStateCookie_Done = true;

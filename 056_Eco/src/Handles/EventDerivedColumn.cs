@@ -176,7 +176,7 @@ namespace Eco.Handles
 
 		private string m_TypeName = String.Empty;
 
-		[Editor("Eco.Handles.Design.AnyTypeNameSelectorEditor, Eco.Handles.Design, Version=7.1.0.0, Culture=neutral, PublicKeyToken=46a833be9e90de8c", typeof(SD.UITypeEditor))]
+		[Editor("Eco.Handles.Design.AnyTypeNameSelectorEditor, Eco.Handles.Design, Version=7.1.0.0, Culture=neutral, PublicKeyToken=46a833be9e90de8c", "UITypeEditor")]
 		[DefaultValue("")]
 		[Browsable(true)]
 		[LocalizableCategory(typeof(HandlesStringRes), "sCategoryDerivation")]

@@ -87,7 +87,7 @@ using Eco.Globalization;
 
      /// <summary>Gets or sets the Expression. </summary>
   /// <value>The OCL expression to be used. </value>
-  [Editor("Eco.Handles.Design.OclEditorWakeup, Eco.Handles.Design, Version=7.1.0.0, Culture=neutral, PublicKeyToken=46a833be9e90de8c", typeof(UITypeEditor)), DefaultValue(""), Globalization.LocalizableCategoryAttribute(typeof(HandlesStringRes), "sCategoryOCL"), Globalization.LocalizableDescriptionAttribute(typeof(HandlesStringRes), "sPropertyExpression")]
+  [Editor("Eco.Handles.Design.OclEditorWakeup, Eco.Handles.Design, Version=7.1.0.0, Culture=neutral, PublicKeyToken=46a833be9e90de8c", "UITypeEditor"), DefaultValue(""), Globalization.LocalizableCategoryAttribute(typeof(HandlesStringRes), "sCategoryOCL"), Globalization.LocalizableDescriptionAttribute(typeof(HandlesStringRes), "sPropertyExpression")]
   public string Expression {
     get {
       return m_Expression;

@@ -179,7 +179,7 @@ using Eco.Globalization;
     /// <summary>Gets or sets the values of type name.</summary>
     /// <value>The TypeName.</value>
     #endregion
-    [EditorAttribute ("Eco.Handles.Design.NonCollectionTypeNameSelectorEditor, Eco.Handles.Design, Version=7.1.0.0, Culture=neutral, PublicKeyToken=46a833be9e90de8c", typeof(System.Drawing.Design.UITypeEditor))]
+    [EditorAttribute ("Eco.Handles.Design.NonCollectionTypeNameSelectorEditor, Eco.Handles.Design, Version=7.1.0.0, Culture=neutral, PublicKeyToken=46a833be9e90de8c", "UITypeEditor")]
     public string TypeName {
       get { return m_TypeName; }
       set {

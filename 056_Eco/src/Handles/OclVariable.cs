@@ -8,7 +8,6 @@ using Eco.ObjectRepresentation;
 using Eco.Persistence;
 using Eco.Services;
 using Eco.UmlRt;
-using Eco.ObjectSpace;
  namespace Eco.Handles {
    #region documentation
   /// <summary>

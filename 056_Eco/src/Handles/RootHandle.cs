@@ -22,7 +22,7 @@ namespace Eco.Handles
 
 		[Eco.Globalization.LocalizableCategoryAttribute(typeof(HandlesStringRes), "sCategoryTypes")]
 		[Eco.Globalization.LocalizableDescriptionAttribute(typeof(HandlesStringRes), "sPropertyStaticValueTypeName")]
-		[Editor("Eco.Handles.Design.AnyTypeNameSelectorEditor, Eco.Handles.Design, Version=7.1.0.0, Culture=neutral, PublicKeyToken=46a833be9e90de8c", typeof(UITypeEditor))]
+		[Editor("Eco.Handles.Design.AnyTypeNameSelectorEditor, Eco.Handles.Design, Version=7.1.0.0, Culture=neutral, PublicKeyToken=46a833be9e90de8c", "UITypeEditor")]
 		[DefaultValue("")]
 		public string StaticValueTypeName {
 			get {

@@ -199,7 +199,7 @@ namespace Eco.Handles
 		[TypeConverter(typeof(RootHandleConverter))]
 		[Browsable(true)]
 		[DefaultValue(null)]
-		[Editor("Eco.Handles.Design.RootHandleEditor, Eco.Handles.Design, Version=7.1.0.0, Culture=neutral, PublicKeyToken=46a833be9e90de8c", typeof(UITypeEditor))]
+		[Editor("Eco.Handles.Design.RootHandleEditor, Eco.Handles.Design, Version=7.1.0.0, Culture=neutral, PublicKeyToken=46a833be9e90de8c", "UITypeEditor")]
 		public ElementHandle RootHandle {
 			get {
 				return rootHandle;

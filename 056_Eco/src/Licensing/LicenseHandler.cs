@@ -9,6 +9,7 @@ using Eco.Interfaces;
 using Eco.Services;
 using Eco.Handles;
 using System.ComponentModel.Design;
+using NorviRen.SharedInterfaces;
 
 
 namespace Eco.Licensing

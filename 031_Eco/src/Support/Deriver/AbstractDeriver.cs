@@ -85,6 +85,32 @@ namespace Eco.Support.Deriver
 		{
 		}
 
+		/// <summary>
+		/// True when a thread holding a lock for this deriver may hand the lock over to the display
+		/// queue instead of blocking.
+		/// </summary>
+		public virtual bool CanYieldLock
+		{
+			get { return false; }
+		}
+
+		/// <summary>
+		/// Describes the deriver in diagnostics.
+		/// </summary>
+		public virtual string GetDebugInfoOfDeriver
+		{
+			get { return GetType().Name; }
+		}
+
+		/// <summary>
+		/// The services of the object space the derivation runs in; null when the deriver does not
+		/// know one.
+		/// </summary>
+		public virtual Eco.ObjectRepresentation.IEcoServiceProvider ServiceProvider
+		{
+			get { return null; }
+		}
+
 		protected void CancelAllSubscriptions()
 		{
 			if (m_ResubscribeAdapter != null)

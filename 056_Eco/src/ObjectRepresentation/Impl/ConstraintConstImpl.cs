@@ -1,6 +1,4 @@
 using System;
-using Eco.Elements;
-using Eco.Expressions;
 using Eco.UmlRt;
 namespace Eco.ObjectRepresentation.Impl {
     /// <summary>
@@ -23,6 +21,8 @@ namespace Eco.ObjectRepresentation.Impl {
         IConstraint IConstraintCheck.Constraint { get { return m_Constraint; } }
 
         IObjectInstance IConstraintCheck.Subject { get { return m_Subject; } }
+
+        IElement IElementProvider.Element { get { return this; } }
 
         public override IElement CloneValue (bool readOnly) {
             // A read-only copy can share this instance because it never changes; an editable copy

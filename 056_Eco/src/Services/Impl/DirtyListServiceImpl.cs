@@ -9,11 +9,8 @@ using Eco.Subscription;
 using Eco.UmlRt;
 using Eco.ObjectRepresentation;
 using Eco.Handles;
-using Eco.Services.EcoObjectSpaceImpl;
 using System.Linq;
-using Eco.Reflection;
 using Eco.Services;
-using Eco.Services.Connection;
 
 #endregion
 

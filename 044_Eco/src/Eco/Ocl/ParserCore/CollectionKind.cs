@@ -2,7 +2,6 @@ using Eco.Ocl.Impl;
 using Eco.Collections;
 using Eco.UmlRt;
 using Eco.ObjectRepresentation.Impl;
-using Eco.Utilities;
 using Eco.Ocl.Support;
 using Eco.FrameworkImpl;
 using Eco.FrameworkImpl.Ocl;

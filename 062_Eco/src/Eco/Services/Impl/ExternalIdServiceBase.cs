@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using Eco.Cache;
 using Eco.DataRepresentation;
 using Eco.Framework;
@@ -16,21 +17,12 @@ namespace Eco.Services.Impl
     /// key, which only the same EcoSpace can resolve; no object gives "$null$".
     /// The EcoSpace sets ObjectRepresentationProvider, Cache and ServiceProvider before use.
     /// </summary>
-    public abstract class ExternalIdServiceBase : IExternalIdService
+    public abstract class ExternalIdServiceBase : EcoSpacePartWithTypeSystem, IExternalIdService
     {
         private const char Separator = '!';
-        private readonly IEcoTypeSystem m_TypeSystem;
 
-        protected ExternalIdServiceBase(IEcoTypeSystem typeSystem)
+        protected ExternalIdServiceBase(IEcoTypeSystem typeSystem) : base(typeSystem)
         {
-            if (typeSystem == null)
-                throw new ArgumentNullException("typeSystem");
-            m_TypeSystem = typeSystem;
-        }
-
-        protected IEcoTypeSystem TypeSystem
-        {
-            get { return m_TypeSystem; }
         }
 
         public IObjectRepresentationProvider ObjectRepresentationProvider { get; set; }
@@ -38,6 +30,30 @@ namespace Eco.Services.Impl
         public ICache Cache { get; set; }
 
         public IEcoServiceProvider ServiceProvider { get; set; }
+
+        public IPersistenceHandler PersistenceHandler { get; set; }
+
+        public IAsyncSupportService AsyncSupportService { get; set; }
+
+        /// <summary>
+        /// External ids are computed from the ids in the cache, which the cache serializes itself,
+        /// so the service writes no state of its own (and DoDeserialize reads none).
+        /// </summary>
+        public void Serialize(Stream target, EcoSpaceSerializationConfig config)
+        {
+            if (target == null)
+                throw new ArgumentNullException("target");
+        }
+
+        public override void CleanForFree()
+        {
+            ObjectRepresentationProvider = null;
+            Cache = null;
+            ServiceProvider = null;
+            PersistenceHandler = null;
+            AsyncSupportService = null;
+            base.CleanForFree();
+        }
 
         /// <summary>
         /// The class part of the external id of the object.

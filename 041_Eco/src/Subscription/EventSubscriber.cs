@@ -1,0 +1,75 @@
+using System;
+
+namespace Eco.Subscription
+{
+	/// <summary>
+	/// Turns received events into a .NET event: subscribe AsISubscriber to publishers and handle
+	/// Receive. CancelAllSubscriptions drops every subscription made so far at once, because the
+	/// adapter handed out is deactivated and the next AsISubscriber gives a new one.
+	/// </summary>
+	public sealed class EventSubscriber
+	{
+		private Adapter m_Adapter;
+
+		/// <summary>Raised for every event a publisher sends to AsISubscriber.</summary>
+		public event EventHandler Receive;
+
+		/// <summary>
+		/// The subscriber to hand to publishers. It holds this object by a weak reference, so
+		/// subscriptions do not keep it alive.
+		/// </summary>
+		public ISubscriber AsISubscriber
+		{
+			get
+			{
+				Adapter adapter = m_Adapter;
+				if (adapter == null)
+				{
+					adapter = new Adapter(this);
+					m_Adapter = adapter;
+				}
+				return adapter;
+			}
+		}
+
+		/// <summary>
+		/// Publishers that were given AsISubscriber stop sending to it and drop it.
+		/// </summary>
+		public void CancelAllSubscriptions()
+		{
+			Adapter adapter = m_Adapter;
+			m_Adapter = null;
+			if (adapter != null)
+				adapter.Deactivate();
+		}
+
+		/// <summary>
+		/// Cancels all subscriptions and removes the Receive handlers.
+		/// </summary>
+		public void CleanForFree()
+		{
+			CancelAllSubscriptions();
+			Receive = null;
+		}
+
+		private void DoReceive(object sender, EventArgs e)
+		{
+			EventHandler handler = Receive;
+			if (handler != null)
+				handler(sender, e);
+		}
+
+		private sealed class Adapter : SubscriberAdapterBase
+		{
+			public Adapter(EventSubscriber owner)
+				: base(owner)
+			{
+			}
+
+			protected override void DoReceive(object sender, EventArgs e, object actualSubscriber)
+			{
+				((EventSubscriber)actualSubscriber).DoReceive(sender, e);
+			}
+		}
+	}
+}

@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+
+namespace Eco.Handles.Design
+{
+	/// <summary>
+	/// The incidents collected by a validation run, in the order they were reported.
+	/// </summary>
+	public class ValidationReport
+	{
+		private readonly List<ValidationIncident> incidents = new List<ValidationIncident>();
+
+		public List<ValidationIncident> Incidents
+		{
+			get { return incidents; }
+		}
+	}
+}
