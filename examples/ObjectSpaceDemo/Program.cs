@@ -44,6 +44,8 @@ namespace ObjectSpaceDemo
       persistence.UpdateDatabaseWithList(space.GetEcoService<IDirtyListService>().AllDirtyObjects());
       Print("after UpdateDatabase", space);
       space.Active = false;
+
+      PersistenceDemo.Run();
       return 0;
     }
 

@@ -16,7 +16,8 @@ namespace Eco.Core.Tests
       var read = new ORMappingXmlReader().ReadMappingXml(xml);
 
       Assert.False(read.HasErrors, string.Join("\n", read.Messages));
-      Assert.Equal(xml.OuterXml, new ORMappingXmlGenerator().GenerateMappingXml(read).OuterXml);
+      // the generator lists hashed collections, whose order follows the (per process) string hashes
+      Assert.Equal(Elements(xml), Elements(new ORMappingXmlGenerator().GenerateMappingXml(read)));
       Assert.Equal("Car", ((SingleLinkDefinition)read.Classes["Person"].Features["Vehicle"]).OtherEnd.Name);
       TableDefinition person = read.Databases[""].Tables["Person"];
       Assert.Equal("ECO_ID,ECO_TYPE,Name,Vehicle", person.Columns.CommaList());
@@ -25,6 +26,21 @@ namespace Eco.Core.Tests
       Assert.Equal("Vehicle", person.Indices[1].Columns.CommaList());
       ForeignKeyDefinition fk = person.ForeignKeys["FK_Person_Vehicle"];
       Assert.Same(read.Databases[""].Tables["Car"].Columns["ECO_ID"], fk.ForeignColumns[0]);
+    }
+
+    static string Elements(XmlDocument xml) { return Canonical(xml.DocumentElement); }
+
+    static string Canonical(XmlNode node)
+    {
+      var children = new System.Collections.Generic.List<string>();
+      foreach (XmlNode child in node.ChildNodes)
+        children.Add(Canonical(child));
+      children.Sort(System.StringComparer.Ordinal);
+      var attributes = new System.Collections.Generic.List<string>();
+      if (node.Attributes != null)
+        foreach (XmlAttribute a in node.Attributes)
+          attributes.Add(a.Name + "=" + a.Value);
+      return node.Name + "[" + string.Join(" ", attributes) + "]{" + string.Join("", children) + node.Value + "}";
     }
 
     [Fact]

@@ -93,6 +93,26 @@ namespace Eco.Core.Tests
       Assert.Contains(car.AsIObject(), Dirty().Cast<IObject>());
     }
 
+    [Fact]
+    public void SerializedSpaceComesBackWithItsUnsavedObjects()
+    {
+      var ann = new Person(space) { Name = "Ann" };
+      new Car(space) { Plate = "AB-1", Owner = ann };
+      var stream = new System.IO.MemoryStream();
+      space.Serialize(stream);
+
+      var copy = new DemoEcoSpace();
+      stream.Position = 0;
+      copy.Deserialize(stream);
+      Assert.True(copy.Active);
+      Car car = copy.GetEcoService<IExtentService>().AllInstances<Car>().Single();
+      Assert.Equal("Ann", car.Owner.Name);
+      Assert.Equal(2, copy.GetEcoService<IDirtyListService>().AllDirtyObjects().Count);
+      copy.GetEcoService<IPersistenceService>().UpdateDatabaseWithList(copy.GetEcoService<IDirtyListService>().AllDirtyObjects());
+      copy.Active = false;
+      Assert.Throws<ArgumentException>(() => copy.Deserialize(new System.IO.MemoryStream()));
+    }
+
     [UmlElement("Package")]
     [UmlMetaAttribute("ownedElement", typeof(Clash))]
     public abstract class BadPackage { }

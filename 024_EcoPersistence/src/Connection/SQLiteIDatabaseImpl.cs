@@ -4,11 +4,9 @@ using System.Data;
 using System.Data.Common;
 using System.Diagnostics.CodeAnalysis;
 using Eco.Persistence.Configuration;
-using Eco.ObjectSpace;
 using Eco.Persistence.Default;
 using Eco.Persistence.SQLite;
 using Eco.Support;
-using Eco.UpgradeHandling;
 
 namespace Eco.Persistence.Connection {
     /// <summary>

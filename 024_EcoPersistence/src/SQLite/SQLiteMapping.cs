@@ -3,6 +3,7 @@ using System.Data;
 using Eco.Persistence;
 using Eco.Persistence.Default;
 using Eco.Persistence.Configuration;
+using Eco.Persistence.Connection;
 
 namespace Eco.Persistence.SQLite {
     /// <summary>

@@ -76,16 +76,16 @@ namespace Eco.Framework
 		}
 
 		/// <summary>
-		/// Reads the state of the part from the stream written when the EcoSpace was serialized;
-		/// afterwards the part counts as active, as the deserialized space does.
+		/// Reads the state of the part from the stream written when the EcoSpace was serialized. The
+		/// part counts as active from the start, as the deserialized space does, so reading may use it.
 		/// </summary>
 		public void Deserialize(Stream source)
 		{
 			if (source == null)
 				throw new ArgumentNullException("source");
 			BinaryReader reader = new BinaryReader(source);
-			DoDeserialize(source, reader);
 			m_State = EcoSpacePartState.Active;
+			DoDeserialize(source, reader);
 		}
 
 		/// <summary>

@@ -13,15 +13,6 @@ namespace Eco.Cache
     {
         private ICache m_NextCache;
 
-        public ChainedCacheBase()
-        {
-        }
-
-        public ChainedCacheBase(ICache nextCache)
-        {
-            m_NextCache = nextCache;
-        }
-
         /// <summary>
         /// The cache the calls are passed to.
         /// </summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Eco.Cache;
 using Eco.DataRepresentation;
 using Eco.Internal.CoreGate;
+using Eco.ObjectRepresentation;
 using Eco.UmlRt;
 
 namespace Eco.Framework.DefaultImpl
@@ -58,6 +59,17 @@ namespace Eco.Framework.DefaultImpl
         {
             if (value is ObjectContents.NullValue)
                 value = null;
+            // A datablock holds enum values as DynamicEnumString; the cache holds the enum value.
+            DynamicEnumString enumString = value as DynamicEnumString;
+            if (enumString != null)
+            {
+                Type enumType = attribute.Type_.ObjectType;
+                enumType = Nullable.GetUnderlyingType(enumType) ?? enumType;
+                if (enumType != null && enumType.IsEnum)
+                    value = Enum.IsDefined(enumType, enumString.ToString())
+                        ? Enum.Parse(enumType, enumString.ToString())
+                        : Enum.ToObject(enumType, enumString.EnumOrd);
+            }
             Apply(locator, attribute, value);
         }
 

@@ -113,8 +113,9 @@ namespace Eco.Framework.DefaultImpl
 
         private static int[] MemberIds(IStructuralFeature[] members)
         {
+            // An empty list asks the mapper for all members.
             if (members == null)
-                return null;
+                return new int[0];
             int[] result = new int[members.Length];
             for (int i = 0; i < members.Length; i++)
                 result[i] = members[i].IndexInAllStructuralFeatures;
@@ -243,8 +244,9 @@ namespace Eco.Framework.DefaultImpl
                 foreach (IStructuralFeature feature in StoredMembers(locator))
                 {
                     IAssociationEnd end = feature as IAssociationEnd;
-                    // Multi links are stored at the other end (the single end of the association).
-                    if (end != null && !end.Multiplicity.IsSingle)
+                    // A multi link whose other end is single is stored at that end; links of
+                    // many-to-many associations are sent from both ends.
+                    if (end != null && !end.Multiplicity.IsSingle && end.OppositeEnd != null && end.OppositeEnd.Multiplicity.IsSingle)
                         continue;
                     if (UpdateWholeObjects || existence == ExistenceState.Created ||
                         Cache.GetMemberPersistenceState(locator, feature) == PersistenceState.Modified)

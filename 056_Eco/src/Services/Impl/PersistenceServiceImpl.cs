@@ -78,7 +78,8 @@ namespace Eco.Services.Impl
             int last = Math.Min(toIndex, objects.Count - 1);
             for (int i = Math.Max(0, fromIndex); i <= last; i++)
             {
-                Locator locator = LocatorOf(objects[i]);
+                // InternalGet: the indexer would fetch the page again and come back here
+                Locator locator = LocatorOf(objects.InternalGet(i));
                 if (locator != null)
                     result.Add(locator);
             }

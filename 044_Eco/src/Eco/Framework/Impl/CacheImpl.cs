@@ -331,20 +331,6 @@ namespace Eco.Framework.Impl
                 m_CurrentExtents.Add(umlClass);
         }
 
-        /// <summary>
-        /// True after SetExtentCurrent for the class or a superclass of it.
-        /// </summary>
-        public bool IsExtentCurrent(IClass umlClass)
-        {
-            lock (m_Lock)
-            {
-                for (IClass c = umlClass; c != null; c = c.SuperClass)
-                    if (m_CurrentExtents.Contains(c))
-                        return true;
-            }
-            return false;
-        }
-
         public void ApplyTranslationList(IdTranslationList translationList)
         {
             if (translationList == null)

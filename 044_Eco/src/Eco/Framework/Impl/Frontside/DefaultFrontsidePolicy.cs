@@ -398,6 +398,7 @@ namespace Eco.Framework.Impl.Frontside
         private List<Locator> GetLinked(Locator locator, IAssociationEnd end)
         {
             List<Locator> result = new List<Locator>();
+            EnsureFetched(locator, end);
             object value = Cache.GetCurrentValue(locator, end);
             if (end.Multiplicity.IsSingle)
             {
@@ -413,6 +414,7 @@ namespace Eco.Framework.Impl.Frontside
 
         private IList<Locator> GetList(Locator locator, IAssociationEnd end)
         {
+            EnsureFetched(locator, end);
             return Cache.GetCurrentValue(locator, end) as IList<Locator> ?? new List<Locator>();
         }
 
@@ -422,6 +424,8 @@ namespace Eco.Framework.Impl.Frontside
         /// </summary>
         internal void SetSingleLink(Locator owner, IAssociationEnd end, Locator target)
         {
+            // a stored link not read yet is fetched, so that the old target loses its link too
+            EnsureFetched(owner, end);
             Locator old = Cache.GetCurrentValue(owner, end) as Locator;
             if (old == target)
                 return;
@@ -488,6 +492,7 @@ namespace Eco.Framework.Impl.Frontside
                 return;
             if (opposite.Multiplicity.IsSingle)
             {
+                EnsureFetched(target, opposite);
                 if (Cache.GetCurrentValue(target, opposite) == owner)
                     Cache.SetCurrentValue(target, opposite, null);
             }
@@ -513,6 +518,7 @@ namespace Eco.Framework.Impl.Frontside
                 return;
             if (opposite.Multiplicity.IsSingle)
             {
+                EnsureFetched(target, opposite);
                 Locator previousOwner = Cache.GetCurrentValue(target, opposite) as Locator;
                 if (previousOwner == owner)
                     return;
@@ -522,6 +528,7 @@ namespace Eco.Framework.Impl.Frontside
                         DeleteLinkObjects(previousOwner, end, target);
                     if (end.Multiplicity.IsSingle)
                     {
+                        EnsureFetched(previousOwner, end);
                         if (Cache.GetCurrentValue(previousOwner, end) == target)
                             Cache.SetCurrentValue(previousOwner, end, null);
                     }

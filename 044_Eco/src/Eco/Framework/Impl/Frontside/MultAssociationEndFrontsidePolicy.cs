@@ -4,35 +4,23 @@ using Eco.UmlRt;
 namespace Eco.Framework.Impl.Frontside
 {
     /// <summary>
-    /// How the front side shows an association end with many links: the end and the factory of
-    /// the adapter (the list object) made for it per object.
+    /// How the front side shows an association end with many links; an
+    /// <see cref="IFrontsideAdapterFactory"/> makes the adapter of such an end per object.
     /// </summary>
     public class MultAssociationEndFrontsidePolicy
     {
         private readonly IAssociationEnd m_AssociationEnd;
-        private readonly IFrontsideAdapterFactory m_AdapterFactory;
 
-        public MultAssociationEndFrontsidePolicy(IAssociationEnd associationEnd, IFrontsideAdapterFactory adapterFactory)
+        public MultAssociationEndFrontsidePolicy(IAssociationEnd associationEnd)
         {
             if (associationEnd == null)
                 throw new ArgumentNullException("associationEnd");
             m_AssociationEnd = associationEnd;
-            m_AdapterFactory = adapterFactory;
         }
 
         public IAssociationEnd AssociationEnd
         {
             get { return m_AssociationEnd; }
-        }
-
-        /// <summary>
-        /// Makes the adapter of the end for the object of the locator.
-        /// </summary>
-        public object MakeAdapter(DefaultFrontsideLocator locator)
-        {
-            if (m_AdapterFactory == null)
-                return locator.AsIObject().Properties[m_AssociationEnd];
-            return m_AdapterFactory.Make(locator, this);
         }
     }
 }
