@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Eco.Core.Tests
 {
-  public class PersistenceTests : IDisposable
+  public partial class PersistenceTests : IDisposable
   {
     readonly string directory = Path.Combine(Path.GetTempPath(), "eco-persistence-" + Guid.NewGuid().ToString("N"));
 

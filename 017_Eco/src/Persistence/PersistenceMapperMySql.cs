@@ -85,9 +85,9 @@ namespace Eco.Persistence
         {
             if (!attributeMappersRegistered)
             {
-                DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.MySql, "System.Byte[]", typeof(Eco.Persistence.MySql.MysClient.ByteArrayAsBlob)));
-                DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.MySql, "StringAsText", typeof(Eco.Persistence.MySql.MysClient.StringAsLongText)));
-                DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.MySql, "System.Int64", typeof(Eco.Persistence.MySql.MysClient.Int64AsBigInt)));
+                DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DatabaseEngineInitializer.mysql, "System.Byte[]", typeof(Eco.Persistence.MySql.MysClient.ByteArrayAsBlob)));
+                DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DatabaseEngineInitializer.mysql, "StringAsText", typeof(Eco.Persistence.MySql.MysClient.StringAsLongText)));
+                DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DatabaseEngineInitializer.mysql, "System.Int64", typeof(Eco.Persistence.MySql.MysClient.Int64AsBigInt)));
 
 
                 // The unicode mappers are registered for the MySqlUnicode engine only, so plain

@@ -67,5 +67,10 @@ namespace Eco.Persistence.Configuration
         SQLite = 0x1000000000000,
         VistaDB = 0x2000000000000,
         PostgreSQL = 0x4000000000000,
+        /// <summary>
+        /// Keys only the MySQL unicode string mappers (StringAsUnicode, StringAsUnicodeText) that
+        /// PersistenceMapperMySql registers; DatabaseEngineInitializer has no preset for it.
+        /// </summary>
+        MySqlUnicode = 0x8000000000000,
     }
 }
