@@ -1,5 +1,5 @@
 // A small model written as attributed classes, the way model code for an EcoSpace looks:
-// Person (Name, FavouriteColour) owns 0..* Cars; Car (Plate) has 0..1 Owner.
+// Person (Name, FavouriteColour, CarCount derived by OCL) owns 0..* Cars; Car (Plate) has 0..1 Owner.
 using System;
 using System.ComponentModel;
 using Eco.ObjectImplementation;
@@ -85,6 +85,15 @@ namespace ObjectSpaceDemo
     public IEcoList<Car> Cars
     {
       get { return (IEcoList<Car>)eco_Content.get_MemberByIndex_OfflineAware(2, typeof(IEcoList<Car>)); }
+    }
+
+    /// <summary>Derived by OCL: recomputed when the person's cars change.</summary>
+    [UmlElement(Index = 3)]
+    [UmlTaggedValue("derived", "True")]
+    [UmlTaggedValue("Eco.DerivationOCL", "Cars->size")]
+    public int CarCount
+    {
+      get { return (int)eco_Content.get_MemberByIndex_OfflineAware(3, typeof(int)); }
     }
   }
 

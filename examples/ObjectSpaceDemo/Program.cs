@@ -39,6 +39,8 @@ namespace ObjectSpaceDemo
       car1.AsIObject().Delete();
       Print("after deleting AB-123", space);
 
+      RunOcl(space, bob);
+
       // With no persistence mapper an update only makes the objects current.
       IPersistenceService persistence = space.GetEcoService<IPersistenceService>();
       persistence.UpdateDatabaseWithList(space.GetEcoService<IDirtyListService>().AllDirtyObjects());
@@ -47,6 +49,52 @@ namespace ObjectSpaceDemo
 
       PersistenceDemo.Run();
       return 0;
+    }
+
+    /// <summary>
+    /// Evaluates OCL queries over the objects, runs an action that changes them, and shows the
+    /// OCL-derived CarCount following a change of the links.
+    /// </summary>
+    static void RunOcl(DemoEcoSpace space, Person bob)
+    {
+      Console.WriteLine("== OCL");
+      IOclService ocl = space.GetEcoService<IOclService>();
+      foreach (string expression in new[] {
+        "Person.allInstances->select(p | p.Cars->size > 0)->collect(Name)",
+        "Car.allInstances->size",
+        "Person.allInstances->orderBy(Name)->collect(p | p.Name + ': ' + p.CarCount.asString)",
+        "Car.allInstances->exists(c | c.Owner.isNull)" })
+        Console.WriteLine("  {0}\n    = {1}", expression, Show(ocl.Evaluate(expression)));
+      Console.WriteLine("  on Bob: Cars.Plate = {0}", Show(ocl.Evaluate(bob.AsIObject(), "Cars.Plate")));
+
+      IActionLanguageService actions = space.GetEcoService<IActionLanguageService>();
+      string action = "self.Name := self.Name + ' Smith'; Car.Create.Plate := 'EF-789'";
+      actions.Execute(bob.AsIObject(), action);
+      Console.WriteLine("  action on Bob: {0}", action);
+      Console.WriteLine("    Bob is now called {0}; plates: {1}", bob.Name, Show(ocl.Evaluate("Car.allInstances.Plate")));
+      Console.WriteLine("  Bob.CarCount = {0}", bob.CarCount);
+      actions.Execute(bob.AsIObject(), "self.Cars->add(Car.allInstances->select(c | c.Plate = 'EF-789')->first)");
+      Console.WriteLine("  after linking EF-789 to Bob: Bob.CarCount = {0}", bob.CarCount);
+    }
+
+    static string Show(IElement element)
+    {
+      if (element == null)
+        return "null";
+      IElementCollection list = element as IElementCollection;
+      if (list != null)
+      {
+        var parts = new System.Collections.Generic.List<string>();
+        for (int i = 0; i < list.Count; i++)
+          parts.Add(Show(list[i]));
+        return "[" + string.Join(", ", parts) + "]";
+      }
+      object value = element.AsObject;
+      if (value is Person)
+        return "Person " + ((Person)value).Name;
+      if (value is Car)
+        return "Car " + ((Car)value).Plate;
+      return value == null ? "null" : value.ToString();
     }
 
     static void Print(string title, DemoEcoSpace space)

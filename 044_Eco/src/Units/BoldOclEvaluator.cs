@@ -39,7 +39,7 @@ namespace Units
                         Result = string.Compare(((IObject)((IEcoObject)elem1).AsIObject()).DefaultStringRepresentation, ((IObject)((IEcoObject)elem2).AsIObject()).DefaultStringRepresentation);
                     else
                     {
-                        throw new EBoldOCLError(string.Format(CultureInfo.CurrentCulture, BoldOclConst.sIComparableNotImplemented, elem1.GetType().ToString()));
+                        throw new EBoldOCLError(string.Format(CultureInfo.CurrentCulture, BoldOclConst.Units.BoldOclConst.sIComparableNotImplemented, elem1.GetType().ToString()));
                     }
                 }
                 else
@@ -93,7 +93,7 @@ namespace Units
             // move to the result
             
             for (int I = 0; I < Count; I++)
-                BoldResult.Add(SortList[I].SortObj, true);
+                BoldResult.Add(SortList[I].SortObj);
         }
 	}
 }

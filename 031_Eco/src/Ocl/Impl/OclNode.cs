@@ -1,4 +1,5 @@
 using Eco.ObjectRepresentation;
+using Eco.Ocl.Support;
 
 namespace Eco.Ocl.Impl
 {
@@ -6,7 +7,7 @@ namespace Eco.Ocl.Impl
 	/// Base of the nodes of a parsed OCL expression. After evaluation a node holds its value as
 	/// an element, either one made for the node (owned; the node may change it) or one that
 	/// belongs elsewhere, such as a member of an object (referenced; changing it changes the
-	/// object).
+	/// object). The type check gives every node its OclType before evaluation.
 	/// </summary>
 	public abstract class OclNode
 	{
@@ -31,12 +32,46 @@ namespace Eco.Ocl.Impl
 		}
 
 		/// <summary>
+		/// The static type of the node's value, set by the type check.
+		/// </summary>
+		public IOclType OclType { get; set; }
+
+		/// <summary>
+		/// Offset of the node's text in the expression, for error messages.
+		/// </summary>
+		public int Position { get; set; }
+
+		/// <summary>
+		/// True when a change of the value changes what the expression reaches (for example an
+		/// object link that is navigated further), so it is subscribed with the resubscribe
+		/// subscriber.
+		/// </summary>
+		public bool Resubscribe { get; set; }
+
+		/// <summary>
+		/// True while Element is a blank value the evaluator put in for an argument that was not
+		/// evaluated; the evaluator removes it after the operation ran.
+		/// </summary>
+		public bool HastemporaryDummyValue { get; set; }
+
+		/// <summary>
+		/// True for nodes that name a type rather than compute a value.
+		/// </summary>
+		public virtual bool IsTypeNode
+		{
+			get { return false; }
+		}
+
+		/// <summary>
 		/// Sets a value made for this node.
 		/// </summary>
 		public void SetOwnedElement(IElement element)
 		{
+			IElement old = m_Element;
 			m_Element = element;
 			m_OwnsValue = element != null;
+			if (!ReferenceEquals(old, element))
+				ElementChanged();
 		}
 
 		/// <summary>
@@ -44,8 +79,23 @@ namespace Eco.Ocl.Impl
 		/// </summary>
 		public void SetReferenceElement(IElement element)
 		{
+			IElement old = m_Element;
 			m_Element = element;
 			m_OwnsValue = false;
+			if (!ReferenceEquals(old, element))
+				ElementChanged();
 		}
+
+		/// <summary>
+		/// Called when Element is set to another element.
+		/// </summary>
+		protected virtual void ElementChanged()
+		{
+		}
+
+		/// <summary>
+		/// Calls the visit method of the node's own class on the visitor.
+		/// </summary>
+		public abstract void AcceptVisitor(OclVisitor visitor);
 	}
 }

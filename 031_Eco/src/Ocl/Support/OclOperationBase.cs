@@ -18,6 +18,7 @@ namespace Eco.Ocl.Support
 		private IOclType m_ResultType;
 		private bool m_IsDotNotation = true;
 		private bool m_IsPostFix = true;
+		private OclResultTypeDeduceMethod? m_DeduceMethod;
 
 		/// <summary>
 		/// The services the operation works with; set by Initialize.
@@ -39,6 +40,14 @@ namespace Eco.Ocl.Support
 				throw new InvalidOperationException(GetType().Name + " is already initialized");
 			m_Support = support;
 			Init();
+		}
+
+		/// <summary>
+		/// True once Initialize has given the operation its support.
+		/// </summary>
+		public bool IsInitialized
+		{
+			get { return m_Support != null; }
 		}
 
 		/// <summary>
@@ -65,6 +74,16 @@ namespace Eco.Ocl.Support
 			m_IsDotNotation = m_FormalParameters.Length == 0 || m_FormalParameters[0] == null || !m_FormalParameters[0].IsListType();
 		}
 
+		/// <summary>
+		/// Declares a signature whose result type is worked out, when an expression is type
+		/// checked, from the argument types as deduceMethod says (see CalculateReturnType).
+		/// </summary>
+		protected void InternalInit(string name, IOclType[] formalParameters, OclResultTypeDeduceMethod deduceMethod)
+		{
+			InternalInit(name, formalParameters, (IOclType)null);
+			m_DeduceMethod = deduceMethod;
+		}
+
 		public string Name
 		{
 			get { return m_Name; }
@@ -88,6 +107,38 @@ namespace Eco.Ocl.Support
 		public IOclType ResultType
 		{
 			get { return m_ResultType; }
+		}
+
+		/// <summary>
+		/// The result type of a call with the given (type checked, not yet evaluated) arguments;
+		/// asked by the type check when ResultType is null. By default ResultType.
+		/// </summary>
+		public virtual IOclType CalculateReturnType(IOclOperationParameters oclParameters)
+		{
+			if (m_ResultType != null || !m_DeduceMethod.HasValue || oclParameters == null)
+				return m_ResultType;
+			switch (m_DeduceMethod.Value)
+			{
+				case OclResultTypeDeduceMethod.SameAsSource:
+					return TypeOfValue(oclParameters, 0);
+				case OclResultTypeDeduceMethod.SameAsListElementOfSource:
+					{
+						IOclType source = TypeOfValue(oclParameters, 0);
+						return source != null && source.IsListType() ? source.ElementType : source;
+					}
+				case OclResultTypeDeduceMethod.SameAsArg2:
+					return TypeOfValue(oclParameters, 1);
+				default:
+					return null;
+			}
+		}
+
+		private static IOclType TypeOfValue(IOclOperationParameters oclParameters, int index)
+		{
+			OclNode[] values = oclParameters.Values;
+			if (values == null || index >= values.Length || values[index] == null)
+				return null;
+			return values[index].OclType;
 		}
 
 		public bool IsDotNotation

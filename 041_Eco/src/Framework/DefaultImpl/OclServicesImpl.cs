@@ -28,6 +28,9 @@ namespace Eco.Framework.DefaultImpl
                 throw new ArgumentNullException("serviceProvider");
             m_Support = new OclSupport(typeSystem);
             m_Support.ServiceProvider = serviceProvider;
+            m_OclService = new OclServiceImpl(m_Support);
+            m_ActionLanguageService = new ActionServiceImpl(m_Support);
+            m_OclPsService = new OclPsServiceImpl(m_Support);
         }
 
         public IOclService OclService

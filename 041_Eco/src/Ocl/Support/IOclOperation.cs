@@ -50,5 +50,11 @@ namespace Eco.Ocl.Support
         /// Person.allInstances.
         /// </summary>
         bool IsTypeOperation { get; }
+
+        /// <summary>
+        /// Computes the result from the argument nodes in oclParameters.Values and sets it on
+        /// oclParameters.Result.
+        /// </summary>
+        void Evaluate(IOclOperationParameters oclParameters);
     }
 }

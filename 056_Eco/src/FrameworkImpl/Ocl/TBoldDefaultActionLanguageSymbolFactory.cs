@@ -1,10 +1,6 @@
 using Eco.Ocl.Support;
-using Eco.Ocl.Operations;
-using Eco.Expressions;
 using Eco.Ocl;
 using Eco.UmlRt;
-using Eco.Ocl.Values;
-using Eco.UmlRt.Ocl;
 using Eco.Services;
 
 namespace Eco.FrameworkImpl.Ocl

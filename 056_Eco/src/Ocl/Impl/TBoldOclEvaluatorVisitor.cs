@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using Eco.FrameworkImpl.Ocl;
-using Eco.ModelAccess.Representation;
 using Eco.ObjectRepresentation;
 using Eco.ObjectRepresentation.Impl;
 using Eco.Ocl.Impl;
@@ -333,7 +332,7 @@ namespace Eco.Ocl.Impl
                             }
                             valuelist[N.Args.Count() - 1] = groupHits[element];
                             valueElement = new TupleImpl(fHelp.VariableFactory, tupletype, valuelist, false, false);
-                            N.Element.AsCollection.Add(valueElement);
+                            N.Element.GetAsCollection().Add(valueElement);
 
                         }
                     }
@@ -419,14 +418,14 @@ namespace Eco.Ocl.Impl
                             bughuntErrorPos = 5000;
                             N.Args[j].AcceptVisitor(this);
 
-                            direction = OclSortDirection.OclLowHigh;
+                            direction = OclSortDirection.ascending;
                             if (N.IteratorSpecifier == TBoldOCLIteratorSpecifier.OclOrderBy) 
                             {
-                                direction = OclSortDirection.OclLowHigh;
+                                direction = OclSortDirection.ascending;
                             }
                             else if (N.IteratorSpecifier == TBoldOCLIteratorSpecifier.OclOrderDescending)
                             {
-                                direction = OclSortDirection.OclHighLow;
+                                direction = OclSortDirection.descending;
                             }
                             else if (N.IteratorSpecifier == TBoldOCLIteratorSpecifier.OclOrderGeneric)
                             {
@@ -440,7 +439,7 @@ namespace Eco.Ocl.Impl
                                 }
                                 else
                                 {
-                                    direction = OclSortDirection.OclLowHigh;
+                                    direction = OclSortDirection.ascending;
                                 }
                             }
                             bughuntErrorPos = 7000;
@@ -542,7 +541,7 @@ namespace Eco.Ocl.Impl
         /// </summary>
         public IElementCollection VisitTBoldOclMember_retrieveMultiLink(TBoldOclMember N, IElementCollection elementList)
         {
-            if ((elementList is IObjectList) && (elementList.Count > 0) && !(N.MemberMeta.IsDerived))  ((elementList as IObjectList).EnsureRelatedObjects(N.MemberName));
+            if ((elementList is IObjectList) && (elementList.Count > 0) && !(N.MemberMeta.IsDerived))  (elementList as IObjectList).EnsureRelatedObjects(N.MemberName);
             IElementCollection col2; 
             IElementCollection Result = (IElementCollection)fHelp.CreateNewVariable(N.OclType);
             if (N.Qualifier != null)
@@ -592,7 +591,7 @@ namespace Eco.Ocl.Impl
         /// </summary>
         public IElementCollection VisitTBoldOclMember_RetrieveSingleLink(TBoldOclMember N, IElementCollection elementList)
         {
-            if ((elementList is IObjectList) && (elementList.Count > 0) && !(N.MemberMeta.IsDerived)) ((elementList as IObjectList).EnsureRelatedObjects(N.MemberName));
+            if ((elementList is IObjectList) && (elementList.Count > 0) && !(N.MemberMeta.IsDerived)) (elementList as IObjectList).EnsureRelatedObjects(N.MemberName);
             IElementCollection Result = (IElementCollection)fHelp.CreateNewVariable(N.OclType);
             if (elementList != null)
                 foreach (IElement e in elementList)
@@ -618,8 +617,8 @@ namespace Eco.Ocl.Impl
             N.MemberOf.AcceptVisitor(this);
             memberType = N.MemberOf.OclType;
             if (memberType.HasUmlType() &&
-                ((((IModelElement) memberType.UMLType).ClassifierType == ClassifierType.Class) ||
-                 (((IModelElement) memberType.UMLType).ClassifierType == ClassifierType.AssociationClass)))
+                ((((IClassifier) memberType.UMLType).ClassifierType == ClassifierType.Class) ||
+                 (((IClassifier) memberType.UMLType).ClassifierType == ClassifierType.AssociationClass)))
             {
                 IObject memberObject = null;
                 if (N.MemberOf.Element != null)

@@ -4,18 +4,11 @@ namespace Eco.FrameworkImpl.Ocl
 {
 	using System;
 	using System.Collections;
-	using Eco.Gui;
-	using Eco.Gui.Visual;
 	using Eco.ObjectRepresentation;
-	using Eco.ObjectSpaceImplementation;
 	using Eco.Services;
 	using Eco.UmlRt;
-	using Eco.FrameworkImpl.Helpers;
 	using Eco.Ocl;
-	using Eco.Ocl.Parser;
 	using Eco.Services;
-	using Eco.Services.Helpers;
-	using Eco.Services.OclGeneratedConnector;
 	using Eco.Ocl.Support;
 
 	using Eco.UmlRt;

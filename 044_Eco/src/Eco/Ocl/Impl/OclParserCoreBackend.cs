@@ -11,7 +11,6 @@ using Eco.Ocl.Support;
 using Eco.Support;
 using Eco.FrameworkImpl;
 using Eco.FrameworkImpl.Ocl;
-using Eco.ModelFile;
 
 namespace Eco.Ocl.Impl
 {

@@ -8,7 +8,7 @@ namespace Eco.Framework.Impl.Frontside
     /// <summary>
     /// An association end with at most one object. Setting it also sets the other end.
     /// </summary>
-    public sealed class SingleLinkPropertyImpl : PropertyImpl
+    public sealed class SingleLinkPropertyImpl : PropertyImpl, IObjectReference
     {
         internal SingleLinkPropertyImpl(ObjectContentImpl owner, IStructuralFeature feature) : base(owner, feature)
         {
@@ -87,6 +87,95 @@ namespace Eco.Framework.Impl.Frontside
                 Locator target = Cache.GetCurrentValue(Locator, StructuralFeature) as Locator;
                 return target == null ? null : Policy.IObjectForLocator(target);
             }
+        }
+
+        // As an object reference (OCL navigates through it): the members of the linked object;
+        // Count is 0 for an empty link.
+
+        public IObjectInstance ObjectInstance
+        {
+            get { return Target; }
+        }
+
+        IObjectInstance IEcoObject.AsIObject()
+        {
+            return Target;
+        }
+
+        public int Count
+        {
+            get { return Target == null ? 0 : 1; }
+        }
+
+        public IClass UmlClass
+        {
+            get
+            {
+                IObjectInstance target = Target;
+                return target != null ? target.UmlClass : (IClass)StructuralFeature.Type_;
+            }
+        }
+
+        public IPropertyCollection Properties
+        {
+            get { return EnsuredTarget().Properties; }
+        }
+
+        public string DefaultStringRepresentation
+        {
+            get
+            {
+                IObjectInstance target = Target;
+                return target == null ? string.Empty : target.DefaultStringRepresentation;
+            }
+        }
+
+        public bool Deleted
+        {
+            get
+            {
+                IObjectInstance target = Target;
+                return target != null && target.Deleted;
+            }
+        }
+
+        public bool IsDeletable
+        {
+            get
+            {
+                IObjectInstance target = Target;
+                return target != null && target.IsDeletable;
+            }
+        }
+
+        public void Delete()
+        {
+            EnsuredTarget().Delete();
+        }
+
+        /// <summary>
+        /// A list of the linked object; empty for an empty link.
+        /// </summary>
+        public IObjectList GetAsList()
+        {
+            IObjectList result = Policy.VariableFactory.CreateTypedObjectList((IClass)StructuralFeature.Type_, false);
+            IObjectInstance target = Target;
+            if (target != null)
+                result.Add(target);
+            return result;
+        }
+
+        public override IElementCollection GetAsCollection()
+        {
+            return GetAsList();
+        }
+
+        private IObjectInstance EnsuredTarget()
+        {
+            IObjectInstance target = Target;
+            if (target == null)
+                throw new InvalidOperationException(StructuralFeature.Name + " links no object");
+            return target;
         }
 
         public override bool IsEqual(IElement element)

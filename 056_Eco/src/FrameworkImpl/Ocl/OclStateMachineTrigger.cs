@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using Eco.ObjectRepresentation;
+using Eco.Ocl.Impl;
+using Eco.Ocl.Support;
+using Eco.Services;
+using Eco.Subscription;
+using Eco.UmlRt;
+
+namespace Eco.FrameworkImpl.Ocl
+{
+	/// <summary>
+	/// x.Trigger(name): fires the state machine trigger of that name on x when the state machine allows
+	/// it; true when it fired.
+	/// </summary>
+	public class OclStateMachineTrigger : OclOperationBase
+	{
+		protected override void Init()
+		{
+			InternalInit("Trigger", new IOclType[] { Support.ObjectType, Support.StringType }, Support.BooleanType);
+			NameOfParameters = new string[] { "", "triggerName" };
+			ModifiesSource = true;
+		}
+
+		public override void Evaluate(IOclOperationParameters oclParameters)
+		{
+			OclValueHelper.EnsureSideEffectsAllowed(Support, oclParameters, Name);
+			IObject obj = OclValueHelper.SourceObject(oclParameters.Values[0], oclParameters, Name);
+			IObjectStateMachine stateMachine = obj.ObjectInstance.StateMachine;
+			if (stateMachine == null)
+				throw OclValueHelper.Error(oclParameters, "The object has no state machine");
+			string triggerName = OclValueHelper.Value(oclParameters.Values[1]) as string;
+			ITrigger trigger = null;
+			foreach (ITrigger candidate in stateMachine.GetTriggers())
+			{
+				IModelElement named = candidate as IModelElement;
+				if (named != null && string.Equals(named.Name, triggerName, StringComparison.OrdinalIgnoreCase))
+					trigger = candidate;
+			}
+			if (trigger == null)
+				throw OclValueHelper.Error(oclParameters, "The state machine has no trigger " + triggerName);
+			bool fire = stateMachine.CanTrigger(trigger, new IElement[0], null, null);
+			if (fire)
+				obj.ObjectInstance.Invoke(((IModelElement)trigger).Name);
+			Support.MakeNewBoolean(oclParameters.Result, fire);
+		}
+	}
+}

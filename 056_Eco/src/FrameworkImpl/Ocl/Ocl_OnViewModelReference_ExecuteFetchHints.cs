@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using Eco.ObjectRepresentation;
+using Eco.Ocl.Impl;
+using Eco.Ocl.Support;
+using Eco.Services;
+using Eco.Subscription;
+using Eco.UmlRt;
+
+namespace Eco.FrameworkImpl.Ocl
+{
+	/// <summary>
+	/// selfVM.ExecuteFetchHints(objects): loads, in one go, what the fetch hints of the view model say
+	/// the objects need; the result is selfVM.
+	/// </summary>
+	public class Ocl_OnViewModelReference_ExecuteFetchHints : OclOperationBase
+	{
+		protected override void Init()
+		{
+			InternalInit("ExecuteFetchHints", new IOclType[] { Support.ViewModelReferenceType, Support.GetOclTypeFor(Support.TypeSystem.PredefinedTypes.RootClassType.CollectionType) }, OclResultTypeDeduceMethod.SameAsSource);
+			NameOfParameters = new string[] { "", "objects" };
+		}
+
+		public override void Evaluate(IOclOperationParameters oclParameters)
+		{
+			IElement sourcevalue = oclParameters.Values[0].Element;
+			object raw = sourcevalue == null ? null : sourcevalue.AsObject;
+			if (!(raw is ViewModelReferenceType))
+				throw OclValueHelper.Error(oclParameters, Name + " needs a view model reference (selfVM)");
+			ViewModelReferenceType vmref = (ViewModelReferenceType)raw;
+			IViewModelReferenceService service = OclValueHelper.Service<IViewModelReferenceService>(Support, oclParameters);
+			service.ExecuteFetchHints(vmref, oclParameters.Values[1].Element as IObjectList);
+			oclParameters.Result.SetReferenceElement(sourcevalue);
+		}
+	}
+}

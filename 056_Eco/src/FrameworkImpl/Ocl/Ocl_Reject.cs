@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using Eco.ObjectRepresentation;
+using Eco.Ocl.Impl;
+using Eco.Ocl.Support;
+using Eco.Services;
+using Eco.Subscription;
+using Eco.UmlRt;
+
+namespace Eco.FrameworkImpl.Ocl
+{
+	/// <summary>
+	/// list->reject(x | condition): the elements for which the condition is not true, in their order.
+	/// </summary>
+	public class Ocl_Reject : OclOperationBase
+	{
+		protected override void Init()
+		{
+			InternalInit("reject", new IOclType[] { Support.GetOclTypeFor(Support.TypeSystem.PredefinedTypes.RootClassType.CollectionType), Support.BooleanType }, OclResultTypeDeduceMethod.SameAsSource);
+		}
+
+		public override void Evaluate(IOclOperationParameters oclParameters)
+		{
+			if (!Support.GetAsBoolean(oclParameters.Values[1]))
+				((IElementCollection)oclParameters.Result.Element).Add(oclParameters.Values[0].Element);
+		}
+	}
+}

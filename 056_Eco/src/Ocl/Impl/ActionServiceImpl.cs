@@ -1,0 +1,80 @@
+using Eco.FrameworkImpl.Ocl;
+using Eco.ObjectRepresentation;
+using Eco.Services;
+using Eco.UmlRt;
+
+namespace Eco.Ocl.Impl
+{
+	/// <summary>
+	/// Runs action language expressions: OCL with the operations that change the objects
+	/// (assignment :=, statement sequences ;, create, delete, list changes...) of
+	/// TBoldDefaultActionLanguageSymbolFactory installed on top of the query operations.
+	/// </summary>
+	public class ActionServiceImpl : OclTypeServiceBase, IActionLanguageService
+	{
+		private bool m_SideEffectsTurnedOff;
+
+		public ActionServiceImpl(OclSupport support) : base(support)
+		{
+			TBoldDefaultActionLanguageSymbolFactory.InstallSymbols(this, support.TypeSystem, new OclTypeMethodInstaller(this));
+		}
+
+		public void Execute(string expression)
+		{
+			DoEvaluate(null, null, null, expression, null, true);
+		}
+
+		public void Execute(string expression, IExternalVariableList variableList)
+		{
+			DoEvaluate(null, null, variableList, expression, null, true);
+		}
+
+		public void Execute(IElement root, string expression)
+		{
+			DoEvaluate(root, null, null, expression, null, true);
+		}
+
+		public void Execute(IElement root, string expression, IExternalVariableList variableList)
+		{
+			DoEvaluate(root, null, variableList, expression, null, true);
+		}
+
+		public IElement Evaluate(string expression)
+		{
+			return DoEvaluate(null, null, null, expression, null, true);
+		}
+
+		public IElement Evaluate(string expression, IExternalVariableList variableList)
+		{
+			return DoEvaluate(null, null, variableList, expression, null, true);
+		}
+
+		public IElement Evaluate(IElement root, string expression)
+		{
+			return DoEvaluate(root, null, null, expression, null, true);
+		}
+
+		public IElement Evaluate(IElement root, string expression, IExternalVariableList variableList)
+		{
+			return DoEvaluate(root, null, variableList, expression, null, true);
+		}
+
+		public IElement Evaluate(IElement root, IClassifier context, string expression, IExternalVariableList vars)
+		{
+			return DoEvaluate(root, context, vars, expression, null, true);
+		}
+
+		/// <summary>
+		/// While turned off, operations that change objects raise an error instead.
+		/// </summary>
+		public void TurnOffAllModelSideEffects(bool turnOff)
+		{
+			m_SideEffectsTurnedOff = turnOff;
+		}
+
+		public bool SideEffectsTurnedOff
+		{
+			get { return m_SideEffectsTurnedOff; }
+		}
+	}
+}
