@@ -111,13 +111,32 @@ namespace Eco.Core.Tests
     public void PostgreSqlDatabaseEvolvesToModelWithOneMoreAttribute()
     {
       EmptyPg();
-      PgMapper().CreateDatabaseSchema(DemoEcoSpace.GetTypeSystemService());
-      var space = Open(PgMapper());
+      EvolveToModelWithOneMoreAttribute(PgMapper);
+    }
+
+    [Fact]
+    public void MariaDbDatabaseEvolvesToModelWithOneMoreAttribute()
+    {
+      EmptyMySql();
+      EvolveToModelWithOneMoreAttribute(MySqlMapper);
+    }
+
+    [Fact]
+    public void SQLiteDatabaseEvolvesToModelWithOneMoreAttribute()
+    {
+      string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".db");
+      EvolveToModelWithOneMoreAttribute(() => SQLiteMapper(file));
+    }
+
+    static void EvolveToModelWithOneMoreAttribute(Func<PersistenceMapperDb> newMapper)
+    {
+      newMapper().CreateDatabaseSchema(DemoEcoSpace.GetTypeSystemService());
+      var space = Open(newMapper());
       new ObjectSpaceDemo.Car(space) { Plate = "AB-1", Owner = new ObjectSpaceDemo.Person(space) { Name = "Ann", FavouriteColour = Colour.Blue } };
       Save(space);
       Close(space);
 
-      var mapper = PgMapper();
+      var mapper = newMapper();
       var evolutor = mapper.GetEvolutor(EvolvedEcoSpace.GetTypeSystemService());
       try
       {
@@ -132,7 +151,7 @@ namespace Eco.Core.Tests
         mapper.ReturnEvolutor(evolutor);
       }
 
-      var evolved = OpenSpace<EvolvedEcoSpace>(PgMapper());
+      var evolved = OpenSpace<EvolvedEcoSpace>(newMapper());
       var ann = evolved.GetEcoService<IExtentService>().AllInstances<Evolved.Person>().Single();
       Assert.Equal("Ann", ann.Name);
       Assert.Equal(Colour.Blue, ann.FavouriteColour);
@@ -141,7 +160,7 @@ namespace Eco.Core.Tests
       evolved.GetEcoService<IPersistenceService>().UpdateDatabaseWithList(evolved.GetEcoService<IDirtyListService>().AllDirtyObjects());
       evolved.Active = false;
 
-      evolved = OpenSpace<EvolvedEcoSpace>(PgMapper());
+      evolved = OpenSpace<EvolvedEcoSpace>(newMapper());
       Assert.Equal(42, evolved.GetEcoService<IExtentService>().AllInstances<Evolved.Person>().Single().Age);
       evolved.Active = false;
     }
