@@ -1,38 +1,18 @@
-using System;
-using System.Collections.Generic;
-using System.Globalization;
-using Eco.ObjectRepresentation;
-using Eco.Ocl.Impl;
-using Eco.Ocl.Support;
 using Eco.Services;
-using Eco.Subscription;
 using Eco.UmlRt;
 
 namespace Eco.FrameworkImpl.Ocl
 {
 	/// <summary>
-	/// selfVM.RestGet(endpoint, user, pwd, nestingWithParams): sends an HTTP GET to the endpoint with
-	/// the parameters found in the nesting; the result is the response text.
+	/// selfVM.RestGet(endpoint, user, pwd, nestingWithParams): sends an HTTP GET; the result is the response text.
 	/// </summary>
-	public class Ocl_OnViewModelReference_RestGet : OclOperationBase
+	public class Ocl_OnViewModelReference_RestGet : Ocl_OnViewModelReference_RestBase
 	{
-		protected override void Init()
-		{
-			InternalInit("RestGet", new IOclType[] { Support.ViewModelReferenceType, Support.StringType, Support.StringType, Support.StringType, Support.StringType }, Support.StringType);
-			NameOfParameters = new string[] { "", "endpoint", "user", "pwd", "nestingWithParams" };
-		}
+		protected override string OperationName { get { return "RestGet"; } }
 
-		public override void Evaluate(IOclOperationParameters oclParameters)
+		protected override object Call(IViewModelReferenceService_net45Part service, ViewModelReferenceType vmref, string endpoint, string user, string pwd, string nestingWithParams)
 		{
-			IElement sourcevalue = oclParameters.Values[0].Element;
-			object raw = sourcevalue == null ? null : sourcevalue.AsObject;
-			if (!(raw is ViewModelReferenceType))
-				throw OclValueHelper.Error(oclParameters, Name + " needs a view model reference (selfVM)");
-			ViewModelReferenceType vmref = (ViewModelReferenceType)raw;
-			Eco.Services.IViewModelReferenceService_net45Part service = OclValueHelper.Service<IViewModelReferenceService>(Support, oclParameters) as Eco.Services.IViewModelReferenceService_net45Part;
-			if (service == null)
-				throw OclValueHelper.Error(oclParameters, "The view model reference service does not support " + Name);
-			OclValueHelper.SetResult(Support, oclParameters, service.RestGet(vmref, OclValueHelper.Value(oclParameters.Values[1]) as string, OclValueHelper.Value(oclParameters.Values[2]) as string, OclValueHelper.Value(oclParameters.Values[3]) as string, OclValueHelper.Value(oclParameters.Values[4]) as string));
+			return service.RestGet(vmref, endpoint, user, pwd, nestingWithParams);
 		}
 	}
 }
