@@ -511,18 +511,17 @@ namespace BoldSqlSymbols
   {
     public override void BuildWCFOrQuery(TBoldSqlOperation OperationNode, TBoldSQLNameSpace __NameSpace)
     {
-      // In a value fetch, the argument's query is shared with this node and switched to COUNT(*),
-      // so the count itself is fetched. An argument without a query gets a new one first.
+      // In a value fetch, the argument's query is switched to COUNT(*), so the count itself is
+      // fetched when it is the outermost node (HandleSQLFormulation gives the root its argument's
+      // query). This node keeps no query: a size inside a condition stays a subquery. An argument
+      // without a query gets a new one first.
       if (__NameSpace.IsValueFetch)
       {
         if (!OperationNode.Args[0].HasQuery)
           OperationNode.Args[0].NewQuery(__NameSpace);
-        OperationNode.Query = OperationNode.Args[0].Query;
-        OperationNode.Query.RetrieveCountStar();
-        OperationNode.WCF = new TBoldSQLWCFSize(OperationNode.Query); 
+        OperationNode.Args[0].Query.RetrieveCountStar();
       }
-      else
-        OperationNode.WCF = new TBoldSQLWCFSize(OperationNode.Args[0].RelinquishQuery());
+      OperationNode.WCF = new TBoldSQLWCFSize(OperationNode.Args[0].RelinquishQuery());
     }
 
     public override ClassPersistenceMapper ResolveObjectMapper(TBoldSqlOperation OperationNode)

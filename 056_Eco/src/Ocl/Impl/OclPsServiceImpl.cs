@@ -191,18 +191,32 @@ namespace Eco.Ocl.Impl
 		/// </summary>
 		public string ReturnPlatformQuery(IElement root, IExternalVariableList variableList, string expression)
 		{
+			return PlatformQuery(root, variableList, expression, PsMode.ObjectList);
+		}
+
+		/// <summary>
+		/// The SQL for the expression in the given mode: objects of a class (ObjectList) or a
+		/// simple value (Element), as Execute and GetValue build it.
+		/// </summary>
+		private string PlatformQuery(IElement root, IExternalVariableList variableList, string expression, PsMode mode)
+		{
 			IClassifier resultType;
-			TBoldOclCondition condition = CreateCondition(root, variableList, expression, PsMode.ObjectList, true, out resultType);
-			if (ElementClass(resultType) == null)
+			TBoldOclCondition condition = CreateCondition(root, variableList, expression, mode, true, out resultType);
+			if (mode == PsMode.ObjectList && ElementClass(resultType) == null)
 				throw NotObjects(expression);
 			Datablock block = EnsuredService<IPersistenceService>().GetObjectsWithCondition(condition, -1, 0);
 			ObjectContents contents = block.GetEnsuredObjectContents(new DefaultId(0, -1));
 			return contents.GetMember(0) as string;
 		}
 
+		/// <summary>
+		/// The SQL GetValue runs for the expression: the object query for objects, else the query of
+		/// the simple value.
+		/// </summary>
 		public string ReturnPlatformQueryValue(IElement root, IExternalVariableList variableList, string expression)
 		{
-			return ReturnPlatformQuery(root, variableList, expression);
+			IClassifier resultType = ExpressionType(expression, IsNullObject(root) ? null : root.UmlType, true, variableList);
+			return PlatformQuery(root, variableList, expression, ElementClass(resultType) == null ? PsMode.Element : PsMode.ObjectList);
 		}
 
 		public IElementCollection GetTuples(IElement root, IExternalVariableList variableList, string expression, int maxAnswers, int offset)
