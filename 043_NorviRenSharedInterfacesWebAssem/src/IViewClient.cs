@@ -70,6 +70,11 @@ namespace NorviRen.SharedInterfaces.WebAssembly
         /// </summary>
         string GetVMVariableValue(string nameOfVar, Action callback);
 
+        /// <summary>
+        /// Reads the variable once, without subscribing.
+        /// </summary>
+        string GetVMVariableValue(string nameOfVar);
+
         void SetVMVariableValue(string nameOfVar, object value);
 
         void CallServerAction(string vmClassName, string actionName, bool wasctrlheld);

@@ -6,6 +6,10 @@ namespace NorviRen.SharedInterfaces.WebAssembly
     public enum MenuType
     {
         normal,
-        seekergridmore
+        seekergridmore,
+        None,
+        Context,
+        Default = normal,
+        MoreMenu = seekergridmore
     }
 }

@@ -598,8 +598,8 @@ namespace NorviRen.Turnkey.ClientCSharp
 				this._GlobalActionsSubscribe();
         }
 
-		Action _GlobalActionsSubscribe;
-        internal void GlobalActionsSubscribe(Action subscribetochange)
+		System.Action _GlobalActionsSubscribe;
+        internal void GlobalActionsSubscribe(System.Action subscribetochange)
         {
             _GlobalActionsSubscribe = subscribetochange;
         }
@@ -1360,7 +1360,7 @@ namespace NorviRen.Turnkey.ClientCSharp
             return await _viewDataService.GetMainMenuMeta();
         }
 
-        internal void BringUpAlert(string areYouSureQuestion,string areYouSureExecuteVerb,string areYouSureCancelVerb,Action actionAfterOk)
+        internal void BringUpAlert(string areYouSureQuestion,string areYouSureExecuteVerb,string areYouSureCancelVerb,System.Action actionAfterOk)
         {
             AlertParams aa = new AlertParams();
             aa.AreYouSureQuestion = areYouSureQuestion;

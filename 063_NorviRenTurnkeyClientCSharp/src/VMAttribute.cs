@@ -15,7 +15,7 @@ public class VMAttribute : IVMClassMember,IComponentDataHolder {
     private VMClassObject _owner;
     private object _value;
     private int _valueversion; //keep track of value changes, value changes + 1
-    private Action _callbackOnNotify;
+    private System.Action _callbackOnNotify;
     private IQueryable<IVMClassObject> _nestingListQueryable;
     private bool _isCurrencyVarChecked;
     private bool _isCurrencyVar;
@@ -226,7 +226,7 @@ public class VMAttribute : IVMClassMember,IComponentDataHolder {
         get { return _owner; }
     }
 
-    public void SubscribeTo(Action callbackOnNotify) {
+    public void SubscribeTo(System.Action callbackOnNotify) {
         if (_callbackOnNotify != callbackOnNotify) {
             _callbackOnNotify = callbackOnNotify;
         }
@@ -337,6 +337,25 @@ public class VMAttribute : IVMClassMember,IComponentDataHolder {
         }
         set {
             Value = value;
+        }
+    }
+
+    /// <summary>
+    /// True when the value arrived from the server (or was set) as a number: ConvertString gives
+    /// int, decimal or double for the numeric data types.
+    /// </summary>
+    public bool IsNumeric {
+        get {
+            return Value is int || Value is long || Value is short || Value is byte
+                   || Value is decimal || Value is double || Value is float;
+        }
+    }
+
+    public string NumericValueAsInvariantString {
+        get {
+            if (!IsNumeric)
+                return "";
+            return Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 

@@ -7,7 +7,7 @@ public class VMClassListItem : VMClassObject
     public string VMClassParentListAttribute { get; set; }
 
     private bool _vCurrentChanging;
-    private Action _actionToExecuteAfterChange;
+    private System.Action _actionToExecuteAfterChange;
     public bool vCurrentChanging
     {
         get => _vCurrentChanging;

@@ -14,7 +14,7 @@ namespace NorviRen.Turnkey.ClientCSharp;
 /// </summary>
 public class VMClassObject : Dictionary<string, VMAttribute>, IVMClassMember,IVMClassObject {
     private bool _vCurrentChanging;
-    private Action _actionToExecuteAfterChange;
+    private System.Action _actionToExecuteAfterChange;
 
     public ViewData ViewData { get; private set; }
 

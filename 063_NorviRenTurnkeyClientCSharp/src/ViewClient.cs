@@ -84,6 +84,15 @@ public class ViewClient : IViewClient
         return "";
     }
 
+    public string GetVMVariableValue(string nameOfVar)
+    {
+        VMAttribute attr;
+        if (ViewData.RootVMClassObject != null && ViewData.RootVMClassObject.TryGetValue("VM_Variables", out attr)
+            && (attr.Value as VMClassObject) != null && (attr.Value as VMClassObject).TryGetValue(nameOfVar, out var theAttr))
+            return theAttr.ValueAsString;
+        return "";
+    }
+
     /// <summary>
     /// This does nothing when VM_Variables or the named variable is absent. The value is not stored
     /// anywhere for later.
@@ -152,7 +161,7 @@ public class ViewClient : IViewClient
         foreach (var action in ViewData.StateActions())
             if (action.ActionName == "Save")
             {
-                action.Execute();
+                action.Execute(false);
                 EmptyQueueAndThen(andThenDoAction);
                 break;
             }
@@ -170,7 +179,7 @@ public class ViewClient : IViewClient
             if (action.ActionName == "**EXTRASAVEANDKEEPOPEN")
             {
                 SkipNormalSaveWithClose = true;
-                action.Execute();
+                action.Execute(false);
                 EmptyQueueAndThen(value);
                 break;
             }
@@ -430,6 +439,53 @@ public class ViewClient : IViewClient
     public IEnumerable<IVMLeftSideAction> ActionListTopLevelToolbar() => ViewData.ActionListTopLevelToolbar();
     public bool HideSidebar => ViewData?.ViewMeta?.HideSidebar??false;
     public bool HideMenubar => ViewData?.ViewMeta?.HideMenubar??false;
+
+    /// <summary>
+    /// A context object binds to its own column; without one the column of the nesting's current
+    /// row is used, and a change of current row calls the callback too.
+    /// </summary>
+    public IComponentDataHolder GetComponentDataHolderContextOrCursored(string nesting, string column, IVMClassObject context, System.Action invalidateCallBack)
+    {
+        IComponentDataHolder holder;
+        if (context != null)
+            holder = context.Column(column);
+        else
+        {
+            holder = GetComponentDataHolderCursored(nesting, column);
+            SubscribeToCursored(nesting, column, invalidateCallBack);
+        }
+        if (holder != null && invalidateCallBack != null)
+            holder.SubscribeTo(invalidateCallBack);
+        return holder;
+    }
+
+    readonly Dictionary<string, System.Xml.Linq.XElement> _nodesForRecurse = new Dictionary<string, System.Xml.Linq.XElement>();
+    readonly Dictionary<string, object> _namedReferences = new Dictionary<string, object>();
+
+    public void RememberForFutureRecurse(string nameOfNesting, System.Xml.Linq.XElement xElement)
+    {
+        _nodesForRecurse[nameOfNesting] = xElement;
+    }
+
+    public System.Xml.Linq.XElement FindNodeForRecurse(string nameOfNesting)
+    {
+        return _nodesForRecurse.TryGetValue(nameOfNesting, out var node) ? node : null;
+    }
+
+    public void SetNamedReference(string name, object value)
+    {
+        _namedReferences[name] = value;
+    }
+
+    public object GetNamedReference(string name)
+    {
+        return _namedReferences.TryGetValue(name, out var value) ? value : null;
+    }
+
+    public INorviRenBlazorApp GetNorviRenBlazorApp()
+    {
+        return TheClientSingleton.GetClientSingleton();
+    }
 
     public bool IsSkipWhenBacking
     {
