@@ -73,7 +73,7 @@ namespace NorviRen.SharedInterfaces.WebAssembly
         bool GlobalActionIsEnabled(string glaction);
         bool GlobalActionIsVisible(string glaction);
 
-        void ExecuteButtonClick(IVMClassObject context, string column, double xpos, double ypos, bool wasctrlheld);
+        void ExecuteButtonClick(IVMClassObject context, string column, double x, double y, bool ctrlKey);
 
         /// <summary>
         /// The seekergridmore menu type asks for the grid "more" variant instead of the normal

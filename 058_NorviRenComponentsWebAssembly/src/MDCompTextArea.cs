@@ -37,7 +37,7 @@ public class MDCompTextArea : MDCompBase
 		__builder.AddComponentParameter(17, "placeholder", Placeholder);
 		__builder.AddComponentParameter(18, "class", this.GetStyleAndThis("tk-input-field__native"));
 		__builder.AddComponentParameter(19, "Value", DataHolder.ValueAsString);
-		__builder.AddComponentParameter(20, "ValueChanged", EventCallback.Factory.Create<string>(this, ((Action<string>)(__value => DataHolder.ValueAsString = __value)), DataHolder.ValueAsString));
+		__builder.AddComponentParameter(20, "ValueChanged", EventCallback.Factory.Create<string>(this, ((Action<string>)(__value => DataHolder.ValueAsString = __value))));
 		__builder.AddComponentParameter(21, "ValueExpression", (System.Linq.Expressions.Expression<Func<string>>)(() => DataHolder.ValueAsString));
 		__builder.CloseComponent();
 		}

@@ -32,7 +32,7 @@ public class MDCompTimeField : MDCompBase
 		__builder.AddComponentParameter(15, "placeholder", Placeholder);
 		__builder.AddComponentParameter(16, "class", this.GetStyleAndThis("tk-input-field__native"));
 		__builder.AddComponentParameter(17, "Value", DataHolder.ValueAsDateTime);
-		__builder.AddComponentParameter(18, "ValueChanged", EventCallback.Factory.Create<DateTime?>(this, ((Action<DateTime?>)(__value => DataHolder.ValueAsDateTime = __value)), DataHolder.ValueAsDateTime));
+		__builder.AddComponentParameter(18, "ValueChanged", EventCallback.Factory.Create<DateTime?>(this, ((Action<DateTime?>)(__value => DataHolder.ValueAsDateTime = __value))));
 		__builder.AddComponentParameter(19, "ValueExpression", (System.Linq.Expressions.Expression<Func<DateTime?>>)(() => DataHolder.ValueAsDateTime));
 		__builder.CloseComponent();
 		__builder.AddMarkupContent(20, "\r\n      ");
