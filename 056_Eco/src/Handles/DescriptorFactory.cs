@@ -59,6 +59,17 @@ namespace Eco.Handles
 			}
 		}
 
+		/// <summary>
+		/// True when the expression can not be written to (it does not end in a writable member);
+		/// false when that can not be told.
+		/// </summary>
+		private static bool IsComputed(string expression, IStaticContext rowContext)
+		{
+			if (rowContext == null || rowContext.OclTypeService == null || rowContext.StaticUmlType == null || string.IsNullOrEmpty(expression))
+				return false;
+			return rowContext.OclTypeService.ExpressionIsReadOnly(expression, rowContext.StaticUmlType, false, rowContext.VariableList);
+		}
+
 		public RenderedTuplePropertyDescriptor CreateColumnDescriptor(IColumn column, IStaticContext rowContext)
 		{
 			if (column.IsEventDerived)
@@ -77,8 +88,11 @@ namespace Eco.Handles
 				INesting nesting = (m_Nestings != null && !string.IsNullOrEmpty(column.NestingName)) ? m_Nestings[column.NestingName] : null;
 				nested = CreateNestedDescriptor(nesting, staticType, rowContext, out nestedAddDefaultProperties);
 			}
+			AbstractColumn definition = column as AbstractColumn;
+			bool readOnly = column.IsReadOnly || ((definition == null || !definition.ForceColumnToSignalNotReadOnlyInOrderToWorkAroundWPFBindingLimitation)
+				&& IsComputed(column.Expression, rowContext));
 			return new RenderedTuplePropertyDescriptor(column.Name, column.Expression, rowContext, staticType,
-				column.IsReadOnly, false, column.AsExternalId, column.NullElementRepresentation, nested, nestedAddDefaultProperties);
+				readOnly, false, column.AsExternalId, column.NullElementRepresentation, nested, nestedAddDefaultProperties);
 		}
 
 		/// <summary>
@@ -105,7 +119,7 @@ namespace Eco.Handles
 				bool nestedAddDefaultProperties = false;
 				if (m_AddDefaultNestings && staticType is ICollectionType)
 					nested = CreateNestedDescriptor(null, staticType, rowContext, out nestedAddDefaultProperties);
-				bool readOnly = feature.IsDerived && !feature.IsReverseDerived;
+				bool readOnly = (feature.IsDerived && !feature.IsReverseDerived) || IsComputed(feature.Name, rowContext);
 				result.Add(new RenderedTuplePropertyDescriptor(feature.Name, feature.Name, rowContext, staticType,
 					readOnly, false, false, null, nested, nestedAddDefaultProperties));
 			}

@@ -2,6 +2,7 @@ namespace Eco.Handles
 {
 	using System;
 	using System.Collections;
+	using System.Collections.Generic;
 	using System.ComponentModel;
 
 	using Eco.Globalization;
@@ -18,7 +19,7 @@ namespace Eco.Handles
 	/// (RootHandle: an EcoSpace; RootedHandle: a root handle) and how the element is derived.
 	/// </summary>
 	[ToolboxItem(false)]
-	public abstract class ElementHandle : Component, IElementHandle
+	public abstract class ElementHandle : Component, IElementHandle, IListSource
 	{
 		private bool m_Enabled = true;
 		private bool m_AddDefaultProperties = true;
@@ -123,6 +124,7 @@ namespace Eco.Handles
 		/// </summary>
 		protected virtual void StaticContextChanged()
 		{
+			BindingDefinitionChanged();
 			if (m_StaticContextPublisher != null)
 				m_StaticContextPublisher.Send(this, EventArgs.Empty);
 		}
@@ -314,7 +316,13 @@ namespace Eco.Handles
 		public bool AddDefaultProperties
 		{
 			get { return m_AddDefaultProperties; }
-			set { m_AddDefaultProperties = value; }
+			set
+			{
+				if (m_AddDefaultProperties == value)
+					return;
+				m_AddDefaultProperties = value;
+				BindingDefinitionChanged();
+			}
 		}
 
 		/// <summary>
@@ -338,6 +346,239 @@ namespace Eco.Handles
 		[Browsable(false)]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		protected bool IsDisposed { get; set; }
+		#endregion
+
+		#region Binding
+		private ColumnCollection m_Columns;
+		private NestingCollection m_Nestings;
+		private bool m_AddDefaultNestings = true;
+		private bool m_AddDefaultPropertiesSkipDelayedFetch;
+		private bool m_AddDefaultPropertiesSkipDerived;
+		private bool m_AddExternalId;
+		private bool m_AddSelfColumn;
+		private NullRowMode m_NullRowMode = NullRowMode.None;
+		private HandleAdapter m_HandleAdapter;
+		private bool m_BindingOutOfDate = true;
+		private bool m_BindingSetupQueued;
+
+		/// <summary>The handles that have given out a binding list, for EnsureAllBindingLists.</summary>
+		private static readonly List<WeakReference> s_BoundHandles = new List<WeakReference>();
+
+		/// <summary>
+		/// The columns of the rows of the binding list, in front of the default columns; their
+		/// expressions are evaluated on each item of Element.
+		/// </summary>
+		[LocalizableCategory(typeof(HandlesStringRes), "sCategoryBinding")]
+		[LocalizableDescription(typeof(HandlesStringRes), "sPropertyColumns")]
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public ColumnCollection Columns
+		{
+			get
+			{
+				if (m_Columns == null)
+				{
+					m_Columns = new ColumnCollection(new ItemStaticContext(this));
+					m_Columns.OnChange += BindingDefinitionChanged;
+				}
+				return m_Columns;
+			}
+		}
+
+		/// <summary>
+		/// The definitions of the rows of nested lists; a nested column names one by NestingName.
+		/// </summary>
+		[LocalizableCategory(typeof(HandlesStringRes), "sCategoryNesting")]
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public NestingCollection Nestings
+		{
+			get
+			{
+				if (m_Nestings == null)
+				{
+					m_Nestings = new NestingCollection(this);
+					m_Nestings.OnChange += BindingDefinitionChanged;
+				}
+				return m_Nestings;
+			}
+		}
+
+		/// <summary>When true, multi-valued members are shown as nested lists of their items' members.</summary>
+		[LocalizableCategory(typeof(HandlesStringRes), "sCategoryBinding")]
+		[DefaultValue(true)]
+		public bool AddDefaultNestings
+		{
+			get { return m_AddDefaultNestings; }
+			set { SetBindingFlag(ref m_AddDefaultNestings, value); }
+		}
+
+		/// <summary>When true, members fetched on demand get no default column.</summary>
+		[LocalizableCategory(typeof(HandlesStringRes), "sCategoryBinding")]
+		[DefaultValue(false)]
+		public bool AddDefaultPropertiesSkipDelayedFetch
+		{
+			get { return m_AddDefaultPropertiesSkipDelayedFetch; }
+			set { SetBindingFlag(ref m_AddDefaultPropertiesSkipDelayedFetch, value); }
+		}
+
+		/// <summary>When true, derived members get no default column.</summary>
+		[LocalizableCategory(typeof(HandlesStringRes), "sCategoryBinding")]
+		[DefaultValue(false)]
+		public bool AddDefaultPropertiesSkipDerived
+		{
+			get { return m_AddDefaultPropertiesSkipDerived; }
+			set { SetBindingFlag(ref m_AddDefaultPropertiesSkipDerived, value); }
+		}
+
+		/// <summary>When true, the rows have a column with the external id of their object.</summary>
+		[LocalizableCategory(typeof(HandlesStringRes), "sCategoryBinding")]
+		[DefaultValue(false)]
+		public bool AddExternalId
+		{
+			get { return m_AddExternalId; }
+			set { SetBindingFlag(ref m_AddExternalId, value); }
+		}
+
+		/// <summary>When true, the rows have a column "self" with their element.</summary>
+		[LocalizableCategory(typeof(HandlesStringRes), "sCategoryBinding")]
+		[DefaultValue(false)]
+		public bool AddSelfColumn
+		{
+			get { return m_AddSelfColumn; }
+			set { SetBindingFlag(ref m_AddSelfColumn, value); }
+		}
+
+		/// <summary>Whether, and where, the binding list has a row that stands for null.</summary>
+		[LocalizableCategory(typeof(HandlesStringRes), "sCategoryBinding")]
+		[DefaultValue(NullRowMode.None)]
+		public NullRowMode NullRowMode
+		{
+			get { return m_NullRowMode; }
+			set
+			{
+				if (m_NullRowMode == value)
+					return;
+				m_NullRowMode = value;
+				BindingDefinitionChanged();
+			}
+		}
+
+		private void SetBindingFlag(ref bool field, bool value)
+		{
+			if (field == value)
+				return;
+			field = value;
+			BindingDefinitionChanged();
+		}
+
+		private void BindingDefinitionChanged(object sender, EventArgs e)
+		{
+			BindingDefinitionChanged();
+		}
+
+		/// <summary>
+		/// The columns of the binding list are rebuilt when the list is next asked for, or from
+		/// the display queue when a list has been given out.
+		/// </summary>
+		private void BindingDefinitionChanged()
+		{
+			m_BindingOutOfDate = true;
+			if (m_HandleAdapter == null || m_BindingSetupQueued)
+				return;
+			m_BindingSetupQueued = true;
+			new DisplayQueueThis(QueuedBindingSetup);
+		}
+
+		private void QueuedBindingSetup()
+		{
+			m_BindingSetupQueued = false;
+			if (m_BindingOutOfDate && !IsDisposed)
+				SetupBinding();
+		}
+
+		private void SetupBinding()
+		{
+			m_BindingOutOfDate = false;
+			m_HandleAdapter.SetupProperties(m_Columns, AddDefaultProperties, AddDefaultPropertiesSkipDelayedFetch,
+				AddDefaultNestings, AddExternalId, AddSelfColumn, MemberVisibility.AllMembers, m_Nestings, DesignMode,
+				NullRowMode, false, false, FilterMode.None, AddDefaultPropertiesSkipDerived);
+		}
+
+		private HandleAdapter Adapter
+		{
+			get
+			{
+				if (m_HandleAdapter == null)
+				{
+					m_HandleAdapter = new HandleAdapter(this);
+					lock (s_BoundHandles)
+						s_BoundHandles.Add(new WeakReference(this));
+				}
+				if (m_BindingOutOfDate)
+					SetupBinding();
+				return m_HandleAdapter;
+			}
+		}
+
+		/// <summary>
+		/// The rows of the handle for data binding: one rendered tuple per item of Element (or one
+		/// for a single element) with the columns of Columns and the default columns.
+		/// </summary>
+		public IList GetList()
+		{
+			return Adapter.List;
+		}
+
+		bool IListSource.ContainsListCollection
+		{
+			get { return false; }
+		}
+
+		[Browsable(false)]
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public IList List
+		{
+			get { return GetList(); }
+		}
+
+		/// <summary>Brings the binding list up to date now instead of at the next display.</summary>
+		public void EnsureBindingList()
+		{
+			Adapter.EnsureCurrent();
+		}
+
+		/// <summary>Brings the binding lists of all handles up to date (a UI calls it when idle).</summary>
+		public static void EnsureAllBindingLists()
+		{
+			List<ElementHandle> handles = new List<ElementHandle>();
+			lock (s_BoundHandles)
+			{
+				s_BoundHandles.RemoveAll(r => !r.IsAlive || ((ElementHandle)r.Target).IsDisposed);
+				foreach (WeakReference r in s_BoundHandles)
+				{
+					ElementHandle handle = r.Target as ElementHandle;
+					if (handle != null)
+						handles.Add(handle);
+				}
+			}
+			foreach (ElementHandle handle in handles)
+				handle.EnsureBindingList();
+		}
+
+		/// <summary>
+		/// The value of the column in the row at index of the binding list; defaultValue when there
+		/// is no such row or column, or the value is null.
+		/// </summary>
+		public object GetRenderedValueDefaultOnNull(int index, string columnName, object defaultValue)
+		{
+			IList list = GetList();
+			if (index < 0 || index >= list.Count)
+				return defaultValue;
+			RenderedTuple tuple = list[index] as RenderedTuple;
+			RenderedTupleProperty property = tuple == null ? null : tuple.GetProperty(columnName);
+			if (property == null || property.Element == null)
+				return defaultValue;
+			return property.GetValue() ?? defaultValue;
+		}
 		#endregion
 
 		#region Services
@@ -375,6 +616,9 @@ namespace Eco.Handles
 				if (disposing)
 				{
 					IsDisposed = true;
+					DisplayQueue.RemoveAllWithOwner(this);
+					if (m_HandleAdapter != null)
+						DisplayQueue.RemoveAllWithOwner(m_HandleAdapter);
 					if (m_ActiveAdapter != null)
 					{
 						m_ActiveAdapter.Deactivate();

@@ -84,8 +84,15 @@ namespace Eco.Handles
 
 		private void LazyUpdateOfTupleValue()
 		{
-			EnsureCurrent();
-			m_InQueue = false;
+			try
+			{
+				EnsureCurrent();
+			}
+			finally
+			{
+				// Also after an error, so that the next change queues a refresh again.
+				m_InQueue = false;
+			}
 		}
 
 		IEcoServiceProvider IRenderingContext.ServiceProvider

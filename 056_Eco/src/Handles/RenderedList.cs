@@ -58,6 +58,7 @@ namespace Eco.Handles
 		/// </summary>
 		public void MakeListsCurrent()
 		{
+			Exception error = null;
 			lock (m_SyncRoot)
 			{
 				if (m_UpToDate)
@@ -70,59 +71,75 @@ namespace Eco.Handles
 					m_ContentAdapter.Deactivate();
 				m_ContentAdapter = new ChangeAdapter(this);
 
-				IElement element = m_Context.OwnerEnabled ? m_Context.Element : null;
-				List<IElement> elements = new List<IElement>();
-				IElementCollection collection = element as IElementCollection;
-				if (collection != null)
+				try
 				{
-					collection.SubscribeToValue(m_ContentAdapter);
-					for (int i = 0; i < collection.Count; i++)
-						elements.Add(collection[i]);
-				}
-				else if (element != null)
-					elements.Add(element);
+					IElement element = m_Context.OwnerEnabled ? m_Context.Element : null;
+					List<IElement> elements = new List<IElement>();
+					IElementCollection collection = element as IElementCollection;
+					if (collection != null)
+					{
+						collection.SubscribeToValue(m_ContentAdapter);
+						for (int i = 0; i < collection.Count; i++)
+							elements.Add(collection[i]);
+					}
+					else if (element != null)
+						elements.Add(element);
 
-				NullRowMode mode = m_Context.TupleDescriptor.NullRowMode;
-				bool nullFirst = false;
-				bool nullLast = false;
-				switch (mode)
+					NullRowMode mode = m_Context.TupleDescriptor.NullRowMode;
+					bool nullFirst = false;
+					bool nullLast = false;
+					switch (mode)
+					{
+						case NullRowMode.NullRow:
+						case NullRowMode.AsNullRow:
+						case NullRowMode.AllowNullRow:
+						case NullRowMode.WithNulls:
+						case NullRowMode.AddColItself:
+						case NullRowMode.Beginning:
+							nullFirst = true;
+							break;
+						case NullRowMode.End:
+						case NullRowMode.Last:
+						case NullRowMode.AlwaysLast:
+							nullLast = true;
+							break;
+						case NullRowMode.NullRowIfEmpty:
+							nullFirst = elements.Count == 0;
+							break;
+						case NullRowMode.NullPlusNonzeroCount:
+							nullFirst = elements.Count > 0;
+							break;
+					}
+
+					if (nullFirst)
+						m_Items.Add(TupleFor(null, old));
+					foreach (IElement e in elements)
+						m_Items.Add(TupleFor(e, old));
+					if (nullLast)
+						m_Items.Add(TupleFor(null, old));
+				}
+				catch (Exception e)
 				{
-					case NullRowMode.NullRow:
-					case NullRowMode.AsNullRow:
-					case NullRowMode.AllowNullRow:
-					case NullRowMode.WithNulls:
-					case NullRowMode.AddColItself:
-					case NullRowMode.Beginning:
-						nullFirst = true;
-						break;
-					case NullRowMode.End:
-					case NullRowMode.Last:
-					case NullRowMode.AlwaysLast:
-						nullLast = true;
-						break;
-					case NullRowMode.NullRowIfEmpty:
-						nullFirst = elements.Count == 0;
-						break;
-					case NullRowMode.NullPlusNonzeroCount:
-						nullFirst = elements.Count > 0;
-						break;
+					// The list stays marked up to date (and empty), so the error reaches the caller
+					// once; the next change of the element marks it out of date again.
+					old.AddRange(m_Items);
+					m_Items.Clear();
+					error = e;
 				}
-
-				if (nullFirst)
-					m_Items.Add(TupleFor(null, old));
-				foreach (IElement e in elements)
-					m_Items.Add(TupleFor(e, old));
-				if (nullLast)
-					m_Items.Add(TupleFor(null, old));
 
 				foreach (object o in old)
 				{
 					RenderedTuple dropped = o as RenderedTuple;
 					if (dropped != null)
+					{
+						dropped.PropertyChanged -= TuplePropertyChanged;
 						dropped.ClearProperties();
+					}
 				}
 			}
 			OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
+			if (error != null)
+				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(error).Throw();
 		}
 
 		private object TupleFor(IElement element, List<object> old)
@@ -136,7 +153,25 @@ namespace Eco.Handles
 					return tuple;
 				}
 			}
-			return m_Context.GetRenderedTupleForElement(element);
+			object result = m_Context.GetRenderedTupleForElement(element);
+			INotifyPropertyChanged notifying = result as INotifyPropertyChanged;
+			if (notifying != null)
+				notifying.PropertyChanged += TuplePropertyChanged;
+			return result;
+		}
+
+		/// <summary>
+		/// A cell of a row has changed: bound lists are told which row (and column) to repaint.
+		/// </summary>
+		private void TuplePropertyChanged(object sender, PropertyChangedEventArgs e)
+		{
+			int index;
+			lock (m_SyncRoot)
+				index = m_Items.IndexOf(sender);
+			if (index < 0)
+				return;
+			PropertyDescriptor column = string.IsNullOrEmpty(e.PropertyName) ? null : m_Context.TupleDescriptor.Find(e.PropertyName, false);
+			OnListChanged(new ListChangedEventArgs(ListChangedType.ItemChanged, index, column));
 		}
 
 		private void EnsureCurrent()

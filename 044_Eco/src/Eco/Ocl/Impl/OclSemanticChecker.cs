@@ -140,6 +140,49 @@ namespace Eco.Ocl.Impl
 			OclVariableBinding binding = m_Env.Lookup(node.TypeName);
 			if (binding != null)
 				return MakeReference(binding, node.Position);
+			// A member of the implicit variable comes before a type of the same name (Book.Genre,
+			// Book.Author); the type is taken where only a type fits, see TypeInstead.
+			if (node.ClassifierValue == null && ImplicitMember(node.TypeName) != null)
+				return ImplicitMemberNode(node);
+			return CheckAsType(node);
+		}
+
+		private OclNode ImplicitMemberNode(OclTypeNode node)
+		{
+			TBoldOclMember member = new TBoldOclMember();
+			member.MemberName = node.TypeName;
+			member.Position = node.Position;
+			return CheckMember(member);
+		}
+
+		/// <summary>
+		/// The structural feature of the implicit variable (self or the loop variable) with the
+		/// name, or null.
+		/// </summary>
+		private IStructuralFeature ImplicitMember(string name)
+		{
+			OclVariableBinding binding = m_Env.CurrentImplicitVariable();
+			IOclType type = binding == null ? null : binding.OclType;
+			if (type != null && type.IsListType())
+				type = type.ElementType;
+			IFeaturedType featured = type != null && type.HasUmlType() ? type.UMLType as IFeaturedType : null;
+			return featured == null ? null : featured.AllStructuralFeatures.GetItemByName(name);
+		}
+
+		/// <summary>
+		/// The classifier of a name that was written alone and read as a member of the implicit
+		/// variable, though it names a type too; null for any other node.
+		/// </summary>
+		private IClassifier TypeInstead(OclNode written, OclNode checkedNode)
+		{
+			OclTypeNode typeNode = written as OclTypeNode;
+			if (typeNode == null || !(checkedNode is TBoldOclMember))
+				return null;
+			return m_Support.TypeSystem.GetClassifierByName(typeNode.TypeName);
+		}
+
+		private OclNode CheckAsType(OclTypeNode node)
+		{
 			IClassifier classifier = node.ClassifierValue ?? m_Support.TypeSystem.GetClassifierByName(node.TypeName);
 			if (classifier != null)
 			{
@@ -148,14 +191,12 @@ namespace Eco.Ocl.Impl
 				return node;
 			}
 			// A name that is neither a variable nor a type is a member of the implicit variable.
-			TBoldOclMember member = new TBoldOclMember();
-			member.MemberName = node.TypeName;
-			member.Position = node.Position;
-			return CheckMember(member);
+			return ImplicitMemberNode(node);
 		}
 
 		private OclNode CheckMember(TBoldOclMember node)
 		{
+			OclNode written = node.MemberOf;
 			if (node.MemberOf == null)
 			{
 				OclVariableBinding binding = m_Env.Lookup(node.MemberName);
@@ -177,6 +218,12 @@ namespace Eco.Ocl.Impl
 				if (featured != null)
 					feature = featured.AllStructuralFeatures.GetItemByName(node.MemberName);
 			}
+			if (feature == null && TypeInstead(written, node.MemberOf) is IEnumerationType)
+			{
+				// Genre.Fiction where self has a member Genre too: a literal of the enumeration.
+				node.MemberOf = CheckAsType((OclTypeNode)written);
+				ofType = node.MemberOf.OclType;
+			}
 			if (feature == null && node.MemberOf.IsTypeNode && ofType != null && ofType.UMLType is IEnumerationType)
 			{
 				// Colour.Red: a literal of the enumeration.
@@ -191,7 +238,8 @@ namespace Eco.Ocl.Impl
 				OclOperation operation = new OclOperation();
 				operation.OperationName = node.MemberName;
 				operation.Position = node.Position;
-				operation.Args.Add(node.MemberOf);
+				// A name that is a type too stays as written, for CheckOperation to choose (Author.allInstances).
+				operation.Args.Add(TypeInstead(written, node.MemberOf) != null ? written : node.MemberOf);
 				if (node.Qualifier != null)
 					throw Error(node.Position, "Operations can not have qualifiers (" + node.MemberName + ")");
 				return CheckOperation(operation);
@@ -449,8 +497,12 @@ namespace Eco.Ocl.Impl
 		{
 			if (node.Args.Count() > 0 && node.Args[0] == null)
 				node.Args[0] = ImplicitReference(node.Position, node.OperationName);
+			OclNode[] written = new OclNode[node.Args.Count()];
 			for (int i = 0; i < node.Args.Count(); i++)
+			{
+				written[i] = node.Args[i];
 				node.Args[i] = CheckNode(node.Args[i]);
+			}
 
 			// #Name literals take the enumeration of the other operand (x = #Red).
 			if (node.Args.Count() == 2)
@@ -468,16 +520,22 @@ namespace Eco.Ocl.Impl
 				throw Error(node.Position, "Unknown operation " + node.OperationName);
 			}
 
-			IOclOperation best = null;
-			int bestScore = int.MaxValue;
-			foreach (IOclOperation candidate in candidates)
+			IOclOperation best = BestMatch(candidates, node);
+			if (best == null)
 			{
-				int score = MatchScore(candidate, node);
-				if (score >= 0 && score < bestScore)
+				// No operation takes a name that was read as a member: try it as the type it names
+				// (Author.allInstances, oclIsKindOf(Author) where self has a member Author).
+				bool retry = false;
+				for (int i = 0; i < written.Length; i++)
 				{
-					best = candidate;
-					bestScore = score;
+					if (TypeInstead(written[i], node.Args[i]) != null)
+					{
+						node.Args[i] = CheckAsType((OclTypeNode)written[i]);
+						retry = true;
+					}
 				}
+				if (retry)
+					best = BestMatch(candidates, node);
 			}
 			if (best == null)
 				throw Error(node.Position, "No operation " + node.OperationName + " takes " + ArgumentText(node));
@@ -498,6 +556,22 @@ namespace Eco.Ocl.Impl
 			else
 				node.OclType = ResultTypeOf(node);
 			return node;
+		}
+
+		private IOclOperation BestMatch(List<IOclOperation> candidates, OclOperation node)
+		{
+			IOclOperation best = null;
+			int bestScore = int.MaxValue;
+			foreach (IOclOperation candidate in candidates)
+			{
+				int score = MatchScore(candidate, node);
+				if (score >= 0 && score < bestScore)
+				{
+					best = candidate;
+					bestScore = score;
+				}
+			}
+			return best;
 		}
 
 		/// <summary>
