@@ -65,6 +65,35 @@ namespace Eco.Handles
 		}
 
 		/// <summary>
+		/// One step of an idle handler: runs the items queued before the call; items they queue
+		/// wait for the next step (or DisplayAll).
+		/// </summary>
+		public static void StepCurrentThreadCursor()
+		{
+			DisplayQueueThis last;
+			lock (s_Lock)
+			{
+				if (s_Queue.Count == 0)
+					return;
+				last = s_Queue.Last.Value;
+			}
+			while (true)
+			{
+				DisplayQueueThis item;
+				lock (s_Lock)
+				{
+					if (s_Queue.Count == 0)
+						return;
+					item = s_Queue.First.Value;
+					s_Queue.RemoveFirst();
+				}
+				item.Display();
+				if (item == last)
+					return;
+			}
+		}
+
+		/// <summary>
 		/// Drops the queued items whose action belongs to owner, for example when the owner is
 		/// closed.
 		/// </summary>

@@ -369,7 +369,6 @@ namespace Eco.Handles
 		/// expressions are evaluated on each item of Element.
 		/// </summary>
 		[LocalizableCategory(typeof(HandlesStringRes), "sCategoryBinding")]
-		[LocalizableDescription(typeof(HandlesStringRes), "sPropertyColumns")]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
 		public ColumnCollection Columns
 		{
@@ -552,12 +551,13 @@ namespace Eco.Handles
 			List<ElementHandle> handles = new List<ElementHandle>();
 			lock (s_BoundHandles)
 			{
-				s_BoundHandles.RemoveAll(r => !r.IsAlive || ((ElementHandle)r.Target).IsDisposed);
-				foreach (WeakReference r in s_BoundHandles)
+				for (int i = s_BoundHandles.Count - 1; i >= 0; i--)
 				{
-					ElementHandle handle = r.Target as ElementHandle;
-					if (handle != null)
-						handles.Add(handle);
+					ElementHandle handle = s_BoundHandles[i].Target as ElementHandle;
+					if (handle == null || handle.IsDisposed)
+						s_BoundHandles.RemoveAt(i);
+					else
+						handles.Insert(0, handle);
 				}
 			}
 			foreach (ElementHandle handle in handles)
