@@ -99,6 +99,16 @@ namespace Eco.Services
 			return GetOclService(ServiceProviderOf(obj));
 		}
 
+		public static IOclService OclService(this IEcoServiceProvider serviceProvider)
+		{
+			return GetOclService(serviceProvider);
+		}
+
+		public static IOclService OclService(this IEcoObject ecoObject)
+		{
+			return GetEcoService<IOclService>(ecoObject);
+		}
+
 		public static IOclTypeService GetOclTypeService(this IEcoServiceProvider serviceProvider)
 		{
 			return GetEcoService<IOclTypeService>(serviceProvider);

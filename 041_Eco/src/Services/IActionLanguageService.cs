@@ -30,5 +30,7 @@ namespace Eco.Services
 		/// </summary>
 		void TurnOffAllModelSideEffects(bool turnOff);
 		bool SideEffectsTurnedOff { get; }
+		/// <summary>True while an Execute call runs on the calling thread.</summary>
+		bool IsCurrentlyInActionEvaluation { get; }
 	}
 }

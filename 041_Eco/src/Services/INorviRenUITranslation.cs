@@ -18,5 +18,13 @@ namespace Eco.Services {
         /// Time the translation cache was last filled; ResetCache clears it.
         /// </summary>
         DateTime CacheTime();
+        /// <summary>
+        /// The culture name the user chose, or null/empty when none is set.
+        /// </summary>
+        string UserCultureIfSet { get; }
+        /// <summary>
+        /// The unit to show for a MetricImperial conversion spec in the user's unit system.
+        /// </summary>
+        string GetMetricImperialUnit(string metricImperialConversionSpec);
     }
 }

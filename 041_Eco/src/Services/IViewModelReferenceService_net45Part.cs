@@ -9,6 +9,7 @@ namespace Eco.Services
 		/// keep them out of logs.
 		/// </summary>
 		string RestGet(ViewModelReferenceType vmref, string endpoint, string user, string pwd, string nestingWithParams);
+		string RestHead(ViewModelReferenceType vmref, string endpoint, string user, string pwd, string nestingWithParams);
 		string RestPost(ViewModelReferenceType vmref, string endpoint, string user, string pwd, string nestingWithParams);
 		string RestPut(ViewModelReferenceType vmref, string endpoint, string user, string pwd, string nestingWithParams);
 		string RestPatch(ViewModelReferenceType vmref, string endpoint, string user, string pwd, string nestingWithParams);

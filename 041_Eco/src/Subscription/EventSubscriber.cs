@@ -52,6 +52,24 @@ namespace Eco.Subscription
 			Receive = null;
 		}
 
+		/// <summary>
+		/// Nothing is cached here; kept for the IExecutionAndDebug walk of the owners.
+		/// </summary>
+		public void PruneResources(bool LowMemoryCondition)
+		{
+		}
+
+		/// <summary>
+		/// How many publishers the subscriber is subscribed to (0 when it has none).
+		/// </summary>
+		public Eco.Services.EcoRuntimeInformation GetRuntimeInformation(Eco.Services.IExecutionAndDebug owner, Eco.Services.DebugSettingsStack settings, int depth)
+		{
+			Adapter adapter = m_Adapter;
+			if (adapter != null)
+				return adapter.GetRuntimeInformation(owner, settings, depth);
+			return new SubscriberRuntimeInformation();
+		}
+
 		private void DoReceive(object sender, EventArgs e)
 		{
 			EventHandler handler = Receive;

@@ -9,6 +9,7 @@ namespace Eco.Handles
 	public sealed class DisplayQueueThis
 	{
 		private readonly Action m_Action;
+		private readonly object m_Owner;
 
 		public DisplayQueueThis(Action action)
 		{
@@ -18,10 +19,16 @@ namespace Eco.Handles
 			DisplayQueue.Add(this);
 		}
 
+		/// <summary>Queues the action for the given owner (DisplayQueue.RemoveAllWithOwner drops it).</summary>
+		public DisplayQueueThis(Action action, object owner) : this(action)
+		{
+			m_Owner = owner;
+		}
+
 		/// <summary>The object the action belongs to (its target), or null for a static action.</summary>
 		public object Owner
 		{
-			get { return m_Action.Target; }
+			get { return m_Owner ?? m_Action.Target; }
 		}
 
 		internal void Display()

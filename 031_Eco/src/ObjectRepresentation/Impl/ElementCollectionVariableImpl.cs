@@ -5,7 +5,7 @@ using Eco.UmlRt;
 
 namespace Eco.ObjectRepresentation.Impl
 {
-  internal sealed class ElementCollectionVariableImpl : ElementCollectionImpl
+  internal sealed class ElementCollectionVariableImpl : ElementCollectionImpl, IVariable
   {
     private Publisher m_Publisher;
 

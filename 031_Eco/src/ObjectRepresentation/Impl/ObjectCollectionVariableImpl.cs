@@ -10,7 +10,7 @@ namespace Eco.ObjectRepresentation.Impl
   /// subscribed to each object it holds, and an object that gets deleted is taken out of the
   /// list.
   /// </summary>
-  internal sealed class ObjectCollectionVariableImpl : ObjectCollectionImpl
+  internal sealed class ObjectCollectionVariableImpl : ObjectCollectionImpl, IVariable
   {
     private bool m_RemoveDeletedObjects = true;
     private DeletionSubscriber m_DeletionSubscriber;

@@ -9,7 +9,7 @@ namespace Eco.ObjectRepresentation.Impl
 	/// A variable that refers to an object of a class (or to none). As an IObject it shows the
 	/// object it refers to; its subscribers are told when it is set to refer to another object.
 	/// </summary>
-	public sealed class ObjectRefVariableImpl : IObjectReference
+	public sealed class ObjectRefVariableImpl : IObjectReference, IVariable
 	{
 		private readonly IElementImplContext m_ElementImplContext;
 		private readonly IClass m_UmlClass;

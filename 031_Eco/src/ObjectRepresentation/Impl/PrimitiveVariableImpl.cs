@@ -8,7 +8,7 @@ namespace Eco.ObjectRepresentation.Impl
 	/// A changeable value of a data type. Its subscribers are told when an assignment changes the
 	/// value.
 	/// </summary>
-	public class PrimitiveVariableImpl : PrimitiveImpl
+	public class PrimitiveVariableImpl : PrimitiveImpl, IVariable
 	{
 		private Publisher m_Publisher;
 

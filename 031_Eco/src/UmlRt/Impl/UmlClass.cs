@@ -705,7 +705,7 @@ namespace Eco.UmlRt.Impl
   /// Class of the null value. It is ecoified on construction with index -1 and conforms to every
   /// class in the same type system.
   /// </summary>
-  internal sealed class NullType : UmlClass
+  public sealed class NullType : UmlClass
   {
 
     public NullType(EcoTypeSystem typeSystem) : base("<nil>", typeSystem)

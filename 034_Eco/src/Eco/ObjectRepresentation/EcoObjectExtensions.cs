@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Eco.Platform.Services;
 using Eco.Services;
 using Eco.Support;
 using Eco.UmlRt;

@@ -21,22 +21,39 @@ namespace Eco.Ocl.Impl
 
 		public void Execute(string expression)
 		{
-			DoEvaluate(null, null, null, expression, null, true);
+			m_ExecuteDepth++;
+			try { DoEvaluate(null, null, null, expression, null, true); }
+			finally { m_ExecuteDepth--; }
 		}
 
 		public void Execute(string expression, IExternalVariableList variableList)
 		{
-			DoEvaluate(null, null, variableList, expression, null, true);
+			m_ExecuteDepth++;
+			try { DoEvaluate(null, null, variableList, expression, null, true); }
+			finally { m_ExecuteDepth--; }
 		}
 
 		public void Execute(IElement root, string expression)
 		{
-			DoEvaluate(root, null, null, expression, null, true);
+			m_ExecuteDepth++;
+			try { DoEvaluate(root, null, null, expression, null, true); }
+			finally { m_ExecuteDepth--; }
 		}
 
 		public void Execute(IElement root, string expression, IExternalVariableList variableList)
 		{
-			DoEvaluate(root, null, variableList, expression, null, true);
+			m_ExecuteDepth++;
+			try { DoEvaluate(root, null, variableList, expression, null, true); }
+			finally { m_ExecuteDepth--; }
+		}
+
+		[System.ThreadStatic]
+		private static int m_ExecuteDepth;
+
+		/// <summary>True while an Execute call runs on this thread.</summary>
+		public bool IsCurrentlyInActionEvaluation
+		{
+			get { return m_ExecuteDepth > 0; }
 		}
 
 		public IElement Evaluate(string expression)

@@ -1,33 +1,20 @@
 using System.Collections.Generic;
 using Eco.Subscription;
 using Eco.UmlRt;
-using Eco.Utility;
-using Eco.Monitor;
-using Eco.Coercion;
 using Eco.Handles;
-using Eco.Misc;
 using Eco.Services;
-using Eco.Services.Filter;
-using Eco.Expression.Internal;
 using Eco.ObjectRepresentation;
 using Eco.Framework.Impl.Frontside;
 using Eco.Support;
 using Eco.Persistence;
 using Eco.ViewModel.Runtime;
-using Eco.ViewModel.Runtime.Adapter;
 using Eco.Persistence.Configuration;
-using Eco.Ocl.Runtime.Unmanaged;
 using System;
 using Eco.Actions.Runtime;
 using Eco.Actions;
-using Eco.Expression.Runtime;
 using System.Xml.Serialization;
-using Eco.Database.Runtime;
-using Eco.Ocl.Runtime;
 using Eco.Logging;
 using System.Xml.Linq;
-using Eco.Expression.AbstractInternals;
-using Eco.ObjectRepresentation.Internals;
 
 
 namespace Eco.Actions.Runtime {
@@ -65,7 +52,7 @@ public class AbstractActionRuntime {
         // Cached per ModelName; a change to ModelName makes the next read rebuild the identifier.
         if(_runtimeNameBasedOnName==_ModelName)return _runtimeName;
           _runtimeNameBasedOnName=_ModelName;
-          _runtimeName=Common.MapCharacters(_ModelName, IdentifierCharacterMode.remove);
+          _runtimeName=Common.MapCharacters(_ModelName, IdentifierCharacterMode.StrictAscii);
         return _runtimeName;
       } 
     }

@@ -41,7 +41,7 @@ namespace Eco.Actions.Runtime
             if (viewModelThatStartedModalityVars != null)
             {
                 //we need to add all variable no matter the reference to root class and root element
-                foreach (var v in viewModelThatStartedModalityVars)
+                foreach (IExternalVariable v in viewModelThatStartedModalityVars)
                 {
                     // Added by reference under their own names; a clash with a vModalResult_ name
                     // depends on the list's Add.

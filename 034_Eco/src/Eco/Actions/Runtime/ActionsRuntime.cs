@@ -192,7 +192,7 @@ namespace Eco.Actions.Runtime
         if (typetotarget == null)
         {
           //try find first feature of type class
-          foreach (var iStructuralFeature in (vc.IClass as Eco.UmlRt.ITupleType).AllStructuralFeatures)
+          foreach (Eco.UmlRt.IStructuralFeature iStructuralFeature in (vc.IClass as Eco.UmlRt.ITupleType).AllStructuralFeatures)
           {
             if (iStructuralFeature.Type_ is Eco.UmlRt.IClass)
             {

@@ -61,7 +61,7 @@ namespace Eco.ViewModel.Runtime
                     values[6] = !String.IsNullOrEmpty(Action.BringUpViewModel_Name);
 
                     var sp = (vmref.Value as ViewModel).EcoServiceProvider;
-                    _tuple = new TupleImpl(sp.GetEcoService<IVariableFactoryService>() as IElementImplContext, sp.GetEcoService<ITypeSystemService>().TypeSystem.GetActionInstanceTupleType(), values, false, true);
+                    _tuple = new TupleImpl(sp.GetEcoService<IVariableFactoryService>(), sp.GetEcoService<ITypeSystemService>().TypeSystem.GetActionInstanceTupleType(), values, false, true);
                 }
             }
 

@@ -122,7 +122,7 @@ namespace Eco.ViewModel.Runtime
 				if (varsfromstartingvm != null)
 				{
 					var ivl = viewmodel.GetIExternalVariableList();
-					foreach (var v in ivl)
+					foreach (IExternalVariable v in ivl)
 					{
 						try
 						{
@@ -422,7 +422,7 @@ namespace Eco.ViewModel.Runtime
 										// rights are lowered again right after.
 										if (ae is AssociationEndInnerLink)
 										{
-											var property = (((VMNativeTypeAttribute)themembertoset).IElement as ObjectReferencePropertyAdapter).MemberPolicy as InnerLinkFrontsidePolicy;
+											var property = (((VMNativeTypeAttribute)themembertoset).IElement as Eco.Framework.Impl.Frontside.SingleLinkPropertyImpl).MemberPolicy as InnerLinkFrontsidePolicy;
 											cprop = property as InnerLinkFrontsidePolicy;
 											if (cprop != null)
 												cprop.ElevatedPriviliges();

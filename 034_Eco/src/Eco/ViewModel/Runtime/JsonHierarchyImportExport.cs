@@ -10,8 +10,6 @@ using Eco.Handles;
 using Eco.Services;
 using NorviRen.SharedInterfaces;
 using Eco.UmlRt;
-using Eco.ActionLanguage.Ecoil;
-using Eco.ActionLanguage.Ecoil.AST;
 
 namespace Eco.ViewModel.Runtime
 {

@@ -8,7 +8,6 @@ using System.Web;
 using System.Net;
 using System.IO.Compression;
 using System.Xml.XPath;
-using NorviRen.DbXmlBridge.Utils;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
 using System.Linq;
@@ -199,7 +198,7 @@ namespace Eco.ViewModel.Runtime
                         // extension and is then closed.
                         string html = AsHtmlText(vmroot, viewModelName);
 
-                        using (StreamWriter rdr = new StreamWriter(ms, Encoding.UTF8))
+                        using (StreamWriter rdr = new StreamWriter(ms, System.Text.Encoding.UTF8))
                         {
                             rdr.Write(html);
                             rdr.Flush();

@@ -11,7 +11,6 @@ using Eco.ViewModel.Runtime;
 using System.Linq;
 using System;
 using Eco.Handles;
-using Eco.UmlRt.UmlTaggedValues;
 
 namespace Eco.ViewModel.Runtime
 {

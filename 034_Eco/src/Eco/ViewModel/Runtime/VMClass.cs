@@ -339,6 +339,13 @@ namespace Eco.ViewModel.Runtime
 		}
 		public String ThisAsExternalId
 		{
+			get
+			{
+				if (IsOffline)
+					return _offlineExternalId;
+				IObject o = Element as IObject;
+				return o == null ? null : Sp.GetExternalIdService().IdForObject(o);
+			}
 			set
 			{
 				if (IsOffline)

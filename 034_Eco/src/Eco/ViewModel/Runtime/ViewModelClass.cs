@@ -682,7 +682,7 @@ namespace Eco.ViewModel.Runtime
                     // with members {2,3}, and B has objects. B then asks for {1,2,3}.
                     SpreadSuperClassMembersUptoExistingSubClasses(condcollector, cache);
                     var vq = new Eco.Ocl.Impl.ViewModelQueryplanFetchConditionMulti(condcollector.ToArray());
-                    using (var db = ps.PersistenceHandler.GetValueWithCondition(vq))
+                    using (var db = ps.PersistenceHandler.GetValueWithCondition(vq, -1, 0))
                     {
                         QPLog.Log($"GetValueWithCondition returned {db?.Count} data blocks",2);
                         (ps.PersistenceHandler as Eco.Framework.DefaultImpl.PersistenceHandlerImpl).FetchHandler.ApplyDataBlock(db);
@@ -896,7 +896,7 @@ namespace Eco.ViewModel.Runtime
                                 loc = (el as Eco.ObjectRepresentation.IObjectReference).AsIObject() as Eco.Cache.Locator;
                             // Only objects with a storable id that the cache knows as Existing are
                             // requested. New, deleted or unknown objects cannot be fetched by id.
-                            if (loc != null && loc.Id.IsStorable && ps.Cache.GetExistenceState(loc) == Eco.Cache.ExistenceState.Existing)
+                            if (loc != null && loc.Id.IsStorable && ps.Cache.GetExistenceState(loc) == Eco.DataRepresentation.ExistenceState.Existing)
                             {
                                 all.Add(loc as Eco.ObjectRepresentation.IEcoObject);
                                 objs.Add(loc);
@@ -1232,7 +1232,7 @@ namespace Eco.ViewModel.Runtime
                 if (_runtimeNameBasedOnName == _ModelName)
                     return _runtimeName;
                 _runtimeNameBasedOnName = _ModelName;
-                _runtimeName = Persistence.Configuration.Common.MapCharacters(_ModelName, Persistence.Configuration.IdentifierCharacterMode.LetterMapping);
+                _runtimeName = Persistence.Configuration.Common.MapCharacters(_ModelName, Persistence.Configuration.IdentifierCharacterMode.MapNationalChars);
                 return _runtimeName;
             }
         }

@@ -276,7 +276,7 @@ namespace Eco.ViewModel.Runtime
                 if (_runtimeNameBasedOnName == _ModelName)
                     return _runtimeName;
                 _runtimeNameBasedOnName = _ModelName;
-                _runtimeName = _ModelName.MapCharacters(IdentifierCharacterMode.OnlyAsciiDefaultRuntimeMode);
+                _runtimeName = Common.MapCharacters(_ModelName, IdentifierCharacterMode.MapNationalChars);
                 _runtimeName = AvoidCertainNamesThatCauseProblems(_runtimeName);
                 return _runtimeName;
             }

@@ -9,8 +9,6 @@ using Eco.Actions.Runtime;
 using Eco.Exceptions;
 using Eco.Handles;
 using Eco.ObjectRepresentation;
-using Eco.Parse;
-using Eco.Reflection;
 using Eco.Services;
 using Eco.Support;
 using NorviRen.SharedInterfaces;

@@ -465,10 +465,10 @@ namespace Eco.ViewModel.Runtime
                                 }
                                 else if (ielemcoll != null)
                                 {
-                                    ielemcoll.Clear(true);
+                                    ielemcoll.Clear();
                                     foreach (IElement ioel in iels)
                                     {
-                                        ielemcoll.Add(ioel, true);
+                                        ielemcoll.Add(ioel);
                                     }
                                 }
 

@@ -30,7 +30,7 @@ namespace Eco.ViewModel.Runtime
     {
       if ((vmref.Value as ViewModel).RootObject != null)
         return (vmref.Value as ViewModel).RootObject.AsIObject();
-      return EcoServiceHelper.GetVariableFactoryService(_sp).CreateTypedNullReference((vmref.Value as ViewModel).RootViewModelClass.IClass);
+      return EcoServiceHelper.GetVariableFactoryService(_sp).CreateTypedNullReference((vmref.Value as ViewModel).RootViewModelClass.IClass as IClass);
     }
 
     public Dictionary<string, object> ViewModelAsDictionaryHierarcy(string vmname, IObject io)
@@ -427,7 +427,7 @@ namespace Eco.ViewModel.Runtime
     {
       if (sysdocbatch == null)
         return new byte[0];
-      if (!(sysdocbatch.Properties["SysDocs"] is Framework.Impl.Frontside.ObjectListPropertyAdapter col))
+      if (!(sysdocbatch.Properties["SysDocs"] is Framework.Impl.Frontside.MultiLinkPropertyImpl col))
         return new byte[0];
       if (col.Count == 0)
         return new byte[0];
@@ -598,7 +598,7 @@ namespace Eco.ViewModel.Runtime
             {
               // Each action is added to the caller's collection as a tuple, and the subscriber is
               // then registered for changes to the actions.
-              listToFillWithTuples.Add(act.GetAsTuple(vmref), true);
+              listToFillWithTuples.Add(act.GetAsTuple(vmref));
             }
             vmclass.SubscribeToActions(subscriberBlock.ResubscribeSubscriber);
           }

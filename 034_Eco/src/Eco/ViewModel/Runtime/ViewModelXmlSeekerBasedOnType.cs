@@ -47,7 +47,7 @@ namespace Eco.ViewModel.Runtime
             var listWithNamedProperties = new List<GeneratedSeekerColumn>();
             int count = 0;
 
-            foreach (var memberf in iclass.AllStructuralFeatures)
+            foreach (IStructuralFeature memberf in iclass.AllStructuralFeatures)
             {
                 // Only stored, eagerly loaded members become search columns, because the generated
                 // criteria run as queries over stored instances.
@@ -371,7 +371,7 @@ namespace Eco.ViewModel.Runtime
                             {
                                 if (expType is ICollectionType)
                                 {
-                                    Type theElementType = (expType as ICollectionType).ElementType.ObjectType.StripNullable();
+                                    Type theElementType = Eco.Support.TypeSupport.StripNullable((expType as ICollectionType).ElementType.ObjectType);
                                     searchFiengTypeName = CheckType(ref expressionIsOnlyOneMember, theElementType, typeSys);
                                     string elementMemberName = gsc.AttributeToSearch;
                                     string eproperty = gsc.ExpressionLeadingUpToExpression;
@@ -432,7 +432,7 @@ namespace Eco.ViewModel.Runtime
                             }
                             else
                             {
-                                Type theStrippedType = expType.ObjectType.StripNullable();
+                                Type theStrippedType = Eco.Support.TypeSupport.StripNullable(expType.ObjectType);
                                 searchFiengTypeName = CheckType(ref expressionIsOnlyOneMember, theStrippedType, typeSys);
                                 if (theStrippedType == typeof(string))
                                 {
@@ -505,7 +505,7 @@ namespace Eco.ViewModel.Runtime
                         {
                             if (expType is ICollectionType)
                             {
-                                Type theElementType = (expType as ICollectionType).ElementType.ObjectType.StripNullable();
+                                Type theElementType = Eco.Support.TypeSupport.StripNullable((expType as ICollectionType).ElementType.ObjectType);
                                 if (theElementType == typeof(string))
                                 {
                                     postfixOnColumnExpression.Add(gsc, "->ascommalist");
@@ -529,7 +529,7 @@ namespace Eco.ViewModel.Runtime
                         }
                         else
                         {
-                            Type theStrippedType = expType.ObjectType.StripNullable();
+                            Type theStrippedType = Eco.Support.TypeSupport.StripNullable(expType.ObjectType);
                             if (theStrippedType.IsEnum || theStrippedType == typeof(DynamicEnumString))
                             {
                                 postfixOnColumnExpression.Add(gsc, "->asstring");

@@ -102,6 +102,11 @@ namespace Eco.Framework.Impl.Frontside
             return Target;
         }
 
+        /// <summary>
+        /// The member's own policy when it has one (inner link ends); ordinary links have none.
+        /// </summary>
+        public InnerLinkFrontsidePolicy MemberPolicy { get; internal set; }
+
         public int Count
         {
             get { return Target == null ? 0 : 1; }

@@ -1,0 +1,40 @@
+using System.Collections.Generic;
+using Eco.ObjectRepresentation;
+
+namespace Eco.ViewModel.Runtime
+{
+	/// <summary>
+	/// A placing container of a view model class: a row or column of columns and child
+	/// containers (the flex layout the designer writes as PlacingContainer elements).
+	/// </summary>
+	public class PlacingContainerRuntime : ViewModelElement
+	{
+		public PlacingContainerRuntime()
+		{
+			ChildContainers = new List<PlacingContainerRuntime>();
+			Columns = new List<ViewModelColumn>();
+		}
+
+		public string Id { get; internal set; }
+		public bool IsRow { get; internal set; }
+		public bool IsListViewBuilderLevel { get; internal set; }
+		public string StyleExpression { get; internal set; }
+		public string VisibleExpression { get; internal set; }
+		public List<PlacingContainerRuntime> ChildContainers { get; private set; }
+		public List<ViewModelColumn> Columns { get; private set; }
+
+		/// <summary>
+		/// Evaluates the style and visible expressions once on the element so the query plan sees
+		/// the members they use.
+		/// </summary>
+		internal void ModernQueryPlanExpressionRunToFindMissing_Leaf(ViewModel vm, IElement element)
+		{
+			var ocl = Services.EcoServiceHelper.GetOclService(vm.EcoServiceProvider);
+			foreach (string exp in new[] { StyleExpression, VisibleExpression })
+				if (!string.IsNullOrEmpty(exp) && element != null)
+					ocl.Evaluate(element, exp, vm.GetIExternalVariableList());
+			foreach (PlacingContainerRuntime child in ChildContainers)
+				child.ModernQueryPlanExpressionRunToFindMissing_Leaf(vm, element);
+		}
+	}
+}

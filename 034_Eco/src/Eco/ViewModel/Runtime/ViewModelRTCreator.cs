@@ -1,0 +1,457 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+using Eco.Handles;
+using Eco.ObjectRepresentation;
+using Eco.Persistence.Configuration;
+using Eco.Services;
+using Eco.UmlRt;
+using Eco.UmlRt.Impl;
+
+namespace Eco.ViewModel.Runtime
+{
+	/// <summary>
+	/// A view model definition as the designer writes it (.spans XML: a Span with its Class, its
+	/// OwnedColumns, Nesting elements with their own OwnedColumns, SpanVariables, SpanValidations
+	/// and TaggedValue elements). Iterate builds a running ViewModel from it and hands every class
+	/// and column to an IViewDataCreator (and an IViewUICreator if one is given).
+	/// </summary>
+	public class ViewModelRTCreator
+	{
+		private XDocument _xd;
+
+		public ViewModelRTCreator(XDocument xd)
+		{
+			_xd = xd;
+		}
+
+		public static ViewModelRTCreator LoadFromXmlString(string xml)
+		{
+			return new ViewModelRTCreator(XDocument.Parse(xml));
+		}
+
+		public string GetAsXml()
+		{
+			return _xd.ToString();
+		}
+
+		private XElement Span
+		{
+			get { return _xd == null ? null : _xd.Root; }
+		}
+
+		private static string Attr(XElement e, string name, string def = "")
+		{
+			XAttribute a = e == null ? null : e.Attribute(name);
+			return a == null ? def : a.Value;
+		}
+
+		private static bool BoolAttr(XElement e, string name, bool def = false)
+		{
+			string v = Attr(e, name, null);
+			return v == null ? def : v.Equals("true", StringComparison.OrdinalIgnoreCase);
+		}
+
+		private static int IntAttr(XElement e, string name, int def = 0)
+		{
+			int res;
+			return int.TryParse(Attr(e, name, null), out res) ? res : def;
+		}
+
+		/// <summary>The name a view model is known by at run time (national characters mapped).</summary>
+		public static string GetAsRuntimeName(string name)
+		{
+			return Common.MapCharacters(name, IdentifierCharacterMode.MapNationalChars);
+		}
+
+		public string GetViewModelName()
+		{
+			return Attr(Span, "Name");
+		}
+
+		public string GetViewModelIdentity()
+		{
+			return Attr(Span, "id", GetViewModelName());
+		}
+
+		/// <summary>The name of the class the view model shows (Span/Class/Class/@Name).</summary>
+		public string GetViewModelTypeName()
+		{
+			XElement c = Span == null ? null : Span.Elements("Class").Elements("Class").FirstOrDefault();
+			return Attr(c, "Name");
+		}
+
+		public bool GetViewModelRequiresRootObject()
+		{
+			return BoolAttr(Span, "RequiresRootObject", GetViewModelTypeName() != "");
+		}
+
+		public string GetExpressionForAccess()
+		{
+			return Attr(Span, "ExpressionForAccess");
+		}
+
+		public ViewModelElement GetRootTaggedValues()
+		{
+			var res = new ViewModelElement();
+			res.TaggedValues = ReadTaggedValues(Span);
+			return res;
+		}
+
+		/// <summary>The view model's own variables, unset, for a caller that needs their names and types.</summary>
+		public IModifiableVariableList GetPrePeekOfVariables(IEcoServiceProvider sp)
+		{
+			IModifiableVariableList res = sp.GetEcoService<IVariableFactoryService>().CreateVariableList();
+			IEcoTypeSystem ts = sp.GetEcoService<ITypeSystemService>().TypeSystem;
+			foreach (XElement v in SpanVariables())
+			{
+				IClassifier t = ResolveType(ts, Attr(v, "TypeName"));
+				if (t != null)
+					res.Add(Attr(v, "Name"), t);
+			}
+			return res;
+		}
+
+		public bool IsCleanedForFree { get; private set; }
+
+		public void CleanForFree()
+		{
+			_xd = null;
+			IsCleanedForFree = true;
+		}
+
+		private IEnumerable<XElement> SpanVariables()
+		{
+			return Span.Elements("SpanVariables").Elements("SpanVariable");
+		}
+
+		private static ITaggedValueCollection ReadTaggedValues(XElement owner)
+		{
+			var res = new TaggedValueCollectionImpl();
+			if (owner != null)
+				foreach (XElement tv in owner.Elements("TaggedValue").Elements("TaggedValue"))
+					res.Add(Attr(tv, "Tag"), Attr(tv, "Value"));
+			return res;
+		}
+
+		/// <summary>A type name: a class or data type of the model, or a CLR type name (System.String, Collection(Car)).</summary>
+		private static IClassifier ResolveType(IEcoTypeSystem ts, string name)
+		{
+			if (string.IsNullOrEmpty(name))
+				return null;
+			IClassifier res = ts.GetClassifierByName(name);
+			if (res == null)
+			{
+				Type t = Type.GetType(name) ?? Type.GetType("System." + name);
+				if (t != null)
+					res = ts.GetClassifierByType(t);
+			}
+			return res;
+		}
+
+		private static NullRowMode ParseNullRowMode(string s)
+		{
+			switch ((s ?? "").ToLower())
+			{
+				case "first":
+				case "beginning":
+					return NullRowMode.Beginning;
+				case "last":
+				case "end":
+					return NullRowMode.End;
+				case "nonullrow":
+					return NullRowMode.noNullrow;
+				default:
+					return NullRowMode.None;
+			}
+		}
+
+		/// <summary>
+		/// Builds the view model: the classes (the span and its nestings), their columns with the
+		/// types their expressions give, the view model's variables (vCurrent_X and vSelected_X
+		/// for every class, and the span variables), validations and the Status, Validations and
+		/// Variables classes; then hands them to the creators.
+		/// </summary>
+		public ViewModel Iterate(IViewDataCreator dataCreator, IViewUICreator uiCreator, string prefix, Type esType, EcoSpace es,
+			Action<ViewModel> initViewModelAction, IEcoServiceProvider sp, bool useExtendedUIFunctions)
+		{
+			if (IsCleanedForFree)
+				throw new InvalidOperationException("The view model definition was released");
+			if (sp == null)
+				sp = es;
+			if (sp == null && esType != null)
+				sp = ViewModelDefinitionsInApplication.GetStaticEcoServicesFromEcoType(esType);
+			IEcoTypeSystem ts = sp.GetEcoService<ITypeSystemService>().TypeSystem;
+			IOclTypeService typeService = sp.GetEcoService<IOclTypeService>();
+
+			ViewModel vm = new ViewModel(GetViewModelName(), es, sp);
+			vm.Identity = GetViewModelIdentity();
+			vm.TaggedValues = ReadTaggedValues(Span);
+			vm.RowCount = IntAttr(Span, "RowCount", 10);
+			vm.ColCount = IntAttr(Span, "ColCount", 6);
+			vm.ColWidth = IntAttr(Span, "ColWidth", 50);
+			vm.RowHeight = IntAttr(Span, "RowHeight", 20);
+			vm.RequiresRootObject = GetViewModelRequiresRootObject();
+			vm.ExpressionForAccess = GetExpressionForAccess();
+			vm.ActionsAreOptInNotOptOut = BoolAttr(Span, "ActionsAreOptInNotOptOut");
+			TabOrder to;
+			if (Enum.TryParse(Attr(Span, "TabOrder"), out to))
+				vm.TabOrder = to;
+			string ro = Attr(Span, "ExpressionForReadOnly");
+			if (ro != "")
+				vm.ExternalExpressionForReadOnly = ro;
+
+			// the classes: the span itself and each nesting
+			ViewModelClass root = new ViewModelClass(vm);
+			root.ModelName = GetViewModelName();
+			root.Identity = vm.Identity;
+			root.IClass = ts.GetClassifierByName(GetViewModelTypeName());
+			root.ColumnsElem = Span.Element("OwnedColumns");
+			root.ExpressionActAsForActions = Attr(Span, "ExpressionActAsForActions");
+			vm.RootViewModelClass = root;
+			vm.AllViewModelClasses[root.RuntimeName] = root;
+			var classesById = new Dictionary<string, ViewModelClass>();
+			var classesByName = new Dictionary<string, ViewModelClass>();
+			foreach (XElement n in Span.Elements("Nesting").Elements("Nesting"))
+			{
+				ViewModelClass vmc = new ViewModelClass(vm);
+				vmc.ModelName = Attr(n, "Name");
+				vmc.Identity = Attr(n, "id", vmc.ModelName);
+				vmc.TaggedValues = ReadTaggedValues(n);
+				vmc.ColumnsElem = n.Element("OwnedColumns");
+				vmc.ExpressionActAsForActions = Attr(n, "ExpressionActAsForActions");
+				classesById[vmc.Identity] = vmc;
+				classesByName[vmc.ModelName] = vmc;
+				vm.AllViewModelClasses[vmc.RuntimeName] = vmc;
+			}
+
+			// the columns; the nesting a column refers to gets the column as its root column
+			var pickListRefs = new List<Tuple<ViewModelColumn, string>>();
+			foreach (ViewModelClass vmc in vm.AllViewModelClasses.Values.ToArray())
+			{
+				if (vmc.ColumnsElem == null)
+					continue;
+				foreach (XElement c in vmc.ColumnsElem.Elements("Column"))
+				{
+					ViewModelColumn col = ReadColumn(vmc, c);
+					XElement rn = c.Elements("ReferedNesting").Elements("Nesting").FirstOrDefault();
+					if (rn != null)
+					{
+						ViewModelClass detail;
+						if (!classesById.TryGetValue(Attr(rn, "idref", "\0"), out detail))
+							classesByName.TryGetValue(Attr(rn, "Name"), out detail);
+						if (detail != null)
+						{
+							col.DetailAssociation = detail;
+							detail.RootColumn = col;
+						}
+					}
+					XElement pl = c.Elements("ColumnForPickList").Elements("Column").FirstOrDefault();
+					if (pl != null)
+						pickListRefs.Add(Tuple.Create(col, Attr(pl, "Name")));
+					vmc.Columns.Add(col);
+				}
+			}
+			foreach (var r in pickListRefs)
+			{
+				ViewModelColumn pick = r.Item1.OwningDisplayClass.Columns.FirstOrDefault(x => x.Name == r.Item2);
+				if (pick == null)
+					continue;
+				r.Item1.ColumnForPickList = pick;
+				pick.PickListForColumn = r.Item1;
+				pick.ColumnUsedForPickList = true;
+				if (pick.DetailAssociation != null)
+					pick.DetailAssociation.ClassIsPickList = true;
+			}
+
+			// variables: the current and selected object of every class, then the span's own
+			foreach (ViewModelClass vmc in vm.AllViewModelClasses.Values.ToArray())
+			{
+				IClassifier t = vmc == root ? root.IClass : null;
+				if (vmc != root && vmc.RootColumn != null)
+					t = TypeOf(typeService, vmc.RootColumn.Expression, vmc.RootColumn.OwningDisplayClass.IClass, vm);
+				if (t is ICollectionType)
+					t = (t as ICollectionType).ElementType;
+				if (t is IClass)
+				{
+					vm.EnsureVariable(vmc.NameOfCurrentVariable_Ocl(), t);
+					vm.EnsureVariable(vmc.NameOfSelectedVariable_Ocl(), ts.GetClassifierByName("Collection(" + t.Name + ")"));
+				}
+			}
+			foreach (XElement v in SpanVariables())
+			{
+				IClassifier t = ResolveType(ts, Attr(v, "TypeName"));
+				if (t == null)
+					continue;
+				vm.EnsureVariable(Attr(v, "Name"), t);
+				vm.ViewModelVariables.Add(new ViewModelVariable(vm, Attr(v, "Name"), t));
+				string init = Attr(v, "InitialValue");
+				if (init != "" && !(t is IClass) && !(t is ICollectionType))
+					vm.SetOclVariableValueFromName(Attr(v, "Name"), Convert.ChangeType(init, t.ObjectType ?? typeof(string), System.Globalization.CultureInfo.InvariantCulture));
+			}
+			foreach (XElement r in Span.Elements("SpanValidations").Elements("SpanValidationRule"))
+				vm.ViewModelValidations[Attr(r, "Name")] = new ViewModelValidation(vm, Attr(r, "Name"), Attr(r, "Expression"), Attr(r, "Message"));
+
+			// the types the column expressions give
+			foreach (ViewModelClass vmc in vm.AllViewModelClasses.Values.ToArray())
+			{
+				IClassifier context = vmc.IClass;
+				foreach (ViewModelColumn col in vmc.Columns)
+					SetColumnType(typeService, col, context, vm);
+			}
+
+			// the status, validations and variables classes hang on the root as single objects
+			vm.StatusViewModelClass = AddAdminClass(vm, root, ViewModel.StatusClassName);
+			vm.ValidationsViewModelClass = AddAdminClass(vm, root, ViewModel.ValidationsClassName);
+			vm.VariablesViewModelClass = AddAdminClass(vm, root, ViewModel.VariablesClassName);
+
+			initViewModelAction?.Invoke(vm);
+
+			if (dataCreator != null)
+			{
+				foreach (ViewModelClass vmc in vm.AllViewModelClasses.Values)
+					dataCreator.CreateHandle(vm, vmc.RuntimeName);
+				foreach (ViewModelClass vmc in vm.AllViewModelClasses.Values.Where(x => !x.IsAdmin))
+				{
+					foreach (ViewModelColumn col in vmc.Columns)
+					{
+						if (col.IsAction)
+							dataCreator.AddViewModelAction(vmc, col);
+						else
+							dataCreator.AddViewModelColumn(vmc, col);
+					}
+				}
+				foreach (ViewModelClass vmc in vm.AllViewModelClasses.Values)
+					if (vmc.RootColumn != null)
+						dataCreator.ConnectMasterDetail(vmc.RootColumn.OwningDisplayClass, vmc);
+			}
+			if (uiCreator != null)
+			{
+				uiCreator.PrepareDisplayGrid(vm);
+				foreach (ViewModelClass vmc in vm.AllViewModelClasses.Values.Where(x => !x.IsAdmin))
+				{
+					foreach (ViewModelColumn col in vmc.Columns)
+					{
+						if (col.IsAction)
+							uiCreator.Action(col, col.OnExecute);
+						else if (col.DetailAssociation != null && !col.ColumnUsedForPickList)
+							uiCreator.GridFor(col.DetailAssociation);
+						else if (col.ColumnForPickList != null)
+							uiCreator.Combobox(col);
+						else if (!col.ColumnUsedForPickList)
+							uiCreator.SimpleUIFor(col);
+					}
+				}
+				uiCreator.FinalizeUI(vm);
+			}
+			return vm;
+		}
+
+		private static ViewModelClass AddAdminClass(ViewModel vm, ViewModelClass root, string name)
+		{
+			ViewModelClass vmc = new ViewModelClass(vm);
+			vmc.ModelName = name;
+			vmc.IsAdmin = true;
+			vmc.IClass = root.IClass;
+			ViewModelColumn rc = new ViewModelColumn(root);
+			rc.ModelName = name;
+			rc.Expression = "self";
+			rc.ExpressionForReadOnly = "true";
+			rc.ExpressionForEnable = "";
+			rc.ExpressionForVisible = "";
+			vmc.RootColumn = rc;
+			vm.AllViewModelClasses[vmc.RuntimeName] = vmc;
+			return vmc;
+		}
+
+		private ViewModelColumn ReadColumn(ViewModelClass vmc, XElement c)
+		{
+			ViewModelColumn col = new ViewModelColumn(vmc);
+			col.ModelName = Attr(c, "Name");
+			col.Identity = Attr(c, "id", col.ModelName);
+			col.Expression = Attr(c, "Expression");
+			col.IsAction = BoolAttr(c, "IsAction");
+			col.IsStatic = BoolAttr(c, "IsStatic");
+			col.IsPSExpression = BoolAttr(c, "IsPSExpression");
+			col.ExpressionForReadOnly = Attr(c, "ExpressionForReadOnly");
+			col.ExpressionForVisible = Attr(c, "ExpressionForVisible");
+			string ro = col.ExpressionForReadOnly;
+			if (col.IsStatic && !col.IsAction)
+				ro = "true";
+			col.ExpressionForEnable = string.IsNullOrEmpty(ro) ? "true" : "not (" + ro + "\r\n)";
+			col.XPos = IntAttr(c, "XPos");
+			col.YPos = IntAttr(c, "YPos");
+			col.ColSpan = IntAttr(c, "ColSpan", 1);
+			col.RowSpan = IntAttr(c, "RowSpan", 1);
+			col.ColSpanWhenInGrid = IntAttr(c, "ColSpanWhenInGrid", 1);
+			col.PresentationStringColSpan = IntAttr(c, "PresentationStringColSpan", 1);
+			col.InitPresentationString(Attr(c, "PresentationString", col.ModelName));
+			col.ActionPeriodicityMillisec = IntAttr(c, "ActionPeriodicityMillisec", -1);
+			col.NullRowMode = ParseNullRowMode(Attr(c, "NullRowMode"));
+			col.NullRowRepresentation = Attr(c, "NullRowRepresentation");
+			col.AbstractActionIdRef = Attr(c, "AbstractActionIdRef", Attr(c.Elements("AbstractAction").Elements().FirstOrDefault(), "idref"));
+			col.IsGroupBox = BoolAttr(c, "IsGroupBox");
+			string style = Attr(c, "StyleRef");
+			if (BoolAttr(c, "StyleRefIsExpression"))
+				col.StyleRefExpression = style;
+			else
+				col.StyleRef = style;
+			col.TaggedValues = ReadTaggedValues(c);
+			return col;
+		}
+
+		private static IClassifier TypeOf(IOclTypeService typeService, string expression, IClassifier context, ViewModel vm)
+		{
+			if (string.IsNullOrEmpty(expression) || typeService == null)
+				return null;
+			try
+			{
+				return typeService.ExpressionType(expression, context, false, vm.GetIExternalVariableList());
+			}
+			catch (Exception)
+			{
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// A column's type: the element type for a list, the class for a nested single object;
+		/// a column whose expression does not check keeps the error in ErrorOnInit.
+		/// </summary>
+		private static void SetColumnType(IOclTypeService typeService, ViewModelColumn col, IClassifier context, ViewModel vm)
+		{
+			if (col.IsAction || string.IsNullOrEmpty(col.Expression))
+				return;
+			IClassifier t = null;
+			try
+			{
+				t = typeService.ExpressionType(col.Expression, context, true, vm.GetIExternalVariableList());
+			}
+			catch (Exception e)
+			{
+				col.ErrorOnInit = e.Message;
+			}
+			col.IsCollection = t is ICollectionType;
+			if (col.DetailAssociation != null && t is ICollectionType)
+				t = (t as ICollectionType).ElementType;
+			else if (col.DetailAssociation != null && t is IClass)
+				t = null; // a single object: the nesting becomes a single association
+			col.ExpressionResultType = t;
+			col.AllowNull = true;
+			IClass cls = context as IClass;
+			string member = col.Expression.StartsWith("self.") ? col.Expression.Substring(5) : null;
+			if (cls != null && member != null && member.IndexOfAny(new[] { '.', '-', '(', ' ' }) < 0)
+				col.ModelInfo = cls.EcoClass.AllStructuralFeatures.GetItemByName(member) ?? cls.AllStructuralFeatures.Cast<IStructuralFeature>().FirstOrDefault(f => f.Name == member);
+			col.ExpressionResultIsImmutable = col.IsStatic || col.ExpressionForReadOnly == "true" || (col.ModelInfo == null && col.DetailAssociation == null);
+		}
+
+		/// <summary>
+		/// Builds the view model with both creators (for hosts that render it) and returns it.
+		/// </summary>
+		public static ViewModel CreateDataAndUI(ViewModelRTCreator vmc, EcoSpace es, IViewDataCreator dataCreator, IViewUICreator uiCreator)
+		{
+			return vmc.Iterate(dataCreator, uiCreator, "", es == null ? null : es.GetType(), es, null, es, false);
+		}
+	}
+}
