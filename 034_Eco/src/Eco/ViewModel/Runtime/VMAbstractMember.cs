@@ -16,6 +16,7 @@ namespace Eco.ViewModel.Runtime
 		private string _name;
 		private string _expression;
 		private bool _outOfDate = true;
+		private bool _deriving;
 		private EventSubscriber _subs;
 
 		protected VMAbstractMember()
@@ -124,7 +125,8 @@ namespace Eco.ViewModel.Runtime
 		/// </summary>
 		public void MarkOutOfDate()
 		{
-			if (_owner == null || _owner.IsCleanedForDelete)
+			// a change seen while the member evaluates is part of that evaluation
+			if (_owner == null || _owner.IsCleanedForDelete || _deriving)
 				return;
 			_outOfDate = true;
 			if (_subs != null)
@@ -143,11 +145,19 @@ namespace Eco.ViewModel.Runtime
 
 		public void EnsureUptoDate()
 		{
-			if (!_outOfDate || IsOffline || _owner.IsCleanedForDelete)
+			if (!_outOfDate || _deriving || IsOffline || _owner.IsCleanedForDelete)
 				return;
 			_outOfDate = false;
 			_owner.MaintainListOfOutOfDateMembersRemove(this);
-			HandleDeriveAndSubscribe();
+			_deriving = true;
+			try
+			{
+				HandleDeriveAndSubscribe();
+			}
+			finally
+			{
+				_deriving = false;
+			}
 		}
 
 		public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;

@@ -291,7 +291,17 @@ namespace Eco.ViewModel.Runtime
 					vm.SetOclVariableValueFromName(Attr(v, "Name"), Convert.ChangeType(init, t.ObjectType ?? typeof(string), System.Globalization.CultureInfo.InvariantCulture));
 			}
 			foreach (XElement r in Span.Elements("SpanValidations").Elements("SpanValidationRule"))
-				vm.ViewModelValidations[Attr(r, "Name")] = new ViewModelValidation(vm, Attr(r, "Name"), Attr(r, "Expression"), Attr(r, "Message"));
+			{
+				var validation = new ViewModelValidation(vm, Attr(r, "Name"), Attr(r, "Expression"), Attr(r, "Message"));
+				vm.ViewModelValidations[validation.Name] = validation;
+				// the columns the rule validates report its message (IDataErrorInfo)
+				foreach (XElement vc in r.Elements("ValidatesColumns").Elements("Column"))
+				{
+					ViewModelColumn col = vm.ViewModelColumns.FirstOrDefault(x => x.Identity == Attr(vc, "idref", "\0") || x.Name == Attr(vc, "Name"));
+					if (col != null)
+						col.HookUpThisValidation(validation);
+				}
+			}
 
 			// the types the column expressions give
 			foreach (ViewModelClass vmc in vm.AllViewModelClasses.Values.ToArray())
@@ -316,9 +326,10 @@ namespace Eco.ViewModel.Runtime
 				{
 					foreach (ViewModelColumn col in vmc.Columns)
 					{
+						// a column that shows a nesting becomes an association in ConnectMasterDetail
 						if (col.IsAction)
 							dataCreator.AddViewModelAction(vmc, col);
-						else
+						else if (col.DetailAssociation == null)
 							dataCreator.AddViewModelColumn(vmc, col);
 					}
 				}
