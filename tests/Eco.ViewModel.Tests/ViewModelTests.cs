@@ -39,6 +39,17 @@ namespace Eco.ViewModel.Tests
     }
 
     [Fact]
+    public void ActionColumnRunsItsExpressionThroughTheViewModel()
+    {
+      var es = NewSpace();
+      var ann = new Person(es) { Name = "Ann" };
+      VMClass vmc = ViewModelHelper.CreateFromViewModel("PersonView", es, ann, false);
+      vmc.ExecuteNamedAction("AddCar");
+      Assert.Single(ann.Cars);
+      Assert.Equal(1, vmc.GetManyAssociation("Cars").Count);
+    }
+
+    [Fact]
     public void ValidationAndReadOnlyColumn()
     {
       var es = NewSpace();
