@@ -106,11 +106,11 @@ namespace Eco.Persistence
       // is not retried.
       if (!attributeMappersRegistered)
       {
-        DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.SqlServer2000, "System.Byte[]", typeof(SqlServer.SqlClient.ByteArrayAsImage)));
+        DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.SqlServerSqlClient, "System.Byte[]", typeof(SqlServer.SqlClient.ByteArrayAsImage)));
 
-        DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.SqlServer2000, "StringAsText", typeof(SqlServer.SqlClient.StringAsText)));
+        DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.SqlServerSqlClient, "StringAsText", typeof(SqlServer.SqlClient.StringAsText)));
 
-        DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.SqlServer2000, "StringAsNText", typeof(SqlServer.SqlClient.StringAsNText)));
+        DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.SqlServerSqlClient, "StringAsNText", typeof(SqlServer.SqlClient.StringAsNText)));
 
         #region SQLServer2005
 

@@ -5,7 +5,6 @@ using Eco.Persistence.ODBC;
 using Eco.Persistence.Configuration;
 using System.Data.Common;
 using System.Data.Odbc;
-using Eco.Persistence.VendorImplTemplates;
 
 namespace Eco.Persistence
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using Eco.Persistence.Configuration;
-using Eco.Persistence.VendorImplTemplates;
 
 namespace Eco.Persistence.Connection
 {
@@ -26,11 +25,10 @@ namespace Eco.Persistence.Connection
 
             var nameList = new List<string>();
 
-            // Restriction order is catalog, schema, table name, table type; null entries do not
-            // filter.
-            var restrictions = new string[4];
-
-            restrictions[3] = "BASE TABLE";
+            // Restriction order is catalog, schema, table name; null entries do not filter.
+            // ODBC's "Tables" collection takes no table type: it holds base tables only (views are
+            // in "Views").
+            var restrictions = new string[3];
 
             if (pattern.Length > 0)
                 restrictions[2] = pattern;
@@ -46,8 +44,9 @@ namespace Eco.Persistence.Connection
 
         protected override string HandleCommandParameters(string commandText, IDataParameterCollection parameters)
         {
-            // Command text is rewritten to @-prefixed parameter names before execution.
-            return ConvertParametersToAtPrefix(commandText, parameters);
+            // ODBC binds parameters by position to ? markers, so the command text gets one ? per
+            // parameter and the list is put in their order.
+            return ConvertParametersToQuestionMarks(commandText, parameters);
         }
     }
 }

@@ -4,7 +4,6 @@ using System.Data.Common;
 using System.Data.Odbc;
 using Eco.Persistence.Configuration;
 using Eco.Persistence.Default;
-using Eco.Persistence.VendorImplTemplates;
 using Microsoft.Data.SqlClient;
 
 namespace Eco.Persistence.ODBC
