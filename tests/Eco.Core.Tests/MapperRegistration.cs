@@ -17,6 +17,7 @@ namespace Eco.Core.Tests
       PersistenceMapperPostgreSQL.RegisterAttributeMappers();
       PersistenceMapperSqlServer.RegisterAttributeMappers();
       PersistenceMapperODBC.RegisterAttributeMappers();
+      PersistenceMapperVistaDB.RegisterAttributeMappers();
     }
   }
 }
