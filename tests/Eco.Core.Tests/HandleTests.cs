@@ -262,5 +262,19 @@ namespace Eco.Core.Tests
       Assert.False(columns["Name"].IsReadOnly);
       Assert.Equal(2, columns["Count"].GetValue(Bound(root)[0]));
     }
+
+    /// <summary>As the method call builders use it: a parameter value held for an OCL variable.</summary>
+    [Fact]
+    public void AVariableHandleHoldsAValueOfItsTypeForAnOclVariable()
+    {
+      var parameter = new VariableHandle { EcoSpace = space, StaticValueTypeName = "String" };
+      parameter.Element.AsObject = "Deux";
+      var variables = new OclVariables();
+      variables.OclVariableCollection.Add(new OclVariable("title", parameter));
+      var call = new ExpressionHandle { RootHandle = root, Variables = variables, Expression = "self.Books->select(b | b.Title <> title)->size" };
+      Assert.Equal(2, call.Element.AsObject);
+      parameter.Element.AsObject = "Two";
+      Assert.Equal(1, call.Element.AsObject);
+    }
   }
 }
