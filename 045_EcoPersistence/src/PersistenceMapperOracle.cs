@@ -43,13 +43,13 @@ namespace Eco.Persistence
 
                 // Plain System.String attributes are stored as VARCHAR2; only attributes modeled
                 // as StringAsText or StringAsUnicodeText get CLOB or NCLOB.
-                DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.Oracle, typeof(System.String).FullName, typeof(OracleClient.StringAsVarChar2)));
+                DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.OracleClient, typeof(System.String).FullName, typeof(OracleClient.StringAsVarChar2)));
 
-                DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.Oracle, typeof(System.Byte[]).FullName, typeof(OracleClient.ByteArrayAsBlob)));
+                DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.OracleClient, typeof(System.Byte[]).FullName, typeof(OracleClient.ByteArrayAsBlob)));
 
-                DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.Oracle, "StringAsText", typeof(OracleClient.StringAsClob)));
+                DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.OracleClient, "StringAsText", typeof(OracleClient.StringAsClob)));
 
-                DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.Oracle, "StringAsUnicodeText", typeof(OracleClient.StringAsNClob)));
+                DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.OracleClient, "StringAsUnicodeText", typeof(OracleClient.StringAsNClob)));
             }
             // Set outside the if so the flag is true after any call, whether or not this call did
             // the adding.

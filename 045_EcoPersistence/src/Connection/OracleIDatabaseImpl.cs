@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.Common;
 using System.Data.OracleClient;
 using Eco.Persistence.Configuration;
-using Eco.Persistence.Data;
 
 namespace Eco.Persistence.Connection
 {

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.OracleClient;
 using Eco.Persistence.Configuration;
-using Eco.Persistence.Data;
 using Eco.Persistence.Default;
 
 namespace Eco.Persistence.OracleClient

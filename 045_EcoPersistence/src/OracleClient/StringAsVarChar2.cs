@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.OracleClient;
 using System.Globalization;
 using Eco.Persistence.Configuration;
-using Eco.Persistence.Data;
 using Eco.Persistence.Default;
 
 namespace Eco.Persistence.OracleClient
