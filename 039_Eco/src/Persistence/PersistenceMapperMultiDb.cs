@@ -1,7 +1,9 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+#if NETFRAMEWORK
 using System.EnterpriseServices;
+#endif
 using Eco.DataRepresentation;
 using Eco.Interfaces;
 using Eco.Persistence.Configuration;
@@ -62,11 +64,16 @@ namespace Eco.Persistence
             if (effectiveTransactionManager == null)
             {
                 if (TransactionMode == TransactionMode.Distributed)
+#if NETFRAMEWORK
                     effectiveTransactionManager = new DistributedTransactionManager();
+#else
+                    // COM+ transactions (System.EnterpriseServices) exist on .NET Framework only
+                    throw new PlatformNotSupportedException("TransactionMode.Distributed needs System.EnterpriseServices (.NET Framework); use TransactionMode.Local");
+#endif
                 else if (TransactionMode == TransactionMode.Local)
                     effectiveTransactionManager = new LocalTransactionManager();
             }
-            DatabaseCollection databases = new DatabaseCollection(effectiveTransactionManager);
+            Connection.DatabaseCollection databases = new Connection.DatabaseCollection(effectiveTransactionManager);
             foreach (PMapperDef pmDef in PersistenceMappers)
             {
                 // Takes one connection from each mapper's pool. Callers must give them back
@@ -160,7 +167,9 @@ namespace Eco.Persistence
                     MergeMapping(typeSystemService, mapping, prov, mode == CreateMappingMode.Run ? db : null, db.Config, pMapperDef.Name, mode);
                 }
             }
-            ColumnTypeFixer.FixTypes(mapping, null, typeSystemService.TypeSystem);
+            // ColumnTypeFixer dereferences its config (attribute mappers, unquoted column names): the
+            // versioned database's config stands for the compound mapping
+            ColumnTypeFixer.FixTypes(mapping, PersistenceMappers.FindVersionedDatabase().Mapper.SqlDatabaseConfig, typeSystemService.TypeSystem);
             mapping.Validate(null, typeSystemService.TypeSystem);
             return mapping;
         }

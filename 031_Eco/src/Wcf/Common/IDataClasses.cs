@@ -3,7 +3,6 @@ using Eco.Persistence;
 using System;
 using System.Runtime.Serialization;
 using System.ServiceModel;
-using Eco.Model;
 
 namespace Eco.Wcf.Common
 {
