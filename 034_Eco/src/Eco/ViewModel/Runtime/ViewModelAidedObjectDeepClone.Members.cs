@@ -12,7 +12,7 @@ namespace Eco.ViewModel.Runtime
         /// source class (self.X) is set on destination's member of that name. A nested list of
         /// owned objects (a nesting over self.X) is cloned object by object with its own columns,
         /// and the clones are added to destination's X; single links are copied as references.
-        /// Returns true when anything was copied.
+        /// Derived members are left to their derivation. Returns true when anything was copied.
         /// </summary>
         private static bool TransformMembers(IEcoServiceProvider sp, VMClass vmclass, IEcoObject destination, IClass iClass, IExternalVariableList extVar)
         {
@@ -20,7 +20,7 @@ namespace Eco.ViewModel.Runtime
             IObject dest = destination.AsIObject();
             foreach (ViewModelColumn col in vmclass.ViewModelClass.Columns)
             {
-                if (col.IsAction || col.ModelInfo == null)
+                if (col.IsAction || col.ModelInfo == null || col.ModelInfo.IsDerived)
                     continue;
                 IProperty target = dest.Properties[col.ModelInfo.Name];
                 if (target == null)
