@@ -37,8 +37,10 @@ namespace Eco.ViewModel.Tests
     {
       var es = NewSpace();
       var ann = new Person(es) { Name = "Ann" };
+      new Car(es) { Plate = "ABC 123" }.Owner = ann;
       Dictionary<string, string> labels;
       XDocument xml = ViewModelXMLUtils.GetDataAsXml(es, ann, null, "PersonView", out labels);
+      Assert.Equal("ABC 123", xml.Root.Element("Cars").Element("Cars").Element("Plate").Value);
       Assert.Equal("Ann", xml.Root.Element("Name").Value);
       xml.Root.Element("Name").Value = "Annika";
       ViewModelXMLUtils.UpdateViewModelFromDataAsXml(es, ann, null, "PersonView", xml);

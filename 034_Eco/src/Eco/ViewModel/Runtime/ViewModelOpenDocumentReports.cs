@@ -16,7 +16,8 @@ namespace Eco.ViewModel.Runtime
 	/// (as ViewModelXMLUtils.GetDataAsXml gives it) into a template. A placeholder %Name% is
 	/// replaced by the root element's child Name, %Name.Label% by the label of that column; a
 	/// table row whose placeholders are %Nesting.Column% is repeated once per Nesting element of
-	/// the data. An OpenDocument file merges its content.xml.
+	/// the data (ViewModelXMLUtils writes a list as &lt;N&gt;&lt;N&gt;row&lt;/N&gt;&lt;/N&gt;). An
+	/// OpenDocument file merges its content.xml.
 	/// </summary>
 	public class ViewModelOpenDocumentReports
 	{
@@ -91,7 +92,7 @@ namespace Eco.ViewModel.Runtime
 					continue;
 				string nesting = m.Groups[1].Value;
 				XElement last = row;
-				foreach (XElement item in data.Elements(nesting))
+				foreach (XElement item in RowsOf(data, nesting).ToList())
 				{
 					XElement copy = new XElement(row);
 					foreach (XText t in copy.DescendantNodes().OfType<XText>().ToList())
@@ -100,6 +101,21 @@ namespace Eco.ViewModel.Runtime
 					last = copy;
 				}
 				row.Remove();
+			}
+		}
+
+		/// <summary>
+		/// The rows of a nesting: the data holds a list as &lt;N&gt;&lt;N&gt;row&lt;/N&gt;...&lt;/N&gt;.
+		/// </summary>
+		private static IEnumerable<XElement> RowsOf(XElement data, string nesting)
+		{
+			foreach (XElement list in data.Elements(nesting))
+			{
+				if (list.Elements(nesting).Any())
+					foreach (XElement row in list.Elements(nesting))
+						yield return row;
+				else
+					yield return list;
 			}
 		}
 
