@@ -262,7 +262,7 @@ public class NorviRenUITranslationImpl : INorviRenUITranslation
     /// </summary>
     public static void Install(IEcoServiceProvider sp)
     {
-        var service=sp.GetEcoService<NorviRenUITranslationImpl>();
+        var service=sp.GetEcoService<INorviRenUITranslation>();
         if (service==null)
             sp.RegisterEcoService<INorviRenUITranslation>(new NorviRenUITranslationImpl(sp));
     }
