@@ -48,6 +48,7 @@ namespace ObjectSpaceDemo
       space.Active = false;
 
       PersistenceDemo.Run();
+      ViewModelDemo.Run();
       return 0;
     }
 
