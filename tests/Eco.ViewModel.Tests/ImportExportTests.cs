@@ -33,6 +33,16 @@ namespace Eco.ViewModel.Tests
     }
 
     [Fact]
+    public void TabSeparatedRowsBecomeObjects()
+    {
+      var es = NewSpace();
+      var data = new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes("Name\nZoe\nYan\n"));
+      ImportTabSeperated.ImportTabSep(data, "PersonView", false, null, null, es, false);
+      var names = System.Linq.Enumerable.Select(es.GetEcoService<Eco.Services.IExtentService>().AllInstances<Person>(), p => p.Name);
+      Assert.Equal(new[] { "Yan", "Zoe" }, System.Linq.Enumerable.OrderBy(names, n => n));
+    }
+
+    [Fact]
     public void XmlOutAndBackIn()
     {
       var es = NewSpace();
