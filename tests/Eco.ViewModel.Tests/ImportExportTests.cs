@@ -26,6 +26,7 @@ namespace Eco.ViewModel.Tests
       string json = JsonHierarchyImportExport.JsonHierarchyStringFromViewModelAndRootObject("PersonView", ann, es, false);
       Assert.Contains("\"Name\": \"Ann\"", json.Replace("\":\"", "\": \""));
       Assert.Contains("ABC 123", json);
+      Assert.DoesNotContain("VM_Status", json);
 
       var bob = new Person(es) { Name = "Bob" };
       JsonHierarchyImportExport.ApplyOneObjectRecurse(json.Replace("\"Ann\"", "\"Anna\""), bob.AsIObject(), "PersonView", true);

@@ -113,7 +113,7 @@ namespace Eco.ViewModel.Runtime
 		}
 
 		/// <summary>Members that the view model adds for itself (status, validations, variables).</summary>
-		public bool IsAdmin
+		public virtual bool IsAdmin
 		{
 			get { return _owner != null && _owner.ViewModelClass != null && _owner.ViewModelClass.IsAdmin; }
 		}

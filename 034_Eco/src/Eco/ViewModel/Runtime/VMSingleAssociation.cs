@@ -37,6 +37,17 @@ namespace Eco.ViewModel.Runtime
 			get { return _descriptorOfItem; }
 		}
 
+		/// <summary>The Status, Validations and Variables rows the view model hangs on its root.</summary>
+		public override bool IsAdmin
+		{
+			get
+			{
+				if (_descriptorOfItem != null && _descriptorOfItem.ViewModelClass != null && _descriptorOfItem.ViewModelClass.IsAdmin)
+					return true;
+				return base.IsAdmin;
+			}
+		}
+
 		/// <summary>The element the expression gave.</summary>
 		public IElement IElement
 		{
