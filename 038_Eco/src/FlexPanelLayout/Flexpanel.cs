@@ -39,7 +39,7 @@ namespace FlexPanelLayout
  * 
  ****************************************************************************/
 
-  public class Flexpanel
+  public partial class Flexpanel
   {
 
     #region Wrap Registration

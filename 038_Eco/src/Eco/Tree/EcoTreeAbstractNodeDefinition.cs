@@ -6,7 +6,6 @@ using System.Xml.Linq;
 using Eco.Services;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
-using Eco.LinqExtender;
 
 namespace Eco.Tree
 {

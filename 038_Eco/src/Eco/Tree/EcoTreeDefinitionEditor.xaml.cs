@@ -8,7 +8,6 @@ using System.Windows.Input;
 using System.Xml.Linq;
 using Eco.Handles;
 using Eco.Services;
-using Eco.Services.Validation;
 using Eco.Support;
 using Eco.UmlRt;
 using Eco.UmlRt.Impl;

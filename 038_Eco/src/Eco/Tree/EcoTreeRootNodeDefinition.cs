@@ -1,7 +1,6 @@
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
 using System.Xml.Linq;
-using Eco.LinqExtender;
 
 namespace Eco.Tree
 {

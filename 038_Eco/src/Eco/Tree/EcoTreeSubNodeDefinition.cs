@@ -1,7 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Xml.Linq;
-using Eco.LinqExtender;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
 

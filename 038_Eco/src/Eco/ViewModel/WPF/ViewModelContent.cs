@@ -4,7 +4,6 @@ using System.Windows;
 using Eco.ViewModel.WPF;
 using Eco.ViewModel.Runtime;
 using Eco.Handles;
-using Eco.ModelRoot;
 using Eco.ObjectRepresentation;
 using Eco.Services;
 using System.ComponentModel;

@@ -15,30 +15,16 @@ using System.Windows.Media;
 using System.Windows.Ink;
 using Eco.ObjectRepresentation;
 using Eco.Handles;
-using Eco.ObjectRepresentation.Standard;
 using Eco.UmlRt;
-using Eco.Reflection;
 using System.ComponentModel;
-using Eco.UeModelTaggedValues;
-using Eco.UmlTaggedValues;
 using System.Text;
 using Eco.Services;
-using Eco.ValueHandles;
-using NorviRen.Handles;
-using Eco.ObjectCollections;
 using System.Diagnostics;
-using Eco.ExtractorOcl;
 using System.Linq;
 using System.Reflection;
-using NorviRen.Assembler;
 using System.Windows.Media.Imaging;
-using Eco.UmlTaggedValues.ValueObjects;
-using Eco.UmlTaggedValues.Enums;
-using Eco.UmlRt.TypeHandles;
 using System.Windows.Threading;
 using Eco.ViewModel.Runtime;
-using Eco.View;
-using Eco.ValueObjectHandles;
 #endregion
 
 namespace Eco.ViewModel.WPF

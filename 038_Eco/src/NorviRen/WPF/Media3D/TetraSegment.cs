@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using Eco.ObjectRepresentation;
 using Eco.ViewModel.Runtime;
 using Eco.UmlRt;
-using Eco.Update;
 using Eco.Subscription;
 using Eco.Services;
 using Eco.Handles;

@@ -7,6 +7,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Media3D;
 using System.Globalization;
+using _3DTools;
 
 namespace NorviRen.WPF.Media3D
 {

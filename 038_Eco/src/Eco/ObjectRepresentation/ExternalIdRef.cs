@@ -1,0 +1,25 @@
+using System;
+using Eco.Services;
+
+namespace Eco.ObjectRepresentation
+{
+    /// <summary>
+    /// An object carried by its external id, as drag-and-drop data between views (and spaces):
+    /// AsIElement finds the object again in the space of the drop target.
+    /// </summary>
+    [Serializable]
+    public class ExternalIdRef
+    {
+        public ExternalIdRef(IObject obj)
+        {
+            ExternalId = EcoServiceHelper.GetExternalIdService(obj.ServiceProvider).IdForObject(obj);
+        }
+
+        public string ExternalId { get; private set; }
+
+        public IElement AsIElement(IEcoServiceProvider sp)
+        {
+            return EcoServiceHelper.GetExternalIdService(sp).ObjectForId(ExternalId);
+        }
+    }
+}
