@@ -26,7 +26,7 @@ namespace NorviRen.WPF.Debugger
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            AddNewExpressionLast(Eco.Support.OclEditorKind.OCL, "");
+            AddNewExpressionLast(Eco.Support.OclEditorKind.ocl, "");
         }
 
         /// <summary>
@@ -85,11 +85,11 @@ namespace NorviRen.WPF.Debugger
                 {
                     string att = str.Substring(0, ix).ToLower().Trim();
                     string rest = str.Substring(ix + 1).Trim();
-                    Eco.Support.OclEditorKind kind = Eco.Support.OclEditorKind.OCL;
+                    Eco.Support.OclEditorKind kind = Eco.Support.OclEditorKind.ocl;
                     if (att == "action")
-                        kind = Eco.Support.OclEditorKind.Action;
+                        kind = Eco.Support.OclEditorKind.action;
                     if (att == "ps" || att == "oclps")
-                        kind = Eco.Support.OclEditorKind.PS;
+                        kind = Eco.Support.OclEditorKind.ps;
                     if (!string.IsNullOrEmpty(rest))
                     {
                         l.Add(rest);
@@ -107,7 +107,7 @@ namespace NorviRen.WPF.Debugger
             if (l.Count == 0)
             {
                 l.Add("");
-                l2.Add(Eco.Support.OclEditorKind.OCL);
+                l2.Add(Eco.Support.OclEditorKind.ocl);
             }
 
             for (int i = 0; i < l.Count; i++)
@@ -131,7 +131,7 @@ namespace NorviRen.WPF.Debugger
         internal void FindCurrentOCL(out string exp, out Eco.Support.OclEditorKind oclEditorKind, out Eco.ObjectRepresentation.IObject self, out int PSMaxFetch)
         {
             exp = "";
-            oclEditorKind = Eco.Support.OclEditorKind.OCL;
+            oclEditorKind = Eco.Support.OclEditorKind.ocl;
             self = null;
             PSMaxFetch = 100;
             foreach (ExpressionHolder eh in _ExpressionHolderList)
@@ -308,18 +308,18 @@ namespace NorviRen.WPF.Debugger
         /// </summary>
         public bool IsOcl
         {
-            get { return OclEditorKind == Eco.Support.OclEditorKind.OCL; }
-            set { if (value) OclEditorKind = Eco.Support.OclEditorKind.OCL; }
+            get { return OclEditorKind == Eco.Support.OclEditorKind.ocl; }
+            set { if (value) OclEditorKind = Eco.Support.OclEditorKind.ocl; }
         }
         public bool IsAction
         {
-            get { return OclEditorKind == Eco.Support.OclEditorKind.Action; }
-            set { if (value) OclEditorKind = Eco.Support.OclEditorKind.Action; }
+            get { return OclEditorKind == Eco.Support.OclEditorKind.action; }
+            set { if (value) OclEditorKind = Eco.Support.OclEditorKind.action; }
         }
         public bool IsPS
         {
-            get { return OclEditorKind == Eco.Support.OclEditorKind.PS; }
-            set { if (value) OclEditorKind = Eco.Support.OclEditorKind.PS; }
+            get { return OclEditorKind == Eco.Support.OclEditorKind.ps; }
+            set { if (value) OclEditorKind = Eco.Support.OclEditorKind.ps; }
         }
 
         public int? PSMaxFetch { get; set; }
