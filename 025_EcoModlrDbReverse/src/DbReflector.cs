@@ -6,7 +6,6 @@ using System.Data.Common;
 using System.ComponentModel.Design;
 using Eco.Handles;
 using Eco.ModelLayer;
-using Eco.ModelLayer.Primitives;
 using Eco.ObjectRepresentation;
 using Eco.Persistence;
 using Eco.Persistence.Connection;

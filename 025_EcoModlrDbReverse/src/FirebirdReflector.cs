@@ -8,7 +8,6 @@ using System.IO;
 using Microsoft.Win32;
 
 using Eco.Persistence;
-using Eco.Gui;
 
 
 namespace Eco.Modlr.DbReverse
@@ -47,7 +46,7 @@ namespace Eco.Modlr.DbReverse
 		{
 			// The adapter is loaded by fully qualified assembly name, so it must be that exact
 			// assembly version and key or loading fails.
-			System.Runtime.Remoting.ObjectHandle oh = Activator.CreateInstance(PMapperAssembly+", Version=7.2.0.16107, Culture=neutral, PublicKeyToken=46a833be9e90de8c", PMapperTypeName );
+			System.Runtime.Remoting.ObjectHandle oh = Activator.CreateInstance(PMapperAssembly, PMapperTypeName );
 			// The "as" cast yields null instead of throwing when the loaded type is not a
 			// PersistenceMapperAdo2.
 			PersistenceMapperAdo2 pmnew = oh.Unwrap() as PersistenceMapperAdo2;

@@ -1,22 +1,13 @@
 using System;
 using System.CodeDom.Compiler;
 using System.Timers;
-using Language.Lua;
-using System.Windows.Threading;
 using System.Linq.Expressions;
-using Eco.FieldValueGenerator;
-using  Eco.ContractProgrammingSupport;
-using  NorviRen.Runtime.Mapping.IncrementalLoad;
 using System.Xml.Serialization;
 using System.ComponentModel;
-using  NorviRen.Runtime.Trace;
-using  NorviRen.Runtime.Mapping;
 using System.Diagnostics.CodeAnalysis;
-using  NorviRen.Runtime.General;
 using  Eco.UmlCodeAttributes;
 using  Eco.ObjectImplementation;
 using  Eco.ObjectRepresentation;
-using  Eco.Rules;
 
 
 namespace Eco.Modlr.DbReverse

@@ -22,7 +22,7 @@ namespace Eco.Modlr.DbReverse
 
 		protected override void InitPersistenceMapper(PersistenceMapperAdo2 pmapper)
 		{
-			DatabaseEngineInitializer.InitializeDbEngineSettings(DataBaseEngine.MYSQL, pmapper.SqlDatabaseConfig);
+			DatabaseEngineInitializer.InitializeDbEngineSettings(DataBaseEngine.MySql5Mys, pmapper.SqlDatabaseConfig);
 		}
 
 		protected override string InternalGetDatabaseNameFromConnectionString(System.Collections.Specialized.StringDictionary connectionString)
@@ -34,7 +34,7 @@ namespace Eco.Modlr.DbReverse
 		{
 			// Loads the MySQL persistence mapper by a fully qualified assembly name, so that exact
 			// assembly identity must be resolvable.
-			var o = Activator.CreateInstance(this.PMapperAssembly+ ", Version=7.2.0.16107, Culture=neutral, PublicKeyToken=46a833be9e90de8c", this.PMapperTypeName);
+			var o = Activator.CreateInstance(this.PMapperAssembly, this.PMapperTypeName);
 			var pm = o.Unwrap() as PersistenceMapperAdo2;
 			return pm;
 		}
@@ -86,7 +86,7 @@ namespace Eco.Modlr.DbReverse
                   KCU.Referenced_Table_Name as reference_table_name,
                   KCU.Referenced_Column_Name as reference_column_name
                 FROM INFORMATION_SCHEMA.TABLE_CONSTRAINTS TC 
-                JOIN INFORMATION_SCHEMA.KEY_COLUMN_USAGE KCU on KCU.Constraint_Name = tc.constraint_name 
+                JOIN INFORMATION_SCHEMA.KEY_COLUMN_USAGE KCU on KCU.Constraint_Name = TC.constraint_name 
                 WHERE constraint_type = 'FOREIGN KEY'
                   and TC.Constraint_Schema = '{0}' 
                 ORDER BY TC.constraint_name, ordinal_position

@@ -47,7 +47,7 @@ namespace Eco.Modlr.DbReverse
         {
             // As in Oracle, the mapper is loaded by strong name, so this exact assembly version
             // must be present.
-            ObjectHandle oh=Activator.CreateInstance(PMapperAssembly + ", Version=7.2.0.16107, Culture=neutral, PublicKeyToken=46a833be9e90de8c",PMapperTypeName);
+            ObjectHandle oh=Activator.CreateInstance(PMapperAssembly,PMapperTypeName);
             var r = oh.Unwrap() as PersistenceMapperAdo2;
             
             return r;

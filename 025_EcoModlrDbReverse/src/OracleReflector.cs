@@ -42,7 +42,7 @@ namespace Eco.Modlr.DbReverse
 
         protected override void InitPersistenceMapper(PersistenceMapperAdo2 pmapper)
         {
-            DatabaseEngineInitializer.InitializeDbEngineSettings(DataBaseEngine.Oracle, pmapper.SqlDatabaseConfig);
+            DatabaseEngineInitializer.InitializeDbEngineSettings(DataBaseEngine.OracleClient, pmapper.SqlDatabaseConfig);
         }
 
         protected override string InternalGetDatabaseNameFromConnectionString(StringDictionary connectionString)
@@ -56,7 +56,7 @@ namespace Eco.Modlr.DbReverse
         {
             // The mapper is loaded by strong name from the assembly, so that exact assembly
             // version must be loadable at run time.
-            ObjectHandle oh = Activator.CreateInstance(PMapperAssembly + ", Version=7.2.0.16107, Culture=neutral, PublicKeyToken=46a833be9e90de8c", PMapperTypeName);
+            ObjectHandle oh = Activator.CreateInstance(PMapperAssembly, PMapperTypeName);
             var r = oh.Unwrap() as PersistenceMapperAdo2;
 
             return r;

@@ -42,7 +42,7 @@ namespace Eco.Modlr.DbReverse
 
         protected override void InitPersistenceMapper(PersistenceMapperAdo2 pmapper)
         {
-            DatabaseEngineInitializer.InitializeDbEngineSettings(DataBaseEngine.PostgreSql, pmapper.SqlDatabaseConfig);
+            DatabaseEngineInitializer.InitializeDbEngineSettings(DataBaseEngine.PostgreSQL, pmapper.SqlDatabaseConfig);
         }
         public override PersistenceMapperAdo2 CreatePersistenceMapper(ITypeResolutionService trs)
         {

@@ -1,0 +1,187 @@
+using System;
+using System.Collections.Generic;
+using System.Data.Common;
+using System.Linq;
+using Eco.Modlr.DbReverse;
+using Eco.Services;
+using Index = Eco.Modlr.DbReverse.Index;
+using MySql.Data.MySqlClient;
+using Npgsql;
+using Xunit;
+
+namespace Eco.DbReverse.Tests
+{
+  /// <summary>
+  /// Reverse engineering of tables the tests create (prefix rev_, dropped after) on MariaDB and PostgreSQL
+  /// (.ci/databases starts them; ECO_TEST_MYSQL and ECO_TEST_PG override the connection strings): rev_owner has an
+  /// auto-increment key, rev_item a key, an index and the same foreign key to rev_owner twice, rev_owner_item is a
+  /// link table (a two-column key, a foreign key from each column).
+  /// </summary>
+  public class ReverseServerTests
+  {
+    internal static readonly string MySqlConnectionString = Environment.GetEnvironmentVariable("ECO_TEST_MYSQL")
+      ?? "Server=127.0.0.1;Port=3306;Database=eco_test;Uid=eco;Pwd=eco;SslMode=Disabled";
+    internal static readonly string PgConnectionString = Environment.GetEnvironmentVariable("ECO_TEST_PG")
+      ?? "Host=127.0.0.1;Port=5432;Database=eco_test;Username=eco;Password=eco";
+
+    const string DropTables = "DROP TABLE IF EXISTS rev_owner_item, rev_item, rev_owner";
+
+    internal const string MySqlTables = DropTables + @";
+      CREATE TABLE rev_owner (id INT NOT NULL AUTO_INCREMENT PRIMARY KEY, name VARCHAR(40) NOT NULL) ENGINE=InnoDB;
+      CREATE TABLE rev_item (id INT NOT NULL PRIMARY KEY, title VARCHAR(60) NULL, owner_id INT NOT NULL,
+        CONSTRAINT rev_fk_item_owner FOREIGN KEY (owner_id) REFERENCES rev_owner (id),
+        CONSTRAINT rev_fk_item_owner2 FOREIGN KEY (owner_id) REFERENCES rev_owner (id)) ENGINE=InnoDB;
+      CREATE INDEX rev_ix_item_title ON rev_item (title);
+      CREATE TABLE rev_owner_item (owner_id INT NOT NULL, item_id INT NOT NULL, PRIMARY KEY (owner_id, item_id),
+        CONSTRAINT rev_fk_oi_owner FOREIGN KEY (owner_id) REFERENCES rev_owner (id),
+        CONSTRAINT rev_fk_oi_item FOREIGN KEY (item_id) REFERENCES rev_item (id)) ENGINE=InnoDB";
+
+    const string PgTables = DropTables + @";
+      CREATE TABLE rev_owner (id SERIAL PRIMARY KEY, name VARCHAR(40) NOT NULL);
+      CREATE TABLE rev_item (id INT NOT NULL PRIMARY KEY, title VARCHAR(60) NULL, owner_id INT NOT NULL,
+        CONSTRAINT rev_fk_item_owner FOREIGN KEY (owner_id) REFERENCES rev_owner (id),
+        CONSTRAINT rev_fk_item_owner2 FOREIGN KEY (owner_id) REFERENCES rev_owner (id));
+      CREATE INDEX rev_ix_item_title ON rev_item (title);
+      CREATE TABLE rev_owner_item (owner_id INT NOT NULL, item_id INT NOT NULL, PRIMARY KEY (owner_id, item_id),
+        CONSTRAINT rev_fk_oi_owner FOREIGN KEY (owner_id) REFERENCES rev_owner (id),
+        CONSTRAINT rev_fk_oi_item FOREIGN KEY (item_id) REFERENCES rev_item (id))";
+
+    /// <summary>Creates the rev_ tables on a server and drops them again when disposed.</summary>
+    internal sealed class RevTables : IDisposable
+    {
+      readonly Func<DbConnection> connect;
+
+      internal RevTables(Func<DbConnection> connect, string createSql)
+      {
+        this.connect = connect;
+        Execute(createSql);
+      }
+
+      void Execute(string sql)
+      {
+        using (DbConnection connection = connect())
+        {
+          connection.Open();
+          using (DbCommand command = connection.CreateCommand())
+          {
+            command.CommandText = sql;
+            command.ExecuteNonQuery();
+          }
+        }
+      }
+
+      public void Dispose()
+      {
+        Execute(DropTables);
+      }
+    }
+
+    /// <summary>Records the steps ReverseDbStep1 announces and the units it takes.</summary>
+    internal sealed class RecordingProgressBar : IProgressBar
+    {
+      internal readonly List<string> Steps = new List<string>();
+      internal int Units;
+      public void Init(string stepText) { Steps.Add(stepText); }
+      public void Init(int maximum) { }
+      public void StepIt() { Units++; }
+      public void StepIt(int units) { Units += units; }
+    }
+
+    internal static RevTables MySqlTablesCreated()
+    {
+      return new RevTables(() => new MySqlConnection(MySqlConnectionString), MySqlTables);
+    }
+
+    internal static Table TableNamed(Database db, string name)
+    {
+      return db.Schemas.SelectMany(s => s.Tables).Single(t => t.Name == name);
+    }
+
+    static Column ColumnNamed(Table table, string name)
+    {
+      return table.Columns.Single(c => c.Name == name);
+    }
+
+    static string Describe(ForeignKey fk)
+    {
+      return fk.Table.Name + "." + fk.SourceColumns.Single().Name + "->" + fk.TargetColumns.Single().Table.Name + "." + fk.TargetColumns.Single().Name;
+    }
+
+    /// <summary>What both servers give alike: the tables, their columns, single-column primary keys, foreign keys.</summary>
+    static void AssertKeysAndForeignKeys(Database db)
+    {
+      Table owner = TableNamed(db, "rev_owner");
+      Table item = TableNamed(db, "rev_item");
+      Table link = TableNamed(db, "rev_owner_item");
+      Assert.Equal(new[] { "id", "name" }, owner.Columns.Select(c => c.Name).OrderBy(n => n));
+      Assert.Equal("System.Int32", ColumnNamed(owner, "id").ClrType);
+      Assert.Equal(40, ColumnNamed(owner, "name").CharacterLength);
+      Assert.False(ColumnNamed(owner, "name").IsNullable);
+      Assert.True(ColumnNamed(item, "title").IsNullable);
+      Assert.Equal(new[] { "id" }, owner.PrimaryKey.Columns.Select(c => c.Name));
+      Assert.Equal(new[] { "rev_item.owner_id->rev_owner.id", "rev_item.owner_id->rev_owner.id" }, item.ForeignKeys.Select(Describe));
+      Assert.Equal(new[] { "rev_owner_item.item_id->rev_item.id", "rev_owner_item.owner_id->rev_owner.id" },
+        link.ForeignKeys.Select(Describe).OrderBy(d => d));
+    }
+
+    [Fact]
+    public void ReverseDbStep1_reads_the_tables_of_a_MariaDB_database()
+    {
+      using (MySqlTablesCreated())
+      {
+        var reflector = new MySqlReflector();
+        var progress = new RecordingProgressBar();
+        reflector.ReverseDbStep1(MySqlConnectionString, null, progress);
+
+        Database db = reflector.Database;
+        Assert.Same(db, reflector.EcoSpace.GetEcoService<IExtentService>().AllInstances<Database>().Single());
+        Assert.Equal("eco_test", db.Name);
+        AssertKeysAndForeignKeys(db);
+        Table owner = TableNamed(db, "rev_owner");
+        Assert.Equal("auto_increment", ColumnNamed(owner, "id").CustomInfos.Single(i => i.Key == "Extra").Value);
+        Assert.Equal(new[] { "item_id", "owner_id" },
+          TableNamed(db, "rev_owner_item").PrimaryKey.Columns.Select(c => c.Name).OrderBy(n => n));
+        Assert.Equal("varchar(40)", ColumnNamed(owner, "name").CustomInfos.Single(i => i.Key == "ColumnType").Value);
+        Index titleIndex = TableNamed(db, "rev_item").Indexes.Single(i => i.Name == "rev_ix_item_title");
+        Assert.Equal(new[] { "title" }, titleIndex.Columns.Select(c => c.Name));
+        Assert.False(titleIndex.Unique);
+        Assert.Equal(4, progress.Steps.Count);
+        Assert.True(progress.Units > 0);
+      }
+    }
+
+    [Fact]
+    public void ReverseDbStep1_reads_the_tables_of_a_PostgreSQL_database()
+    {
+      using (new RevTables(() => new NpgsqlConnection(PgConnectionString), PgTables))
+      {
+        var reflector = new PostgresSQLReflector();
+        reflector.ReverseDbStep1(PgConnectionString, null, new RecordingProgressBar());
+
+        AssertKeysAndForeignKeys(reflector.Database);
+        Assert.Equal("public", TableNamed(reflector.Database, "rev_owner").Schema.Name);
+      }
+    }
+
+    [Fact]
+    public void Analyze_flags_the_link_table_and_drops_the_duplicate_foreign_key()
+    {
+      using (MySqlTablesCreated())
+      {
+        var reflector = new MySqlReflector();
+        reflector.ReverseDbStep1(MySqlConnectionString, null, new RecordingProgressBar());
+        Database db = reflector.Database;
+
+        new DbAnalysis().Analyze(db);
+
+        Table link = TableNamed(db, "rev_owner_item");
+        Assert.True(link.IsLinkTable);
+        Assert.All(link.ForeignKeys, fk => Assert.True(fk.IsLinkTableFK));
+        Table item = TableNamed(db, "rev_item");
+        Assert.False(item.IsLinkTable);
+        Assert.Equal("rev_fk_item_owner", item.ForeignKeys.Single().Name);
+        Assert.False(TableNamed(db, "rev_owner").IsLinkTable);
+      }
+    }
+  }
+}
