@@ -5,7 +5,6 @@ namespace Eco.ModelLayer
   using System;
   using Eco.UmlCodeAttributes;
   using Eco.UmlRt;
-  using Eco.ModelFile;
   using Eco.ObjectRepresentation;
   using Eco.Handles;
   using Eco.ObjectImplementation;
@@ -31,7 +30,7 @@ namespace Eco.ModelLayer
     { // PrimitivePropertyMember
       get
       {
-        return (bool)((IEcoOfflineAware)eco_Content).get_MemberByIndex_OfflineAware(16, typeof(bool));
+        return (bool)((IContent)eco_Content).get_MemberByIndex_OfflineAware(16, typeof(bool));
       }
     
     }
@@ -51,7 +50,7 @@ namespace Eco.ModelLayer
     { // PrimitivePropertyMember
       get
       {
-        return (string)((IEcoOfflineAware)eco_Content).get_MemberByIndex_OfflineAware(17, typeof(string));
+        return (string)((IContent)eco_Content).get_MemberByIndex_OfflineAware(17, typeof(string));
       }
       set
       {
@@ -70,7 +69,7 @@ namespace Eco.ModelLayer
     { // PrimitivePropertyMember
       get
       {
-        return (bool)((IEcoOfflineAware)eco_Content).get_MemberByIndex_OfflineAware(18, typeof(bool));
+        return (bool)((IContent)eco_Content).get_MemberByIndex_OfflineAware(18, typeof(bool));
       }
       set
       {
@@ -87,11 +86,11 @@ namespace Eco.ModelLayer
     { // PrimitivePropertyMember
       get
       {
-        return (string)((IEcoOfflineAware)eco_Content).get_MemberByIndex_OfflineAware(19, typeof(string));
+        return (string)((IContent)eco_Content).get_MemberByIndex_OfflineAware(19, typeof(string));
       }
       set
       {
-        ((IEcoOfflineAware)eco_Content).set_MemberByIndex_OfflineAware(19, (object)value, "InitialValue");
+        ((IContent)eco_Content).set_MemberByIndex_OfflineAware(19, (object)value, "InitialValue");
       }
     
     }
@@ -104,11 +103,11 @@ namespace Eco.ModelLayer
     { // PrimitivePropertyMember
       get
       {
-        return (SetterVisibilityKind)((IEcoOfflineAware)eco_Content).get_MemberByIndex_OfflineAware(20, typeof(SetterVisibilityKind));
+        return (SetterVisibilityKind)((IContent)eco_Content).get_MemberByIndex_OfflineAware(20, typeof(SetterVisibilityKind));
       }
       set
       {
-        ((IEcoOfflineAware)eco_Content).set_MemberByIndex_OfflineAware(20, (object)value, "SetterVisibility");
+        ((IContent)eco_Content).set_MemberByIndex_OfflineAware(20, (object)value, "SetterVisibility");
       }
     
     }
@@ -124,7 +123,7 @@ namespace Eco.ModelLayer
     { // PrimitivePropertyMember
       get
       {
-        return (string)((IEcoOfflineAware)eco_Content).get_MemberByIndex_OfflineAware(21, typeof(string));
+        return (string)((IContent)eco_Content).get_MemberByIndex_OfflineAware(21, typeof(string));
       }
       set
       {
@@ -143,7 +142,7 @@ namespace Eco.ModelLayer
     { // PrimitivePropertyMember
       get
       {
-        return (AttributeModeEnum)((IEcoOfflineAware)eco_Content).get_MemberByIndex_OfflineAware(22, typeof(AttributeModeEnum));
+        return (AttributeModeEnum)((IContent)eco_Content).get_MemberByIndex_OfflineAware(22, typeof(AttributeModeEnum));
       }
       set
       {
@@ -161,11 +160,11 @@ namespace Eco.ModelLayer
     { // PrimitivePropertyMember
       get
       {
-        return (string)((IEcoOfflineAware)eco_Content).get_MemberByIndex_OfflineAware(23, typeof(string));
+        return (string)((IContent)eco_Content).get_MemberByIndex_OfflineAware(23, typeof(string));
       }
       set
       {
-        ((IEcoOfflineAware)eco_Content).set_MemberByIndex_OfflineAware(23, (object)value, "CodeComment");
+        ((IContent)eco_Content).set_MemberByIndex_OfflineAware(23, (object)value, "CodeComment");
       }
     
     }
@@ -181,7 +180,7 @@ namespace Eco.ModelLayer
     { // PrimitivePropertyMember
       get
       {
-        return (string)((IEcoOfflineAware)eco_Content).get_MemberByIndex_OfflineAware(24, typeof(string));
+        return (string)((IContent)eco_Content).get_MemberByIndex_OfflineAware(24, typeof(string));
       }
       set
       {
@@ -200,7 +199,7 @@ namespace Eco.ModelLayer
     { // AssociationEnd EcoRole ConstrainedBy
       get
       {
-        return (IEcoList<Constraint>)((IEcoOfflineAware)eco_Content).get_MemberByIndex_OfflineAware(25, typeof(IEcoList<Constraint>));
+        return (IEcoList<Constraint>)((IContent)eco_Content).get_MemberByIndex_OfflineAware(25, typeof(IEcoList<Constraint>));
       }
     }
 
@@ -216,11 +215,11 @@ namespace Eco.ModelLayer
     { // AssociationEnd StateAttributeFor
       get
       {
-        return (Region)((IEcoOfflineAware)eco_Content).get_MemberByIndex_OfflineAware(26, typeof(Region));
+        return (Region)((IContent)eco_Content).get_MemberByIndex_OfflineAware(26, typeof(Region));
       }
       set
       {
-        ((IEcoOfflineAware)eco_Content).set_MemberByIndex_OfflineAware(26, (object)value, "StateAttributeFor");
+        ((IContent)eco_Content).set_MemberByIndex_OfflineAware(26, (object)value, "StateAttributeFor");
       }
     }
 

@@ -5,7 +5,6 @@ namespace Eco.ModelLayer
   using System;
   using Eco.UmlCodeAttributes;
   using Eco.UmlRt;
-  using Eco.ModelFile;
   using Eco.ObjectRepresentation;
   using Eco.Handles;
   using Eco.ObjectImplementation;
@@ -26,11 +25,11 @@ namespace Eco.ModelLayer
     { // PrimitivePropertyMember
       get
       {
-        return (bool)((IEcoOfflineAware)eco_Content).get_MemberByIndex_OfflineAware(14, typeof(bool));
+        return (bool)((IContent)eco_Content).get_MemberByIndex_OfflineAware(14, typeof(bool));
       }
       set
       {
-        ((IEcoOfflineAware)eco_Content).set_MemberByIndex_OfflineAware(14, (object)value, "IsSealed");
+        ((IContent)eco_Content).set_MemberByIndex_OfflineAware(14, (object)value, "IsSealed");
       }
     
     }
@@ -47,14 +46,14 @@ namespace Eco.ModelLayer
     { // PrimitivePropertyMember
       get
       {
-        bool curValue = (bool)((IEcoOfflineAware)eco_Content).get_MemberByIndex_OfflineAware(15, typeof(bool));
+        bool curValue = (bool)((IContent)eco_Content).get_MemberByIndex_OfflineAware(15, typeof(bool));
         return curValue;
       }
       set
       {
         bool oldValue = IsConstructor;
         bool curValue = value;
-        ((IEcoOfflineAware)eco_Content).set_MemberByIndex_OfflineAware(15, (object)value, "IsConstructor");
+        ((IContent)eco_Content).set_MemberByIndex_OfflineAware(15, (object)value, "IsConstructor");
         this.IsConstructorChanged(oldValue, curValue, value);
       }
     
@@ -67,11 +66,11 @@ namespace Eco.ModelLayer
     { // PrimitivePropertyMember
       get
       {
-        return (bool)((IEcoOfflineAware)eco_Content).get_MemberByIndex_OfflineAware(16, typeof(bool));
+        return (bool)((IContent)eco_Content).get_MemberByIndex_OfflineAware(16, typeof(bool));
       }
       set
       {
-        ((IEcoOfflineAware)eco_Content).set_MemberByIndex_OfflineAware(16, (object)value, "IsVirtual");
+        ((IContent)eco_Content).set_MemberByIndex_OfflineAware(16, (object)value, "IsVirtual");
       }
     
     }
@@ -83,11 +82,11 @@ namespace Eco.ModelLayer
     { // PrimitivePropertyMember
       get
       {
-        return (bool)((IEcoOfflineAware)eco_Content).get_MemberByIndex_OfflineAware(17, typeof(bool));
+        return (bool)((IContent)eco_Content).get_MemberByIndex_OfflineAware(17, typeof(bool));
       }
       set
       {
-        ((IEcoOfflineAware)eco_Content).set_MemberByIndex_OfflineAware(17, (object)value, "IsNew");
+        ((IContent)eco_Content).set_MemberByIndex_OfflineAware(17, (object)value, "IsNew");
       }
     
     }
@@ -99,11 +98,11 @@ namespace Eco.ModelLayer
     { // PrimitivePropertyMember
       get
       {
-        return (bool)((IEcoOfflineAware)eco_Content).get_MemberByIndex_OfflineAware(18, typeof(bool));
+        return (bool)((IContent)eco_Content).get_MemberByIndex_OfflineAware(18, typeof(bool));
       }
       set
       {
-        ((IEcoOfflineAware)eco_Content).set_MemberByIndex_OfflineAware(18, (object)value, "IsOverride");
+        ((IContent)eco_Content).set_MemberByIndex_OfflineAware(18, (object)value, "IsOverride");
       }
     
     }
@@ -115,11 +114,11 @@ namespace Eco.ModelLayer
     { // PrimitivePropertyMember
       get
       {
-        return (bool)((IEcoOfflineAware)eco_Content).get_MemberByIndex_OfflineAware(19, typeof(bool));
+        return (bool)((IContent)eco_Content).get_MemberByIndex_OfflineAware(19, typeof(bool));
       }
       set
       {
-        ((IEcoOfflineAware)eco_Content).set_MemberByIndex_OfflineAware(19, (object)value, "IsStatic");
+        ((IContent)eco_Content).set_MemberByIndex_OfflineAware(19, (object)value, "IsStatic");
       }
     
     }
@@ -132,11 +131,11 @@ namespace Eco.ModelLayer
     { // PrimitivePropertyMember
       get
       {
-        return (string)((IEcoOfflineAware)eco_Content).get_MemberByIndex_OfflineAware(20, typeof(string));
+        return (string)((IContent)eco_Content).get_MemberByIndex_OfflineAware(20, typeof(string));
       }
       set
       {
-        ((IEcoOfflineAware)eco_Content).set_MemberByIndex_OfflineAware(20, (object)value, "CodeComment");
+        ((IContent)eco_Content).set_MemberByIndex_OfflineAware(20, (object)value, "CodeComment");
       }
     
     }
@@ -148,11 +147,11 @@ namespace Eco.ModelLayer
     { // PrimitivePropertyMember
       get
       {
-        return (bool)((IEcoOfflineAware)eco_Content).get_MemberByIndex_OfflineAware(21, typeof(bool));
+        return (bool)((IContent)eco_Content).get_MemberByIndex_OfflineAware(21, typeof(bool));
       }
       set
       {
-        ((IEcoOfflineAware)eco_Content).set_MemberByIndex_OfflineAware(21, (object)value, "IsAbstract");
+        ((IContent)eco_Content).set_MemberByIndex_OfflineAware(21, (object)value, "IsAbstract");
       }
     
     }
@@ -167,7 +166,7 @@ namespace Eco.ModelLayer
     { // AssociationEnd EcoRole Trigger
       get
       {
-        return (IEcoList<MethodTrigger>)((IEcoOfflineAware)eco_Content).get_MemberByIndex_OfflineAware(22, typeof(IEcoList<MethodTrigger>));
+        return (IEcoList<MethodTrigger>)((IContent)eco_Content).get_MemberByIndex_OfflineAware(22, typeof(IEcoList<MethodTrigger>));
       }
     }
 
@@ -184,7 +183,7 @@ namespace Eco.ModelLayer
     { // AssociationEnd Parameter
       get
       {
-        return (IEcoList<Parameter>)((IEcoOfflineAware)eco_Content).get_MemberByIndex_OfflineAware(23, typeof(IEcoList<Parameter>));
+        return (IEcoList<Parameter>)((IContent)eco_Content).get_MemberByIndex_OfflineAware(23, typeof(IEcoList<Parameter>));
       }
     }
 

@@ -152,11 +152,11 @@ namespace Eco.ModelLayer
 		/// </summary>
 		[Eco.UmlCodeAttributes.UmlElementAttribute(Id="bcf6d237-c4a9-4d70-875c-d70db8e0510f", Index=14)]
 		[System.CodeDom.Compiler.GeneratedCode("ECO", "7.2.0.0")]
-		public Eco.Ocl.Support.ErrorLevel ErrorLevel
+		public Eco.UmlRt.ErrorLevel ErrorLevel
 		{
 			get
 			{
-				return ((Eco.Ocl.Support.ErrorLevel)(this.eco_Content.get_MemberByIndex_OfflineAware(14, typeof(Eco.Ocl.Support.ErrorLevel))));
+				return ((Eco.UmlRt.ErrorLevel)(this.eco_Content.get_MemberByIndex_OfflineAware(14, typeof(Eco.UmlRt.ErrorLevel))));
 			}
 			set
 			{

@@ -8,16 +8,13 @@ namespace Eco.ModelLayer {
 	using System.IO;
 	using Eco.UmlRt;
 	using Eco.UmlCodeAttributes;
-	using Eco.Expressions;
 	using Eco.Services;
-	using Eco.Services.DotNet;
 	using Eco.Handles;
 	using Eco.Framework;
 	using System.Collections;
 	using System.Collections.Generic;
 	using Eco.Cache;
 	using Eco.ObjectRepresentation;
-	using Eco.ObjectRepresentation.Extents;
 	#endregion
 
 	[System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.AutoDual)]
@@ -141,7 +138,7 @@ namespace Eco.ModelLayer {
 				EcoServiceProvider.RegisterEcoService(dictionary);
 			if(newPackageGrabber != null)
 				EcoServiceProvider.RegisterEcoService(newPackageGrabber);
-			DefaultCacheImpl.ValueChanged += new ValueChangedDelegate(this.CacheValueChanged);
+			DefaultCacheImpl.ValueChanged += this.CacheValueChanged;
 			EcoServiceProvider.RegisterEcoService<Eco.Framework.IObjectRepresentationProvider>(FrontsidePolicy.ObjectRepresentationProvider);
 			EcoServiceProvider.RegisterEcoService<IPackageHandler>(this); //self
 			EcoServiceProvider.RegisterEcoService<IDatatypeCache>(this); //self

@@ -10,11 +10,9 @@ namespace Eco.ModelLayer
     using System.Linq.Expressions;
 
     using Eco.UmlCodeAttributes;
-    using Eco.VersionValidation;
     using Eco.ObjectRepresentation;
     using Eco.ObjectImplementation;
     using Eco.Handles;
-    using Eco.MdrDataTransfer;
     using Eco.UmlRt;
 
     /// <summary>

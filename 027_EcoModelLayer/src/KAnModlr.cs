@@ -2,11 +2,9 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Eco;
-using Eco.Io;
 using Eco.ObjectRepresentation;
 using Eco.ObjectImplementation;
 using Eco.Services;
-using Eco.Util;
 
 namespace Eco.ModelLayer 
 {

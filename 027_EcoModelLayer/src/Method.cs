@@ -5,7 +5,7 @@ using System.Text;
 using Eco.ObjectImplementation;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
-using Eco.UmlRt.UmlTaggedValues;
+using static Eco.UmlRt.UmlTaggedValues;
 using Eco.UmlCodeAttributes;
 
 namespace Eco.ModelLayer
@@ -381,7 +381,7 @@ namespace Eco.ModelLayer
     /// </summary>
     [UmlElement("AssociationEnd", Id = "e07d1df2-3b6c-4684-b6e4-e8989a7ec06d", Index = Eco_LoopbackIndices.ReturnParameter)]
     [UmlMetaAttribute("association", typeof(CorePackage.ReturnParameterOf), Index = 1)]
-    [UmlMetaAttribute("aggregation", Eco.UmlRt.AggregationKind.composite)]
+    [UmlMetaAttribute("aggregation", Eco.UmlRt.AggregationKind.Composite)]
     [UmlMetaAttribute("multiplicity", "0..1")]
     [UmlTaggedValue("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("ECO", "7.2.0.0")]

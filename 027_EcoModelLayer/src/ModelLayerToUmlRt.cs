@@ -2,7 +2,6 @@
 namespace Eco.ModelLayer
 {
 #if ImplInterface
-  using NorviRen.ObjectInterface;
 #endif
 
   using System;
@@ -13,7 +12,7 @@ namespace Eco.ModelLayer
   using System.IO;
   using System.Reflection.Emit;
   using System.Xml;
-  using Eco.UmlRt.UmlTaggedValues;
+  using static Eco.UmlRt.UmlTaggedValues;
 
   public class ModelLayerToUmlRt
   {
@@ -532,7 +531,7 @@ namespace Eco.ModelLayer
       if (state is FinalState)
         vertexTransport.Kind = Eco.UmlRt.Impl.VertexKind.FinalState;
       else
-        vertexTransport.Kind = Eco.UmlRt.Impl.VertexKind.State;
+        vertexTransport.Kind = Eco.UmlRt.Impl.VertexKind.RegularState;
 
       if (state.Entry != null)
         vertexTransport.Entry = state.Entry.Body;
@@ -561,7 +560,7 @@ namespace Eco.ModelLayer
 
       Eco.UmlRt.Impl.VertexTransport vertexTransport = new Eco.UmlRt.Impl.VertexTransport();
       vertexTransport.Name = vertex.Name;
-      vertexTransport.Kind = Eco.UmlRt.Impl.VertexKind.Pseudostate;
+      vertexTransport.Kind = Eco.UmlRt.Impl.VertexKind.InitialState;
 
       return vertexTransport;
     }

@@ -19,7 +19,7 @@ namespace Eco.ModelLayer {
 
         public void PreDelete()
         {
-            INewPackageGrabber grabber = EcoServiceHelper.GetEcoService<Eco.Services.INewPackageGrabber>(this);
+            INewPackageGrabber grabber = EcoServiceHelper.GetEcoService<Eco.ModelLayer.INewPackageGrabber>(this);
             if (grabber != null)
                 grabber.Deleting(this);
         }
@@ -29,7 +29,7 @@ namespace Eco.ModelLayer {
 
         public override void Renamed(string oldName)
         {
-            INewPackageGrabber grabber = EcoServiceHelper.GetEcoService<Eco.Services.INewPackageGrabber>(this);
+            INewPackageGrabber grabber = EcoServiceHelper.GetEcoService<Eco.ModelLayer.INewPackageGrabber>(this);
             if (grabber != null)
                 grabber.Renamed(this, oldName);
         }
@@ -207,7 +207,7 @@ namespace Eco.ModelLayer {
         private void ObjectCreated()
         {
             this.id = System.Guid.NewGuid().ToString();
-            INewPackageGrabber grabber = EcoServiceHelper.GetEcoService<Eco.Services.INewPackageGrabber>(this);
+            INewPackageGrabber grabber = EcoServiceHelper.GetEcoService<Eco.ModelLayer.INewPackageGrabber>(this);
             this.DefaultLength = 255;
             if (grabber != null)
                 grabber.NewPackage(this);

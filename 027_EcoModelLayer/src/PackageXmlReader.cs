@@ -8,7 +8,7 @@ using Eco.ObjectRepresentation;
 using Eco.ObjectImplementation;
 using Eco.Handles;
 using Eco.UmlRt;
-using Eco.UmlRt.UmlTaggedValues;
+using static Eco.UmlRt.UmlTaggedValues;
 using System.ComponentModel;
 using System.Linq;
 using System.Globalization;
@@ -252,7 +252,7 @@ namespace Eco.ModelLayer {
 											// Null items, such as skipped unknown classes or
 											// refused references, are dropped, and immutable lists
 											// are left unchanged.
-											if (o != null && list.AsIElement.Mutable)
+											if (o != null && list.Mutable)
 												list.Add(o);
 										}
 									}

@@ -10,11 +10,9 @@ namespace Eco.ModelLayer
     using System.Linq.Expressions;
 
     using Eco.UmlCodeAttributes;
-    using Eco.VersionValidation;
     using Eco.ObjectRepresentation;
     using Eco.ObjectImplementation;
     using Eco.Handles;
-    using Eco.MdrDataTransfer;
     using Eco.UmlRt;
 
     /// <summary>
@@ -41,7 +39,7 @@ namespace Eco.ModelLayer
             }
 
         [UmlElement("AssociationEnd", Id="14b0e124-e9d9-4aa6-914b-f4179c7f1072", Index=11)]
-        [UmlMetaAttribute("aggregation", AggregationKind.composite)]
+        [UmlMetaAttribute("aggregation", AggregationKind.Composite)]
         [UmlMetaAttribute("association", typeof(StateMachinesPackage.A_13), Index=0)]
         [UmlMetaAttribute("multiplicity", @"0..*")]
         [UmlTaggedValue("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
@@ -80,7 +78,7 @@ namespace Eco.ModelLayer
         #endregion
 
         [UmlElement("AssociationEnd", Id="89d40a8e-e26b-405b-808c-d9714f8006e7", Index=13)]
-        [UmlMetaAttribute("aggregation", AggregationKind.composite)]
+        [UmlMetaAttribute("aggregation", AggregationKind.Composite)]
         [UmlMetaAttribute("association", typeof(StateMachinesPackage.A_19), Index=1)]
         [UmlMetaAttribute("multiplicity", @"0..*")]
         [UmlTaggedValue("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]

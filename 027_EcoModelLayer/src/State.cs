@@ -10,11 +10,9 @@ namespace Eco.ModelLayer
     using System.Linq.Expressions;
 
     using Eco.UmlCodeAttributes;
-    using Eco.VersionValidation;
     using Eco.ObjectRepresentation;
     using Eco.ObjectImplementation;
     using Eco.Handles;
-    using Eco.MdrDataTransfer;
     using Eco.UmlRt;
 
     /// <summary>
@@ -27,7 +25,7 @@ namespace Eco.ModelLayer
     {
     
         [UmlElement("AssociationEnd", Id="554917f6-d4ba-44ca-bc13-228d7191b141", Index=16)]
-        [UmlMetaAttribute("aggregation", AggregationKind.composite)]
+        [UmlMetaAttribute("aggregation", AggregationKind.Composite)]
         [UmlMetaAttribute("association", typeof(StateMachinesPackage.A_17), Index=0)]
         [UmlMetaAttribute("multiplicity", @"0..1")]
         [UmlTaggedValue("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
@@ -49,7 +47,7 @@ namespace Eco.ModelLayer
         #endregion
 
         [UmlElement("AssociationEnd", Id="56e1f5cf-7ff1-433e-85aa-0ec78384ee65", Index=17)]
-        [UmlMetaAttribute("aggregation", AggregationKind.composite)]
+        [UmlMetaAttribute("aggregation", AggregationKind.Composite)]
         [UmlMetaAttribute("association", typeof(StateMachinesPackage.A_16), Index=0)]
         [UmlMetaAttribute("multiplicity", @"0..*")]
         [UmlTaggedValue("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
@@ -67,7 +65,7 @@ namespace Eco.ModelLayer
         #endregion
 
         [UmlElement("AssociationEnd", Id="c34a8b39-9021-4c31-9bac-a5c8ed4c53f0", Index=18)]
-        [UmlMetaAttribute("aggregation", AggregationKind.composite)]
+        [UmlMetaAttribute("aggregation", AggregationKind.Composite)]
         [UmlMetaAttribute("association", typeof(StateMachinesPackage.A_18), Index=1)]
         [UmlMetaAttribute("multiplicity", @"0..1")]
         [UmlTaggedValue("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]

@@ -10,11 +10,9 @@ namespace Eco.ModelLayer
     using System.Linq.Expressions;
 
     using Eco.UmlCodeAttributes;
-    using Eco.VersionValidation;
     using Eco.ObjectRepresentation;
     using Eco.ObjectImplementation;
     using Eco.Handles;
-    using Eco.MdrDataTransfer;
     using Eco.UmlRt;
 
     /// <summary>
@@ -75,7 +73,7 @@ namespace Eco.ModelLayer
         #endregion
 
         [UmlElement("AssociationEnd", Id="116ec50b-c683-4d95-ac48-4d1acdc2677f", Index=12)]
-        [UmlMetaAttribute("aggregation", AggregationKind.composite)]
+        [UmlMetaAttribute("aggregation", AggregationKind.Composite)]
         [UmlMetaAttribute("association", typeof(StateMachinesPackage.A_12), Index=0)]
         [UmlMetaAttribute("multiplicity", @"1..*")]
         [UmlTaggedValue("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]

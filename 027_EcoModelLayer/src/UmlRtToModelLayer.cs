@@ -160,7 +160,7 @@ namespace Eco.ModelLayer
 			SetId(newAttribute, a.Id);
 			newAttribute.Name = a.Name;
 			newAttribute.AttributeTypeNullable = a.Type_.Name;
-			newAttribute.HasUserCode = a.HasUserCode;
+			newAttribute.HasUserCode = EcoTaggedValues.HasUserCode.GetValue(a.TaggedValues, false);
 			newAttribute.InitialValue = a.InitialValue.Body;
 			newAttribute.Multiplicity = "1";
 			newAttribute.Visibility = ConvertVisibility(a.Visibility);

@@ -6,7 +6,6 @@ using Eco.ObjectRepresentation;
 using Eco.ObjectImplementation;
 using Eco.Services;
 using Eco.Handles;
-using Eco.Util;
 
 using Eco.UmlRt;
 

@@ -598,6 +598,12 @@ namespace Eco.UmlRt.Impl
       from.AddConversion(to, converter);
     }
 
+    /// <summary>Adds a simple type built outside the reflection reader (a model's dynamic enumeration).</summary>
+    public void AddSimpleType(ISimpleType simpleType)
+    {
+      m_SimpleTypes.Add(simpleType);
+    }
+
     public ISimpleType GetEnsuredSimpleType(Type type_)
     {
       ISimpleType result = m_SimpleTypes[type_];

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 namespace Eco.UmlRt.Impl {
-	sealed class EnumerationLiteral : SimpleUmlRtElement, IEcoEnumerationLiteral {
+	public sealed class EnumerationLiteral : SimpleUmlRtElement, IEcoEnumerationLiteral {
 		readonly private object m_EnumValue;
 		readonly private int m_IntegerValue;
 
@@ -21,7 +21,7 @@ namespace Eco.UmlRt.Impl {
 		public IEcoEnumerationLiteral EcoEnumerationLiteral { get { return this; } }
 	}
 
-	sealed class EnumerationLiteralCollection : IEnumerationLiteralCollection {
+	public sealed class EnumerationLiteralCollection : IEnumerationLiteralCollection {
 		readonly private EnumerationLiteral[] m_Litterals;
 
 		/// <summary>
@@ -34,6 +34,12 @@ namespace Eco.UmlRt.Impl {
 			m_Litterals = new EnumerationLiteral[values.Count];
 			for (int I = 0; I < values.Count; I++)
 				m_Litterals[I] = new EnumerationLiteral(names[I], values[I]);
+		}
+
+		/// <summary>Literals of an enumeration that has no .NET enum type (a model's dynamic enumeration).</summary>
+		public EnumerationLiteralCollection(IList<EnumerationLiteral> literals) {
+			m_Litterals = new EnumerationLiteral[literals.Count];
+			literals.CopyTo(m_Litterals, 0);
 		}
 
 		public IEnumerationLiteral this[int index] { get { return m_Litterals[index]; } }

@@ -20,6 +20,9 @@ namespace Eco.UmlRt.Impl {
 
 		public IAssociationCollection Associations { get { return m_Associations; } }
 
+		/// <summary>The class that the package's classes without a superclass inherit from (Eco.DefaultSuperClass).</summary>
+		public UmlClass DefaultSuperClass { get; set; }
+
 		/// <summary>
 		/// Names must be unique among all owned elements of a package, across classes, associations
 		/// and subpackages; a duplicate is reported, not added.

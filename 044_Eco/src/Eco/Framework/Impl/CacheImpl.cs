@@ -293,7 +293,11 @@ namespace Eco.Framework.Impl
             l.States[index] = ChangeIsSaved(structuralFeature) ? PersistenceState.Modified : PersistenceState.Current;
             Send(l, index);
             UpdateDirty(l);
+            ValueChanged?.Invoke(l, structuralFeature);
         }
+
+        /// <summary>Raised after SetCurrentValue stored a new value (the model layer follows its edits with it).</summary>
+        public event Action<Locator, IStructuralFeature> ValueChanged;
 
         public object GetFetchedValue(Locator locator, IStructuralFeature structuralFeature)
         {
