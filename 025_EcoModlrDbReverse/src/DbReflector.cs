@@ -211,6 +211,7 @@ namespace Eco.Modlr.DbReverse
 
       this.db = new Database(this.sp);
       this.pmapper = CreatePersistenceMapper(trs);
+      InitPersistenceMapper(pmapper);
       pmapper.ConnectionString = connectionString;
 
       pmapper.RunTimeMappingProvider = new DefaultORMappingBuilder();
