@@ -5,8 +5,6 @@ using Eco.ModelLayer;
 using Eco.ObjectImplementation;
 using Eco.ObjectRepresentation;
 using Eco.Services;
-using ExtendedModelLayerPackage;
-using NorviRen.Utils;
 using System.CodeDom.Compiler;
 using Eco.UmlCodeAttributes;
 

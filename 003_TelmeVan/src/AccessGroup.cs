@@ -5,7 +5,6 @@ using Eco.ObjectImplementation;
 using Eco.UmlCodeAttributes;
 using Eco.UmlRt;
 using Eco.ObjectRepresentation;
-using ExtendedModelLayerPackage;
 
 
 namespace TelmeVan

@@ -6,7 +6,6 @@ namespace TelmeVan
     using Eco.ObjectRepresentation;
     using Eco.ModelLayer;
     using Eco.UmlCodeAttributes;
-    using Eco.ModelLayer.ServerOnly;
 
     [UmlElement(Id= "113c222c-4f00-4aab-b69f-78b705cf9c9b")]
     [Preserve]

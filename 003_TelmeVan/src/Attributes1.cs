@@ -6,7 +6,6 @@ namespace TelmeVan
     using Eco.ObjectRepresentation;
     using Eco.ModelLayer;
     using Eco.UmlCodeAttributes;
-    using Eco.ModelLayer.ServerOnly;
 
     [UmlElement(Id= "c8ed1da1-12c3-4e8f-9358-6d306e35a5cb")]
     [Preserve]

@@ -1,5 +1,4 @@
 using Eco.Handles;
-using Eco.LinqExtender;
 using Eco.ModelLayer;
 using Eco.ObjectImplementation;
 using Eco.ObjectRepresentation;

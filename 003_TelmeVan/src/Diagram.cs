@@ -1,10 +1,8 @@
 namespace TelmeVan
 {
 	using Eco;
-	using Eco.Elements;
 	using Eco.ObjectRepresentation;
 	using Eco.ObjectImplementation;
-	using Eco.ObjectMapping;
 	using System;
 	using System.Collections.Generic;
 	using System.CodeDom.Compiler;

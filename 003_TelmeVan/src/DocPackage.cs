@@ -126,7 +126,7 @@ namespace TelmeVan
 
 
     [global::Eco.UmlCodeAttributes.UmlElementAttribute("AssociationEnd", Id = "{0b852365-130c-4b54-a882-d05891135a7b}", Index = 5)]
-    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("association", typeof(global::ExtendedModelLayerPackage.DocumentationDocPackage), Index = 1)]
+    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("association", typeof(global::TelmeVan.ExtendedModelLayerPackage.DocumentationDocPackage), Index = 1)]
     [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("multiplicity", "0..*")]
     [global::Eco.UmlCodeAttributes.UmlTaggedValueAttribute("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
     [System.CodeDom.Compiler.GeneratedCode("ECO", "7.2.0.0")]

@@ -125,7 +125,7 @@ namespace TelmeVan
 
 
     [global::Eco.UmlCodeAttributes.UmlElementAttribute("AssociationEnd", Id = "{c0d4ecbe-83f7-413a-a2e0-dc4e92628e6c}", Index = 5)]
-    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("association", typeof(global::ExtendedModelLayerPackage.DocumentationDocRoot), Index = 0)]
+    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("association", typeof(global::TelmeVan.ExtendedModelLayerPackage.DocumentationDocRoot), Index = 0)]
     [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("multiplicity", "0..*")]
     [global::Eco.UmlCodeAttributes.UmlTaggedValueAttribute("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
     [System.CodeDom.Compiler.GeneratedCode("ECO", "7.2.0.0")]

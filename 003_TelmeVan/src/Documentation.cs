@@ -107,7 +107,7 @@ namespace TelmeVan
 
 
     [global::Eco.UmlCodeAttributes.UmlElementAttribute("AssociationEnd", Id = "{8849a296-f78e-4bf3-a48a-4282d0cf4b78}", Index = 4)]
-    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("association", typeof(global::ExtendedModelLayerPackage.DocumentationDocRoot), Index = 1)]
+    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("association", typeof(global::TelmeVan.ExtendedModelLayerPackage.DocumentationDocRoot), Index = 1)]
     [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("multiplicity", "1")]
     [global::Eco.UmlCodeAttributes.UmlTaggedValueAttribute("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
     [System.CodeDom.Compiler.GeneratedCode("ECO", "7.2.0.0")]
@@ -123,7 +123,7 @@ namespace TelmeVan
       }
     }
     [global::Eco.UmlCodeAttributes.UmlElementAttribute("AssociationEnd", Id = "{8dc2ae29-d88d-4a60-840a-647964f882f2}", Index = 5)]
-    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("association", typeof(global::ExtendedModelLayerPackage.DocumentationDocPackage), Index = 0)]
+    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("association", typeof(global::TelmeVan.ExtendedModelLayerPackage.DocumentationDocPackage), Index = 0)]
     [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("multiplicity", "0..*")]
     [global::Eco.UmlCodeAttributes.UmlTaggedValueAttribute("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
     [System.CodeDom.Compiler.GeneratedCode("ECO", "7.2.0.0")]

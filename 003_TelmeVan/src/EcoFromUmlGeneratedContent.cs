@@ -423,12 +423,12 @@ namespace TelmeVan
 		[UmlMetaAttribute("multiplicity","0..1")]
 		[UmlTaggedValue("Eco.BusinessDeleteRule","NeedNotBeEmptyNoWarning")]
 		[GeneratedCode("ECO", "7.2.0.0")]
-		public Eco.ModelLayer.Symbol 
+		public TelmeVan.Symbol 
 		SymbolWhenNotEmpty
 		{
 			get
 			{
-				return ((Eco.ModelLayer.Symbol)(eco_Content.get_MemberByIndex_OfflineAware(8, typeof(Eco.ModelLayer.Symbol))));
+				return ((TelmeVan.Symbol)(eco_Content.get_MemberByIndex_OfflineAware(8, typeof(TelmeVan.Symbol))));
 			}
 			set
 			{
@@ -551,12 +551,12 @@ namespace TelmeVan
 		[UmlMetaAttribute("multiplicity","0..1")]
 		[UmlTaggedValue("Eco.BusinessDeleteRule","NeedNotBeEmptyNoWarning")]
 		[GeneratedCode("ECO", "7.2.0.0")]
-		public Eco.ModelLayer.Symbol 
+		public TelmeVan.Symbol 
 		Symbol
 		{
 			get
 			{
-				return ((Eco.ModelLayer.Symbol)(eco_Content.get_MemberByIndex_OfflineAware(4, typeof(Eco.ModelLayer.Symbol))));
+				return ((TelmeVan.Symbol)(eco_Content.get_MemberByIndex_OfflineAware(4, typeof(TelmeVan.Symbol))));
 			}
 			set
 			{

@@ -975,7 +975,7 @@ self.ChildContainers->foreach(pc|pc.EnsureAllColumnsFromPCTreeIsInSpanNestingBas
     /// <umlmetaattribute key="association">ExtendedModelLayerPackage.PlacingContainerChildContainersPlacingContainerParent</umlmetaattribute>
     /// <umltaggedvalue key="Eco.BusinessDeleteRule">NeedNotBeEmptyNoWarning</umltaggedvalue>
     [global::Eco.UmlCodeAttributes.UmlElementAttribute(@"AssociationEnd", Id=@"1a06a1c4-6c6e-44b2-bbb3-44799c752183", Index=41)]
-    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute(@"association", typeof(global::ExtendedModelLayerPackage.PlacingContainerChildContainersPlacingContainerParent), Index=0)]
+    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute(@"association", typeof(global::TelmeVan.ExtendedModelLayerPackage.PlacingContainerChildContainersPlacingContainerParent), Index=0)]
     [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute(@"multiplicity", "0..1")]
     [global::Eco.UmlCodeAttributes.UmlTaggedValueAttribute("Eco.BusinessDeleteRule", @"NeedNotBeEmptyNoWarning")]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("ECO", "7.2.0.0")]
@@ -1001,7 +1001,7 @@ self.ChildContainers->foreach(pc|pc.EnsureAllColumnsFromPCTreeIsInSpanNestingBas
     /// <umltaggedvalue key="Eco.Ordered">True</umltaggedvalue>
     /// <umltaggedvalue key="Eco.BusinessDeleteRule">NeedNotBeEmptyNoWarning</umltaggedvalue>
     [global::Eco.UmlCodeAttributes.UmlElementAttribute(@"AssociationEnd", Id=@"76eeb581-c6e3-4972-b9ed-e94b505c0b27", Index=42)]
-    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute(@"association", typeof(global::ExtendedModelLayerPackage.ColumnColumnsPlacingContainerPlacingContainer), Index=1)]
+    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute(@"association", typeof(global::TelmeVan.ExtendedModelLayerPackage.ColumnColumnsPlacingContainerPlacingContainer), Index=1)]
     [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute(@"multiplicity", "0..*")]
     [global::Eco.UmlCodeAttributes.UmlTaggedValueAttribute("Eco.Ordered", @"True")]
     [global::Eco.UmlCodeAttributes.UmlTaggedValueAttribute("Eco.BusinessDeleteRule", @"NeedNotBeEmptyNoWarning")]
@@ -1023,7 +1023,7 @@ self.ChildContainers->foreach(pc|pc.EnsureAllColumnsFromPCTreeIsInSpanNestingBas
     /// <umlmetaattribute key="association">ExtendedModelLayerPackage.PlacingContainerPlacingContainer2ColumnColumnsInGroupBoxOrder</umlmetaattribute>
     /// <umltaggedvalue key="Eco.DerivationOCL">self.Columns->select(c|not c.HideDueToSubColumn)->orderby(x|x.SorterWhenConsideringGroupBox)</umltaggedvalue>
     [global::Eco.UmlCodeAttributes.UmlElementAttribute(@"AssociationEnd", Id=@"79921586-a2e7-455f-bdea-a8a2f3a97a6e", Index=43)]
-    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute(@"association", typeof(global::ExtendedModelLayerPackage.PlacingContainerPlacingContainer2ColumnColumnsInGroupBoxOrder), Index=1)]
+    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute(@"association", typeof(global::TelmeVan.ExtendedModelLayerPackage.PlacingContainerPlacingContainer2ColumnColumnsInGroupBoxOrder), Index=1)]
     [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute(@"multiplicity", "0..*")]
     [global::Eco.UmlCodeAttributes.UmlTaggedValueAttribute("Eco.DerivationOCL", @"self.Columns->select(c|not c.HideDueToSubColumn)->orderby(x|x.SorterWhenConsideringGroupBox)")]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("ECO", "7.2.0.0")]
@@ -1047,7 +1047,7 @@ self.ChildContainers->foreach(pc|pc.EnsureAllColumnsFromPCTreeIsInSpanNestingBas
     /// <umltaggedvalue key="Eco.BusinessDeleteRule">NeedNotBeEmptyNoWarning</umltaggedvalue>
     /// <umltaggedvalue key="Eco.Ordered">True</umltaggedvalue>
     [global::Eco.UmlCodeAttributes.UmlElementAttribute(@"AssociationEnd", Id=@"9d4f515d-549f-44ef-ae41-93f11bd5a5f9", Index=44)]
-    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute(@"association", typeof(global::ExtendedModelLayerPackage.PlacingContainerChildContainersPlacingContainerParent), Index=1)]
+    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute(@"association", typeof(global::TelmeVan.ExtendedModelLayerPackage.PlacingContainerChildContainersPlacingContainerParent), Index=1)]
     [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute(@"multiplicity", "0..*")]
     [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute(@"aggregation", global::Eco.UmlRt.AggregationKind.Composite)]
     [global::Eco.UmlCodeAttributes.UmlTaggedValueAttribute("Eco.Ordered", @"True")]
@@ -1070,7 +1070,7 @@ self.ChildContainers->foreach(pc|pc.EnsureAllColumnsFromPCTreeIsInSpanNestingBas
     /// <umlmetaattribute key="association">ExtendedModelLayerPackage.SpanNestingBaseSpanNestingBasePlacingContainerPlacingContainer</umlmetaattribute>
     /// <umltaggedvalue key="Eco.BusinessDeleteRule">NeedNotBeEmptyNoWarning</umltaggedvalue>
     [global::Eco.UmlCodeAttributes.UmlElementAttribute(@"AssociationEnd", Id=@"cb4c4a01-8d46-448a-bdf5-d8ddd46c6820", Index=45)]
-    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute(@"association", typeof(global::ExtendedModelLayerPackage.SpanNestingBaseSpanNestingBasePlacingContainerPlacingContainer), Index=0)]
+    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute(@"association", typeof(global::TelmeVan.ExtendedModelLayerPackage.SpanNestingBaseSpanNestingBasePlacingContainerPlacingContainer), Index=0)]
     [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute(@"multiplicity", "0..1")]
     [global::Eco.UmlCodeAttributes.UmlTaggedValueAttribute("Eco.BusinessDeleteRule", @"NeedNotBeEmptyNoWarning")]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("ECO", "7.2.0.0")]

@@ -206,7 +206,7 @@ namespace TelmeVan
     /// Implementing ECO backing for the (FindInModelSingleton) FoundRows Eco.AssociationEnd
     /// </summary>
     [global::Eco.UmlCodeAttributes.UmlElement("AssociationEnd", Id = "568816e6-88ea-43c6-835b-89abff795528", Index = 13)]
-    [global::Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::ExtendedModelLayerPackage.FindInModelSingletonFindInModelSingletonFoundRowFoundRows), Index = 1)]
+    [global::Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::TelmeVan.ExtendedModelLayerPackage.FindInModelSingletonFindInModelSingletonFoundRowFoundRows), Index = 1)]
     [global::Eco.UmlCodeAttributes.UmlMetaAttribute("multiplicity", @"0..*")]
     [global::Eco.UmlCodeAttributes.UmlTaggedValue("Eco.BusinessDeleteRule", @"NeedNotBeEmptyNoWarning")]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("ECO", "7.2.0.0")]

@@ -71,7 +71,7 @@ namespace TelmeVan
     /// Implementing ECO backing for the (FoundRow) ModelElement Eco.AssociationEnd
     /// </summary>
     [global::Eco.UmlCodeAttributes.UmlElement("AssociationEnd", Id = "61ee7a22-4cf3-42e7-936a-3ba779a7f30a", Index = 5)]
-    [global::Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::ExtendedModelLayerPackage.FoundRowFoundRowModelElementModelElementModelElement), Index = 1)]
+    [global::Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::TelmeVan.ExtendedModelLayerPackage.FoundRowFoundRowModelElementModelElementModelElement), Index = 1)]
     [global::Eco.UmlCodeAttributes.UmlMetaAttribute("multiplicity", @"0..1")]
     [global::Eco.UmlCodeAttributes.UmlTaggedValue("Eco.BusinessDeleteRule", @"NeedNotBeEmptyNoWarning")]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("ECO", "7.2.0.0")]
@@ -94,7 +94,7 @@ namespace TelmeVan
     /// Implementing ECO backing for the (FoundRow) AbstractDiagram Eco.AssociationEnd
     /// </summary>
     [global::Eco.UmlCodeAttributes.UmlElement("AssociationEnd", Id = "68f265fe-32f8-40fb-b540-2846b7d3fb6b", Index = 6)]
-    [global::Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::ExtendedModelLayerPackage.FoundRowFoundRowAbstractDiagramAbstractDiagramAbstractDiagram), Index = 0)]
+    [global::Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::TelmeVan.ExtendedModelLayerPackage.FoundRowFoundRowAbstractDiagramAbstractDiagramAbstractDiagram), Index = 0)]
     [global::Eco.UmlCodeAttributes.UmlMetaAttribute("multiplicity", @"0..1")]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("ECO", "7.2.0.0")]
     public TelmeVan.AbstractDiagram AbstractDiagram
@@ -114,7 +114,7 @@ namespace TelmeVan
     /// Implementing ECO backing for the (FoundRow) FindInModelSingleton Eco.AssociationEnd
     /// </summary>
     [global::Eco.UmlCodeAttributes.UmlElement("AssociationEnd", Id = "783847be-eb6d-44e7-b24e-f06817189eb1", Index = 7)]
-    [global::Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::ExtendedModelLayerPackage.FindInModelSingletonFindInModelSingletonFoundRowFoundRows), Index = 0)]
+    [global::Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::TelmeVan.ExtendedModelLayerPackage.FindInModelSingletonFindInModelSingletonFoundRowFoundRows), Index = 0)]
     [global::Eco.UmlCodeAttributes.UmlMetaAttribute("multiplicity", @"0..1")]
     [global::Eco.UmlCodeAttributes.UmlTaggedValue("Eco.BusinessDeleteRule", @"NeedNotBeEmptyNoWarning")]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("ECO", "7.2.0.0")]

@@ -70,7 +70,7 @@ namespace TelmeVan
 
 
     [global::Eco.UmlCodeAttributes.UmlElementAttribute("AssociationEnd", Id = "{a42b1254-8292-4b55-9bce-2bcba7b3a557}", Index = 13)]
-    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("association", typeof(global::ExtendedModelLayerPackage.GeneralizationConnectionClass), Index = 1)]
+    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("association", typeof(global::TelmeVan.ExtendedModelLayerPackage.GeneralizationConnectionClass), Index = 1)]
     [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("multiplicity", "1")]
     [global::Eco.UmlCodeAttributes.UmlTaggedValueAttribute("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
     [System.CodeDom.Compiler.GeneratedCode("ECO", "7.2.0.0")]
@@ -88,7 +88,7 @@ namespace TelmeVan
 
 
     [global::Eco.UmlCodeAttributes.UmlElementAttribute("AssociationEnd", Id = "a95799e1-aedc-4d0f-b507-a7094de40b39", Index = 14)]
-    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("association", typeof(global::ExtendedModelLayerPackage.PlacedClassPlacedClassGeneralizationConnectionGeneralizationConnection), Index = 1)]
+    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("association", typeof(global::TelmeVan.ExtendedModelLayerPackage.PlacedClassPlacedClassGeneralizationConnectionGeneralizationConnection), Index = 1)]
     [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("multiplicity", "1")]
     [global::Eco.UmlCodeAttributes.UmlTaggedValueAttribute("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
     [System.CodeDom.Compiler.GeneratedCode("ECO", "7.2.0.0")]

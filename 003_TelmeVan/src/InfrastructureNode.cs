@@ -147,7 +147,7 @@ namespace TelmeVan
     /// Implementing ECO backing for the (InfrastructureNode) Technology Eco.AssociationEnd
     /// </summary>
     [global::Eco.UmlCodeAttributes.UmlElement("AssociationEnd", Id = "81495e23-e3fb-4f5c-a1f1-8ceeedb9dfda", Index = 14)]
-    [global::Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::ExtendedModelLayerPackage.TechnologyTechnologyInfrastructureNodeInfrastructureNode), Index = 0)]
+    [global::Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::TelmeVan.ExtendedModelLayerPackage.TechnologyTechnologyInfrastructureNodeInfrastructureNode), Index = 0)]
     [global::Eco.UmlCodeAttributes.UmlMetaAttribute("multiplicity", @"0..1")]
     [global::Eco.UmlCodeAttributes.UmlTaggedValue("Eco.BusinessDeleteRule", @"NeedNotBeEmptyNoWarning")]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("ECO", "7.2.0.0")]
@@ -168,7 +168,7 @@ namespace TelmeVan
     /// Implementing ECO backing for the (InfrastructureNode) StrategicActivity Eco.AssociationEnd
     /// </summary>
     [global::Eco.UmlCodeAttributes.UmlElement("AssociationEnd", Id = "85bc07af-a15d-4591-80e5-e7cc0d986063", Index = 15)]
-    [global::Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::ExtendedModelLayerPackage.StrategicActivityStrategicActivityInfrastructureNodeInfrastructureNode), Index = 1)]
+    [global::Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::TelmeVan.ExtendedModelLayerPackage.StrategicActivityStrategicActivityInfrastructureNodeInfrastructureNode), Index = 1)]
     [global::Eco.UmlCodeAttributes.UmlMetaAttribute("multiplicity", @"0..*")]
     [global::Eco.UmlCodeAttributes.UmlTaggedValue("Eco.BusinessDeleteRule", @"NeedNotBeEmptyNoWarning")]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("ECO", "7.2.0.0")]
@@ -185,7 +185,7 @@ namespace TelmeVan
     /// Implementing ECO backing for the (InfrastructureNode) InfrastructureService Eco.AssociationEnd
     /// </summary>
     [global::Eco.UmlCodeAttributes.UmlElement("AssociationEnd", Id = "f9b51b16-3b13-4252-99a3-4aa163e064e5", Index = 16)]
-    [global::Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::ExtendedModelLayerPackage.InfrastructureServiceInfrastructureServiceInfrastructureNodeInfrastructureNode), Index = 1)]
+    [global::Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::TelmeVan.ExtendedModelLayerPackage.InfrastructureServiceInfrastructureServiceInfrastructureNodeInfrastructureNode), Index = 1)]
     [global::Eco.UmlCodeAttributes.UmlMetaAttribute("multiplicity", @"0..*")]
     [global::Eco.UmlCodeAttributes.UmlTaggedValue("Eco.BusinessDeleteRule", @"NeedNotBeEmptyNoWarning")]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("ECO", "7.2.0.0")]

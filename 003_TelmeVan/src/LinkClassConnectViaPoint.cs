@@ -104,7 +104,7 @@ namespace TelmeVan
     }
 
     [global::Eco.UmlCodeAttributes.UmlElementAttribute("AssociationEnd", Id = "{b3f1cc42-ca65-4884-8a23-06718a645478}", Index = 11)]
-    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("association", typeof(global::ExtendedModelLayerPackage.AssociationConnectionAssociationEndConnection), Index = 1)]
+    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("association", typeof(global::TelmeVan.ExtendedModelLayerPackage.AssociationConnectionAssociationEndConnection), Index = 1)]
     [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("multiplicity", "1")]
     [global::Eco.UmlCodeAttributes.UmlTaggedValueAttribute("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
     [System.CodeDom.Compiler.GeneratedCode("ECO", "7.2.0.0")]
@@ -121,7 +121,7 @@ namespace TelmeVan
     }
 
     [global::Eco.UmlCodeAttributes.UmlElementAttribute("AssociationEnd", Id = "4045da04-f49f-4fb7-9ada-6be3cd3f2556", Index = 12)]
-    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("association", typeof(global::ExtendedModelLayerPackage.BaseViaPointBaseViaPointLinkClassConnectViaPointLinkClassConnectViaPoint), Index = 1)]
+    [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("association", typeof(global::TelmeVan.ExtendedModelLayerPackage.BaseViaPointBaseViaPointLinkClassConnectViaPointLinkClassConnectViaPoint), Index = 1)]
     [global::Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("multiplicity", "1")]
     [global::Eco.UmlCodeAttributes.UmlTaggedValueAttribute("Eco.Embed", "False")]
     [global::Eco.UmlCodeAttributes.UmlTaggedValueAttribute("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]

@@ -6,7 +6,6 @@ namespace TelmeVan
     using Eco.ObjectRepresentation;
     using Eco.ModelLayer;
     using Eco.UmlCodeAttributes;
-    using Eco.ModelLayer.ServerOnly;
 
     [UmlElement(Id= "0033c554-00ea-4953-9eb7-2205c1decd8a")]
     [Preserve]

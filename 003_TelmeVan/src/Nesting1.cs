@@ -6,7 +6,6 @@ namespace TelmeVan
     using Eco.ObjectRepresentation;
     using Eco.ModelLayer;
     using Eco.UmlCodeAttributes;
-    using Eco.ModelLayer.ServerOnly;
 
     [UmlElement(Id= "34602e75-349e-4761-9d20-7b313b9d1114")]
     [Preserve]

@@ -7,10 +7,8 @@ namespace TelmeVan {
   
   using System.CodeDom.Compiler;
 
-  using NorviRen.Handles.UndoRedo;
-  using NorviRen.Handles;
   using Eco.UmlRt;
-  using Eco.UmlRt.UmlTaggedValues;
+  using static Eco.UmlRt.UmlTaggedValues;
 
   using Area = Eco.ObjectImplementation.IEcoList<Eco.ModelLayer.Attribute>;
   using MMeth = Eco.ObjectImplementation.IEcoList<Eco.ModelLayer.Method>;
@@ -215,9 +213,9 @@ namespace TelmeVan {
     [UmlMetaAttribute("multiplicity", @"0..*")]
     [UmlTaggedValueAttribute("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
     [GeneratedCode("ECO", "7.2.0.0")]
-    public global::Eco.ObjectImplementation.IEcoList<global::GeneralizationConnection> GeneralizationConnection {
+    public global::Eco.ObjectImplementation.IEcoList<global::TelmeVan.GeneralizationConnection> GeneralizationConnection {
       get {
-        return (global::Eco.ObjectImplementation.IEcoList<global::GeneralizationConnection>)this.eco_Content.get_MemberByIndex_OfflineAware(21, typeof(global::Eco.ObjectImplementation.IEcoList<global::GeneralizationConnection>));
+        return (global::Eco.ObjectImplementation.IEcoList<global::TelmeVan.GeneralizationConnection>)this.eco_Content.get_MemberByIndex_OfflineAware(21, typeof(global::Eco.ObjectImplementation.IEcoList<global::TelmeVan.GeneralizationConnection>));
       }
     }
 
@@ -238,9 +236,9 @@ namespace TelmeVan {
     [UmlMetaAttribute("multiplicity", @"0..*")]
     [UmlTaggedValueAttribute("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
     [GeneratedCode("ECO", "7.2.0.0")]
-    public global::Eco.ObjectImplementation.IEcoList<global::AssociationEndConnection> AssociationEndConnection {
+    public global::Eco.ObjectImplementation.IEcoList<global::TelmeVan.AssociationEndConnection> AssociationEndConnection {
       get {
-        return (global::Eco.ObjectImplementation.IEcoList<global::AssociationEndConnection>)this.eco_Content.get_MemberByIndex_OfflineAware(23, typeof(global::Eco.ObjectImplementation.IEcoList<global::AssociationEndConnection>));
+        return (global::Eco.ObjectImplementation.IEcoList<global::TelmeVan.AssociationEndConnection>)this.eco_Content.get_MemberByIndex_OfflineAware(23, typeof(global::Eco.ObjectImplementation.IEcoList<global::TelmeVan.AssociationEndConnection>));
       }
     }
 
@@ -260,9 +258,9 @@ namespace TelmeVan {
     [UmlMetaAttribute("multiplicity", @"1")]
     [UmlTaggedValueAttribute("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
     [GeneratedCode("ECO", "7.2.0.0")]
-    public global::Diagram Diagram {
+    public global::TelmeVan.Diagram Diagram {
       get {
-        return (global::Diagram)this.eco_Content.get_MemberByIndex_OfflineAware(25, typeof(global::Diagram));
+        return (global::TelmeVan.Diagram)this.eco_Content.get_MemberByIndex_OfflineAware(25, typeof(global::TelmeVan.Diagram));
       }
       set {
         this.eco_Content.set_MemberByIndex_OfflineAware(25, value, "Diagram");
@@ -275,9 +273,9 @@ namespace TelmeVan {
     [UmlMetaAttribute("multiplicity", @"0..1")]
     [UmlTaggedValueAttribute("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
     [GeneratedCode("ECO", "7.2.0.0")]
-    public global::AssociationConnection AssociationConnection {
+    public global::TelmeVan.AssociationConnection AssociationConnection {
       get {
-        return (global::AssociationConnection)this.eco_Content.get_MemberByIndex_OfflineAware(26, typeof(global::AssociationConnection));
+        return (global::TelmeVan.AssociationConnection)this.eco_Content.get_MemberByIndex_OfflineAware(26, typeof(global::TelmeVan.AssociationConnection));
       }
       set {
         this.eco_Content.set_MemberByIndex_OfflineAware(26, value, "AssociationConnection");
@@ -290,9 +288,9 @@ namespace TelmeVan {
     [UmlMetaAttribute("multiplicity", @"0..*")]
     [UmlTaggedValueAttribute("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
     [GeneratedCode("ECO", "7.2.0.0")]
-    public global::Eco.ObjectImplementation.IEcoList<global::SpecializationConnection> SpecializationConnection {
+    public global::Eco.ObjectImplementation.IEcoList<global::TelmeVan.SpecializationConnection> SpecializationConnection {
       get {
-        return (global::Eco.ObjectImplementation.IEcoList<global::SpecializationConnection>)this.eco_Content.get_MemberByIndex_OfflineAware(27, typeof(global::Eco.ObjectImplementation.IEcoList<global::SpecializationConnection>));
+        return (global::Eco.ObjectImplementation.IEcoList<global::TelmeVan.SpecializationConnection>)this.eco_Content.get_MemberByIndex_OfflineAware(27, typeof(global::Eco.ObjectImplementation.IEcoList<global::TelmeVan.SpecializationConnection>));
       }
     }
   }

@@ -7,10 +7,7 @@ namespace TelmeVan {
 
   using System.CodeDom.Compiler;
 
-  using NorviRen.Handles.UndoRedo;
-  using NorviRen.Handles;
   using State = Eco.ModelLayer.State;
-  using Structure = Eco.ModelLayer.Structure;
 
   using Area = Eco.ObjectImplementation.IEcoList<Eco.ModelLayer.Attribute>;
   using MMeth = Eco.ObjectImplementation.IEcoList<Eco.ModelLayer.Method>;

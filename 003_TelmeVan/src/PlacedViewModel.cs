@@ -42,7 +42,7 @@ namespace TelmeVan
 
     [Eco.UmlCodeAttributes.UmlElementAttribute("AssociationEnd", Id = "d2602a2a-4465-4c79-a3c4-32dc4a7facdc", Index = 15)]
     [Eco.UmlCodeAttributes.UmlTaggedValueAttribute("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
-    [Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("association", typeof(global::ExtendedModelLayerPackage.AbstractDiagramAbstractDiagramPlacedViewModelPlacedViewModels), Index = 0)]
+    [Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("association", typeof(global::TelmeVan.ExtendedModelLayerPackage.AbstractDiagramAbstractDiagramPlacedViewModelPlacedViewModels), Index = 0)]
     [Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("multiplicity", "0..1")]
     [GeneratedCode("ECO", "7.2.0.0")]
     public AbstractDiagram AbstractDiagram
@@ -59,7 +59,7 @@ namespace TelmeVan
 
     [Eco.UmlCodeAttributes.UmlElementAttribute("AssociationEnd", Id = "f95d8cd5-22cc-49b7-881f-344e4732e202", Index = 16)]
     [Eco.UmlCodeAttributes.UmlTaggedValueAttribute("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
-    [Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("association", typeof(global::ExtendedModelLayerPackage.SpanSpanPlacedViewModelPlacedViewModel), Index = 1)]
+    [Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("association", typeof(global::TelmeVan.ExtendedModelLayerPackage.SpanSpanPlacedViewModelPlacedViewModel), Index = 1)]
     [Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("multiplicity", "1")]
     [GeneratedCode("ECO", "7.2.0.0")]
     public Span Span

@@ -12,7 +12,6 @@ using Eco.UmlCodeAttributes;
 using System.Web;
 using System.Xml.Linq;
 using Eco.Handles;
-using Eco.Mapping;
 using Eco.ModelLayer;
 using Eco.Services;
 using Newtonsoft.Json.Linq;
@@ -752,7 +751,7 @@ namespace TelmeVan
         }
 
         [UmlElement("AssociationEnd", Id = "3400fe56-ad4e-4df5-b0e9-ee0887a74029", Index = Eco_LoopbackIndices.OptOutConstraints)]
-        [UmlMetaAttribute("aggregation", AggregationKind.Shared)]
+        [UmlMetaAttribute("aggregation", AggregationKind.Aggregate)]
         [UmlMetaAttribute("association", typeof(ExtendedModelLayerPackage.SpanOptedOutInSpanConstraintOptOutConstraints), Index = 0)]
         [UmlMetaAttribute("multiplicity", "0..*")]
         [UmlTaggedValue("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]

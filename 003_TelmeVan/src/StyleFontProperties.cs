@@ -1,7 +1,6 @@
 using Eco.ModelLayer;
 using Eco.Services;
 using Eco.UmlCodeAttributes;
-using ExtendedModelLayerPackage;
 using System;
 using System.CodeDom.Compiler;
 

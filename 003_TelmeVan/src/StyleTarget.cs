@@ -791,7 +791,7 @@ public class StyleTarget: StylesInModelAbstract
 	/// </summary>
 	[Eco.UmlCodeAttributes.UmlElement("AssociationEnd", Id="933554d7-2be5-4cf0-b2c5-d1c1dc8c1f3a", Index=31)]
 	[Eco.UmlCodeAttributes.UmlMetaAttribute("multiplicity", "0..1")]
-	[Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::ExtendedModelLayerPackage.StyleTargetStyleDefinitionUsedAsFillStyleColorPropertiesStyleColorPropertiesFill), Index = 0)]
+	[Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::TelmeVan.ExtendedModelLayerPackage.StyleTargetStyleDefinitionUsedAsFillStyleColorPropertiesStyleColorPropertiesFill), Index = 0)]
 	[Eco.UmlCodeAttributes.UmlTaggedValue("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
 	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("ECO", "7.2.0.0")]
 	public StyleColorProperties StyleColorPropertiesFill
@@ -811,7 +811,7 @@ public class StyleTarget: StylesInModelAbstract
 	/// </summary>
 	[Eco.UmlCodeAttributes.UmlElement("AssociationEnd", Id="b1961e15-5e3e-4634-93f1-eecf40b72660", Index=32)]
 	[Eco.UmlCodeAttributes.UmlMetaAttribute("multiplicity", "0..1")]
-	[Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::ExtendedModelLayerPackage.StyleFontPropertiesStyleFontPropertiesStyleTargetStyleTarget), Index = 0)]
+	[Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::TelmeVan.ExtendedModelLayerPackage.StyleFontPropertiesStyleFontPropertiesStyleTargetStyleTarget), Index = 0)]
 	[Eco.UmlCodeAttributes.UmlTaggedValue("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
 	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("ECO", "7.2.0.0")]
 	public StyleFontProperties StyleFontProperties
@@ -831,7 +831,7 @@ public class StyleTarget: StylesInModelAbstract
 	/// </summary>
 	[Eco.UmlCodeAttributes.UmlElement("AssociationEnd", Id="b7f7f630-d57a-4d45-b94b-e12003fefc6a", Index=33)]
 	[Eco.UmlCodeAttributes.UmlMetaAttribute("multiplicity", "0..1")]
-	[Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::ExtendedModelLayerPackage.StyleColorPropertiesStyleColorPropertiesStrokeStyleTargetStyleDefinitionUsedAsStroke), Index = 0)]
+	[Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::TelmeVan.ExtendedModelLayerPackage.StyleColorPropertiesStyleColorPropertiesStrokeStyleTargetStyleDefinitionUsedAsStroke), Index = 0)]
 	[Eco.UmlCodeAttributes.UmlTaggedValue("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
 	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("ECO", "7.2.0.0")]
 	public StyleColorProperties StyleColorPropertiesStroke
@@ -851,7 +851,7 @@ public class StyleTarget: StylesInModelAbstract
 	/// </summary>
 	[Eco.UmlCodeAttributes.UmlElement("AssociationEnd", Id="cb998bad-8133-4020-a7ae-1e075595d8b6", Index=34)]
 	[Eco.UmlCodeAttributes.UmlMetaAttribute("multiplicity", "0..1")]
-	[Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::ExtendedModelLayerPackage.StyleTargetStyleTargetsStyleDefinitionStyleDefinition), Index = 0)]
+	[Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::TelmeVan.ExtendedModelLayerPackage.StyleTargetStyleTargetsStyleDefinitionStyleDefinition), Index = 0)]
 	[Eco.UmlCodeAttributes.UmlTaggedValue("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
 	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("ECO", "7.2.0.0")]
 	public StyleDefinition StyleDefinition
@@ -871,7 +871,7 @@ public class StyleTarget: StylesInModelAbstract
 	/// </summary>
 	[Eco.UmlCodeAttributes.UmlElement("AssociationEnd", Id="e16233fa-296a-4b4c-85f1-6eced08fa7ae", Index=35)]
 	[Eco.UmlCodeAttributes.UmlMetaAttribute("multiplicity", "0..1")]
-	[Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::ExtendedModelLayerPackage.StyleTargetTypeStyleTargetTypeStyleTargetStyleTargets), Index = 0)]
+	[Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::TelmeVan.ExtendedModelLayerPackage.StyleTargetTypeStyleTargetTypeStyleTargetStyleTargets), Index = 0)]
 	[Eco.UmlCodeAttributes.UmlTaggedValue("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
 	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("ECO", "7.2.0.0")]
 	public StyleTargetType StyleTargetType
@@ -891,7 +891,7 @@ public class StyleTarget: StylesInModelAbstract
 	/// </summary>
 	[Eco.UmlCodeAttributes.UmlElement("AssociationEnd", Id="e40ff84d-3e2b-44f7-ad26-ad31fa318cbc", Index=36)]
 	[Eco.UmlCodeAttributes.UmlMetaAttribute("multiplicity", "0..1")]
-	[Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::ExtendedModelLayerPackage.StyleColorPropertiesStyleColorPropertiesFontStyleTargetStyleDefinitionUsedAsFontColor), Index = 0)]
+	[Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::TelmeVan.ExtendedModelLayerPackage.StyleColorPropertiesStyleColorPropertiesFontStyleTargetStyleDefinitionUsedAsFontColor), Index = 0)]
 	[Eco.UmlCodeAttributes.UmlTaggedValue("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
 	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("ECO", "7.2.0.0")]
 	public StyleColorProperties StyleColorPropertiesFont

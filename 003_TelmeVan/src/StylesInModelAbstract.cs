@@ -2,7 +2,6 @@ using System;
 using System.CodeDom.Compiler;
 using Eco.ModelLayer;
 using Eco.UmlCodeAttributes;
-using ExtendedModelLayerPackage;
 
 namespace TelmeVan
 {

@@ -99,7 +99,7 @@ namespace TelmeVan
 
 		[UmlElement("AssociationEnd", Id = "9855671f-408d-49c3-a8b9-2e5dce514a49", Index = 5)]
 		[UmlMetaAttribute("multiplicity", "0..1")]
-		[UmlMetaAttribute("association", typeof(global::ExtendedModelLayerPackage.VibeVMContentHeadVibeVMContentHeadVibeVMContentVibeVMContent), Index = 0)]
+		[UmlMetaAttribute("association", typeof(global::TelmeVan.ExtendedModelLayerPackage.VibeVMContentHeadVibeVMContentHeadVibeVMContentVibeVMContent), Index = 0)]
 		[GeneratedCode("ECO", "7.2.0.0")]
 		public VibeVMContentHead VibeVMContentHead
 		{

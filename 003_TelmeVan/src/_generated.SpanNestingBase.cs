@@ -1,22 +1,16 @@
 using Eco.ObjectImplementation;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
-using Eco.PamConfiguration.ScacFlatBlackFrontEndBuilder;
 using Eco.Persistence;
-using Eco.Persistence.BusinessRule;
 using Eco.Persistence.Configuration;
-using Eco.Persistence.Server;
-using Eco.ServiceRepresentations;
-using Eco.SystemPattern;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ExtendedModelLayerPackage;
 using Eco.Handles;
-using Eco.Gui;
 using System.CodeDom.Compiler;
 using Eco.ModelLayer;
 using Eco.UmlCodeAttributes;
+using static TelmeVan.ExtendedModelLayerPackage;
 
 namespace TelmeVan
 {

@@ -7,10 +7,6 @@ using Eco.ObjectRepresentation;
 using Eco.ObjectImplementation;
 using Eco.ModelLayer;
 using Eco.UmlCodeAttributes;
-using Eco.Facade.Server; 
-using ModlrLayer;
-using ExtendedModelLayer;
-using UmbrellaSuite;
 
 
   [UmlElement(Id="75621713-d0c4-470e-901e-7531de8b4884")]

@@ -7,10 +7,6 @@ using Eco.ObjectRepresentation;
 using Eco.ObjectImplementation;
 using Eco.ModelLayer;
 using Eco.UmlCodeAttributes;
-using Eco.Facade.Server; 
-using ModlrLayer;
-using ExtendedModelLayer;
-using UmbrellaSuite;
 
 
   [UmlElement(Id="73e11805-cf6e-428d-813f-30a3eb23ff30")]

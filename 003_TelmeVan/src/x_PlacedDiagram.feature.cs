@@ -7,10 +7,6 @@ using Eco.ObjectRepresentation;
 using Eco.ObjectImplementation;
 using Eco.ModelLayer;
 using Eco.UmlCodeAttributes;
-using Eco.Facade.Server; 
-using ModlrLayer;
-using ExtendedModelLayer;
-using UmbrellaSuite;
 
 
   [UmlElement(Id="8936d82e-4b29-4c51-9f03-5a55d9cfd846")]

@@ -7,10 +7,6 @@ using Eco.ObjectRepresentation;
 using Eco.ObjectImplementation;
 using Eco.ModelLayer;
 using Eco.UmlCodeAttributes;
-using Eco.Facade.Server; 
-using ModlrLayer;
-using ExtendedModelLayer;
-using UmbrellaSuite;
 
 
   [UmlElement(Id="97844590-ea4d-4a4f-8e59-133247d1fe66")]

@@ -7,10 +7,6 @@ using Eco.ObjectRepresentation;
 using Eco.ObjectImplementation;
 using Eco.ModelLayer;
 using Eco.UmlCodeAttributes;
-using Eco.Facade.Server; 
-using ModlrLayer;
-using ExtendedModelLayer;
-using UmbrellaSuite;
 
 
   [UmlElement(Id="8a9004df-165b-49b0-94bf-9b24d22a4f4d")]

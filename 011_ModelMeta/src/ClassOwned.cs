@@ -4,7 +4,6 @@ namespace ModelMeta
   using System.CodeDom.Compiler;
   using Eco;
   using Eco.ObjectImplementation;
-  using Eco.ObjectInterfaces;
   using Eco.ObjectRepresentation;
   using Eco.UmlCodeAttributes;
   

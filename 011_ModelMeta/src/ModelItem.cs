@@ -3,16 +3,8 @@ using System.CodeDom.Compiler;
 using Eco.ObjectImplementation;
 using Eco.Handles;
 using Eco.ObjectRepresentation;
-using Eco.ObjectPersistence;
-using Eco.PSAccess;
-using Eco.Gui.Form;
 using Eco.Services;
 using Eco.UmlRt;
-using Eco.Services.OCL;
-using Eco.Services.OCL.Standard;
-using Eco.FuncLib;
-using Eco.Updates;
-using Eco.Services.Connection;
 using Eco.UmlCodeAttributes;
 ///Place your solution specific using statements here
 

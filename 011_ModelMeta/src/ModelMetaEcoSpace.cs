@@ -2,21 +2,12 @@ using System.CodeDom.Compiler;
 using System.CodeDom.Compiler;
 using Eco.Handles;
 using System.ComponentModel;
-using Eco.Expressions;
-using Eco.FieldTypes;
 using Eco.Handles;
-using Eco.Kernel;
 using Eco.ObjectImplementation;
 using Eco.ObjectRepresentation;
-using Eco.PersistenceProvider.SQLGenerator;
-using Eco.QueryEvaluator;
 using Eco.Services;
 using Eco.UmlCodeAttributes;
-using Eco.Utilities;
-using Eco.PersistenceProvider.SQLGenerator;
-using Eco.QueryEvaluator;
 using Eco.Persistence;
-using Eco.Services.Closures;
 using ModelMeta;
 
 namespace ModelMeta

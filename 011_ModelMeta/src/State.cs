@@ -3,7 +3,6 @@ namespace ModelMeta
   using System;
   using System.Timers;
   
-  using ModelMetaPackage;
 
   using Eco.Handles;
   

@@ -4,8 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
-using Eco.UmlRt.Impl.OclRuntime;
-using Attribute = Eco.UmlRt.Attribute;
+using Attribute = Eco.ModelLayer.Attribute;
 
 namespace Eco.ModelLayer.CodeGen
 {

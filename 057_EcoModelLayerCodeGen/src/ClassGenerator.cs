@@ -7,7 +7,7 @@ using Eco.ObjectImplementation;
 using System.Reflection;
 using System.ComponentModel;
 using Eco.ObjectRepresentation;
-using Eco.UmlRt.UmlTaggedValues;
+using static Eco.UmlRt.UmlTaggedValues;
 using Eco.UmlRt;
 
 namespace Eco.ModelLayer.CodeGen {

@@ -52,7 +52,7 @@ namespace Eco.ModelLayer.CodeGen {
           switch (vis) {
               case SetterVisibilityKind.Private: return "private";
               case SetterVisibilityKind.Protected: return "protected";
-              case SetterVisibilityKind.Internal: return "internal";
+              case SetterVisibilityKind.Package: return "internal";
               default: return "public";
           }
           }

@@ -2,7 +2,7 @@ using System.CodeDom;
 using System.Collections.Generic;
 
 using Eco.UmlRt;
-using Eco.UmlRt.UmlTaggedValues;
+using static Eco.UmlRt.UmlTaggedValues;
 using Eco.UmlRt.Impl;
 using System;
 

@@ -10,16 +10,11 @@ using System.Reflection;
 using Eco.ModelLayer;
 using Eco.ModelLayer.CodeGen;
 using Eco.ObjectImplementation;
-using Eco.ObjectImplementation.Bases;
 using Eco.ObjectRepresentation;
-using Eco.MfAssociations;
-using Eco.Impl;
-using Eco.Reflection;
 using Eco.UmlCodeAttributes;
 using Eco.UmlRt;
 using Eco.UmlRt.Impl;
-using Eco.UmlRt.UmlTaggedValues;
-using MdrCodegen.GenUnit;
+using static Eco.UmlRt.UmlTaggedValues;
 
 namespace Eco.ModelLayer.CodeGen {
 	/// <summary>
@@ -365,7 +360,7 @@ namespace Eco.ModelLayer.CodeGen {
 
 		private static void GenerateAssociationEndAttributes(AssociationEnd assocEnd, CodeAttributeDeclarationCollection attrs) {
 			// An aggregation attribute is added only when aggregation differs from NONE.
-			if (assocEnd.Aggregation != AggregationEnum.NONE)
+			if (assocEnd.Aggregation != AggregationKind.None)
 				attrs.Add(CodegenUtils.GenerateUmlAttribute("aggregation", CodegenUtils.GenerateEnumValueExpression(assocEnd.Aggregation)));
 			// The association attribute holds the association's type and the index of this end
 			// within its AssociationEnd list, which is how the end is identified.

@@ -1,4 +1,3 @@
-using ModlrLibrary.Database;
 using System;
 using System.CodeDom.Compiler;
 using Eco.ObjectImplementation;

@@ -55,17 +55,11 @@ public class DiagramPlaced : Eco.ModelLayer.MdrSuper {
   {
       return new PointNoUI(x,y);
   }
-public static System.Windows.Media.Color IntToColor(int intcolor)
+public static System.Drawing.Color IntToColor(int intcolor)
 {
-    return new System.Windows.Media.Color()
-    {
-        A= (byte)(intcolor >> 24),
-        R = (byte)(intcolor >> 16),
-        G = (byte)(intcolor >> 8),
-        B = (byte)(intcolor)
-    };
+    return System.Drawing.Color.FromArgb(intcolor);
 }
-public System.Windows.Media.Color GetEffectiveColorAsColor()
+public System.Drawing.Color GetEffectiveColorAsColor()
 {
     return IntToColor(GetEffectiveColor());
 }

@@ -2,7 +2,6 @@ using Eco.ModelLayer;
 using Eco.UmlCodeAttributes;
 using Eco.UmlRt;
 using Eco.ObjectImplementation;
-using Eco.LinqExtender;
 using Eco.ObjectRepresentation;
 using System;
 using System.CodeDom.Compiler;
@@ -121,13 +120,13 @@ namespace TelmeVan {
     /// <summary>
     /// Used to store the last known down position of the mouse
     /// </summary>
-    private System.Windows.Point _LastKnownMouseDown = new System.Windows.Point();
+    private PointNoUI _LastKnownMouseDown = new PointNoUI();
     
     /// <summary>
     /// Stores the point
     /// </summary>
     [UmlElement(Id = "dcba212f-c144-42db-81f9-4249b939103b")]
-    public void SetLastKnownDownPoint(System.Windows.Point aPoint)
+    public void SetLastKnownDownPoint(PointNoUI aPoint)
     {
             _LastKnownMouseDown = aPoint;
     }

@@ -2,7 +2,6 @@ using Eco.ModelLayer;
 using Eco.UmlCodeAttributes;
 using Eco.UmlRt;
 using Eco.ObjectImplementation;
-using Eco.LinqExtender;
 using Eco.ObjectRepresentation;
 using System;
 using System.CodeDom.Compiler;

@@ -1,16 +1,10 @@
 using System;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;
-using System.Windows.Documents;
-using System.Windows;
 using Eco.ModelLayer;
-using Eco.ModelLayer.Modeling;
 using Eco.Collections;
 using Eco.ObjectImplementation;
 using Eco.ObjectRepresentation;
-using Eco.ObjectSpaceProvider.Storage;
-using Eco.Services.Connection;
-using Eco.ObjectSpaceProvider;
 using Eco.Handles;
 using Eco.UmlRt;
 using Eco.UmlCodeAttributes;

@@ -1,7 +1,6 @@
 using System;
 using Eco.ObjectImplementation;
 using Eco.ObjectRepresentation;
-using Eco.Services.Context;
 using Eco.UmlCodeAttributes;
 using System.CodeDom.Compiler;
 using Eco.ModelLayer;

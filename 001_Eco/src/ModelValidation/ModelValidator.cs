@@ -66,7 +66,7 @@ namespace Eco.ModelValidation
 			else
 				dbName = EcoTaggedValues.ColumnName.GetValue(element.TaggedValues);
 
-			return Eco.Persistence.ORMapping.Common.ExpandName(
+			return Eco.Persistence.Configuration.Common.ExpandName(
 				dbName, 
 				element.Name, 
 				databaseConfig.MaxDbIdentifierLength, 
@@ -274,7 +274,7 @@ namespace Eco.ModelValidation
 				&& associationClass == null)
 				validationArgs.Report.AddError(DesignStringRes.UMVAssociationRolesNeedClass(end0.Name, end1.Name), association);
 
-			if (end0.Aggregation != AggregationKind.AK_None && end1.Aggregation != AggregationKind.AK_None)
+			if (end0.Aggregation != AggregationKind.None && end1.Aggregation != AggregationKind.None)
 				validationArgs.Report.AddError(DesignStringRes.UMVAssociationWithTwoAggregatedEnds(association.Name), association);
 
 			if (end0.Name.Equals(end1.Name))
@@ -324,7 +324,7 @@ namespace Eco.ModelValidation
 				{
 					if (associationEnd.IsNavigable
 						&& !associationEnd.Multiplicity.IsSingle
-						&& associationEnd.OppositeEnd.Aggregation == AggregationKind.AK_Composite)
+						&& associationEnd.OppositeEnd.Aggregation == AggregationKind.Composite)
 						validationArgs.Report.AddHint(DesignStringRes.UMVAssociationEndIsMultiWithOtherEndComposite(associationEnd.Name), associationEnd);
 				}
 			}

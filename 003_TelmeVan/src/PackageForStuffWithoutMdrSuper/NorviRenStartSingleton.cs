@@ -3,11 +3,8 @@ using Eco.ObjectRepresentation;
 using Eco.ObjectImplementation;
 using Eco.Services;
 using Eco.Handles;
-using Eco.LinqProvider;
 using Eco.UmlRt;
 using Eco.ModelLayer;
-using Eco.PersistenceMapper;
-using TelmeVan.ExtendedModelLayerPackage;
 using PackageForStuffWithoutMdrSuper;
 using Eco.UmlCodeAttributes;
 

@@ -1,10 +1,8 @@
 using PackageForStuffWithoutMdrSuper;
 using Eco.Handles;
-using Eco.LinqProvider;
 using Eco.UmlRt;
 using Eco.ModelLayer;
 using Eco.UmlCodeAttributes;
-using TelmeVan.ExtendedModelLayerPackage;
 
 namespace PackageForStuffWithoutMdrSuper
 {  

@@ -10,7 +10,6 @@ using System.ServiceModel.Channels;
 using System.Runtime.Serialization;
 using System.Net.WebSockets;
 using System.Security.Principal;
-using NorviRen.Handles;
 
 namespace AppCompleteGeneric {
     /// <summary>

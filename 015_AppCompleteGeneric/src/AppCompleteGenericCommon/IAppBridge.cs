@@ -1,6 +1,5 @@
 using Eco.Handles;
 using Eco.ModelLayer;
-using NorviRen.Handles;
 using System;
 using System.Net.WebSockets;
 using System.Security.Principal;
