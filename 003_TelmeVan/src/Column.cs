@@ -23,7 +23,7 @@ public class Column : ModelElement, ISingleLinkCatcher
 
 	public string GetRuntimeNameWithoutNationalChars()
 	{
-		return Common.MapCharacters(RuntimeName, IdentifierCharacterMode.LargerSafeSubset);
+		return Common.MapCharacters(RuntimeName, IdentifierCharacterMode.MapNationalChars);
 	}
 
 	public string GetUniqueColumnName(object ownerofnewcolumn, string suggestedName)

@@ -1,5 +1,6 @@
 namespace TelmeVan
 {
+  using Eco.ObjectImplementation;
   /// <summary>
   /// Generated from UML.
   /// </summary>

@@ -2,6 +2,8 @@
 
 namespace TelmeVan
 {
+  using Eco.Services;
+  using Eco.ObjectRepresentation;
   #pragma warning disable 1591
   
   /// <summary>

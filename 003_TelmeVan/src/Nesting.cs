@@ -100,7 +100,7 @@ namespace TelmeVan
     )
   {
     var vl = Eco.Services.EcoServiceHelper.GetVariableFactoryService(this.ServiceProvider()).CreateVariableList();
-    foreach (var c in vars)
+    foreach (Eco.ObjectRepresentation.IExternalVariable c in vars)
       if (IsOkVarOnThisLevel(c))
         vl.Add(c);
     return vl;

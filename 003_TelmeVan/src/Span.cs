@@ -111,7 +111,7 @@ namespace TelmeVan
                     );
             }
             if (rtcre == null) return "";
-            var docx = rtcre.GetAsXml();
+            var docx = XDocument.Parse(rtcre.GetAsXml());
             //e.g. "ViewModelPlanInformationContent" or "ViewModelPlan" or "ViewModelPlanImprovements"
             ClearAttribute(docx, "ViewModelPlanInformationContent");
             ClearAttribute(docx, "ViewModelPlan");

@@ -20,7 +20,7 @@ namespace TelmeVan
 
 		public override string RuntimeNameDerive()
 		{
-			return Eco.Persistence.Configuration.Common.MapCharacters(Name, IdentifierCharacterMode.Plain);
+			return Eco.Persistence.Configuration.Common.MapCharacters(Name, IdentifierCharacterMode.AllowUnicode);
 		}
 
 		private IList<Column> GetColumns()

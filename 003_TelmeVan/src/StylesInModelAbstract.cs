@@ -15,8 +15,8 @@ namespace TelmeVan
         [UmlElement(Id = "f2d15be8-564f-42bb-8d85-a0db1b6f02ab")]
         public void Copy()
         {
-            if (ExtendedModelLayerPackage.AbstractAction.OnCopy!=null)
-                ExtendedModelLayerPackage.AbstractAction.OnCopy(this, EventArgs.Empty);
+            if (AbstractAction.OnCopy!=null)
+                AbstractAction.OnCopy(this, EventArgs.Empty);
         }
 
         #endregion
@@ -25,8 +25,8 @@ namespace TelmeVan
         [UmlElement(Id = "a6293cc9-5128-4f23-a755-fcb2c13d330f")]
         public void Paste()
         {
-            if (ExtendedModelLayerPackage.AbstractAction.OnPaste != null)
-                ExtendedModelLayerPackage.AbstractAction.OnPaste(this, EventArgs.Empty);
+            if (AbstractAction.OnPaste != null)
+                AbstractAction.OnPaste(this, EventArgs.Empty);
         }
 
         #endregion

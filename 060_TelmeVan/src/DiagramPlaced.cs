@@ -1346,7 +1346,7 @@ public void SolveMoveOfLinesGoingThruSelf()
   [UmlMetaAttribute("isQuery", true)]
   public string GetWebColor() {
     int effectiveColor = GetEffectiveColor();
-    System.Windows.Media.Color c = IntToColor(effectiveColor);
+    System.Drawing.Color c = IntToColor(effectiveColor);
     return string.Format("rgba({0},{1},{2},{3})", c.R, c.G, c.B, 1 - c.A / 255);
   }
 

@@ -52,7 +52,7 @@ namespace Eco {
       #region Extension Members
       private static void EnsureMemberIndex(Class obj) {
         if ((memberIndex == -1)) {
-          memberIndex = Eco.ObjectRepresentation.OtherEndExtenderHelper.GetMemberIndexOfOtherEnd(obj, typeof(TelmeVan.Span), 41);
+          memberIndex = Eco.ObjectRepresentation.OtherEndExtenderHelper.GetMemberIndexOfOtherEnd(obj, typeof(TelmeVan.Span), 51);
         }
       }
       
@@ -184,7 +184,7 @@ namespace Eco {
       #region Extension Members
       private static void EnsureMemberIndex(Class obj) {
         if ((memberIndex == -1)) {
-          memberIndex = Eco.ObjectRepresentation.OtherEndExtenderHelper.GetMemberIndexOfOtherEnd(obj, typeof(TelmeVan.Nesting), 28);
+          memberIndex = Eco.ObjectRepresentation.OtherEndExtenderHelper.GetMemberIndexOfOtherEnd(obj, typeof(TelmeVan.Nesting), 31);
         }
       }
       
@@ -359,7 +359,7 @@ namespace Eco {
       #region Extension Members
       private static void EnsureMemberIndex(Class obj) {
         if ((memberIndex == -1)) {
-          memberIndex = Eco.ObjectRepresentation.OtherEndExtenderHelper.GetMemberIndexOfOtherEnd(obj, typeof(TelmeVan.Span), 51);
+          memberIndex = Eco.ObjectRepresentation.OtherEndExtenderHelper.GetMemberIndexOfOtherEnd(obj, typeof(TelmeVan.Span), 61);
         }
       }
       
@@ -449,7 +449,7 @@ namespace Eco {
       #region Extension Members
       private static void EnsureMemberIndex(Constraint obj) {
         if ((memberIndex == -1)) {
-          memberIndex = Eco.ObjectRepresentation.OtherEndExtenderHelper.GetMemberIndexOfOtherEnd(obj, typeof(TelmeVan.Span), 46);
+          memberIndex = Eco.ObjectRepresentation.OtherEndExtenderHelper.GetMemberIndexOfOtherEnd(obj, typeof(TelmeVan.Span), 56);
         }
       }
       
