@@ -213,7 +213,10 @@ namespace TelmeVan
 		None = 0,
 		First = 1,
 		Last = 2,
-		IfEmpty = 3
+		IfEmpty = 3,
+		NullRowAllowed = 4,
+		Filter = 5,
+		HideThenNull = 6
 	}
 }
 

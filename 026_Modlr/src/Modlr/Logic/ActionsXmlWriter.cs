@@ -3,14 +3,12 @@ using System.IO;
 using Eco.UmlRt;
 using Eco.ModelLayer;
 using System.Xml;
-using Eco.UmlRt.UmlRtExtensions;
 using System.Collections;
 using Eco.Support;
 using Eco.ObjectRepresentation;
 using TelmeVan;
 using Eco.ObjectImplementation;
 using Eco.Services;
-using Eco.Services.ChangeHandling;
 
 namespace Modlr.Logic
 {

@@ -1,18 +1,13 @@
 using System;
 using System.IO;
 using System.Xml;
-using Eco.Services.ChangeHandling;
 using Eco.Services;
 using Eco.UmlRt;
 using Eco.ObjectRepresentation;
 using Eco.ModelLayer;
-using Eco.UmlRt.UmlRtExtensions;
-using Eco.TypeSystem;
 using Eco.Support;
-using Eco.ModelTools;
 using TelmeVan;
 using Eco.ObjectImplementation;
-using Eco.ModelService;
 
 namespace Modlr.Logic
 {

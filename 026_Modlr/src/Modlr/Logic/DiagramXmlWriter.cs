@@ -2,14 +2,11 @@ using System.IO;
 using Eco.UmlRt;
 using Eco.ModelLayer;
 using System.Xml;
-using Eco.UmlRt.UmlRtExtensions;
 using Eco.Support;
 using Eco.ObjectRepresentation;
 using TelmeVan;
 using Eco.ObjectImplementation;
 using Eco.Services;
-using Eco.ModelService;
-using Eco.Services.ChangeHandling;
 
 namespace Modlr.Logic
 {

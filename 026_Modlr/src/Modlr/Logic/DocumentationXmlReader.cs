@@ -1,13 +1,10 @@
 using Eco.UmlRt;
 using Eco.ModelLayer;
-using Eco.Services.ChangeHandling;
 using System.IO;
 using Eco.Services;
 using System.Xml;
 using Eco.ObjectRepresentation;
-using Eco.TypeSystem;
 using Eco.Support;
-using Eco.ModelTools;
 using Modlr.Logic;
 using Eco.ObjectImplementation;
 

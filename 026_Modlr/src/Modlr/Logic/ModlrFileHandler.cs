@@ -15,6 +15,7 @@ using System.Reflection;
 using System.ComponentModel.Design;
 using Eco.Handles;
 using System.Text;
+using Encoding = System.Text.Encoding;
 
 namespace Modlr.Logic
 {

@@ -1,18 +1,14 @@
 using Eco.UmlRt;
 using Eco.ModelLayer;
-using Eco.Services.ChangeHandling;
 using System.IO;
 using Eco.Services;
 using System.Xml;
 using Eco.ObjectRepresentation;
-using Eco.TypeSystem;
 using Eco.Support;
-using Eco.ModelTools;
 using Modlr.Logic;
 using Modlr.Logic.NoUI;
 using Eco.ObjectImplementation;
 using TelmeVan;
-using Eco.ModelService;
 
 namespace Modlr.Logic
 {

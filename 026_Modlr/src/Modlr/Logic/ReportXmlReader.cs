@@ -3,12 +3,8 @@ using Eco.ModelLayer;
 using Eco.ObjectRepresentation;
 using System.Xml;
 using Eco.Support;
-using Eco.UmlRt.UmlRtExtensions;
 using TelmeVan;
-using Eco.ModelService;
 using Eco.UmlRt;
-using Eco.ModelTools;
-using Eco.TypeSystem;
 using Eco.Services;
 
 namespace Modlr.Logic

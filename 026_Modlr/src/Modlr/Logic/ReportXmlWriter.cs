@@ -2,7 +2,6 @@ using System.IO;
 using Eco.UmlRt;
 using Eco.ModelLayer;
 using System.Xml;
-using Eco.UmlRt.UmlRtExtensions;
 using Eco.Support;
 using Eco.ObjectRepresentation;
 using TelmeVan;

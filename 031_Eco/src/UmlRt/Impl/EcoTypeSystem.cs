@@ -100,6 +100,21 @@ namespace Eco.UmlRt.Impl
       return result;
     }
 
+    /// <summary>Indexes the classes whose ObjectType was set after the type system was made (classes dressed with compiled code).</summary>
+    public void AddCodeGenClassTypesToTypeIndex()
+    {
+      foreach (IClassifier t in this.TopSortedClasses)
+        if (t.ObjectType != null && !m_TypeIndex.ContainsKey(t.ObjectType))
+          m_TypeIndex.Add(t.ObjectType, t);
+    }
+
+    /// <summary>Drops the lookup tables, so a type system of a finished prototype run keeps no types alive.</summary>
+    public void CleanForFree()
+    {
+      if (m_TypeIndex != null)
+        m_TypeIndex.Clear();
+    }
+
     public IClass GetClassByType(Type t)
     {
       return GetClassifierByType(t) as IClass;

@@ -21,6 +21,12 @@ namespace Eco.UmlRt.Impl
       m_ListTypeInfo = new CollectionTypeImpl(this, typeSystem);
     }
 
+    /// <summary>Builds the list type info again, after ObjectType was changed (a class dressed with compiled code).</summary>
+    public void ReCreateListTypeInfo(IEcoTypeSystem typeSystem)
+    {
+      m_ListTypeInfo = new CollectionTypeImpl(this, typeSystem);
+    }
+
     public System.Type ObjectType
     {
       get

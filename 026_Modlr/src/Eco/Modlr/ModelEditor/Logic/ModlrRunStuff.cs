@@ -11,7 +11,6 @@ using Eco.Handles;
 using Eco.ObjectRepresentation;
 using Eco.Persistence.Configuration;
 using System.Reflection;
-using Eco.FrameworkImpl.Container;
 using Eco.Subscription;
 using TelmeVan;
 
@@ -137,7 +136,7 @@ namespace Eco.Modlr.ModelEditor.Logic
             // The out values are given their defaults first, so every early return leaves them
             // defined.
             latestCodeChangeTime = DateTime.MinValue;
-            codeDressing = CodeDressingEnum.NoCodeToDressWith;
+            codeDressing = CodeDressingEnum.NoCodeDressing;
             tss = null;
             var etsx = ModelToTypeSystem(ems, pathForTempAssembly, out tss);
             // Model runtime access is published before validation, so validator plugins can reach
@@ -197,7 +196,7 @@ namespace Eco.Modlr.ModelEditor.Logic
             string[] codeDressAssemblies = null)
         {
             latestCodeChangeTime = DateTime.MinValue;
-            codeDressing = CodeDressingEnum.NoCodeToDressWith;
+            codeDressing = CodeDressingEnum.NoCodeDressing;
             if (Directory.Exists(pathForTempAssembly))
             {
                 string pathModelCodeAssemblies = "";
@@ -509,13 +508,13 @@ namespace Eco.Modlr.ModelEditor.Logic
                         (iok as Eco.UmlRt.Impl.StructuralFeature).LoopbackIndex = index;
                         // Once a mismatch has been recorded it is never downgraded back to
                         // CodeDressedVariable during this run.
-                        if (codeDressing != CodeDressingEnum.CodeDressedVariableMismatchMismatch)
-                            codeDressing = CodeDressingEnum.CodeDressedVariable;
+                        if (codeDressing != CodeDressingEnum.CodeFoundButOutOfSync)
+                            codeDressing = CodeDressingEnum.CodeFoundAndDressed;
                     }
                     else
                     {
                         //mistmatch between types, compiled in assembly says this feature is strucural while the model does not have it
-                        codeDressing = CodeDressingEnum.CodeDressedVariableMismatchMismatch;
+                        codeDressing = CodeDressingEnum.CodeFoundButOutOfSync;
                     }
                 }
                 //else, well do nothing...
@@ -532,8 +531,8 @@ namespace Eco.Modlr.ModelEditor.Logic
                     if (iok is Eco.UmlRt.Impl.Method)
                     {
                         (iok as Eco.UmlRt.Impl.Method).MethodInfo = pi;
-                        if (codeDressing != CodeDressingEnum.CodeDressedVariableMismatchMismatch)
-                            codeDressing = CodeDressingEnum.CodeDressedVariable;
+                        if (codeDressing != CodeDressingEnum.CodeFoundButOutOfSync)
+                            codeDressing = CodeDressingEnum.CodeFoundAndDressed;
                     }
                 }
                 //else, well do nothing...
@@ -551,7 +550,7 @@ namespace Eco.Modlr.ModelEditor.Logic
             }
             catch
             {
-                codeDressing = CodeDressingEnum.CodeDressedVariableMismatchMismatch;
+                codeDressing = CodeDressingEnum.CodeFoundButOutOfSync;
                 //someone except that it is ok for renamed query etc causes this problem.
             }
         }

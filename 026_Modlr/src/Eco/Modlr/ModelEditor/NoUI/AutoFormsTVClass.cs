@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using Eco.UmlRt;
 using Eco.Support;
-using Eco.UmlRt.UmlMetaInfo;
-using Eco.UmlRt.Transform;
-using Eco.UmlRt.UmlTaggedValues;
+using static Eco.UmlRt.UmlTaggedValues;
 
 namespace Eco.Modlr.ModelEditor.NoUI
 {

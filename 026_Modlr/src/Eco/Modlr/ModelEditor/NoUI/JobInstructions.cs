@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Eco.Support;
 using Eco.ModelLayer;
 using Eco.UmlRt;
-using Eco.UmlRt.UmlTaggedValues;
+using static Eco.UmlRt.UmlTaggedValues;
 
 namespace Eco.Modlr.ModelEditor.NoUI
 {

@@ -1,4 +1,4 @@
-using Eco.UmlRt.UmlTaggedValues;
+using static Eco.UmlRt.UmlTaggedValues;
 using Eco.ModelLayer;
 using Eco.Support;
 using Eco.UmlRt;

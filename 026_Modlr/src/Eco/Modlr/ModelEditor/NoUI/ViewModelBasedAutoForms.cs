@@ -12,13 +12,10 @@ using Eco.ObjectRepresentation;
 
 using Eco.ObjectImplementation;
 
-using Eco.PersistenceLayer;
 
-using Eco.ObjectRepresentation.BinaryPersistence;
 
 using Eco.UmlRt;
 
-using Eco.ModelLayer.Impl;
 using TelmeVan;
 
 namespace Eco.Modlr.ModelEditor.NoUI

@@ -1,0 +1,86 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+
+namespace Eco.Runtime.Zip
+{
+	/// <summary>
+	/// The zip archive of a .modlr file and of plugin packages: a thin layer handing on to
+	/// DotNetZip's Ionic.Zip.ZipFile (the entries are wrapped in ZipEntry).
+	/// </summary>
+	public class ZipFile : IEnumerable<ZipEntry>, IDisposable
+	{
+		private readonly Ionic.Zip.ZipFile m_Zip;
+
+		/// <summary>An archive saved to fileName; an existing file is read first.</summary>
+		public ZipFile(string fileName)
+		{
+			m_Zip = File.Exists(fileName) ? Ionic.Zip.ZipFile.Read(fileName) : new Ionic.Zip.ZipFile(fileName);
+		}
+
+		private ZipFile(Ionic.Zip.ZipFile zip)
+		{
+			m_Zip = zip;
+		}
+
+		public static ZipFile Read(string fileName)
+		{
+			return new ZipFile(Ionic.Zip.ZipFile.Read(fileName));
+		}
+
+		public static ZipFile Read(Stream stream)
+		{
+			return new ZipFile(Ionic.Zip.ZipFile.Read(stream));
+		}
+
+		public ICollection<string> EntryFileNames
+		{
+			get { return m_Zip.EntryFileNames; }
+		}
+
+		/// <summary>Adds the content of the stream as the entry directoryPathInArchive/fileName.</summary>
+		public ZipEntry AddFileStream(string fileName, string directoryPathInArchive, Stream stream)
+		{
+			string name = string.IsNullOrEmpty(directoryPathInArchive) ? fileName : directoryPathInArchive.TrimEnd('/', '\\') + "/" + fileName;
+			return new ZipEntry(m_Zip.AddEntry(name, stream));
+		}
+
+		public ZipEntry AddDirectory(string directoryName, string directoryPathInArchive)
+		{
+			return new ZipEntry(m_Zip.AddDirectory(directoryName, directoryPathInArchive));
+		}
+
+		public void RemoveEntry(ZipEntry entry)
+		{
+			m_Zip.RemoveEntry(entry.IonicEntry);
+		}
+
+		/// <summary>Writes the content of the named entry to the stream.</summary>
+		public void Extract(string fileName, Stream stream)
+		{
+			m_Zip[fileName].Extract(stream);
+		}
+
+		public void Save()
+		{
+			m_Zip.Save();
+		}
+
+		public IEnumerator<ZipEntry> GetEnumerator()
+		{
+			foreach (Ionic.Zip.ZipEntry e in m_Zip)
+				yield return new ZipEntry(e);
+		}
+
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return GetEnumerator();
+		}
+
+		public void Dispose()
+		{
+			m_Zip.Dispose();
+		}
+	}
+}
