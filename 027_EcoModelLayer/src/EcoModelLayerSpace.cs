@@ -552,13 +552,13 @@ namespace Eco.ModelLayer {
 				bool skipVersion =  fpackage == corePackage || fpackage == modelManagementPackage || fpackage == extensionMechPackage || fpackage == stateMachinePackage;
 				if (skipVersion && !skipTypeSystemInvalidate) {
 					//fudge that hopefully is banal enough to not be a bother - hacking away since codegen takes a long time
-					if (DelegateReturnTrueIfSkipFlaggingTypeSystemInvalidate != null && DelegateReturnTrueIfSkipFlaggingTypeSystemInvalidate((l as IObject))) {
+					if (DelegateReturnTrueIfSkipFlaggingTypeSystemInvalidate != null && DelegateReturnTrueIfSkipFlaggingTypeSystemInvalidate(objectRepresentationProvider.IObjectForLocator(l))) {
 						//light activity
 						skipTypeSystemInvalidate = true;
 					}
 				}
 				//fudge for wcf that sets preserve span, added to common so save process not conplicated by info to corefro
-				if (((l as IObject).UmlClass.Name == "Span")) {
+				if ((objectRepresentationProvider.IObjectForLocator(l).UmlClass.Name == "Span")) {
 					ecoSpace.LastSpanTouchedTime = DateTime.Now;
 					if(skipTypeSystemInvalidate &&structuralFeature.Name == "Name")
 						skipTypeSystemInvalidate = false;
@@ -599,12 +599,12 @@ namespace Eco.ModelLayer {
 				if (iProperty.StructuralFeature.FeatureType == FeatureType.AssociationEnd)
 				{
 					IAssociationEnd oppositerole  = ((IAssociationEnd) structuralFeature).OppositeEnd;
-					if (value != null)
+					if (value is Eco.Cache.Locator)
 					{
 						IProperty opositproperty = objectRepresentationProvider.IObjectForLocator((Eco.Cache.Locator) value).Properties[oppositerole];
 						BeforeSetMember(opositproperty, l);
 					}
-					object oldValue = (Eco.Cache.Locator) NextCache.GetCurrentValue( l, structuralFeature);
+					object oldValue = NextCache.GetCurrentValue( l, structuralFeature) as Eco.Cache.Locator;
 					if(oldValue != null)
 					{
 						IProperty opositproperty = objectRepresentationProvider.IObjectForLocator( (Eco.Cache.Locator) oldValue).Properties[oppositerole];

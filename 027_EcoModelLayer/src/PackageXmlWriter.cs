@@ -40,11 +40,14 @@ namespace Eco.ModelLayer {
 		#endregion
 
 		#region WriteCollection
-		protected void WriteCollection(IObjectList list, string elementName, XmlWriter xw) {
-			xw.WriteStartElement(elementName);
+		/// <summary>
+		/// Writes the objects one after the other (a reader reads them as siblings); the name of the
+		/// section goes into a comment before them.
+		/// </summary>
+		protected void WriteCollection(IObjectList list, string sectionName, XmlWriter xw) {
+			xw.WriteComment(sectionName);
 			foreach (IObject o in list)
 				WriteElement(o, xw);
-			xw.WriteEndElement();
 		}
 		#endregion
 
@@ -74,8 +77,8 @@ namespace Eco.ModelLayer {
 				if (property is IObjectList) {
 					foreach (IObject o in (IObjectList)property)
 						targets.Add(o);
-				} else if (property.AsObject != null)
-					targets.Add(((IElement)property).AsObject is IEcoObject ? ((IEcoObject)((IElement)property).AsObject).AsIObject() : property as IObject);
+				} else if (property.AsObject is IEcoObject)
+					targets.Add(((IEcoObject)property.AsObject).AsIObject());
 				targets.RemoveAll(t => t == null || (!owned && IdOf(t) == null));
 				if (targets.Count == 0)
 					continue;
