@@ -584,7 +584,7 @@ namespace Eco.ModelLayer {
 				// change. For example, going from 100.00005 to 100.0 gives a diff of 0.00005,
 				// which is below 0.0001, so nothing is written and no class is flagged. A new
 				// value of 0 always writes.
-				if (structuralFeature.Type_.ObjectType == typeof(double))
+				if (structuralFeature.Type_.ObjectType == typeof(double) && this.GetCurrentValue( l, structuralFeature) is double && value is double)
 				{
 					double x = (double)this.GetCurrentValue( l, structuralFeature);
 					double y = (double)value;

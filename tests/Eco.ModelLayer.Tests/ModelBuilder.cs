@@ -1,13 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Eco.ModelLayer;
 using EcoSpaceGenericx;
 using Modlr.Logic.NoUI;
 using ModlrExtendedModelLayer;
+using TelmeVan;
 
 namespace Eco.ModelLayer.Tests
 {
-    /// <summary>Builds the small test model through the model layer, as the editor does.</summary>
+    /// <summary>Builds the small test model through the model layer, as the editor does, and describes a model as text.</summary>
     internal static class ModelBuilder
     {
         static ModelBuilder()
@@ -22,6 +24,19 @@ namespace Eco.ModelLayer.Tests
             return es;
         }
 
+        public static Attribute AddAttribute(EcoModelLayerSpace es, Class c, string name, string type)
+        {
+            var a = new Attribute(es) { Name = name };
+            a.AttributeTypeNullable = type;
+            c.Feature.Add(a);
+            return a;
+        }
+
+        /// <summary>
+        /// Package Library: Person (Name, Status: an enum) with a method and a state machine, Book
+        /// (Title), the association Person.Books (0..*) - Book.Owner (0..1), a diagram with both
+        /// classes, a view model of Person with two columns and a class action on Person.
+        /// </summary>
         public static Package BuildModel(EcoModelLayerSpace_WithDiagrams es)
         {
             var p = new Package(es) { Name = "Library" };
@@ -29,13 +44,78 @@ namespace Eco.ModelLayer.Tests
             p.OwnedElement.Add(person);
             var book = new Class(es) { Name = "Book" };
             p.OwnedElement.Add(book);
-            var name = new Attribute(es) { Name = "Name" };
-            name.AttributeTypeNullable = "String";
-            person.Feature.Add(name);
-            var title = new Attribute(es) { Name = "Title" };
-            title.AttributeTypeNullable = "String";
-            book.Feature.Add(title);
+            var status = new Enumeration(es) { Name = "PersonStatus" };
+            p.OwnedElement.Add(status);
+            status.EnumValues.Add(new EnumValue(es) { Name = "Active" });
+            status.EnumValues.Add(new EnumValue(es) { Name = "Retired" });
+            AddAttribute(es, person, "Name", "String");
+            AddAttribute(es, person, "Status", "PersonStatus");
+            AddAttribute(es, book, "Title", "String");
+            var m = new Method(es) { Name = "Greet" };
+            m.Body = "'Hello ' + self.Name";
+            person.Feature.Add(m);
+
+            var assoc = new Association(es) { Name = "PersonBook" };
+            p.OwnedElement.Add(assoc);
+            var endBooks = new AssociationEnd(es) { Name = "Books", Multiplicity = "0..*", Participant = book };
+            var endOwner = new AssociationEnd(es) { Name = "Owner", Multiplicity = "0..1", Participant = person };
+            assoc.AssociationEnd.Add(endOwner);
+            assoc.AssociationEnd.Add(endBooks);
+
+            var sm = new StateMachine(es) { Name = "Life" };
+            person.StateMachine.Add(sm);
+            var region = new Region(es);
+            sm.Region.Add(region);
+            var s1 = new State(es) { Name = "Young" };
+            var s2 = new State(es) { Name = "Old" };
+            region.Vertex.Add(s1);
+            region.Vertex.Add(s2);
+            var t = new Transition(es) { Source = s1, Target = s2 };
+            region.Transition.Add(t);
+
+            var diagram = new Diagram(es) { Name = "Main" };
+            new PlacedClass(es) { Class = person, Diagram = diagram };
+            new PlacedClass(es) { Class = book, Diagram = diagram };
+
+            var span = new Span(es) { Name = "PersonView", Class = person };
+            span.OwnedColumns.Add(new Column(es) { Name = "Name", Expression = "self.Name" });
+            span.OwnedColumns.Add(new Column(es) { Name = "BookCount", Expression = "self.Books->size" });
+
+            new ClassAction(es) { Name = "ShowPerson", ClassToPerformActionOn = person };
             return p;
+        }
+
+        /// <summary>The model as sorted lines of text, to compare two models.</summary>
+        public static string Describe(EcoModelLayerSpace es)
+        {
+            var lines = new List<string>();
+            foreach (var c in es.AllInstances<Class>())
+            {
+                lines.Add("class " + c.Name + " in " + c.Package_?.Name);
+                foreach (var f in c.Feature)
+                    lines.Add("  " + c.Name + "." + f.Name + " " + f.GetType().Name + " " + ((f as Attribute)?.AttributeTypeNullable ?? (f as Method)?.Body));
+                foreach (var sm in c.StateMachine)
+                    foreach (var r in sm.Region)
+                    {
+                        foreach (var v in r.Vertex)
+                            lines.Add("  " + c.Name + " state " + v.Name);
+                        foreach (var tr in r.Transition)
+                            lines.Add("  " + c.Name + " transition " + tr.Source?.Name + "->" + tr.Target?.Name);
+                    }
+            }
+            foreach (var a in es.AllInstances<AssociationEnd>())
+                lines.Add("end " + a.Name + " " + a.Multiplicity + " " + a.Participant?.Name + " of " + a.Association?.Name);
+            foreach (var e in es.AllInstances<Enumeration>())
+                lines.Add("enum " + e.Name + " " + string.Join(",", e.EnumValues.Select(v => v.Name)));
+            foreach (var d in es.AllInstances<Diagram>())
+                foreach (var pc in es.AllInstances<PlacedClass>().Where(x => x.Diagram == d))
+                    lines.Add("diagram " + d.Name + " shows " + pc.Class?.Name);
+            foreach (var s in es.AllInstances<Span>())
+                lines.Add("viewmodel " + s.Name + " of " + s.Class?.Name + ": " + string.Join(",", s.OwnedColumns.Select(c => c.Name + "=" + c.Expression)));
+            foreach (var ca in es.AllInstances<ClassAction>())
+                lines.Add("action " + ca.Name + " on " + ca.ClassToPerformActionOn?.Name);
+            lines.Sort(StringComparer.Ordinal);
+            return string.Join("\n", lines);
         }
     }
 }

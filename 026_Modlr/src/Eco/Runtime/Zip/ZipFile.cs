@@ -39,11 +39,19 @@ namespace Eco.Runtime.Zip
 			get { return m_Zip.EntryFileNames; }
 		}
 
-		/// <summary>Adds the content of the stream as the entry directoryPathInArchive/fileName.</summary>
+		/// <summary>
+		/// Adds the whole content of the stream (from its start, as it is now) as the entry
+		/// directoryPathInArchive/fileName; the stream may be read or reused after the call.
+		/// </summary>
 		public ZipEntry AddFileStream(string fileName, string directoryPathInArchive, Stream stream)
 		{
 			string name = string.IsNullOrEmpty(directoryPathInArchive) ? fileName : directoryPathInArchive.TrimEnd('/', '\\') + "/" + fileName;
-			return new ZipEntry(m_Zip.AddEntry(name, stream));
+			MemoryStream copy = new MemoryStream();
+			long position = stream.Position;
+			stream.Position = 0;
+			stream.CopyTo(copy);
+			stream.Position = position;
+			return new ZipEntry(m_Zip.AddEntry(name, copy.ToArray()));
 		}
 
 		public ZipEntry AddDirectory(string directoryName, string directoryPathInArchive)
