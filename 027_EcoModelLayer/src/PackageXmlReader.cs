@@ -242,7 +242,7 @@ namespace Eco.ModelLayer {
 										{
 											// Ends leading to a link object are not assigned; only
 											// the reader is advanced past their content.
-											p.AsElement.Assign(ReadElement(xr, singleInOtherEnd));
+											p.AsElement.AsObject = ReadElement(xr, singleInOtherEnd)?.AsObject;
 										}
 									} else if (p is IObjectList) {
 										// List

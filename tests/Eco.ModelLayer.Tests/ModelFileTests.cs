@@ -29,5 +29,44 @@ namespace Eco.ModelLayer.Tests
             Assert.Equal(expected, ModelBuilder.Describe(es2));
             Assert.Contains("viewmodel PersonView of Person", expected);
         }
+    
+        [Fact]
+        public void EcoMdlFolderRoundTrip()
+        {
+            var es = ModelBuilder.NewSpace();
+            ModelBuilder.BuildModel(es);
+            string expected = ModelBuilder.Describe(es);
+            string dir = TempFile("");
+            Directory.CreateDirectory(dir);
+            string file = Path.Combine(dir, "Library.ecomdl");
+            bool saved = false;
+            new EcoMdlHandlerBase(es).Save(file, () => saved = true, null, false, false);
+            Assert.True(saved);
+            var es2 = ModelBuilder.NewSpace();
+            var res = new EcoMdlHandlerBase(es2).Load(file, false);
+            Assert.False(res.HasErrors, res.Errors);
+            Assert.Equal(expected, ModelBuilder.Describe(es2));
+        }
+
+        /// <summary>A file naming a class the model does not have loads only when unknown classes are tolerated.</summary>
+        [Fact]
+        public void UnknownElementNeedsTolerance()
+        {
+            var es = ModelBuilder.NewSpace();
+            ModelBuilder.BuildModel(es);
+            var sw = new StringWriter();
+            var pkg = es.AllInstances<Package>().Single();
+            new PackageXmlWriter().WritePackage(pkg, sw);
+            string xml = sw.ToString().Replace("<Class ", "<NoSuchClass ").Replace("</Class>", "</NoSuchClass>");
+
+            var strict = ModelBuilder.NewSpace();
+            Assert.ThrowsAny<Exception>(() => new PackageXmlReader(strict, false, new KnownAndNewModlrFileReaderTracker()).ReadPackage(new StringReader(xml)));
+
+            var tolerant = ModelBuilder.NewSpace();
+            var read = new PackageXmlReader(tolerant, true, new KnownAndNewModlrFileReaderTracker()).ReadPackage(new StringReader(xml));
+            Assert.Equal("Library", read.Name);
+            Assert.Empty(tolerant.AllInstances<Class>());
+            Assert.Single(tolerant.AllInstances<Enumeration>());
+        }
     }
 }
