@@ -17,6 +17,7 @@ namespace Eco.DbReverse.Tests
   /// auto-increment key, rev_item a key, an index and the same foreign key to rev_owner twice, rev_owner_item is a
   /// link table (a two-column key, a foreign key from each column).
   /// </summary>
+  [Collection("rev_ tables")]
   public class ReverseServerTests
   {
     internal static readonly string MySqlConnectionString = Environment.GetEnvironmentVariable("ECO_TEST_MYSQL")

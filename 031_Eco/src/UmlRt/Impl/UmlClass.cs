@@ -21,6 +21,12 @@ namespace Eco.UmlRt.Impl
       m_ListTypeInfo = new CollectionTypeImpl(this, typeSystem);
     }
 
+    /// <summary>Builds the list type info again, after ObjectType was changed (a class dressed with compiled code).</summary>
+    public void ReCreateListTypeInfo(IEcoTypeSystem typeSystem)
+    {
+      m_ListTypeInfo = new CollectionTypeImpl(this, typeSystem);
+    }
+
     public System.Type ObjectType
     {
       get
@@ -705,7 +711,7 @@ namespace Eco.UmlRt.Impl
   /// Class of the null value. It is ecoified on construction with index -1 and conforms to every
   /// class in the same type system.
   /// </summary>
-  internal sealed class NullType : UmlClass
+  public sealed class NullType : UmlClass
   {
 
     public NullType(EcoTypeSystem typeSystem) : base("<nil>", typeSystem)
