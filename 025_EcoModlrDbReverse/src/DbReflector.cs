@@ -6,7 +6,6 @@ using System.Data.Common;
 using System.ComponentModel.Design;
 using Eco.Handles;
 using Eco.ModelLayer;
-using Eco.ModelLayer.Primitives;
 using Eco.ObjectRepresentation;
 using Eco.Persistence;
 using Eco.Persistence.Connection;
@@ -212,6 +211,7 @@ namespace Eco.Modlr.DbReverse
 
       this.db = new Database(this.sp);
       this.pmapper = CreatePersistenceMapper(trs);
+      InitPersistenceMapper(pmapper);
       pmapper.ConnectionString = connectionString;
 
       pmapper.RunTimeMappingProvider = new DefaultORMappingBuilder();
