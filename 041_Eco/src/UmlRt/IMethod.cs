@@ -20,5 +20,7 @@ namespace Eco.UmlRt
         /// <summary>The OCL body, or null when the method has none.</summary>
         IActivity Implementation { get; }
         IExpression Precondition { get; }
+        /// <summary>The other methods of the name that the class's AllMethods does not list (none: it lists every overload).</summary>
+        IMethod[] Overloads { get; }
     }
 }

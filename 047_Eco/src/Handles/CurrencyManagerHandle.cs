@@ -70,7 +70,7 @@ namespace Eco.Handles
                 return null;
             // The cast throws InvalidCastException if the connected data source is not an
             // ITypedList; a null source returns null.
-            ITypedList datasource = (ITypedList) EcoWinFormHelper.ConnectedDataSource(control);
+            object datasource = EcoWinFormHelper.ConnectedDataSource(control);
             if (datasource == null)
                 return null;
             return CurrentElement(datasource, control);
@@ -84,7 +84,7 @@ namespace Eco.Handles
             return default(T);
         }
 
-        public static IElement CurrentElement(ITypedList datasource, System.Windows.Forms.Control control)
+        public static IElement CurrentElement(object datasource, System.Windows.Forms.Control control)
         {
             if (datasource == null)
                 throw new ArgumentNullException("datasource");

@@ -260,9 +260,11 @@ namespace Eco.Handles
 			// Any other expression kind leaves typeService null and the editor is opened with it.
 			switch (e.ExpressionKind)
 			{
+				case ExpressionKind.Ocl:
 				case ExpressionKind.DiagramOcl:
 					typeService = e.StaticContext.OclTypeService;
 					break;
+                case ExpressionKind.OclPs:
                 case ExpressionKind.PlatformSpecificOcl:
                     typeService = e.StaticContext.OclPsTypeService;
 					break;

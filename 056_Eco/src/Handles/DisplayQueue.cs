@@ -35,6 +35,12 @@ namespace Eco.Handles
 			}
 		}
 
+		/// <summary>Queues item.NotifyOnIdle to run at the next display (047's refreshers).</summary>
+		public static void Add(INotifyOnIdle item)
+		{
+			new DisplayQueueThis(item.NotifyOnIdle, item);
+		}
+
 		/// <summary>True while items wait to be run.</summary>
 		public static bool HasItems
 		{

@@ -37,6 +37,8 @@ namespace Eco.UmlRt.Impl {
 
 		public MethodInfo MethodInfo { get { return m_MethodInfo; } set { m_MethodInfo = value; } }
 
+		public IMethod[] Overloads { get { return new IMethod[0]; } }
+
 		public bool IsTrigger { get { return EcoTaggedValues.IsTrigger.GetValue(TaggedValues); } }
 
 		public bool IsEcoCallable { get { return m_IsEcoCallable; } set { m_IsEcoCallable = value; } }

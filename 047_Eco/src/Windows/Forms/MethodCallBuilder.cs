@@ -62,9 +62,9 @@ namespace Eco.Windows.Forms
     {
       if (!method.IsEcoCallable)
         return;
-      if (method.Visibility==VisibilityKind.Private && (autoContainerArgs.MemberVisibility!=AutoContainerMemberVisibility.All)) 
+      if (method.Visibility==VisibilityKind.Private && (autoContainerArgs.MemberVisibility!=AutoContainerMemberVisibility.AllMembers)) 
         return;
-      if (method.Visibility==VisibilityKind.Protected && (autoContainerArgs.MemberVisibility!=AutoContainerMemberVisibility.Protected && autoContainerArgs.MemberVisibility!=AutoContainerMemberVisibility.All)) 
+      if (method.Visibility==VisibilityKind.Protected && (autoContainerArgs.MemberVisibility!=AutoContainerMemberVisibility.ProtectedOrHigher && autoContainerArgs.MemberVisibility!=AutoContainerMemberVisibility.AllMembers)) 
         return;
 
 			bool hasParams = method.Parameters.Count > 0;
@@ -157,8 +157,8 @@ namespace Eco.Windows.Forms
       foreach (IParameter parameter in method.Parameters)
       {
         VariableHandle vh = new VariableHandle();
-        if (parameter.Type.ObjectType.IsNullable())
-          vh.StaticValueTypeName = parameter.Type.ObjectType.StripNullable().Name;
+        if (TypeSupport.IsNullable(parameter.Type.ObjectType))
+          vh.StaticValueTypeName = TypeSupport.StripNullable(parameter.Type.ObjectType).Name;
         else
           vh.StaticValueTypeName = parameter.Type.Name;
         vh.EcoSpace = ecoSpace;
@@ -292,7 +292,7 @@ namespace Eco.Windows.Forms
             variables[i] = m_Variables[i].Element;
           }
 
-          (m_Handle.Element as IObject).ObjectInstance.Invoke(m_Method, variables, false);
+          (m_Handle.Element as IObject).ObjectInstance.Invoke(m_Method, variables);
         }
         catch (Exception ex)
         {
@@ -322,7 +322,7 @@ namespace Eco.Windows.Forms
       {
         try
         {
-          IActionLanguageService actions = m_Handle.GetEcoService(typeof(IActionLanguageService)) as IActionLanguageService;
+          IActionLanguageService actions = ((IEcoServiceProvider)m_Handle).GetEcoService(typeof(IActionLanguageService)) as IActionLanguageService;
           actions.Execute(m_Handle.Element, m_Action, m_Variables);
         }
         catch (Exception ex)

@@ -5,6 +5,7 @@ using Eco.Handles;
 using Eco.AutoContainers;
 using System.ComponentModel;
 using Eco.WinForm;
+using Eco.ObjectRepresentation;
 
 namespace Eco.Windows.Forms
 {

@@ -106,6 +106,7 @@ namespace Eco.ViewModel.Runtime
         public event EventHandler<OnPeriodicActionPotentialExecuteArgs> OnPeriodicActionPotentialExecute;
         public event EventHandler<ViewModelClassCreatedArgs> OnViewModelClassCreated;
         public event EventHandler<OnColumnUIApplyStyleArgs> OnColumnUIApplyStyle;
+        public event EventHandler<OnColumnUIOverrideArgs> OnColumnUIOverride;
         public event EventHandler<VariableChangedEventArgs> OnVariableChanged;
 
         /// <summary>The root handle: its element is the root object.</summary>
