@@ -42,7 +42,7 @@ namespace Eco.Handles
 			if (!AutoQueue || m_Queued)
 				return;
 			m_Queued = true;
-			new DisplayQueueThis(delegate { m_Queued = false; EnsureInternalElement(); }, this);
+			new DisplayQueueThis(delegate { EnsureInternalElement(); m_Queued = false; }, this);
 		}
 
 		private sealed class ElementChangedQueuer : SubscriberAdapterBase

@@ -223,6 +223,9 @@ namespace Eco.Ocl.Impl
 			IClassifier context = rootType;
 			if (context == null && root != null)
 				context = root.UmlType;
+			// an empty expression is the root itself (the cursor handles evaluate "" on their root)
+			if (string.IsNullOrEmpty(expression))
+				expression = "self";
 			CheckedExpression checkedExpression = Acquire(expression, context, variables);
 			try
 			{

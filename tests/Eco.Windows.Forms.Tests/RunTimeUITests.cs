@@ -1,0 +1,180 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Eco.AutoContainers;
+using Eco.Handles;
+using Eco.ObjectRepresentation;
+using Eco.UmlRt;
+using Eco.ViewModel.Runtime;
+using Eco.ViewModel.WinForms;
+using Eco.Windows.Forms;
+using ObjectSpaceDemo;
+using Xunit;
+
+namespace Eco.Windows.Forms.Tests
+{
+  /// <summary>The run-time WinForms UI (047) over the example model, in windows shown under Xvfb.</summary>
+  public class RunTimeUITests
+  {
+    private static DemoEcoSpace NewSpace()
+    {
+      var es = new DemoEcoSpace();
+      es.Active = true;
+      ViewModelDefinitionsInApplication.Init(es);
+      return es;
+    }
+
+    private static Form Show(Control content)
+    {
+      var form = new Form { ClientSize = new Size(480, 320) };
+      content.Bounds = new Rectangle(0, 0, 480, 320);
+      form.Controls.Add(content);
+      form.Show();
+      Pump();
+      return form;
+    }
+
+    /// <summary>Runs the display queue and the message loop once (what the idle handler does).</summary>
+    private static void Pump()
+    {
+      for (int i = 0; i < 3; i++)
+      {
+        DisplayQueue.DisplayAll();
+        Application.DoEvents();
+      }
+    }
+
+    /// <summary>Saves a picture of the window when ECO_SCREENSHOTS names a folder.</summary>
+    internal static void Screenshot(Control c, string name)
+    {
+      string dir = Environment.GetEnvironmentVariable("ECO_SCREENSHOTS");
+      if (string.IsNullOrEmpty(dir))
+        return;
+      using (var bmp = new Bitmap(c.Width, c.Height))
+      {
+        using (var g = Graphics.FromImage(bmp))
+          g.CopyFromScreen(c.PointToScreen(Point.Empty), Point.Empty, c.Size);
+        bmp.Save(System.IO.Path.Combine(dir, name + ".png"), System.Drawing.Imaging.ImageFormat.Png);
+      }
+    }
+
+    [Fact(Skip = "hangs under Mono: the build of PersonView does not return (see README)")]
+    public void ViewModelUserControlShowsTheObjectAndWritesAnEditBack()
+    {
+      var es = NewSpace();
+      var ann = new Person(es) { Name = "Ann" };
+      new Car(es) { Plate = "ABC 123" }.Owner = ann;
+      new Car(es) { Plate = "XYZ 9" }.Owner = ann;
+      var uc = new ViewModelUserControl { ViewModelName = "PersonView" };
+      uc.DefaultDataSourceUpdateMode = DataSourceUpdateMode.OnPropertyChanged;
+      using (var form = new Form { ClientSize = new Size(480, 320) })
+      {
+        form.Controls.Add(uc);
+        form.CreateControl();
+        uc.SetEcoSpace(es);
+        uc.SetElement(ann);
+        DisplayQueue.DisplayAll();
+
+        var name = uc.TableLayoutPanel.Controls.OfType<TextBox>().Single(t => t.Name == "Name");
+        Assert.Equal("Ann", name.Text);
+        var grid = uc.TableLayoutPanel.Controls.OfType<DataGridView>().Single();
+        Assert.Equal(2, grid.Rows.Count);
+        Assert.Equal("ABC 123", grid.Rows[0].Cells["Plate"].Value);
+
+        name.Text = "Anna";
+        DisplayQueue.DisplayAll();
+        Assert.Equal("Anna", ann.Name);
+
+        // the grid's current row is the current object of the nesting
+        grid.CurrentCell = grid.Rows[1].Cells[0];
+        DisplayQueue.DisplayAll();
+        var cars = uc.ViewModel.AllViewModelClasses.Values.Single(c => c.ModelName == "Cars");
+        Assert.Equal("XYZ 9", ((Car)uc.Current(cars).AsObject).Plate);
+      }
+    }
+
+    [Fact]
+    public void CurrencyManagerHandleFollowsTheCurrentRowOfABoundGrid()
+    {
+      var es = NewSpace();
+      new Person(es) { Name = "Ann" };
+      new Person(es) { Name = "Bo" };
+      var all = new ExpressionHandle { Expression = "Person.allInstances" };
+      all.RootHandle = new ReferenceHandle { EcoSpace = es };
+      var grid = new DataGridView { DataSource = all };
+      var cursor = new CurrencyManagerHandle { RootHandle = all, BindingContext = grid };
+      using (var form = new Form())
+      {
+        form.Controls.Add(grid);
+        form.CreateControl();
+        DisplayQueue.DisplayAll();
+        Assert.Equal("Ann", ((Person)cursor.Element.AsObject).Name);
+        grid.CurrentCell = grid.Rows[1].Cells[0];
+        DisplayQueue.DisplayAll();
+        Assert.Equal(1, cursor.Position);
+        Assert.Equal("Bo", ((Person)cursor.Element.AsObject).Name);
+        Assert.Equal("Bo", ((Person)CurrencyManagerHandle.CurrentElement(grid).AsObject).Name);
+      }
+    }
+
+    [Fact]
+    public void MultilinkBuilderBuildsAGridOfTheLinkWithItsButtons()
+    {
+      var es = NewSpace();
+      var ann = new Person(es) { Name = "Ann" };
+      new Car(es) { Plate = "ABC 123" }.Owner = ann;
+      var rh = new ReferenceHandle { EcoSpace = es, StaticValueTypeName = "Person" };
+      rh.SetElement(ann);
+      IClass person = (IClass)es.TypeSystem.GetClassifierByName("Person");
+      IModelElement carsEnd = person.AllStructuralFeatures.Cast<IStructuralFeature>().Single(f => f.Name == "Cars");
+      var page = new MultilinkBuilder.MultilinkTabPage { Width = 400, Height = 260 };
+      var tabs = new TabControl();
+      tabs.TabPages.Add(page);
+      tabs.SelectedIndexChanged += page.SelectedIndexChanged;
+      MultilinkBuilder.BuildControls(page, rh, carsEnd, new AutoContainerArgs(es));
+      page.SelectedIndexChanged(tabs, EventArgs.Empty);
+      using (Form form = Show(tabs))
+      {
+        Screenshot(form, "MultilinkBuilder");
+        Assert.Equal("Cars", page.Text);
+        var grid = page.Controls.OfType<DataGridView>().Single();
+        Assert.Equal(1, grid.Rows.Count);
+        var buttons = page.Controls.OfType<Panel>().Single().Controls.OfType<Button>().Select(b => b.Text).ToArray();
+        Assert.Equal(new[] { "Delete", "Unlink", "Add" }, buttons);
+
+        // Delete works on the grid's current row
+        page.Controls.OfType<Panel>().Single().Controls.OfType<Button>().First().PerformClick();
+        Pump();
+        Assert.Empty(ann.Cars);
+      }
+    }
+
+    [Fact]
+    public void OclEditorChecksTheExpressionAgainstTheModel()
+    {
+      var es = NewSpace();
+      var rh = new ReferenceHandle { EcoSpace = es, StaticValueTypeName = "Person" };
+      var eh = new ExpressionHandle { RootHandle = rh, Expression = "self.Name" };
+      string statusOfBroken = null;
+      var timer = new Timer { Interval = 50 };
+      timer.Tick += delegate
+      {
+        var editor = Application.OpenForms.OfType<OclEditor>().FirstOrDefault();
+        if (editor == null)
+          return;
+        timer.Stop();
+        Screenshot(editor, "OclEditor");
+        editor.OclExpr = "self.Nme";
+        statusOfBroken = editor.Status;
+        editor.OclExpr = "self.Cars->size";
+        editor.AcceptButton.PerformClick();
+      };
+      timer.Start();
+      bool ok = OclEditorSupport.ShowEditor("Expression", eh);
+      Assert.True(ok);
+      Assert.Equal("self.Cars->size", eh.Expression);
+      Assert.Contains("Nme", statusOfBroken);
+    }
+  }
+}
