@@ -8,16 +8,13 @@ namespace Eco.ModelLayer {
 	using System.IO;
 	using Eco.UmlRt;
 	using Eco.UmlCodeAttributes;
-	using Eco.Expressions;
 	using Eco.Services;
-	using Eco.Services.DotNet;
 	using Eco.Handles;
 	using Eco.Framework;
 	using System.Collections;
 	using System.Collections.Generic;
 	using Eco.Cache;
 	using Eco.ObjectRepresentation;
-	using Eco.ObjectRepresentation.Extents;
 	#endregion
 
 	[System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.AutoDual)]
@@ -141,7 +138,7 @@ namespace Eco.ModelLayer {
 				EcoServiceProvider.RegisterEcoService(dictionary);
 			if(newPackageGrabber != null)
 				EcoServiceProvider.RegisterEcoService(newPackageGrabber);
-			DefaultCacheImpl.ValueChanged += new ValueChangedDelegate(this.CacheValueChanged);
+			DefaultCacheImpl.ValueChanged += this.CacheValueChanged;
 			EcoServiceProvider.RegisterEcoService<Eco.Framework.IObjectRepresentationProvider>(FrontsidePolicy.ObjectRepresentationProvider);
 			EcoServiceProvider.RegisterEcoService<IPackageHandler>(this); //self
 			EcoServiceProvider.RegisterEcoService<IDatatypeCache>(this); //self
@@ -555,13 +552,13 @@ namespace Eco.ModelLayer {
 				bool skipVersion =  fpackage == corePackage || fpackage == modelManagementPackage || fpackage == extensionMechPackage || fpackage == stateMachinePackage;
 				if (skipVersion && !skipTypeSystemInvalidate) {
 					//fudge that hopefully is banal enough to not be a bother - hacking away since codegen takes a long time
-					if (DelegateReturnTrueIfSkipFlaggingTypeSystemInvalidate != null && DelegateReturnTrueIfSkipFlaggingTypeSystemInvalidate((l as IObject))) {
+					if (DelegateReturnTrueIfSkipFlaggingTypeSystemInvalidate != null && DelegateReturnTrueIfSkipFlaggingTypeSystemInvalidate(objectRepresentationProvider.IObjectForLocator(l))) {
 						//light activity
 						skipTypeSystemInvalidate = true;
 					}
 				}
 				//fudge for wcf that sets preserve span, added to common so save process not conplicated by info to corefro
-				if (((l as IObject).UmlClass.Name == "Span")) {
+				if ((objectRepresentationProvider.IObjectForLocator(l).UmlClass.Name == "Span")) {
 					ecoSpace.LastSpanTouchedTime = DateTime.Now;
 					if(skipTypeSystemInvalidate &&structuralFeature.Name == "Name")
 						skipTypeSystemInvalidate = false;
@@ -587,7 +584,7 @@ namespace Eco.ModelLayer {
 				// change. For example, going from 100.00005 to 100.0 gives a diff of 0.00005,
 				// which is below 0.0001, so nothing is written and no class is flagged. A new
 				// value of 0 always writes.
-				if (structuralFeature.Type_.ObjectType == typeof(double))
+				if (structuralFeature.Type_.ObjectType == typeof(double) && this.GetCurrentValue( l, structuralFeature) is double && value is double)
 				{
 					double x = (double)this.GetCurrentValue( l, structuralFeature);
 					double y = (double)value;
@@ -602,12 +599,12 @@ namespace Eco.ModelLayer {
 				if (iProperty.StructuralFeature.FeatureType == FeatureType.AssociationEnd)
 				{
 					IAssociationEnd oppositerole  = ((IAssociationEnd) structuralFeature).OppositeEnd;
-					if (value != null)
+					if (value is Eco.Cache.Locator)
 					{
 						IProperty opositproperty = objectRepresentationProvider.IObjectForLocator((Eco.Cache.Locator) value).Properties[oppositerole];
 						BeforeSetMember(opositproperty, l);
 					}
-					object oldValue = (Eco.Cache.Locator) NextCache.GetCurrentValue( l, structuralFeature);
+					object oldValue = NextCache.GetCurrentValue( l, structuralFeature) as Eco.Cache.Locator;
 					if(oldValue != null)
 					{
 						IProperty opositproperty = objectRepresentationProvider.IObjectForLocator( (Eco.Cache.Locator) oldValue).Properties[oppositerole];
