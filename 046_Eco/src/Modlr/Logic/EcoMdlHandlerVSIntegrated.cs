@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using Eco.Modlr.DataIntegration;
 using Eco.Modlr.VisualStudioSupport;
 using Eco.Modlr.ModelEditor;
 using Eco.ModelLayer;

@@ -11,7 +11,7 @@ namespace RalleVex.ModlrVS3
         private TargetLanguage targetLanguage;
 
         /// <summary>Gets if a CodeModel rename can be relied on or if a independent fallback solution should be used.</summary>
-        public bool CodeModelHandlesRename => targetLanguage != TargetLanguage.VB;
+        public bool CodeModelHandlesRename => targetLanguage != TargetLanguage.VisualBasic;
         
         /// <summary>
         /// Elements whose rename fell back to setting Name directly. IgnoreNameDiff returns true

@@ -272,21 +272,21 @@ namespace RalleVex.ModlrVS3
         {
             await ThreadHelper.JoinableTaskFactory.SwitchToMainThreadAsync();
             _DTE dte = GetService(typeof(_DTE)) as _DTE;
-            EcoCodeGenerator.GenerateCode(GetService, _fileName, Eco.UmlCodeAttributes.ForceCodegenEnum.NoForce);
+            EcoCodeGenerator.GenerateCode(GetService, _fileName, Eco.UmlCodeAttributes.ForceCodegenEnum.DoAllBasedOnTouchTime);
         }       
       
         private async Task ForceGenerateCode()
         {
             await ThreadHelper.JoinableTaskFactory.SwitchToMainThreadAsync();
             _DTE dte = GetService(typeof(_DTE)) as _DTE;
-            EcoCodeGenerator.GenerateCode(GetService, _fileName, Eco.UmlCodeAttributes.ForceCodegenEnum.ForceAll);
+            EcoCodeGenerator.GenerateCode(GetService, _fileName, Eco.UmlCodeAttributes.ForceCodegenEnum.DoAllNoMatterWhat);
         }
 
         private async Task SmartChecksumBasedGenerateCode()
         {
             await ThreadHelper.JoinableTaskFactory.SwitchToMainThreadAsync();
             _DTE dte = GetService(typeof(_DTE)) as _DTE;
-            EcoCodeGenerator.GenerateCode(GetService, _fileName,Eco.UmlCodeAttributes.ForceCodegenEnum.ForceModelChecksum);
+            EcoCodeGenerator.GenerateCode(GetService, _fileName,Eco.UmlCodeAttributes.ForceCodegenEnum.DoAllBasedOnChecksum);
         }
 
         void editorControl_OnDiagramTypeChanged(Modlr.ModelEditor.ModelEditor sender, Modlr.ModelEditor.DiagramType value)

@@ -15,7 +15,6 @@ using Microsoft.VisualStudio.Shell.Interop;
 using Microsoft.VisualStudio.Shell;
 using Modlr.App;
 using Eco.Modlr.IdeIntegration;
-using Eco.Modlr.DataIntegration;
 using Eco.ModelLayer;
 using Eco.Ide.VisualStudio;
 using Eco.Handles.Design;

@@ -5,14 +5,11 @@ using System.Windows.Interop;
 using EnvDTE;
 using EnvDTE80;
 using Eco.ModelLayer;
-using Eco.Modlr.CodeGen;
 using System.Windows.Forms;
 using Eco.ModelLayer.CodeGen;
 using System.Windows.Threading;
 using Eco.UmlCodeAttributes;
 using System.IO;
-using Eco.ModelLayer.CodeGen.Win;
-using Eco.Modlr.CommandLine;
 using Microsoft.VisualStudio.Shell;
 using System.Threading.Tasks;
 using System.Text.RegularExpressions;
@@ -239,7 +236,7 @@ namespace RalleVex.ModlrVS3
             {
                 // The checksum from the code is passed on before ShouldCodeGenThis is checked in
                 // HandleEcoClassAsync.
-                forceRegen.FurtherInitBasedOnCodeAttributes(ecoClass.id,FindCodeClassChecksum(codeClass));
+                forceRegen.FurtherInitBasedOnCodeAttributes(ecoClass.id,int.Parse(FindCodeClassChecksum(codeClass)));
                 return await HandleEcoClassAsync(ecoClass, codeClass, mainProjectItem, forceRegen);
             }
             Association assoc;

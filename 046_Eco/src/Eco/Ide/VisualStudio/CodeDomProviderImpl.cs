@@ -3,7 +3,6 @@ using System.CodeDom;
 using System.CodeDom.Compiler;
 using Microsoft.VisualStudio.Designer.Interfaces;
 using Microsoft.VisualStudio.Shell.Interop;
-using Eco.Properties;
 
 namespace Eco.Ide.VisualStudio
 {

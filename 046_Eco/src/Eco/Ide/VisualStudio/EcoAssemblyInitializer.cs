@@ -1,7 +1,6 @@
 using System;
 using Eco.Handles.Design;
 using Eco.Persistence.Design;
-using Eco.Properties;
 using Eco.Windows.Forms;
 using Eco.Web.Design;
 using System.Windows.Forms;

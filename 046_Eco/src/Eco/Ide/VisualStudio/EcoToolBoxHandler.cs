@@ -3,7 +3,6 @@ using System.Collections;
 using System.IO;
 using System.Reflection;
 using Eco.Handles;
-using Eco.Properties;
 using System.Collections.Generic;
 using OLEInterop = Microsoft.VisualStudio.OLE.Interop;
 using System.Drawing.Design;

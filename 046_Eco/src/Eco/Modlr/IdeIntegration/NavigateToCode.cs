@@ -1,7 +1,6 @@
 using Eco.ModelLayer;
 using Eco.NamedActions;
 using Eco.ObjectRepresentation;
-using Eco.PropertyHandles;
 using EnvDTE;
 using EnvDTE80;
 using Microsoft.VisualStudio.Shell;
