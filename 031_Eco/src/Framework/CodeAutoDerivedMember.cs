@@ -31,7 +31,14 @@ namespace Eco.Framework
 				// subscriber, which is why the method takes no arguments.
 				using(Manager.AutoSubscriptionService.StartSubscribe(ResubscribeSubscriber))
 				{
-					val = deriveAndSubscribe.Invoke(rootObj.AsObject, null);
+					if (Eco.UmlRt.Impl.StructuralFeature.IsDeriveByRef(deriveAndSubscribe))
+					{
+						object[] result = new object[1];
+						deriveAndSubscribe.Invoke(rootObj.AsObject, result);
+						val = result[0];
+					}
+					else
+						val = deriveAndSubscribe.Invoke(rootObj.AsObject, null);
 				}
 				ValidateValue(val);
 			}

@@ -10,7 +10,9 @@ namespace Eco.UmlRt.Impl {
 		public EnumerationLiteral(string name, object enumValue) : base(name) {
 			// Convert.ToInt32 throws OverflowException for enum values outside the int range, such
 			// as large long- or ulong-based enums.
-			m_IntegerValue = Convert.ToInt32(enumValue);
+			// A literal of a model's dynamic enumeration (no .NET enum type) carries its ordinal.
+			Eco.ObjectRepresentation.DynamicEnumString dynamicValue = enumValue as Eco.ObjectRepresentation.DynamicEnumString;
+			m_IntegerValue = dynamicValue != null ? dynamicValue.EnumOrd : Convert.ToInt32(enumValue);
 			m_EnumValue = enumValue;
 		}
 

@@ -117,6 +117,9 @@ namespace Eco.UmlRt.Impl
                     if (objectType == null)
                         return null;
                     m_DeriveAndSubscribeMethod = FindDeriveAndSubscribeMethod(objectType, Name + "DeriveAndSubscribe");
+                    // Generated model code derives in a partial method <Name>Derive(ref T res).
+                    if (m_DeriveAndSubscribeMethod == null)
+                        m_DeriveAndSubscribeMethod = FindDeriveByRefMethod(objectType, Name + "Derive");
                     m_DeriveAndSubscribeMethodKnown = true;
                 }
                 return m_DeriveAndSubscribeMethod;
@@ -137,7 +140,7 @@ namespace Eco.UmlRt.Impl
             get
             {
                 MethodInfo method = DeriveAndSubscribeMethod;
-                return method != null && method.GetParameters().Length == 0;
+                return method != null && (method.GetParameters().Length == 0 || IsDeriveByRef(method));
             }
         }
 
@@ -159,6 +162,23 @@ namespace Eco.UmlRt.Impl
                         return method;
                 }
             }
+            return null;
+        }
+
+        /// <summary>A method with one by-reference parameter that receives the derived value.</summary>
+        public static bool IsDeriveByRef(MethodInfo method)
+        {
+            ParameterInfo[] parameters = method.GetParameters();
+            return parameters.Length == 1 && parameters[0].ParameterType.IsByRef;
+        }
+
+        private static MethodInfo FindDeriveByRefMethod(Type objectType, string methodName)
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            for (Type type = objectType; type != null; type = type.BaseType)
+                foreach (MethodInfo method in type.GetMethods(flags))
+                    if (method.Name == methodName && IsDeriveByRef(method))
+                        return method;
             return null;
         }
 

@@ -20,6 +20,19 @@ namespace Eco.Modlr.ModelEditor.Logic
     {
         private static List<string> _lockerToEnsureWeOnlyInitOnce = new List<string>();
 
+        /// <summary>
+        /// The model checks of a prototype run: 001's ModelValidator and OclValidator join the
+        /// validator plugins once (nothing else registers them).
+        /// </summary>
+        static ModlrRunStuff()
+        {
+            var plugins = Eco.ModelValidation.ValidatorPluginsValidator.ValidatorPlugins;
+            if (!plugins.Exists(v => v is Eco.ModelValidation.ModelValidator))
+                plugins.Add(new Eco.ModelValidation.ModelValidator());
+            if (!plugins.Exists(v => v is Eco.ModelValidation.OclValidator))
+                plugins.Add(new Eco.ModelValidation.OclValidator());
+        }
+
         private static EcoModelLayerSpace _emsWeHaveSpanDictsFor;
         private static Dictionary<string, ViewModelRTCreator> _emsCachedSpanDict;
         private static Eco.Actions.Runtime.ActionsRTCreator _emsCachedActionRTCreator;
