@@ -44,7 +44,7 @@ namespace Eco.ModelLayer.Tests
             p.OwnedElement.Add(person);
             var book = new Class(es) { Name = "Book" };
             p.OwnedElement.Add(book);
-            var status = new Enumeration(es) { Name = "PersonStatus" };
+            var status = new Enumeration(es) { Name = "PersonStatus", IncludeInCodeGen = true };
             p.OwnedElement.Add(status);
             status.EnumValues.Add(new EnumValue(es) { Name = "Active" });
             status.EnumValues.Add(new EnumValue(es) { Name = "Retired" });
@@ -57,8 +57,8 @@ namespace Eco.ModelLayer.Tests
 
             var assoc = new Association(es) { Name = "PersonBook" };
             p.OwnedElement.Add(assoc);
-            var endBooks = new AssociationEnd(es) { Name = "Books", Multiplicity = "0..*", Participant = book };
-            var endOwner = new AssociationEnd(es) { Name = "Owner", Multiplicity = "0..1", Participant = person };
+            var endBooks = new AssociationEnd(es) { Name = "Books", Multiplicity = "0..*", Participant = book, IsNavigable = true };
+            var endOwner = new AssociationEnd(es) { Name = "Owner", Multiplicity = "0..1", Participant = person, IsNavigable = true };
             assoc.AssociationEnd.Add(endOwner);
             assoc.AssociationEnd.Add(endBooks);
 

@@ -12,6 +12,16 @@ namespace Eco.UmlCodeAttributes {
 			m_Value = value;
 		}
 
+		/// <summary>The form the code generator writes: the state machine's name and its transport XML.</summary>
+		public StateMachineAttribute(string name, string value) {
+			m_Name = name;
+			m_Value = value;
+		}
+
+		private readonly string m_Name;
+
+		public string Name { get { return m_Name; } }
+
 		public string Value { get { return m_Value; } }
 	}
 }

@@ -117,7 +117,8 @@ namespace Eco.UmlRt.Impl
                     if (objectType == null)
                         return null;
                     m_DeriveAndSubscribeMethod = FindDeriveAndSubscribeMethod(objectType, Name + "DeriveAndSubscribe");
-                    // Generated model code derives in a partial method <Name>Derive(ref T res).
+                    // Generated model code derives in a partial method <Name>Derive(ref T res), hand
+                    // code in a method T <Name>Derive().
                     if (m_DeriveAndSubscribeMethod == null)
                         m_DeriveAndSubscribeMethod = FindDeriveByRefMethod(objectType, Name + "Derive");
                     m_DeriveAndSubscribeMethodKnown = true;
@@ -177,7 +178,7 @@ namespace Eco.UmlRt.Impl
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
             for (Type type = objectType; type != null; type = type.BaseType)
                 foreach (MethodInfo method in type.GetMethods(flags))
-                    if (method.Name == methodName && IsDeriveByRef(method))
+                    if (method.Name == methodName && (IsDeriveByRef(method) || (method.GetParameters().Length == 0 && method.ReturnType != typeof(void))))
                         return method;
             return null;
         }

@@ -1,0 +1,80 @@
+using System;
+using System.CodeDom;
+using System.CodeDom.Compiler;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Eco.Handles;
+using Eco.ModelLayer;
+using Eco.ModelLayer.CodeGen;
+using Eco.ObjectRepresentation;
+using Eco.Services;
+using Microsoft.CodeAnalysis;
+using Microsoft.CodeAnalysis.CSharp;
+using Xunit;
+
+namespace Eco.ModelLayer.Tests
+{
+    public class CodeGenTests
+    {
+        /// <summary>C# for the package and its classes, as the IDE writes it into files.</summary>
+        internal static List<string> GenerateCSharp(EcoModelLayerSpace es, Package p)
+        {
+            var units = new List<CodeCompileUnit>();
+            var info = new CodeGenGoverningInfo(true);
+            var pg = new PackageGenerator(p, TargetLanguage.CSharp, es);
+            units.Add(pg.GeneratePackage());
+            units.Add(pg.GeneratePackageEco(info));
+            var allClasses = es.AllInstances<Class>().ToDictionary(c => c.Name);
+            foreach (var c in allClasses.Values)
+            {
+                var cg = new ClassGenerator(c, TargetLanguage.CSharp, es, allClasses);
+                units.Add(cg.GenerateClass());
+                units.Add(cg.GenerateClassEco(info));
+            }
+            var provider = CodeDomProvider.CreateProvider("CSharp");
+            return units.Select(u =>
+            {
+                var sw = new StringWriter();
+                provider.GenerateCodeFromCompileUnit(u, sw, new CodeGeneratorOptions());
+                return sw.ToString();
+            }).ToList();
+        }
+
+        internal static Assembly Compile(IEnumerable<string> sources)
+        {
+            var trees = sources.Select(s => CSharpSyntaxTree.ParseText(s)).ToList();
+            var refs = ((string)AppContext.GetData("TRUSTED_PLATFORM_ASSEMBLIES")).Split(Path.PathSeparator)
+                .Select(f => MetadataReference.CreateFromFile(f)).ToList<MetadataReference>();
+            refs.Add(MetadataReference.CreateFromFile(typeof(DefaultEcoSpace).Assembly.Location));
+            var comp = CSharpCompilation.Create("GeneratedModel" + Guid.NewGuid().ToString("N"), trees, refs,
+                new CSharpCompilationOptions(OutputKind.DynamicallyLinkedLibrary));
+            var ms = new MemoryStream();
+            var result = comp.Emit(ms);
+            Assert.True(result.Success, string.Join("\n", result.Diagnostics.Where(d => d.Severity == DiagnosticSeverity.Error).Take(20)) + "\n" + string.Join("\n----\n", sources));
+            return Assembly.Load(ms.ToArray());
+        }
+
+        [Fact]
+        public void GeneratedCodeCompilesAndRuns()
+        {
+            var es = ModelBuilder.NewSpace();
+            var p = ModelBuilder.BuildModel(es);
+            var sources = GenerateCSharp(es, p);
+            string ns = p.EffectiveNameSpace;
+            sources.Add("namespace " + ns + " { [Eco.UmlCodeAttributes.EcoSpace] [Eco.UmlCodeAttributes.EcoSpacePackage(typeof(" + CodegenUtils.GetFQN(p) + "))] public class TestEcoSpace : Eco.Handles.DefaultEcoSpace {"
+                + " static Eco.Services.ITypeSystemService tss; protected override Eco.Services.ITypeSystemService GetTypeSystemProvider() { return tss ?? (tss = MakeTypeService(typeof(TestEcoSpace))); } } }");
+            var asm = Compile(sources);
+            var space = (DefaultEcoSpace)Activator.CreateInstance(asm.GetType(ns + ".TestEcoSpace"));
+            space.Active = true;
+            var personType = asm.GetType(ns + ".Person");
+            var person = (IEcoObject)Activator.CreateInstance(personType, new object[] { (IEcoServiceProvider)space });
+            personType.GetProperty("Name").SetValue(person, "Ann");
+            var book = (IEcoObject)Activator.CreateInstance(asm.GetType(ns + ".Book"), new object[] { (IEcoServiceProvider)space });
+            asm.GetType(ns + ".Book").GetProperty("Owner").SetValue(book, person);
+            Assert.Equal("Ann", space.GetEcoService<IOclService>().Evaluate(book.AsIObject(), "self.Owner.Name").AsObject);
+            Assert.Equal(1, space.GetEcoService<IOclService>().Evaluate(person.AsIObject(), "self.Books->size").AsObject);
+        }
+    }
+}
