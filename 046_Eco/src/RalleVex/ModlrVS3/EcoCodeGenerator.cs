@@ -70,42 +70,35 @@ namespace RalleVex.ModlrVS3
         {
             EcoModelLayerSpace_WithDiagrams es = new EcoModelLayerSpace_WithDiagrams(new TypeDictionary());
             es.Active = true;
-            try
+            List<string> modelFiles = new List<string>();
+            modelFiles.Add(modelFileName);
+            ModelConsistencyResult res;
+            if (modelFileName.EndsWith(".ecomdl", StringComparison.OrdinalIgnoreCase))
             {
-                List<string> modelFiles = new List<string>();
-                modelFiles.Add(modelFileName);
-                ModelConsistencyResult res;
-                if (modelFileName.EndsWith(".ecomdl", StringComparison.OrdinalIgnoreCase))
+                EcoMdlHandlerBase handler = new EcoMdlHandlerBase(es);
+                res = handler.Load(modelFileName, false);
+                modelFiles.AddRange(handler.Files);
+            }
+            else
+                res = ModlrFileHandler.LoadModlrFile(es, modelFileName, false, false, null);
+            if (res.HasErrors)
+                throw new InvalidOperationException(res.Errors);
+
+            DateTime modelTime = DateTime.MinValue;
+            foreach (string f in modelFiles)
+                if (File.Exists(f) && File.GetLastWriteTimeUtc(f) > modelTime)
+                    modelTime = File.GetLastWriteTimeUtc(f);
+
+            List<string> written = GenerateCode(es, Path.GetDirectoryName(Path.GetFullPath(modelFileName)), project, force, modelTime);
+            foreach (string f in modelFiles)
+                if (Array.IndexOf(EmbeddedResourceExtensions, Path.GetExtension(f).ToLowerInvariant()) >= 0)
                 {
-                    EcoMdlHandlerBase handler = new EcoMdlHandlerBase(es);
-                    res = handler.Load(modelFileName, false);
-                    modelFiles.AddRange(handler.Files);
+                    if (!project.ContainsFile(f))
+                        project.AddNewTextFile(f, File.ReadAllText(f));
+                    if (embeddedResources != null)
+                        embeddedResources.Add(f);
                 }
-                else
-                    res = ModlrFileHandler.LoadModlrFile(es, modelFileName, false, false, null);
-                if (res.HasErrors)
-                    throw new InvalidOperationException(res.Errors);
-
-                DateTime modelTime = DateTime.MinValue;
-                foreach (string f in modelFiles)
-                    if (File.Exists(f) && File.GetLastWriteTimeUtc(f) > modelTime)
-                        modelTime = File.GetLastWriteTimeUtc(f);
-
-                List<string> written = GenerateCode(es, Path.GetDirectoryName(Path.GetFullPath(modelFileName)), project, force, modelTime);
-                foreach (string f in modelFiles)
-                    if (Array.IndexOf(EmbeddedResourceExtensions, Path.GetExtension(f).ToLowerInvariant()) >= 0)
-                    {
-                        if (!project.ContainsFile(f))
-                            project.AddNewTextFile(f, File.ReadAllText(f));
-                        if (embeddedResources != null)
-                            embeddedResources.Add(f);
-                    }
-                return written;
-            }
-            finally
-            {
-                es.Active = false;
-            }
+            return written;
         }
 
         /// <summary>

@@ -112,6 +112,26 @@ namespace RalleVex.ModlrVS3
 
         #region Package Members
 
+        protected override async Task InitializeAsync(System.Threading.CancellationToken cancellationToken, IProgress<ServiceProgressData> progress)
+        {
+            await JoinableTaskFactory.SwitchToMainThreadAsync(cancellationToken);
+            RegisterEditorFactory(new ModlrModelFactory(this));
+            OleMenuCommandService mcs = await GetServiceAsync(typeof(IMenuCommandService)) as OleMenuCommandService;
+            mcs.AddCommand(new MenuCommand(MenuItemCallback, new CommandID(GuidList.guidModlrVS3CmdSet, (int)PkgCmdIDList.cmdidModlrToolCommand)));
+            mcs.AddCommand(new MenuCommand(ShowToolWindow, new CommandID(GuidList.guidModlrVS3CmdSet, (int)PkgCmdIDList.cmdidModlrModelsTool)));
+            ToolboxInitialized += RefreshToolbox;
+            ToolboxUpgraded += RefreshToolbox;
+            _DTE dte = await GetServiceAsync(typeof(_DTE)) as _DTE;
+            debuggerEvents = dte.Events.DebuggerEvents;
+            debuggerEvents.OnEnterRunMode += DebuggerEvents_OnEnterRunMode;
+            m_DocumentEvents = dte.Events.DocumentEvents;
+            m_DocumentEvents.DocumentOpened += m_DocumentEvents_DocumentOpened;
+            uint trackCookie;
+            (await GetServiceAsync(typeof(SVsTrackProjectDocuments)) as IVsTrackProjectDocuments2).AdviseTrackProjectDocumentsEvents(this, out trackCookie);
+            ntg = new NavigateToCode(this);
+            await base.InitializeAsync(cancellationToken, progress);
+        }
+
         /// <summary>
         /// This function is called when the user clicks the menu item that shows the 
         /// tool window.
