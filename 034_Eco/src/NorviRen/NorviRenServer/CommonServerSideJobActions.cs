@@ -478,7 +478,7 @@ namespace NorviRen.NorviRenServer
             }
 
             var fetchedClasses = new HashSet<string>();
-            foreach (var cls in runnerspaceforcache.TypeSystem.AllClasses)
+            foreach (IClass cls in runnerspaceforcache.TypeSystem.AllClasses)
             {
                 if (ignoreClass.Contains(cls.Name))
                     continue;
@@ -797,7 +797,7 @@ namespace NorviRen.NorviRenServer
                                         // run. It commits, saves and then reopens the transaction,
                                         // so a later failure rolls back only the work after the
                                         // save.
-                                        if (act.ExecuteFrameworkRuntimeAction != Eco.UmlRt.FrameworkRuntimeAction.Save)
+                                        if (act.ExecuteFrameworkRuntimeAction != Eco.Actions.Runtime.ExecuteFrameworkRuntimeActionRT.Save)
                                         {
                                             info += " This action was hooked to an AbstractAction - the only valid AbstractActions on server is FrameworkAction.Save. This action is SKIPPED  ";
                                         }
@@ -1643,9 +1643,9 @@ namespace NorviRen.NorviRenServer
 
         public static void MergeVariablesBasedOnNameFromFirstToSecond(IModifiableVariableList sourcelist, IExternalVariableList targetlist)
         {
-            foreach (var sl in sourcelist)
+            foreach (IExternalVariable sl in sourcelist)
             {
-                foreach (var tl in targetlist)
+                foreach (IExternalVariable tl in targetlist)
                 {
                     // Variables are copied only when both the name and the type name match.
                     // Unmatched variables keep their own values.

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Eco.Cache;
 using Eco.DataRepresentation;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
@@ -32,6 +34,30 @@ namespace Eco.Framework.Impl.Frontside
             if (m_Instance == null && m_Policy != null)
                 return m_Policy.IObjectForLocator(this);
             return m_Instance;
+        }
+
+        /// <summary>
+        /// The properties of the object, indexed like its class's AllStructuralFeatures.
+        /// </summary>
+        public IPropertyCollection Properties
+        {
+            get { return AsIObject().Properties; }
+        }
+
+        /// <summary>
+        /// The indices (in AllStructuralFeatures) of the members that someone subscribes to and
+        /// whose value has been fetched, that is whose state is no longer the default Invalid.
+        /// </summary>
+        public IEnumerable<int> MembersWithAtLeastOneSubscriptionAndNonDefaultFetchedFetched()
+        {
+            for (int i = 0; i < Contents.Length; i++)
+            {
+                if (States[i] == PersistenceState.Invalid)
+                    continue;
+                Subscription.Publisher publisher = GetPublisher(i, false);
+                if (publisher != null && publisher.HasSubscribers)
+                    yield return i;
+            }
         }
 
         /// <summary>
