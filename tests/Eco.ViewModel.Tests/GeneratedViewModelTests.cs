@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using System.Linq;
 using Eco.ObjectRepresentation;
+using Eco.Persistence;
+using Eco.Services;
 using Eco.UmlRt;
 using Eco.ViewModel.Runtime;
 using ObjectSpaceDemo;
@@ -9,23 +12,96 @@ namespace Eco.ViewModel.Tests
 {
   public class GeneratedViewModelTests
   {
-    [Fact]
-    public void AutoFormDefinitionForAClassIsRegistered()
+    private static DemoEcoSpace NewSpace(PersistenceMapper mapper = null)
     {
       var es = new DemoEcoSpace();
+      if (mapper != null)
+        es.PersistenceMapper = mapper;
       es.Active = true;
       ViewModelDefinitionsInApplication.Init(es);
-      // Car: Person's enum attribute gets a picker over Colour.allInstances, which the OCL
-      // engine does not evaluate on enumerations; the form's Constraints grid needs the OCL
-      // operation Constraints, which it lacks too, so the form is only registered here
-      var abc = new Car(es) { Plate = "ABC 1" };
-      new Car(es) { Plate = "XYZ 2" };
-      IClass car = es.TypeSystem.GetClassifierByName("Car") as IClass;
+      return es;
+    }
 
-      string name = new ViewModelXmlSimplifiedBasedOnType().CreateAndReturnName(car, es, null);
-      Assert.Equal("SimpleAutoForm_Car", name);
-      Assert.True(ViewModelDefinitionsInApplication.HasViewModel(name, typeof(DemoEcoSpace)));
+    private static IClass Class(DemoEcoSpace es, string name)
+    {
+      return es.TypeSystem.GetClassifierByName(name) as IClass;
+    }
 
+    [Fact]
+    public void AutoFormsShowTheObjectWithItsEnumPickerAndConstraints()
+    {
+      var es = NewSpace();
+      var ann = new Person(es) { Name = "Ann", FavouriteColour = Colour.Blue };
+      var car = new Car(es) { Plate = "ABC 1", Owner = ann };
+
+      string name = new ViewModelXmlSimplifiedBasedOnType().CreateAndReturnName(Class(es, "Person"), es, null);
+      Assert.Equal("SimpleAutoForm_Person", name);
+      VMClass person = ViewModelHelper.CreateFromViewModel(name, es, ann, false);
+      Assert.Equal("Ann", person.Value("Name"));
+      Assert.Equal(Colour.Blue, person.Value("FavouriteColour"));
+      Assert.Equal(1, person.Value("CarCount"));
+      // the picker of the enum attribute lists the literals (Colour.allInstances)
+      Assert.Equal(new object[] { Colour.Red, Colour.Green, Colour.Blue },
+        ((IElementCollection)es.GetEcoService<IOclService>().Evaluate("Colour.allInstances")).Cast<IElement>().Select(e => e.AsObject).ToArray());
+
+      VMClass carForm = ViewModelHelper.CreateFromViewModel(
+        new ViewModelXmlSimplifiedBasedOnType().CreateAndReturnName(Class(es, "Car"), es, null), es, car, false);
+      Assert.Equal("ABC 1", carForm.Value("Plate"));
+      // Constraints: no constraints in this model, so an empty grid
+      Assert.Empty((IElementCollection)es.GetEcoService<IOclService>().Evaluate(car.AsIObject(), "self.Constraints"));
+    }
+
+    private static List<string> Search(DemoEcoSpace es, string text)
+    {
+      string seeker = new ViewModelXmlSeekerBasedOnType().GetAutoFormSeekerForTypeReturnName(es, Class(es, "Person"), null);
+      Assert.Equal("PersonSeeker", seeker);
+      ViewModel.Runtime.ViewModel vm = ViewModelHelper.CreateFromViewModel(seeker, es, null, false).ViewModelClass.ViewModel;
+      // the search fields follow the attributes by name: FavouriteColour (vSeekParam), Name (vSeekParam1)
+      vm.GetIExternalVariableList()["vSeekParam1"].Element.AsObject = text;
+      int batch = 0;
+      List<object> old = null;
+      List<ViewModelClass> used;
+      SearchLogic.ExecuteSearch(es, vm, ref batch, ref old, out used, 100);
+      Assert.Single(used);
+      var found = (IObjectList)vm.GetIExternalVariableList()[SearchLogic.vSeekerResult].Element;
+      return found.Cast<IObject>().Select(o => ((Person)o.AsObject).Name).OrderBy(n => n).ToList();
+    }
+
+    [Fact]
+    public void SeekerFindsObjectsBySearchString()
+    {
+      var es = NewSpace();
+      new Person(es) { Name = "Ann" };
+      new Person(es) { Name = "Bob" };
+      new Person(es) { Name = "Annika" };
+      Assert.Equal(new[] { "Ann", "Annika" }, Search(es, "Ann"));
+      // nothing typed: the fallback criterion (all instances)
+      Assert.Equal(new[] { "Ann", "Annika", "Bob" }, Search(es, ""));
+    }
+
+    [Fact]
+    public void DerivedMembersExpandToTheirDerivationForTheDatabase()
+    {
+      var es = NewSpace();
+      var types = es.GetEcoService<IOclTypeService>();
+      var ocl = es.GetEcoService<IOclService>();
+      Assert.Equal("self.Name", types.ExpandDerivationsInExpression("self.Name", Class(es, "Person"), true, null));
+      string order;
+      string expanded = types.ExpandDerivationsInExpressionExtractOrderBy(
+        "Person.allInstances->select(p | p.CarCount > 0 and true)->orderBy(p | p.Name)", null, true, null, out order);
+      Assert.Equal("Person.allInstances->select(p | ((p.Cars->size) > 0) and true)", expanded);
+      Assert.Equal("->orderBy(p | p.Name)", order);
+      // a derived member reached over a list is collected
+      Assert.Equal("Person.allInstances->collect(expanded0 | expanded0.Cars->size)",
+        types.ExpandDerivationsInExpression("Person.allInstances.CarCount", null, true, null));
+
+      var ann = new Person(es) { Name = "Ann" };
+      new Car(es) { Owner = ann };
+      new Person(es) { Name = "Bob" };
+      Assert.Same(ann, ((IObjectList)ocl.Evaluate(expanded + order))[0].AsObject);
+      Assert.Single((IObjectList)ocl.Evaluate(expanded + order));
+      // true and false need no self
+      Assert.Equal(true, ocl.Evaluate("not false and true").AsObject);
     }
   }
 }

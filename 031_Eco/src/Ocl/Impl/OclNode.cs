@@ -94,6 +94,15 @@ namespace Eco.Ocl.Impl
 		}
 
 		/// <summary>
+		/// The node and its subtree written as OCL text (see OclTextWriter); symbolTable is not
+		/// needed for that and may be null.
+		/// </summary>
+		public string ReconstructOcl(object symbolTable)
+		{
+			return new OclTextWriter().Write(this);
+		}
+
+		/// <summary>
 		/// Calls the visit method of the node's own class on the visitor.
 		/// </summary>
 		public abstract void AcceptVisitor(OclVisitor visitor);

@@ -74,6 +74,11 @@ namespace Eco.FrameworkImpl.Ocl
 			methodInstaller.InstallOperation(new Ocl_OclIsTypeOf());
 			methodInstaller.InstallOperation(new Ocl_OclAsType());
 			methodInstaller.InstallOperation(new Ocl_AllInstances());
+			methodInstaller.InstallOperation(new Ocl_Constraints());
+			methodInstaller.InstallOperation(new Ocl_SqlLike());
+			methodInstaller.InstallOperation(new Ocl_SqlLikeCaseInsensitive());
+			methodInstaller.InstallOperation(new Ocl_IsNullOrEmpty());
+			methodInstaller.InstallOperation(new Ocl_Subsequence());
 			methodInstaller.InstallOperation(new Ocl_Length());
 			methodInstaller.InstallOperation(new Ocl_ToUpper());
 			methodInstaller.InstallOperation(new Ocl_ToLower());

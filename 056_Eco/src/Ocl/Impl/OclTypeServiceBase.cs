@@ -343,14 +343,93 @@ namespace Eco.Ocl.Impl
 			}
 		}
 
+		/// <summary>
+		/// The expression with every OCL-derived member replaced by its derivation (in the class
+		/// the member is read from), recursively, so that it only reads stored members (OCL-PS
+		/// can translate it). An expression without derived members comes back as the text of its
+		/// tree. Null (or the error, when reRaise) when it does not check.
+		/// </summary>
 		public string ExpandDerivationsInExpression(string expression, IClassifier context, bool reRaise, IExternalVariableList variableList)
 		{
-			throw new NotSupportedException("Expanding derivations into OCL text is not supported");
+			OclNode root = CheckedRoot(expression, context, reRaise, variableList);
+			return root == null ? null : new DerivationExpander(this, 0, null).Write(root);
 		}
 
+		/// <summary>
+		/// As ExpandDerivationsInExpression; a closing orderBy, orderDescending or orderGeneric is
+		/// cut off and given in orderexpression ("->orderBy(...)"), else orderexpression is "".
+		/// </summary>
 		public string ExpandDerivationsInExpressionExtractOrderBy(string expression, IClassifier context, bool reRaise, IExternalVariableList variableList, out string orderexpression)
 		{
-			throw new NotSupportedException("Expanding derivations into OCL text is not supported");
+			orderexpression = "";
+			OclNode root = CheckedRoot(expression, context, reRaise, variableList);
+			if (root == null)
+				return null;
+			TBoldOclIteration order = root as TBoldOclIteration;
+			if (order != null && IsOrdering(order.IteratorSpecifier))
+			{
+				string whole = new DerivationExpander(this, 0, null).Write(root);
+				string source = new DerivationExpander(this, 0, null).Write(order.Args[0]);
+				if (whole.StartsWith(source + "->", StringComparison.Ordinal))
+				{
+					orderexpression = whole.Substring(source.Length);
+					return source;
+				}
+				return whole;
+			}
+			return new DerivationExpander(this, 0, null).Write(root);
+		}
+
+		private static bool IsOrdering(TBoldOCLIteratorSpecifier specifier)
+		{
+			return specifier == TBoldOCLIteratorSpecifier.OclOrderBy || specifier == TBoldOCLIteratorSpecifier.OclOrderDescending
+				|| specifier == TBoldOCLIteratorSpecifier.OclOrderGeneric;
+		}
+
+		/// <summary>
+		/// Writes a checked tree as text, putting the derivation of each OCL-derived member in its
+		/// place with self standing for the member's source (on a list source, inside a collect).
+		/// </summary>
+		private sealed class DerivationExpander : OclTextWriter
+		{
+			private const int MaxDepth = 16;
+			private readonly OclTypeServiceBase m_Service;
+			private readonly int m_Depth;
+			private readonly string m_SelfText;
+
+			public DerivationExpander(OclTypeServiceBase service, int depth, string selfText)
+			{
+				m_Service = service;
+				m_Depth = depth;
+				m_SelfText = selfText;
+			}
+
+			protected override string Variable(TBoldOclVariableReference reference)
+			{
+				if (m_SelfText != null && string.Equals(reference.VariableName, "self", StringComparison.OrdinalIgnoreCase))
+					return m_SelfText;
+				return base.Variable(reference);
+			}
+
+			protected override string Member(TBoldOclMember member)
+			{
+				IStructuralFeature feature = member.MemberMeta;
+				if (feature == null || !feature.IsDerived || member.Qualifier != null || member.MemberOf == null
+					|| member.MemberOf.OclType == null || m_Depth >= MaxDepth)
+					return base.Member(member);
+				IOclType sourceType = member.MemberOf.OclType;
+				bool onList = sourceType.IsListType();
+				IClass owner = (onList ? sourceType.ElementType : sourceType).UMLType as IClass;
+				string derivation = owner == null ? null : owner.GetDerivationOcl(feature);
+				if (string.IsNullOrEmpty(derivation))
+					return base.Member(member);
+				OclNode derived = m_Service.CheckedRoot(derivation, owner, true, null);
+				string source = SourceText(member.MemberOf);
+				if (!onList)
+					return "(" + new DerivationExpander(m_Service, m_Depth + 1, source).Write(derived) + ")";
+				string loopVariable = "expanded" + m_Depth.ToString(CultureInfo.InvariantCulture);
+				return source + "->collect(" + loopVariable + " | " + new DerivationExpander(m_Service, m_Depth + 1, loopVariable).Write(derived) + ")";
+			}
 		}
 
 		/// <summary>

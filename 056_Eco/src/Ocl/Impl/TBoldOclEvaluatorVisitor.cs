@@ -618,7 +618,8 @@ namespace Eco.Ocl.Impl
             memberType = N.MemberOf.OclType;
             if (memberType.HasUmlType() &&
                 ((((IClassifier) memberType.UMLType).ClassifierType == ClassifierType.Class) ||
-                 (((IClassifier) memberType.UMLType).ClassifierType == ClassifierType.AssociationClass)))
+                 (((IClassifier) memberType.UMLType).ClassifierType == ClassifierType.AssociationClass) ||
+                 (((IClassifier) memberType.UMLType).ClassifierType == ClassifierType.Tuple)))
             {
                 IObject memberObject = null;
                 if (N.MemberOf.Element != null)

@@ -221,6 +221,7 @@ namespace Eco.ViewModel.Runtime
 				vmc.TaggedValues = ReadTaggedValues(n);
 				vmc.ColumnsElem = n.Element("OwnedColumns");
 				vmc.ExpressionActAsForActions = Attr(n, "ExpressionActAsForActions");
+				vmc.UsedForSeekerColumns = BoolAttr(n, "UsedForSeekerColumns");
 				classesById[vmc.Identity] = vmc;
 				classesByName[vmc.ModelName] = vmc;
 				vm.AllViewModelClasses[vmc.RuntimeName] = vmc;

@@ -130,6 +130,14 @@ namespace Eco.Ocl.Impl
 		private TBoldOclVariableReference ImplicitReference(int position, string forName)
 		{
 			OclVariableBinding binding = m_Env.CurrentImplicitVariable();
+			if (binding == null && (string.Equals(forName, "true", StringComparison.OrdinalIgnoreCase) || string.Equals(forName, "false", StringComparison.OrdinalIgnoreCase)))
+			{
+				// The literals true and false are the operations of those names, which need no
+				// value to be called on: without self they get a nameless binding that holds none.
+				binding = new OclVariableBinding();
+				binding.VariableName = "";
+				binding.OclType = m_Support.ObjectType;
+			}
 			if (binding == null)
 				throw Error(position, "Unknown name " + forName + " (no self or loop variable)");
 			return MakeReference(binding, position);
@@ -224,7 +232,8 @@ namespace Eco.Ocl.Impl
 				node.MemberOf = CheckAsType((OclTypeNode)written);
 				ofType = node.MemberOf.OclType;
 			}
-			if (feature == null && node.MemberOf.IsTypeNode && ofType != null && ofType.UMLType is IEnumerationType)
+			if (feature == null && node.MemberOf.IsTypeNode && ofType != null && ofType.UMLType is IEnumerationType
+				&& !(IsOperationName(node.MemberName) && !HasLiteral((IEnumerationType)ofType.UMLType, node.MemberName)))
 			{
 				// Colour.Red: a literal of the enumeration.
 				TBoldOclNamedEnumLiteral literal = new TBoldOclNamedEnumLiteral();
@@ -266,6 +275,19 @@ namespace Eco.Ocl.Impl
 				}
 			}
 			return node;
+		}
+
+		private bool IsOperationName(string name)
+		{
+			return m_Operations.ContainsKey(name);
+		}
+
+		private static bool HasLiteral(IEnumerationType enumeration, string name)
+		{
+			foreach (IEnumerationLiteral literal in enumeration.Literals)
+				if (string.Equals(literal.Name, name, StringComparison.OrdinalIgnoreCase))
+					return true;
+			return false;
 		}
 
 		private OclNode CheckQualified(OclOperationExpandedQualifier node)
