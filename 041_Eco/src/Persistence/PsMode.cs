@@ -6,5 +6,9 @@ namespace Eco.Persistence {
         ObjectList,
         Element,
         Tuple,
+        /// <summary>
+        /// Left to the query: objects when the expression gives objects, else a single element.
+        /// </summary>
+        EcoAbstract,
     }
 }

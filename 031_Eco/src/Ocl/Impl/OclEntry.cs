@@ -12,6 +12,9 @@ namespace Eco.Ocl.Impl
 		}
 
 		public string Expression { get; private set; }
-		public OclNode OclNode { get; private set; }
+		/// <summary>
+		/// The root of the tree; the type check may replace it (OclTypeServiceBase.SemanticCheck).
+		/// </summary>
+		public OclNode OclNode { get; internal set; }
 	}
 }

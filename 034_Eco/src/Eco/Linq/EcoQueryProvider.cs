@@ -97,8 +97,14 @@ namespace Eco.Linq
                 var tempOclCondAndType =
                     ((serviceProvider.GetEcoService<IOclPsService>() as OclPsServiceImpl).CreateRetrieveCondition(
                         tempOclEntry, PsMode.EcoAbstract, false));
-                result = serviceProvider.GetEcoService<IPersistenceService>().GetAllWithCondition(
+                var found = serviceProvider.GetEcoService<IPersistenceService>().GetAllWithCondition(
                     tempOclCondAndType.Condition, MaxFetch, StartAt);
+                // the objects as a list of the query's class, as the in-memory path gives them
+                var resultClass = (tempOclCondAndType.ResultType is ICollectionType ? (tempOclCondAndType.ResultType as ICollectionType).ElementType : tempOclCondAndType.ResultType) as IClass;
+                var typed = VariableFactory.CreateTypedObjectList(resultClass, false);
+                foreach (IObject o in found)
+                    typed.Add(o);
+                result = typed;
             }
             else
             {
@@ -465,19 +471,19 @@ namespace Eco.Linq
             string op = methodCallExp.Method.Name;
             if (op == "Where")
             {
-                return HandleIterator(parentexpression, methodCallExp, "select", TBoldOCLIteratorSpecifier.Select);
+                return HandleIterator(parentexpression, methodCallExp, "select", TBoldOCLIteratorSpecifier.OclSelect);
             }
             if ((op == "OrderBy") || (op == "ThenBy"))
             {
-                return HandleIterator(parentexpression, methodCallExp, "orderby", TBoldOCLIteratorSpecifier.OrderBy);
+                return HandleIterator(parentexpression, methodCallExp, "orderby", TBoldOCLIteratorSpecifier.OclOrderBy);
             }
             if ((op == "OrderByDescending") || (op == "ThenByDescending"))
             {
-                return HandleIterator(parentexpression, methodCallExp, "orderDescending", TBoldOCLIteratorSpecifier.OrderDescending);
+                return HandleIterator(parentexpression, methodCallExp, "orderDescending", TBoldOCLIteratorSpecifier.OclOrderDescending);
             }
             if ((op == "Select") || (op == "SelectMany"))
             {
-                return HandleIterator(parentexpression, methodCallExp, "collect", TBoldOCLIteratorSpecifier.Collect);
+                return HandleIterator(parentexpression, methodCallExp, "collect", TBoldOCLIteratorSpecifier.OclCollect);
             }
             if (op == "Any")
             {
@@ -542,7 +548,7 @@ namespace Eco.Linq
             // while Min and Max map to minValue and maxValue.
             if ((op == "Min" || op == "Max" || op == "Sum") && methodCallExp.Arguments.Count == 2)
             {
-                OclNode iteration = HandleIterator(parentexpression, methodCallExp, "collect", TBoldOCLIteratorSpecifier.Collect);
+                OclNode iteration = HandleIterator(parentexpression, methodCallExp, "collect", TBoldOCLIteratorSpecifier.OclCollect);
                 if (op == "Min")
                     op = "minValue";
                 else if (op == "Max")
@@ -595,7 +601,7 @@ namespace Eco.Linq
             if ((methodCallExp.Object != null) && (methodCallExp.Arguments.Count > 0))
             {
                 TBoldOclIteration select = new TBoldOclIteration();
-                select.IteratorSpecifier = TBoldOCLIteratorSpecifier.Select;
+                select.IteratorSpecifier = TBoldOCLIteratorSpecifier.OclSelect;
                 select.OperationName = "select";
                 LookUpAndSetSymbol(select);
                 OclVariableBinding lv = new OclVariableBinding();
@@ -639,7 +645,7 @@ namespace Eco.Linq
                     var tempContainsExpression = methodCallExp.Arguments[0] as MethodCallExpression;
                     // The projection is rebuilt as a select, and its body is compared with the
                     // argument, so Select(f).Contains(y) becomes select(f = y)->notempty.
-                    var containsWrapper = HandleIterator(parentexpression, tempContainsExpression, "select", TBoldOCLIteratorSpecifier.Select) as TBoldOclIteration;
+                    var containsWrapper = HandleIterator(parentexpression, tempContainsExpression, "select", TBoldOCLIteratorSpecifier.OclSelect) as TBoldOclIteration;
                     OclOperation opEqual = new OclOperation();
                     opEqual.OperationName = "=";
                     opEqual.Args.Add(containsWrapper.Args[1]);
@@ -656,7 +662,7 @@ namespace Eco.Linq
                 {
                     //case list.Contains()
                     TBoldOclIteration select = new TBoldOclIteration();
-                    select.IteratorSpecifier = TBoldOCLIteratorSpecifier.Select;
+                    select.IteratorSpecifier = TBoldOCLIteratorSpecifier.OclSelect;
                     select.OperationName = "select";
 
                     LookUpAndSetSymbol(select);
@@ -710,12 +716,12 @@ namespace Eco.Linq
         {
             string oclOp = "select";
             string goalOp = "notempty";
-            TBoldOCLIteratorSpecifier tempIteratorSpecifier = TBoldOCLIteratorSpecifier.Select;
+            TBoldOCLIteratorSpecifier tempIteratorSpecifier = TBoldOCLIteratorSpecifier.OclSelect;
             if (op == "All")
             {
                 oclOp = "reject";
                 goalOp = "isempty";
-                tempIteratorSpecifier = TBoldOCLIteratorSpecifier.Reject;
+                tempIteratorSpecifier = TBoldOCLIteratorSpecifier.OclReject;
             }
             if (methodCallExp.Arguments.Count > 1)
             {
@@ -958,6 +964,9 @@ namespace Eco.Linq
 
         private OclNode HandleOperatorWithOclOperator(Expression parentexpression, MethodCallExpression methodCallExp, string oclNamedOperator)
         {
+            // an operator that no OCL operation carries out (GroupBy, Join...) has no OCL form
+            if (_operations != null && !_operations.ContainsKey(oclNamedOperator.ToLower()))
+                throw new ProviderException("ECO LINQ: " + methodCallExp.Method.Name + " has no OCL form");
             OclOperation operation = new OclOperation();
             operation.OperationName = oclNamedOperator;
 
@@ -1067,6 +1076,7 @@ namespace Eco.Linq
             OclVariableBinding lv = new OclVariableBinding();
             itOP.LoopVar = lv;
             lv.VariableName = _env.MakeGenSymName();
+            lv.IsLoopVar = true;
 
             _env.PushBinding(lv);
             try

@@ -1,4 +1,3 @@
-using System.Text;
 using System.Text.RegularExpressions;
 using Eco.Ocl.Support;
 
@@ -29,22 +28,7 @@ namespace Eco.FrameworkImpl.Ocl
 		{
 			string value = OclValueHelper.Value(oclParameters.Values[0]) as string;
 			string pattern = OclValueHelper.Value(oclParameters.Values[1]) as string ?? "";
-			Support.MakeNewBoolean(oclParameters.Result, value != null && Regex.IsMatch(value, ToRegex(pattern), Options));
-		}
-
-		private static string ToRegex(string pattern)
-		{
-			StringBuilder result = new StringBuilder("^");
-			foreach (char c in pattern)
-			{
-				if (c == '%')
-					result.Append(".*");
-				else if (c == '_')
-					result.Append('.');
-				else
-					result.Append(Regex.Escape(c.ToString()));
-			}
-			return result.Append('$').ToString();
+			Support.MakeNewBoolean(oclParameters.Result, value != null && Regex.IsMatch(value, SymbolImplementationUtils.FixSQLRegExp(pattern), Options));
 		}
 	}
 }

@@ -84,32 +84,58 @@ namespace Eco.Ocl.Impl
 			CheckedExpression checkedExpression = Acquire(expression, context, variableList);
 			try
 			{
-				OclVariableBinding self = checkedExpression.Self;
-				BoldOclLightWeightNodeMaker maker = new BoldOclLightWeightNodeMaker(Support.TypeSystem, delegate(OclVariableBinding binding)
-				{
-					if (binding == self)
-						return null;
-					for (int i = 0; variableList != null && i < variableList.Count; i++)
-						if (string.Equals(variableList[i].Name, binding.VariableName, StringComparison.OrdinalIgnoreCase))
-							return DatabaseValue(variableList[i].Element);
-					return null;
-				});
-				TBoldOLWNode rootNode = maker.Convert(checkedExpression.Root);
-				resultType = checkedExpression.Root.OclType != null && checkedExpression.Root.OclType.HasUmlType() ? checkedExpression.Root.OclType.UMLType : null;
-				IClass resultClass = ElementClass(resultType);
-				int classId = resultClass == null ? -1 : resultClass.InternalIndex;
-				TBoldOclCondition condition = platformQuery ? new MetaConditionReturnPlatformQuery(classId, expression) : new TBoldOclCondition(classId, expression);
-				condition.RootNode = rootNode;
-				condition.Env = maker.Env;
-				condition.PSMode = mode;
-				if (self != null && root is IObject)
-					condition.Context.Add(IdOf((IObject)root));
-				return condition;
+				return CreateCondition(checkedExpression.Root, checkedExpression.Self, root, variableList, expression, mode, platformQuery, out resultType);
 			}
 			finally
 			{
 				Release(checkedExpression);
 			}
+		}
+
+		/// <summary>
+		/// The condition for a checked tree. A variable is sent as the value of the external
+		/// variable of its name, else (a constant of a tree built by the caller) as its own value.
+		/// </summary>
+		private TBoldOclCondition CreateCondition(OclNode checkedRoot, OclVariableBinding self, IElement root, IExternalVariableList variableList, string expression, PsMode mode, bool platformQuery, out IClassifier resultType)
+		{
+			BoldOclLightWeightNodeMaker maker = new BoldOclLightWeightNodeMaker(Support.TypeSystem, delegate(OclVariableBinding binding)
+			{
+				if (binding == self)
+					return null;
+				for (int i = 0; variableList != null && i < variableList.Count; i++)
+					if (string.Equals(variableList[i].Name, binding.VariableName, StringComparison.OrdinalIgnoreCase))
+						return DatabaseValue(variableList[i].Element);
+				if (binding.IsConstant && binding.Element != null)
+					return DatabaseValue(binding.Element);
+				return null;
+			});
+			TBoldOLWNode rootNode = maker.Convert(checkedRoot);
+			resultType = checkedRoot.OclType != null && checkedRoot.OclType.HasUmlType() ? checkedRoot.OclType.UMLType : null;
+			IClass resultClass = ElementClass(resultType);
+			int classId = resultClass == null ? -1 : resultClass.InternalIndex;
+			if (mode == PsMode.EcoAbstract)
+				mode = resultClass != null ? PsMode.ObjectList : PsMode.Element;
+			TBoldOclCondition condition = platformQuery ? new MetaConditionReturnPlatformQuery(classId, expression) : new TBoldOclCondition(classId, expression);
+			condition.RootNode = rootNode;
+			condition.Env = maker.Env;
+			condition.PSMode = mode;
+			if (self != null && root is IObject)
+				condition.Context.Add(IdOf((IObject)root));
+			return condition;
+		}
+
+		/// <summary>
+		/// The condition for a tree the caller built and checked (LINQ to OCL), with its result
+		/// type; its variables are constants that hold their values. EcoAbstract: ObjectList for
+		/// objects, else Element.
+		/// </summary>
+		public OclConditionAndType CreateRetrieveCondition(OclEntry entry, PsMode mode, bool platformQuery)
+		{
+			if (entry == null)
+				throw new ArgumentNullException("entry");
+			IClassifier resultType;
+			TBoldOclCondition condition = CreateCondition(entry.OclNode, null, null, null, entry.Expression, mode, platformQuery, out resultType);
+			return new OclConditionAndType(condition, resultType);
 		}
 
 		private static EBoldOCLAbort NotObjects(string expression)

@@ -59,6 +59,14 @@ namespace Eco.Ocl.Impl
 		}
 
 		/// <summary>
+		/// The value of a checked tree (see SemanticCheck), whose variables hold their values.
+		/// </summary>
+		public IElement Evaluate(OclEntry entry)
+		{
+			return EvaluateTree(entry.OclNode, null, false);
+		}
+
+		/// <summary>
 		/// The value of the expression on root. An expression that ends in a member gives the
 		/// member's own element, which follows later changes of the member.
 		/// </summary>

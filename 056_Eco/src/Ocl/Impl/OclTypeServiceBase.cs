@@ -240,16 +240,7 @@ namespace Eco.Ocl.Impl
 							variable.Subscribe(subscribers.ResubscribeSubscriber);
 					}
 				}
-				TBoldOclEvaluatorVisitor visitor = new TBoldOclEvaluatorVisitor(subscribers ?? new SubscriberPair(null, null), m_Support, sideEffectsAllowed);
-				OclNode rootNode = checkedExpression.Root;
-				rootNode.AcceptVisitor(visitor);
-				IElement result = rootNode.Element;
-				// The caller keeps the result: the tree must not reuse it in the next evaluation.
-				if (rootNode.OwnsValue)
-					rootNode.SetReferenceElement(null);
-				if (result == null && rootNode.OclType != null && rootNode.OclType.IsObjectType())
-					result = m_Support.VariableFactory.NullReference;
-				return result;
+				return EvaluateTree(checkedExpression.Root, subscribers, sideEffectsAllowed);
 			}
 			finally
 			{
@@ -258,6 +249,75 @@ namespace Eco.Ocl.Impl
 				foreach (OclVariableBinding binding in checkedExpression.Variables.Values)
 					binding.SetReferenceElement(null);
 				Release(checkedExpression);
+			}
+		}
+
+		/// <summary>
+		/// Evaluates a checked tree whose variables hold their values.
+		/// </summary>
+		protected IElement EvaluateTree(OclNode rootNode, SubscriberPair subscribers, bool sideEffectsAllowed)
+		{
+			TBoldOclEvaluatorVisitor visitor = new TBoldOclEvaluatorVisitor(subscribers ?? new SubscriberPair(null, null), m_Support, sideEffectsAllowed);
+			rootNode.AcceptVisitor(visitor);
+			IElement result = rootNode.Element;
+			// The caller keeps the result: the tree must not reuse it in the next evaluation.
+			if (rootNode.OwnsValue)
+				rootNode.SetReferenceElement(null);
+			if (result == null && rootNode.OclType != null && rootNode.OclType.IsObjectType())
+				result = m_Support.VariableFactory.NullReference;
+			return result;
+		}
+
+		#endregion
+
+		#region trees built or checked by the caller
+
+		/// <summary>
+		/// Type checks the tree of the entry in the environment (the caller's bindings: constants,
+		/// self); the entry gets the checked root. Errors as for expressions.
+		/// </summary>
+		public void SemanticCheck(OclEntry entry, OclEnvironment env)
+		{
+			if (entry == null)
+				throw new ArgumentNullException("entry");
+			entry.OclNode = new OclSemanticChecker(m_Support, InstalledOclOperations).Check(entry.OclNode, env);
+		}
+
+		private OclEntry CheckedEntry(string expression, IClassifier context, OclEnvironment env)
+		{
+			OclEnvironment inner = new OclEnvironment(env);
+			if (context != null)
+			{
+				OclVariableBinding self = new OclVariableBinding();
+				self.VariableName = "self";
+				self.OclType = m_Support.GetOclTypeFor(context);
+				inner.AddBinding(self);
+			}
+			OclEntry entry = new OclEntry(expression, OclParser.Parse(expression, new OclParserCoreBackend(m_Support.TypeSystem)));
+			SemanticCheck(entry, inner);
+			return entry;
+		}
+
+		/// <summary>
+		/// ExpandDerivationsInExpression for an expression whose names are bound in the
+		/// environment; entry is the checked tree of the returned text (null when it does not
+		/// check and not reRaise).
+		/// </summary>
+		public string ExpandDerivationsInExpression(string expression, IClassifier context, bool reRaise, OclEnvironment env, out OclEntry entry)
+		{
+			entry = null;
+			try
+			{
+				OclEntry written = CheckedEntry(expression, context, env);
+				string expanded = new DerivationExpander(this, 0, null).Write(written.OclNode);
+				entry = expanded == expression ? written : CheckedEntry(expanded, context, env);
+				return expanded;
+			}
+			catch (EBoldOCLError)
+			{
+				if (reRaise)
+					throw;
+				return null;
 			}
 		}
 
