@@ -47,8 +47,23 @@ namespace Eco.ViewModel.Tests
       VMClass carForm = ViewModelHelper.CreateFromViewModel(
         new ViewModelXmlSimplifiedBasedOnType().CreateAndReturnName(Class(es, "Car"), es, null), es, car, false);
       Assert.Equal("ABC 1", carForm.Value("Plate"));
-      // Constraints: no constraints in this model, so an empty grid
-      Assert.Empty((IElementCollection)es.GetEcoService<IOclService>().Evaluate(car.AsIObject(), "self.Constraints"));
+    }
+
+    [Fact]
+    public void AutoFormConstraintsGridFollowsTheObject()
+    {
+      var es = new GadgetEcoSpace();
+      es.Active = true;
+      ViewModelDefinitionsInApplication.Init(es);
+      var gadget = new Gadget(es) { Name = "" };
+      string name = new ViewModelXmlSimplifiedBasedOnType().CreateAndReturnName(es.TypeSystem.GetClassifierByName("Gadget") as IClass, es, null);
+      VMManyAssociation constraints = ViewModelHelper.CreateFromViewModel(name, es, gadget, false).GetManyAssociation("Constraints");
+      Assert.Equal(1, constraints.Count);
+      Assert.Equal(true, constraints[0].Value("Broken"));
+      Assert.Equal("NameGiven", constraints[0].Value("Name"));
+      Assert.Equal("A gadget needs a name", constraints[0].Value("Description"));
+      gadget.Name = "Widget";
+      Assert.Equal(false, constraints[0].Value("Broken"));
     }
 
     private static List<string> Search(DemoEcoSpace es, string text)

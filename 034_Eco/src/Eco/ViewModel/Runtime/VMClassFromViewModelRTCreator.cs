@@ -240,7 +240,8 @@ namespace Eco.ViewModel.Runtime
             // Class-typed detail roots become many associations; anything else, including an
             // unknown type, becomes a single association.
             if (vclassDetail.RootColumn.ExpressionResultType != null &&
-                vclassDetail.RootColumn.ExpressionResultType.ClassifierType == ClassifierType.Class)
+                (vclassDetail.RootColumn.ExpressionResultType.ClassifierType == ClassifierType.Class ||
+                 vclassDetail.RootColumn.ExpressionResultType.ClassifierType == ClassifierType.Tuple))
             {
                 NullRowMode nm = vclassDetail.RootColumn.NullRowMode;
                 // For a pick list detail, the null row mode of the column the list serves takes
