@@ -58,3 +58,28 @@ namespace Eco.ModelLayer.Tests
         }
     }
 }
+namespace Eco.ModelLayer.Tests
+{
+    public class RuntimeToModelTests
+    {
+        /// <summary>The type system of compiled, attributed classes read into a model layer space; a state machine as its transport string.</summary>
+        [Fact]
+        public void TypeSystemImportsIntoModelLayer()
+        {
+            var target = ModelBuilder.NewSpace();
+            new UmlRtToModelLayer().ConvertModel(ObjectSpaceDemo.DemoEcoSpace.GetTypeSystemService(), target);
+            var names = target.AllInstances<Class>().Select(c => c.Name).ToList();
+            Assert.Contains("Person", names);
+            Assert.Contains("Car", names);
+            Assert.Contains(target.AllInstances<AssociationEnd>(), ae => ae.Name == "Cars");
+
+            var es = ModelBuilder.NewSpace();
+            ModelBuilder.BuildModel(es);
+
+            var sm = es.AllInstances<StateMachine>().Single();
+            string transport = StateMachineToTransport.CreateTransportString(sm);
+            Assert.Contains("<Name>Young</Name>", transport);
+            Assert.Contains("<Target>Old</Target>", transport);
+        }
+    }
+}
