@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Eco.ModelLayer;
 using TelmeVan;
-using Eco.Base.Diagrams.Factory.SchemaTypes;
 
 namespace Modlr.Logic
 {

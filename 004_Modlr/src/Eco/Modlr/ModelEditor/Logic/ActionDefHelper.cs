@@ -1,16 +1,10 @@
 using System;
 using System.Collections.Generic;
 
-using Eco.Modlr.ModelEditor.Commands;
-using Eco.Modlr.ModelEditor.GeneratedUICode;
-using Eco.Modlr.ModelEditor.Languages;
 using Eco.Modlr.ModelEditor.Logic;
-using Eco.Modlr.ModelEditor.Presentation;
-using Eco.Modlr.ModelEditor.Wrappers;
 using Eco.Services;
 using Eco.ObjectRepresentation;
 using Modlr.Logic;
-using Modlr.ModelEditor.Logic;
 using Modlr.ModelEditor.Wrappers;
 using Eco.UmlRt;
 using TelmeVan;

@@ -4,14 +4,11 @@ using Eco.ModelLayer;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
 using Eco.UmlRt.Impl;
-using Eco.UmlRt.UmlTaggedValues;
-using Eco.UmlRt.Views_Data;
+using static Eco.UmlRt.UmlTaggedValues;
 using TelmeVan;
 using Modlr.Logic;
-using Modlr.Logic.GA;
 using TaggedValue = Eco.UmlRt.UmlTaggedValues.TaggedValue;
 using Attribute = Eco.ModelLayer.Attribute;
-using Eco.UmlRt.ModelElements;
 
 namespace Eco.Modlr.ModelEditor.Logic
 {

@@ -1,8 +1,5 @@
-using Eco.Modlr.DiagramsWPF.Palette;
 using Eco.Modlr.ModelEditor.Diagrams;
 using Eco.Modlr.ModelEditor.NoUI;
-using Eco.Modlr.ModelEditor.Wrappers;
-using Eco.Modlr.ModelEditor.Wrappers.Controls.Diagrams;
 using Eco.ViewModel.Runtime;
 using ModelMeta;
 using TelmeVan;

@@ -5,8 +5,9 @@ using System.Xml.Linq;
 using Eco.Handles;
 using Eco.ModelLayer;
 using Eco.UmlRt;
-using Eco.UmlRt.UmlTaggedValues;
+using static Eco.UmlRt.UmlTaggedValues;
 using Attribute = Eco.ModelLayer.Attribute;
+using VisibilityKind = Eco.ModelLayer.VisibilityKind;
 
 namespace Eco.Modlr.ModelEditor.Logic {
     public partial class XMIExpImp {

@@ -6,7 +6,6 @@ using Eco.Handles;
 using Eco.Modlr.ModelEditor.Logic;
 using Eco.ModelLayer;
 using Eco.UmlRt;
-using Eco.Windows.Forms;
 using Modlr.Logic;
 using Attribute = Eco.ModelLayer.Attribute;
 
@@ -163,6 +162,8 @@ namespace Eco.Modlr.ModelEditor.Logic {
                 var assocproperty = new XElement("ownedEnd");
                 var assocend = new XElement("memberEnd");
                 assocproperty.Add(new XAttribute(XName.Get("id", xmlns_xmi), ae.id));
+                // The property the class owns is the other end (named, typed and counted as it).
+                assocproperty.Add(new XAttribute("name", ae.OtherEnd.Name ?? ""));
                 if (ae.Aggregation!=AggregationKind.None)
                     assocproperty.Add(new XAttribute("aggregation",ae.Aggregation.ToString().ToLower()));
                 if (ae.Ordering != OrderingKind.Unordered)
@@ -189,7 +190,7 @@ namespace Eco.Modlr.ModelEditor.Logic {
                 upper.Add(new XAttribute(XName.Get("id", xmlns_xmi), ae.id + "_up"));
                 // Multiplicity "0..*" gives lower 0 and upper "*". A single value such as "1"
                 // gives only a lower value, and the importer then defaults the upper to "*".
-                string[] mults = ae.Multiplicity.Split(new string[] {".."}, StringSplitOptions.RemoveEmptyEntries);
+                string[] mults = ae.OtherEnd.Multiplicity.Split(new string[] {".."}, StringSplitOptions.RemoveEmptyEntries);
                 if (mults.Length > 0) 
                     lower.Add(new XAttribute("value",mults[0]));
                 if (mults.Length > 1) 

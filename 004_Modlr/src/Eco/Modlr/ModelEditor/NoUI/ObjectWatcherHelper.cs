@@ -3,7 +3,6 @@ using Eco.ModelLayer;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
 using System;
-using Eco.Patterns.MetaHandle;
 
 
 namespace Eco.Modlr.ModelEditor.NoUI
