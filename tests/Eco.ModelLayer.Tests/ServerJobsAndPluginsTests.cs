@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using System.Linq;
+using Eco.Modlr.ModelEditor.Logic;
+using Microsoft.CodeAnalysis;
+using Microsoft.CodeAnalysis.CSharp;
+using TelmeVan;
+using Xunit;
+
+namespace Eco.ModelLayer.Tests
+{
+    public class ServerJobsAndPluginsTests
+    {
+        /// <summary>A view model with server-side criteria becomes a server-side job definition.</summary>
+        [Fact]
+        public void ServerSideJobDefinitions()
+        {
+            var es = ModelBuilder.NewSpace();
+            ModelBuilder.BuildModel(es);
+            var span = es.AllInstances<Span>().Single();
+            new CriteriaForServerSideExecute(es) { Span = span, Interval = 60, MaxAnswers = 10, PSOcl = "Person.allInstances" };
+            var defs = Eco.Modlr.ModelEditor.NoUI.ModlrLogicNoUI.CreateListOfServerSideJobDefinition(es);
+            var d = Assert.Single(defs);
+            Assert.Equal("PersonView", d.ViewModelName);
+            Assert.Equal("Person.allInstances", d.SelectOcl);
+            Assert.Equal(60, d.Interval);
+            Assert.Equal(10, d.MaxItemsPerBatch);
+        }
+
+        /// <summary>LoadPlugIns finds the IModlrPlugin of an assembly in the plugin folder.</summary>
+        [Fact]
+        public void PluginIsFound()
+        {
+            string data = Path.Combine(Path.GetTempPath(), "ecoplugins" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", data);
+            string dir = PluginInfrastructure.GetPlugInsDirectory();
+            Directory.CreateDirectory(dir);
+            var refs = ((string)AppContext.GetData("TRUSTED_PLATFORM_ASSEMBLIES")).Split(Path.PathSeparator)
+                .Select(f => (MetadataReference)MetadataReference.CreateFromFile(f)).ToList();
+            refs.Add(MetadataReference.CreateFromFile(typeof(global::Modlr.Plugins.IModlrPlugin).Assembly.Location));
+            var comp = CSharpCompilation.Create("TestModlrPlugin",
+                new[] { CSharpSyntaxTree.ParseText("public class TestPlugin : Modlr.Plugins.IModlrPlugin { public string GetName() { return \"Test plugin\"; } }") },
+                refs, new CSharpCompilationOptions(OutputKind.DynamicallyLinkedLibrary));
+            Assert.True(comp.Emit(Path.Combine(dir, "TestModlrPlugin.dll")).Success);
+            PluginInfrastructure.LoadPlugIns(typeof(ModlrExtendedModelLayer.EcoModelLayerSpace_WithDiagrams));
+            Assert.Contains(PluginInfrastructure.PlugInList, p => p.GetName() == "Test plugin");
+        }
+    }
+}
