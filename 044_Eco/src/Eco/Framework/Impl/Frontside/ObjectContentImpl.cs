@@ -204,6 +204,16 @@ namespace Eco.Framework.Impl.Frontside
 
         public object Invoke(string methodName, params object[] parameters)
         {
+            // A method whose body is given in the model (tagged value Eco.Body) runs that action
+            // language body, with the arguments as variables named after the parameters; its code
+            // method only hands on to Invoke.
+            IMethod modelMethod = null;
+            foreach (IFeature f in UmlClass.Features)
+                if (f is IMethod && f.Name == methodName)
+                    modelMethod = (IMethod)f;
+            string body = modelMethod == null ? null : EcoTaggedValues.Body.GetValue(modelMethod.TaggedValues);
+            if (!string.IsNullOrEmpty(body))
+                return InvokeBody(modelMethod, body, parameters);
             object target = EnsuredLoopBack();
             if (target == null)
                 throw new InvalidOperationException("The class " + UmlClass.Name + " has no code to invoke " + methodName + " on");
@@ -220,6 +230,17 @@ namespace Eco.Framework.Impl.Frontside
                     System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
                 throw;
             }
+        }
+
+        private object InvokeBody(IMethod method, string body, object[] parameters)
+        {
+            IModifiableVariableList vars = ServiceProvider.GetEcoService<IVariableFactoryService>().CreateVariableList();
+            int i = 0;
+            foreach (IParameter p in method.Parameters)
+                if (parameters != null && i < parameters.Length)
+                    vars.AddConstant(p.Name, parameters[i++]);
+            IElement result = ServiceProvider.GetEcoService<IActionLanguageService>().Evaluate(this, body, vars);
+            return result == null ? null : result.AsObject;
         }
 
         public object Invoke(IMethod method, IElement[] parameters)
