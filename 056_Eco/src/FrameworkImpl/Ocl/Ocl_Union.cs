@@ -18,7 +18,24 @@ namespace Eco.FrameworkImpl.Ocl
 	{
 		protected override void Init()
 		{
-			InternalInit("union", new IOclType[] { Support.GetOclTypeFor(Support.TypeSystem.PredefinedTypes.RootClassType.CollectionType), Support.GetOclTypeFor(Support.TypeSystem.PredefinedTypes.RootClassType.CollectionType) }, OclResultTypeDeduceMethod.SameAsSource);
+			InternalInit("union", new IOclType[] { Support.GetOclTypeFor(Support.TypeSystem.PredefinedTypes.RootClassType.CollectionType), Support.GetOclTypeFor(Support.TypeSystem.PredefinedTypes.RootClassType.CollectionType) }, OclResultTypeDeduceMethod.ViaOverloadedDeducer);
+		}
+
+		/// <summary>
+		/// The type of the first list, unless the second list's elements are not of its element type:
+		/// then a list of the least common type of both (Attribute->union(AssociationEnd) is a list of
+		/// StructuralFeature).
+		/// </summary>
+		public override IOclType CalculateReturnType(IOclOperationParameters oclParameters)
+		{
+			IOclType first = oclParameters.Values[0].OclType;
+			IOclType second = oclParameters.Values[1].OclType;
+			IOclType firstElement = first != null && first.IsListType() ? first.ElementType : null;
+			IOclType secondElement = second != null && second.IsListType() ? second.ElementType : null;
+			if (firstElement == null || secondElement == null || !firstElement.HasUmlType() || !secondElement.HasUmlType() || secondElement.ConformsTo(firstElement))
+				return first;
+			Eco.UmlRt.IClassifier common = firstElement.UMLType.LeastCommonType(secondElement.UMLType);
+			return common == null ? first : Support.GetOclTypeFor(common.CollectionType);
 		}
 
 		private static IEnumerable<IElement> ToEnumerable(IElementCollection list)

@@ -23,6 +23,8 @@ namespace Eco.FrameworkImpl.Ocl
 			methodInstaller.InstallOperation(new Ocl_Nil());
 			methodInstaller.InstallOperation(new Ocl_AsCommaList());
 			methodInstaller.InstallOperation(new Ocl_OclSingleton());
+			methodInstaller.InstallOperation(new Ocl_SafeCast());
+			methodInstaller.InstallOperation(new Ocl_FilterOnType());
 			methodInstaller.InstallOperation(new Ocl_Add());
 			methodInstaller.InstallOperation(new Ocl_Subtract());
 			methodInstaller.InstallOperation(new Ocl_Multiply());
