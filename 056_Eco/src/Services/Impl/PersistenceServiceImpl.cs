@@ -38,6 +38,12 @@ namespace Eco.Services.Impl
         public event EventHandler InvalidationsDone;
         public event EventHandler<InvalidateByRealtimeDoneArgs> InvalidateByRealtimeDone;
 
+        /// <summary>Tells the listeners that a member was marked invalid by a realtime notice from the server.</summary>
+        public void InvalidateByRealtime(Locator locator, IStructuralFeature feature)
+        {
+            InvalidateByRealtimeDone?.Invoke(this, new InvalidateByRealtimeDoneArgs { Locator = locator, Feature = feature });
+        }
+
         protected override void DoActivate()
         {
             EnsurePropertySet(ObjectRepresentationProvider, "ObjectRepresentationProvider");

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Http.Headers;
 using System.Text;
+using Encoding = System.Text.Encoding;
 using System.Text.Json;
 using System.Threading.Tasks;
 using System.Net.Http;
@@ -1093,7 +1094,7 @@ namespace NorviRen.Net.Http
         /// </summary>
         public static async Task<string> GetPermissionsAsJson(HttpClient httpClient, Eco.ObjectRepresentation.IObject SysGraphAPIResultRow, InfoToDecernIfWeNeedNewAccessToken infoToDecernIfWeNeedNewAccessToken)
         {
-            var sysGraphApi = (IObjectInstance)SysGraphAPIResultRow.Properties["SysGraphAPI"].AsIObject;
+            var sysGraphApi = (IObjectInstance)SysGraphAPIResultRow.Properties["SysGraphAPI"].AsIObject();
             SetAccessTokenOnClient(httpClient, sysGraphApi);
             var driveid = SysGraphAPIResultRow.Properties["DriveId"].GetValue<string>();
             var itemid = SysGraphAPIResultRow.Properties["ItemId"].GetValue<string>();
@@ -1130,7 +1131,7 @@ namespace NorviRen.Net.Http
         public static async Task<string> SendInvite(HttpClient httpClient, Eco.ObjectRepresentation.IObject SysGraphAPIResultRow, string emailtouser, string messagetouser,
             bool writeaccess, InfoToDecernIfWeNeedNewAccessToken infoToDecernIfWeNeedNewAccessToken)
         {
-            var sysGraphApi = (IObjectInstance)SysGraphAPIResultRow.Properties["SysGraphAPI"].AsIObject;
+            var sysGraphApi = (IObjectInstance)SysGraphAPIResultRow.Properties["SysGraphAPI"].AsIObject();
             SetAccessTokenOnClient(httpClient, sysGraphApi);
             var driveid = SysGraphAPIResultRow.Properties["DriveId"].GetValue<string>();
             var itemid = SysGraphAPIResultRow.Properties["ItemId"].GetValue<string>();
@@ -1171,7 +1172,7 @@ namespace NorviRen.Net.Http
         /// </summary>
         public static async Task<string> PatchField(HttpClient httpClient, Eco.ObjectRepresentation.IObject SysGraphAPIResultRow, string name, string value, InfoToDecernIfWeNeedNewAccessToken infoToDecernIfWeNeedNewAccessToken)
         {
-            var sysGraphApi = (IObjectInstance)SysGraphAPIResultRow.Properties["SysGraphAPI"].AsIObject;
+            var sysGraphApi = (IObjectInstance)SysGraphAPIResultRow.Properties["SysGraphAPI"].AsIObject();
             SetAccessTokenOnClient(httpClient, sysGraphApi);
             var driveid = SysGraphAPIResultRow.Properties["DriveId"].GetValue<string>();
             var itemid = SysGraphAPIResultRow.Properties["ItemId"].GetValue<string>();
@@ -1227,7 +1228,7 @@ namespace NorviRen.Net.Http
         /// </summary>
         public static async Task<int> NavigateUpToParentFolder(HttpClient httpClient, Eco.ObjectRepresentation.IObject SysGraphAPIResultRow, InfoToDecernIfWeNeedNewAccessToken infoToDecernIfWeNeedNewAccessToken)
         {
-            var sysGraphApi = (IObjectInstance)SysGraphAPIResultRow.Properties["SysGraphAPI"].AsIObject;
+            var sysGraphApi = (IObjectInstance)SysGraphAPIResultRow.Properties["SysGraphAPI"].AsIObject();
             SetAccessTokenOnClient(httpClient, sysGraphApi);
             var driveid = SysGraphAPIResultRow.Properties["DriveId"].GetValue<string>();
             var itemid = SysGraphAPIResultRow.Properties["ItemId"].GetValue<string>();
@@ -1309,7 +1310,7 @@ namespace NorviRen.Net.Http
         /// </summary>
         public static async Task<int> NavigateDownInFolder(HttpClient httpClient, Eco.ObjectRepresentation.IObject SysGraphAPIResultRow, InfoToDecernIfWeNeedNewAccessToken infoToDecernIfWeNeedNewAccessToken)
         {
-            var sysGraphApi = (IObjectInstance)SysGraphAPIResultRow.Properties["SysGraphAPI"].AsIObject;
+            var sysGraphApi = (IObjectInstance)SysGraphAPIResultRow.Properties["SysGraphAPI"].AsIObject();
             SetAccessTokenOnClient(httpClient, sysGraphApi);
             var driveid = SysGraphAPIResultRow.Properties["DriveId"].GetValue<string>();
             var itemid = SysGraphAPIResultRow.Properties["ItemId"].GetValue<string>();

@@ -6,7 +6,6 @@ using Newtonsoft.Json;
 using Eco.Services;
 using Eco.ObjectRepresentation;
 using Eco.Handles;
-using NorviRen.Utils;
 using System.Diagnostics;
 using Eco.UmlRt;
 using System.Text.Json;
@@ -249,7 +248,7 @@ namespace NorviRen.Net.Http
                 // Arguments are joined as "a, b, " with a trailing separator; null elements are
                 // skipped, and every value is read as a string whatever its type.
                 var args = "";
-                foreach (var y in variableList)
+                foreach (IExternalVariable y in variableList)
                 {
                     if (y.Element!=null)
                        args+=y.Element.GetValue<string>()+", ";

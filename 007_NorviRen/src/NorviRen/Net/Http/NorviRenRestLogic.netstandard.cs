@@ -1,4 +1,3 @@
-using Eco.ExceptionHandling;
 using Eco.Logging;
 using Eco.ObjectRepresentation;
 using Eco.Services;
@@ -18,6 +17,7 @@ using System.Net.Http.Headers;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
+using Encoding = System.Text.Encoding;
 using System.Xml;
 using System.Xml.Linq;
 using ViewModel = Eco.ViewModel;
@@ -156,7 +156,7 @@ namespace NorviRen.Net.Http
             var x = modlrType.AllStructuralFeatures.GetItemByName(name.Replace("-", "_"));
             if (x == null)
             {
-                foreach (var f in modlrType.AllStructuralFeatures)
+                foreach (IStructuralFeature f in modlrType.AllStructuralFeatures)
                 {
                     if ((f as IModelElement).ModeledName == name || (f as IModelElement).ModeledName == name.Replace("-", "_"))
                         return f;

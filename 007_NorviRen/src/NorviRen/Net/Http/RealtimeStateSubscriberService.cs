@@ -80,7 +80,7 @@ namespace NorviRen.Net.Http
 				var pm = espace.PersistenceMapper as PersistenceMapperWEBAPIClient;
 				if (pm == null)
 					return;
-				var syncver = pm.CurrentSyncVersion;
+				var syncver = ((Eco.Persistence.IPersistenceMapper)pm).CurrentSyncVersion;
 				if (syncver != null)
 				{
 					if (_Connection.State != HubConnectionState.Connected)

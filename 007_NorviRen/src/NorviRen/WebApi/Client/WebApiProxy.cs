@@ -12,8 +12,8 @@ using Eco.Framework;
 using Eco.FrameworkImpl.Ocl;
 using Eco.Persistence;
 using Eco.Support;
+using Eco.Wcf.Common;
 
-using NorviRen.Persistence;
 
 
 namespace NorviRen.WebApi.Client

@@ -506,7 +506,7 @@ namespace Eco.ViewModel.Runtime
             PSExpression_Refresh();
         }
 
-        public string GetTabSepDataForRootColumn(string columnName)
+        public string GetGridDataAsTabSepData(string columnName)
         {
             var args = new OnGetGridDataAsTabSepDataForRootColumnEventArgs { ColumnName = columnName };
             if (OnGetGridDataAsTabSepDataForRootColumn != null)

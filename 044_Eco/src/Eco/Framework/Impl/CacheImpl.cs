@@ -35,6 +35,9 @@ namespace Eco.Framework.Impl
 
         public event EventHandler<LocatorEventArgs> LocatorAdded;
 
+        /// <summary>Raised when a value that is saved changes here (the realtime subscriber tells the server).</summary>
+        public event EventHandler<RealtimeChangeArgs> OnRealtimeChangeDetected;
+
         /// <summary>
         /// True when the EcoSpace has a persistence mapper, so objects of persistent classes are
         /// kept in storage.
@@ -291,6 +294,8 @@ namespace Eco.Framework.Impl
                 return;
             l.Contents[index] = value;
             l.States[index] = ChangeIsSaved(structuralFeature) ? PersistenceState.Modified : PersistenceState.Current;
+            if (l.States[index] == PersistenceState.Modified)
+                OnRealtimeChangeDetected?.Invoke(this, new RealtimeChangeArgs { Locator = l, Feature = structuralFeature });
             Send(l, index);
             UpdateDirty(l);
         }
