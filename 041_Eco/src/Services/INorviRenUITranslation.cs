@@ -23,6 +23,10 @@ namespace Eco.Services {
         /// </summary>
         string UserCultureIfSet { get; }
         /// <summary>
+        /// The language texts are shown in: the user's, else the default.
+        /// </summary>
+        string EffectiveLanguage { get; }
+        /// <summary>
         /// The unit to show for a MetricImperial conversion spec in the user's unit system.
         /// </summary>
         string GetMetricImperialUnit(string metricImperialConversionSpec);

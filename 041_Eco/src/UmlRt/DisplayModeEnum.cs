@@ -14,6 +14,7 @@ namespace Eco.UmlRt
         RestPatch,
         RestPut,
         RestDelete,
-        RestHead
+        RestHead,
+        api
     }
 }

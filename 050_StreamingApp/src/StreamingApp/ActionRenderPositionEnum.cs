@@ -1,4 +1,3 @@
-using AppCompleteGeneric.EcoSpace;
 
 namespace StreamingApp
 {

@@ -70,7 +70,7 @@ namespace Eco.CSSGridLayout
     public void SimpleUIFor(ViewModelColumn vcol)
     {
       //Don't create this is overridden
-      if (vcol.ViewModel.CheckColumnOverride(vcol, ViewModelUIComponentType.SimpleUIFor))
+      if (vcol.ViewModel.CheckColumnOverride(vcol, ViewModelUIComponentType.simple))
       {
         GridControl gc;
         if (vcol.IsGroupBox)

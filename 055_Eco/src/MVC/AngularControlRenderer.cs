@@ -1,9 +1,7 @@
 using Eco.Actions.Runtime;
 using Eco.BootstrapLayout;
-using Eco.Store;
 using Eco.Support;
 using Eco.UmlRt;
-using Eco.UmlRt.UmlTaggedValues;
 using Eco.ViewModel.Runtime;
 using HtmlTags;
 using System;

@@ -2,7 +2,6 @@ using Eco.BootstrapLayout;
 using Eco.UmlRt;
 using Eco.ViewModel.Runtime;
 using HtmlTags;
-using HtmlTags.Extended.Attributes;
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -158,7 +157,7 @@ public class AngularJSComponentRenderer : WebControlRenderer
 
         // A single class can opt in with the AdvancedTable tag, or the render settings can switch
         // advanced tables on for every grid.
-        bool isAdvancedTable = (string.Equals(vclass.TaggedValues.ValueForTag("AdvancedTable", ""), "true", StringComparison.InvariantCultureIgnoreCase)) || this.RenderSettings.AdvancedTables;
+        bool isAdvancedTable = (string.Equals(vclass.TaggedValues.ValueForTag("AdvancedTable", ""), "true", StringComparison.InvariantCultureIgnoreCase)) || RenderSettings.AdvancedTables;
         bool editable = string.Equals(vclass.TaggedValues.ValueForTag("Editable", ""), "true", StringComparison.InvariantCultureIgnoreCase);
 
         // Advanced or editable grids get the tk-data-grid element; everything else gets the plain

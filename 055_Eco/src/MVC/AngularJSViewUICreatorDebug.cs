@@ -61,7 +61,7 @@ namespace Eco.MVC
                 sbToAddTo.AppendLine("<div " + markginLeft + ">\"" + member.Name + "\" : [");
                 // A Subset member is rendered as a single nested object with the extended prefix,
                 // not as a repeated table.
-                if (member.VMMemberKind == Eco.ViewModel.Runtime.VMMemberKind.Subset)
+                if (member.VMMemberKind == Eco.ViewModel.Runtime.VMMemberKind.SingleAssociation)
                 {
                     DoMembersAsJsonHtmlRep(prefix + member.Name + ".", treelevel + 1, member.TargetDescriptorForAssociation, sbToAddTo);
                 }

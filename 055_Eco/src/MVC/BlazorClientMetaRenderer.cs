@@ -4,21 +4,13 @@ using System.Text.RegularExpressions;
 using HtmlTags;
 using Eco.BootstrapLayout;
 using System.Web;
-using NameResolvers;
 using Eco.Support;
-using Eco.Gaia.Attributes;
 using Eco.ViewModel.Runtime;
 using Eco.UmlRt;
 using Eco.Handles;
 using Eco.Services;
 
-using Eco.Persistence.Runtime;
-using CachedConfigurationManager = Eco.Support.CachedConfigurationManager;
-using Eco.Parser;
-using Eco.Microflows;
-using Eco.ExecutionBroker;
 using Eco.Actions.Runtime;
-using Eco.UmlRt.UmlTaggedValues;
 using Eco.ObjectRepresentation;
 
 namespace Eco.MVC
@@ -282,7 +274,7 @@ namespace Eco.MVC
                     // Each grid column is rendered through the normal renderers, using a
                     // single-cell GridControl at the origin. Its position in the grid comes from
                     // the column list, not from this rectangle.
-                    var gcForCol = new GridControl("", vcol, vcol, new Rectangle(0, 0, 1, 1));
+                    var gcForCol = new GridControl("", vcol, vcol, new Rectangle(0, 0, 1, 1), true);
 
                     // The checks go in this order: a picklist column becomes a dropdown, an action
                     // becomes a button, and anything else uses the simple-control rules.

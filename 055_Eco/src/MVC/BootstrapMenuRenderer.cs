@@ -246,7 +246,7 @@ namespace Eco.MVC
                 // the time the call returns and ToPrettyString runs.
                 EcoServiceHelper.GetAsyncSupportService(ecoSpace).PerformTaskAsyncWaitUntilFinished(() =>
                 {
-                    var globalModalityActions = globalActionRuntime.GlobalActions.Where(aa=>!string.IsNullOrEmpty(aa.BringUpViewModel_RuntimeName)).OrderBy<GlobalActionRuntime>(AbstractActionRuntime.CompareAA).ToList();
+                    var globalModalityActions = globalActionRuntime.GlobalActions.Where(aa=>!string.IsNullOrEmpty(aa.BringUpViewModel_RuntimeName)).OrderBy(aa => aa, Comparer<GlobalActionRuntime>.Create(AbstractActionRuntime.CompareAA)).ToList();
                     var renderer = new BootstrapMenuRenderer();
                 
                     var mmi = renderer.CreateMenuAndExpandMenuGroups(ecoSpace, globalModalityActions.Cast<AbstractActionRuntime>().ToList());
@@ -278,7 +278,7 @@ namespace Eco.MVC
         /// Builds one top-level group per non-admin view model class that is the root, is shown as
         /// a grid, or always shows actions, and that has a current VMClass.
         /// </summary>
-        public ActionMenuList CreateLeftMenu(ViewModel vm, VMClass vmRootClass)
+        public ActionMenuList CreateLeftMenu(Eco.ViewModel.Runtime.ViewModel vm, VMClass vmRootClass)
         {
             var viewmodel = vmRootClass.ViewModelClass.ViewModel;
             var ecoSpace = EcoServiceHelper.GetEcoSpaceService(vmRootClass.Sp).GetEcoSpace() as EcoSpace;
@@ -336,7 +336,7 @@ namespace Eco.MVC
             }
             return TopLevelMenuList;
         }
-        public void RenderActionsAsSideMenu(EcoSpace ecoSpace, string _controllerName, ActionMenuList TopLevelMenuList, VMClass vmRootClass, ViewModel vm, HtmlTag addToTag)
+        public void RenderActionsAsSideMenu(EcoSpace ecoSpace, string _controllerName, ActionMenuList TopLevelMenuList, VMClass vmRootClass, Eco.ViewModel.Runtime.ViewModel vm, HtmlTag addToTag)
         {
             RenderMenuListAsSideMenu(ecoSpace, _controllerName, TopLevelMenuList, vmRootClass, vm, "", 0, addToTag);
         }
@@ -346,7 +346,7 @@ namespace Eco.MVC
         /// header. The header is written only before the first item of a list, and only if that
         /// item is enabled.
         /// </summary>
-        void RenderMenuListAsSideMenu(EcoSpace ecoSpace, string _controllerName, ActionMenuList menuList, VMClass vmClass, ViewModel vm, string menuName, int menuLevel, HtmlTag addToTag)
+        void RenderMenuListAsSideMenu(EcoSpace ecoSpace, string _controllerName, ActionMenuList menuList, VMClass vmClass, Eco.ViewModel.Runtime.ViewModel vm, string menuName, int menuLevel, HtmlTag addToTag)
         {
             ViewModelClass vmc = vmClass.ViewModelClass;
             if (menuList.ActionMenuItems.Keys.Count == 0)

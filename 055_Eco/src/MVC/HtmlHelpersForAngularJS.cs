@@ -132,14 +132,14 @@ namespace Eco.MVC
                     sb.AppendLine("<span> : " + aVMDescriptorMember.Value.MemberType.Name.Replace("System.", "") + nullq + "</span>");
                 }
 
-                if (aVMDescriptorMember.Value.VMMemberKind == VMMemberKind.Operation)
+                if (aVMDescriptorMember.Value.VMMemberKind == VMMemberKind.Action)
                 {
                     sb.AppendLine("<span> <b>Action</b></span>");
                 }
 
                 if (aVMDescriptorMember.Value.TargetDescriptorForAssociation != null)
                 {
-                    if (aVMDescriptorMember.Value.VMMemberKind == VMMemberKind.Collection)
+                    if (aVMDescriptorMember.Value.VMMemberKind == VMMemberKind.ManyAssociation)
                     {
                         sb.AppendLine("<span> 0..*</span>");
                     }

@@ -1038,6 +1038,47 @@ namespace Eco.MVC
         }
 
         /// <summary>
+        /// Gives back the variables SaveVariablesToSessionState stored for the view and root:
+        /// external ids become objects again (a list variable gets the objects of its
+        /// comma-joined ids), other values are converted to the variable's type.
+        /// </summary>
+        protected void LoadVariablesFromSessionStateIfAvailable(string vmclassname, string rootid,
+            IExternalVariableList variablellist)
+        {
+            if (variablellist == null || this.HttpContext == null)
+                return;
+            WECPOFVarsForStoringInSessionState s = null;
+            try
+            {
+                s = SessionVarsHandler.GetSessionValue(this.HttpContext.Session, "variables;" + rootid + ";" + vmclassname,
+                    typeof(WECPOFVarsForStoringInSessionState)) as WECPOFVarsForStoringInSessionState;
+            }
+            catch
+            {
+                Debug.WriteLine("SessionVarsHandle not available ");
+            }
+            if (s == null)
+                return;
+            foreach (var pair in s.Values)
+            {
+                var variable = variablellist[pair.Key];
+                if (variable == null || variable.Element == null || pair.Value == null)
+                    continue;
+                if (variable.Element is IObjectList)
+                {
+                    var list = variable.Element as IObjectList;
+                    list.Clear();
+                    foreach (var id in pair.Value.ToString().Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+                        list.Add(EcoSpace.GetExternalIdService().ObjectForId(id));
+                }
+                else if (variable.StaticUmlType is IClass)
+                    variable.Element.AsObject = EcoSpace.GetExternalIdService().ObjectForId(pair.Value.ToString());
+                else if (variable.StaticUmlType != null && variable.StaticUmlType.ObjectType != null)
+                    variable.Element.AsObject = Convert.ChangeType(pair.Value, Nullable.GetUnderlyingType(variable.StaticUmlType.ObjectType) ?? variable.StaticUmlType.ObjectType, System.Globalization.CultureInfo.InvariantCulture);
+            }
+        }
+
+        /// <summary>
         /// Stores variables in the session under "variables;&lt;rootid&gt;;&lt;viewname&gt;".
         /// Objects are stored as external ids, lists as comma-joined ids with a trailing comma, and
         /// view-model references are skipped. A missing session is only logged.
@@ -1049,7 +1090,7 @@ namespace Eco.MVC
                 return;
             var s = new WECPOFVarsForStoringInSessionState();
 
-            foreach (var variable in variablellist)
+            foreach (IExternalVariable variable in variablellist)
             {
                 object myobject = null;
                 if (variable.Element != null)

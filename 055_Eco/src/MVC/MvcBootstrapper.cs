@@ -4,6 +4,7 @@ using Microsoft.AspNetCore.Html;
 using Microsoft.AspNetCore.Mvc.Rendering;
 using Eco.ViewModel.Runtime;
 using Eco.UmlRt;
+using Eco.Services;
 using HtmlTags;
 
 namespace Eco.MVC
@@ -286,9 +287,9 @@ namespace Eco.MVC
                         // other native values fall through to the empty string.
                         if (memNative.ClassifierOnAttribute.ClassifierType == ClassifierType.Enumeration)
                             return memNative.Value;
-                        if (memNative.Value != null && memNative.Value is Framework.Impl.Frontside.DefaultLoopback)
+                        if (memNative.Value != null && memNative.Value is Eco.ObjectRepresentation.IObjectProvider)
                             //we just display it as a string - a display style editor could be added somewhere
-                            return ((memNative.Value as Framework.Impl.Frontside.DefaultLoopback).AsIObject()).DefaultStringRepresentation;
+                            return ((memNative.Value as Eco.ObjectRepresentation.IObjectProvider).AsIObject()).DefaultStringRepresentation;
                     }
                 }
 
@@ -415,7 +416,7 @@ namespace Eco.MVC
                     roo = Eco.Services.EcoServiceHelper.GetExternalIdService(vmClass.Sp).IdForObject(vmClass.Content as Eco.ObjectRepresentation.IObject);
                 var vieww = vmClass.ViewModelClass.RuntimeName;
                 var action = vmClass.ViewModelClass.Actions.Find(a => a.Action.RuntimeName == nameOfAction);
-                if (action != null && action.Action != null && action.Action.ExecuteFrameworkRuntimeAction == Actions.Runtime.ExecuteFrameworkRuntimeActionRT.BackLongTradition)
+                if (action != null && action.Action != null && action.Action.ExecuteFrameworkRuntimeAction == Actions.Runtime.ExecuteFrameworkRuntimeActionRT.BackwardsNav)
                 {
                     result = "javascript:history.back()";
                 }

@@ -102,10 +102,11 @@ namespace Eco.MVC
 
         private static string ReduceToViewModelName(string viewmodelnameIncludingPath)
         {
-            int idx = viewmodelnameIncludingPath.IndexOf("==NorviRenViewModel==");
-            // Skips 20 characters after the start of the marker, then cuts at the first '.'. For
+            const string marker = "==NorviRenViewModel==";
+            int idx = viewmodelnameIncludingPath.IndexOf(marker);
+            // Skips the marker, then cuts at the first '.'. For
             // example, "/x==NorviRenViewModel==Orderen.cshtml" leads to "Orderen".
-            return viewmodelnameIncludingPath.Substring(idx + 20).Split('.')[0];
+            return viewmodelnameIncludingPath.Substring(idx + marker.Length).Split('.')[0];
         }
     }
 

@@ -179,7 +179,7 @@ namespace Eco.MVC
             string formatString = "";
 
             // handle parametrized tagged value
-            if (GetFormatStringFromStyleRef(c, out lang, out formatString))
+            if (GetFormatStringFromStyleRef(c, out lang, out formatString, false))
                 formatString = formatString.Trim('{', '}');
 
             //// handle expression code result types

@@ -1,6 +1,5 @@
 using Eco.Actions.Runtime;
 using Eco.ObjectRepresentation;
-using Eco.PersistenceMapper;
 using Eco.Services;
 using Eco.UmlRt;
 using Eco.ViewModel.Runtime;

@@ -1,6 +1,5 @@
 using Eco.UmlRt;
 using Eco.ViewModel.Runtime;
-using Eco.ViewModel.ViewModelClassExtensions;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc.ModelBinding;
 using System;
@@ -84,7 +83,7 @@ public class VMClassBinder : IModelBinder
                     var theChildVM = (vmam as VMSingleAssociation).Value;
                     if (theChildVM == null)
                     {
-                        theChildVM = (vmam as VMSingleAssociation).DescriptorOfItem.CreateInstance(vmam.Owner); //new child of this type
+                        theChildVM = (vmam as VMSingleAssociation).DescriptorOfItem.CreateInstance(vmam.Owner, null); //new child of this type
                         (vmam as VMSingleAssociation).Value = theChildVM;
                     }
 
@@ -95,8 +94,8 @@ public class VMClassBinder : IModelBinder
                 {
                     if ((vmam as VMManyAssociation).Count == 0)
                     {
-                        var theChildVM = (vmam as VMManyAssociation).Descriptorofitems.CreateInstance(vmam.Owner);
-                        (vmam as VMManyAssociation).Add(theChildVM); //the Descriptorofitems
+                        var theChildVM = (vmam as VMManyAssociation).Descriptorofitems.CreateInstance(vmam.Owner, null);
+                        ((System.Collections.IList)(vmam as VMManyAssociation)).Add(theChildVM); //the Descriptorofitems
                         currentMember = theChildVM;
                     }
                     else

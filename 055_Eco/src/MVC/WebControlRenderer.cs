@@ -1,13 +1,7 @@
 using Eco.BootstrapLayout;
 using Eco.CSSGridLayout;
-using Eco.MVC.DualUse;
-using Eco.MVC.Localization;
-using Eco.Recurse;
-using Eco.UserControls;
-using Eco.UserControls.Converters;
 using Eco.ViewModel;
 using Eco.ViewModel.Runtime;
-using Eco.WebHelpers;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Html;
 using Microsoft.AspNetCore.Http;
@@ -15,8 +9,6 @@ using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.ApplicationModels;
 using Microsoft.AspNetCore.Mvc.ModelBinding;
 using Microsoft.AspNetCore.Mvc.ViewFeatures;
-using NorviRen.Extensions;
-using NorviRen.Handles;
 using Newtonsoft.Json;
 
 using System;

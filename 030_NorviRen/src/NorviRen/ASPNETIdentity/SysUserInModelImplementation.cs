@@ -5,7 +5,11 @@ using System.Security.Claims;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
 using Eco.Services;
+#if NETCOREAPP
+using Microsoft.AspNetCore.Identity;
+#else
 using Microsoft.AspNet.Identity;
+#endif
 
 
 namespace NorviRen.ASPNETIdentity
@@ -310,7 +314,7 @@ namespace NorviRen.ASPNETIdentity
 		{
 		}
 
-		public IList<Microsoft.AspNet.Identity.UserLoginInfo> GetLogins()
+		public IList<UserLoginInfo> GetLogins()
 		{
 			MustBeOnline();
 			List<UserLoginInfo> loginInfo = new List<UserLoginInfo>();
@@ -320,7 +324,12 @@ namespace NorviRen.ASPNETIdentity
 			{
 				foreach (IObject item in (_ielem as IObject).Properties["SysExternalLogins"] as IObjectList)
 				{
+#if NETCOREAPP
+					// ASP.NET Core's UserLoginInfo also takes a display name: the provider's name
+					loginInfo.Add(new UserLoginInfo((item.Properties["LoginProvider"] as IElement).GetValue<string>(), (item.Properties["ProviderKey"] as IElement).GetValue<string>(), (item.Properties["LoginProvider"] as IElement).GetValue<string>()));
+#else
 					loginInfo.Add(new UserLoginInfo((item.Properties["LoginProvider"] as IElement).GetValue<string>(), (item.Properties["ProviderKey"] as IElement).GetValue<string>()));
+#endif
 				}
 			});
 

@@ -49,6 +49,11 @@ namespace Eco.Services
             return service.Execute(rootEl, expression);
         }
 
+        public static IObjectList Execute(this IOclPsService service, string expression, IExternalVariableList variables)
+        {
+            return service.Execute(null, variables, expression, -1, 0);
+        }
+
         public static IObjectList Execute(this IOclPsService service, IEcoObject root, string expression, IExternalVariableList variables)
         {
             var rootEl = (root == null ? null : root.AsIObject());

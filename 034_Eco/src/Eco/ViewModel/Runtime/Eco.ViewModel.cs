@@ -49,7 +49,8 @@ namespace Eco.ViewModel.Runtime
 	{
 		DisplayOrderYBeforeX,
 		DisplayOrderXBeforeY,
-		ColumnDesignOrder
+		ColumnDesignOrder,
+		UiLogical
 	}
 	/// <summary>
 	/// Called per view model to build its UI: PrepareDisplayGrid first, FinalizeUI last, with
@@ -86,7 +87,8 @@ namespace Eco.ViewModel.Runtime
 		Attribute_AsExternalId,
 		vCurrent,
 		vSelected,
-		ComboboxPresentation
+		ComboboxPresentation,
+		Button
 	}
 	/// <summary>
 	/// Creates a typed view model class from its descriptor, within the owning class and external

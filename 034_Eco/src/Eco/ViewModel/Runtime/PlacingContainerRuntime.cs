@@ -20,6 +20,30 @@ namespace Eco.ViewModel.Runtime
 		public bool IsListViewBuilderLevel { get; internal set; }
 		public string StyleExpression { get; internal set; }
 		public string VisibleExpression { get; internal set; }
+		/// <summary>The CSS class name of the container in the rendered view.</summary>
+		public string ViewUniqueName { get; internal set; }
+		public string NameForStyleColumn { get; internal set; }
+		public string NameForVisibleColumn { get; internal set; }
+		// the flex layout the designer sets: direction type, sizes and margins in grid units, alignments by name
+		public string Type { get; internal set; }
+		public bool Reverse { get; internal set; }
+		public bool Wrap { get; internal set; }
+		public int Grow { get; internal set; }
+		public int MinSize { get; internal set; }
+		public int MaxSize { get; internal set; }
+		public int SizePercent { get; internal set; }
+		public int MarginTop { get; internal set; }
+		public int MarginRight { get; internal set; }
+		public int MarginBottom { get; internal set; }
+		public int MarginLeft { get; internal set; }
+		public string AlignItem { get; internal set; }
+		public string AlignContent { get; internal set; }
+		public string JustifyContent { get; internal set; }
+		public string SelfAlign { get; internal set; }
+		public bool CanScroll { get; internal set; }
+		public bool HideOverflow { get; internal set; }
+		public bool FloatInParent { get; internal set; }
+		public bool IgnoreContent { get; internal set; }
 		public List<PlacingContainerRuntime> ChildContainers { get; private set; }
 		public List<ViewModelColumn> Columns { get; private set; }
 

@@ -80,7 +80,7 @@ namespace Eco.ViewModel.Runtime
         public ViewModelClass VariablesViewModelClass { get; internal set; }
         public IEnumerable<ViewModelColumn> ViewModelColumns { get { return AllViewModelClasses.Values.SelectMany(c => c.Columns); } }
 
-        public int RowCount { get; internal set; }
+        public int RowCount { get; set; }
         public int ColCount { get; internal set; }
         public int ColWidth { get; internal set; }
         public int RowHeight { get; internal set; }
@@ -107,6 +107,33 @@ namespace Eco.ViewModel.Runtime
         public event EventHandler<ViewModelClassCreatedArgs> OnViewModelClassCreated;
         public event EventHandler<OnColumnUIApplyStyleArgs> OnColumnUIApplyStyle;
         public event EventHandler<VariableChangedEventArgs> OnVariableChanged;
+        public event EventHandler<OnColumnUIOverrideArgs> OnColumnUIOverride;
+        public event EventHandler<OnBringUpViewPreviewEventArgs> OnBringUpViewPreview;
+
+        /// <summary>
+        /// Asks the OnColumnUIOverride listeners about the column's UI; true when the default UI is
+        /// still to be made.
+        /// </summary>
+        public bool CheckColumnOverride(ViewModelColumn column, ViewModelUIComponentType type)
+        {
+            if (OnColumnUIOverride == null)
+                return true;
+            var args = new OnColumnUIOverrideArgs { ViewModel = this, ViewModelColumn = column, ViewModelUIComponentType = type, ContinueWithDefault = true };
+            OnColumnUIOverride(this, args);
+            return args.ContinueWithDefault;
+        }
+
+        public string DebugInfoAboutQueryPlans()
+        {
+            return QueryPlanFeedback ?? "";
+        }
+
+        /// <summary>The text in the user's language when a translation service is installed.</summary>
+        public string GetTranslatedText(string text)
+        {
+            var translation = _sp.GetEcoService<INorviRenUITranslation>();
+            return translation == null ? text : translation.Translate(text);
+        }
 
         /// <summary>The root handle: its element is the root object.</summary>
         public ReferenceHandle RootHandle
@@ -407,7 +434,7 @@ namespace Eco.ViewModel.Runtime
             return ags.Count == 0 || ags.Any(a => a.IsViewEnabled(es ?? _es));
         }
 
-        public bool VisibleDueToAccessGroups(EcoSpace es, ISubscriber subscriber)
+        public bool VisibleDueToAccessGroups(EcoSpace es, IObject root)
         {
             ActionsRuntime ar;
             var ags = AccessGroupsOfThisView(es ?? _es, out ar);
@@ -438,6 +465,12 @@ namespace Eco.ViewModel.Runtime
         public bool IsSeeker()
         {
             return _variables["vSeekParam"] != null;
+        }
+
+        /// <summary>The search action of a seeker: the first action column of the root class.</summary>
+        public ViewModelColumn GetFirstSeekerAction()
+        {
+            return RootViewModelClass == null ? null : RootViewModelClass.Columns.FirstOrDefault(c => c.IsAction);
         }
 
         public bool IsMemorySeeker()

@@ -341,21 +341,49 @@ namespace Eco.ViewModel.Runtime
 			{
 				uiCreator.PrepareDisplayGrid(vm);
 				foreach (ViewModelClass vmc in vm.AllViewModelClasses.Values.Where(x => !x.IsAdmin))
-				{
-					foreach (ViewModelColumn col in vmc.Columns)
-					{
-						if (col.IsAction)
-							uiCreator.Action(col, col.OnExecute);
-						else if (col.DetailAssociation != null && !col.ColumnUsedForPickList)
-							uiCreator.GridFor(col.DetailAssociation);
-						else if (col.ColumnForPickList != null)
-							uiCreator.Combobox(col);
-						else if (!col.ColumnUsedForPickList)
-							uiCreator.SimpleUIFor(col);
-					}
-				}
+					IterateColumnsUI(uiCreator, vmc);
 				uiCreator.FinalizeUI(vm);
 			}
+			return vm;
+		}
+
+		private static void IterateColumnsUI(IViewUICreator uiCreator, ViewModelClass vmc)
+		{
+			foreach (ViewModelColumn col in vmc.Columns)
+			{
+				if (col.IsAction)
+					uiCreator.Action(col, col.OnExecute);
+				else if (col.DetailAssociation != null && !col.ColumnUsedForPickList)
+					uiCreator.GridFor(col.DetailAssociation);
+				else if (col.ColumnForPickList != null)
+					uiCreator.Combobox(col);
+				else if (!col.ColumnUsedForPickList)
+					uiCreator.SimpleUIFor(col);
+			}
+		}
+
+		/// <summary>The UI of one row of a listed class: its columns, handed to the UI creator.</summary>
+		public void IterateAsListViewRow(IViewUICreator uiCreator, ViewModelClass vmc)
+		{
+			IterateColumnsUI(uiCreator, vmc);
+		}
+
+		/// <summary>The UI of the class an in-place popup column shows.</summary>
+		public void IterateForInPlacePopup(IViewUICreator uiCreator, ViewModelColumn column)
+		{
+			if (column.DetailAssociation != null)
+				IterateColumnsUI(uiCreator, column.DetailAssociation);
+		}
+
+		/// <summary>
+		/// Runs the UI creator over a view model that is built already (a page's run-time view): the
+		/// columns of its root class; a nested class is shown by the GridFor of its column.
+		/// </summary>
+		public static ViewModel CreateDataAndUI(IViewDataCreator dataCreator, IViewUICreator uiCreator, ViewModel vm)
+		{
+			uiCreator.PrepareDisplayGrid(vm);
+			IterateColumnsUI(uiCreator, vm.RootViewModelClass);
+			uiCreator.FinalizeUI(vm);
 			return vm;
 		}
 

@@ -40,7 +40,7 @@ namespace NorviRen.ASPNETIdentity.core
 		{
 			// The new model object is made first so the name and id can be copied onto it before
 			// it is saved.
-			IUserNorviRen userNorviRen = NorviRen.ASPNETIdentity.core.SysUserManager.Common_CreateNew(_sp);
+			IUserNorviRen userNorviRen = NorviRen.ASPNETIdentity.SysUserManager.Common_CreateNew(_sp);
 
 			userNorviRen.UserName = user.UserName;
 
