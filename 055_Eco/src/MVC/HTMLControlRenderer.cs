@@ -1691,7 +1691,7 @@ namespace Eco.MVC
 
                     var colviewinfo = c.TaggedValueLocalAndModelInfo(UmlRt.EcoTaggedValues.BlobType.Tag);
 
-                    var tagValue = ((UmlRt.IModelElement)c).TaggedValues.GetItemByTag("BlobDownloadLink");
+                    var tagValue = c.TaggedValues.GetItemByTag("BlobDownloadLink");
                     // Any BlobDownloadLink value other than "false" (case-insensitive) turns the
                     // blob into a download link.
                     var datafileNameWillBeNull = tagValue != null && tagValue.Value != null && tagValue.Value.ToLower() != "false";

@@ -283,13 +283,14 @@ namespace Eco.MVC
                     if (mem is VMNativeTypeAttribute)
                     {
                         VMNativeTypeAttribute memNative = mem as VMNativeTypeAttribute;
-                        // Only enumeration values and loopback object references are returned; all
-                        // other native values fall through to the empty string.
+                        // Enumeration values as they are, loopback object references as their
+                        // default string, other native values as they are.
                         if (memNative.ClassifierOnAttribute.ClassifierType == ClassifierType.Enumeration)
                             return memNative.Value;
                         if (memNative.Value != null && memNative.Value is Eco.ObjectRepresentation.IObjectProvider)
                             //we just display it as a string - a display style editor could be added somewhere
                             return ((memNative.Value as Eco.ObjectRepresentation.IObjectProvider).AsIObject()).DefaultStringRepresentation;
+                        return memNative.Value;
                     }
                 }
 
@@ -452,7 +453,7 @@ namespace Eco.MVC
 
 
 
-        public static object GetStatus(this IHtmlHelper<VMClass> htmlHelper, string statusName)
+        public static dynamic GetStatus(this IHtmlHelper<VMClass> htmlHelper, string statusName)
         {
             VMClass vmc = htmlHelper.ViewData.Model;
             // Throws if the view model has no status class member; a missing status name is logged

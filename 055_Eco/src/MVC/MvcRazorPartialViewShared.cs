@@ -22,6 +22,8 @@ namespace Eco.MVC
             tw.AppendLine("@using StreamingAppGenericAPIAndControllers");
             tw.AppendLine("@model VMClass");
             tw.AppendLine("@{ Layout = null; }");
+            // the columns of the root class read their values from "row", as those of a listed class do
+            tw.AppendLine("@functions { VMClass row { get { return Model; } } }");
 
 
             RazorControlRenderer renderer = new RazorControlRenderer();

@@ -430,7 +430,7 @@ namespace Eco.MVC
                 bodyRow.Attr("onclick", "ToggleRow(event, this)");
                 // Doubled braces here reach the output unchanged because this string is not passed
                 // through string.Format.
-                bodyRow.AddClass("@if(row" + vclass.NestingLevelPostfix + ".Value(\"vSelected\")) {{<text>vmSelectedRow</text>}}");
+                bodyRow.AddClass("@if(row" + vclass.NestingLevelPostfix + ".Value(\"vSelected\") is true) {{<text>vmSelectedRow</text>}}");
                 if (mvcautoform && vclass.IClass != null)
                 {
                     //Custom implementation for the MVC-autoformgeneration:
@@ -447,7 +447,7 @@ namespace Eco.MVC
                 if ((testShowContextMenu || noActions || vclass.AlwaysShowActions) || isEditable)
                 {
                     bodyRow.Attr("onclick", "SetCurrentRow(event, this)");
-                    bodyRow.AddClass("@if(row" + vclass.NestingLevelPostfix + ".Value(\"vCurrent\")) {{<text>vmCurrentRow</text>}}");
+                    bodyRow.AddClass("@if(row" + vclass.NestingLevelPostfix + ".Value(\"vCurrent\") is true) {{<text>vmCurrentRow</text>}}");
                 }
                 else
                     bodyRow.Attr("onclick", "@" + RazorFunction("Html", MvcRazorHtmlHelper.Action_nameof, RazorParam("row" + vclass.NestingLevelPostfix, false), RazorParam(actions[0].RuntimeName)));
@@ -533,8 +533,8 @@ namespace Eco.MVC
 
             //<input type="checkbox" name="VM_Variables.TodoItem_AsExternalId.0" value="1" class="selector">
             HtmlTag checkbox = new HtmlTag("input").Attr("type", "checkbox").Attr("name", "VM_Variables." + vclass.NameOfCurrentVariable_Runtime() + "_AsExternalId").Attr("value", "@row" + vclass.NestingLevelPostfix + ".ThisAsExternalId").AddClass("selector");
-            checkbox.Attr("@if(row" + vclass.NestingLevelPostfix + ".Value(\"vCurrent\")) {{<text>current=\"true\"</text>}}");
-            checkbox.Attr("@if(row" + vclass.NestingLevelPostfix + ".Value(\"vSelected\")) {{<text>checked=\"checked\"</text>}}");
+            checkbox.Attr("@if(row" + vclass.NestingLevelPostfix + ".Value(\"vCurrent\") is true) {{<text>current=\"true\"</text>}}");
+            checkbox.Attr("@if(row" + vclass.NestingLevelPostfix + ".Value(\"vSelected\") is true) {{<text>checked=\"checked\"</text>}}");
             multiselectCell.Append(checkbox);
 
             return bodyRow;

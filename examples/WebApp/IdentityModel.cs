@@ -1,0 +1,90 @@
+// The site's users, in the SysUser pattern the account pages (035's SysUserManager) look for:
+// SysUser (Id, UserName, PasswordHash, SecurityStamp) owns 0..* SysUserClaim.
+using Eco.ObjectImplementation;
+using Eco.ObjectRepresentation;
+using Eco.UmlCodeAttributes;
+using ObjectSpaceDemo;
+
+namespace WebApp
+{
+  [UmlElement("Package")]
+  [UmlMetaAttribute("ownedElement", typeof(SysUser))]
+  [UmlMetaAttribute("ownedElement", typeof(SysUserClaim))]
+  public abstract class IdentityPackage
+  {
+    [UmlElement("Association")]
+    public class SysUserSysUserClaims
+    {
+    }
+  }
+
+  [UmlElement]
+  public class SysUser : DemoObject
+  {
+    public SysUser(IEcoServiceProvider serviceProvider) : base(serviceProvider) { }
+    public SysUser(IContent content) : base(content) { }
+
+    [UmlElement(Index = 0)]
+    public string Id
+    {
+      get { return (string)eco_Content.get_MemberByIndex_OfflineAware(0, typeof(string)); }
+      set { eco_Content.set_MemberByIndex_OfflineAware(0, value, "Id"); }
+    }
+
+    [UmlElement(Index = 1)]
+    public string UserName
+    {
+      get { return (string)eco_Content.get_MemberByIndex_OfflineAware(1, typeof(string)); }
+      set { eco_Content.set_MemberByIndex_OfflineAware(1, value, "UserName"); }
+    }
+
+    [UmlElement(Index = 2)]
+    public string PasswordHash
+    {
+      get { return (string)eco_Content.get_MemberByIndex_OfflineAware(2, typeof(string)); }
+      set { eco_Content.set_MemberByIndex_OfflineAware(2, value, "PasswordHash"); }
+    }
+
+    [UmlElement(Index = 3)]
+    public string SecurityStamp
+    {
+      get { return (string)eco_Content.get_MemberByIndex_OfflineAware(3, typeof(string)); }
+      set { eco_Content.set_MemberByIndex_OfflineAware(3, value, "SecurityStamp"); }
+    }
+
+    [UmlElement("AssociationEnd", Index = 4)]
+    [UmlMetaAttribute("association", typeof(IdentityPackage.SysUserSysUserClaims), Index = 1)]
+    [UmlMetaAttribute("multiplicity", "0..*")]
+    public IEcoList<SysUserClaim> SysUserClaims
+    {
+      get { return (IEcoList<SysUserClaim>)eco_Content.get_MemberByIndex_OfflineAware(4, typeof(IEcoList<SysUserClaim>)); }
+    }
+  }
+
+  [UmlElement]
+  public class SysUserClaim : DemoObject
+  {
+    public SysUserClaim(IEcoServiceProvider serviceProvider) : base(serviceProvider) { }
+    public SysUserClaim(IContent content) : base(content) { }
+
+    [UmlElement(Index = 0)]
+    public string Issuer { get { return (string)eco_Content.get_MemberByIndex_OfflineAware(0, typeof(string)); } set { eco_Content.set_MemberByIndex_OfflineAware(0, value, "Issuer"); } }
+
+    [UmlElement(Index = 1)]
+    public string ClaimType { get { return (string)eco_Content.get_MemberByIndex_OfflineAware(1, typeof(string)); } set { eco_Content.set_MemberByIndex_OfflineAware(1, value, "ClaimType"); } }
+
+    [UmlElement(Index = 2)]
+    public string ClaimValue { get { return (string)eco_Content.get_MemberByIndex_OfflineAware(2, typeof(string)); } set { eco_Content.set_MemberByIndex_OfflineAware(2, value, "ClaimValue"); } }
+
+    [UmlElement(Index = 3)]
+    public string ValueType { get { return (string)eco_Content.get_MemberByIndex_OfflineAware(3, typeof(string)); } set { eco_Content.set_MemberByIndex_OfflineAware(3, value, "ValueType"); } }
+
+    [UmlElement(Index = 4)]
+    public string OriginalIssuer { get { return (string)eco_Content.get_MemberByIndex_OfflineAware(4, typeof(string)); } set { eco_Content.set_MemberByIndex_OfflineAware(4, value, "OriginalIssuer"); } }
+
+    [UmlElement("AssociationEnd", Index = 5)]
+    [UmlMetaAttribute("association", typeof(IdentityPackage.SysUserSysUserClaims), Index = 0)]
+    [UmlMetaAttribute("multiplicity", "0..1")]
+    public SysUser SysUser { get { return (SysUser)eco_Content.get_MemberByIndex_OfflineAware(5, typeof(SysUser)); } set { eco_Content.set_MemberByIndex_OfflineAware(5, value, "SysUser"); } }
+  }
+}

@@ -1,0 +1,39 @@
+using Eco.Handles;
+using Eco.Persistence;
+using Eco.Services;
+using Eco.UmlCodeAttributes;
+
+namespace WebApp
+{
+  /// <summary>
+  /// The site's EcoSpace: the demo model (Person, Car) and the site's SysUser model
+  /// (SysUser and its classes) that the account pages keep their users in; saved in SQLite.
+  /// </summary>
+  [EcoSpace]
+  public class WebAppEcoSpace : DefaultEcoSpace
+  {
+    private static ITypeSystemService typeSystemProvider;
+
+    protected ObjectSpaceDemo.DemoPackage IncludeEcoPackage_ObjectSpaceDemo_DemoPackage;
+    protected IdentityPackage IncludeEcoPackage_WebApp_IdentityPackage;
+
+    public WebAppEcoSpace()
+    {
+      PersistenceMapper = PersistenceMapperProvider.GetInstance<WebAppPMP>().PersistenceMapper;
+    }
+
+    public static ITypeSystemService GetTypeSystemService()
+    {
+      if (typeSystemProvider == null)
+        lock (typeof(WebAppEcoSpace))
+          if (typeSystemProvider == null)
+            typeSystemProvider = MakeTypeService(typeof(WebAppEcoSpace));
+      return typeSystemProvider;
+    }
+
+    protected override ITypeSystemService GetTypeSystemProvider()
+    {
+      return GetTypeSystemService();
+    }
+  }
+}
