@@ -1,7 +1,9 @@
 using System.IO;
 using Eco.MVC;
+using Eco.ViewModel.Runtime;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Identity;
+using Microsoft.AspNetCore.Mvc.ModelBinding;
 using Microsoft.Extensions.DependencyInjection;
 using NorviRen.ASPNETIdentity;
 using NorviRen.ASPNETIdentity.core;
@@ -12,7 +14,9 @@ using WebApp;
 // the identity over the SysUser objects, and the site's SQLite database.
 var builder = WebApplication.CreateBuilder(args);
 var env = builder.Environment;
-builder.Services.AddControllersWithViews().AddRazorRuntimeCompilation(options =>
+// MVC's validation does not walk into a posted view model's object graph (VMClassBinder makes it)
+builder.Services.AddControllersWithViews(options =>
+  options.ModelMetadataDetailsProviders.Add(new SuppressChildValidationMetadataProvider(typeof(VMClass)))).AddRazorRuntimeCompilation(options =>
   options.FileProviders.Add(new NorviRenMVCCoreFileProvider(env.ContentRootFileProvider, env.WebRootPath)));
 builder.Services.AddMemoryCache();
 builder.Services.AddSession();
@@ -25,6 +29,11 @@ builder.Services.AddIdentity<SysUserAdaptor, SysRoleAdaptor>()
 var app = builder.Build();
 MapPathService.InitApplicationWebRootPath(env.WebRootPath ?? env.ContentRootPath);
 WebAppPMP.EnsureDatabase(Path.Combine(env.ContentRootPath, app.Configuration["WebApp:Database"]));
+// the view models (.spans) are read once, so that a posted form binds before any page was shown
+var startSpace = new WebAppEcoSpace();
+startSpace.Active = true;
+ViewModelDefinitionsInApplication.Init(startSpace);
+startSpace.Active = false;
 EcoController<WebAppEcoSpace>.HangUntilAppStartedNotifyThatWeAreNowStarted();
 
 app.UseStaticFiles();

@@ -45,9 +45,29 @@ namespace Eco.Framework.DefaultImpl
             get { return m_TypeSystem; }
         }
 
+        private bool m_OclTypeServicesRegistered;
+
+        /// <summary>
+        /// The OCL type services join on first use: a view model made without an EcoSpace (offline)
+        /// types its expressions with them.
+        /// </summary>
         public IEcoServiceProvider StaticEcoServices
         {
-            get { return m_StaticEcoServices; }
+            get
+            {
+                lock (m_StaticEcoServices)
+                {
+                    if (!m_OclTypeServicesRegistered)
+                    {
+                        m_OclTypeServicesRegistered = true;
+                        OclServicesImpl ocl = new OclServicesImpl(m_TypeSystem, m_StaticEcoServices);
+                        m_StaticEcoServices.RegisterEcoService<IOclTypeService>((IOclTypeService)ocl.OclService);
+                        m_StaticEcoServices.RegisterEcoService<IOclPsTypeService>((IOclPsTypeService)ocl.OclPsService);
+                        m_StaticEcoServices.RegisterEcoService<IActionLanguageTypeService>((IActionLanguageTypeService)ocl.ActionLanguageService);
+                    }
+                }
+                return m_StaticEcoServices;
+            }
         }
     }
 }

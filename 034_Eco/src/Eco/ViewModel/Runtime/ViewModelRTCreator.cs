@@ -430,6 +430,8 @@ namespace Eco.ViewModel.Runtime
 			col.NullRowMode = ParseNullRowMode(Attr(c, "NullRowMode"));
 			col.NullRowRepresentation = Attr(c, "NullRowRepresentation");
 			col.AbstractActionIdRef = Attr(c, "AbstractActionIdRef", Attr(c.Elements("AbstractAction").Elements().FirstOrDefault(), "idref"));
+			if (col.AbstractActionIdRef == "")
+				col.AbstractActionIdRef = null; // a column that renders no abstract action
 			col.IsGroupBox = BoolAttr(c, "IsGroupBox");
 			string style = Attr(c, "StyleRef");
 			if (BoolAttr(c, "StyleRefIsExpression"))
