@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+using Xunit;
+
+namespace Eco.MVC.Core.Tests
+{
+  /// <summary>Job 1: the model-driven pages of ModelDrivenControllerBase over the PersonView view model.</summary>
+  [Collection("site")]
+  public class ModelDrivenPagesTests
+  {
+    readonly SiteFixture site;
+    public ModelDrivenPagesTests(SiteFixture site) { this.site = site; }
+
+    [Fact]
+    public void DisplayRendersTheViewModelWithTheObjectsValues()
+    {
+      var browser = site.Browser();
+      string page = browser.GetStringAsync("/Home/Display/PersonView/" + site.PersonId(browser, "Ann")).Result;
+      Assert.Contains("id=\"PersonView.Name\"", page);
+      Assert.Contains("value=\"Ann\"", page);
+      Assert.Contains("<div modeltype=\"String\">AB-123</div>", page); // a row of the nested Cars grid
+      Assert.Contains("actionref=b.AddCar", page);
+    }
+
+    [Fact]
+    public void SubmitSavesAChangedAttributeAndWActRunsAnAction()
+    {
+      var browser = site.Browser();
+      string id = site.NewPerson("Bea");
+      var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "ThisViewModelName", "PersonView" }, { "ThisAsExternalId", id }, { "Name", "Beatrix" } });
+      var posted = browser.PostAsync("/Home/Submit", form).Result;
+      Assert.Equal(HttpStatusCode.Redirect, posted.StatusCode);
+      Assert.Equal(id, site.PersonId(site.Browser(), "Beatrix")); // read back from the database by a new EcoSpace
+
+      var acted = browser.GetAsync("/Home/WAct?id=" + id + "&actionref=b.AddCar&rootid=" + id + "&viewname=PersonView").Result;
+      Assert.Equal(HttpStatusCode.Redirect, acted.StatusCode);
+      string page = site.Browser().GetStringAsync("/Home/Display/PersonView/" + id).Result;
+      Assert.Contains("tk-static-text__native\">1</p>", page); // CarCount, derived from the saved car
+    }
+
+    [Fact]
+    public void StylesInModelCssIsCssAndAnUnknownViewIsTheCodesOwnError()
+    {
+      var browser = site.Browser();
+      var css = browser.GetAsync("/Home/StylesInModelCss").Result;
+      Assert.Equal("text/css", css.Content.Headers.ContentType.MediaType);
+
+      var unknown = browser.GetAsync("/Home/Display/NoSuchView/x").Result;
+      Assert.Equal(HttpStatusCode.InternalServerError, unknown.StatusCode);
+    }
+  }
+}
