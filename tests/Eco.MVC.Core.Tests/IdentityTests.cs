@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using Eco.Services;
+using Xunit;
+
+namespace Eco.MVC.Core.Tests
+{
+  /// <summary>Job 3: AccountControllerBase over SysUser objects (035's SysUserManager and stores).</summary>
+  [Collection("site")]
+  public class IdentityTests
+  {
+    readonly SiteFixture site;
+    public IdentityTests(SiteFixture site) { this.site = site; }
+
+    static HttpResponseMessage PostForm(HttpClient browser, string action, params string[] fields)
+    {
+      string form = browser.GetStringAsync("/Account/" + (action == "LogOff" ? "Login" : action)).Result;
+      var values = new Dictionary<string, string> { { "__RequestVerificationToken", Regex.Match(form, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value } };
+      for (int i = 0; i < fields.Length; i += 2)
+        values[fields[i]] = fields[i + 1];
+      return browser.PostAsync("/Account/" + action, new FormUrlEncodedContent(values)).Result;
+    }
+
+    [Fact]
+    public void RegisterLoginWrongPasswordAndLogOff()
+    {
+      var browser = site.Browser();
+      var registered = PostForm(browser, "Register", "Email", "carol@example.com", "Password", "Secret#123", "ConfirmPassword", "Secret#123");
+      Assert.Equal(HttpStatusCode.Redirect, registered.StatusCode);
+      var space = new WebApp.WebAppEcoSpace();
+      space.Active = true;
+      var user = space.GetEcoService<IExtentService>().AllInstances<WebApp.SysUser>().Single(u => u.UserName == "carol@example.com");
+      Assert.StartsWith("AQAAAA", user.PasswordHash); // an ASP.NET Core Identity hash, kept in the model
+      space.Active = false;
+
+      var cookies = new CookieContainer();
+      var other = new HttpClient(new HttpClientHandler { CookieContainer = cookies, AllowAutoRedirect = false }) { BaseAddress = site.BaseAddress };
+      var wrong = PostForm(other, "Login", "Email", "carol@example.com", "Password", "Wrong#123");
+      Assert.Equal(HttpStatusCode.OK, wrong.StatusCode);
+      Assert.Contains("Invalid login attempt.", wrong.Content.ReadAsStringAsync().Result);
+
+      var right = PostForm(other, "Login", "Email", "carol@example.com", "Password", "Secret#123");
+      Assert.Equal(HttpStatusCode.Redirect, right.StatusCode);
+      Assert.Contains(cookies.GetCookies(site.BaseAddress), c => c.Name == ".AspNetCore.Identity.Application");
+
+      var loggedOff = PostForm(other, "LogOff");
+      Assert.Equal(HttpStatusCode.Redirect, loggedOff.StatusCode);
+      Assert.DoesNotContain(cookies.GetCookies(site.BaseAddress), c => c.Name == ".AspNetCore.Identity.Application");
+    }
+
+    [Fact]
+    public void RegisterRefusesAPasswordThatDoesNotMatchItsConfirmation()
+    {
+      var refused = PostForm(site.Browser(), "Register", "Email", "dave@example.com", "Password", "Secret#123", "ConfirmPassword", "Other#123");
+      Assert.Equal(HttpStatusCode.OK, refused.StatusCode); // the form again, with the binder's error
+      Assert.Contains("validation-summary-errors", refused.Content.ReadAsStringAsync().Result);
+    }
+  }
+}

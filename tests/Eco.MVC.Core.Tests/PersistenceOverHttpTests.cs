@@ -1,0 +1,50 @@
+using System;
+using System.Linq;
+using Eco.Services;
+using NorviRen.WebApi.Client;
+using ObjectSpaceDemo;
+using Xunit;
+
+namespace Eco.MVC.Core.Tests
+{
+  /// <summary>Job 4: an EcoSpace whose mapper is PersistenceMapperWEBAPIClient, against the site's persistence controller (014).</summary>
+  [Collection("site")]
+  public class PersistenceOverHttpTests
+  {
+    readonly SiteFixture site;
+    public PersistenceOverHttpTests(SiteFixture site) { this.site = site; }
+
+    WebApp.WebAppEcoSpace ClientSpace(string password)
+    {
+      var space = new WebApp.WebAppEcoSpace();
+      space.PersistenceMapper = new PersistenceMapperWEBAPIClient { Uri = new Uri(site.BaseAddress, "api/Persistence/").ToString(), ServerUserName = "api", ServerPassword = password };
+      return space;
+    }
+
+    [Fact]
+    public void ObjectsAreFetchedAndSavedOverHttp()
+    {
+      var client = ClientSpace("api-secret");
+      client.Active = true;
+      Person ann = client.GetEcoService<IExtentService>().AllInstances<Person>().First(p => p.Name == "Ann");
+      Assert.Contains(ann.Cars, c => c.Plate == "AB-123");
+      new Person(client) { Name = "Hugo" };
+      client.GetEcoService<IPersistenceService>().UpdateDatabaseWithList(client.GetEcoService<IDirtyListService>().AllDirtyObjects());
+      client.Active = false;
+
+      Assert.NotEqual("", site.PersonId(site.Browser(), "Hugo")); // the site's own SQLite file has it
+    }
+
+    [Fact]
+    public void AWrongLoginIsRefused()
+    {
+      var client = ClientSpace("wrong");
+      var e = Assert.ThrowsAny<Exception>(() =>
+      {
+        client.Active = true;
+        client.GetEcoService<IExtentService>().AllInstances<Person>().ToList();
+      });
+      Assert.Contains("Needs authentication", e.ToString());
+    }
+  }
+}
