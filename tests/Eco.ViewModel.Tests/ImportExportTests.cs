@@ -26,6 +26,7 @@ namespace Eco.ViewModel.Tests
       string json = JsonHierarchyImportExport.JsonHierarchyStringFromViewModelAndRootObject("PersonView", ann, es, false);
       Assert.Contains("\"Name\": \"Ann\"", json.Replace("\":\"", "\": \""));
       Assert.Contains("ABC 123", json);
+      Assert.DoesNotContain("VM_Status", json);
 
       var bob = new Person(es) { Name = "Bob" };
       JsonHierarchyImportExport.ApplyOneObjectRecurse(json.Replace("\"Ann\"", "\"Anna\""), bob.AsIObject(), "PersonView", true);
@@ -33,12 +34,24 @@ namespace Eco.ViewModel.Tests
     }
 
     [Fact]
+    public void TabSeparatedRowsBecomeObjects()
+    {
+      var es = NewSpace();
+      var data = new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes("Name\nZoe\nYan\n"));
+      ImportTabSeperated.ImportTabSep(data, "PersonView", false, null, null, es, false);
+      var names = System.Linq.Enumerable.Select(es.GetEcoService<Eco.Services.IExtentService>().AllInstances<Person>(), p => p.Name);
+      Assert.Equal(new[] { "Yan", "Zoe" }, System.Linq.Enumerable.OrderBy(names, n => n));
+    }
+
+    [Fact]
     public void XmlOutAndBackIn()
     {
       var es = NewSpace();
       var ann = new Person(es) { Name = "Ann" };
+      new Car(es) { Plate = "ABC 123" }.Owner = ann;
       Dictionary<string, string> labels;
       XDocument xml = ViewModelXMLUtils.GetDataAsXml(es, ann, null, "PersonView", out labels);
+      Assert.Equal("ABC 123", xml.Root.Element("Cars").Element("Cars").Element("Plate").Value);
       Assert.Equal("Ann", xml.Root.Element("Name").Value);
       xml.Root.Element("Name").Value = "Annika";
       ViewModelXMLUtils.UpdateViewModelFromDataAsXml(es, ann, null, "PersonView", xml);
