@@ -1,11 +1,6 @@
-using AppCompleteGeneric.EcoSpace;
 using Eco.Handles;
 using Eco.ModelLayer;
-using Eco.Modlr.ExtendedModelLayer;
-using Eco.Modlr.ModelEditor.NoUI.Runtime;
 using Eco.Services;
-using Eco.WebServiceProvider;
-using NorviRen.StringUtils;
 using TurnKeyEcoSpaceWithModelFromServer;
 
 namespace StreamingAppGenericAPIAndControllers
