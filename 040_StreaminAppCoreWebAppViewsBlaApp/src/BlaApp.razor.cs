@@ -1,3 +1,4 @@
+using System;
 using NorviRen.SharedInterfaces.WebAssembly;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;

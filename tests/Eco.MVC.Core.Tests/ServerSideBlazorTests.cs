@@ -1,0 +1,52 @@
+using System.Linq;
+using Bunit;
+using Eco.Services;
+using Eco.ViewModel.Runtime;
+using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.DependencyInjection;
+using ObjectSpaceDemo;
+using StreaminAppCoreWebApp.Views.BlaApp;
+using Xunit;
+
+namespace Eco.MVC.Core.Tests
+{
+  /// <summary>Job 7: 040's ViewModelBlaap over a VMClass and 021's GenericBlaappLoc, rendered in bUnit.</summary>
+  [Collection("site")]
+  public class ServerSideBlazorTests : BunitContext
+  {
+    readonly SiteFixture site;
+    public ServerSideBlazorTests(SiteFixture site) { this.site = site; }
+
+    [Fact]
+    public void ViewModelBlaapRendersAnEditorPerColumnInTheViewsCssGrid()
+    {
+      var space = new WebApp.WebAppEcoSpace();
+      space.Active = true;
+      ViewModelDefinitionsInApplication.Init(space);
+      Person ann = space.GetEcoService<IExtentService>().AllInstances<Person>().First(p => p.Name == "Ann");
+      VMClass vmc = ViewModelHelper.CreateFromViewModel("PersonView", space, ann);
+
+      var cut = Render<ViewModelBlaap>(p => p.Add(x => x.VMClass, vmc));
+      Assert.Contains(".PersonView_Name{", cut.Markup); // the view's CSS grid styles
+      Assert.Equal("Ann", cut.Find(".PersonView_Name input").GetAttribute("value"));
+      Assert.Empty(cut.FindAll(".PersonView_Cars")); // a list of a class with code has no editor type here
+
+      cut.Find(".PersonView_Name input").Change("Annika");
+      Assert.Equal("Annika", ann.Name); // written back to the object
+      cut.Find(".PersonView_AddCar button").Click();
+      Assert.Equal(2, ann.Cars.Count);
+    }
+
+    [Fact]
+    public void GenericBlaappLocRedrawsOnlyForABlaappUrl()
+    {
+      var cut = Render<GenericBlaappLoc>();
+      var navigation = Services.GetRequiredService<NavigationManager>();
+      int before = cut.RenderCount;
+      navigation.NavigateTo("other/page");
+      Assert.Equal(before, cut.RenderCount);
+      navigation.NavigateTo("BlaApp/ViewOneThing/9!5");
+      Assert.Equal(before + 1, cut.RenderCount);
+    }
+  }
+}
