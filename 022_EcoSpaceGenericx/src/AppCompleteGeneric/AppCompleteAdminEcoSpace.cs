@@ -11,7 +11,6 @@ using Eco.Ocl.Support;
 using Eco.Handles;
 using Eco.Cache;
 using Eco.Ocl;
-using Eco.Services.Context;
 using Eco.Persistence;
 using AppCompleteGenericCommon;
 using System.Threading;

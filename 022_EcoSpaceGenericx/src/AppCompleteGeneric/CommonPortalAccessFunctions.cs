@@ -3,7 +3,6 @@ using System.Text;
 using System.Security.Cryptography;
 using Eco.Framework;
 using AppCompleteGeneric;
-using Eco.ObjectWrapper;
 using AppCompleteGenericCommon;
 using Eco.Services;
 

@@ -1,22 +1,16 @@
 using System;
 using System.Collections.Generic;
-using Eco.JSonServices.Framework;
-using Eco.ModlrEditor.TalkToRunningModelsRepository;
-using Eco.ObjectWrapper;
 using Eco.ObjectRepresentation;
 using AppCompleteGenericCommon;
 using AppCompleteGeneric;
 using Eco.Handles;
 using Eco.Ocl.Support;
-using Modlr.Interfaces;
 using Eco.Services;
 using Eco.UmlRt;
-using Eco.Services.Context;
 using NorviRen.Net.Http;
 using NorviRen.NorviRenServer;
 using Eco.Framework;
 using EcoSpaceGenericx;
-using Eco.Services.BusinessRules;
 
 
 namespace EcoSpaceGenericx

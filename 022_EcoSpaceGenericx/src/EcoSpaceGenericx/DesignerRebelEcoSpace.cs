@@ -1,6 +1,4 @@
-using Eco.FuncEval;
 using Eco.Handles;
-using Eco.Impl;
 using Eco.ModelLayer;
 using Eco.ObjectRepresentation;
 using Eco.Services;
@@ -9,7 +7,6 @@ using AppCompleteGeneric;
 using ModlrExtendedModelLayer;
 using System;
 using System.ComponentModel.Design;
-using Eco.Delta;
 using Eco.Modlr.ModelEditor.Logic;
 
 namespace EcoSpaceGenericx

@@ -7,15 +7,11 @@ using Eco.Ocl.Impl;
 using Eco.Framework;
 using Eco.ObjectRepresentation;
 using Eco.Services;
-using Eco.Services.Context;
 using AppCompleteGeneric;
 using ModlrExtendedModelLayer;
-using EcoModlrRuntimeCommon.UserCustomized;
-using AppCompleteAdminApp;
 using Eco.Modlr.ModelEditor.Logic;
 using AppCompleteGenericCommon;
 using Eco.Handles;
-using Modlr.Utilities;
 
 namespace EcoSpaceGenericx
 {
