@@ -21,8 +21,6 @@ namespace StreamingApp
                 BlazorScreen screen;
                 if (!_screens.TryGetValue(viewModelRuntimeName, out screen))
                 {
-                    // the layout code adds class names from tagged values that may be empty, as the Razor renderer allows
-                    HtmlTags.CssClassNameValidator.AllowInvalidCssClassNames = true;
                     var renderer = new BlazorControlRenderer();
                     var creator = new CSSGridViewUICreator(renderer, new List<RenderingDevInfo>(), null);
                     ViewModelRTCreator.CreateDataAndUI(null, creator, vmClass.ViewModelClass.ViewModel);

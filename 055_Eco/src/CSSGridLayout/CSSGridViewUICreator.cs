@@ -951,7 +951,7 @@ namespace Eco.CSSGridLayout
 
       mainSectionDiv = mainSectionDiv.AppendHtml(controlcontent.ToString());
       string modalSize = vm.TaggedValues.ValueForTag("ModalSize", "").ToString();
-      if (modalSize != null) {
+      if (!string.IsNullOrEmpty(modalSize)) {
         mainSectionDiv.AddClass(modalSize);
       }
       bool hideSidebar = string.Equals(vm.TaggedValues.ValueForTag("HideSidebar", ""), Boolean.TrueString, StringComparison.InvariantCultureIgnoreCase);
