@@ -40,6 +40,20 @@ namespace Eco.MVC.Core.Tests
     }
 
     [Fact]
+    public void TheEcoSpaceShelvedBySubmitIsTakenByTheRedirectedDisplay()
+    {
+      var browser = site.Browser();
+      string id = site.NewPerson("Cid");
+      var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "ThisViewModelName", "PersonView" }, { "ThisAsExternalId", id }, { "Name", "Cidney" } });
+      var posted = browser.PostAsync("/Home/Submit", form).Result;
+      var cache = (Microsoft.Extensions.Caching.Memory.IMemoryCache)site.Factory.Services.GetService(typeof(Microsoft.Extensions.Caching.Memory.IMemoryCache));
+      Assert.True(cache.TryGetValue("PersonView" + id, out object _));
+      string page = browser.GetStringAsync(posted.Headers.Location).Result;
+      Assert.Contains("value=\"Cidney\"", page);
+      Assert.False(cache.TryGetValue("PersonView" + id, out object _));
+    }
+
+    [Fact]
     public void StylesInModelCssIsCssAndAnUnknownViewIsTheCodesOwnError()
     {
       var browser = site.Browser();

@@ -168,6 +168,7 @@ public class EcoController<ESType> : Controller, IResultFilter where ESType : De
         {
             (value as ShelvedEcoSpace).Dispose();
         });
+        entry.Dispose(); // an entry made with CreateEntry joins the cache when it is disposed
 
         EcoSpaceShelved = true;
 
