@@ -240,16 +240,7 @@ namespace Eco.Ocl.Impl
 							variable.Subscribe(subscribers.ResubscribeSubscriber);
 					}
 				}
-				TBoldOclEvaluatorVisitor visitor = new TBoldOclEvaluatorVisitor(subscribers ?? new SubscriberPair(null, null), m_Support, sideEffectsAllowed);
-				OclNode rootNode = checkedExpression.Root;
-				rootNode.AcceptVisitor(visitor);
-				IElement result = rootNode.Element;
-				// The caller keeps the result: the tree must not reuse it in the next evaluation.
-				if (rootNode.OwnsValue)
-					rootNode.SetReferenceElement(null);
-				if (result == null && rootNode.OclType != null && rootNode.OclType.IsObjectType())
-					result = m_Support.VariableFactory.NullReference;
-				return result;
+				return EvaluateTree(checkedExpression.Root, subscribers, sideEffectsAllowed);
 			}
 			finally
 			{
@@ -258,6 +249,75 @@ namespace Eco.Ocl.Impl
 				foreach (OclVariableBinding binding in checkedExpression.Variables.Values)
 					binding.SetReferenceElement(null);
 				Release(checkedExpression);
+			}
+		}
+
+		/// <summary>
+		/// Evaluates a checked tree whose variables hold their values.
+		/// </summary>
+		protected IElement EvaluateTree(OclNode rootNode, SubscriberPair subscribers, bool sideEffectsAllowed)
+		{
+			TBoldOclEvaluatorVisitor visitor = new TBoldOclEvaluatorVisitor(subscribers ?? new SubscriberPair(null, null), m_Support, sideEffectsAllowed);
+			rootNode.AcceptVisitor(visitor);
+			IElement result = rootNode.Element;
+			// The caller keeps the result: the tree must not reuse it in the next evaluation.
+			if (rootNode.OwnsValue)
+				rootNode.SetReferenceElement(null);
+			if (result == null && rootNode.OclType != null && rootNode.OclType.IsObjectType())
+				result = m_Support.VariableFactory.NullReference;
+			return result;
+		}
+
+		#endregion
+
+		#region trees built or checked by the caller
+
+		/// <summary>
+		/// Type checks the tree of the entry in the environment (the caller's bindings: constants,
+		/// self); the entry gets the checked root. Errors as for expressions.
+		/// </summary>
+		public void SemanticCheck(OclEntry entry, OclEnvironment env)
+		{
+			if (entry == null)
+				throw new ArgumentNullException("entry");
+			entry.OclNode = new OclSemanticChecker(m_Support, InstalledOclOperations).Check(entry.OclNode, env);
+		}
+
+		private OclEntry CheckedEntry(string expression, IClassifier context, OclEnvironment env)
+		{
+			OclEnvironment inner = new OclEnvironment(env);
+			if (context != null)
+			{
+				OclVariableBinding self = new OclVariableBinding();
+				self.VariableName = "self";
+				self.OclType = m_Support.GetOclTypeFor(context);
+				inner.AddBinding(self);
+			}
+			OclEntry entry = new OclEntry(expression, OclParser.Parse(expression, new OclParserCoreBackend(m_Support.TypeSystem)));
+			SemanticCheck(entry, inner);
+			return entry;
+		}
+
+		/// <summary>
+		/// ExpandDerivationsInExpression for an expression whose names are bound in the
+		/// environment; entry is the checked tree of the returned text (null when it does not
+		/// check and not reRaise).
+		/// </summary>
+		public string ExpandDerivationsInExpression(string expression, IClassifier context, bool reRaise, OclEnvironment env, out OclEntry entry)
+		{
+			entry = null;
+			try
+			{
+				OclEntry written = CheckedEntry(expression, context, env);
+				string expanded = new DerivationExpander(this, 0, null).Write(written.OclNode);
+				entry = expanded == expression ? written : CheckedEntry(expanded, context, env);
+				return expanded;
+			}
+			catch (EBoldOCLError)
+			{
+				if (reRaise)
+					throw;
+				return null;
 			}
 		}
 
@@ -343,14 +403,93 @@ namespace Eco.Ocl.Impl
 			}
 		}
 
+		/// <summary>
+		/// The expression with every OCL-derived member replaced by its derivation (in the class
+		/// the member is read from), recursively, so that it only reads stored members (OCL-PS
+		/// can translate it). An expression without derived members comes back as the text of its
+		/// tree. Null (or the error, when reRaise) when it does not check.
+		/// </summary>
 		public string ExpandDerivationsInExpression(string expression, IClassifier context, bool reRaise, IExternalVariableList variableList)
 		{
-			throw new NotSupportedException("Expanding derivations into OCL text is not supported");
+			OclNode root = CheckedRoot(expression, context, reRaise, variableList);
+			return root == null ? null : new DerivationExpander(this, 0, null).Write(root);
 		}
 
+		/// <summary>
+		/// As ExpandDerivationsInExpression; a closing orderBy, orderDescending or orderGeneric is
+		/// cut off and given in orderexpression ("->orderBy(...)"), else orderexpression is "".
+		/// </summary>
 		public string ExpandDerivationsInExpressionExtractOrderBy(string expression, IClassifier context, bool reRaise, IExternalVariableList variableList, out string orderexpression)
 		{
-			throw new NotSupportedException("Expanding derivations into OCL text is not supported");
+			orderexpression = "";
+			OclNode root = CheckedRoot(expression, context, reRaise, variableList);
+			if (root == null)
+				return null;
+			TBoldOclIteration order = root as TBoldOclIteration;
+			if (order != null && IsOrdering(order.IteratorSpecifier))
+			{
+				string whole = new DerivationExpander(this, 0, null).Write(root);
+				string source = new DerivationExpander(this, 0, null).Write(order.Args[0]);
+				if (whole.StartsWith(source + "->", StringComparison.Ordinal))
+				{
+					orderexpression = whole.Substring(source.Length);
+					return source;
+				}
+				return whole;
+			}
+			return new DerivationExpander(this, 0, null).Write(root);
+		}
+
+		private static bool IsOrdering(TBoldOCLIteratorSpecifier specifier)
+		{
+			return specifier == TBoldOCLIteratorSpecifier.OclOrderBy || specifier == TBoldOCLIteratorSpecifier.OclOrderDescending
+				|| specifier == TBoldOCLIteratorSpecifier.OclOrderGeneric;
+		}
+
+		/// <summary>
+		/// Writes a checked tree as text, putting the derivation of each OCL-derived member in its
+		/// place with self standing for the member's source (on a list source, inside a collect).
+		/// </summary>
+		private sealed class DerivationExpander : OclTextWriter
+		{
+			private const int MaxDepth = 16;
+			private readonly OclTypeServiceBase m_Service;
+			private readonly int m_Depth;
+			private readonly string m_SelfText;
+
+			public DerivationExpander(OclTypeServiceBase service, int depth, string selfText)
+			{
+				m_Service = service;
+				m_Depth = depth;
+				m_SelfText = selfText;
+			}
+
+			protected override string Variable(TBoldOclVariableReference reference)
+			{
+				if (m_SelfText != null && string.Equals(reference.VariableName, "self", StringComparison.OrdinalIgnoreCase))
+					return m_SelfText;
+				return base.Variable(reference);
+			}
+
+			protected override string Member(TBoldOclMember member)
+			{
+				IStructuralFeature feature = member.MemberMeta;
+				if (feature == null || !feature.IsDerived || member.Qualifier != null || member.MemberOf == null
+					|| member.MemberOf.OclType == null || m_Depth >= MaxDepth)
+					return base.Member(member);
+				IOclType sourceType = member.MemberOf.OclType;
+				bool onList = sourceType.IsListType();
+				IClass owner = (onList ? sourceType.ElementType : sourceType).UMLType as IClass;
+				string derivation = owner == null ? null : owner.GetDerivationOcl(feature);
+				if (string.IsNullOrEmpty(derivation))
+					return base.Member(member);
+				OclNode derived = m_Service.CheckedRoot(derivation, owner, true, null);
+				string source = SourceText(member.MemberOf);
+				if (!onList)
+					return "(" + new DerivationExpander(m_Service, m_Depth + 1, source).Write(derived) + ")";
+				string loopVariable = "expanded" + m_Depth.ToString(CultureInfo.InvariantCulture);
+				return source + "->collect(" + loopVariable + " | " + new DerivationExpander(m_Service, m_Depth + 1, loopVariable).Write(derived) + ")";
+			}
 		}
 
 		/// <summary>
