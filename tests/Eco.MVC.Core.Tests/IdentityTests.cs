@@ -4,6 +4,10 @@ using System.Net;
 using System.Net.Http;
 using System.Text.RegularExpressions;
 using Eco.Services;
+using Microsoft.AspNetCore.Identity;
+using Microsoft.Extensions.DependencyInjection;
+using NorviRen.ASPNETIdentity;
+using NorviRen.ASPNETIdentity.core;
 using Xunit;
 
 namespace Eco.MVC.Core.Tests
@@ -21,7 +25,7 @@ namespace Eco.MVC.Core.Tests
       var values = new Dictionary<string, string> { { "__RequestVerificationToken", Regex.Match(form, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value } };
       for (int i = 0; i < fields.Length; i += 2)
         values[fields[i]] = fields[i + 1];
-      return browser.PostAsync("/Account/" + action, new FormUrlEncodedContent(values)).Result;
+      return browser.PostAsync("/Account/" + action.Split('?')[0], new FormUrlEncodedContent(values)).Result;
     }
 
     [Fact]
@@ -49,6 +53,29 @@ namespace Eco.MVC.Core.Tests
       var loggedOff = PostForm(other, "LogOff");
       Assert.Equal(HttpStatusCode.Redirect, loggedOff.StatusCode);
       Assert.DoesNotContain(cookies.GetCookies(site.BaseAddress), c => c.Name == ".AspNetCore.Identity.Application");
+    }
+
+    [Fact]
+    public void ResetPasswordWithATokenOfTheUserManagerSetsTheNewPassword()
+    {
+      Assert.Equal(HttpStatusCode.Redirect, PostForm(site.Browser(), "Register", "Email", "erin@example.com", "Password", "Secret#123", "ConfirmPassword", "Secret#123").StatusCode);
+      string token;
+      using (var scope = site.Factory.Services.CreateScope())
+      {
+        var users = (SysUserManager)scope.ServiceProvider.GetRequiredService<UserManager<SysUserAdaptor>>();
+        var space = new WebApp.WebAppEcoSpace();
+        space.Active = true;
+        users.AssignSp(space);
+        ((SysUserAdaptorStore)scope.ServiceProvider.GetRequiredService<IUserStore<SysUserAdaptor>>()).AssignSp(space);
+        token = users.GeneratePasswordResetTokenAsync(users.FindByEmailAsync("erin@example.com").Result).Result;
+        space.Active = false;
+      }
+      var browser = site.Browser();
+      var reset = PostForm(browser, "ResetPassword?code=x", "Email", "erin@example.com", "Password", "Newer#456", "ConfirmPassword", "Newer#456", "Code", token);
+      Assert.Equal("/Account/ResetPasswordConfirmation", reset.Headers.Location.OriginalString);
+      Assert.Equal(HttpStatusCode.Redirect, PostForm(browser, "Login", "Email", "erin@example.com", "Password", "Newer#456").StatusCode);
+      var bad = PostForm(site.Browser(), "ResetPassword?code=x", "Email", "erin@example.com", "Password", "Other#789", "ConfirmPassword", "Other#789", "Code", token + "x");
+      Assert.Equal(HttpStatusCode.OK, bad.StatusCode); // a broken token is refused: the form again
     }
 
     [Fact]

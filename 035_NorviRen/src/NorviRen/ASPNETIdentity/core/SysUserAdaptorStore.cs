@@ -395,6 +395,10 @@ namespace NorviRen.ASPNETIdentity.core
 		{
 			// Stored on the adaptor as given; hashing is the caller's job.
 			user.PasswordHash = passwordHash;
+			// and on the user object, which UpdateAsync then saves (a reset or changed password)
+			IUserNorviRen inModel = SysUserManager.CommonAccount_FindByName(_sp, user.UserName);
+			if (inModel != null)
+				inModel.PasswordHash = passwordHash;
 
 			return Task.FromResult(0);
 		}
