@@ -108,7 +108,6 @@ namespace Eco.ViewModel.Runtime
         public event EventHandler<OnColumnUIApplyStyleArgs> OnColumnUIApplyStyle;
         public event EventHandler<OnColumnUIOverrideArgs> OnColumnUIOverride;
         public event EventHandler<VariableChangedEventArgs> OnVariableChanged;
-        public event EventHandler<OnColumnUIOverrideArgs> OnColumnUIOverride;
         public event EventHandler<OnBringUpViewPreviewEventArgs> OnBringUpViewPreview;
 
         /// <summary>
