@@ -1,5 +1,4 @@
 using Eco.ObjectRepresentation;
-using Eco.Web.Model;
 using WebMatrix.WebData;
 using System;
 using System.Collections.Generic;
@@ -431,7 +430,7 @@ namespace Eco.Web.AspProviders
 					pPasswordFormat = MembershipPasswordFormat.Clear;
 					break;
 				default:
-					throw new ProviderException(Web.Providers.ProvidersStringRes.PasswordFormatNotSupported);
+					throw new System.Configuration.Provider.ProviderException(Web.Providers.ProvidersStringRes.PasswordFormatNotSupported);
 				}
 
 			if (string.IsNullOrEmpty(PasswordHashKeyAsHexString))
@@ -763,12 +762,12 @@ namespace Eco.Web.AspProviders
 			{
 			if (!EnablePasswordRetrieval)
 				{
-				throw new ProviderException(Web.Providers.ProvidersStringRes.PasswordRetrievalNotEnabled);
+				throw new System.Configuration.Provider.ProviderException(Web.Providers.ProvidersStringRes.PasswordRetrievalNotEnabled);
 				}
 
 			if (PasswordFormat == MembershipPasswordFormat.Hashed)
 				{
-				throw new ProviderException(Web.Providers.ProvidersStringRes.CannotRetrieveHashedPasswords);
+				throw new System.Configuration.Provider.ProviderException(Web.Providers.ProvidersStringRes.CannotRetrieveHashedPasswords);
 				}
 
 			ASP_User u = GetUser(username);
@@ -896,7 +895,7 @@ namespace Eco.Web.AspProviders
 			if (answer == null && RequiresQuestionAndAnswer)
 				{
 				UpdateFailureCount(u, FailureType.PasswordAnswer);
-				throw new ProviderException(Web.Providers.ProvidersStringRes.PasswordAnswerRequiredForReset);
+				throw new System.Configuration.Provider.ProviderException(Web.Providers.ProvidersStringRes.PasswordAnswerRequiredForReset);
 				}
 			string newPassword = System.Web.Security.Membership.GeneratePassword(newPasswordLength, MinRequiredNonAlphanumericCharacters);
 			ValidatePasswordEventArgs args = new ValidatePasswordEventArgs(username, newPassword, true);
@@ -1144,7 +1143,7 @@ namespace Eco.Web.AspProviders
 					encodedPassword = Convert.ToBase64String(hash.ComputeHash(System.Text.Encoding.Unicode.GetBytes(password)));
 					break;
 				default:
-					throw new ProviderException(Web.Providers.ProvidersStringRes.PasswordFormatNotSupported);
+					throw new System.Configuration.Provider.ProviderException(Web.Providers.ProvidersStringRes.PasswordFormatNotSupported);
 				}
 
 			return encodedPassword;
@@ -1161,9 +1160,9 @@ namespace Eco.Web.AspProviders
 					password = System.Text.Encoding.Unicode.GetString(DecryptPassword(Convert.FromBase64String(password)));
 					break;
 				case MembershipPasswordFormat.Hashed:
-					throw new ProviderException(Web.Providers.ProvidersStringRes.CannotUnencodeHashedPassword);
+					throw new System.Configuration.Provider.ProviderException(Web.Providers.ProvidersStringRes.CannotUnencodeHashedPassword);
 				default:
-					throw new ProviderException(Web.Providers.ProvidersStringRes.PasswordFormatNotSupported);
+					throw new System.Configuration.Provider.ProviderException(Web.Providers.ProvidersStringRes.PasswordFormatNotSupported);
 				}
 			return password;
 			}

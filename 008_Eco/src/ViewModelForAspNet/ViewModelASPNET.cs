@@ -365,7 +365,7 @@ namespace ViewModelForAspNet
         // external id. A missing object sets the variable to null.
         if (oldvalue is string && ((string)oldvalue).StartsWith("ID&"))
         {
-          var eo = GetObject().EcoSpace.GetEcoService<IExternalIdService>().ObjectForId(((string)oldvalue).Substring(3));
+          var eo = GetObject().GetEcoService<IExternalIdService>().ObjectForId(((string)oldvalue).Substring(3));
           if (eo != null)
             var.Element.AsObject = eo.AsIObject();
           else
@@ -376,7 +376,7 @@ namespace ViewModelForAspNet
           (var.Element as IObjectList).Clear();
           foreach (var id in oldvalue as List<string>)
           {
-            var eo = GetObject().EcoSpace.GetEcoService<IExternalIdService>().ObjectForId(id.Substring(3));
+            var eo = GetObject().GetEcoService<IExternalIdService>().ObjectForId(id.Substring(3));
             if (eo != null)
               (var.Element as IObjectList).Add(eo.AsIObject() as IEcoObject);
           }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Eco.Handles;
-using Eco.MetaModel;
 using Eco.ObjectRepresentation;
 using Eco.Services;
 using Eco.UmlRt;
@@ -738,6 +737,11 @@ namespace ViewModelForAspNet
         #endregion
 
         public void InPlacePopup(ViewModelColumn vcol)
+        {
+        }
+
+        // tree levels inside a grid row are not built here: a nested list is its own GridView
+        public void NeedNewTreeBuildingData(ViewModelClass viewmodelclass)
         {
         }
 

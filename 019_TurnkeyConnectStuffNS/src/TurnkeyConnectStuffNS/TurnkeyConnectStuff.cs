@@ -2,8 +2,6 @@ namespace TurnkeyConnectStuffNS
 {
     using System;
     using System.Linq;
-    using Eco.ModelFile;
-    using Eco.UmlCodeRendering;
     using Eco.Services;
     using System.Net.Http;
     using System.IO;

@@ -1,10 +1,7 @@
 namespace TurnkeyLocalModel
 {
     using Eco.ObjectRepresentation;
-    using Eco.OclHandles;
-    using Eco.SmartHandles;
     using Eco.Handles;
-    using NorviRen.Handles.Events;
 #pragma warning disable 1591, 612, 618
     
     

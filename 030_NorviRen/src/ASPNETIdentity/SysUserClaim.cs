@@ -1,15 +1,11 @@
 using Eco.Handles;
 using Eco.ObjectRepresentation;
 using Eco.ObjectImplementation;
-using Eco.Persistence.Server;
 using Eco.UmlCodeAttributes;
 using Newtonsoft.Json;
-using ObjectRepresentation;
 using System;
 using System.Linq.Expressions;
 using System.CodeDom.Compiler;
-using NorviRen.Server.Signalling;
-using Eco.ModelHandling;
 using System.ComponentModel.DataAnnotations;
 
 namespace ASPNETIdentity

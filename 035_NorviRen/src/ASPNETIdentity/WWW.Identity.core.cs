@@ -3,7 +3,6 @@ namespace ASPNETIdentity
 	using System;
 	using System.CodeDom.Compiler;
 	using System.ComponentModel;
-	using Eco.ObjectCollections;
 	using Eco.ObjectImplementation;
 	using Eco.ObjectRepresentation;
 	using Eco.UmlCodeAttributes;

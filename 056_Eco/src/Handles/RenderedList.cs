@@ -237,6 +237,21 @@ namespace Eco.Handles
 			}
 		}
 
+		/// <summary>
+		/// Design-time rows: minRows rows that stand for no object, so a designer can show the
+		/// columns without data.
+		/// </summary>
+		public void CreateTestData(int minRows)
+		{
+			lock (m_SyncRoot)
+			{
+				m_UpToDate = true;
+				m_Items.Clear();
+				for (int i = 0; i < minRows; i++)
+					m_Items.Add(TupleFor(null, new List<object>()));
+			}
+		}
+
 		private void OnListChanged(ListChangedEventArgs args)
 		{
 			ListChangedEventHandler handler = ListChanged;

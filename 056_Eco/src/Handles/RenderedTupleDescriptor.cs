@@ -25,6 +25,9 @@ namespace Eco.Handles
 
 		/// <summary>Raised after the descriptors have been rebuilt.</summary>
 		public event SignalListChangedHandler DescriptorsChanged;
+		// the events of event-derived columns (008's EcoDataSource hands its handlers on to them)
+		public event DeriveEventHandler DeriveValue;
+		public event ReverseDeriveEventHandler ReverseDeriveValue;
 
 		public IStaticContext StaticContext
 		{

@@ -3,7 +3,6 @@ using System.Web;
 using System.Web.UI;
 using Eco.Handles;
 using Eco.ObjectRepresentation;
-using Eco.Persistence.Web;
 using Eco.Web;
 using Eco.Services;
 using Eco.UmlRt;
@@ -169,7 +168,7 @@ namespace Eco.Web
                     // If the handle's element is not an IObject, this is null and the next line
                     // throws. That exception is caught below and shown as a failed call.
                     IObject obj = m_Handle.Element as IObject;
-                    obj.ObjectInstance.Invoke(m_Method, xv, false);
+                    obj.ObjectInstance.Invoke(m_Method, xv);
                     // Saves the changes only after a successful invoke. A failing invoke skips the
                     // save and the redirect.
                     m_AutoForm.UpdateDatabase();
@@ -209,7 +208,7 @@ namespace Eco.Web
             {
                 try
                 {
-                    IActionLanguageService als = m_Handle.GetEcoService(typeof(IActionLanguageService)) as IActionLanguageService;
+                    IActionLanguageService als = ((IEcoServiceProvider)m_Handle).GetEcoService(typeof(IActionLanguageService)) as IActionLanguageService;
                     als.Execute(m_Handle.Element, m_Action, m_Variables);
                 }
                 catch

@@ -106,6 +106,7 @@ namespace Eco.ViewModel.Runtime
         public event EventHandler<OnPeriodicActionPotentialExecuteArgs> OnPeriodicActionPotentialExecute;
         public event EventHandler<ViewModelClassCreatedArgs> OnViewModelClassCreated;
         public event EventHandler<OnColumnUIApplyStyleArgs> OnColumnUIApplyStyle;
+        public event EventHandler<OnColumnUIOverrideArgs> OnColumnUIOverride;
         public event EventHandler<VariableChangedEventArgs> OnVariableChanged;
 
         /// <summary>The root handle: its element is the root object.</summary>
@@ -220,6 +221,22 @@ namespace Eco.ViewModel.Runtime
             }
             return res;
         }
+
+        /// <summary>
+        /// The view's variables as one OclVariables component (OclVariableFromName for each); built
+        /// once, or anew when recreate is set.
+        /// </summary>
+        public Eco.Handles.OclVariables OclVariables(bool recreate)
+        {
+            if (_oclVariablesComponent == null || recreate)
+            {
+                _oclVariablesComponent = new Eco.Handles.OclVariables();
+                foreach (IExternalVariable v in _variables)
+                    _oclVariablesComponent.OclVariableCollection.Add(OclVariableFromName(v.Name));
+            }
+            return _oclVariablesComponent;
+        }
+        private Eco.Handles.OclVariables _oclVariablesComponent;
 
         internal void ViewModelClassCreated(ViewModelClass vmc)
         {

@@ -9,18 +9,14 @@ namespace Eco.Web.UI.WebControls
 	using System.Web.Configuration;
 	using Eco.UmlRt;
 	using Eco.Web.UI;
-	using Eco.Web.Converter;
 	using Eco.ObjectRepresentation;
-	using Eco.Converter;
 	using Eco.Services;
 	using Eco.Handles;
-	using Eco.Handles.PredefinedClasses;
 	using System.Security.Permissions;
 	using Eco.Persistence;
 	using System.ComponentModel;
 	using System.ComponentModel.Design;
 	using Eco.Globalization;
-	using Eco.ObjectRepresentation.PredefinedClasses;
 	using System.Drawing.Design;
 
 	/// <summary>
@@ -279,7 +275,7 @@ namespace Eco.Web.UI.WebControls
 		[
 		LocalizableCategory(typeof(WebStringRes), WebStringRes.sCategoryPresentation),
 		LocalizableDescription(typeof(WebStringRes), "sPropertyMemberVisibility"),
-		DefaultValue(MemberVisibility.WithOclType)
+		DefaultValue(MemberVisibility.PublicOnly)
 		]
 		public MemberVisibility MemberVisibility
 		{
@@ -551,10 +547,10 @@ namespace Eco.Web.UI.WebControls
 
 		private static bool ShowMember(UmlRt.VisibilityKind visibility, MemberVisibility memberVisibility)
 		{
-			if (visibility == UmlRt.VisibilityKind.Private && memberVisibility != MemberVisibility.All)
+			if (visibility == UmlRt.VisibilityKind.Private && memberVisibility != MemberVisibility.AllMembers)
 				return false;
 			
-			if (visibility == UmlRt.VisibilityKind.Protected && memberVisibility != MemberVisibility.Protected && memberVisibility != MemberVisibility.All)
+			if (visibility == UmlRt.VisibilityKind.Protected && memberVisibility != MemberVisibility.ProtectedOrHigher && memberVisibility != MemberVisibility.AllMembers)
 				return false;
 			return true;
 		}

@@ -7,12 +7,9 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Eco.Services;
 using Eco.UmlRt;
-using Eco.Support.Deriver.Ecoist;
 using System.Web.UI.WebControls;
 using System.ComponentModel.Design;
-using Ecoist = Eco.Support.Deriver.Ecoist;
 
-using Eco.Services.Migration;
 using Eco.ObjectRepresentation;
 using Eco.Handles;
 
@@ -49,7 +46,7 @@ namespace Eco.Web.UI.WebControls
     InsertMode m_InsertMode = Web.UI.WebControls.InsertMode.AddNew;
     NullRowMode m_NullRowMode = NullRowMode.AddColItself;
     Boolean m_SupportSorting = true;
-    FilterMode m_FilterMode = FilterMode.WithOr;
+    FilterMode m_FilterMode = FilterMode.None;
 
     IModifiableVariableList m_OclVariables = null;
     Boolean m_oclVariablesCurrent = false;
@@ -894,7 +891,7 @@ namespace Eco.Web.UI.WebControls
           }
         }
 
-        ((Eco.Support.Deriver.AbstractDeriver)data).EnsureCurrent();
+        ((RenderedList)data).MakeListsCurrent();
         // Set once the data is built, so an exception thrown from a Selected handler is rethrown
         // without raising Selected a second time with the error.
         exceptionHandled = true;

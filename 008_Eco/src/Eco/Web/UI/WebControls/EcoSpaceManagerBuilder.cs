@@ -1,3 +1,4 @@
+using System.Web;
 using System.Web.UI;
 using Eco.Handles;
 using System.Security.Permissions;
