@@ -85,6 +85,8 @@ namespace FlexPanelLayout
       set { SetAlignContent(this, value.ToString()); }
     }
 
+    /// <summary>The share (0-100) of the room offered along Direction that the panel asks for at least.</summary>
+    public int SizePercent { get; set; }
     public FlexJustifyContent JustifyContent
     {
       get { return ParseOr(GetJustifyContent(this), FlexJustifyContent.Start); }
@@ -194,7 +196,7 @@ namespace FlexPanelLayout
         crossSum = Math.Max(crossSum, Cross(c.DesiredSize));
       }
       if (!double.IsInfinity(Main(availableSize)))
-        mainMax = Math.Min(mainMax, Main(availableSize));
+        mainMax = Math.Min(Math.Max(mainMax, Main(availableSize) * SizePercent / 100), Main(availableSize));
       return IsRow ? new Size(mainMax, crossSum) : new Size(crossSum, mainMax);
     }
 

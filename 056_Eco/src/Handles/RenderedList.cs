@@ -34,6 +34,20 @@ namespace Eco.Handles
 
 		public event ListChangedEventHandler ListChanged;
 
+		/// <summary>Rows for which this is false are left out of the list (a filter set on the handle).</summary>
+		public Predicate<object> Filter
+		{
+			get { return m_Filter; }
+			set
+			{
+				m_Filter = value;
+				lock (m_SyncRoot)
+					m_UpToDate = false;
+				OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
+			}
+		}
+		private Predicate<object> m_Filter;
+
 		public ITupleListRenderingContext Context
 		{
 			get { return m_Context; }
@@ -114,7 +128,13 @@ namespace Eco.Handles
 					if (nullFirst)
 						m_Items.Add(TupleFor(null, old));
 					foreach (IElement e in elements)
-						m_Items.Add(TupleFor(e, old));
+					{
+						object tuple = TupleFor(e, old);
+						if (m_Filter == null || m_Filter(tuple))
+							m_Items.Add(tuple);
+						else
+							old.Add(tuple);
+					}
 					if (nullLast)
 						m_Items.Add(TupleFor(null, old));
 				}

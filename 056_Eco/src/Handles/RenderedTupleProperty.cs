@@ -128,6 +128,7 @@ namespace Eco.Handles
 				m_ValuePublisher.Send(this, EventArgs.Empty);
 			m_Tuple.SignalPropertyChanged(m_Descriptor.Name);
 			m_Tuple.Owner.PartOutOfDate();
+			m_Descriptor.ItemInColumnUpdated(m_Tuple, this);
 		}
 
 		private sealed class CellDeriver : AbstractDeriver

@@ -12,6 +12,15 @@ namespace Eco.Handles
 	/// </summary>
 	public sealed class RenderedTuplePropertyDescriptor : PropertyDescriptor
 	{
+		/// <summary>A cell of this column is out of date: its value is derived anew when next read.</summary>
+		public event EventHandler<ItemInColumnUpdatedEventArgs> OnItemInColumnUpdated;
+
+		internal void ItemInColumnUpdated(RenderedTuple row, RenderedTupleProperty cell)
+		{
+			if (OnItemInColumnUpdated != null)
+				OnItemInColumnUpdated(this, new ItemInColumnUpdatedEventArgs { Row = row, Cell = cell });
+		}
+
 		private readonly string m_Expression;
 		private readonly IStaticContext m_StaticContext;
 		private readonly IClassifier m_StaticType;

@@ -172,6 +172,17 @@ namespace Eco.Handles
 		/// <summary>
 		/// Walks the root chain upward. It ends because the RootHandle setter refuses cycles.
 		/// </summary>
+		/// <summary>
+		/// Sets the named column of a row of this handle's list (a RenderedTuple) to the value; a
+		/// read-only column throws only when raiseIfReadOnly is set.
+		/// </summary>
+		public void SetRenderedElementProperty(object renderedTuple, string columnName, object value, bool raiseIfReadOnly) {
+			RenderedTupleProperty cell = ((RenderedTuple)renderedTuple).GetProperty(columnName);
+			if (cell.Descriptor.IsReadOnly && !raiseIfReadOnly)
+				return;
+			cell.SetValue(value);
+		}
+
 		public bool IsRootLinkedTo(IElementHandle handle) {
 			if(handle == RootHandle)
 				return true;

@@ -238,8 +238,8 @@ namespace Eco.Handles
                     if (svc != null)
                         too = svc.EvaluateAndSubscribe(b, EffectiveVariables(), OptionalCurrencyExpression,
                                                        valueChangeSubscriber, resubscribeSubscriber);
-                    if (too != null)
-                        too = too.Element;
+                    if (too is IElementProvider)
+                        too = (too as IElementProvider).Element;
 
                     if (CollectionView != null)
                     {

@@ -256,7 +256,7 @@ namespace Eco.Xaml
                 dtgcBlobImage.CellTemplate = dtBlobImage;
 
             }
-            else if (BlobType.GetValue(vc.TaggedValues) == BlobTypeEnum.Xaml || ((vc.ModelInfo != null) && BlobType.GetValue(vc.ModelInfo.TaggedValues) == BlobTypeEnum.Xaml))
+            else if (BlobType.GetValue(vc.TaggedValues) == BlobTypeEnum.XamlSymbol || ((vc.ModelInfo != null) && BlobType.GetValue(vc.ModelInfo.TaggedValues) == BlobTypeEnum.XamlSymbol))
             {
 
                 var width = vc.TaggedValues.GetItemByTag("Eco.ImageWidth");

@@ -9,6 +9,7 @@ namespace Eco.Handles
 		None,
 		Column,
 		Ocl,
-		PredicateCallback
+		PredicateCallback,
+		ForSourceUpdateList
 	}
 }

@@ -18,8 +18,19 @@ namespace Eco.Ocl.Impl
 	/// A cached tree is taken out of the cache while it is evaluated, so nested and parallel
 	/// evaluations of the same expression each get their own tree.
 	/// </summary>
-	public abstract class OclTypeServiceBase : ITypeService
+	public abstract class OclTypeServiceBase : ITypeService, IOclTypeFactory
 	{
+		/// <summary>Type operations take their type as a value of any type.</summary>
+		public IOclType TypeType
+		{
+			get { return m_Support.ObjectType; }
+		}
+
+		public IOclType TypeForClassifier(IClassifier classifier)
+		{
+			return m_Support.GetOclTypeFor(classifier);
+		}
+
 		private readonly OclSupport m_Support;
 		private readonly List<IOclOperation> m_Operations = new List<IOclOperation>();
 		private readonly Dictionary<string, Stack<CheckedExpression>> m_Cache = new Dictionary<string, Stack<CheckedExpression>>();

@@ -105,7 +105,7 @@ namespace Eco.ViewModel.Runtime
 	}
 	public enum ViewModelUIComponentType
 	{
-		simple, combo, grid, action, gridCol
+		simple, combo, grid, action, gridCol, Content, DataGrid, VMGrid
 	}
 	public interface IUIComponent
 	{

@@ -44,6 +44,9 @@ namespace Eco.ViewModel.Runtime
 		public bool HideOverflow { get; internal set; }
 		public bool FloatInParent { get; internal set; }
 		public bool IgnoreContent { get; internal set; }
+		public bool HideInDesign { get; internal set; }
+		/// <summary>The design style (a style in model) the designer shows the container with.</summary>
+		public string StyleDesign { get; internal set; }
 		public List<PlacingContainerRuntime> ChildContainers { get; private set; }
 		public List<ViewModelColumn> Columns { get; private set; }
 

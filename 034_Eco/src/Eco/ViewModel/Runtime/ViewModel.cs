@@ -24,6 +24,10 @@ namespace Eco.ViewModel.Runtime
             public string ResultingData;
         }
 
+        public class OnSignalUpdateContextMenuInExternalWECPOFUIComponentEventArgs : EventArgs
+        {
+        }
+
         /// <summary>
         /// A column whose action runs every ActionPeriodicityMillisec.
         /// </summary>
@@ -31,7 +35,7 @@ namespace Eco.ViewModel.Runtime
         {
             public ViewModelColumn Column;
             public IDispatcherTimerImplementor Timer;
-            public static bool Environment_HasDispatcher { get; set; }
+            public static bool Environment_HasDispatcher { get; set; } = true;
         }
 
         public const string StatusClassName = "VM_Status";
@@ -60,13 +64,24 @@ namespace Eco.ViewModel.Runtime
             ViewModelVariables = new List<ViewModelVariable>();
             OptOutConstraints = new List<string>();
             PeriodicActionTimerList = new List<PeriodActionTimerTuple>();
+            SplitterPosColumns = new List<int>();
+            SplitterPosRows = new List<int>();
             _variables = _sp.GetEcoService<IVariableFactoryService>().CreateVariableList();
             _modernQueryPlanvCurrentSubs.Receive += (s, e) => { };
         }
 
         public string Name { get; private set; }
         public string Identity { get; internal set; }
-        public EcoSpace EcoSpace { get { return _es; } }
+        public EcoSpace EcoSpace
+        {
+            get { return _es; }
+            set
+            {
+                _es = value;
+                if (_rootHandle != null)
+                    _rootHandle.EcoSpace = value;
+            }
+        }
         public IEcoServiceProvider EcoServiceProvider { get { return _sp; } }
         public Dictionary<string, ViewModelClass> AllViewModelClasses { get; private set; }
         public Dictionary<string, object> SpawnedDataComponents { get; private set; }
@@ -74,6 +89,12 @@ namespace Eco.ViewModel.Runtime
         public List<ViewModelVariable> ViewModelVariables { get; private set; }
         public List<string> OptOutConstraints { get; private set; }
         public List<PeriodActionTimerTuple> PeriodicActionTimerList { get; private set; }
+        /// <summary>The grid columns and rows the designer put a splitter after.</summary>
+        public List<int> SplitterPosColumns { get; private set; }
+        public List<int> SplitterPosRows { get; private set; }
+        public bool AllowDefaultTypeSafeDragDrop { get; internal set; }
+        /// <summary>Set by the UI implementor: the object the root class's controls bind to.</summary>
+        public Func<object> FunctionToFindBindingSource { get; set; }
         public ViewModelClass RootViewModelClass { get; internal set; }
         public ViewModelClass StatusViewModelClass { get; internal set; }
         public ViewModelClass ValidationsViewModelClass { get; internal set; }
@@ -109,6 +130,77 @@ namespace Eco.ViewModel.Runtime
         public event EventHandler<OnColumnUIOverrideArgs> OnColumnUIOverride;
         public event EventHandler<VariableChangedEventArgs> OnVariableChanged;
         public event EventHandler<OnBringUpViewPreviewEventArgs> OnBringUpViewPreview;
+        public event EventHandler<OnSignalUpdateContextMenuInExternalWECPOFUIComponentEventArgs> OnSignalUpdateContextMenuInExternalWECPOFUIComponent;
+        public event EventHandler<OnViewModelActionPopulateEventArgs> OnViewModelActionPopulate;
+        /// <summary>Raised when what the validations read has changed (a variable), so the UI checks them again.</summary>
+        public event EventHandler<EventArgs> OnValidationsOutOfDate;
+
+        /// <summary>
+        /// Lets the OnViewModelActionPopulate listeners fill the (UI-specific) menu for the class;
+        /// says whether the auto-form action is wanted and whether the old items go.
+        /// </summary>
+        public void PopulateActions(object menuToFill, ViewModelClass actionContext, out bool hasSomeMenuItems, out bool hasStaticItem)
+        {
+            var args = new OnViewModelActionPopulateEventArgs { UntypedMenuToFill = menuToFill, ViewModelClassToPerformActionOn = actionContext };
+            if (OnViewModelActionPopulate != null)
+                OnViewModelActionPopulate(this, args);
+            hasSomeMenuItems = args.AddAutoFormAction;
+            hasStaticItem = args.ClearOldItems;
+        }
+
+        /// <summary>Asks the OnColumnUIApplyStyle listeners to style the column's UI component.</summary>
+        public void HandleApplyStyle(ViewModelColumn column, ViewModelUIComponentType type)
+        {
+            StyleWasChanged(column, type);
+        }
+
+        /// <summary>Fetches what the view shows of its root in one go (its query plan).</summary>
+        public void EnsureSpanFetch()
+        {
+            ExecuteQueryPlan();
+        }
+
+        /// <summary>
+        /// A timer for each action column with an ActionPeriodicityMillisec; each tick offers the
+        /// action to OnPeriodicActionPotentialExecute. Without a dispatcher (a web server) the
+        /// columns are listed with no timer, for the host to check.
+        /// </summary>
+        public void InitPeriodicActions()
+        {
+            ShutdownPeriodicActions();
+            foreach (ViewModelColumn col in ViewModelColumns.Where(c => c.IsAction && c.ActionPeriodicityMillisec > 0).ToList())
+            {
+                var tuple = new PeriodActionTimerTuple { Column = col };
+                if (PeriodActionTimerTuple.Environment_HasDispatcher)
+                {
+                    tuple.Timer = ViewModelDefinitionsInApplication.CreateIDispatcherTimerImplementor();
+                    tuple.Timer.Interval = TimeSpan.FromMilliseconds(col.ActionPeriodicityMillisec);
+                    tuple.Timer.Tick += (s, e) => PeriodicActionPotentialExecute(col);
+                    tuple.Timer.Start();
+                }
+                PeriodicActionTimerList.Add(tuple);
+            }
+        }
+
+        /// <summary>
+        /// Calls the action with the column's read-only and visible state (the view's effective
+        /// expressions, on the root), now and again each time they change.
+        /// </summary>
+        public void UpdateReadOnlyAndVisibleChangeAction(ViewModelColumn column, object target, Action<ViewModelColumn, object, bool, bool> action)
+        {
+            var subscriber = new EventSubscriber();
+            subscriber.Receive += (s, e) =>
+            {
+                subscriber.CancelAllSubscriptions();
+                if (!_isCleanedForFree)
+                    UpdateReadOnlyAndVisibleChangeAction(column, target, action);
+            };
+            IOclService ocl = EcoServiceHelper.GetOclService(_sp);
+            IClassifier rootType = RootViewModelClass == null ? null : RootViewModelClass.IClass;
+            IElement ro = ocl.EvaluateAndSubscribe(GetElement(), rootType, _variables, GetEffectiveReadOnlyExpression(column), subscriber.AsISubscriber, null);
+            IElement visible = ocl.EvaluateAndSubscribe(GetElement(), rootType, _variables, GetEffectiveVisibleExpression(column), subscriber.AsISubscriber, null);
+            action(column, target, ro != null && true.Equals(ro.AsObject), visible == null || !false.Equals(visible.AsObject));
+        }
 
         /// <summary>
         /// Asks the OnColumnUIOverride listeners about the column's UI; true when the default UI is
@@ -226,6 +318,8 @@ namespace Eco.ViewModel.Runtime
                 return;
             if (OnVariableChanged != null)
                 OnVariableChanged(this, new VariableChangedEventArgs { VariableName = name });
+            if (OnValidationsOutOfDate != null)
+                OnValidationsOutOfDate(this, EventArgs.Empty);
         }
 
         /// <summary>

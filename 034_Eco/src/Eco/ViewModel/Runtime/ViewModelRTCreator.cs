@@ -201,6 +201,9 @@ namespace Eco.ViewModel.Runtime
 			string ro = Attr(Span, "ExpressionForReadOnly");
 			if (ro != "")
 				vm.ExternalExpressionForReadOnly = ro;
+			vm.AllowDefaultTypeSafeDragDrop = BoolAttr(Span, "AllowDefaultTypeSafeDragDrop");
+			vm.SplitterPosColumns.AddRange(Span.Elements("ColumnSplitterPosition").Elements("SplitterPosition").Select(x => IntAttr(x, "Pos", -1)));
+			vm.SplitterPosRows.AddRange(Span.Elements("RowSplitterPosition").Elements("SplitterPosition").Select(x => IntAttr(x, "Pos", -1)));
 
 			// the classes: the span itself and each nesting
 			ViewModelClass root = new ViewModelClass(vm);
@@ -209,6 +212,7 @@ namespace Eco.ViewModel.Runtime
 			root.IClass = ts.GetClassifierByName(GetViewModelTypeName());
 			root.ColumnsElem = Span.Element("OwnedColumns");
 			root.ExpressionActAsForActions = Attr(Span, "ExpressionActAsForActions");
+			root.PlacingContainer = ReadPlacingContainer(root, Span);
 			vm.RootViewModelClass = root;
 			vm.AllViewModelClasses[root.RuntimeName] = root;
 			var classesById = new Dictionary<string, ViewModelClass>();
@@ -221,6 +225,7 @@ namespace Eco.ViewModel.Runtime
 				vmc.TaggedValues = ReadTaggedValues(n);
 				vmc.ColumnsElem = n.Element("OwnedColumns");
 				vmc.ExpressionActAsForActions = Attr(n, "ExpressionActAsForActions");
+				vmc.PlacingContainer = ReadPlacingContainer(vmc, n);
 				classesById[vmc.Identity] = vmc;
 				classesByName[vmc.ModelName] = vmc;
 				vm.AllViewModelClasses[vmc.RuntimeName] = vmc;
@@ -250,9 +255,17 @@ namespace Eco.ViewModel.Runtime
 					XElement pl = c.Elements("ColumnForPickList").Elements("Column").FirstOrDefault();
 					if (pl != null)
 						pickListRefs.Add(Tuple.Create(col, Attr(pl, "Name")));
+					col.PlacingContainerId = Attr(c.Elements("PlacingContainer").Elements("PlacingContainer").FirstOrDefault(), "idref", null);
+					col.PlacingContainer = col.PlacingContainerId == null ? null : vmc.ResolvePlacingContainerId(col.PlacingContainerId);
+					if (col.PlacingContainer != null)
+						col.PlacingContainer.Columns.Add(col);
 					vmc.Columns.Add(col);
 				}
 			}
+			// a nesting shown as a list view (tagged ListView on its column) builds its rows from its placing container
+			foreach (ViewModelClass vmc in vm.AllViewModelClasses.Values)
+				if (vmc.PlacingContainer != null && vmc.RootColumn != null && vmc.RootColumn.TaggedValues != null && vmc.RootColumn.TaggedValues.GetItemByTag("ListView") != null)
+					vmc.PlacingContainer.IsListViewBuilderLevel = string.Equals(vmc.RootColumn.TaggedValues.GetItemByTag("ListView").Value, "true", StringComparison.OrdinalIgnoreCase);
 			foreach (var r in pickListRefs)
 			{
 				ViewModelColumn pick = r.Item1.OwningDisplayClass.Columns.FirstOrDefault(x => x.Name == r.Item2);
@@ -299,7 +312,10 @@ namespace Eco.ViewModel.Runtime
 				{
 					ViewModelColumn col = vm.ViewModelColumns.FirstOrDefault(x => x.Identity == Attr(vc, "idref", "\0") || x.Name == Attr(vc, "Name"));
 					if (col != null)
+					{
 						col.HookUpThisValidation(validation);
+						validation.ColumnsThatUseThisValidation[col.RuntimeName] = col;
+					}
 				}
 			}
 
@@ -323,16 +339,7 @@ namespace Eco.ViewModel.Runtime
 				foreach (ViewModelClass vmc in vm.AllViewModelClasses.Values)
 					dataCreator.CreateHandle(vm, vmc.RuntimeName);
 				foreach (ViewModelClass vmc in vm.AllViewModelClasses.Values.Where(x => !x.IsAdmin))
-				{
-					foreach (ViewModelColumn col in vmc.Columns)
-					{
-						// a column that shows a nesting becomes an association in ConnectMasterDetail
-						if (col.IsAction)
-							dataCreator.AddViewModelAction(vmc, col);
-						else if (col.DetailAssociation == null)
-							dataCreator.AddViewModelColumn(vmc, col);
-					}
-				}
+					IterateColumnsFromLevel(dataCreator, vmc);
 				foreach (ViewModelClass vmc in vm.AllViewModelClasses.Values)
 					if (vmc.RootColumn != null)
 						dataCreator.ConnectMasterDetail(vmc.RootColumn.OwningDisplayClass, vmc);
@@ -345,6 +352,65 @@ namespace Eco.ViewModel.Runtime
 				uiCreator.FinalizeUI(vm);
 			}
 			return vm;
+		}
+
+		/// <summary>The data of one class's columns, handed to the data creator (a handle made later for the class gets them too).</summary>
+		public static void IterateColumnsFromLevel(IViewDataCreator dataCreator, ViewModelClass vmc)
+		{
+			foreach (ViewModelColumn col in vmc.Columns)
+			{
+				// a column that shows a nesting becomes an association in ConnectMasterDetail
+				if (col.IsAction)
+					dataCreator.AddViewModelAction(vmc, col);
+				else if (col.DetailAssociation == null)
+					dataCreator.AddViewModelColumn(vmc, col);
+			}
+		}
+
+		/// <summary>
+		/// The flex layout of a class: the PlacingContainer the Span or Nesting holds, with its child
+		/// containers; the attributes are the designer's PlacingContainer settings.
+		/// </summary>
+		private static PlacingContainerRuntime ReadPlacingContainer(ViewModelClass vmc, XElement owner)
+		{
+			XElement e = owner.Elements("PlacingContainer").Elements("PlacingContainer").FirstOrDefault();
+			return e == null ? null : ReadOnePlacingContainer(vmc, e);
+		}
+
+		private static PlacingContainerRuntime ReadOnePlacingContainer(ViewModelClass vmc, XElement e)
+		{
+			PlacingContainerRuntime pc = new PlacingContainerRuntime();
+			pc.Id = Attr(e, "id", Guid.NewGuid().ToString());
+			pc.TaggedValues = ReadTaggedValues(e);
+			pc.Type = Attr(e, "Type", "Column");
+			pc.IsRow = pc.Type == "Row";
+			pc.Reverse = BoolAttr(e, "Reverse");
+			pc.Wrap = BoolAttr(e, "Wrap");
+			pc.Grow = IntAttr(e, "Grow");
+			pc.MinSize = IntAttr(e, "MinSize");
+			pc.MaxSize = IntAttr(e, "MaxSize");
+			pc.SizePercent = IntAttr(e, "SizePercent");
+			pc.MarginTop = IntAttr(e, "MarginTop");
+			pc.MarginRight = IntAttr(e, "MarginRight");
+			pc.MarginBottom = IntAttr(e, "MarginBottom");
+			pc.MarginLeft = IntAttr(e, "MarginLeft");
+			pc.AlignItem = Attr(e, "AlignItem");
+			pc.AlignContent = Attr(e, "AlignContent");
+			pc.JustifyContent = Attr(e, "JustifyContent");
+			pc.SelfAlign = Attr(e, "SelfAlign");
+			pc.CanScroll = BoolAttr(e, "CanScroll");
+			pc.HideOverflow = BoolAttr(e, "HideOverflow");
+			pc.FloatInParent = BoolAttr(e, "FloatInParent");
+			pc.IgnoreContent = BoolAttr(e, "IgnoreContent");
+			pc.HideInDesign = BoolAttr(e, "HideInDesign");
+			pc.StyleDesign = Attr(e, "StyleDesign");
+			pc.StyleExpression = Attr(e, "StyleExpression");
+			pc.VisibleExpression = Attr(e, "VisibleExpression");
+			pc.ViewUniqueName = "pc" + pc.Id.Replace("-", "");
+			vmc.MaintainPlacingContainerDict(pc);
+			foreach (XElement c in e.Elements("ChildContainers").Elements("PlacingContainer"))
+				pc.ChildContainers.Add(ReadOnePlacingContainer(vmc, c));
+			return pc;
 		}
 
 		private static void IterateColumnsUI(IViewUICreator uiCreator, ViewModelClass vmc)

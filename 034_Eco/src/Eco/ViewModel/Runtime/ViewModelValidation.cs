@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Eco.ObjectRepresentation;
 using Eco.Services;
 
@@ -22,6 +23,8 @@ namespace Eco.ViewModel.Runtime
 		public string Name { get; private set; }
 		public string Expression { get; private set; }
 		public string Message { get; private set; }
+		/// <summary>The columns the rule validates, by runtime name.</summary>
+		public Dictionary<string, ViewModelColumn> ColumnsThatUseThisValidation { get; } = new Dictionary<string, ViewModelColumn>();
 
 		/// <summary>
 		/// True when the rule is broken: its expression, evaluated on the view model's root with

@@ -866,7 +866,7 @@ namespace Eco.ViewModel.WPF
                         TextBlock tb = new TextBlock();
                         tb.TextWrapping = TextWrapping.Wrap;
                         tb.Text = "ContentOverrideType must be of form 'assembly;type' ; problem for " + e.ViewModelColumn.RuntimeName + " in viewmodel " + e.ViewModel.RootViewModelClass.RuntimeName + "\r\n" + exc.Message + "\r\n" + exc.StackTrace;
-                        ((e.ViewModelColumn.SpawnedArtifacts["control"] as Grid).Children.Add(tb));
+                        (e.ViewModelColumn.SpawnedArtifacts["control"] as Grid).Children.Add(tb);
                     }
                 }
             }
