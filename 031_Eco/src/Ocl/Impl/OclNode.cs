@@ -41,6 +41,12 @@ namespace Eco.Ocl.Impl
 		/// </summary>
 		public int Position { get; set; }
 
+		/// <summary>The model name the node refers to as written (a member's name); empty for other nodes.</summary>
+		public virtual string ModelName
+		{
+			get { return string.Empty; }
+		}
+
 		/// <summary>
 		/// True when a change of the value changes what the expression reaches (for example an
 		/// object link that is navigated further), so it is subscribed with the resubscribe

@@ -10,6 +10,12 @@ namespace Eco.Ocl.Impl
 	/// </summary>
 	public class OclTypeImpl : IOclType
 	{
+		/// <summary>The type of parameters that take a value of any type (OclAnyType).</summary>
+		public static IOclType AnyType()
+		{
+			return OclAnyType.Instance;
+		}
+
 		private readonly IClassifier m_Classifier;
 		private IOclType m_ElementType;
 

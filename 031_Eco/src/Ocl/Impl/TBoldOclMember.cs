@@ -21,6 +21,11 @@ namespace Eco.Ocl.Impl
 
 		public string MemberName { get; set; }
 
+		public override string ModelName
+		{
+			get { return MemberName; }
+		}
+
 		public IStructuralFeature MemberMeta { get; set; }
 
 		public IOclType MemberType { get; set; }

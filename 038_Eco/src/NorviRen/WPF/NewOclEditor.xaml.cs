@@ -407,11 +407,11 @@ namespace NorviRen.WPF
          _binariesOutOfDate = binariesOutOfDate;
          _oldExpression = oldExpression;
          if (typeService is IOclTypeService)
-            OclEditorKind = OclEditorKind.Ocl;
+            OclEditorKind = OclEditorKind.ocl;
          else if (typeService is IActionLanguageTypeService)
-            OclEditorKind = OclEditorKind.ActionLanguage;
+            OclEditorKind = OclEditorKind.action;
          else
-            OclEditorKind = OclEditorKind.PSOcl;
+            OclEditorKind = OclEditorKind.ps;
          PlainTextToRTB(oclRTB, Eco.Support.EcoSupport.FixLocalizedLineFeeds(PlainTextFromRTB(oclRTB)));
          if (_theTreeRoot == null)
          {
@@ -448,7 +448,7 @@ namespace NorviRen.WPF
          _variablenamesforquicklookup = new HashSet<string>();
          if(m_Variables!=null)
          {
-            foreach (var item in m_Variables)
+            foreach (IExternalVariable item in m_Variables)
             {
               _variablenamesforquicklookup.Add(item.Name); 
             }
@@ -1331,7 +1331,7 @@ namespace NorviRen.WPF
                         doit = false;
                         var isTypeOperation = (sym.FormalParameters[0].Name() == "<Type>");
 
-                        if (exprTypeOrNameTypeWhenNull is IEcoPrimitiveType && typeSelected)
+                        if (exprTypeOrNameTypeWhenNull is IPrimitiveType && typeSelected)
                         {
                            if (sym.FormalParameters[0] is OclTypeImpl &&
                               (sym.FormalParameters[0] as OclTypeImpl).HasUmlType()) // exprs like item:=.a
@@ -1531,7 +1531,7 @@ namespace NorviRen.WPF
          if (!skipthis)
             if (Variables != null)
             {
-               foreach (var ev in Variables)
+               foreach (IExternalVariable ev in Variables)
                {
                   var sym = ev.Name;
                   string p = "";
@@ -1772,7 +1772,7 @@ namespace NorviRen.WPF
             _knownVariables=new Dictionary<string, IExternalVariable>();
             if (Variables is IModifiableVariableList)
             {
-               foreach (var item in Variables as IModifiableVariableList)
+               foreach (IExternalVariable item in Variables as IModifiableVariableList)
                {
                   if(!_knownVariables.ContainsKey(item.Name))
                   _knownVariables.Add(item.Name,item);
@@ -2262,7 +2262,7 @@ namespace NorviRen.WPF
             return;
          // A node matches when the caret is from its start to the end of its text. Later matches
          // overwrite earlier ones, so the last node visited wins.
-         if (oclNode.Pos <= postofind && oclNode.Pos + GetTextFromNode(oclNode).Length >= postofind)
+         if (oclNode.Position <= postofind && oclNode.Position + GetTextFromNode(oclNode).Length >= postofind)
          {
             found = true;
             foundNode = oclNode;
@@ -2651,7 +2651,7 @@ namespace NorviRen.WPF
 
       internal static string OperationHelpString(IOclOperation operation)
       {
-         return TBoldOclSemanticsVisitor.OperationHelpString(operation);
+         return OclSemanticChecker.OperationHelpString(operation);
       }
 
       private void TreeView_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
@@ -2758,7 +2758,7 @@ namespace NorviRen.WPF
          if (_nodesForTextColoring.Count == 0) return;
          // Nodes are applied in position order so a TextPointer can be carried forward and never
          // searched again from the start.
-         var nodesorted = _nodesForTextColoring.ToArray().Sort((a, b) => a.OclNode.Pos - b.OclNode.Pos);
+         var nodesorted = _nodesForTextColoring.ToArray().Sort((a, b) => a.OclNode.Position - b.OclNode.Position);
          DoPartOfListTextColoring(expression,0, oclRTB.Document.ContentStart, 0, nodesorted, offset);
       }
 
@@ -2785,7 +2785,7 @@ namespace NorviRen.WPF
                   brush = _brushoperator;
                var s1 = GetTextFromNode(item.OclNode);
                int l1 = s1.Length;
-               var start = GetPoint(lastknownTextPointer, item.OclNode.Pos + leadingblanksinexp - lastknowntextpos);
+               var start = GetPoint(lastknownTextPointer, item.OclNode.Position + leadingblanksinexp - lastknowntextpos);
                if (start == null) return;
                // The gap before each token is reset to the default brush so old colours do not
                // remain.
@@ -2800,7 +2800,7 @@ namespace NorviRen.WPF
                   var tmprange1 = new TextRange(start, end);
                   tmprange1.ApplyPropertyValue(TextElement.ForegroundProperty, brush);
                   lastknownTextPointer = end;
-                  lastknowntextpos = item.OclNode.Pos +leadingblanksinexp + l1;
+                  lastknowntextpos = item.OclNode.Position +leadingblanksinexp + l1;
                   if(i==nodesforcoloring.Count-1 && end != null)
                   {
                      var tmpr = new TextRange(end,oclRTB.Document.ContentEnd);

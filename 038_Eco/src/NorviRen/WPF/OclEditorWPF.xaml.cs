@@ -33,9 +33,9 @@ namespace NorviRen.WPF
             // OCL is the default service; ActionLanguage and OclPs replace it with their own type
             // service.
             ITypeService oclTypeService = EcoServiceHelper.GetEcoService<IOclTypeService>(es);
-            if (oclEditorKind == OclEditorKind.ActionLanguage)
+            if (oclEditorKind == OclEditorKind.action)
                 oclTypeService = EcoServiceHelper.GetEcoService<IActionLanguageTypeService>(es);
-            if (oclEditorKind == OclEditorKind.OclPs)
+            if (oclEditorKind == OclEditorKind.ps)
 				oclTypeService = EcoServiceHelper.GetEcoService<IOclPsTypeService>(es); 
 
 			// The editor events are wired after Init, and the window only closes when the editor

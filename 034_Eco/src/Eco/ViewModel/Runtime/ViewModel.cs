@@ -28,6 +28,11 @@ namespace Eco.ViewModel.Runtime
         {
         }
 
+        /// <summary>A search of the view model's own seeker (OnSelfVMSearch).</summary>
+        public class SearchArgs : EventArgs
+        {
+        }
+
         /// <summary>
         /// A column whose action runs every ActionPeriodicityMillisec.
         /// </summary>
@@ -121,7 +126,7 @@ namespace Eco.ViewModel.Runtime
 
         public event EventHandler OnPSExpressionRefresh;
         public event EventHandler<OnGetGridDataAsTabSepDataForRootColumnEventArgs> OnGetGridDataAsTabSepDataForRootColumn;
-        public event EventHandler OnSelfVMSearch;
+        public event EventHandler<SearchArgs> OnSelfVMSearch;
         public event EventHandler<OnViewModelActionExecuteEventArgs> OnViewModelActionExecute;
         public event EventHandler<OnNavigateUrlEventArgs> OnNavigateUrl;
         public event EventHandler<OnPeriodicActionPotentialExecuteArgs> OnPeriodicActionPotentialExecute;
@@ -591,7 +596,7 @@ namespace Eco.ViewModel.Runtime
         public void ExecuteSearchAction(bool reQuery)
         {
             if (OnSelfVMSearch != null)
-                OnSelfVMSearch(this, EventArgs.Empty);
+                OnSelfVMSearch(this, new SearchArgs());
             else
             {
                 int batch = 0;

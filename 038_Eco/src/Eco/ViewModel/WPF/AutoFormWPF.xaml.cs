@@ -319,7 +319,7 @@ namespace Eco.ViewModel.WPF
 
             var viewmodel_build_instance = new ViewModelXmlSeekerBasedOnType();
             this.ViewModelUserControl.LabelOnTop = true;
-            var eco_space = EcoServiceHelper.GetEcoSpaceService(sp) as DefaultEcoSpace;
+            var eco_space = sp.GetEcoSpace() as DefaultEcoSpace;
             var viewModelName = viewmodel_build_instance.GetAutoFormSeekerForTypeReturnName(eco_space, c, "");
             this.ViewModelUserControl.ViewModelName = viewModelName;
             this.ViewModelUserControl.SetEcoSpace(eco_space);

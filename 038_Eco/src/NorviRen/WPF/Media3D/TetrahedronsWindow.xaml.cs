@@ -91,7 +91,7 @@ namespace NorviRen.WPF.Media3D
 				{
 					// X, Y and Z are checked against double, Color against string. The list
 					// expression has no expected type.
-					feDataStructure.Init(es, listType, OclEditorKind.Expression, te.X, null, doubleType);
+					feDataStructure.Init(es, listType, OclEditorKind.ocl, te.X, null, doubleType);
 					if (feDataStructure.ShowDialog().Value)
 					{
 						te.X = feDataStructure.GetUpdatedExpression();
@@ -99,7 +99,7 @@ namespace NorviRen.WPF.Media3D
 				}
 				else if (whatWasClicked == "Y")
 				{
-					feDataStructure.Init(es, listType, OclEditorKind.Expression, te.Y, null, doubleType);
+					feDataStructure.Init(es, listType, OclEditorKind.ocl, te.Y, null, doubleType);
 					if (feDataStructure.ShowDialog().Value)
 					{
 						te.Y = feDataStructure.GetUpdatedExpression(); 
@@ -107,7 +107,7 @@ namespace NorviRen.WPF.Media3D
 				}
 				else if (whatWasClicked == "Z")
 				{
-					feDataStructure.Init(es, listType, OclEditorKind.Expression, te.Z, null, doubleType);
+					feDataStructure.Init(es, listType, OclEditorKind.ocl, te.Z, null, doubleType);
 					if (feDataStructure.ShowDialog().Value)
 					{
 						te.Z = feDataStructure.GetUpdatedExpression(); 
@@ -115,7 +115,7 @@ namespace NorviRen.WPF.Media3D
 				}
 				else if (whatWasClicked == "L")
 				{
-					feDataStructure.Init(es, listType, OclEditorKind.Expression, te.ListExpression, null);
+					feDataStructure.Init(es, listType, OclEditorKind.ocl, te.ListExpression, null);
 					if (feDataStructure.ShowDialog().Value)
 					{
 						te.ListExpression = feDataStructure.GetUpdatedExpression();
@@ -123,7 +123,7 @@ namespace NorviRen.WPF.Media3D
 				}
 				else if (whatWasClicked == "C")
 				{
-					feDataStructure.Init(es, listType, OclEditorKind.Expression, te.ColorExpression, null, stringType);
+					feDataStructure.Init(es, listType, OclEditorKind.ocl, te.ColorExpression, null, stringType);
 					if (feDataStructure.ShowDialog().Value)
 					{
 						te.ColorExpression = feDataStructure.GetUpdatedExpression();

@@ -24,6 +24,32 @@ namespace Eco.Ocl.Impl
 		private OclEnvironment m_Env;
 
 		/// <summary>
+		/// The signature of an operation for help texts: "name(param: Type, ...): Result", the
+		/// first parameter being the value the operation is called on; repeatable parameters end
+		/// with "...".
+		/// </summary>
+		public static string OperationHelpString(IOclOperation operation)
+		{
+			StringBuilder sb = new StringBuilder(operation.Name).Append('(');
+			IOclType[] formals = operation.FormalParameters ?? new IOclType[0];
+			for (int i = 0; i < formals.Length; i++)
+			{
+				if (i > 0)
+					sb.Append(", ");
+				string name = operation.NameOfParameters != null && i < operation.NameOfParameters.Length ? operation.NameOfParameters[i] : null;
+				if (!string.IsNullOrEmpty(name))
+					sb.Append(name).Append(": ");
+				sb.Append(formals[i] == null ? "?" : formals[i].Name());
+			}
+			if (operation.RepeatParameters > 0)
+				sb.Append(", ...");
+			sb.Append(')');
+			if (operation.ResultType != null)
+				sb.Append(": ").Append(operation.ResultType.Name());
+			return sb.ToString();
+		}
+
+		/// <summary>
 		/// <paramref name="operations"/> are the operations expressions may call, as installed in
 		/// the type service.
 		/// </summary>
