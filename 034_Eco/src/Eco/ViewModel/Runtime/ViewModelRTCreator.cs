@@ -226,6 +226,7 @@ namespace Eco.ViewModel.Runtime
 				vmc.ColumnsElem = n.Element("OwnedColumns");
 				vmc.ExpressionActAsForActions = Attr(n, "ExpressionActAsForActions");
 				vmc.PlacingContainer = ReadPlacingContainer(vmc, n);
+				vmc.UsedForSeekerColumns = BoolAttr(n, "UsedForSeekerColumns");
 				classesById[vmc.Identity] = vmc;
 				classesByName[vmc.ModelName] = vmc;
 				vm.AllViewModelClasses[vmc.RuntimeName] = vmc;
