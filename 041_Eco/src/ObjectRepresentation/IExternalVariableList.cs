@@ -1,6 +1,6 @@
 namespace Eco.ObjectRepresentation
 {
-    using System.Collections;
+    using System.Collections.Generic;
     using Eco.Subscription;
 
     /// <summary>
@@ -13,7 +13,7 @@ namespace Eco.ObjectRepresentation
         /// <summary>The variable with that name, or null.</summary>
         IExternalVariable this[string name] { get; }
         /// <summary>Enumerates the IExternalVariables.</summary>
-        IEnumerator GetEnumerator();
+        IEnumerator<IExternalVariable> GetEnumerator();
         /// <summary>The subscriber is told when variables are added or removed.</summary>
         void Subscribe(ISubscriber subscriber);
     }

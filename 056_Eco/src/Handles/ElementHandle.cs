@@ -3,6 +3,7 @@ namespace Eco.Handles
 	using System;
 	using System.Collections;
 	using System.Collections.Generic;
+	using System.Linq;
 	using System.ComponentModel;
 
 	using Eco.Globalization;
@@ -722,9 +723,9 @@ namespace Eco.Handles
 				}
 			}
 
-			public IEnumerator GetEnumerator()
+			public IEnumerator<IExternalVariable> GetEnumerator()
 			{
-				return ((ArrayList)m_Variables.Clone()).GetEnumerator();
+				return new List<IExternalVariable>(((ArrayList)m_Variables.Clone()).Cast<IExternalVariable>()).GetEnumerator();
 			}
 
 			public void Subscribe(ISubscriber subscriber)

@@ -22,9 +22,9 @@ namespace Eco.Handles
 		/// The returned enumerator walks a snapshot, so adding or removing variables during
 		/// enumeration does not affect it.
 		/// </summary>
-		IEnumerator IExternalVariableList.GetEnumerator()
+		System.Collections.Generic.IEnumerator<IExternalVariable> IExternalVariableList.GetEnumerator()
 		{
-			ArrayList aList = new ArrayList();
+			var aList = new System.Collections.Generic.List<IExternalVariable>();
 			foreach(OclVariable oclVar in this)
 				aList.Add(oclVar.Variable);
 

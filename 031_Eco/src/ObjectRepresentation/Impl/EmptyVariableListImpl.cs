@@ -35,9 +35,9 @@ namespace Eco.ObjectRepresentation.Impl
 			get { return null; }
 		}
 
-		public IEnumerator GetEnumerator()
+		public System.Collections.Generic.IEnumerator<IExternalVariable> GetEnumerator()
 		{
-			return new IExternalVariable[0].GetEnumerator();
+			return ((System.Collections.Generic.IEnumerable<IExternalVariable>)new IExternalVariable[0]).GetEnumerator();
 		}
 
 		/// <summary>

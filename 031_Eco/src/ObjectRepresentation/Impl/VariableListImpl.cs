@@ -52,7 +52,7 @@ namespace Eco.ObjectRepresentation.Impl
 			return -1;
 		}
 
-		public IEnumerator GetEnumerator()
+		public IEnumerator<IExternalVariable> GetEnumerator()
 		{
 			return m_Variables.GetEnumerator();
 		}

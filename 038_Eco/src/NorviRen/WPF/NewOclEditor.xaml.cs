@@ -448,7 +448,7 @@ namespace NorviRen.WPF
          _variablenamesforquicklookup = new HashSet<string>();
          if(m_Variables!=null)
          {
-            foreach (IExternalVariable item in m_Variables)
+            foreach (var item in m_Variables)
             {
               _variablenamesforquicklookup.Add(item.Name); 
             }
@@ -1531,7 +1531,7 @@ namespace NorviRen.WPF
          if (!skipthis)
             if (Variables != null)
             {
-               foreach (IExternalVariable ev in Variables)
+               foreach (var ev in Variables)
                {
                   var sym = ev.Name;
                   string p = "";
@@ -1772,7 +1772,7 @@ namespace NorviRen.WPF
             _knownVariables=new Dictionary<string, IExternalVariable>();
             if (Variables is IModifiableVariableList)
             {
-               foreach (IExternalVariable item in Variables as IModifiableVariableList)
+               foreach (var item in Variables as IModifiableVariableList)
                {
                   if(!_knownVariables.ContainsKey(item.Name))
                   _knownVariables.Add(item.Name,item);
@@ -2214,7 +2214,7 @@ namespace NorviRen.WPF
          else if (node is OclOperation)
          {
             if (found)
-                  return node.ReconstructOcl((TypeService as OclImplBase).SymbolTable);
+                  return node.ReconstructOcl((TypeService as OclTypeServiceBase).SymbolTable);
             else
             {
                for (int i = 1; i < (node as OclOperation).Args.Count(); i++)
@@ -2246,11 +2246,11 @@ namespace NorviRen.WPF
          }
          else if (node is TBoldOClCollectionLiteral)
          {
-            return node.ReconstructOcl((TypeService as OclImplBase).SymbolTable);
+            return node.ReconstructOcl((TypeService as OclTypeServiceBase).SymbolTable);
          }
          else if (node is TBoldOclLiteral)
          {
-            return node.ReconstructOcl((TypeService as OclImplBase).SymbolTable);
+            return node.ReconstructOcl((TypeService as OclTypeServiceBase).SymbolTable);
          }
          return "";
       }

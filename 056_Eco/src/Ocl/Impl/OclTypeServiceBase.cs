@@ -61,6 +61,12 @@ namespace Eco.Ocl.Impl
 
 		#region operations
 
+		/// <summary>The symbols expressions may call: the installed operations (what ReconstructOcl may be given).</summary>
+		public IOclOperation[] SymbolTable
+		{
+			get { return InstalledOclOperations; }
+		}
+
 		public IOclOperation[] InstalledOclOperations
 		{
 			get
