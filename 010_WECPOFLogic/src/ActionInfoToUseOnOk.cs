@@ -1,6 +1,5 @@
 using Eco.ObjectRepresentation;
 using Eco.Actions.Runtime;
-using Eco.ViewModel.Views;
 
 namespace WECPOFLogic
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows;
-using Eco.Handles.Services;
 using Eco.ObjectRepresentation;
 using Eco.Services;
 

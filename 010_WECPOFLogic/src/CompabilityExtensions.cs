@@ -3,19 +3,9 @@ using System.Windows.Controls;
 using Eco.ObjectRepresentation;
 using Eco.Handles;
 using Eco.Subscription;
-using Eco.Services.ServiceManagers;
-using Eco.ModificationControl;
-using Eco.Services.Authorization;
-using WECPOFLogic.UtilityClasses;
-using Eco.Sessions;
-using Eco.Base.Copy;
 using Eco.Services;
 using System.Windows;
-using Eco.Base.ObjectRepresentation;
 using System.Reflection.Emit;
-using Eco.ViewModel.Views;
-using Eco.QueryEvaluator.Parser;
-using Eco.EpmSvr.Persistence;
 
 namespace WECPOFLogic
 {

@@ -906,7 +906,7 @@ namespace WECPOFLogic
 
                     switch (aa.ExecuteFrameworkRuntimeAction)
                     {
-                        case ExecuteFrameworkRuntimeActionRT.ApplyAll:
+                        case ExecuteFrameworkRuntimeActionRT.Save:
                             {
                                 EcoServiceHelper.GetPersistenceService(es).ApplyAllChanges();
                                 //Apply optimistic "SaveToDb" before the Actual saveTask
@@ -938,7 +938,7 @@ namespace WECPOFLogic
                                 Eco.Services.EcoServiceHelper.GetPersistenceService(es).Refresh(false);
                             }
                             return;
-                        case ExecuteFrameworkRuntimeActionRT.ModalOk:
+                        case ExecuteFrameworkRuntimeActionRT.DoModalOk:
                             {
                                 EcoServiceHelper.GetAsyncSupportService(es).DispatchTaskToMainThread(() =>
                                 {
@@ -947,7 +947,7 @@ namespace WECPOFLogic
                                 });
                             }
                             return;
-                        case ExecuteFrameworkRuntimeActionRT.ModalCancel:
+                        case ExecuteFrameworkRuntimeActionRT.Cancel:
                             {
                                 EcoServiceHelper.GetAsyncSupportService(es).DispatchTaskToMainThread(() =>
                                 {
@@ -956,7 +956,7 @@ namespace WECPOFLogic
                                 });
                             }
                             return;
-                        case ExecuteFrameworkRuntimeActionRT.ToggleReadOnly:
+                        case ExecuteFrameworkRuntimeActionRT.ReadOnlyModeToggle:
                             {
                                 EcoServiceHelper.GetAsyncSupportService(es).DispatchTaskToMainThread(() =>
                                 {

@@ -7,7 +7,6 @@ using Eco.WPF;
 using Eco.ViewModel.Runtime;
 using Eco.ViewModel.WPF;
 using System.Windows;
-using Eco.Expressions;
 using Eco.ObjectRepresentation;
 using System.Windows.Input;
 using System.Windows.Controls;
@@ -19,7 +18,6 @@ using System.Windows.Threading;
 using Eco.Services;
 using Eco.Support;
 using System.Diagnostics;
-using Eco.ObjectHistory;
 using System.Collections.Specialized;
 
 
@@ -69,7 +67,7 @@ namespace WECPOFLogic
 
          viewModelUC.OnDoubleClickInGrids += viewModelWPFUserControl1_OnDoubleClickInGrids;
 
-         viewModelUC.OnPopulateMenuButton+=(ViewModelWPFUserControl s, OnPopulateMenuButtonArgs args) =>
+         viewModelUC.OnPopulateMenuButton+=(object s, OnPopulateMenuButtonArgs args) =>
          {
             ReCreateContextMenu(args.ContextMenu, args.ViewModelClass);
          };
@@ -650,7 +648,7 @@ namespace WECPOFLogic
                // Commands are torn down before the buttons are removed, so they stop raising
                // visibility and can-execute events on buttons that are gone.
                if ((ui as Button).Command is WecpofCommand)
-                  ((((ui as Button).Command as WecpofCommand)).TearDown());
+                  (((ui as Button).Command as WecpofCommand)).TearDown();
                (ui as Button).Command = null;
             }
             else
@@ -1308,15 +1306,15 @@ namespace WECPOFLogic
       {
          EcoTaggedValues.WECPOFDoubleClickActionEnum a = EcoTaggedValues.WECPOFDoubleClickAction.GetValue(e.ViewModelClass.TaggedValues);
 
-         if (_WECPOFTabBasedScreen.IsModalState && a == EcoTaggedValues.WECPOFDoubleClickActionEnum.OkIfModal)
+         if (_WECPOFTabBasedScreen.IsModalState && a == EcoTaggedValues.WECPOFDoubleClickActionEnum.ModalOkPrecedence)
          {
             _WECPOFTabBasedScreen.DoModalOk();
             e.Handled = true;
          }
          else
             if (e.Element != null && e.ViewModelClass != null
-                  && (a == EcoTaggedValues.WECPOFDoubleClickActionEnum.OkIfModal
-                        || a == EcoTaggedValues.WECPOFDoubleClickActionEnum.ForwardIfAction))
+                  && (a == EcoTaggedValues.WECPOFDoubleClickActionEnum.ModalOkPrecedence
+                        || a == EcoTaggedValues.WECPOFDoubleClickActionEnum.DefaultAction))
             {
                _winEnv.MenuHandling.ExecuteFirstEnabledActionOnClassThatBringsUpViewModel(e.Element.UmlType, e.ViewModelClass, _winEnv.MenuHandling.GetTargetObjectForAction(e.ViewModelClass));
                e.Handled = true;

@@ -17,9 +17,7 @@ using System.Collections.ObjectModel;
 using Eco.WPF;
 using System.Windows.Threading;
 using Eco.Actions.Runtime;
-using Eco.UmlRt.EcoActions;
 using Eco.ViewModel.Runtime;
-using Eco.UmlRt.UmlActions;
 using Eco.Services;
 using Eco.Logging;
 using Eco.Framework.Impl.Frontside;
@@ -76,7 +74,7 @@ namespace WECPOFLogic
                 var stream = typeof(WECPOFTabBased).Assembly.GetManifestResourceStream(typeof(WECPOFTabBased).Assembly.GetName().Name + ".Fonts.MaterialIcons-Regular.codepoints");
                 if(stream!=null)
                 { 
-                    using (var sr = new System.IO.StreamReader(stream, Encoding.UTF8))
+                    using (var sr = new System.IO.StreamReader(stream, System.Text.Encoding.UTF8))
                     {
                         var data = sr.ReadToEnd();
                         var lines = data.Split('\n');
@@ -1097,7 +1095,7 @@ namespace WECPOFLogic
                 {
                     ((IElement)sdc.Properties["SysDocBatchViewRequested"]).SetValue<bool>(true);
                 }
-                ObjectListPropertyAdapter f = sdc.Properties["SysDocs"] as ObjectListPropertyAdapter;
+                Eco.Framework.Impl.Frontside.MultiLinkPropertyImpl f = sdc.Properties["SysDocs"] as Eco.Framework.Impl.Frontside.MultiLinkPropertyImpl;
                 if (f != null)
                 {
                     IObject newcat = f.AddNew() as IObject;
@@ -1474,9 +1472,9 @@ namespace WECPOFLogic
             {
                 // Popup is checked after modal, so a screen that is both ends up in PopUp mode.
                 // Replace is reset to NotSet so a reused screen does not carry it.
-                if (wpfw.WillbeShownAsModal) wpfw.ViewModelUC.ViewModel.DisplayMode = DisplayModeEnum.ModalDialog;
-                if (wpfw.IsPopUpShow) wpfw.ViewModelUC.ViewModel.DisplayMode = DisplayModeEnum.PopUp;
-                if (wpfw.ViewModelUC.ViewModel.DisplayMode == DisplayModeEnum.Replace) wpfw.ViewModelUC.ViewModel.DisplayMode = DisplayModeEnum.NotSet;
+                if (wpfw.WillbeShownAsModal) wpfw.ViewModelUC.ViewModel.DisplayMode = DisplayModeEnum.UIModal;
+                if (wpfw.IsPopUpShow) wpfw.ViewModelUC.ViewModel.DisplayMode = DisplayModeEnum.UIPopup;
+                if (wpfw.ViewModelUC.ViewModel.DisplayMode == DisplayModeEnum.UINormal) wpfw.ViewModelUC.ViewModel.DisplayMode = DisplayModeEnum.UINormal;
             }
 
             if(!accessOK)
@@ -1885,9 +1883,9 @@ namespace WECPOFLogic
                          }
                          if (varlist != null)
                          {
-                             foreach (var ev in varlist.List)
+                             foreach (var ev in varlist)
                              {
-                                 IObject tmpev = this.GetEcoSpace().GetExternalIdService().ObjectForId(ev.ExternalId);
+                                 IObject tmpev = this.GetEcoSpace().GetExternalIdService().ObjectForId(ev.Element.ServiceProvider.GetExternalIdService().IdForObject(ev.Element as IObject));
                                  // Assignments from the variable list are queued on the async
                                  // thread without dirty handling, so they may still be pending
                                  // when the view is mounted.

@@ -1,16 +1,9 @@
 using System;
 using System.Windows.Input;
 using Eco.Subscription;
-using Eco.ModificationControl;
-using Eco.Services.ServiceManagers;
-using WECPOFLogic.UtilityClasses;
 using Eco.Services;
-using Eco.QueryEvaluator.Parser;
 using Eco.Actions.Runtime;
 using Eco.ViewModel.Runtime;
-using Eco.Base.DbSurrogatesManager;
-using Eco.ViewModel.Views;
-using Eco.SimpleQueryEvaluator;
 
 namespace WECPOFLogic
 {

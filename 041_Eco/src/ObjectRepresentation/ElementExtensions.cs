@@ -10,5 +10,16 @@ namespace Eco.ObjectRepresentation
         {
             return element as IObject;
         }
+
+        /// <summary>Assigns the value to the element unless the element is read only (then it is left as it is).</summary>
+        public static void AssignSafe(this IElement element, IElement value)
+        {
+            if (element.ReadOnly)
+                return;
+            if (value == null)
+                element.AsObject = null;
+            else
+                element.Assign(value);
+        }
     }
 }

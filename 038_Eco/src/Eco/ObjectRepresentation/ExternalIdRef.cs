@@ -21,5 +21,11 @@ namespace Eco.ObjectRepresentation
         {
             return EcoServiceHelper.GetExternalIdService(sp).ObjectForId(ExternalId);
         }
+
+        /// <summary>The object in the given space; null when it has no object of that id.</summary>
+        public IEcoObject AsObject(IEcoServiceProvider sp)
+        {
+            return AsIElement(sp) as IEcoObject;
+        }
     }
 }

@@ -51,6 +51,15 @@ namespace Eco.Handles
 		}
 		public abstract void SubscribeToActive(ISubscriber subscriber);
 
+		/// <summary>
+		/// Queues the task on the space's async thread as a plain task: it is not a user action,
+		/// so no save question or dirty marking of a view follows from it.
+		/// </summary>
+		public void PerformTaskAsyncNoDirtyHandling(Action task)
+		{
+			GetEcoService<Eco.Services.IAsyncSupportService>().PerformTaskAsync(task);
+		}
+
 		protected override object GetService(Type service)
 		{
 			// Services registered in the space win. The base provider is asked only when the space

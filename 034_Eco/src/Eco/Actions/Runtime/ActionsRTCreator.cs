@@ -225,6 +225,8 @@ namespace Eco.Actions.Runtime
                                 aar.ExecuteFrameworkRuntimeAction = ExecuteFrameworkRuntimeActionRT.BackwardsNav;
                             else if (efrm =="closepopup")
                                 aar.ExecuteFrameworkRuntimeAction = ExecuteFrameworkRuntimeActionRT.ClosePopup;
+                            else if (efrm == "saveandshowviewmodelasmodaldialogortab")
+                                aar.ExecuteFrameworkRuntimeAction = ExecuteFrameworkRuntimeActionRT.SaveAndShowViewModelAsModalDialogOrTab;
 
                             if (xevm.Attribute("ViewModelIsPopUp") != null)
                             {

@@ -38,6 +38,7 @@ namespace Eco.Actions.Runtime
 		Cancel,
 		ReadOnlyModeToggle,
 		BackwardsNav,
-		ClosePopup
+		ClosePopup,
+		SaveAndShowViewModelAsModalDialogOrTab
 	}
 }

@@ -115,7 +115,7 @@ namespace Eco.ViewModel.Runtime
         public bool ActionsAreOptInNotOptOut { get; internal set; }
         public string ExternalExpressionForReadOnly { get; set; }
         public string ExpressionForAccess { get; internal set; }
-        public string ViewModelModalOkEnableExpression { get; internal set; }
+        public string ViewModelModalOkEnableExpression { get; set; }
         public string QueryPlanFeedback { get; internal set; }
         public DisplayModeEnum DisplayMode { get; set; }
         public int _CurrentlyInQueryplanFetchingNesting;
@@ -162,8 +162,23 @@ namespace Eco.ViewModel.Runtime
         /// <summary>Fetches what the view shows of its root in one go (its query plan).</summary>
         public void EnsureSpanFetch()
         {
-            ExecuteQueryPlan();
+            IsEnsureSpanFetchOnGoing = true;
+            if (OnEnsureSpanFetchStartOrStop != null)
+                OnEnsureSpanFetchStartOrStop(this, EventArgs.Empty);
+            try
+            {
+                ExecuteQueryPlan();
+            }
+            finally
+            {
+                IsEnsureSpanFetchOnGoing = false;
+                if (OnEnsureSpanFetchStartOrStop != null)
+                    OnEnsureSpanFetchStartOrStop(this, EventArgs.Empty);
+            }
         }
+
+        public bool IsEnsureSpanFetchOnGoing { get; private set; }
+        public event EventHandler OnEnsureSpanFetchStartOrStop;
 
         /// <summary>
         /// A timer for each action column with an ActionPeriodicityMillisec; each tick offers the
@@ -283,8 +298,42 @@ namespace Eco.ViewModel.Runtime
         /// </summary>
         internal void EnsureVariable(string name, IClassifier type)
         {
-            if (_variables[name] == null && type != null)
+            IExternalVariable external = ExternalValue(_es, name);
+            if (_variables[name] == null && external != null && external.StaticUmlType == type)
+                _variables.Add(external);
+            else if (_variables[name] == null && type != null)
                 _variables.Add(name, type);
+        }
+
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<EcoSpace, IModifiableVariableList> s_ExternalValues =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<EcoSpace, IModifiableVariableList>();
+
+        /// <summary>
+        /// A variable a host fills before it brings up a view (a deep link's variable values): the
+        /// space keeps one per name, typed as the view models of the space declare that variable,
+        /// and a view made later in the space shares it (EnsureVariable). Null when no view
+        /// model declares the name.
+        /// </summary>
+        public static IExternalVariable GetExternalValueElement(EcoSpace es, string name)
+        {
+            IModifiableVariableList values = s_ExternalValues.GetValue(es, x => x.GetEcoService<IVariableFactoryService>().CreateVariableList());
+            if (values[name] == null)
+                foreach (string vmName in ViewModelDefinitionsInApplication.ViewModels(es.GetType()))
+                {
+                    IExternalVariable declared = ViewModelDefinitionsInApplication.ViewModelFromName(vmName, es).GetPrePeekOfVariables(es)[name];
+                    if (declared != null)
+                    {
+                        values.Add(name, declared.StaticUmlType);
+                        break;
+                    }
+                }
+            return values[name];
+        }
+
+        private static IExternalVariable ExternalValue(EcoSpace es, string name)
+        {
+            IModifiableVariableList values;
+            return es != null && s_ExternalValues.TryGetValue(es, out values) ? values[name] : null;
         }
 
         public IElement GetOclVariableValueFromName(string name)
@@ -768,8 +817,68 @@ namespace Eco.ViewModel.Runtime
             return _sp.GetEcoService<IDirtyListService>().AllDirtyObjects();
         }
 
+        /// <summary>The dirty-list context of the screen that shows the view (its identity).</summary>
+        public Guid InstanceIdentity { get; set; }
+        /// <summary>Set while the view is behind a modal view of its window environment.</summary>
+        public bool BlockedByModal { get; set; }
+
+        /// <summary>Saves the objects changed in the view's context (InstanceIdentity).</summary>
         public void SaveContextBasedOnInstanceIdentity(bool restore)
         {
+            IObjectList dirty = _sp.GetEcoService<IDirtyListForContextService>()?.GetContextDirtyList(InstanceIdentity);
+            if (dirty != null && dirty.Count > 0)
+                _sp.GetEcoService<IPersistenceService>().UpdateDatabaseWithList(dirty);
+        }
+
+        /// <summary>An action that brings up a view after a save (SaveAndShowViewModelAsModalDialogOrTab) saves all changes first.</summary>
+        public static void CheckAndDoSaveBeforeNavigate(EcoSpace es, AbstractActionRuntime action)
+        {
+            if (action != null && action.ExecuteFrameworkRuntimeAction == ExecuteFrameworkRuntimeActionRT.SaveAndShowViewModelAsModalDialogOrTab)
+                es.GetEcoService<IPersistenceService>().UpdateDatabaseWithList(es.GetEcoService<IDirtyListService>().AllDirtyObjects());
+        }
+
+        #region the SysDoc batch pattern: documents opened while a model has class SysDocBatch are caught in a batch shown in the view SysDocBatchView
+        /// <summary>The model has the class SysDocBatch (with SysDocs, SysDocBatchViewRequested and SysDocBatchViewShowing).</summary>
+        public static bool SysDocBatchPatternUse(EcoSpace es)
+        {
+            return es != null && es.TypeSystem.GetClassifierByName("SysDocBatch") is IClass;
+        }
+
+        /// <summary>The batch that catches documents now: the newest one not shown yet, or a new one.</summary>
+        public static IObject SysDocBatchReportCatcherGetActive(EcoSpace es)
+        {
+            IObject res = es.GetEcoService<IOclService>().Evaluate("SysDocBatch.allInstances->select(b|not b.SysDocBatchViewShowing)->last") as IObject;
+            if (res == null || res.IsNull())
+                res = es.GetEcoService<IObjectFactoryService>().CreateNewObject((IClass)es.TypeSystem.GetClassifierByName("SysDocBatch"));
+            return res;
+        }
+
+        /// <summary>The active batch has asked for its view, which is not shown yet.</summary>
+        public bool SysDocBatchViewRequestedShowButNotShown()
+        {
+            if (!SysDocBatchPatternUse(_es))
+                return false;
+            IObject batch = SysDocBatchReportCatcherGetActive(_es);
+            return batch.Properties["SysDocBatchViewRequested"].GetValue<bool>() && !batch.Properties["SysDocBatchViewShowing"].GetValue<bool>();
+        }
+
+        /// <summary>The batch view closes: its batch (the root) asks for no view any more; it stays shown, so the next document starts a new batch.</summary>
+        public void SysDocBatchViewClosing()
+        {
+            IObject batch = GetElement() as IObject;
+            if (batch != null && !batch.IsNull() && batch.UmlClass.Name == "SysDocBatch")
+                batch.Properties["SysDocBatchViewRequested"].SetValue<bool>(false);
+        }
+        #endregion
+
+        /// <summary>The application runs in a global read-only mode (the misc settings say so): the view offers to toggle it.</summary>
+        public bool ReadOnlyModeExists
+        {
+            get
+            {
+                INorviRenMiscSettings settings = _sp.GetEcoService<INorviRenMiscSettings>();
+                return settings != null && settings.GlobalReadOnlyMode;
+            }
         }
 
         public void ExecuteCurrentActionAgainOnce()
