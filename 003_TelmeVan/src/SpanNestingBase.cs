@@ -1,20 +1,13 @@
 using Eco.ObjectImplementation;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
-using Eco.PamConfiguration.ScacFlatBlackFrontEndBuilder;
 using Eco.Persistence;
-using Eco.Persistence.BusinessRule;
 using Eco.Persistence.Configuration;
-using Eco.Persistence.Server;
-using Eco.ServiceRepresentations;
-using Eco.SystemPattern;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using ExtendedModelLayerPackage;
 using Eco.Handles;
-using Eco.Gui;
 using System.CodeDom.Compiler;
 using Eco.ModelLayer;
 using Eco.UmlCodeAttributes;
@@ -27,7 +20,7 @@ namespace TelmeVan
 
 		public override string RuntimeNameDerive()
 		{
-			return Eco.Persistence.Configuration.Common.MapCharacters(Name, IdentifierCharacterMode.Plain);
+			return Eco.Persistence.Configuration.Common.MapCharacters(Name, IdentifierCharacterMode.AllowUnicode);
 		}
 
 		private IList<Column> GetColumns()

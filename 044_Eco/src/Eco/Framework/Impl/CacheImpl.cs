@@ -298,7 +298,11 @@ namespace Eco.Framework.Impl
                 OnRealtimeChangeDetected?.Invoke(this, new RealtimeChangeArgs { Locator = l, Feature = structuralFeature });
             Send(l, index);
             UpdateDirty(l);
+            ValueChanged?.Invoke(l, structuralFeature);
         }
+
+        /// <summary>Raised after SetCurrentValue stored a new value (the model layer follows its edits with it).</summary>
+        public event Action<Locator, IStructuralFeature> ValueChanged;
 
         public object GetFetchedValue(Locator locator, IStructuralFeature structuralFeature)
         {
