@@ -19,8 +19,19 @@ namespace Eco.Handles
 		/// </summary>
 		public static event DisplayQueueNotEmptyEventHandler OnQueueNotEmpty;
 
+		[System.ThreadStatic]
+		private static bool s_IgnoreForThisThread;
+
+		/// <summary>What this thread queues from now on is dropped (a thread that evaluates for a step debugger: the UI thread shows its results itself).</summary>
+		public static void IgnoreForThisThread()
+		{
+			s_IgnoreForThisThread = true;
+		}
+
 		internal static void Add(DisplayQueueThis item)
 		{
+			if (s_IgnoreForThisThread)
+				return;
 			bool wasEmpty;
 			lock (s_Lock)
 			{

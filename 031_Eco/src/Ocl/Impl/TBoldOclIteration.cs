@@ -10,6 +10,9 @@ namespace Eco.Ocl.Impl
 		/// The loop variable; named by the user or given a generated name by the type check.
 		/// </summary>
 		public OclVariableBinding LoopVar { get; set; }
+		/// <summary>While it is evaluated: the pass (0 based) and the number of elements iterated.</summary>
+		public int LoopVarIndex { get; set; }
+		public int LoopVarCount { get; set; }
 
 		/// <summary>
 		/// The lookup index that dictionary iterations keep between evaluations.

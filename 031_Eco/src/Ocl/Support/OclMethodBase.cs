@@ -19,6 +19,12 @@ namespace Eco.Ocl.Support
 		/// Constructor
 		/// </summary>
 		/// <param name="method">UML func to wrap </param>
+		/// <summary>The method of the model this operation calls.</summary>
+		public IMethod MemberMeta
+		{
+			get { return m_Method; }
+		}
+
 		public OclMethodBase ( IMethod method )
 		{
 			this.m_Method = method;

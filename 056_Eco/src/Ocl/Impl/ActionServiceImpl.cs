@@ -1,3 +1,4 @@
+using System;
 using Eco.FrameworkImpl.Ocl;
 using Eco.ObjectRepresentation;
 using Eco.Services;
@@ -79,6 +80,21 @@ namespace Eco.Ocl.Impl
 		public IElement Evaluate(IElement root, IClassifier context, string expression, IExternalVariableList vars)
 		{
 			return DoEvaluate(root, context, vars, expression, null, true);
+		}
+
+		/// <summary>
+		/// The action expression on root (of rootType, or root's own type) with the variables,
+		/// made ready for the step debugger; onStop is called at each stop.
+		/// </summary>
+		public DebugStep DebugStepEvaluateInit(string expression, IElement root, IClassifier rootType, IExternalVariableList variables, Action onStop)
+		{
+			return DebugStepInit(expression, root, rootType, variables, onStop, true);
+		}
+
+		/// <summary>Runs the prepared expression; returns when it is evaluated (or broken off).</summary>
+		public void DebugStepEvaluateRun(DebugStep step)
+		{
+			DebugStepRun(step);
 		}
 
 		/// <summary>

@@ -39,7 +39,7 @@ namespace Eco.Ocl.Impl
 		/// <summary>
 		/// A type checked expression with the bindings of self and of the external variables.
 		/// </summary>
-		protected sealed class CheckedExpression
+		protected internal sealed class CheckedExpression
 		{
 			public string Key;
 			public OclNode Root;
@@ -60,6 +60,62 @@ namespace Eco.Ocl.Impl
 		}
 
 		#region operations
+
+		/// <summary>
+		/// An expression made ready to be evaluated step by step: its checked tree (ResultEntry)
+		/// with self and the variables bound, and the evaluator that stops at each node.
+		/// </summary>
+		public class DebugStep
+		{
+			internal CheckedExpression Checked;
+			public DebugStepEntry ResultEntry { get; internal set; }
+			public TBoldOclDebugEvaluatorVisitor EvaluatorVisitor { get; internal set; }
+		}
+
+		public class DebugStepEntry
+		{
+			/// <summary>The root of the checked tree; after the run its Element is the result.</summary>
+			public OclNode OclNode { get; internal set; }
+		}
+
+		/// <summary>Checks the expression and binds self (root, of rootType or its own type) and the variables; onStop is called at each stop of the run.</summary>
+		protected DebugStep DebugStepInit(string expression, IElement root, IClassifier rootType, IExternalVariableList variables, Action onStop, bool sideEffectsAllowed)
+		{
+			CheckedExpression checkedExpression = Acquire(expression, rootType ?? (root == null ? null : root.UmlType), variables);
+			if (checkedExpression.Self != null)
+				checkedExpression.Self.SetReferenceElement(root);
+			if (variables != null)
+				foreach (IExternalVariable variable in variables)
+				{
+					OclVariableBinding binding;
+					if (checkedExpression.Variables.TryGetValue(variable.Name, out binding))
+						binding.SetReferenceElement(variable.Element);
+				}
+			return new DebugStep
+			{
+				Checked = checkedExpression,
+				ResultEntry = new DebugStepEntry { OclNode = checkedExpression.Root },
+				EvaluatorVisitor = new TBoldOclDebugEvaluatorVisitor(new SubscriberPair(null, null), m_Support, sideEffectsAllowed, onStop)
+			};
+		}
+
+		/// <summary>Evaluates the prepared expression (blocking at each stop until the debugger steps on); the tree then goes back to the cache.</summary>
+		protected void DebugStepRun(DebugStep step)
+		{
+			try
+			{
+				step.Checked.Root.AcceptVisitor(step.EvaluatorVisitor);
+			}
+			finally
+			{
+				if (step.Checked.Self != null)
+					step.Checked.Self.SetReferenceElement(null);
+				foreach (OclVariableBinding binding in step.Checked.Variables.Values)
+					binding.SetReferenceElement(null);
+				Release(step.Checked);
+			}
+		}
+
 
 		/// <summary>The symbols expressions may call: the installed operations (what ReconstructOcl may be given).</summary>
 		public IOclOperation[] SymbolTable

@@ -38,6 +38,11 @@ namespace Eco.Ocl.Impl
         /// Type nodes have no runtime value, and owned values are temporaries the node built
         /// itself, so only borrowed elements get a subscription.
         /// </summary>
+        /// <summary>An iteration binds its loop variable to the next element (a step debugger stops here).</summary>
+        protected virtual void LoopPass(TBoldOclIteration N)
+        {
+        }
+
         public void SubScribeToElem(OclNode N)
         {
             if (!N.IsTypeNode && (N.Element != null) && !N.OwnsValue) SubscribeToIElement(N.Element, N.Resubscribe);
@@ -274,6 +279,9 @@ namespace Eco.Ocl.Impl
                         // after each pass so no element stays bound once the loop ends.
                         N.LoopVar.SetReferenceElement(loopElement);
                         parameters.Values[0] = N.LoopVar;
+                        N.LoopVarIndex = i;
+                        N.LoopVarCount = col.Count;
+                        LoopPass(N);
 
                         for (j = 1; j < N.Args.Count(); j++)
                         {

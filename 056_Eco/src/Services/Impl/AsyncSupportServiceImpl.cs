@@ -242,7 +242,7 @@ namespace Eco.Services.Impl
             if (task == null)
                 throw new ArgumentNullException("task");
             ISynchronizeInvoke dispatcher = m_Dispatcher;
-            if (m_ExecuteDispatchedImmediately || dispatcher == null || !dispatcher.InvokeRequired)
+            if (m_ExecuteDispatchedImmediately || dispatcher == null || !dispatcher.InvokeRequired || (!AsyncHandlingEnabled && !UseDispatchEvenIfAsyncHandlingIsOff))
             {
                 task();
                 return;
@@ -252,6 +252,13 @@ namespace Eco.Services.Impl
             else
                 dispatcher.Invoke(task, null);
         }
+
+        /// <summary>
+        /// Without async handling a task for the main thread runs at once where it is given; a
+        /// thread of its own that drives the space while async handling is off (a step debugger)
+        /// sets this so that its tasks still go to the main thread.
+        /// </summary>
+        public bool UseDispatchEvenIfAsyncHandlingIsOff { get; set; }
 
         public void ExecuteTaskDispatchedToMainThreadImmediately(bool yes)
         {

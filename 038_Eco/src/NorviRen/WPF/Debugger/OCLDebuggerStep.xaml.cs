@@ -30,7 +30,7 @@ public partial class OCLDebuggerStep : Window
     }
 
     private List<NodeIndex> _index;
-    private OclImplBase.DebugStep _DebugStep;
+    private OclTypeServiceBase.DebugStep _DebugStep;
     private ActionServiceImpl _DService;
     private Thread _runLoopThread;
     private EcoSpace _es;
@@ -410,7 +410,7 @@ public partial class OCLDebuggerStep : Window
         {
             IterateAndCreateIndex((oclNode as TBoldOclVariableReference).VariableBinding);
         }
-        _index.Add(new NodeIndex { Start = oclNode.Pos, Node = oclNode });
+        _index.Add(new NodeIndex { Start = oclNode.Position, Node = oclNode });
     }
 
     /// <summary>
