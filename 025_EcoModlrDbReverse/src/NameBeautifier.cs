@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Eco.ModelLayer;
-using Eco.UmlRt.UmlTaggedValues;
+using static Eco.UmlRt.UmlTaggedValues;
 using static Eco.UmlRt.EcoTaggedValues;
 
 namespace Eco.Modlr.DbReverse

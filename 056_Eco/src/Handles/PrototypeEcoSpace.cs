@@ -36,13 +36,14 @@ namespace Eco.Handles
         public System.DateTime CodeDressingLatestCodeChangeTime { get; set; }
 
         /// <summary>Ends the run: the space is deactivated, unsaved changes are dropped.</summary>
-        public virtual void CleanForFree()
+        public override void CleanForFree()
         {
             if (Active)
             {
                 AllowDeactivateDirty = true;
                 Active = false;
             }
+            base.CleanForFree();
         }
     }
 }
