@@ -21,12 +21,13 @@ namespace Eco.ViewModel.Tests
         "</OwnedColumns><Nesting><Nesting Name='CarN' id='n1'><OwnedColumns><Column Name='Plate' id='c3' Expression='self.Plate' /></OwnedColumns>" +
         "<PlacingContainer><PlacingContainer id='ROW' Type='Row' /></PlacingContainer></Nesting></Nesting>" +
         "<PlacingContainer><PlacingContainer id='TOP' Type='Column' HideOverflow='True'><ChildContainers>" +
-        "<PlacingContainer id='FIELDS' Type='Row' Wrap='True' Grow='2' MinSize='10' SelfAlign='Center' StyleDesign='Blue' HideInDesign='True' />" +
+        "<PlacingContainer id='FIELDS' Type='Row' Wrap='True' Grow='2' MinSize='10' SelfAlign='Center' StyleDesign='Blue' HideInDesign='True' VisibleExpression='self.Cars->notEmpty' />" +
         "</ChildContainers></PlacingContainer></PlacingContainer>" +
         "<ColumnSplitterPosition><SplitterPosition Pos='3' /></ColumnSplitterPosition></Span>";
       ViewModelDefinitionsInApplication.InjectViewModelWithName("PcView", ViewModelRTCreator.LoadFromXmlString(xml), typeof(DemoEcoSpace));
 
-      ViewModel.Runtime.ViewModel vm = ViewModelHelper.CreateFromViewModel("PcView", es, new Person(es), false).ViewModelClass.ViewModel;
+      VMClass view = ViewModelHelper.CreateFromViewModel("PcView", es, new Person(es), false);
+      ViewModel.Runtime.ViewModel vm = view.ViewModelClass.ViewModel;
 
       PlacingContainerRuntime top = vm.RootViewModelClass.PlacingContainer;
       Assert.False(top.IsRow);
@@ -40,6 +41,9 @@ namespace Eco.ViewModel.Tests
       ViewModelColumn name = vm.RootViewModelClass.Columns.Single(c => c.Name == "Name");
       Assert.Same(fields, name.PlacingContainer);
       Assert.Contains(name, fields.Columns);
+      // the container's visible expression is a hidden column of its class that the renderers bind to
+      Assert.True(vm.RootViewModelClass.Columns.Single(c => c.RuntimeName == fields.NameForVisibleColumn).NotVisible);
+      Assert.Equal(false, view.Value(fields.NameForVisibleColumn));
       ViewModelClass cars = vm.AllViewModelClasses.Values.Single(c => c.ModelName == "CarN");
       Assert.True(cars.PlacingContainer.IsListViewBuilderLevel);
       Assert.True(cars.IsListViewCreator());

@@ -408,16 +408,42 @@ namespace Eco.ViewModel.Runtime
 			pc.StyleExpression = Attr(e, "StyleExpression");
 			pc.VisibleExpression = Attr(e, "VisibleExpression");
 			pc.ViewUniqueName = "pc" + pc.Id.Replace("-", "");
+			pc.NameForVisibleColumn = ContainerExpressionColumn(vmc, pc.VisibleExpression, "PCVisible_" + pc.ViewUniqueName);
+			pc.NameForStyleColumn = ContainerExpressionColumn(vmc, pc.StyleExpression, "PCStyle_" + pc.ViewUniqueName);
 			vmc.MaintainPlacingContainerDict(pc);
 			foreach (XElement c in e.Elements("ChildContainers").Elements("PlacingContainer"))
 				pc.ChildContainers.Add(ReadOnePlacingContainer(vmc, c));
 			return pc;
 		}
 
+		/// <summary>
+		/// A container's visible or style expression is evaluated as a hidden column of its class
+		/// (the renderers bind the container to it); returns the column's name, null for no expression.
+		/// </summary>
+		private static string ContainerExpressionColumn(ViewModelClass vmc, string expression, string name)
+		{
+			if (string.IsNullOrEmpty(expression))
+				return null;
+			ViewModelColumn col = new ViewModelColumn(vmc);
+			col.ModelName = name;
+			col.Identity = name;
+			col.Expression = expression;
+			col.ExpressionForReadOnly = "true";
+			col.ExpressionForEnable = "false";
+			col.ExpressionForVisible = "false";
+			col.IsStatic = true;
+			col.NotVisible = true;
+			col.InitPresentationString(name);
+			vmc.Columns.Add(col);
+			return col.RuntimeName;
+		}
+
 		private static void IterateColumnsUI(IViewUICreator uiCreator, ViewModelClass vmc)
 		{
 			foreach (ViewModelColumn col in vmc.Columns)
 			{
+				if (col.NotVisible)
+					continue;
 				if (col.IsAction)
 					uiCreator.Action(col, col.OnExecute);
 				else if (col.DetailAssociation != null && !col.ColumnUsedForPickList)
