@@ -87,5 +87,31 @@ namespace Eco.DbReverse.Tests
       Assert.Equal("ITEM_NAME", Tv(orders.Feature.First(), "Eco.ColumnName"));
       Assert.Equal(new[] { "Box", "OrderItems" }, association.AssociationEnd.Select(e => e.Name).OrderBy(n => n));
     }
+
+    [Fact]
+    public void NameUniquer_renames_members_named_like_their_class_or_like_another_member()
+    {
+      EcoModelLayerSpace space = NewModelSpace();
+      var package = new Package(space) { Name = "Shop" };
+      var order = new Class(space) { Name = "Order" };
+      var customer = new Class(space) { Name = "Customer" };
+      package.OwnedElement.Add(order);
+      package.OwnedElement.Add(customer);
+      foreach (string name in new[] { "Order", "Code", "Code", "Code2", "Customer" })
+        order.Feature.Add(new Attribute(space) { Name = name });
+      var association = new Association(space);
+      package.OwnedElement.Add(association);
+      association.AssociationEnd.Add(new AssociationEnd(space) { Name = "Customer", Participant = customer });
+      association.AssociationEnd.Add(new AssociationEnd(space) { Name = "Orders", Participant = order });
+
+      new NameUniquer().FixUpPackage(package);
+
+      Assert.Equal(new[] { "Order_attr", "Code", "Code2", "Code22", "Customer" }, order.Feature.Select(f => f.Name));
+      Assert.Equal("Order", Tv(order.Feature.First(), "Eco.ColumnName"));
+      Assert.Equal("Code", Tv(order.Feature.ElementAt(2), "Eco.ColumnName"));
+      Assert.Null(Tv(order.Feature.ElementAt(1), "Eco.ColumnName"));
+      Assert.Equal(new[] { "Customer2", "Orders" }, association.AssociationEnd.Select(e => e.Name));
+      Assert.Equal("Customer", Tv(association.AssociationEnd.First(), "Eco.ColumnName"));
+    }
   }
 }
