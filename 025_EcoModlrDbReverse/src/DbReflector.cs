@@ -558,7 +558,7 @@ namespace Eco.Modlr.DbReverse
       comm.CommandText = string.Format("SELECT * FROM {0} WHERE 1=2", GenerateFullTableName(table.Schema.Name, table.Name));
       try
       {
-        System.Data.Common.DbDataReader reader = comm.ExecuteReader();
+        System.Data.Common.DbDataReader reader = comm.ExecuteReader(CommandBehavior.KeyInfo);
         DataTable schemaTable = reader.GetSchemaTable();
         reader.Close();
         Dictionary<string, Column> cols = new Dictionary<string, Column>();

@@ -7,6 +7,10 @@ using System.Data;
 using System.Runtime.Remoting;
 using Eco.Persistence.Configuration;
 using System.Data.Common;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
 
 namespace Eco.Modlr.DbReverse
 {
@@ -73,19 +77,12 @@ namespace Eco.Modlr.DbReverse
 
         protected override void GetForeignKeys()
         {
-            using (DbCommand c = connection.CreateCommand())
             {
                 // This call goes to the driver's foreign key catalog with every filter left empty,
                 // so it returns keys for all tables.
-                c.CommandText = "foreignkeys('','','','','','')";
-                using (DataTable t = new DataTable())
+                using (DataTable t = ForeignKeyCatalog())
                 {
                     progressBar.Init("Loading foreign keys, step 3/4");
-                    using (var r = c.ExecuteReader())
-                    {
-                        t.Load(r);
-                        r.Close();
-                    }
                     progressBar.Init(t.Rows.Count);
                     foreach (DataRow row in t.Rows)
                     {
@@ -122,7 +119,99 @@ namespace Eco.Modlr.DbReverse
 
         protected override void GetIndices()
         {
-            base.GetIndices();
+            // System.Data.Odbc reads its Indexes collection (the driver's SQLStatistics) only for one
+            // table at a time and has no IndexColumns: each row holds one column of one index.
+            progressBar.Init("Loading indices, step 3/4");
+            List<Table> tables = Database.Schemas.SelectMany(s => s.Tables).ToList();
+            progressBar.Init(tables.Count);
+            foreach (Table t in tables)
+            {
+                progressBar.StepIt();
+                foreach (DataRow row in connection.GetSchema("Indexes", new[] { null, t.Schema.Name == "" ? null : t.Schema.Name, t.Name }).Rows)
+                {
+                    Index i = EnsuredIndex(t, GetString(row, "INDEX_NAME"));
+                    i.PrimaryKey = DeterminePrimaryKey(row);
+                    i.Unique = DetermineUniqueness(row);
+                    Column col = GetColumn(t.Name, GetString(row, "COLUMN_NAME"));
+                    if (col != null)
+                        i.Columns.Add(col);
+                }
+            }
+        }
+
+        // The ODBC catalog marks no primary key; MariaDB's driver names it PRIMARY.
+        protected override bool DeterminePrimaryKey(DataRow r)
+        {
+            return GetString(r, "INDEX_NAME") == "PRIMARY";
+        }
+
+        protected override bool DetermineUniqueness(DataRow r)
+        {
+            return !GetBool(r, "NON_UNIQUE");
+        }
+
+        /// <summary>
+        /// The driver's foreign key catalog (SQLForeignKeys), which System.Data.Odbc does not call: it is
+        /// called on a statement of the reflector's own connection, once per table (ODBC takes no call
+        /// without a table), and its rows get the column names GetForeignKeys reads.
+        /// </summary>
+        DataTable ForeignKeyCatalog()
+        {
+            var result = new DataTable();
+            // SQLForeignKeys' result columns, by number: FKTABLE_SCHEM, FKTABLE_NAME, FKCOLUMN_NAME,
+            // PKTABLE_SCHEM, PKTABLE_NAME, PKCOLUMN_NAME, FK_NAME
+            var catalogColumns = new Dictionary<string, ushort> { { ColumnSchemaName, 6 }, { "table_name", 7 }, { "column_name", 8 },
+                { "reference_table_schema", 2 }, { "reference_table_name", 3 }, { "reference_column_name", 4 }, { "foreign_key_name", 12 } };
+            foreach (string name in catalogColumns.Keys)
+                result.Columns.Add(name);
+            var hdbc = (SafeHandle)connection.GetType().GetProperty("ConnectionHandle", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(connection);
+            var buffer = new char[256];
+            foreach (Table t in Database.Schemas.SelectMany(s => s.Tables).ToList())
+            {
+                SQLAllocHandle(SQL_HANDLE_STMT, hdbc.DangerousGetHandle(), out IntPtr stmt);
+                try
+                {
+                    string schema = t.Schema.Name == "" ? null : t.Schema.Name;
+                    if (SQLForeignKeysW(stmt, null, SQL_NTS, null, SQL_NTS, null, SQL_NTS, null, SQL_NTS, schema, SQL_NTS, t.Name, SQL_NTS) < 0)
+                        throw new InvalidOperationException("SQLForeignKeys failed for table " + t.Name);
+                    while (SQLFetch(stmt) == 0)
+                    {
+                        DataRow row = result.NewRow();
+                        foreach (var c in catalogColumns)
+                        {
+                            SQLGetData(stmt, c.Value, SQL_C_WCHAR, buffer, (IntPtr)(buffer.Length * 2), out IntPtr length);
+                            if ((long)length >= 0)
+                                row[c.Key] = new string(buffer, 0, (int)length / 2);
+                        }
+                        result.Rows.Add(row);
+                    }
+                }
+                finally
+                {
+                    SQLFreeHandle(SQL_HANDLE_STMT, stmt);
+                }
+            }
+            return result;
+        }
+
+        const short SQL_HANDLE_STMT = 3, SQL_NTS = -3, SQL_C_WCHAR = -8;
+        [DllImport("odbc32", CharSet = CharSet.Unicode)]
+        static extern short SQLAllocHandle(short handleType, IntPtr inputHandle, out IntPtr outputHandle);
+        [DllImport("odbc32", CharSet = CharSet.Unicode)]
+        static extern short SQLForeignKeysW(IntPtr stmt, string pkCatalog, short pkCatalogLength, string pkSchema, short pkSchemaLength,
+            string pkTable, short pkTableLength, string fkCatalog, short fkCatalogLength, string fkSchema, short fkSchemaLength, string fkTable, short fkTableLength);
+        [DllImport("odbc32")]
+        static extern short SQLFetch(IntPtr stmt);
+        [DllImport("odbc32", CharSet = CharSet.Unicode)]
+        static extern short SQLGetData(IntPtr stmt, ushort column, short targetType, [Out] char[] buffer, IntPtr bufferLength, out IntPtr length);
+        [DllImport("odbc32")]
+        static extern short SQLFreeHandle(short handleType, IntPtr handle);
+
+        static ODBCReflector()
+        {
+            // unixODBC's driver manager is libodbc.so.2 (the one System.Data.Odbc loads off Windows)
+            NativeLibrary.SetDllImportResolver(typeof(ODBCReflector).Assembly, (name, assembly, path) =>
+                name == "odbc32" && !OperatingSystem.IsWindows() ? NativeLibrary.Load("libodbc.so.2") : IntPtr.Zero);
         }
 
     }

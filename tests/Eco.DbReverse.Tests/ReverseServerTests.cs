@@ -13,7 +13,7 @@ namespace Eco.DbReverse.Tests
 {
   /// <summary>
   /// Reverse engineering of tables the tests create (prefix rev_, dropped after) on MariaDB and PostgreSQL
-  /// (.ci/databases starts them; ECO_TEST_MYSQL and ECO_TEST_PG override the connection strings): rev_owner has an
+  /// (.ci/databases starts them; ECO_TEST_MYSQL, ECO_TEST_PG and ECO_TEST_ODBC_MYSQL override the connection strings): rev_owner has an
   /// auto-increment key, rev_item a key, an index and the same foreign key to rev_owner twice, rev_owner_item is a
   /// link table (a two-column key, a foreign key from each column).
   /// </summary>
@@ -24,6 +24,8 @@ namespace Eco.DbReverse.Tests
       ?? "Server=127.0.0.1;Port=3306;Database=eco_test;Uid=eco;Pwd=eco;SslMode=Disabled";
     internal static readonly string PgConnectionString = Environment.GetEnvironmentVariable("ECO_TEST_PG")
       ?? "Host=127.0.0.1;Port=5432;Database=eco_test;Username=eco;Password=eco";
+    static readonly string OdbcMySqlConnectionString = Environment.GetEnvironmentVariable("ECO_TEST_ODBC_MYSQL")
+      ?? "Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=eco_test;Uid=eco;Pwd=eco";
 
     const string DropTables = "DROP TABLE IF EXISTS rev_owner_item, rev_item, rev_owner";
 
@@ -125,6 +127,17 @@ namespace Eco.DbReverse.Tests
         link.ForeignKeys.Select(Describe).OrderBy(d => d));
     }
 
+    /// <summary>MariaDB's indexes, alike through MySql.Data and ODBC: the link table's two-column key, the title index.</summary>
+    static void AssertMariaDbIndexes(Database db)
+    {
+      Assert.Equal(new[] { "item_id", "owner_id" },
+        TableNamed(db, "rev_owner_item").PrimaryKey.Columns.Select(c => c.Name).OrderBy(n => n));
+      Index titleIndex = TableNamed(db, "rev_item").Indexes.Single(i => i.Name == "rev_ix_item_title");
+      Assert.Equal(new[] { "title" }, titleIndex.Columns.Select(c => c.Name));
+      Assert.False(titleIndex.Unique);
+      Assert.True(TableNamed(db, "rev_owner").PrimaryKey.Unique);
+    }
+
     [Fact]
     public void ReverseDbStep1_reads_the_tables_of_a_MariaDB_database()
     {
@@ -140,12 +153,9 @@ namespace Eco.DbReverse.Tests
         AssertKeysAndForeignKeys(db);
         Table owner = TableNamed(db, "rev_owner");
         Assert.Equal("auto_increment", ColumnNamed(owner, "id").CustomInfos.Single(i => i.Key == "Extra").Value);
-        Assert.Equal(new[] { "item_id", "owner_id" },
-          TableNamed(db, "rev_owner_item").PrimaryKey.Columns.Select(c => c.Name).OrderBy(n => n));
+        Assert.True(ColumnNamed(owner, "id").IsAutoInc);
+        AssertMariaDbIndexes(db);
         Assert.Equal("varchar(40)", ColumnNamed(owner, "name").CustomInfos.Single(i => i.Key == "ColumnType").Value);
-        Index titleIndex = TableNamed(db, "rev_item").Indexes.Single(i => i.Name == "rev_ix_item_title");
-        Assert.Equal(new[] { "title" }, titleIndex.Columns.Select(c => c.Name));
-        Assert.False(titleIndex.Unique);
         Assert.Equal(4, progress.Steps.Count);
         Assert.True(progress.Units > 0);
       }
@@ -161,6 +171,19 @@ namespace Eco.DbReverse.Tests
 
         AssertKeysAndForeignKeys(reflector.Database);
         Assert.Equal("public", TableNamed(reflector.Database, "rev_owner").Schema.Name);
+      }
+    }
+
+    [Fact]
+    public void ReverseDbStep1_reads_the_tables_of_a_MariaDB_database_through_ODBC()
+    {
+      using (MySqlTablesCreated())
+      {
+        var reflector = (DbReflector)Activator.CreateInstance(typeof(DbReflector).Assembly.GetType("Eco.Modlr.DbReverse.ODBCReflector"), true);
+        reflector.ReverseDbStep1(OdbcMySqlConnectionString, null, new RecordingProgressBar());
+
+        AssertKeysAndForeignKeys(reflector.Database);
+        AssertMariaDbIndexes(reflector.Database);
       }
     }
 
