@@ -74,6 +74,7 @@ namespace Eco.FrameworkImpl.Ocl
 			methodInstaller.InstallOperation(new Ocl_OclIsTypeOf());
 			methodInstaller.InstallOperation(new Ocl_OclAsType());
 			methodInstaller.InstallOperation(new Ocl_AllInstances());
+			methodInstaller.InstallOperation(new Ocl_OclSingleton());
 			methodInstaller.InstallOperation(new Ocl_Length());
 			methodInstaller.InstallOperation(new Ocl_ToUpper());
 			methodInstaller.InstallOperation(new Ocl_ToLower());
