@@ -1033,6 +1033,9 @@ namespace ViewModelForAspNet
       {
         foreach (IExternalVariable var in (IExternalVariableList)_variables)
         {
+          // a second bind on the same request (Apply, then DataBind) replaces the earlier value
+          if (toVarLis[var.Name] != null)
+            toVarLis.Remove(var.Name);
           toVarLis.Add(var.Name, var.Element);
         }
       }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using Eco.ObjectRepresentation;
 using Eco.Subscription;
@@ -94,7 +95,6 @@ namespace Eco.Handles
 						case NullRowMode.AsNullRow:
 						case NullRowMode.AllowNullRow:
 						case NullRowMode.WithNulls:
-						case NullRowMode.AddColItself:
 						case NullRowMode.Beginning:
 							nullFirst = true;
 							break;
@@ -117,6 +117,7 @@ namespace Eco.Handles
 						m_Items.Add(TupleFor(e, old));
 					if (nullLast)
 						m_Items.Add(TupleFor(null, old));
+					SortItems();
 				}
 				catch (Exception e)
 				{
@@ -376,22 +377,22 @@ namespace Eco.Handles
 
 		public bool SupportsSorting
 		{
-			get { return false; }
+			get { return true; }
 		}
 
 		public bool IsSorted
 		{
-			get { return false; }
+			get { return m_SortProperty != null; }
 		}
 
 		public PropertyDescriptor SortProperty
 		{
-			get { return null; }
+			get { return m_SortProperty; }
 		}
 
 		public ListSortDirection SortDirection
 		{
-			get { return ListSortDirection.Ascending; }
+			get { return m_SortDirection; }
 		}
 
 		public object AddNew()
@@ -407,14 +408,41 @@ namespace Eco.Handles
 		{
 		}
 
+		/// <summary>
+		/// Orders the rows by the property's values (nulls first), now and after each rebuild; rows
+		/// with equal values keep their order.
+		/// </summary>
 		public void ApplySort(PropertyDescriptor property, ListSortDirection direction)
 		{
-			throw new NotSupportedException();
+			lock (m_SyncRoot)
+			{
+				m_SortProperty = property;
+				m_SortDirection = direction;
+				if (m_UpToDate)
+					SortItems();
+			}
+			OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
 		}
 
 		public void RemoveSort()
 		{
-			throw new NotSupportedException();
+			m_SortProperty = null;
+		}
+
+		private PropertyDescriptor m_SortProperty;
+		private ListSortDirection m_SortDirection;
+
+		private void SortItems()
+		{
+			if (m_SortProperty == null)
+				return;
+			PropertyDescriptor property = m_SortProperty;
+			int sign = m_SortDirection == ListSortDirection.Descending ? -1 : 1;
+			List<object> sorted = m_Items.Select((item, index) => new { item, index, key = property.GetValue(item) })
+				.OrderBy(x => x.key, Comparer<object>.Create((a, b) => sign * System.Collections.Comparer.Default.Compare(a, b)))
+				.ThenBy(x => x.index).Select(x => x.item).ToList();
+			m_Items.Clear();
+			m_Items.AddRange(sorted);
 		}
 
 		public int Find(PropertyDescriptor property, object key)

@@ -75,6 +75,8 @@ namespace Eco.FrameworkImpl.Ocl
 			methodInstaller.InstallOperation(new Ocl_OclAsType());
 			methodInstaller.InstallOperation(new Ocl_AllInstances());
 			methodInstaller.InstallOperation(new Ocl_OclSingleton());
+			methodInstaller.InstallOperation(new Ocl_SubSequence());
+			methodInstaller.InstallOperation(new Ocl_ExternalId());
 			methodInstaller.InstallOperation(new Ocl_Length());
 			methodInstaller.InstallOperation(new Ocl_ToUpper());
 			methodInstaller.InstallOperation(new Ocl_ToLower());

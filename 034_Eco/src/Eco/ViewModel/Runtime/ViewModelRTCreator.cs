@@ -321,7 +321,7 @@ namespace Eco.ViewModel.Runtime
 			if (dataCreator != null)
 			{
 				foreach (ViewModelClass vmc in vm.AllViewModelClasses.Values)
-					dataCreator.CreateHandle(vm, vmc.RuntimeName);
+					vmc.Handle = dataCreator.CreateHandle(vm, vmc.RuntimeName);
 				foreach (ViewModelClass vmc in vm.AllViewModelClasses.Values.Where(x => !x.IsAdmin))
 				{
 					foreach (ViewModelColumn col in vmc.Columns)
