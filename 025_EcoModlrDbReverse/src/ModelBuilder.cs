@@ -4,9 +4,8 @@ using System.Linq;
 using Eco.ModelLayer;
 using Eco.Persistence.Configuration;
 using Eco.Persistence;
-using Eco.Persistence.Mapper;
 using Eco.UmlRt;
-using Eco.UmlRt.UmlTaggedValues;
+using static Eco.UmlRt.UmlTaggedValues;
 using Eco.ObjectRepresentation;
 
 namespace Eco.Modlr.DbReverse
@@ -146,7 +145,7 @@ namespace Eco.Modlr.DbReverse
             // database; a user-chosen name is kept.
             if (this.rootPackage.Name.StartsWith("EcoProject"))
                 this.rootPackage.Name = db.Name;
-            (rootPackage).ORMappingConfigMode = ORMappingConfigMode.DbMapped;
+            (rootPackage).ORMappingConfigMode = ORMappingConfigMode.All;
             this.rootPackage.SetTaggedValue("Eco.ConnectionString", db.ConnectionString);
 
         }
@@ -541,7 +540,7 @@ namespace Eco.Modlr.DbReverse
 
             Package p = new Package(sp);
             p.Name = name;
-            p.ORMappingConfigMode = ORMappingConfigMode.DbMapped;
+            p.ORMappingConfigMode = ORMappingConfigMode.All;
             p.Package_ = rootPackage;
             packages[name] = p;
             return p;

@@ -511,7 +511,7 @@ namespace Eco.Modlr.ModelEditor.Diagrams
                 // are checked as constraints. Anything else is a transformation.
                 OclEditorKind oclEditorKind=OclEditorKind.TransformationResult;
                 if (c.IsAction)
-                    oclEditorKind = OclEditorKind.Action;
+                    oclEditorKind = OclEditorKind.action;
                 else if (c.OwningNesting!=null && c.OwningNesting.UsedForSeekerColumns && !c.OwningNesting.Span.IsMemorySeeker())
                     oclEditorKind = OclEditorKind.Constraint;
                 else if (c.IsPSExpression())
