@@ -1,23 +1,30 @@
 using System;
+using System.Threading;
 
 namespace Eco.Ocl.Support
 {
     /// <summary>
-    /// The user and domain the running code acts for. A server acting for a signed-in user
-    /// overrides the process's own (Environment.UserName / UserDomainName) for the current thread.
+    /// The user and domain the running code acts for. A web server serves many users in one
+    /// process, so each request (each async flow) sets its own; where none is set, the user of the
+    /// process.
     /// </summary>
     public static class EcoEnvironment
     {
-        [ThreadStatic] private static string overriddenUser;
-        [ThreadStatic] private static string overriddenDomain;
-
-        public static string CurrentUser { get { return overriddenUser ?? Environment.UserName; } }
-        public static string CurrentDomain { get { return overriddenDomain ?? Environment.UserDomainName; } }
+        private static readonly AsyncLocal<Tuple<string, string>> _override = new AsyncLocal<Tuple<string, string>>();
 
         public static void OverrideCurrentUserAndDomainSetting(string user, string domain)
         {
-            overriddenUser = user;
-            overriddenDomain = domain;
+            _override.Value = Tuple.Create(user, domain);
+        }
+
+        public static string CurrentUserName
+        {
+            get { return _override.Value != null ? _override.Value.Item1 : Environment.UserName; }
+        }
+
+        public static string CurrentDomainName
+        {
+            get { return _override.Value != null ? _override.Value.Item2 : Environment.UserDomainName; }
         }
     }
 }
