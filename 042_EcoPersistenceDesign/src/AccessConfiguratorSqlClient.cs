@@ -21,7 +21,7 @@ namespace Eco.Persistence.Design
 
     public void ConfigureBackend(SqlDatabaseConfig sqlDatabaseConfig)
     {
-      DatabaseEngineInitializer.InitializeDbEngineSettings(DataBaseEngine.Access, sqlDatabaseConfig);
+      DatabaseEngineInitializer.InitializeDbEngineSettings(DataBaseEngine.AccessSqlClient, sqlDatabaseConfig);
     }
 
     public bool IsVerbFor(Component component)

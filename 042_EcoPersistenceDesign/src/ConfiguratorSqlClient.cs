@@ -56,7 +56,7 @@ namespace Eco.Persistence.Design
 		public void ConfigureBackend(SqlDatabaseConfig sqlDatabaseConfig)
 		{
 			// Selects the SqlServerCe engine settings rather than a SqlClient variant.
-			DatabaseEngineInitializer.InitializeDbEngineSettings(DataBaseEngine.SqlServerCe,sqlDatabaseConfig);
+			DatabaseEngineInitializer.InitializeDbEngineSettings(DataBaseEngine.SqlCe,sqlDatabaseConfig);
 		}
 
 		public bool IsVerbFor(Component component)
@@ -107,7 +107,7 @@ namespace Eco.Persistence.Design
 
 		public void ConfigureBackend(SqlDatabaseConfig sqlDatabaseConfig)
 		{
-			DatabaseEngineInitializer.InitializeDbEngineSettings(DataBaseEngine.SqlServerSqlClientMBCS,sqlDatabaseConfig);
+			DatabaseEngineInitializer.InitializeDbEngineSettings(DataBaseEngine.SqlServerMBCSSqlClient,sqlDatabaseConfig);
 
 		}
 
@@ -134,7 +134,7 @@ namespace Eco.Persistence.Design
 
 		public void ConfigureBackend(SqlDatabaseConfig sqlDatabaseConfig)
 		{
-			DatabaseEngineInitializer.InitializeDbEngineSettings(DataBaseEngine.SqlServer7SqlClientMBCS,sqlDatabaseConfig);
+			DatabaseEngineInitializer.InitializeDbEngineSettings(DataBaseEngine.SqlServer7MBCSSqlClient,sqlDatabaseConfig);
 		}
 
 		public bool IsVerbFor(Component component)

@@ -3,7 +3,6 @@ using Eco.Persistence.Design;
 using NorviRen.Persistence.Design;
 using System.ComponentModel;
 using System.ComponentModel.Design;
-using Eco.Persistence.PostgreSQL;
 
 namespace NorviRen.Persistence.Design
 {

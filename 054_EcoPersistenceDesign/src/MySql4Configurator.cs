@@ -21,7 +21,7 @@ namespace Eco.Persistence.Design
 
     public void ConfigureBackend(SqlDatabaseConfig sqlDatabaseConfig)
     {
-      DatabaseEngineInitializer.InitializeDbEngineSettings(DataBaseEngine.MySql4, sqlDatabaseConfig);
+      DatabaseEngineInitializer.InitializeDbEngineSettings(DataBaseEngine.MySql4Mys, sqlDatabaseConfig);
     }
 
     public bool IsVerbFor(System.ComponentModel.Component component)

@@ -22,7 +22,7 @@ namespace Eco.Persistence.Design
     {
       // Only the engine value separates this from the MySQL 4 choice, which uses the same mapper
       // type.
-      DatabaseEngineInitializer.InitializeDbEngineSettings(DataBaseEngine.MySql5, sqlDatabaseConfig);
+      DatabaseEngineInitializer.InitializeDbEngineSettings(DataBaseEngine.MySql5Mys, sqlDatabaseConfig);
     }
 
     public bool IsVerbFor(System.ComponentModel.Component component)

@@ -95,7 +95,7 @@ namespace Eco.Persistence.Design
 
         public override DesignerTypes GetDesignerTypes()
         {
-            return DesignerTypes.FormsDesigner | DesignerTypes.EcoSpaceDesigner;
+            return DesignerTypes.EcoSpace | DesignerTypes.PersistenceMapperProvider;
         }
 
         public override void Execute(ExecuteArgs executeArgs)

@@ -124,17 +124,17 @@ namespace Eco.Persistence.Design
 
         private void OnConfigureEcoI(object sender, EventArgs e)
         {
-            SetCompatibilityMode(EcoCompatibilityMode.EcoFramework1);
+            SetCompatibilityMode(EcoCompatibilityMode.EcoI);
         }
 
         private void OnConfigureEcoII(object sender, EventArgs e)
         {
-            SetCompatibilityMode(EcoCompatibilityMode.EcoFramework2);
+            SetCompatibilityMode(EcoCompatibilityMode.EcoII);
         }
 
         private void OnConfigureEcoIII(object sender, EventArgs e)
         {
-            SetCompatibilityMode(EcoCompatibilityMode.EcoFramework3);
+            SetCompatibilityMode(EcoCompatibilityMode.EcoIII);
         }
 
 		private void OnConfigureAutoIncKeys(object sender, EventArgs e)

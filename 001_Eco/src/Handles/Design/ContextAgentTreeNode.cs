@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing.Design;
 using System.Drawing;
 using System.Design;
-using Eco.Gui.Handles;
 namespace Eco.Handles.Design
 {
     /// <summary>

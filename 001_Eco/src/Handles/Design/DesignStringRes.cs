@@ -197,5 +197,55 @@ namespace Eco.Handles.Design
 		{
 			return string.Format("{0}: {1} ({2})\r\nExpression: {3}", errorHeader, message, description, expression);
 		}
+
+		// texts of the designers, editors, context agent and form validator
+
+		public static string sNone { get { return "(none)"; } }
+		public static string sEllipsis { get { return "..."; } }
+		public static string sEndOfList { get { return "(end of list)"; } }
+		public static string sClasses { get { return "Classes"; } }
+		public static string sLists { get { return "Lists"; } }
+		public static string sClassLists { get { return "Class lists"; } }
+		public static string sDataTypes { get { return "Data types"; } }
+		public static string sDataTypeLists { get { return "Data type lists"; } }
+		public static string sTypesInTheSystem { get { return "Types in the system"; } }
+		public static string sClassesInPackage { get { return "Classes in package"; } }
+		public static string sSelectPackage { get { return "Select a package to see its classes."; } }
+		public static string sCannotFindStaticTypeSystem { get { return "Cannot find the type system of the EcoSpace type."; } }
+		public static string sHelpEcoSpaceType { get { return "Set EcoSpaceType (the type of your EcoSpace) so that the model is known at design time."; } }
+		public static string sHelpMakePersistent { get { return "Add a persistence mapper to store the objects of the EcoSpace."; } }
+		public static string sCreateDefaultColumnsVerb { get { return "Create default columns"; } }
+		public static string sElementHandleDesignerTransactionName { get { return "Create default columns"; } }
+		public static string sBinariesWrong { get { return "The compiled model is older than the source; the designers may show an outdated model."; } }
+		public static string sAutoCompileRecommended { get { return "Compile the project to bring the design-time model up to date."; } }
+		public static string sAutoCompileFailed { get { return "The automatic compile of the project failed."; } }
+		public static string sToolImplementationMissing { get { return "The tool has no implementation."; } }
+		public static string sSetsMustHaveNames { get { return "Every set of context components must have a name."; } }
+		public static string sXmlFileFilter { get { return "XML files (*.xml)|*.xml|All files (*.*)|*.*"; } }
+		public static string sSpecifyXmlMappingFile { get { return "Specify the XML mapping file"; } }
+		public static string sUsageTasksHeader(object componentType) { return string.Format("Next steps for {0}:", componentType); }
+		public static string sManipulatorNotFound(object assembly, object className, object name) { return string.Format("Manipulator {1} ({0}) for {2} not found.", assembly, className, name); }
+		public static string sErrorManipulatorNotFound(object assembly, object className, object name, object message) { return string.Format("Manipulator {1} ({0}) for {2} could not be loaded: {3}", assembly, className, name, message); }
+		public static string AboutEco(object version) { return string.Format("About ECO {0}", version); }
+		public static string OpenEcoDatatypesXmlCaption { get { return "Open EcoDataTypes.xml"; } }
+		public static string RefreshContextAgentXML { get { return "Refresh context agent XML"; } }
+		public static string ComponentCreated(object componentType) { return string.Format("Component created: {0}", componentType); }
+		public static string ComponentReused(object component) { return string.Format("Component reused: {0}", component); }
+		public static string PropertyChanged(object component, object property, object value) { return string.Format("{0}.{1} set to {2}", component, property, value); }
+		public static string ColumnAdded(object column, object component, object property) { return string.Format("Column {0} added to {1}.{2}", column, component, property); }
+		public static string PropertyNotFound { get { return "Property not found."; } }
+		public static string PropertyNotFoundForType(object type) { return string.Format("Property not found for type {0}.", type); }
+		public static string FormValidation { get { return "Form validation"; } }
+		public static string ModelValidation { get { return "Model validation"; } }
+		public static string ValidationError { get { return "Errors"; } }
+		public static string ValidationWarning { get { return "Warnings"; } }
+		public static string ValidationHint { get { return "Hints"; } }
+		public static string NoRootHandleSet { get { return "RootHandle is not set."; } }
+		public static string EcoSpaceTypeNameMissing { get { return "EcoSpaceType is not set."; } }
+		public static string EcoSpaceTypeNameCouldNotBeResolved(object typeName) { return string.Format("EcoSpaceType \"{0}\" could not be resolved.", typeName); }
+		public static string NoBindingContext { get { return "BindingContext is not set."; } }
+		public static string NoActionSpecified { get { return "No list action is specified."; } }
+		public static string sIncompatibleVersions(object componentType, object referenced, object loaded) { return string.Format("{0} was built against version {1} of the runtime; the designer runs version {2}.", componentType, referenced, loaded); }
+		public static string ActionButNoExpression { get { return "The list action is Action but no action expression is given."; } }
 	}
 }

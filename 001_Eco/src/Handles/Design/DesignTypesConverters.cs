@@ -184,7 +184,7 @@ namespace Eco.Handles.Design
             // Without the IDE service the list is simply empty.
             if (Ide != null)
             {
-                Type[] types = Ide.GetFilteredTypes(context, this);
+                ICollection types = Ide.GetFilteredTypes(context, this);
                 foreach (Type t in types)
                     values.Add(t.FullName);
 

@@ -37,7 +37,7 @@ namespace Eco.Handles.Design
             // The order values 9999 and 10000 put the separator immediately before the About
             // entry.
             iEcoMenu.AddSeparator("mnuAboutSeparator", 9999);
-            iEcoMenu.AddMenuItem("mnuAbout", DesignStringRes.AboutEco( VersionInfo.MajorVersion ), MenuItemClick, Popup, this, 10000);
+            iEcoMenu.AddMenuItem("mnuAbout", DesignStringRes.AboutEco( NorviRen.SharedInterfaces.VersionInfo.MajorVersion ), MenuItemClick, Popup, this, 10000);
         }
 
         private void MenuItemClick(object sender, EventArgs args)

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Eco.Ide;
-using Eco.Base;
 
 namespace Eco.Handles.Design
 {

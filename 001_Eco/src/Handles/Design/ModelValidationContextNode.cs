@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Web.UI;
 using System.Drawing.Design;
 
-using NorviRen.Handles;
 using Eco.Handles;
 
 using Eco.UmlRt;

@@ -9,11 +9,8 @@ using Eco.UmlRt;
 using Eco.Services;
 using Eco.Persistence.Configuration;
 using Eco.Handles;
-using Eco.Persistence.Configuration.Sql;
-using NorviRen.Handles;
 
 using System.Windows.Forms;
-using Eco.Handles.Design.Properties;
 
 
 namespace Eco.Handles.Design
@@ -91,7 +88,7 @@ namespace Eco.Handles.Design
 					warningNode.Nodes.Add(new ModelValidationContextNode(incident));
 				else if(incident.Severity == Severity.Error)
 					errorNode.Nodes.Add(new ModelValidationContextNode(incident));
-				else if(incident.Severity == Severity.Message)
+				else if(incident.Severity == Severity.Hint)
 					hintNode.Nodes.Add(new ModelValidationContextNode(incident));
 			}
 

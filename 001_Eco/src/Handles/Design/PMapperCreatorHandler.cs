@@ -3,7 +3,7 @@ namespace Eco.Handles.Design
 {
 	public class PMapperCreatorHandler : CreatorHandler
 	{
-		protected override string Filename { get { return CreatorHandler.BinDir + @"\ContextComponents.xml"; } }
+		protected override string Filename { get { return BinDir + @"\ContextComponents.xml"; } }
 		protected override string TopNodename { get { return "PMappers"; } }
 
 		/// <summary>

@@ -9,7 +9,6 @@ using System.Drawing.Design;
 
 using Eco.Handles;
 using Eco.UmlCodeAttributes;
-using Eco.Handles.Services;
 
 namespace Eco.Handles.Design
 {	
@@ -324,7 +323,7 @@ namespace Eco.Handles.Design
 			// owning component.
 			ColumnCollection columns = (ColumnCollection)propertyParams.Property.GetValue(c);
 			if(AddColumn(column, columns))
-				ContextAgentLogger.LogAction(Properties.DesignStringRes.ColumnAdded(column.Name, ContextAgentLogger.ComponentName(c), propertyParams.Property.DisplayName));
+				ContextAgentLogger.LogAction(DesignStringRes.ColumnAdded(column.Name, ContextAgentLogger.ComponentName(c), propertyParams.Property.DisplayName));
 		}
 	}
 
@@ -354,7 +353,7 @@ namespace Eco.Handles.Design
 			// GetTargetComponent.
 			ColumnCollection columns = (ColumnCollection)propertyParams.GetValue();
 			if(AddColumn(column, columns))
-				ContextAgentLogger.LogAction(Properties.DesignStringRes.ColumnAdded(column.Name, ContextAgentLogger.ComponentName(propertyParams.OwningComponent), propertyParams.Property.DisplayName));}
+				ContextAgentLogger.LogAction(DesignStringRes.ColumnAdded(column.Name, ContextAgentLogger.ComponentName(propertyParams.OwningComponent), propertyParams.Property.DisplayName));}
 	}
 
 	internal abstract class InvokingComponentColumnsManipulator : ColumnsManipulator

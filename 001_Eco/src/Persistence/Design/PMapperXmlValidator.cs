@@ -4,7 +4,6 @@ using Eco.Handles.Design;
 using Eco.ObjectRepresentation;
 using Eco.Persistence.Xml;
 using Eco.UmlRt;
-using Eco.UmlRt.UmlRtProfileSupport;
 
 namespace Eco.Persistence.Design
 {

@@ -3,11 +3,16 @@ namespace Eco.Handles.Design
 	/// <summary>
 	/// One finding of a validation: the element it concerns, how serious it is and the message.
 	/// </summary>
-	public abstract class ValidationIncident
+	public class ValidationIncident
 	{
 		private readonly object owner;
 		private readonly Severity severity;
 		private readonly string message;
+
+		/// <summary>An incident about no particular element (a line of a tool's report).</summary>
+		public ValidationIncident(Severity severity, string message) : this(null, severity, message)
+		{
+		}
 
 		protected ValidationIncident(object owner, Severity severity, string message)
 		{

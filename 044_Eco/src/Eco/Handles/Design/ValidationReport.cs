@@ -13,5 +13,11 @@ namespace Eco.Handles.Design
 		{
 			get { return incidents; }
 		}
+
+		/// <summary>The incidents as text lines, in order.</summary>
+		public List<string> GetMessages()
+		{
+			return incidents.ConvertAll(incident => incident.ToString());
+		}
 	}
 }

@@ -1,0 +1,9 @@
+namespace Eco.Handles.Design
+{
+	/// <summary>
+	/// The designer OclPSHandle names: a rooted handle's designer.
+	/// </summary>
+	public class OclPSHandleDesigner : RootedHandleDesigner
+	{
+	}
+}
