@@ -67,11 +67,13 @@ namespace Eco.Design.Tests
 
     /// <summary>
     /// While action runs, answers each modal window that opens (a message box, a dialog): takes its
-    /// picture, then presses the button with the given text (or closes it). Returns the windows' titles.
+    /// picture, then presses the first of its buttons with one of the given texts (or closes it).
+    /// Returns the windows' titles.
     /// </summary>
-    public static List<string> AnswerDialogs(Action action, string button, string screenshotName)
+    public static List<string> AnswerDialogs(Action action, string screenshotName, params string[] buttons)
     {
       var seen = new List<string>();
+      var painted = new HashSet<Form>();
       var timer = new Timer { Interval = 200 };
       timer.Tick += (s, e) =>
       {
@@ -79,9 +81,14 @@ namespace Eco.Design.Tests
         {
           if (!f.Modal || !f.Visible)
             continue;
+          if (painted.Add(f))
+          {
+            f.Refresh();
+            continue;
+          }
           seen.Add(f.Text);
           Screenshot(f, screenshotName + seen.Count);
-          var b = AllControls(f).OfType<Button>().FirstOrDefault(x => x.Text == button);
+          var b = AllControls(f).OfType<Button>().FirstOrDefault(x => buttons.Contains(x.Text));
           if (b != null)
             b.PerformClick();
           else
@@ -166,7 +173,8 @@ namespace Eco.Design.Tests
     public string GetEcoConfigDir() { return ConfigDir; }
     public IIdeFile GetCurrentFile(IServiceProvider site) { return null; }
     public IIdeFile OpenFile(string fileName) { return null; }
-    public IIdeProject GetOwningProject(IServiceProvider site) { return null; }
+    public TestProject Project;
+    public IIdeProject GetOwningProject(IServiceProvider site) { return Project; }
     public IIdeProject GetCurrentProject() { return null; }
     public IDomProvider GetCodeDomProvider(IServiceProvider site) { return null; }
     public IIdeProject GetActiveProject() { return null; }
@@ -176,5 +184,30 @@ namespace Eco.Design.Tests
     public List<Type> Net6CompatibleTypeResolve(string typename, Type supertype) { return new List<Type>(); }
     string IIdeService.Ide { get { return "Test"; } }
     public bool CodeDomSupportsAttributes { get { return true; } }
+  }
+
+  /// <summary>The project being designed: a project file in a folder; added text files are written there.</summary>
+  public sealed class TestProject : IIdeProject
+  {
+    public readonly List<string> Files = new List<string>();
+    public TestProject(string fileName) { FileName = fileName; }
+    public string FileName { get; private set; }
+    public string DefaultNamespace { get { return "App"; } }
+    public bool ContainsFile(string fileName) { return Files.Contains(fileName); }
+    public IIdeFile AddNewTextFile(string fileName, string content) { System.IO.File.WriteAllText(fileName, content); Files.Add(fileName); return null; }
+    public IIdeFile AddNewSourceFile(string fileName, string content) { return AddNewTextFile(fileName, content); }
+    public IList<Type> GetFilteredTypes(ITypeFilter filter) { return DesignHost.Ide.ProjectTypes.Where(filter.Accept).ToList(); }
+    public bool IsEcoProject { get { return true; } }
+    public bool IsWinformProject { get { return true; } }
+    public bool CompileProject() { return true; }
+    public ICollection GetReferredAssemblies() { return new object[0]; }
+    public ICollection GetCodeFiles() { return Files; }
+    public ITypeResolutionService GetTypeResolutionService() { return new TypeResolver(); }
+    public void AddReferencedAssembly(string assemblyName) { }
+    public bool ContainsEcopkgFile() { return false; }
+#pragma warning disable 67
+    public event RenamedEventHandler FileRenamed;
+    public event NamedEventHandler FileRemoved;
+#pragma warning restore 67
   }
 }
