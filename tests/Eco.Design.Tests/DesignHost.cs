@@ -177,7 +177,9 @@ namespace Eco.Design.Tests
     public IIdeProject GetOwningProject(IServiceProvider site) { return Project; }
     public IIdeProject GetCurrentProject() { return null; }
     public IDomProvider GetCodeDomProvider(IServiceProvider site) { return null; }
-    public IIdeProject GetActiveProject() { return null; }
+    public IIdeProject GetActiveProject() { return Project; }
+    /// <summary>The project was compiled (the IDE's PostCompile event).</summary>
+    public void Compiled() { if (PostCompile != null) PostCompile(this, new PostCompileArgs(Project, true, false)); }
     public string GetEcoTemplateDir() { return ConfigDir; }
     public string ClrName(string className) { return className; }
     public object GetGlobalService(Type t) { return null; }
@@ -209,5 +211,39 @@ namespace Eco.Design.Tests
     public event RenamedEventHandler FileRenamed;
     public event NamedEventHandler FileRemoved;
 #pragma warning restore 67
+  }
+
+  /// <summary>The IDE's toolbox as the designers ask it: every item is supported; items serialize as themselves.</summary>
+  public sealed class Toolbox : System.Drawing.Design.IToolboxService
+  {
+    public System.Drawing.Design.CategoryNameCollection CategoryNames { get { return new System.Drawing.Design.CategoryNameCollection(new string[0]); } }
+    public string SelectedCategory { get; set; }
+    public void AddCreator(System.Drawing.Design.ToolboxItemCreatorCallback creator, string format) { }
+    public void AddCreator(System.Drawing.Design.ToolboxItemCreatorCallback creator, string format, IDesignerHost host) { }
+    public void AddLinkedToolboxItem(System.Drawing.Design.ToolboxItem toolboxItem, IDesignerHost host) { }
+    public void AddLinkedToolboxItem(System.Drawing.Design.ToolboxItem toolboxItem, string category, IDesignerHost host) { }
+    public void AddToolboxItem(System.Drawing.Design.ToolboxItem toolboxItem) { }
+    public void AddToolboxItem(System.Drawing.Design.ToolboxItem toolboxItem, string category) { }
+    public System.Drawing.Design.ToolboxItem DeserializeToolboxItem(object serializedObject) { return serializedObject as System.Drawing.Design.ToolboxItem; }
+    public System.Drawing.Design.ToolboxItem DeserializeToolboxItem(object serializedObject, IDesignerHost host) { return serializedObject as System.Drawing.Design.ToolboxItem; }
+    public System.Drawing.Design.ToolboxItem GetSelectedToolboxItem() { return null; }
+    public System.Drawing.Design.ToolboxItem GetSelectedToolboxItem(IDesignerHost host) { return null; }
+    public System.Drawing.Design.ToolboxItemCollection GetToolboxItems() { return new System.Drawing.Design.ToolboxItemCollection(new System.Drawing.Design.ToolboxItem[0]); }
+    public System.Drawing.Design.ToolboxItemCollection GetToolboxItems(IDesignerHost host) { return GetToolboxItems(); }
+    public System.Drawing.Design.ToolboxItemCollection GetToolboxItems(string category) { return GetToolboxItems(); }
+    public System.Drawing.Design.ToolboxItemCollection GetToolboxItems(string category, IDesignerHost host) { return GetToolboxItems(); }
+    public bool IsSupported(object serializedObject, IDesignerHost host) { return serializedObject is System.Drawing.Design.ToolboxItem; }
+    public bool IsSupported(object serializedObject, ICollection filterAttributes) { return serializedObject is System.Drawing.Design.ToolboxItem; }
+    public bool IsToolboxItem(object serializedObject) { return serializedObject is System.Drawing.Design.ToolboxItem; }
+    public bool IsToolboxItem(object serializedObject, IDesignerHost host) { return IsToolboxItem(serializedObject); }
+    public void Refresh() { }
+    public void RemoveCreator(string format) { }
+    public void RemoveCreator(string format, IDesignerHost host) { }
+    public void RemoveToolboxItem(System.Drawing.Design.ToolboxItem toolboxItem) { }
+    public void RemoveToolboxItem(System.Drawing.Design.ToolboxItem toolboxItem, string category) { }
+    public void SelectedToolboxItemUsed() { }
+    public object SerializeToolboxItem(System.Drawing.Design.ToolboxItem toolboxItem) { return toolboxItem; }
+    public bool SetCursor() { return false; }
+    public void SetSelectedToolboxItem(System.Drawing.Design.ToolboxItem toolboxItem) { }
   }
 }
