@@ -101,6 +101,16 @@ namespace Eco.Design.Tests
       return seen;
     }
 
+    public static IEnumerable<TreeNode> AllTreeNodes(TreeNodeCollection nodes)
+    {
+      foreach (TreeNode node in nodes)
+      {
+        yield return node;
+        foreach (TreeNode inner in AllTreeNodes(node.Nodes))
+          yield return inner;
+      }
+    }
+
     public static IEnumerable<Control> AllControls(Control c)
     {
       foreach (Control child in c.Controls)

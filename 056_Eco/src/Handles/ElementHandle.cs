@@ -494,6 +494,20 @@ namespace Eco.Handles
 				SetupBinding();
 		}
 
+		/// <summary>
+		/// Adds a column for each member the handle shows by default that no column names yet (the
+		/// designer's "Create default columns").
+		/// </summary>
+		public void CreateDefaultColumns()
+		{
+			ITypedList list = ((IListSource)this).GetList() as ITypedList;
+			if (list == null)
+				return;
+			foreach (PropertyDescriptor property in list.GetItemProperties(null))
+				if (Columns[property.Name] == null)
+					Columns.Add(new Column { Name = property.Name, Expression = property.Name });
+		}
+
 		private void SetupBinding()
 		{
 			m_BindingOutOfDate = false;
