@@ -102,6 +102,14 @@ namespace Eco.Design.Tests
       Initialize.IDERegister();
       var added = Enumerable.Range(before, EcoSpaceDesignerToolbox.Count - before).Select(i => EcoSpaceDesignerToolbox.Tool(i).GetType()).ToList();
       Assert.Equal(new[] { typeof(GenerateDBTool), typeof(ValidateModelTool), typeof(GenerateDefaultMappingXmlTool), typeof(SaveMappingInfoTool) }, added);
+
+      // they are the verbs of the EcoSpace's root designer (which Mono cannot initialize on a surface:
+      // its base ComponentDocumentDesigner is not implemented there, so neither is its finalizer run)
+      var designer = new EcoSpaceDesigner();
+      GC.SuppressFinalize(designer);
+      var verbs = designer.Verbs.Cast<DesignerVerb>().Select(v => v.Text).ToList();
+      foreach (var tool in added)
+        Assert.Contains(((IEcoSpaceDesignerTool)Activator.CreateInstance(tool)).GetCaption(), verbs);
     }
   
     [Fact]
