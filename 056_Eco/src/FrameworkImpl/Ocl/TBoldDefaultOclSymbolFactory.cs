@@ -84,6 +84,7 @@ namespace Eco.FrameworkImpl.Ocl
 			methodInstaller.InstallOperation(new Ocl_SqlLikeCaseInsensitive());
 			methodInstaller.InstallOperation(new Ocl_IsNullOrEmpty());
 			methodInstaller.InstallOperation(new Ocl_Subsequence());
+			methodInstaller.InstallOperation(new Ocl_ExternalId());
 			methodInstaller.InstallOperation(new Ocl_Length());
 			methodInstaller.InstallOperation(new Ocl_ToUpper());
 			methodInstaller.InstallOperation(new Ocl_ToLower());
