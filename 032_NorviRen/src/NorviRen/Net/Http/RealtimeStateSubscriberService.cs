@@ -81,7 +81,7 @@ namespace NorviRen.Net.Http
                 return;
 
 
-            Eco.Persistence.SyncVersion syncver = httpmapper.CurrentSyncVersion;
+            Eco.Persistence.SyncVersion syncver = ((Eco.Persistence.IPersistenceMapper)httpmapper).CurrentSyncVersion;
             if (syncver != null)
             {
                 if (_ConnectionToCoreServerFromFramework != null)
@@ -522,7 +522,7 @@ namespace NorviRen.Net.Http
     }
     public interface IRealtimeStateSubscriberService
     {
-        event EventHandler<StateChange> OnConnectionStateChange;
+        event EventHandler<Microsoft.AspNet.SignalR.Client.StateChange> OnConnectionStateChange;
         event EventHandler<Exception> OnConnectionError;
         void SignalAllIsWellLatestVersionId(int minsecondsapart);
         void SignalAllIsWellLatestVersionId(int minsecondsapart, bool serverHasEvolved);
