@@ -15,9 +15,7 @@ using Eco;
 using Eco.UmlCodeAttributes;
 using System.CodeDom.Compiler;
 using Eco.Persistence;
-using Eco.Expressions;
 using Eco.ObjectRepresentation;
-using EcoAspProviderPackage;
 using Eco.Web.AspProviders;
 
 #pragma warning restore 105

@@ -7,7 +7,6 @@ using Eco.ObjectRepresentation;
 using Eco.Persistence;
 using Eco.Services;
 using Eco.UmlCodeAttributes;
-using EcoAspProviderPackage;
 namespace Eco.Web.AspProviders
 {
 	[UmlElement(Id = "5542b2d4-ef80-4c61-9fcb-1bcc542c4158")]

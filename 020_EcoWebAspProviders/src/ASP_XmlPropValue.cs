@@ -74,7 +74,7 @@ namespace Eco.Web.AspProviders
     public override object GetValue()
     {
 			if (ValueType == "<null>") return null;
-			var resolvedValueType = Eco.Support.TypeSupport.ResolveType(ValueType, null, null);
+			var resolvedValueType = Eco.Support.TypeSupport.ResolveType(ValueType, (System.ComponentModel.ISite)null, null);
 			var ser = new System.Xml.Serialization.XmlSerializer(resolvedValueType);
 			var reader = new System.IO.StringReader(Value);
 			var settings = new System.Xml.XmlReaderSettings { DtdProcessing = System.Xml.DtdProcessing.Prohibit, XmlResolver = null };

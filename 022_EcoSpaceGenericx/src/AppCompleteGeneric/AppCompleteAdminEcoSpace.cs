@@ -251,7 +251,7 @@ namespace AppCompleteGeneric
 
         public static string BuildDate()
         {
-            return Eco.Interfaces.VersionInfo.ThisVersionDateTime.ToString("yyyy-MM-dd HH:mm");
+            return NorviRen.SharedInterfaces.VersionInfo.ThisVersionDateTime.ToString("yyyy-MM-dd HH:mm");
         }
 
         // When export occurs we have to avoid having other threads working on the model

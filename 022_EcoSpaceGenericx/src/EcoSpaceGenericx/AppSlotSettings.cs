@@ -34,7 +34,7 @@ namespace EcoSpaceGenericx
         /// </summary>
         public string Connstr = Common.GetConnectionStringToEmbeddedDB();
         public bool IsVistaDBNotCompact = Common.GetEmbeddedDBIsVistaDBNotCompact();
-        public ConnectionType Conntype = ConnectionType.SqlCe;
+        public ConnectionType Conntype = ConnectionType.BuiltInSqlCE;
 
         public List<string> PingServers = new List<string>();
         public string AssetsTKPath = "";
@@ -93,7 +93,7 @@ namespace EcoSpaceGenericx
         {
             get
             {
-                return Conntype == ConnectionType.SqlCe;
+                return Conntype == ConnectionType.BuiltInSqlCE;
             }
         }
        // From version 5.2.1.4-

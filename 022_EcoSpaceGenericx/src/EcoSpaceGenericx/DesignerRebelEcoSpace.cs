@@ -29,7 +29,7 @@ namespace EcoSpaceGenericx
 
         public Eco.Handles.CodeDressingEnum CodeDressing
         {
-            get { return CodeDressingEnum.none; } //designer cannot be dressed
+            get { return CodeDressingEnum.NoCodeDressing; } //designer cannot be dressed
             set { } //designer cannot be dressed
         }
 

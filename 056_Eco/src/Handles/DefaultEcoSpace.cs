@@ -32,7 +32,7 @@ namespace Eco.Handles
 	typeof(IRootDesigner))]
     [System.ComponentModel.ToolboxItem(false)]
     [Eco.DesignTimeAttributes.ComponentHelpAttribute("Eco.Handles.Design.EcoSpaceInspector", "Eco.Handles.Design, Version=7.1.0.0, Culture=neutral, PublicKeyToken=46a833be9e90de8c")]
-    public class DefaultEcoSpace : EcoSpace, IExecutionAndDebug, INorviRenMiscSettings
+    public class DefaultEcoSpace : EcoSpace, IExecutionAndDebug, INorviRenMiscSettings, ITypeSystemService
     {
         /////////////////////
         // Mandatory parts //
@@ -63,7 +63,9 @@ namespace Eco.Handles
         LocatorFactory m_locatorFactory = new LocatorFactory();
         protected LocatorFactory LocatorFactory { get { return this.m_locatorFactory; } }
         EcoServiceProvider m_ecoServiceProvider = new EcoServiceProvider();
-        protected EcoServiceProvider EcoServiceProvider { get { return this.m_ecoServiceProvider; } }
+        public EcoServiceProvider EcoServiceProvider { get { return this.m_ecoServiceProvider; } }
+        /// <summary>The provider the space's services are registered in.</summary>
+        public EcoServiceProvider GetServiceProvider() { return this.m_ecoServiceProvider; }
         private Framework.DefaultImpl.ChangeHandlerImpl m_ChangeHandler;
         protected Framework.DefaultImpl.ChangeHandlerImpl ChangeHandler { get { return this.m_ChangeHandler; } }
         private OclServicesImpl m_oclServicesImpl;
@@ -738,6 +740,17 @@ namespace Eco.Handles
                     return null;
                 }
             }
+        }
+
+        /// <summary>The space stands for its type system service: a subclass that takes its type system at run time reads it through this.</summary>
+        Eco.UmlRt.IEcoTypeSystem ITypeSystemService.TypeSystem
+        {
+            get { return GetTypeSystemProvider()?.TypeSystem; }
+        }
+
+        IEcoServiceProvider ITypeSystemService.StaticEcoServices
+        {
+            get { return GetTypeSystemProvider()?.StaticEcoServices; }
         }
 
         private Eco.Persistence.PersistenceMapper m_PersistenceMapper;

@@ -35,6 +35,12 @@ namespace Eco.Handles
         /// <summary>The time of the newest compiled code that the classes were dressed with.</summary>
         public System.DateTime CodeDressingLatestCodeChangeTime { get; set; }
 
+        /// <summary>The dressing and the time of its code, for logs and status pages.</summary>
+        public string CodeDressingInfo
+        {
+            get { return CodeDressing + (CodeDressingLatestCodeChangeTime == System.DateTime.MinValue ? "" : ", code of " + CodeDressingLatestCodeChangeTime.ToString("yyyy-MM-dd HH:mm")); }
+        }
+
         /// <summary>Ends the run: the space is deactivated, unsaved changes are dropped.</summary>
         public override void CleanForFree()
         {

@@ -9,5 +9,7 @@ namespace Eco.Handles
         NoCodeDressing,
         CodeFoundButOutOfSync,
         CodeFoundAndDressed,
+        /// <summary>Not known yet: no type system is cached for the model's checksum.</summary>
+        Transient,
     }
 }

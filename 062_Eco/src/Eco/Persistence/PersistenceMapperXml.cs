@@ -51,6 +51,27 @@ namespace Eco.Persistence
     [DefaultValue(false)]
     public bool MultiUser { get; set; }
 
+    /// <summary>Takes each update's changes, so that spaces over the same file can sync (GetChangesSince).</summary>
+    [DefaultValue(null)]
+    public AbstractSyncHandler SyncHandler { get; set; }
+
+    /// <summary>
+    /// Raised when the file was written by someone else since it was read: the objects were read
+    /// again, and the spaces' cached values are stale (InvalidateAllInES).
+    /// </summary>
+    public event EventHandler OnFileBasedCacheDetectedInvalidAndReRead;
+
+    private DateTime m_FileTime;
+
+    /// <summary>Marks every loaded object of the space as changed outside, so it is fetched again when read.</summary>
+    public void InvalidateAllInES(Eco.ObjectRepresentation.IEcoServiceProvider es)
+    {
+      IPersistenceService persistence = es.GetEcoService<IPersistenceService>();
+      IExtentService extents = es.GetEcoService<IExtentService>();
+      foreach (IClass c in es.GetEcoService<ITypeSystemService>().TypeSystem.AllClasses)
+        persistence.SuspectExternalUpdateInvalidate(extents.AllLoadedInstances(c));
+    }
+
     public override IPersistenceMapper GetPersistenceMapper(ITypeSystemService typeSystemService)
     {
       if (typeSystemService == null)
@@ -72,8 +93,19 @@ namespace Eco.Persistence
     /// <summary>The stored objects, read from the file when needed.</summary>
     private XmlStore CurrentStore()
     {
+      string fileName = EnsuredFileName();
       if (m_Store == null || MultiUser)
-        m_Store = XmlStore.Read(EnsuredFileName());
+      {
+        m_Store = XmlStore.Read(fileName);
+        m_FileTime = File.Exists(fileName) ? File.GetLastWriteTimeUtc(fileName) : DateTime.MinValue;
+      }
+      else if (File.Exists(fileName) && File.GetLastWriteTimeUtc(fileName) != m_FileTime)
+      {
+        m_Store = XmlStore.Read(fileName);
+        m_FileTime = File.GetLastWriteTimeUtc(fileName);
+        if (OnFileBasedCacheDetectedInvalidAndReRead != null)
+          OnFileBasedCacheDetectedInvalidAndReRead(this, EventArgs.Empty);
+      }
       return m_Store;
     }
 
@@ -90,6 +122,7 @@ namespace Eco.Persistence
       else
         File.Move(tempName, fileName);
       m_Store = store;
+      m_FileTime = File.GetLastWriteTimeUtc(fileName);
     }
 
     /// <summary>A stored object: its class and its stored members by name.</summary>
@@ -461,7 +494,7 @@ namespace Eco.Persistence
 
       public bool SupportsSync
       {
-        get { return false; }
+        get { return m_Owner.SyncHandler != null; }
       }
 
       /// <summary>Stores one member of an object of the update.</summary>
@@ -558,18 +591,32 @@ namespace Eco.Persistence
           store.VersionTimes.Add(DateTime.UtcNow);
           version = store.VersionTimes.Count;
           m_Owner.Write(store);
+          ISyncSink sink = m_Owner.SyncHandler;
+          if (sink != null)
+            lock (sink.SyncRoot)
+            {
+              datablock.ApplyTranslationList(translationList);
+              syncVersion = sink.Submit(new CommitBlock(datablock, new Datablock()), null, m_TypeSystem);
+            }
         }
         result = new OkResult();
       }
 
       public void GetChangesSince(SyncVersion syncVersion, SyncVersion[] excludeList, out DBChangeCollection changes, out SyncVersion lastSyncVersion)
       {
-        throw new NotSupportedException("PersistenceMapperXml does not support sync");
+        if (m_Owner.SyncHandler == null)
+          throw new NotSupportedException("PersistenceMapperXml does not support sync without a SyncHandler");
+        changes = m_Owner.SyncHandler.GetChangesSince(syncVersion, excludeList, out lastSyncVersion, m_TypeSystem);
       }
 
       public SyncVersion CurrentSyncVersion
       {
-        get { throw new NotSupportedException("PersistenceMapperXml does not support sync"); }
+        get
+        {
+          if (m_Owner.SyncHandler == null)
+            throw new NotSupportedException("PersistenceMapperXml does not support sync without a SyncHandler");
+          return m_Owner.SyncHandler.CurrentSyncVersion(m_TypeSystem);
+        }
       }
     }
   }
