@@ -1,8 +1,12 @@
 // The site's users, in the SysUser pattern the account pages (035's SysUserManager) look for:
-// SysUser (Id, UserName, PasswordHash, SecurityStamp) owns 0..* SysUserClaim.
+// SysUser (Id, UserName, PasswordHash, SecurityStamp) owns 0..* SysUserClaim. SysCert holds the RSA
+// keys the JWT logins are signed and checked with (by KId); SysSingleton.TransformTokenUserToSysUser
+// says which SysUser a token's user is.
 using Eco.ObjectImplementation;
 using Eco.ObjectRepresentation;
 using Eco.UmlCodeAttributes;
+using System.Linq;
+using Eco.Services;
 using ObjectSpaceDemo;
 
 namespace WebApp
@@ -10,6 +14,8 @@ namespace WebApp
   [UmlElement("Package")]
   [UmlMetaAttribute("ownedElement", typeof(SysUser))]
   [UmlMetaAttribute("ownedElement", typeof(SysUserClaim))]
+  [UmlMetaAttribute("ownedElement", typeof(SysCert))]
+  [UmlMetaAttribute("ownedElement", typeof(SysSingleton))]
   public abstract class IdentityPackage
   {
     [UmlElement("Association")]
@@ -86,5 +92,49 @@ namespace WebApp
     [UmlMetaAttribute("association", typeof(IdentityPackage.SysUserSysUserClaims), Index = 0)]
     [UmlMetaAttribute("multiplicity", "0..1")]
     public SysUser SysUser { get { return (SysUser)eco_Content.get_MemberByIndex_OfflineAware(5, typeof(SysUser)); } set { eco_Content.set_MemberByIndex_OfflineAware(5, value, "SysUser"); } }
+  }
+
+  [UmlElement]
+  public class SysCert : DemoObject
+  {
+    public SysCert(IEcoServiceProvider serviceProvider) : base(serviceProvider) { }
+    public SysCert(IContent content) : base(content) { }
+
+    [UmlElement(Index = 0)]
+    public string KId { get { return (string)eco_Content.get_MemberByIndex_OfflineAware(0, typeof(string)); } set { eco_Content.set_MemberByIndex_OfflineAware(0, value, "KId"); } }
+    [UmlElement(Index = 1)]
+    public string Modulus { get { return (string)eco_Content.get_MemberByIndex_OfflineAware(1, typeof(string)); } set { eco_Content.set_MemberByIndex_OfflineAware(1, value, "Modulus"); } }
+    [UmlElement(Index = 2)]
+    public string Exponent { get { return (string)eco_Content.get_MemberByIndex_OfflineAware(2, typeof(string)); } set { eco_Content.set_MemberByIndex_OfflineAware(2, value, "Exponent"); } }
+    [UmlElement(Index = 3)]
+    public string D { get { return (string)eco_Content.get_MemberByIndex_OfflineAware(3, typeof(string)); } set { eco_Content.set_MemberByIndex_OfflineAware(3, value, "D"); } }
+    [UmlElement(Index = 4)]
+    public string P { get { return (string)eco_Content.get_MemberByIndex_OfflineAware(4, typeof(string)); } set { eco_Content.set_MemberByIndex_OfflineAware(4, value, "P"); } }
+    [UmlElement(Index = 5)]
+    public string Q { get { return (string)eco_Content.get_MemberByIndex_OfflineAware(5, typeof(string)); } set { eco_Content.set_MemberByIndex_OfflineAware(5, value, "Q"); } }
+    [UmlElement(Index = 6)]
+    public string DP { get { return (string)eco_Content.get_MemberByIndex_OfflineAware(6, typeof(string)); } set { eco_Content.set_MemberByIndex_OfflineAware(6, value, "DP"); } }
+    [UmlElement(Index = 7)]
+    public string DQ { get { return (string)eco_Content.get_MemberByIndex_OfflineAware(7, typeof(string)); } set { eco_Content.set_MemberByIndex_OfflineAware(7, value, "DQ"); } }
+    [UmlElement(Index = 8)]
+    public string InverseQ { get { return (string)eco_Content.get_MemberByIndex_OfflineAware(8, typeof(string)); } set { eco_Content.set_MemberByIndex_OfflineAware(8, value, "InverseQ"); } }
+    [UmlElement(Index = 9)]
+    public string LastSeenError { get { return (string)eco_Content.get_MemberByIndex_OfflineAware(9, typeof(string)); } set { eco_Content.set_MemberByIndex_OfflineAware(9, value, "LastSeenError"); } }
+  }
+
+  [UmlElement]
+  public class SysSingleton : DemoObject
+  {
+    public SysSingleton(IEcoServiceProvider serviceProvider) : base(serviceProvider) { }
+    public SysSingleton(IContent content) : base(content) { }
+
+    /// <summary>A token's user is the SysUser of that name; one is made for a name the site has not seen (the signing key vouches for it).</summary>
+    [UmlElement]
+    public SysUser TransformTokenUserToSysUser(string tokenName, string kid)
+    {
+      IEcoServiceProvider sp = AsIObject().ServiceProvider;
+      return sp.GetEcoService<IExtentService>().AllInstances<SysUser>().FirstOrDefault(u => u.UserName == tokenName)
+        ?? new SysUser(sp) { Id = tokenName, UserName = tokenName };
+    }
   }
 }

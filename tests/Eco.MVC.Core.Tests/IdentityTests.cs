@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
@@ -84,6 +85,46 @@ namespace Eco.MVC.Core.Tests
       var refused = PostForm(site.Browser(), "Register", "Email", "dave@example.com", "Password", "Secret#123", "ConfirmPassword", "Other#123");
       Assert.Equal(HttpStatusCode.OK, refused.StatusCode); // the form again, with the binder's error
       Assert.Contains("validation-summary-errors", refused.Content.ReadAsStringAsync().Result);
+    }
+  
+    /// <summary>
+    /// A JWT signed with a SysCert's RSA key (SysUserManager.GenerateTokenJWT) logs its user in; a token
+    /// that expires within five minutes (VerifyJWT's rule), or whose signature is broken, does not.
+    /// </summary>
+    [Fact]
+    public void TryLoginWithJWTTakesATokenSignedWithASysCertUntilItExpires()
+    {
+      Assert.Equal(HttpStatusCode.Redirect, PostForm(site.Browser(), "Register", "Email", "frank@example.com", "Password", "Secret#123", "ConfirmPassword", "Secret#123").StatusCode);
+      var space = new WebApp.WebAppEcoSpace();
+      space.Active = true;
+      var cert = new WebApp.SysCert(space) { KId = "site-key" };
+      SysUserManager.GenerateRSAParams(space, cert.AsIObject());
+      space.GetEcoService<IPersistenceService>().UpdateDatabaseWithList(space.GetEcoService<IDirtyListService>().AllDirtyObjects());
+      string token = SysUserManager.GenerateTokenJWT(space, "frank@example.com", "site", "site", DateTime.UtcNow.AddHours(1), "site-key", true);
+      string nearlyExpired = SysUserManager.GenerateTokenJWT(space, "frank@example.com", "site", "site", DateTime.UtcNow.AddMinutes(2), "site-key", true);
+      space.Active = false;
+
+      // the login page again; a broken signature throws out of VerifyJWT (it catches nothing): an error
+      foreach (var refused in new[] { (nearlyExpired, HttpStatusCode.OK), (token.Substring(0, token.Length - 4) + "AAAA", HttpStatusCode.InternalServerError) })
+      {
+        var cookies = new CookieContainer();
+        var browser = new HttpClient(new HttpClientHandler { CookieContainer = cookies, AllowAutoRedirect = false }) { BaseAddress = site.BaseAddress };
+        Assert.Equal(refused.Item2, browser.GetAsync("/Account/TryLoginWithJWT?token=" + refused.Item1).Result.StatusCode);
+        Assert.DoesNotContain(cookies.GetCookies(site.BaseAddress), c => c.Name == ".AspNetCore.Identity.Application");
+      }
+      var jar = new CookieContainer();
+      var frank = new HttpClient(new HttpClientHandler { CookieContainer = jar, AllowAutoRedirect = false }) { BaseAddress = site.BaseAddress };
+      Assert.Equal(HttpStatusCode.Redirect, frank.GetAsync("/Account/TryLoginWithJWT?token=" + token).Result.StatusCode);
+      Assert.Contains(jar.GetCookies(site.BaseAddress), c => c.Name == ".AspNetCore.Identity.Application");
+    }
+
+    /// <summary>ForgotPassword answers with its confirmation whether or not the address is known (the store reads the e-mail as unconfirmed).</summary>
+    [Fact]
+    public void ForgotPasswordRevealsNothing()
+    {
+      Assert.Equal(HttpStatusCode.Redirect, PostForm(site.Browser(), "Register", "Email", "gina@example.com", "Password", "Secret#123", "ConfirmPassword", "Secret#123").StatusCode);
+      foreach (string email in new[] { "gina@example.com", "nobody@example.com" })
+        Assert.Equal("/Account/ForgotPasswordConfirmation", PostForm(site.Browser(), "ForgotPassword", "Email", email).Headers.Location.OriginalString);
     }
   }
 }

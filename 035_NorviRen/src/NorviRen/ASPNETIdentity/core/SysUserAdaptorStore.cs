@@ -176,7 +176,7 @@ namespace NorviRen.ASPNETIdentity.core
 		//     or not.
 		public Task<bool> GetEmailConfirmedAsync(SysUserAdaptor user, CancellationToken cancellationToken)
 		{
-			throw new NotImplementedException();
+			return Task.FromResult(user.EmailConfirmed);
 		}
 
 		//
