@@ -63,5 +63,32 @@ namespace Eco.MVC.Core.Tests
       var unknown = browser.GetAsync("/Home/Display/NoSuchView/x").Result;
       Assert.Equal(HttpStatusCode.InternalServerError, unknown.StatusCode);
     }
+  
+    /// <summary>
+    /// A model action runs through WAct when its access groups enable it; one an access group disables
+    /// is not run: the code shows the AccessDenied view model, and the site has none, so it ends in the
+    /// code's error.
+    /// </summary>
+    [Fact]
+    public void WActRunsAModelActionOnlyWhenItsAccessGroupsEnableIt()
+    {
+      const string common = "ShortcutKeyModifierWindows='false' ShortcutKey='' Presentation='&lt;Name&gt;' EnableExpression='' DividerGroupTagSortKey='' ShortcutKeyModifierControl='false' ShortcutKeyModifierAlt='false' ShortcutKeyModifierShift='false' ViewModelRootObjectExpression='' SubMenuGroup='' DividerGroupTag='' SubMenuGroupSortKey='' ViewModelIsModal='false' ViewModelExecuteExpressionAfterModalOk='' ExecuteFrameworkRuntimeAction='None'";
+      Eco.ViewModel.Runtime.ViewModelDefinitionsInApplication.ExternalLoadOfActions(typeof(WebApp.WebAppEcoSpace), "<allactions>" +
+        "<ClassAction Name='Shout' Id='w1' ExecuteExpression=\"self.Name := self.Name + '!'\" " + common + "><ClassToPerformActionOn><Class Name='Person' idref='Person'/></ClassToPerformActionOn></ClassAction>" +
+        "<ClassAction Name='Erase' Id='w2' ExecuteExpression=\"self.Name := 'Erased'\" " + common + "><ClassToPerformActionOn><Class Name='Person' idref='Person'/></ClassToPerformActionOn></ClassAction>" +
+        "<AccessGroup Name='Nobody' Id='wg' EnableExpression='1 = 2' VisibleExpression=''><AbstractActions><ClassAction idref='w2'/></AbstractActions></AccessGroup>" +
+        "</allactions>");
+      var actions = Eco.ViewModel.Runtime.ViewModelDefinitionsInApplication.GetActionsRuntime(typeof(WebApp.WebAppEcoSpace));
+      string shout = actions.AllActionsByIdentity["w1"].UniqifiedName, erase = actions.AllActionsByIdentity["w2"].UniqifiedName;
+      var browser = site.Browser();
+      string id = site.NewPerson("Dora");
+
+      Assert.Equal(HttpStatusCode.Redirect, browser.GetAsync("/Home/WAct?id=" + id + "&actionref=" + shout + "&rootid=" + id + "&viewname=PersonView").Result.StatusCode);
+      Assert.Equal(id, site.PersonId(site.Browser(), "Dora!"));
+      var denied = browser.GetAsync("/Home/WAct?id=" + id + "&actionref=" + erase + "&rootid=" + id + "&viewname=PersonView").Result;
+      Assert.Equal(HttpStatusCode.InternalServerError, denied.StatusCode);
+      Assert.Contains("you must have a ViewModel named AccessDenied", denied.Content.ReadAsStringAsync().Result);
+      Assert.Equal(id, site.PersonId(site.Browser(), "Dora!")); // not erased
+    }
   }
 }
