@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Eco.Handles;
-using NorviRen.Handles;
 
 namespace Modlr
 {

@@ -9,7 +9,6 @@ namespace PackageLocalServers {
   using Trigger = Eco.UmlCodeAttributes.TriggerAttribute;
   using Eco.ObjectImplementation;
   using Eco.ObjectRepresentation;
-  using Eco.Runtime.UpdateTransactions;
 
   [global::Eco.UmlCodeAttributes.ChecksumAttribute((System.Int32)697142488)]
   [global::Eco.UmlCodeAttributes.PreserveAttribute()]

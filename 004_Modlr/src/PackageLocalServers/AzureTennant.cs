@@ -10,7 +10,6 @@ namespace PackageLocalServers
   using Trigger = Eco.UmlCodeAttributes.TriggerAttribute;
   using Eco.ObjectImplementation;
   using Eco.ObjectRepresentation;
-  using Eco.Runtime.UpdateTransactions;
   using System.Security;
   using System.Net.Http.Headers;
   using Newtonsoft.Json;

@@ -7,14 +7,8 @@ using System.Windows.Forms;
 using Eco;
 using Eco.ObjectImplementation;
 using Eco.ObjectRepresentation;
-using Eco.ObjectSpaceImplementation;
-using Eco.ObjectSpaceImplementation.ChangeTracking;
 using System.CodeDom.Compiler;
-using Eco.Capabilities.Audit;
-using Eco.Persistence.Capabilities;
 using Eco.Services;
-using Eco.Domain.Services;
-using Eco.Domain;
 using Eco.UmlCodeAttributes;
 #pragma warning disable 1591
 #pragma warning restore 1591

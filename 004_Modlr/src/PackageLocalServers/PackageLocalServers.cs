@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Eco.Handles;
 using Eco.ObjectRepresentation;
-using NorviRen.Handles;
 using System.Runtime.CompilerServices;
 using PackageLocalServersPackage;
 

@@ -2,11 +2,8 @@ using System.Security.Permissions;
 using Eco;
 using Eco.ObjectImplementation;
 using Eco.ObjectRepresentation;
-using Eco.ObjectSpaceImplementation;
-using Eco.ObjectSpaceImplementation.ChangeTracking;
 using System.CodeDom.Compiler;
 using Eco.Services;
-using Eco.Domain;
 using Eco.UmlCodeAttributes;
 #pragma warning disable 1591
 

@@ -1,13 +1,10 @@
 using Eco.ModelLayer;
 using Eco.NamedActions;
 using Eco.ObjectRepresentation;
-using NorviRenPluginWPF.Contracts.ContextSensitive.Controller;
-using NorviRenPluginWPF.Plugin;
 using TelmeVan;
 using Modlr;
 using Modlr.ClassRender;
 using Modlr.Logic;
-using Modlr.uModModel;
 using System;
 using System.Collections;
 using System.Collections.Generic;

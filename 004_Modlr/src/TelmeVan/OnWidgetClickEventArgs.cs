@@ -1,6 +1,5 @@
 using Eco.ObjectRepresentation;
 using TelmeVan;
-using Eco.ObjectRepresentation.TypeSystem;
 namespace TelmeVan
 {
     /// <summary>

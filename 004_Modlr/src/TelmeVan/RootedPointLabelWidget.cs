@@ -4,7 +4,7 @@ using System.Windows.Controls;
 using Eco.ModelLayer;
 using Eco.UmlRt;
 using Eco.UmlRt.Impl;
-using Eco.UmlRt.UmlTaggedValues;
+using static Eco.UmlRt.UmlTaggedValues;
 using Modlr.Logic;
 using TelmeVan;
 

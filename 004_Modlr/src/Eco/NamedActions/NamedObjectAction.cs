@@ -7,8 +7,7 @@ using Eco.ObjectRepresentation;
 using System.Windows.Input;
 using Eco.Modlr.ModelEditor;
 using Eco.Exceptions;
-using Eco.ClassifierEditor;
-using Modlr.Logic.GA;
+using static Modlr.Logic.GA;
 using System.Linq;
 
 namespace Eco.NamedActions

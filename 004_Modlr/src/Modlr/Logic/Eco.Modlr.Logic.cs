@@ -1,12 +1,9 @@
 namespace Modlr.Logic {
 using System;
 using System.Linq;
-using Eco.Model;
-using Eco.DataAccess;
 using System.Reflection;
 using System.Windows.Input;
 using System.Windows.Forms.Integration;
-using Eco.Windows.Forms.WindowsFormsIntegration;
 using System.Windows.Forms;
 using Modlr;
 using TelmeVan;

@@ -8,7 +8,6 @@ using Eco.ModelLayer;
 using Eco.UmlRt;
 using Eco.ObjectRepresentation;
 using Eco.Cache;
-using Eco.Framework.Frontside;
 using Eco.Framework.Impl.Frontside;
 using Eco.Modlr.ModelEditor.NoUI;
 using TelmeVan;

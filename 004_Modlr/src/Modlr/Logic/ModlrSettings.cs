@@ -1,4 +1,3 @@
-using Eco.ModelEditor;
 using Microsoft.Win32;
 using System;
 using System.Drawing;

@@ -2,11 +2,8 @@ using System;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using TelmeVan;
-using ModlrNav;
 using Eco.ObjectRepresentation;
 
-using Eco.Library.TextIndexing;
-using Modlr.FormsDisplay;
 
 using System.Windows.Forms;
 

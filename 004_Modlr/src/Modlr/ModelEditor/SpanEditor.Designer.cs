@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using Eco.Handles;
-using Eco.Reflection;
 using Eco.Services;
 using Eco.WPF;
 

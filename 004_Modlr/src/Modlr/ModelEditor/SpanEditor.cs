@@ -7,8 +7,6 @@ using Modlr.Logic;
 using TelmeVan;
 using Eco.ObjectRepresentation;
 
-using ModlrView;
-using TelmeVan.GenericHandles;
 using Eco.Modlr.ModelEditor.Diagrams;
 using Eco.Handles;
 using System.Windows.Threading;

@@ -6,8 +6,6 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using System.Windows.Interop;
 using System.Windows.Data;
-using ModlrClient.Wpf;
-using Eco.WPFUtils;
 
 namespace Eco.Modlr.ModelEditor
 {

@@ -4,7 +4,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Documents;
-using NorviRenText;
 
 namespace Eco.Modlr.ModelEditor
 {

@@ -8,9 +8,6 @@ using Eco.Support;
 using Eco.UmlRt;
 using Eco.WPF;
 using ExtendedModelLayer;
-using MaterialDesignThemes.Wpf;
-using Plexity.Collections;
-using WPF;
 
 namespace Modlr.ModelEditor.Wrappers
 {

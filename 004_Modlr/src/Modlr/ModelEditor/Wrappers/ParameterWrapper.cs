@@ -1,6 +1,5 @@
 using Eco.ModelLayer;
 using Modlr.Logic;
-using Modlr.ModelEditor.Converters;
 
 namespace Modlr.ModelEditor.Wrappers
 {

@@ -1,5 +1,5 @@
 using System.Linq;
-using Eco.UmlRt.UmlTaggedValues;
+using static Eco.UmlRt.UmlTaggedValues;
 
 namespace Modlr.ModelEditor.Wrappers
 {

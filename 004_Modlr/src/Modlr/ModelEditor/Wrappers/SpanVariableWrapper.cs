@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using Eco.Windows.Forms;
 using TelmeVan;
 using Eco.Handles;
-using Microsoft.Data.SqlClient;
 using Eco.ModelLayer;
 
 namespace Modlr.ModelEditor.Wrappers

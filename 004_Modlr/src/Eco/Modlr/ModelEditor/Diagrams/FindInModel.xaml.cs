@@ -1,5 +1,4 @@
 using Eco.ModelLayer;
-using Eco.TelmeVan;
 using Eco.ObjectRepresentation;
 using Eco.ViewModel.Runtime;
 using Eco.ViewModel.WPF;

@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using System.Windows.Media;
 using System.Windows.Controls;
 using System.Windows;
-using Eco.Modlr.ModelEditing;
-using Eco.Modlr.ModelEditor.WPFRepresentationLogic;
 using TelmeVan;
 using HorizontalAlignment = System.Windows.HorizontalAlignment;
 using Size = System.Windows.Size;

@@ -8,20 +8,17 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using TelmeVan;
-using WpfTest1.ActionEditor;
 using System.Linq;
 using System.Collections.Generic;
 using System.Xml.Linq;
 using Eco.UmlRt;
-using Eco.UmlRt.UmlGlobals;
 using Eco.ObjectRepresentation;
 using Eco.Services;
 using Eco.Modlr.ModelEditor.Logic;
 using Modlr.Logic;
-using Modlr.Logic.GA;
+using static Modlr.Logic.GA;
 using Modlr.ModelEditor;
 using Eco.Modlr.ModelEditor.Properties;
-using Eco.Modlr.Special.ModelEditor;
 
 namespace Eco.Modlr.ModelEditor.Diagrams
 {

@@ -2,7 +2,6 @@ using Eco.Persistence;
 using Eco.ViewModel;
 using Modlr.Logic;
 using TelmeVan;
-using MyEAIcons;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;

@@ -1,5 +1,4 @@
 using Eco.Handles;
-using NorviRen.Reflection;
 using ModelMeta;
 using System;
 using System.Collections.Generic;
@@ -12,10 +11,10 @@ using System.Windows.Media.Imaging;
 using System.Windows.Media.Media3D;
 using System.Windows.Shapes;
 using _3DTools;
-using Eco.Modlr.ModelEditor.CodeTree;
 
 namespace Eco.Modlr.ModelEditor.Diagrams
 {
+    using ViewModel = ModelMeta.ViewModel;
     /// <summary>
     /// Interaction logic for Overview3DMeta.xaml
     /// </summary>

@@ -8,7 +8,6 @@ using Eco.ViewModel.WPF;
 using TelmeVan;
 using System.Windows.Forms.Design;
 using System.ComponentModel.Design;
-using Eco.Collections.ModelLayer;
 
 namespace Eco.Modlr.ModelEditor.Diagrams {
     public partial class SimplifiedViewModelEditToolsUC : System.Windows.Controls.UserControl {

@@ -5,6 +5,8 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using Eco.Handles;
 using TelmeVan;
+using Column = TelmeVan.Column;
+using Nesting = TelmeVan.Nesting;
 using System.IO;
 using System.Windows;
 using System.Windows.Media;

@@ -5,13 +5,9 @@ using System.Windows.Data;
 using System.Windows.Controls.Primitives;
 using Eco.Handles;
 using Eco.Services;
-using Eco.UIHints;
 using Eco.ViewModel.Runtime;
 using Eco.WPF;
-using Eco.WPF.Controls;
-using Eco.ModelLayer.RunTime;
 using System.Windows.Forms.Integration;
-using Eco.Modlr.ModelEditor.gen;
 
 namespace Eco.Modlr.ModelEditor.Diagrams
 {

@@ -5,6 +5,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Eco.ModelLayer;
 using TelmeVan;
+using Column = TelmeVan.Column;
 using System.Windows.Controls.Primitives;
 using Eco.Handles;
 using Eco.Modlr.ModelEditor.NoUI;
@@ -12,7 +13,6 @@ using Modlr.Logic;
 using Eco.ViewModel.Runtime;
 using Eco.Subscription;
 using Eco.ObjectRepresentation;
-using Eco.Modlr.ModelEditor.DiagramUI.Logic;
 
 namespace Eco.Modlr.ModelEditor.Diagrams
 {

@@ -5,9 +5,7 @@ namespace Eco.Modlr.ModelEditor.LocalServers
   using Eco.Services;
   using Eco.ObjectRepresentation;
   using Eco.Handles;
-  using Eco.ObjectStorage;
   using Eco.Persistence;
-  using Eco.ModelFile;
   
   /// <summary>
 /// The public interface for the LocalServersES Ecospace

@@ -12,13 +12,11 @@ using Eco.ModelLayer;
 using TelmeVan;
 using Eco.Modlr.ModelEditor.NoUI;
 using ModlrExtendedModelLayer;
-using ModlrRepresentationOfPlainModel;
 using System.Text.RegularExpressions;
 using Eco.ObjectRepresentation;
 using System.Xml.Linq;
 using Console = System.Console;
 using MessageBox = System.Windows.MessageBox;
-using Eco.Modlr.ModelEditor.StateRepresentations;
 using System.Text.Json.Serialization;
 
 namespace Eco.Modlr.ModelEditor.Logic

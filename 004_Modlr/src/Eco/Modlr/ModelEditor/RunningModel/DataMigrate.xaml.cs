@@ -1,6 +1,5 @@
 using Eco.Handles;
 using Eco.Support;
-using NorviRen.Utility;
 using Microsoft.Win32;
 using System;
 using System.Linq;
@@ -20,16 +19,10 @@ using Eco.Framework.Impl;
 using Eco.Framework.DefaultImpl;
 using Eco.Persistence;
 using Eco.Cache;
-using Eco.Handles.EcoSpaceQuery.Old;
-using Eco.Contracts.Description;
 using Eco.UmlRt;
 using Eco.DataRepresentation;
 using Eco.ObjectRepresentation;
-using Eco.Services.DirtyList;
 using Eco.Services;
-using Eco.Services.Query.Result.SetRepresentation.ObjectContents;
-using Eco.Services.Query.Result.SetRepresentation.ObjectReferences;
-using Eco.Services.Query.Operate;
 
 namespace Eco.Modlr.ModelEditor.RunningModel
 {

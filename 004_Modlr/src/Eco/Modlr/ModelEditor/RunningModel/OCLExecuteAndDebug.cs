@@ -3,7 +3,6 @@ using Eco.Modlr.ModelEditor.Logic;
 using Eco.Services;
 using Eco.UmlRt;
 using Modlr.Logic;
-using Modlr.WPF;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
