@@ -5,12 +5,10 @@ using System.Windows.Controls;
 using RunningModel;
 using Eco.Handles;
 using System;
-using static Modlr.Generate.Crossref.Reverse;
 using System.Net.Http;
 using System.Windows.Threading;
 using System.Text.Json.Serialization;
 using System.Text.Json;
-using static ABIU.General.DynamicMainMenu;
 
 
 

@@ -1,0 +1,37 @@
+using ModlrExtendedModelLayer;
+
+namespace Modlr.Logic
+{
+	/// <summary>
+	/// The editor's one set of global actions: the model EcoSpace the editor works on, and (in the
+	/// rest of GA) the named actions offered for the selected object.
+	/// </summary>
+	public partial class GA
+	{
+		private static GA _singleton;
+		private EcoModelLayerSpace_WithDiagrams _ecoSpace;
+
+		public static GA Singleton
+		{
+			get
+			{
+				if (_singleton == null)
+					_singleton = new GA();
+				return _singleton;
+			}
+		}
+
+		/// <summary>
+		/// Called by the ModelEditor when it is given a model; every action works on this space.
+		/// </summary>
+		public void InstallEcoSpace(EcoModelLayerSpace_WithDiagrams es)
+		{
+			_ecoSpace = es;
+		}
+
+		public EcoModelLayerSpace_WithDiagrams GetCurrentEcoSpace()
+		{
+			return _ecoSpace;
+		}
+	}
+}

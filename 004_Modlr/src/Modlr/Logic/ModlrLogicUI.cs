@@ -1,0 +1,66 @@
+using System;
+using System.IO;
+using System.Linq;
+using Modlr.Logic;
+
+/// <summary>
+/// The editor's (UI) members of Modlr.Logic.ModlrLogic, whose UI-free half is built in the model
+/// layer (Eco.ModelLayer). A partial class cannot span two assemblies, so they are static
+/// extension members of ModlrLogic: callers write ModlrLogic.X as before. In the global namespace
+/// so that every caller sees them.
+/// </summary>
+public static class ModlrLogicUI
+{
+	private static string _appCompleteCloudGuid = "";
+	private static string _appCompleteCloudName = "";
+	private static EventHandler<OnLoadingAnimationArgs> _onLoadingAnimation;
+
+	/// <summary>The edition limit of the prototype run: models of at most this many classes.</summary>
+	private const int PrototypeClassLimit = 50;
+
+	extension(ModlrLogic)
+	{
+		/// <summary>The folder of the loaded model file ("" when none is loaded).</summary>
+		public static string GetLoadedFilePath()
+		{
+			string file = ModlrLogic.GetLoadedFile();
+			return string.IsNullOrEmpty(file) ? "" : Path.GetDirectoryName(file);
+		}
+
+		public static string GetAppCompleteCloudGuid() { return _appCompleteCloudGuid; }
+
+		public static string GetAppCompleteCloudName() { return _appCompleteCloudName; }
+
+		public static void SetAppCompleteCloudGuid(string guid, string name)
+		{
+			_appCompleteCloudGuid = guid ?? "";
+			_appCompleteCloudName = name ?? "";
+		}
+
+		/// <summary>
+		/// The edition check before a prototype run: the model may hold at most 50 classes. A
+		/// larger model is refused, with a message.
+		/// </summary>
+		public static bool OkEvenWith50Limit()
+		{
+			var es = GA.Singleton.GetCurrentEcoSpace();
+			int classes = es == null ? 0 : es.Extents.AllInstances<Eco.ModelLayer.Class>().Count();
+			if (classes <= PrototypeClassLimit)
+				return true;
+			System.Windows.MessageBox.Show("Prototyping is limited to " + PrototypeClassLimit + " classes; this model has " + classes + ".");
+			return false;
+		}
+
+		/// <summary>Raised when a long operation starts (Start true) and ends; the editor shows a busy animation.</summary>
+		public static EventHandler<OnLoadingAnimationArgs> OnLoadingAnimation
+		{
+			get { return _onLoadingAnimation; }
+			set { _onLoadingAnimation = value; }
+		}
+
+		public static void LoadingAnimation(bool start)
+		{
+			_onLoadingAnimation?.Invoke(null, new OnLoadingAnimationArgs(start));
+		}
+	}
+}
