@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using Eco.Services;
 using Eco.UmlRt;
 using Eco.ObjectRepresentation;
+using Eco.Handles;
 using System.Windows.Input;
 using Eco.Modlr.ModelEditor;
 using Eco.Exceptions;
