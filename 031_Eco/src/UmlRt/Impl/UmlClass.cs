@@ -282,7 +282,7 @@ namespace Eco.UmlRt.Impl
       else if (IsA(classifier))
         return classifier;
       else
-        return SuperClass.LeastCommonType(classifier);
+        return SuperClass == null ? null : SuperClass.LeastCommonType(classifier);
     }
 
     public bool ConformsTo(IClassifier compareElement)

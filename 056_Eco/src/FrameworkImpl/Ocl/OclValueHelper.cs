@@ -24,6 +24,14 @@ namespace Eco.FrameworkImpl.Ocl
 			return node == null ? null : Value(node.Element);
 		}
 
+		/// <summary>
+		/// The value an equality compares: a type (Span in x.oclType = Span) stands for its name.
+		/// </summary>
+		public static object ComparedValue(OclNode node)
+		{
+			return node != null && node.IsTypeNode && TypeArgument(node) != null ? TypeArgument(node).Name : Value(node);
+		}
+
 		public static object Value(IElement element)
 		{
 			if (element == null)

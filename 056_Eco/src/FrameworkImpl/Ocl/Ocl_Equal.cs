@@ -24,7 +24,7 @@ namespace Eco.FrameworkImpl.Ocl
 
 		public override void Evaluate(IOclOperationParameters oclParameters)
 		{
-			Support.MakeNewBoolean(oclParameters.Result, OclValueHelper.ValuesEqual(OclValueHelper.Value(oclParameters.Values[0]), OclValueHelper.Value(oclParameters.Values[1])));
+			Support.MakeNewBoolean(oclParameters.Result, OclValueHelper.ValuesEqual(OclValueHelper.ComparedValue(oclParameters.Values[0]), OclValueHelper.ComparedValue(oclParameters.Values[1])));
 		}
 	}
 }

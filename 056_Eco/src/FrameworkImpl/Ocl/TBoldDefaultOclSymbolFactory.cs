@@ -25,6 +25,8 @@ namespace Eco.FrameworkImpl.Ocl
 			methodInstaller.InstallOperation(new Ocl_OclSingleton());
 			methodInstaller.InstallOperation(new Ocl_SafeCast());
 			methodInstaller.InstallOperation(new Ocl_FilterOnType());
+			methodInstaller.InstallOperation(new Ocl_OclType());
+			methodInstaller.InstallOperation(new Ocl_CaseTrueFalse());
 			methodInstaller.InstallOperation(new Ocl_Add());
 			methodInstaller.InstallOperation(new Ocl_Subtract());
 			methodInstaller.InstallOperation(new Ocl_Multiply());
@@ -67,6 +69,7 @@ namespace Eco.FrameworkImpl.Ocl
 			methodInstaller.InstallOperation(new Ocl_Excludes());
 			methodInstaller.InstallOperation(new Ocl_Count());
 			methodInstaller.InstallOperation(new Ocl_Union());
+			methodInstaller.InstallOperation(new Ocl_Difference());
 			methodInstaller.InstallOperation(new Ocl_Including());
 			methodInstaller.InstallOperation(new Ocl_Excluding());
 			methodInstaller.InstallOperation(new Ocl_AsSet());

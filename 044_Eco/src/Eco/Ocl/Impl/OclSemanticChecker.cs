@@ -515,6 +515,9 @@ namespace Eco.Ocl.Impl
 			return candidates[0];
 		}
 
+		private static readonly HashSet<string> TypeArgumentOperations = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+			{ "oclAsType", "safeCast", "oclIsKindOf", "oclIsTypeOf", "filterOnType" };
+
 		private OclNode CheckOperation(OclOperation node)
 		{
 			if (node.Args.Count() > 0 && node.Args[0] == null)
@@ -525,6 +528,12 @@ namespace Eco.Ocl.Impl
 				written[i] = node.Args[i];
 				node.Args[i] = CheckNode(node.Args[i]);
 			}
+
+			// The argument of a type operation (x.safeCast(Nesting)) is the type, also where the
+			// implicit variable has a member of that name.
+			for (int i = 1; i < written.Length && TypeArgumentOperations.Contains(node.OperationName); i++)
+				if (TypeInstead(written[i], node.Args[i]) != null)
+					node.Args[i] = CheckAsType((OclTypeNode)written[i]);
 
 			// #Name literals take the enumeration of the other operand (x = #Red).
 			if (node.Args.Count() == 2)
