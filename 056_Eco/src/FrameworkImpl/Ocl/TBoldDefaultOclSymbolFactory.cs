@@ -92,6 +92,7 @@ namespace Eco.FrameworkImpl.Ocl
 			methodInstaller.InstallOperation(new Ocl_ToLower());
 			methodInstaller.InstallOperation(new Ocl_Concat());
 			methodInstaller.InstallOperation(new Ocl_Substring());
+			methodInstaller.InstallOperation(new Ocl_Replace());
 			OclMethodInstaller.InstallQueryMethods(typeService, typeSystem);
 		}
 	}

@@ -70,7 +70,8 @@ namespace Eco.Ocl.Impl
             // it goes to the resubscribe subscriber. When the condition changes, the expression is
             // re-subscribed and the other branch gets watched. The saved pair is put back before
             // the branches run.
-            if (name == "if")
+            // casetruefalse is the if written as an operation on the condition: it chooses alike.
+            if (name == "if" || name == "casetruefalse")
             {
                 var tmpSubscriber = fSubscribers;
                 fSubscribers = new SubscriberPair(fSubscribers.ResubscribeSubscriber, fSubscribers.ResubscribeSubscriber);
