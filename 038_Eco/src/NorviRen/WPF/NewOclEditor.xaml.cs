@@ -407,11 +407,11 @@ namespace NorviRen.WPF
          _binariesOutOfDate = binariesOutOfDate;
          _oldExpression = oldExpression;
          if (typeService is IOclTypeService)
-            OclEditorKind = OclEditorKind.Ocl;
+            OclEditorKind = OclEditorKind.ocl;
          else if (typeService is IActionLanguageTypeService)
-            OclEditorKind = OclEditorKind.ActionLanguage;
+            OclEditorKind = OclEditorKind.action;
          else
-            OclEditorKind = OclEditorKind.PSOcl;
+            OclEditorKind = OclEditorKind.ps;
          PlainTextToRTB(oclRTB, Eco.Support.EcoSupport.FixLocalizedLineFeeds(PlainTextFromRTB(oclRTB)));
          if (_theTreeRoot == null)
          {
@@ -1331,7 +1331,7 @@ namespace NorviRen.WPF
                         doit = false;
                         var isTypeOperation = (sym.FormalParameters[0].Name() == "<Type>");
 
-                        if (exprTypeOrNameTypeWhenNull is IEcoPrimitiveType && typeSelected)
+                        if (exprTypeOrNameTypeWhenNull is IPrimitiveType && typeSelected)
                         {
                            if (sym.FormalParameters[0] is OclTypeImpl &&
                               (sym.FormalParameters[0] as OclTypeImpl).HasUmlType()) // exprs like item:=.a
@@ -2214,7 +2214,7 @@ namespace NorviRen.WPF
          else if (node is OclOperation)
          {
             if (found)
-                  return node.ReconstructOcl((TypeService as OclImplBase).SymbolTable);
+                  return node.ReconstructOcl((TypeService as OclTypeServiceBase).SymbolTable);
             else
             {
                for (int i = 1; i < (node as OclOperation).Args.Count(); i++)
@@ -2246,11 +2246,11 @@ namespace NorviRen.WPF
          }
          else if (node is TBoldOClCollectionLiteral)
          {
-            return node.ReconstructOcl((TypeService as OclImplBase).SymbolTable);
+            return node.ReconstructOcl((TypeService as OclTypeServiceBase).SymbolTable);
          }
          else if (node is TBoldOclLiteral)
          {
-            return node.ReconstructOcl((TypeService as OclImplBase).SymbolTable);
+            return node.ReconstructOcl((TypeService as OclTypeServiceBase).SymbolTable);
          }
          return "";
       }
@@ -2262,7 +2262,7 @@ namespace NorviRen.WPF
             return;
          // A node matches when the caret is from its start to the end of its text. Later matches
          // overwrite earlier ones, so the last node visited wins.
-         if (oclNode.Pos <= postofind && oclNode.Pos + GetTextFromNode(oclNode).Length >= postofind)
+         if (oclNode.Position <= postofind && oclNode.Position + GetTextFromNode(oclNode).Length >= postofind)
          {
             found = true;
             foundNode = oclNode;
@@ -2651,7 +2651,7 @@ namespace NorviRen.WPF
 
       internal static string OperationHelpString(IOclOperation operation)
       {
-         return TBoldOclSemanticsVisitor.OperationHelpString(operation);
+         return OclSemanticChecker.OperationHelpString(operation);
       }
 
       private void TreeView_SelectedItemChanged(object sender, RoutedPropertyChangedEventArgs<object> e)
@@ -2758,7 +2758,7 @@ namespace NorviRen.WPF
          if (_nodesForTextColoring.Count == 0) return;
          // Nodes are applied in position order so a TextPointer can be carried forward and never
          // searched again from the start.
-         var nodesorted = _nodesForTextColoring.ToArray().Sort((a, b) => a.OclNode.Pos - b.OclNode.Pos);
+         var nodesorted = _nodesForTextColoring.ToArray().Sort((a, b) => a.OclNode.Position - b.OclNode.Position);
          DoPartOfListTextColoring(expression,0, oclRTB.Document.ContentStart, 0, nodesorted, offset);
       }
 
@@ -2785,7 +2785,7 @@ namespace NorviRen.WPF
                   brush = _brushoperator;
                var s1 = GetTextFromNode(item.OclNode);
                int l1 = s1.Length;
-               var start = GetPoint(lastknownTextPointer, item.OclNode.Pos + leadingblanksinexp - lastknowntextpos);
+               var start = GetPoint(lastknownTextPointer, item.OclNode.Position + leadingblanksinexp - lastknowntextpos);
                if (start == null) return;
                // The gap before each token is reset to the default brush so old colours do not
                // remain.
@@ -2800,7 +2800,7 @@ namespace NorviRen.WPF
                   var tmprange1 = new TextRange(start, end);
                   tmprange1.ApplyPropertyValue(TextElement.ForegroundProperty, brush);
                   lastknownTextPointer = end;
-                  lastknowntextpos = item.OclNode.Pos +leadingblanksinexp + l1;
+                  lastknowntextpos = item.OclNode.Position +leadingblanksinexp + l1;
                   if(i==nodesforcoloring.Count-1 && end != null)
                   {
                      var tmpr = new TextRange(end,oclRTB.Document.ContentEnd);

@@ -24,6 +24,15 @@ namespace Eco.ViewModel.Runtime
             public string ResultingData;
         }
 
+        public class OnSignalUpdateContextMenuInExternalWECPOFUIComponentEventArgs : EventArgs
+        {
+        }
+
+        /// <summary>A search of the view model's own seeker (OnSelfVMSearch).</summary>
+        public class SearchArgs : EventArgs
+        {
+        }
+
         /// <summary>
         /// A column whose action runs every ActionPeriodicityMillisec.
         /// </summary>
@@ -31,7 +40,7 @@ namespace Eco.ViewModel.Runtime
         {
             public ViewModelColumn Column;
             public IDispatcherTimerImplementor Timer;
-            public static bool Environment_HasDispatcher { get; set; }
+            public static bool Environment_HasDispatcher { get; set; } = true;
         }
 
         public const string StatusClassName = "VM_Status";
@@ -60,13 +69,24 @@ namespace Eco.ViewModel.Runtime
             ViewModelVariables = new List<ViewModelVariable>();
             OptOutConstraints = new List<string>();
             PeriodicActionTimerList = new List<PeriodActionTimerTuple>();
+            SplitterPosColumns = new List<int>();
+            SplitterPosRows = new List<int>();
             _variables = _sp.GetEcoService<IVariableFactoryService>().CreateVariableList();
             _modernQueryPlanvCurrentSubs.Receive += (s, e) => { };
         }
 
         public string Name { get; private set; }
         public string Identity { get; internal set; }
-        public EcoSpace EcoSpace { get { return _es; } }
+        public EcoSpace EcoSpace
+        {
+            get { return _es; }
+            set
+            {
+                _es = value;
+                if (_rootHandle != null)
+                    _rootHandle.EcoSpace = value;
+            }
+        }
         public IEcoServiceProvider EcoServiceProvider { get { return _sp; } }
         public Dictionary<string, ViewModelClass> AllViewModelClasses { get; private set; }
         public Dictionary<string, object> SpawnedDataComponents { get; private set; }
@@ -74,13 +94,19 @@ namespace Eco.ViewModel.Runtime
         public List<ViewModelVariable> ViewModelVariables { get; private set; }
         public List<string> OptOutConstraints { get; private set; }
         public List<PeriodActionTimerTuple> PeriodicActionTimerList { get; private set; }
+        /// <summary>The grid columns and rows the designer put a splitter after.</summary>
+        public List<int> SplitterPosColumns { get; private set; }
+        public List<int> SplitterPosRows { get; private set; }
+        public bool AllowDefaultTypeSafeDragDrop { get; internal set; }
+        /// <summary>Set by the UI implementor: the object the root class's controls bind to.</summary>
+        public Func<object> FunctionToFindBindingSource { get; set; }
         public ViewModelClass RootViewModelClass { get; internal set; }
         public ViewModelClass StatusViewModelClass { get; internal set; }
         public ViewModelClass ValidationsViewModelClass { get; internal set; }
         public ViewModelClass VariablesViewModelClass { get; internal set; }
         public IEnumerable<ViewModelColumn> ViewModelColumns { get { return AllViewModelClasses.Values.SelectMany(c => c.Columns); } }
 
-        public int RowCount { get; internal set; }
+        public int RowCount { get; set; }
         public int ColCount { get; internal set; }
         public int ColWidth { get; internal set; }
         public int RowHeight { get; internal set; }
@@ -89,7 +115,7 @@ namespace Eco.ViewModel.Runtime
         public bool ActionsAreOptInNotOptOut { get; internal set; }
         public string ExternalExpressionForReadOnly { get; set; }
         public string ExpressionForAccess { get; internal set; }
-        public string ViewModelModalOkEnableExpression { get; internal set; }
+        public string ViewModelModalOkEnableExpression { get; set; }
         public string QueryPlanFeedback { get; internal set; }
         public DisplayModeEnum DisplayMode { get; set; }
         public int _CurrentlyInQueryplanFetchingNesting;
@@ -100,7 +126,7 @@ namespace Eco.ViewModel.Runtime
 
         public event EventHandler OnPSExpressionRefresh;
         public event EventHandler<OnGetGridDataAsTabSepDataForRootColumnEventArgs> OnGetGridDataAsTabSepDataForRootColumn;
-        public event EventHandler OnSelfVMSearch;
+        public event EventHandler<SearchArgs> OnSelfVMSearch;
         public event EventHandler<OnViewModelActionExecuteEventArgs> OnViewModelActionExecute;
         public event EventHandler<OnNavigateUrlEventArgs> OnNavigateUrl;
         public event EventHandler<OnPeriodicActionPotentialExecuteArgs> OnPeriodicActionPotentialExecute;
@@ -108,6 +134,118 @@ namespace Eco.ViewModel.Runtime
         public event EventHandler<OnColumnUIApplyStyleArgs> OnColumnUIApplyStyle;
         public event EventHandler<OnColumnUIOverrideArgs> OnColumnUIOverride;
         public event EventHandler<VariableChangedEventArgs> OnVariableChanged;
+        public event EventHandler<OnBringUpViewPreviewEventArgs> OnBringUpViewPreview;
+        public event EventHandler<OnSignalUpdateContextMenuInExternalWECPOFUIComponentEventArgs> OnSignalUpdateContextMenuInExternalWECPOFUIComponent;
+        public event EventHandler<OnViewModelActionPopulateEventArgs> OnViewModelActionPopulate;
+        /// <summary>Raised when what the validations read has changed (a variable), so the UI checks them again.</summary>
+        public event EventHandler<EventArgs> OnValidationsOutOfDate;
+
+        /// <summary>
+        /// Lets the OnViewModelActionPopulate listeners fill the (UI-specific) menu for the class;
+        /// says whether the auto-form action is wanted and whether the old items go.
+        /// </summary>
+        public void PopulateActions(object menuToFill, ViewModelClass actionContext, out bool hasSomeMenuItems, out bool hasStaticItem)
+        {
+            var args = new OnViewModelActionPopulateEventArgs { UntypedMenuToFill = menuToFill, ViewModelClassToPerformActionOn = actionContext };
+            if (OnViewModelActionPopulate != null)
+                OnViewModelActionPopulate(this, args);
+            hasSomeMenuItems = args.AddAutoFormAction;
+            hasStaticItem = args.ClearOldItems;
+        }
+
+        /// <summary>Asks the OnColumnUIApplyStyle listeners to style the column's UI component.</summary>
+        public void HandleApplyStyle(ViewModelColumn column, ViewModelUIComponentType type)
+        {
+            StyleWasChanged(column, type);
+        }
+
+        /// <summary>Fetches what the view shows of its root in one go (its query plan).</summary>
+        public void EnsureSpanFetch()
+        {
+            IsEnsureSpanFetchOnGoing = true;
+            if (OnEnsureSpanFetchStartOrStop != null)
+                OnEnsureSpanFetchStartOrStop(this, EventArgs.Empty);
+            try
+            {
+                ExecuteQueryPlan();
+            }
+            finally
+            {
+                IsEnsureSpanFetchOnGoing = false;
+                if (OnEnsureSpanFetchStartOrStop != null)
+                    OnEnsureSpanFetchStartOrStop(this, EventArgs.Empty);
+            }
+        }
+
+        public bool IsEnsureSpanFetchOnGoing { get; private set; }
+        public event EventHandler OnEnsureSpanFetchStartOrStop;
+
+        /// <summary>
+        /// A timer for each action column with an ActionPeriodicityMillisec; each tick offers the
+        /// action to OnPeriodicActionPotentialExecute. Without a dispatcher (a web server) the
+        /// columns are listed with no timer, for the host to check.
+        /// </summary>
+        public void InitPeriodicActions()
+        {
+            ShutdownPeriodicActions();
+            foreach (ViewModelColumn col in ViewModelColumns.Where(c => c.IsAction && c.ActionPeriodicityMillisec > 0).ToList())
+            {
+                var tuple = new PeriodActionTimerTuple { Column = col };
+                if (PeriodActionTimerTuple.Environment_HasDispatcher)
+                {
+                    tuple.Timer = ViewModelDefinitionsInApplication.CreateIDispatcherTimerImplementor();
+                    tuple.Timer.Interval = TimeSpan.FromMilliseconds(col.ActionPeriodicityMillisec);
+                    tuple.Timer.Tick += (s, e) => PeriodicActionPotentialExecute(col);
+                    tuple.Timer.Start();
+                }
+                PeriodicActionTimerList.Add(tuple);
+            }
+        }
+
+        /// <summary>
+        /// Calls the action with the column's read-only and visible state (the view's effective
+        /// expressions, on the root), now and again each time they change.
+        /// </summary>
+        public void UpdateReadOnlyAndVisibleChangeAction(ViewModelColumn column, object target, Action<ViewModelColumn, object, bool, bool> action)
+        {
+            var subscriber = new EventSubscriber();
+            subscriber.Receive += (s, e) =>
+            {
+                subscriber.CancelAllSubscriptions();
+                if (!_isCleanedForFree)
+                    UpdateReadOnlyAndVisibleChangeAction(column, target, action);
+            };
+            IOclService ocl = EcoServiceHelper.GetOclService(_sp);
+            IClassifier rootType = RootViewModelClass == null ? null : RootViewModelClass.IClass;
+            IElement ro = ocl.EvaluateAndSubscribe(GetElement(), rootType, _variables, GetEffectiveReadOnlyExpression(column), subscriber.AsISubscriber, null);
+            IElement visible = ocl.EvaluateAndSubscribe(GetElement(), rootType, _variables, GetEffectiveVisibleExpression(column), subscriber.AsISubscriber, null);
+            action(column, target, ro != null && true.Equals(ro.AsObject), visible == null || !false.Equals(visible.AsObject));
+        }
+
+        /// <summary>
+        /// Asks the OnColumnUIOverride listeners about the column's UI; true when the default UI is
+        /// still to be made.
+        /// </summary>
+        public bool CheckColumnOverride(ViewModelColumn column, ViewModelUIComponentType type)
+        {
+            if (OnColumnUIOverride == null)
+                return true;
+            var args = new OnColumnUIOverrideArgs { ViewModel = this, ViewModelColumn = column, ViewModelUIComponentType = type, ContinueWithDefault = true };
+            OnColumnUIOverride(this, args);
+            return args.ContinueWithDefault;
+        }
+
+        public string DebugInfoAboutQueryPlans()
+        {
+            return QueryPlanFeedback ?? "";
+        }
+
+        /// <summary>The text in the user's language when a translation service is installed.</summary>
+        public string GetTranslatedText(string text)
+        {
+            var translation = _sp.GetEcoService<INorviRenUITranslation>();
+            return translation == null ? text : translation.Translate(text);
+        }
 
         /// <summary>The root handle: its element is the root object.</summary>
         public ReferenceHandle RootHandle
@@ -160,8 +298,42 @@ namespace Eco.ViewModel.Runtime
         /// </summary>
         internal void EnsureVariable(string name, IClassifier type)
         {
-            if (_variables[name] == null && type != null)
+            IExternalVariable external = ExternalValue(_es, name);
+            if (_variables[name] == null && external != null && external.StaticUmlType == type)
+                _variables.Add(external);
+            else if (_variables[name] == null && type != null)
                 _variables.Add(name, type);
+        }
+
+        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<EcoSpace, IModifiableVariableList> s_ExternalValues =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<EcoSpace, IModifiableVariableList>();
+
+        /// <summary>
+        /// A variable a host fills before it brings up a view (a deep link's variable values): the
+        /// space keeps one per name, typed as the view models of the space declare that variable,
+        /// and a view made later in the space shares it (EnsureVariable). Null when no view
+        /// model declares the name.
+        /// </summary>
+        public static IExternalVariable GetExternalValueElement(EcoSpace es, string name)
+        {
+            IModifiableVariableList values = s_ExternalValues.GetValue(es, x => x.GetEcoService<IVariableFactoryService>().CreateVariableList());
+            if (values[name] == null)
+                foreach (string vmName in ViewModelDefinitionsInApplication.ViewModels(es.GetType()))
+                {
+                    IExternalVariable declared = ViewModelDefinitionsInApplication.ViewModelFromName(vmName, es).GetPrePeekOfVariables(es)[name];
+                    if (declared != null)
+                    {
+                        values.Add(name, declared.StaticUmlType);
+                        break;
+                    }
+                }
+            return values[name];
+        }
+
+        private static IExternalVariable ExternalValue(EcoSpace es, string name)
+        {
+            IModifiableVariableList values;
+            return es != null && s_ExternalValues.TryGetValue(es, out values) ? values[name] : null;
         }
 
         public IElement GetOclVariableValueFromName(string name)
@@ -200,6 +372,8 @@ namespace Eco.ViewModel.Runtime
                 return;
             if (OnVariableChanged != null)
                 OnVariableChanged(this, new VariableChangedEventArgs { VariableName = name });
+            if (OnValidationsOutOfDate != null)
+                OnValidationsOutOfDate(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -221,6 +395,22 @@ namespace Eco.ViewModel.Runtime
             }
             return res;
         }
+
+        /// <summary>
+        /// The view's variables as one OclVariables component (OclVariableFromName for each); built
+        /// once, or anew when recreate is set.
+        /// </summary>
+        public Eco.Handles.OclVariables OclVariables(bool recreate)
+        {
+            if (_oclVariablesComponent == null || recreate)
+            {
+                _oclVariablesComponent = new Eco.Handles.OclVariables();
+                foreach (IExternalVariable v in _variables)
+                    _oclVariablesComponent.OclVariableCollection.Add(OclVariableFromName(v.Name));
+            }
+            return _oclVariablesComponent;
+        }
+        private Eco.Handles.OclVariables _oclVariablesComponent;
 
         internal void ViewModelClassCreated(ViewModelClass vmc)
         {
@@ -408,7 +598,7 @@ namespace Eco.ViewModel.Runtime
             return ags.Count == 0 || ags.Any(a => a.IsViewEnabled(es ?? _es));
         }
 
-        public bool VisibleDueToAccessGroups(EcoSpace es, ISubscriber subscriber)
+        public bool VisibleDueToAccessGroups(EcoSpace es, IObject root)
         {
             ActionsRuntime ar;
             var ags = AccessGroupsOfThisView(es ?? _es, out ar);
@@ -441,6 +631,12 @@ namespace Eco.ViewModel.Runtime
             return _variables["vSeekParam"] != null;
         }
 
+        /// <summary>The search action of a seeker: the first action column of the root class.</summary>
+        public ViewModelColumn GetFirstSeekerAction()
+        {
+            return RootViewModelClass == null ? null : RootViewModelClass.Columns.FirstOrDefault(c => c.IsAction);
+        }
+
         public bool IsMemorySeeker()
         {
             return TaggedValues.ValueForTagBoolean("MemorySeeker", false);
@@ -449,7 +645,7 @@ namespace Eco.ViewModel.Runtime
         public void ExecuteSearchAction(bool reQuery)
         {
             if (OnSelfVMSearch != null)
-                OnSelfVMSearch(this, EventArgs.Empty);
+                OnSelfVMSearch(this, new SearchArgs());
             else
             {
                 int batch = 0;
@@ -507,7 +703,7 @@ namespace Eco.ViewModel.Runtime
             PSExpression_Refresh();
         }
 
-        public string GetTabSepDataForRootColumn(string columnName)
+        public string GetGridDataAsTabSepData(string columnName)
         {
             var args = new OnGetGridDataAsTabSepDataForRootColumnEventArgs { ColumnName = columnName };
             if (OnGetGridDataAsTabSepDataForRootColumn != null)
@@ -621,8 +817,68 @@ namespace Eco.ViewModel.Runtime
             return _sp.GetEcoService<IDirtyListService>().AllDirtyObjects();
         }
 
+        /// <summary>The dirty-list context of the screen that shows the view (its identity).</summary>
+        public Guid InstanceIdentity { get; set; }
+        /// <summary>Set while the view is behind a modal view of its window environment.</summary>
+        public bool BlockedByModal { get; set; }
+
+        /// <summary>Saves the objects changed in the view's context (InstanceIdentity).</summary>
         public void SaveContextBasedOnInstanceIdentity(bool restore)
         {
+            IObjectList dirty = _sp.GetEcoService<IDirtyListForContextService>()?.GetContextDirtyList(InstanceIdentity);
+            if (dirty != null && dirty.Count > 0)
+                _sp.GetEcoService<IPersistenceService>().UpdateDatabaseWithList(dirty);
+        }
+
+        /// <summary>An action that brings up a view after a save (SaveAndShowViewModelAsModalDialogOrTab) saves all changes first.</summary>
+        public static void CheckAndDoSaveBeforeNavigate(EcoSpace es, AbstractActionRuntime action)
+        {
+            if (action != null && action.ExecuteFrameworkRuntimeAction == ExecuteFrameworkRuntimeActionRT.SaveAndShowViewModelAsModalDialogOrTab)
+                es.GetEcoService<IPersistenceService>().UpdateDatabaseWithList(es.GetEcoService<IDirtyListService>().AllDirtyObjects());
+        }
+
+        #region the SysDoc batch pattern: documents opened while a model has class SysDocBatch are caught in a batch shown in the view SysDocBatchView
+        /// <summary>The model has the class SysDocBatch (with SysDocs, SysDocBatchViewRequested and SysDocBatchViewShowing).</summary>
+        public static bool SysDocBatchPatternUse(EcoSpace es)
+        {
+            return es != null && es.TypeSystem.GetClassifierByName("SysDocBatch") is IClass;
+        }
+
+        /// <summary>The batch that catches documents now: the newest one not shown yet, or a new one.</summary>
+        public static IObject SysDocBatchReportCatcherGetActive(EcoSpace es)
+        {
+            IObject res = es.GetEcoService<IOclService>().Evaluate("SysDocBatch.allInstances->select(b|not b.SysDocBatchViewShowing)->last") as IObject;
+            if (res == null || res.IsNull())
+                res = es.GetEcoService<IObjectFactoryService>().CreateNewObject((IClass)es.TypeSystem.GetClassifierByName("SysDocBatch"));
+            return res;
+        }
+
+        /// <summary>The active batch has asked for its view, which is not shown yet.</summary>
+        public bool SysDocBatchViewRequestedShowButNotShown()
+        {
+            if (!SysDocBatchPatternUse(_es))
+                return false;
+            IObject batch = SysDocBatchReportCatcherGetActive(_es);
+            return batch.Properties["SysDocBatchViewRequested"].GetValue<bool>() && !batch.Properties["SysDocBatchViewShowing"].GetValue<bool>();
+        }
+
+        /// <summary>The batch view closes: its batch (the root) asks for no view any more; it stays shown, so the next document starts a new batch.</summary>
+        public void SysDocBatchViewClosing()
+        {
+            IObject batch = GetElement() as IObject;
+            if (batch != null && !batch.IsNull() && batch.UmlClass.Name == "SysDocBatch")
+                batch.Properties["SysDocBatchViewRequested"].SetValue<bool>(false);
+        }
+        #endregion
+
+        /// <summary>The application runs in a global read-only mode (the misc settings say so): the view offers to toggle it.</summary>
+        public bool ReadOnlyModeExists
+        {
+            get
+            {
+                INorviRenMiscSettings settings = _sp.GetEcoService<INorviRenMiscSettings>();
+                return settings != null && settings.GlobalReadOnlyMode;
+            }
         }
 
         public void ExecuteCurrentActionAgainOnce()

@@ -201,6 +201,9 @@ namespace Eco.ViewModel.Runtime
 			string ro = Attr(Span, "ExpressionForReadOnly");
 			if (ro != "")
 				vm.ExternalExpressionForReadOnly = ro;
+			vm.AllowDefaultTypeSafeDragDrop = BoolAttr(Span, "AllowDefaultTypeSafeDragDrop");
+			vm.SplitterPosColumns.AddRange(Span.Elements("ColumnSplitterPosition").Elements("SplitterPosition").Select(x => IntAttr(x, "Pos", -1)));
+			vm.SplitterPosRows.AddRange(Span.Elements("RowSplitterPosition").Elements("SplitterPosition").Select(x => IntAttr(x, "Pos", -1)));
 
 			// the classes: the span itself and each nesting
 			ViewModelClass root = new ViewModelClass(vm);
@@ -209,6 +212,7 @@ namespace Eco.ViewModel.Runtime
 			root.IClass = ts.GetClassifierByName(GetViewModelTypeName());
 			root.ColumnsElem = Span.Element("OwnedColumns");
 			root.ExpressionActAsForActions = Attr(Span, "ExpressionActAsForActions");
+			root.PlacingContainer = ReadPlacingContainer(root, Span);
 			vm.RootViewModelClass = root;
 			vm.AllViewModelClasses[root.RuntimeName] = root;
 			var classesById = new Dictionary<string, ViewModelClass>();
@@ -221,6 +225,7 @@ namespace Eco.ViewModel.Runtime
 				vmc.TaggedValues = ReadTaggedValues(n);
 				vmc.ColumnsElem = n.Element("OwnedColumns");
 				vmc.ExpressionActAsForActions = Attr(n, "ExpressionActAsForActions");
+				vmc.PlacingContainer = ReadPlacingContainer(vmc, n);
 				vmc.UsedForSeekerColumns = BoolAttr(n, "UsedForSeekerColumns");
 				classesById[vmc.Identity] = vmc;
 				classesByName[vmc.ModelName] = vmc;
@@ -251,9 +256,17 @@ namespace Eco.ViewModel.Runtime
 					XElement pl = c.Elements("ColumnForPickList").Elements("Column").FirstOrDefault();
 					if (pl != null)
 						pickListRefs.Add(Tuple.Create(col, Attr(pl, "Name")));
+					col.PlacingContainerId = Attr(c.Elements("PlacingContainer").Elements("PlacingContainer").FirstOrDefault(), "idref", null);
+					col.PlacingContainer = col.PlacingContainerId == null ? null : vmc.ResolvePlacingContainerId(col.PlacingContainerId);
+					if (col.PlacingContainer != null)
+						col.PlacingContainer.Columns.Add(col);
 					vmc.Columns.Add(col);
 				}
 			}
+			// a nesting shown as a list view (tagged ListView on its column) builds its rows from its placing container
+			foreach (ViewModelClass vmc in vm.AllViewModelClasses.Values)
+				if (vmc.PlacingContainer != null && vmc.RootColumn != null && vmc.RootColumn.TaggedValues != null && vmc.RootColumn.TaggedValues.GetItemByTag("ListView") != null)
+					vmc.PlacingContainer.IsListViewBuilderLevel = string.Equals(vmc.RootColumn.TaggedValues.GetItemByTag("ListView").Value, "true", StringComparison.OrdinalIgnoreCase);
 			foreach (var r in pickListRefs)
 			{
 				ViewModelColumn pick = r.Item1.OwningDisplayClass.Columns.FirstOrDefault(x => x.Name == r.Item2);
@@ -300,7 +313,10 @@ namespace Eco.ViewModel.Runtime
 				{
 					ViewModelColumn col = vm.ViewModelColumns.FirstOrDefault(x => x.Identity == Attr(vc, "idref", "\0") || x.Name == Attr(vc, "Name"));
 					if (col != null)
+					{
 						col.HookUpThisValidation(validation);
+						validation.ColumnsThatUseThisValidation[col.RuntimeName] = col;
+					}
 				}
 			}
 
@@ -324,16 +340,7 @@ namespace Eco.ViewModel.Runtime
 				foreach (ViewModelClass vmc in vm.AllViewModelClasses.Values)
 					dataCreator.CreateHandle(vm, vmc.RuntimeName);
 				foreach (ViewModelClass vmc in vm.AllViewModelClasses.Values.Where(x => !x.IsAdmin))
-				{
-					foreach (ViewModelColumn col in vmc.Columns)
-					{
-						// a column that shows a nesting becomes an association in ConnectMasterDetail
-						if (col.IsAction)
-							dataCreator.AddViewModelAction(vmc, col);
-						else if (col.DetailAssociation == null)
-							dataCreator.AddViewModelColumn(vmc, col);
-					}
-				}
+					IterateColumnsFromLevel(dataCreator, vmc);
 				foreach (ViewModelClass vmc in vm.AllViewModelClasses.Values)
 					if (vmc.RootColumn != null)
 						dataCreator.ConnectMasterDetail(vmc.RootColumn.OwningDisplayClass, vmc);
@@ -342,21 +349,134 @@ namespace Eco.ViewModel.Runtime
 			{
 				uiCreator.PrepareDisplayGrid(vm);
 				foreach (ViewModelClass vmc in vm.AllViewModelClasses.Values.Where(x => !x.IsAdmin))
-				{
-					foreach (ViewModelColumn col in vmc.Columns)
-					{
-						if (col.IsAction)
-							uiCreator.Action(col, col.OnExecute);
-						else if (col.DetailAssociation != null && !col.ColumnUsedForPickList)
-							uiCreator.GridFor(col.DetailAssociation);
-						else if (col.ColumnForPickList != null)
-							uiCreator.Combobox(col);
-						else if (!col.ColumnUsedForPickList)
-							uiCreator.SimpleUIFor(col);
-					}
-				}
+					IterateColumnsUI(uiCreator, vmc);
 				uiCreator.FinalizeUI(vm);
 			}
+			return vm;
+		}
+
+		/// <summary>The data of one class's columns, handed to the data creator (a handle made later for the class gets them too).</summary>
+		public static void IterateColumnsFromLevel(IViewDataCreator dataCreator, ViewModelClass vmc)
+		{
+			foreach (ViewModelColumn col in vmc.Columns)
+			{
+				// a column that shows a nesting becomes an association in ConnectMasterDetail
+				if (col.IsAction)
+					dataCreator.AddViewModelAction(vmc, col);
+				else if (col.DetailAssociation == null)
+					dataCreator.AddViewModelColumn(vmc, col);
+			}
+		}
+
+		/// <summary>
+		/// The flex layout of a class: the PlacingContainer the Span or Nesting holds, with its child
+		/// containers; the attributes are the designer's PlacingContainer settings.
+		/// </summary>
+		private static PlacingContainerRuntime ReadPlacingContainer(ViewModelClass vmc, XElement owner)
+		{
+			XElement e = owner.Elements("PlacingContainer").Elements("PlacingContainer").FirstOrDefault();
+			return e == null ? null : ReadOnePlacingContainer(vmc, e);
+		}
+
+		private static PlacingContainerRuntime ReadOnePlacingContainer(ViewModelClass vmc, XElement e)
+		{
+			PlacingContainerRuntime pc = new PlacingContainerRuntime();
+			pc.Id = Attr(e, "id", Guid.NewGuid().ToString());
+			pc.TaggedValues = ReadTaggedValues(e);
+			pc.Type = Attr(e, "Type", "Column");
+			pc.IsRow = pc.Type == "Row";
+			pc.Reverse = BoolAttr(e, "Reverse");
+			pc.Wrap = BoolAttr(e, "Wrap");
+			pc.Grow = IntAttr(e, "Grow");
+			pc.MinSize = IntAttr(e, "MinSize");
+			pc.MaxSize = IntAttr(e, "MaxSize");
+			pc.SizePercent = IntAttr(e, "SizePercent");
+			pc.MarginTop = IntAttr(e, "MarginTop");
+			pc.MarginRight = IntAttr(e, "MarginRight");
+			pc.MarginBottom = IntAttr(e, "MarginBottom");
+			pc.MarginLeft = IntAttr(e, "MarginLeft");
+			pc.AlignItem = Attr(e, "AlignItem");
+			pc.AlignContent = Attr(e, "AlignContent");
+			pc.JustifyContent = Attr(e, "JustifyContent");
+			pc.SelfAlign = Attr(e, "SelfAlign");
+			pc.CanScroll = BoolAttr(e, "CanScroll");
+			pc.HideOverflow = BoolAttr(e, "HideOverflow");
+			pc.FloatInParent = BoolAttr(e, "FloatInParent");
+			pc.IgnoreContent = BoolAttr(e, "IgnoreContent");
+			pc.HideInDesign = BoolAttr(e, "HideInDesign");
+			pc.StyleDesign = Attr(e, "StyleDesign");
+			pc.StyleExpression = Attr(e, "StyleExpression");
+			pc.VisibleExpression = Attr(e, "VisibleExpression");
+			pc.ViewUniqueName = "pc" + pc.Id.Replace("-", "");
+			pc.NameForVisibleColumn = ContainerExpressionColumn(vmc, pc.VisibleExpression, "PCVisible_" + pc.ViewUniqueName);
+			pc.NameForStyleColumn = ContainerExpressionColumn(vmc, pc.StyleExpression, "PCStyle_" + pc.ViewUniqueName);
+			vmc.MaintainPlacingContainerDict(pc);
+			foreach (XElement c in e.Elements("ChildContainers").Elements("PlacingContainer"))
+				pc.ChildContainers.Add(ReadOnePlacingContainer(vmc, c));
+			return pc;
+		}
+
+		/// <summary>
+		/// A container's visible or style expression is evaluated as a hidden column of its class
+		/// (the renderers bind the container to it); returns the column's name, null for no expression.
+		/// </summary>
+		private static string ContainerExpressionColumn(ViewModelClass vmc, string expression, string name)
+		{
+			if (string.IsNullOrEmpty(expression))
+				return null;
+			ViewModelColumn col = new ViewModelColumn(vmc);
+			col.ModelName = name;
+			col.Identity = name;
+			col.Expression = expression;
+			col.ExpressionForReadOnly = "true";
+			col.ExpressionForEnable = "false";
+			col.ExpressionForVisible = "false";
+			col.IsStatic = true;
+			col.NotVisible = true;
+			col.InitPresentationString(name);
+			vmc.Columns.Add(col);
+			return col.RuntimeName;
+		}
+
+		private static void IterateColumnsUI(IViewUICreator uiCreator, ViewModelClass vmc)
+		{
+			foreach (ViewModelColumn col in vmc.Columns)
+			{
+				if (col.NotVisible)
+					continue;
+				if (col.IsAction)
+					uiCreator.Action(col, col.OnExecute);
+				else if (col.DetailAssociation != null && !col.ColumnUsedForPickList)
+					uiCreator.GridFor(col.DetailAssociation);
+				else if (col.ColumnForPickList != null)
+					uiCreator.Combobox(col);
+				else if (!col.ColumnUsedForPickList)
+					uiCreator.SimpleUIFor(col);
+			}
+		}
+
+		/// <summary>The UI of one row of a listed class: its columns, handed to the UI creator.</summary>
+		public void IterateAsListViewRow(IViewUICreator uiCreator, ViewModelClass vmc)
+		{
+			IterateColumnsUI(uiCreator, vmc);
+		}
+
+		/// <summary>The UI of the class an in-place popup column shows.</summary>
+		public void IterateForInPlacePopup(IViewUICreator uiCreator, ViewModelColumn column)
+		{
+			if (column.DetailAssociation != null)
+				IterateColumnsUI(uiCreator, column.DetailAssociation);
+		}
+
+		/// <summary>
+		/// Runs the UI creator over a view model that is built already (a page's run-time view): the
+		/// columns of its root class; a nested class is shown by the GridFor of its column.
+		/// </summary>
+		public static ViewModel CreateDataAndUI(IViewDataCreator dataCreator, IViewUICreator uiCreator, ViewModel vm)
+		{
+			uiCreator.PrepareDisplayGrid(vm);
+			IterateColumnsUI(uiCreator, vm.RootViewModelClass);
+			uiCreator.FinalizeUI(vm);
 			return vm;
 		}
 
@@ -403,6 +523,8 @@ namespace Eco.ViewModel.Runtime
 			col.NullRowMode = ParseNullRowMode(Attr(c, "NullRowMode"));
 			col.NullRowRepresentation = Attr(c, "NullRowRepresentation");
 			col.AbstractActionIdRef = Attr(c, "AbstractActionIdRef", Attr(c.Elements("AbstractAction").Elements().FirstOrDefault(), "idref"));
+			if (col.AbstractActionIdRef == "")
+				col.AbstractActionIdRef = null; // a column that renders no abstract action
 			col.IsGroupBox = BoolAttr(c, "IsGroupBox");
 			string style = Attr(c, "StyleRef");
 			if (BoolAttr(c, "StyleRefIsExpression"))
