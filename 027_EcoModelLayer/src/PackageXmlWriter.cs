@@ -13,7 +13,7 @@ namespace Eco.ModelLayer {
 	/// Writes model objects in the XML form that PackageXmlReader reads: an element per object,
 	/// named by its class, with its id and its stored attributes as XML attributes and an element
 	/// per association end holding the objects it owns (written in full) or refers to
-	/// (written as &lt;Class idref="..."/&gt;). Datatypes and enumerations are referred to by name.
+	/// (written as &lt;Class idref="..." Name="..."/&gt;). Datatypes and enumerations are referred to by name.
 	/// Each link is written from one side only, so reading it back adds it once.
 	/// </summary>
 	public class PackageXmlWriter {
@@ -99,6 +99,9 @@ namespace Eco.ModelLayer {
 		private void WriteReference(IObject target, XmlWriter xw) {
 			xw.WriteStartElement(target.UmlClass.Name);
 			xw.WriteAttributeString("idref", IdOf(target));
+			// the name too, for readers without the model's ids (the run-time view model finds its class by name)
+			if (target.AsObject is ModelElement && !string.IsNullOrEmpty(((ModelElement)target.AsObject).Name))
+				xw.WriteAttributeString("Name", ((ModelElement)target.AsObject).Name);
 			xw.WriteEndElement();
 		}
 		#endregion

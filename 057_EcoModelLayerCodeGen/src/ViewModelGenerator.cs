@@ -270,7 +270,7 @@ namespace Eco.ModelLayer.CodeGen
                 // Null member descriptors are skipped and produce no member.
                 if (kv.Value != null)
                 {
-                    if (kv.Value.VMMemberKind == VMMemberKind.FunctionNone)
+                    if (kv.Value.VMMemberKind == VMMemberKind.Action)
                     {
                         classType.Members.Add(DoActionMethod(kv.Key, kv.Value));
                     }
@@ -279,9 +279,9 @@ namespace Eco.ModelLayer.CodeGen
                         // Setters are kept only for writable single or multiple attributes and for
                         // single associations; single associations get one even when read-only.
                         bool skipSetter = true;
-                        if (kv.Value.ReadOnly == false && (kv.Value.VMMemberKind == VMMemberKind.AttributeSingle || kv.Value.VMMemberKind == VMMemberKind.AttributeMultiple))
+                        if (kv.Value.ReadOnly == false && (kv.Value.VMMemberKind == VMMemberKind.Attribute || kv.Value.VMMemberKind == VMMemberKind.Attribute_AsExternalId))
                             skipSetter = false;
-                        if (skipSetter && kv.Value.VMMemberKind == VMMemberKind.AssociationSingle)
+                        if (skipSetter && kv.Value.VMMemberKind == VMMemberKind.SingleAssociation)
                             skipSetter = false; 
 
                         classType.Members.Add(DoProperty(kv.Key, kv.Value, skipSetter, vMClassDescriptor));
@@ -394,7 +394,7 @@ namespace Eco.ModelLayer.CodeGen
 
             CodeExpression resultMethod;
             CodeExpression value = null;
-            if (desc.VMMemberKind == VMMemberKind.AttributeSingle || desc.VMMemberKind == VMMemberKind.AttributeMultiple || desc.VMMemberKind == VMMemberKind.FunctionOne || desc.VMMemberKind == VMMemberKind.Part || desc.VMMemberKind == VMMemberKind.ExternalVariable)
+            if (desc.VMMemberKind == VMMemberKind.Attribute || desc.VMMemberKind == VMMemberKind.Attribute_AsExternalId || desc.VMMemberKind == VMMemberKind.ComboboxPresentation || desc.VMMemberKind == VMMemberKind.vCurrent || desc.VMMemberKind == VMMemberKind.vSelected)
             {
                 // A member without a member type gets a property with no type and no getter.
                 if (desc.MemberType == null)
@@ -511,7 +511,7 @@ namespace Eco.ModelLayer.CodeGen
                 else
                     cvp.Type = new CodeTypeReference(typeName);
             }
-            else if (desc.VMMemberKind == VMMemberKind.AssociationSingle)
+            else if (desc.VMMemberKind == VMMemberKind.SingleAssociation)
             {
                 // Single associations return the nested view class generated for the target
                 // descriptor.

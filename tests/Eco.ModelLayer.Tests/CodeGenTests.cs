@@ -48,6 +48,7 @@ namespace Eco.ModelLayer.Tests
             var refs = ((string)AppContext.GetData("TRUSTED_PLATFORM_ASSEMBLIES")).Split(Path.PathSeparator)
                 .Select(f => MetadataReference.CreateFromFile(f)).ToList<MetadataReference>();
             refs.Add(MetadataReference.CreateFromFile(typeof(DefaultEcoSpace).Assembly.Location));
+            refs.Add(MetadataReference.CreateFromFile(typeof(Eco.ViewModel.Runtime.VMClass).Assembly.Location));
             var comp = CSharpCompilation.Create("GeneratedModel" + Guid.NewGuid().ToString("N"), trees, refs,
                 new CSharpCompilationOptions(OutputKind.DynamicallyLinkedLibrary));
             var ms = new MemoryStream();
@@ -63,6 +64,7 @@ namespace Eco.ModelLayer.Tests
             var p = ModelBuilder.BuildModel(es);
             var sources = GenerateCSharp(es, p);
             string ns = p.EffectiveNameSpace;
+            sources.Add(GenerateViewModel(es, ns, out var rt, out var vmc, out var rtPerson));
             sources.Add("namespace " + ns + " { [Eco.UmlCodeAttributes.EcoSpace] [Eco.UmlCodeAttributes.EcoSpacePackage(typeof(" + CodegenUtils.GetFQN(p) + "))] public class TestEcoSpace : Eco.Handles.DefaultEcoSpace {"
                 + " static Eco.Services.ITypeSystemService tss; protected override Eco.Services.ITypeSystemService GetTypeSystemProvider() { return tss ?? (tss = MakeTypeService(typeof(TestEcoSpace))); } } }");
             var asm = Compile(sources);
@@ -75,6 +77,35 @@ namespace Eco.ModelLayer.Tests
             asm.GetType(ns + ".Book").GetProperty("Owner").SetValue(book, person);
             Assert.Equal("Ann", space.GetEcoService<IOclService>().Evaluate(book.AsIObject(), "self.Owner.Name").AsObject);
             Assert.Equal(1, space.GetEcoService<IOclService>().Evaluate(person.AsIObject(), "self.Books->size").AsObject);
+            var vmType = asm.GetType(ns + ".ViewModelCodeGen_PersonView.PersonView");
+            Assert.Equal(typeof(string), vmType.GetProperty("Name").PropertyType);
+            Assert.True(vmType.GetProperty("Name").CanWrite);
+            Assert.NotNull(vmType.GetMethod("Create"));
+            // the typed class takes the place of the generic one in a run of the view model
+            var resolver = (Eco.ViewModel.Runtime.GetVMClassTypeDelegate)Delegate.CreateDelegate(typeof(Eco.ViewModel.Runtime.GetVMClassTypeDelegate), vmType.GetMethod("GetVMClassType", BindingFlags.NonPublic | BindingFlags.Static));
+            rtPerson.Properties["Name"].AsObject = "Ann";
+            var typed = Eco.ViewModel.Runtime.ViewModelHelper.CreateFromViewModel(rt, (IEcoObject)rtPerson.AsObject, vmc, resolver, false, false);
+            Assert.IsType(vmType, typed);
+            Assert.Equal("Ann", vmType.GetProperty("Name").GetValue(typed));
+        }
+
+        /// <summary>The typed class of the model's view model (057's ViewModelGenerator) from its descriptor in a prototype run.</summary>
+        static string GenerateViewModel(EcoModelLayerSpace es, string ns, out Eco.Handles.EcoSpace rt, out Eco.ViewModel.Runtime.ViewModelRTCreator vmc, out IObject person)
+        {
+            var log = new System.Text.StringBuilder();
+            bool hasErrors = false;
+            rt = Eco.Modlr.ModelEditor.Logic.ModlrRunStuff.PrototypeRunGetNewRunningModelEcoSpace_NoMessageboxes(es, Path.GetTempPath(), log, ref hasErrors, false, false);
+            Assert.False(hasErrors, log.ToString());
+            rt.Active = true;
+            Eco.Modlr.ModelEditor.Logic.ModlrRunStuff.PrototypeRunGetViewModelAssets(es, rt.GetEcoService<ITypeSystemService>(), out var spans, out _);
+            person = rt.GetEcoService<IObjectFactoryService>().CreateNewObject("Person");
+            vmc = spans["PersonView"];
+            var vm = Eco.ViewModel.Runtime.ViewModelHelper.CreateFromViewModel(rt, (IEcoObject)person.AsObject, spans["PersonView"], null, false, false);
+            var span = es.AllInstances<TelmeVan.Span>().Single(s => s.Name == "PersonView");
+            var unit = new ViewModelGenerator(span, TargetLanguage.CSharp, es, ns, vm.VMClassDescriptor, new Dictionary<string, string>()).GenerateViewModel(span);
+            var sw = new StringWriter();
+            CodeDomProvider.CreateProvider("CSharp").GenerateCodeFromCompileUnit(unit, sw, new CodeGeneratorOptions());
+            return sw.ToString();
         }
     }
 }
