@@ -74,7 +74,7 @@ namespace Modlr.Logic
                 {
                     intersectinglines.Add(ln);
                     ln.SolutionPoints.Add(sol1);
-                    ln.SolutionPointsSide.Add(RootedPointSideEnum.Top);
+                    ln.SolutionPointsSide.Add(RootedPointSideEnum.sideUp);
                 }
                 if (
                     DiagramPlaced.GetSolutionPoint(
@@ -89,7 +89,7 @@ namespace Modlr.Logic
                 {
                     intersectinglines.Add(ln);
                     ln.SolutionPoints.Add(sol2);
-                    ln.SolutionPointsSide.Add(RootedPointSideEnum.Right);
+                    ln.SolutionPointsSide.Add(RootedPointSideEnum.sideRight);
                 }
                 if (
                     DiagramPlaced.GetSolutionPoint(
@@ -104,7 +104,7 @@ namespace Modlr.Logic
                 {
                     intersectinglines.Add(ln);
                     ln.SolutionPoints.Add(sol3);
-                    ln.SolutionPointsSide.Add(RootedPointSideEnum.Bottom);
+                    ln.SolutionPointsSide.Add(RootedPointSideEnum.sideBottom);
                 }
                 if (
                     DiagramPlaced.GetSolutionPoint(
@@ -119,7 +119,7 @@ namespace Modlr.Logic
                 {
                     intersectinglines.Add(ln);
                     ln.SolutionPoints.Add(sol4);
-                    ln.SolutionPointsSide.Add(RootedPointSideEnum.Left);
+                    ln.SolutionPointsSide.Add(RootedPointSideEnum.sideLeft);
                 }
                 // A line crossing the box gets a snapshot of the current bounds, and then the box
                 // grows by another 8 per side. The next crossing line therefore detours 8 further
@@ -152,26 +152,26 @@ namespace Modlr.Logic
                     // arises, so the left-right case below is not reached.
                     if (
                         (
-                            (sp1 == RootedPointSideEnum.Bottom && sp2 == RootedPointSideEnum.Right)
+                            (sp1 == RootedPointSideEnum.sideBottom && sp2 == RootedPointSideEnum.sideRight)
                             ||
                             (
-                                sp1 == RootedPointSideEnum.Top
-                                && sp2 == RootedPointSideEnum.Right
+                                sp1 == RootedPointSideEnum.sideUp
+                                && sp2 == RootedPointSideEnum.sideRight
                             )
                             ||
                             (
-                                sp1 == RootedPointSideEnum.Top
-                                && sp2 == RootedPointSideEnum.Left
+                                sp1 == RootedPointSideEnum.sideUp
+                                && sp2 == RootedPointSideEnum.sideLeft
                             )
                             ||
                             (
-                                sp2 == RootedPointSideEnum.Bottom
-                                && sp1 == RootedPointSideEnum.Right
+                                sp2 == RootedPointSideEnum.sideBottom
+                                && sp1 == RootedPointSideEnum.sideRight
                             )
                             ||
                             (
-                                sp1 == RootedPointSideEnum.Bottom
-                                && sp2 == RootedPointSideEnum.Left
+                                sp1 == RootedPointSideEnum.sideBottom
+                                && sp2 == RootedPointSideEnum.sideLeft
                             )
                         )
                     )
@@ -184,13 +184,13 @@ namespace Modlr.Logic
                         );
                     }
                     else if (
-                        sp1 == RootedPointSideEnum.Top && sp2 == RootedPointSideEnum.Bottom
+                        sp1 == RootedPointSideEnum.sideUp && sp2 == RootedPointSideEnum.sideBottom
                     )
                     {
                         MakeGoAround(ln, ln.SolutionPoints[0], ln.SolutionPoints[1], true);
                     }
                     else if (
-                        sp1 == RootedPointSideEnum.Right && sp2 == RootedPointSideEnum.Left
+                        sp1 == RootedPointSideEnum.sideRight && sp2 == RootedPointSideEnum.sideLeft
                     )
                     {
                         MakeGoAround(ln, ln.SolutionPoints[0], ln.SolutionPoints[1], false);

@@ -131,10 +131,10 @@ namespace Modlr.Logic
             foreach (Node n in hshChanged)
             {
                 n.DP.SolveMoveOfLinesGoingThruSelf();
-                DiagramPlaced.ReThinkWholePlacedClassSide(n.DP, RootedPointSideEnum.RightSide);
-                DiagramPlaced.ReThinkWholePlacedClassSide(n.DP, RootedPointSideEnum.TopSide);
-                DiagramPlaced.ReThinkWholePlacedClassSide(n.DP, RootedPointSideEnum.LeftSide);
-                DiagramPlaced.ReThinkWholePlacedClassSide(n.DP, RootedPointSideEnum.BottomSide);
+                DiagramPlaced.ReThinkWholePlacedClassSide(n.DP, RootedPointSideEnum.sideRight);
+                DiagramPlaced.ReThinkWholePlacedClassSide(n.DP, RootedPointSideEnum.sideUp);
+                DiagramPlaced.ReThinkWholePlacedClassSide(n.DP, RootedPointSideEnum.sideLeft);
+                DiagramPlaced.ReThinkWholePlacedClassSide(n.DP, RootedPointSideEnum.sideBottom);
             }
 
         }

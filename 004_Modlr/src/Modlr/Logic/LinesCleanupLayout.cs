@@ -112,10 +112,10 @@ namespace Modlr.Logic
                 // Moves lines off each box and settles the attachment sides before corners and
                 // screen positions are captured below, so later steps see final positions.
                 n.DP.SolveMoveOfLinesGoingThruSelf();
-                DiagramPlaced.ReThinkWholePlacedClassSide(n.DP, RootedPointSideEnum.bottom);
-                DiagramPlaced.ReThinkWholePlacedClassSide(n.DP, RootedPointSideEnum.top);
-                DiagramPlaced.ReThinkWholePlacedClassSide(n.DP, RootedPointSideEnum.right);
-                DiagramPlaced.ReThinkWholePlacedClassSide(n.DP, RootedPointSideEnum.left);
+                DiagramPlaced.ReThinkWholePlacedClassSide(n.DP, RootedPointSideEnum.sideBottom);
+                DiagramPlaced.ReThinkWholePlacedClassSide(n.DP, RootedPointSideEnum.sideUp);
+                DiagramPlaced.ReThinkWholePlacedClassSide(n.DP, RootedPointSideEnum.sideRight);
+                DiagramPlaced.ReThinkWholePlacedClassSide(n.DP, RootedPointSideEnum.sideLeft);
             }
              
 
@@ -280,10 +280,10 @@ namespace Modlr.Logic
             {
                 // Settles the attachment sides again to fit the new routes, keeping the existing
                 // lines.
-                DiagramPlaced.ReThinkWholePlacedClassSideOnCurrentLines(n.DP, RootedPointSideEnum.bottom);
-                DiagramPlaced.ReThinkWholePlacedClassSideOnCurrentLines(n.DP, RootedPointSideEnum.top);
-                DiagramPlaced.ReThinkWholePlacedClassSideOnCurrentLines(n.DP, RootedPointSideEnum.right);
-                DiagramPlaced.ReThinkWholePlacedClassSideOnCurrentLines(n.DP, RootedPointSideEnum.left);
+                DiagramPlaced.ReThinkWholePlacedClassSideOnCurrentLines(n.DP, RootedPointSideEnum.sideBottom);
+                DiagramPlaced.ReThinkWholePlacedClassSideOnCurrentLines(n.DP, RootedPointSideEnum.sideUp);
+                DiagramPlaced.ReThinkWholePlacedClassSideOnCurrentLines(n.DP, RootedPointSideEnum.sideRight);
+                DiagramPlaced.ReThinkWholePlacedClassSideOnCurrentLines(n.DP, RootedPointSideEnum.sideLeft);
             }
 
         }

@@ -9,7 +9,6 @@ using Eco.ModelLayer;
 using Eco.ObjectRepresentation;
 using Modlr.Logic;
 
-using System.Windows.Controls;
 
 
 namespace Modlr.Logic

@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Modlr.Logic;
+using TelmeVan;
+using Xunit;
+
+namespace Eco.ModelLayer.Tests
+{
+    public class LayoutTests
+    {
+        /// <summary>A diagram whose classes all stand on one spot: two linked groups and a class on its own.</summary>
+        static Diagram PiledUpDiagram(out List<PlacedClass> placed)
+        {
+            var es = ModelBuilder.NewSpace();
+            var p = ModelBuilder.BuildModel(es);
+            var person = es.AllInstances<Class>().Single(c => c.Name == "Person");
+            foreach (var name in new[] { "Author", "Reader" })
+                p.OwnedElement.Add(new Class(es) { Name = name, Superclass = person });
+            var shelf = new Class(es) { Name = "Shelf" };
+            var room = new Class(es) { Name = "Room" };
+            p.OwnedElement.Add(shelf);
+            p.OwnedElement.Add(room);
+            var assoc = new Association(es) { Name = "RoomShelf" };
+            p.OwnedElement.Add(assoc);
+            assoc.AssociationEnd.Add(new AssociationEnd(es) { Name = "Room", Multiplicity = "0..1", Participant = room, IsNavigable = true });
+            assoc.AssociationEnd.Add(new AssociationEnd(es) { Name = "Shelves", Multiplicity = "0..*", Participant = shelf, IsNavigable = true });
+            p.OwnedElement.Add(new Class(es) { Name = "Loner" });
+            var diagram = es.AllInstances<Diagram>().Single();
+            foreach (var c in es.AllInstances<Class>().Where(c => !diagram.PlacedClass.Any(pc => pc.Class == c)))
+                new PlacedClass(es) { Class = c, Diagram = diagram };
+            placed = diagram.PlacedClass.ToList();
+            foreach (var pc in placed)
+            {
+                pc.x = 100;
+                pc.y = 100;
+                pc.RenderedWidth = 120;
+                pc.RenderedHeight = 80;
+            }
+            diagram.RestoreAssociations();
+            return diagram;
+        }
+
+        static void AssertNoOverlap(List<PlacedClass> placed)
+        {
+            foreach (var a in placed)
+                foreach (var b in placed.Where(b => b != a))
+                {
+                    bool apart = a.x + a.RenderedWidth / 2 <= b.x - b.RenderedWidth / 2 || b.x + b.RenderedWidth / 2 <= a.x - a.RenderedWidth / 2
+                        || a.y + a.RenderedHeight <= b.y || b.y + b.RenderedHeight <= a.y;
+                    Assert.True(apart, a.Class.Name + " at " + a.x + "," + a.y + " overlaps " + b.Class.Name + " at " + b.x + "," + b.y);
+                }
+        }
+
+        [Fact]
+        public void NaturalLayoutSeparatesPiledUpClasses()
+        {
+            var diagram = PiledUpDiagram(out var placed);
+            new NaturalLayout(diagram).LayoutDiagram();
+            AssertNoOverlap(placed);
+        }
+
+        [Fact]
+        public void SquareLayoutPutsClassesOnAGrid()
+        {
+            var diagram = PiledUpDiagram(out var placed);
+            new SquareLayout(diagram).LayoutDiagram();
+            AssertNoOverlap(placed);
+            Assert.True(placed.Select(pc => pc.y).Distinct().Count() < placed.Count);
+        }
+    }
+}
