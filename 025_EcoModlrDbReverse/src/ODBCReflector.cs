@@ -209,9 +209,12 @@ namespace Eco.Modlr.DbReverse
 
         static ODBCReflector()
         {
-            // unixODBC's driver manager is libodbc.so.2 (the one System.Data.Odbc loads off Windows)
+#if NETCOREAPP
+            // unixODBC's driver manager is libodbc.so.2 (the one System.Data.Odbc loads off Windows);
+            // on .NET Framework odbc32 is Windows' own (Mono maps it in its dllmap)
             NativeLibrary.SetDllImportResolver(typeof(ODBCReflector).Assembly, (name, assembly, path) =>
                 name == "odbc32" && !OperatingSystem.IsWindows() ? NativeLibrary.Load("libodbc.so.2") : IntPtr.Zero);
+#endif
         }
 
     }
