@@ -4,11 +4,11 @@ using System.Windows.Forms;
 using Eco.Services;
 using Eco.UmlRt;
 using Eco.ObjectRepresentation;
+using Eco.Handles;
 using System.Windows.Input;
 using Eco.Modlr.ModelEditor;
 using Eco.Exceptions;
-using Eco.ClassifierEditor;
-using Modlr.Logic.GA;
+using static Modlr.Logic.GA;
 using System.Linq;
 
 namespace Eco.NamedActions

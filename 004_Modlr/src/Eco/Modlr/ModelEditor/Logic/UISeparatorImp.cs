@@ -5,34 +5,10 @@ using System.Windows.Controls;
 using RunningModel;
 using Eco.Handles;
 using System;
-using ABIU.DataLocation;
-using ABIU;
-using static Modlr.Generate.Crossref.Reverse;
 using System.Net.Http;
-using Modlr.Logic.Tools;
 using System.Windows.Threading;
-using ABIU.ModelReference;
-using Eco.Modlr.ModelEditor.Logic.CloudBackup;
-using Modlr.Logic.Toolbox;
-using Mermaid;
-using Azure;
-using Azure.Identity;
-using Azure.ResourceManager;
-using Azure.ResourceManager.AppService;
-using Azure.Storage.Blobs;
-using Azure.ResourceManager.Resources;
-using Azure.Storage.Blobs.Models;
 using System.Text.Json.Serialization;
-using Modlr_WebView2;
-using DevTools.Network;
 using System.Text.Json;
-using ReactModelDb;
-using Modlr.Logic.CloudApp;
-using Eco.WPF.GenericQuery;
-using Modlr.COFLogic.Script;
-using Microsoft.Web.WebView2.Core;
-using PowerShellUtil;
-using static ABIU.General.DynamicMainMenu;
 
 
 
