@@ -2,8 +2,10 @@ using System.IO;
 using Eco.MVC;
 using Eco.ViewModel.Runtime;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Identity;
 using Microsoft.AspNetCore.Mvc.ModelBinding;
+using Microsoft.AspNetCore.Rewrite;
 using Microsoft.Extensions.DependencyInjection;
 using NorviRen.ASPNETIdentity;
 using NorviRen.ASPNETIdentity.core;
@@ -14,12 +16,14 @@ using WebApp;
 // the identity over the SysUser objects, and the site's SQLite database.
 var builder = WebApplication.CreateBuilder(args);
 var env = builder.Environment;
+builder.WebHost.UseStaticWebAssets(); // the Turnkey client's files, from the build output in every environment
 // MVC's validation does not walk into a posted view model's object graph (VMClassBinder makes it)
 builder.Services.AddControllersWithViews(options =>
   options.ModelMetadataDetailsProviders.Add(new SuppressChildValidationMetadataProvider(typeof(VMClass)))).AddRazorRuntimeCompilation(options =>
   options.FileProviders.Add(new NorviRenMVCCoreFileProvider(env.ContentRootFileProvider, env.WebRootPath)));
 builder.Services.AddMemoryCache();
 builder.Services.AddSession();
+builder.Services.AddSignalR(); // the Turnkey client's ClientPushHub
 builder.Services.AddIdentity<SysUserAdaptor, SysRoleAdaptor>()
   .AddUserStore<SysUserAdaptorStore>()
   .AddRoleStore<SysRoleAdaptorStore>()
@@ -36,11 +40,16 @@ ViewModelDefinitionsInApplication.Init(startSpace);
 startSpace.Active = false;
 EcoController<WebAppEcoSpace>.HangUntilAppStartedNotifyThatWeAreNowStarted();
 
+// the Turnkey client (examples/TurnkeyClient) under /turnkey/; its libraries' files are at /_content
+app.UseRewriter(new RewriteOptions().AddRewrite("^turnkey/_content/(.*)", "_content/$1", true));
+app.UseBlazorFrameworkFiles("/turnkey");
 app.UseStaticFiles();
 app.UseRouting();
 app.UseSession();
 app.UseAuthentication();
 app.UseAuthorization();
+app.MapHub<StreamingAppGenericAPIAndControllers.ClientPushHub>("/ClientPushHub");
+app.MapFallbackToFile("turnkey/{*path:nonfile}", "turnkey/index.html");
 app.MapControllerRoute("default", "{controller=Home}/{action=Index}/{view?}/{id?}");
 app.Run();
 

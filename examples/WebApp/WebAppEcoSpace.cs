@@ -16,6 +16,7 @@ namespace WebApp
 
     protected ObjectSpaceDemo.DemoPackage IncludeEcoPackage_ObjectSpaceDemo_DemoPackage;
     protected IdentityPackage IncludeEcoPackage_WebApp_IdentityPackage;
+    protected TurnkeyPackage IncludeEcoPackage_WebApp_TurnkeyPackage;
 
     public WebAppEcoSpace()
     {

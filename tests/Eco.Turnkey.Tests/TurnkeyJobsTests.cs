@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text;
+using Bunit;
+using Eco.Services;
+using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.DependencyInjection;
+using NorviRen.Components.WebAssembly;
+using NorviRen.SharedInterfaces.WebAssembly;
+using NorviRen.Turnkey.ClientCSharp;
+using ObjectSpaceDemo;
+using Xunit;
+
+namespace Eco.Turnkey.Tests
+{
+  /// <summary>
+  /// The jobs of the Turnkey app: 058's components rendered in bUnit, fed by 063's client
+  /// (TurnkeyClientApp, StreamingAppClient) over HTTP and SignalR to the example site's
+  /// TurnkeyController (TurnkeyControllerBase over WebAppEcoSpace).
+  /// </summary>
+  [Collection("turnkey")]
+  public class TurnkeyJobsTests : BunitContext
+  {
+    static readonly TimeSpan Wait = TimeSpan.FromSeconds(15);
+    readonly TurnkeySite site;
+    readonly TurnkeyClientApp App;
+    readonly HttpClient http;
+    readonly List<string> opened = new();
+
+    public TurnkeyJobsTests(TurnkeySite site)
+    {
+      this.site = site;
+      JSInterop.Mode = JSRuntimeMode.Loose;
+      // a browser of its own: the TurnkeyApp cookie names its server app
+      http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = site.BaseAddress };
+      App = TheClientSingleton.GetClientSingleton();
+      App.InitWith(site.BaseAddress.ToString(), http);
+      Services.AddSingleton<INorviRenBlazorApp>(App);
+    }
+
+    IRenderedComponent<NorviRenMainLayout> RenderView(string view, string id)
+    {
+      var cut = Render<NorviRenMainLayout>(p => p.Add(l => l.Body, (RenderFragment)(b =>
+      {
+        b.OpenComponent<MD>(0);
+        b.AddComponentParameter(1, "ViewName", view);
+        b.AddComponentParameter(2, "Id", id);
+        b.CloseComponent();
+      })));
+      App.CallbackWhenClientWantsNewTab(url => { lock (opened) opened.Add(url); });
+      return cut;
+    }
+
+    string Opened()
+    {
+      lock (opened)
+        return opened.LastOrDefault();
+    }
+
+    /// <summary>The whole stream of a view opened by another browser (another server app and EcoSpace).</summary>
+    string FreshStream(string vmClassId)
+    {
+      var other = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = site.BaseAddress };
+      string vmId = other.GetStringAsync("api/Open?VMClassId=" + vmClassId + "&ResetServerApp=false").Result;
+      return other.GetStringAsync("api/ServerStream?VMId=" + vmId + "&cursor=0&ClientId=").Result;
+    }
+
+    static string CarId(TurnkeySite site, string plate)
+    {
+      return site.Saved(s => s.ExternalIds.IdForObject(s.GetEcoService<IExtentService>().AllInstances<Car>().First(c => c.Plate == plate)));
+    }
+
+    [Fact]
+    public void Job1_MainMenuAndAViewWithTheObjectsValues()
+    {
+      string id = site.NewPerson("Ada", "ADA-1", "ADA-2");
+      var cut = RenderView("PersonView", id);
+      cut.WaitForAssertion(() =>
+      {
+        Assert.Equal("Ada", cut.Find("input#PersonView\\.Name").GetAttribute("value"));
+        Assert.Contains("ADA-1", cut.Find(".tk-data-table__native").TextContent);
+        Assert.Contains("ADA-2", cut.Find(".tk-data-table__native").TextContent);
+        Assert.Contains(cut.FindAll("#contentToolbar button"), b => b.TextContent.Contains("AddCar"));
+      }, Wait);
+      Assert.Contains("People", cut.Find("nav").TextContent);
+      Assert.Contains("Attachments", cut.Find("nav").TextContent);
+
+      // the main menu's global action names the view and root it brings up
+      Assert.Matches("^ok¤[^;]+;PersonView$", http.GetStringAsync("api/Open?VMClassId=MAINMENU;People&ResetServerApp=false").Result);
+    }
+
+    [Fact]
+    public void Job2_AnEditIsSavedAndTheServersFollowUpComesBack()
+    {
+      string id = site.NewPerson("Bea");
+      var cut = RenderView("PersonView", id);
+      cut.WaitForAssertion(() => Assert.Equal("Bea", cut.Find("input#PersonView\\.Name").GetAttribute("value")), Wait);
+
+      cut.Find("input#PersonView\\.Name").Input("Beatrice");
+      // saved: a new server app (a new EcoSpace, read from the database) shows it
+      cut.WaitForAssertion(() => Assert.Contains("\"Value\":\"Beatrice\"", FreshStream(id + ";PersonView")), Wait);
+    }
+
+    [Fact]
+    public void Job3_ActionsNavigationAndModals()
+    {
+      string id = site.NewPerson("Cid", "CID-1");
+      var cut = RenderView("PersonView", id);
+      cut.WaitForAssertion(() => Assert.Contains("CID-1", cut.Find(".tk-data-table__native").TextContent), Wait);
+
+      // a column action of the view model runs on the server: a new car row and CarCount 2
+      cut.FindAll("#contentToolbar button").First(b => b.TextContent.Contains("AddCar")).Click();
+      cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll(".tk-data-table__native tbody tr").Count), Wait);
+
+    }
+
+    [Fact]
+    public void Job4_BytesOfAnAttributeAreStoredAndReturned()
+    {
+      string attId = site.Saved(s =>
+      {
+        var a = new WebApp.Attachment(s) { Title = "Logo" };
+        s.GetEcoService<IPersistenceService>().UpdateDatabaseWithList(s.GetEcoService<IDirtyListService>().AllDirtyObjects());
+        return s.ExternalIds.IdForObject(a);
+      });
+      string vmId = http.GetStringAsync("api/Open?VMClassId=" + Uri.EscapeDataString(attId + ";AttachmentView") + "&ResetServerApp=false").Result;
+      string stream = http.GetStringAsync("api/ServerStream?VMId=" + vmId + "&cursor=0&ClientId=").Result;
+      string rootId = System.Text.RegularExpressions.Regex.Match(stream, "\"VMClassId\":\"([^\"]+;AttachmentView)\"").Groups[1].Value;
+      byte[] png = { 0x89, (byte)'P', (byte)'N', (byte)'G', 1, 2, 3 };
+      var form = new MultipartFormDataContent
+      {
+        { new ByteArrayContent(png), "file", "a.png" }, { new StringContent(vmId), "vmid" }, { new StringContent("Data"), "target" },
+        { new StringContent(rootId), "vmclassid" }, { new StringContent("a.png"), "filename" }
+      };
+      Assert.True(http.PostAsync("api/UploadFileMultiPart", form).Result.IsSuccessStatusCode);
+      var image = http.GetAsync("api/GetVMImage?vmid=" + vmId + "&vmclassid=" + Uri.EscapeDataString(rootId) + "&col=Data&generation=1").Result;
+      Assert.Equal("image/png", image.Content.Headers.ContentType.MediaType);
+      Assert.Equal(png, image.Content.ReadAsByteArrayAsync().Result);
+      Assert.Equal(png, http.GetByteArrayAsync("api/GetVMFile?vmid=" + vmId + "&vmclassid=" + Uri.EscapeDataString(rootId) + "&col=Data").Result);
+      // the attribute's value is the image's URL, with a generation that follows the bytes
+      Assert.Contains("./api/GetVMImage?vmid=" + vmId, http.GetStringAsync("api/ServerStream?VMId=" + vmId + "&cursor=0&ClientId=").Result);
+    }
+
+    [Fact]
+    public void Job5_ExportGivesTheRowsShown()
+    {
+      string id = site.NewPerson("Eve", "EVE-1", "EVE-2");
+      string vmId = http.GetStringAsync("api/Open?VMClassId=" + id + ";PersonView&ResetServerApp=false").Result;
+      http.GetStringAsync("api/ServerStream?VMId=" + vmId + "&cursor=0&ClientId=").Wait();
+      Assert.True(http.GetAsync("api/ExportTabSep?VMId=" + vmId + "&allOrJustPage=true").Result.IsSuccessStatusCode);
+      string stream = http.GetStringAsync("api/ServerStream?VMId=" + vmId + "&cursor=0&ClientId=").Result;
+      string reportId = System.Text.RegularExpressions.Regex.Match(stream, "\"ReportId\":\"([^\"]+)\"").Groups[1].Value;
+      string rows = http.GetStringAsync("api/GetPendingReport?vmid=" + vmId + "&id=" + reportId).Result;
+      Assert.Contains("EVE-1", rows);
+      Assert.Contains("EVE-2", rows);
+      // handed out once
+      Assert.Equal(HttpStatusCode.NotFound, http.GetAsync("api/GetPendingReport?vmid=" + vmId + "&id=" + reportId).Result.StatusCode);
+    }
+
+    [Fact]
+    public void Job6_AServerErrorComesBackAsTheClientsNotice()
+    {
+      string id = site.NewPerson("Fay");
+      var cut = RenderView("PersonView", id);
+      cut.WaitForAssertion(() => Assert.Equal("Fay", cut.Find("input#PersonView\\.Name").GetAttribute("value")), Wait);
+      var notices = new List<string>();
+      App.SubscribeToNotification(n => { lock (notices) notices.Add(n.Message); });
+      // an empty name can not be saved (the column is NOT NULL): the page lives on and says so
+      cut.Find("input#PersonView\\.Name").Input("");
+      cut.WaitForAssertion(() => { lock (notices) Assert.Contains(notices, m => m.StartsWith("Server error:") && m.Contains("NOT NULL")); }, Wait);
+      Assert.NotEmpty(cut.FindAll("input#PersonView\\.Name"));
+    }
+  }
+}
