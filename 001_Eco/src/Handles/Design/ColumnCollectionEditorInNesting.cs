@@ -11,12 +11,15 @@ using Eco.Handles;
 using Eco.Handles.Design;
 
 
+#if DESIGNTOOLS
 using Microsoft.DotNet.DesignTools.Client;
 using Microsoft.DotNet.DesignTools.Client.Extensibility;
 using Microsoft.DotNet.DesignTools.Client.Proxies;
+#endif
 
 namespace Eco.Handles.Design
 {
+#if DESIGNTOOLS
 	public class ColumnCollectionEditorInNesting : ColumnCollectionEditor
 	{
 		public ColumnCollectionEditorInNesting(Type type)
@@ -86,6 +89,7 @@ namespace Eco.Handles.Design
 		}
 
 	}
+#endif
 	public class NorviRenVSModelContextThings
 	{
 		public void Test()
