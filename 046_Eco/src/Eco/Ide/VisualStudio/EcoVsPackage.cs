@@ -129,6 +129,8 @@ namespace Eco.Ide.VisualStudio
                 m_EcoMenuHandler = new EcoMenuHandler(this);
                 EcoAssemblyInitializer.EnsureIdeRegistered(this);
                 m_EcoMenuHandler.InstallMenuItems();
+                ToolboxInitialized += RefreshToolbox;
+                ToolboxUpgraded += RefreshToolbox;
                 (EcoIdeIntegration.GetService(typeof(IIdeService)) as IIdeService).ProjectOpened += new EventHandler(ProjectOpened);
                 var serviceContainer = ((IServiceContainer)this);
                 // The true flag promotes the service to the shell, so other packages receive this
