@@ -59,7 +59,7 @@ namespace Eco.Windows.Forms.Tests
       }
     }
 
-    [Fact(Skip = "hangs under Mono: the build of PersonView does not return (see README)")]
+    [Fact]
     public void ViewModelUserControlShowsTheObjectAndWritesAnEditBack()
     {
       var es = NewSpace();
@@ -68,13 +68,12 @@ namespace Eco.Windows.Forms.Tests
       new Car(es) { Plate = "XYZ 9" }.Owner = ann;
       var uc = new ViewModelUserControl { ViewModelName = "PersonView" };
       uc.DefaultDataSourceUpdateMode = DataSourceUpdateMode.OnPropertyChanged;
-      using (var form = new Form { ClientSize = new Size(480, 320) })
+      uc.SetEcoSpace(es);
+      uc.SetElement(ann);
+      // Mono's bindings write back only from controls whose handle is created: the form is shown
+      using (Form form = Show(uc))
       {
-        form.Controls.Add(uc);
-        form.CreateControl();
-        uc.SetEcoSpace(es);
-        uc.SetElement(ann);
-        DisplayQueue.DisplayAll();
+        Screenshot(form, "ViewModelUserControl");
 
         var name = uc.TableLayoutPanel.Controls.OfType<TextBox>().Single(t => t.Name == "Name");
         Assert.Equal("Ann", name.Text);
@@ -104,11 +103,8 @@ namespace Eco.Windows.Forms.Tests
       all.RootHandle = new ReferenceHandle { EcoSpace = es };
       var grid = new DataGridView { DataSource = all };
       var cursor = new CurrencyManagerHandle { RootHandle = all, BindingContext = grid };
-      using (var form = new Form())
+      using (Form form = Show(grid))
       {
-        form.Controls.Add(grid);
-        form.CreateControl();
-        DisplayQueue.DisplayAll();
         Assert.Equal("Ann", ((Person)cursor.Element.AsObject).Name);
         grid.CurrentCell = grid.Rows[1].Cells[0];
         DisplayQueue.DisplayAll();

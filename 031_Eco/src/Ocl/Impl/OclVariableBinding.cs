@@ -42,6 +42,18 @@ namespace Eco.Ocl.Impl
 			m_Publisher.AddSubscription(subscriber);
 		}
 
+		/// <summary>
+		/// Clears the value when the evaluation that bound it ends (its checked tree goes back to
+		/// the cache for the next evaluation). The subscribers it took were that evaluation's:
+		/// they are dropped first, so neither this unbinding nor the next evaluation's binding
+		/// tells them (the external variables' own values are subscribed apart).
+		/// </summary>
+		internal void Unbind()
+		{
+			m_Publisher = null;
+			SetReferenceElement(null);
+		}
+
 		protected override void ElementChanged()
 		{
 			if (m_Publisher != null)

@@ -109,9 +109,9 @@ namespace Eco.Ocl.Impl
 			finally
 			{
 				if (step.Checked.Self != null)
-					step.Checked.Self.SetReferenceElement(null);
+					step.Checked.Self.Unbind();
 				foreach (OclVariableBinding binding in step.Checked.Variables.Values)
-					binding.SetReferenceElement(null);
+					binding.Unbind();
 				Release(step.Checked);
 			}
 		}
@@ -321,9 +321,9 @@ namespace Eco.Ocl.Impl
 			finally
 			{
 				if (checkedExpression.Self != null)
-					checkedExpression.Self.SetReferenceElement(null);
+					checkedExpression.Self.Unbind();
 				foreach (OclVariableBinding binding in checkedExpression.Variables.Values)
-					binding.SetReferenceElement(null);
+					binding.Unbind();
 				Release(checkedExpression);
 			}
 		}
