@@ -115,6 +115,35 @@ namespace Eco.Windows.Forms.Tests
     }
 
     [Fact]
+    public void MethodCallBuilderBuildsAButtonWithItsParameterAndCallsTheMethod()
+    {
+      var es = new CounterEcoSpace();
+      es.Active = true;
+      var counter = new Counter(es);
+      var rh = new ReferenceHandle { EcoSpace = es, StaticValueTypeName = "Counter" };
+      rh.SetElement(counter);
+      var host = new Panel { Width = 400, Height = 200 };
+      MethodCallBuilder.BuildControls(host, es, rh, (IClass)es.TypeSystem.GetClassifierByName("Counter"), new AutoContainerArgs(es));
+      using (Form form = Show(host))
+      {
+        Screenshot(form, "MethodCallBuilder");
+        var methodPanel = host.Controls.OfType<Panel>().Single();
+        var button = methodPanel.Controls.OfType<Button>().Single();
+        Assert.Equal("Add", button.Text);
+        Assert.True(button.Enabled);
+        var parameterPanel = methodPanel.Controls.OfType<Panel>().Single().Controls.OfType<Panel>().Single();
+        Assert.Equal("step", parameterPanel.Controls.OfType<Label>().Single().Text);
+        var step = parameterPanel.Controls.OfType<TextBox>().Single();
+        Assert.Equal("0", step.Text);
+        // the value goes into the parameter's variable (the text box's "self" column is read-only:
+        // an expression that ends in no member)
+        ((ElementHandle)step.DataBindings[0].DataSource).Element.AsObject = 5;
+        button.PerformClick();
+        Assert.Equal(5, counter.Count);
+      }
+    }
+
+    [Fact]
     public void MultilinkBuilderBuildsAGridOfTheLinkWithItsButtons()
     {
       var es = NewSpace();

@@ -125,7 +125,8 @@ namespace Eco.Ocl.ParserCore
         t.AddRule("", k, k, null);
       foreach (string o in Operators)
         t.AddRule("", System.Text.RegularExpressions.Regex.Escape(o), o, null);
-      t.AddRule("", @"[A-Za-z_][A-Za-z0-9_]*", "NAME", null);
+      // a method's "can call" query is named with a trailing '?' (Add?(step), OclMethodBase)
+      t.AddRule("", @"[A-Za-z_][A-Za-z0-9_]*\??", "NAME", null);
       t.AddRule("", @"[0-9]+", "NUMBER", null);
       t.AddRule("", @"[0-9]+\.[0-9]+([eE][+-]?[0-9]+)?", "FLOAT", null);
       t.AddRule("", @"#[0-9]{4}-[0-9]{2}-[0-9]{2}", "DATE", null);
