@@ -59,7 +59,7 @@ namespace Eco.Windows.Forms.Tests
       }
     }
 
-    [Fact(Skip = "hangs under Mono: the build of PersonView does not return (see README)")]
+    [Fact]
     public void ViewModelUserControlShowsTheObjectAndWritesAnEditBack()
     {
       var es = NewSpace();
@@ -68,13 +68,12 @@ namespace Eco.Windows.Forms.Tests
       new Car(es) { Plate = "XYZ 9" }.Owner = ann;
       var uc = new ViewModelUserControl { ViewModelName = "PersonView" };
       uc.DefaultDataSourceUpdateMode = DataSourceUpdateMode.OnPropertyChanged;
-      using (var form = new Form { ClientSize = new Size(480, 320) })
+      uc.SetEcoSpace(es);
+      uc.SetElement(ann);
+      // Mono's bindings write back only from controls whose handle is created: the form is shown
+      using (Form form = Show(uc))
       {
-        form.Controls.Add(uc);
-        form.CreateControl();
-        uc.SetEcoSpace(es);
-        uc.SetElement(ann);
-        DisplayQueue.DisplayAll();
+        Screenshot(form, "ViewModelUserControl");
 
         var name = uc.TableLayoutPanel.Controls.OfType<TextBox>().Single(t => t.Name == "Name");
         Assert.Equal("Ann", name.Text);
@@ -104,17 +103,43 @@ namespace Eco.Windows.Forms.Tests
       all.RootHandle = new ReferenceHandle { EcoSpace = es };
       var grid = new DataGridView { DataSource = all };
       var cursor = new CurrencyManagerHandle { RootHandle = all, BindingContext = grid };
-      using (var form = new Form())
+      using (Form form = Show(grid))
       {
-        form.Controls.Add(grid);
-        form.CreateControl();
-        DisplayQueue.DisplayAll();
         Assert.Equal("Ann", ((Person)cursor.Element.AsObject).Name);
         grid.CurrentCell = grid.Rows[1].Cells[0];
         DisplayQueue.DisplayAll();
         Assert.Equal(1, cursor.Position);
         Assert.Equal("Bo", ((Person)cursor.Element.AsObject).Name);
         Assert.Equal("Bo", ((Person)CurrencyManagerHandle.CurrentElement(grid).AsObject).Name);
+      }
+    }
+
+    [Fact]
+    public void MethodCallBuilderBuildsAButtonWithItsParameterAndCallsTheMethod()
+    {
+      var es = new CounterEcoSpace();
+      es.Active = true;
+      var counter = new Counter(es);
+      var rh = new ReferenceHandle { EcoSpace = es, StaticValueTypeName = "Counter" };
+      rh.SetElement(counter);
+      var host = new Panel { Width = 400, Height = 200 };
+      MethodCallBuilder.BuildControls(host, es, rh, (IClass)es.TypeSystem.GetClassifierByName("Counter"), new AutoContainerArgs(es));
+      using (Form form = Show(host))
+      {
+        Screenshot(form, "MethodCallBuilder");
+        var methodPanel = host.Controls.OfType<Panel>().Single();
+        var button = methodPanel.Controls.OfType<Button>().Single();
+        Assert.Equal("Add", button.Text);
+        Assert.True(button.Enabled);
+        var parameterPanel = methodPanel.Controls.OfType<Panel>().Single().Controls.OfType<Panel>().Single();
+        Assert.Equal("step", parameterPanel.Controls.OfType<Label>().Single().Text);
+        var step = parameterPanel.Controls.OfType<TextBox>().Single();
+        Assert.Equal("0", step.Text);
+        // the value goes into the parameter's variable (the text box's "self" column is read-only:
+        // an expression that ends in no member)
+        ((ElementHandle)step.DataBindings[0].DataSource).Element.AsObject = 5;
+        button.PerformClick();
+        Assert.Equal(5, counter.Count);
       }
     }
 
