@@ -3,7 +3,6 @@ using Eco.ModelLayer;
 using System;
 using System.Net.WebSockets;
 using System.Security.Principal;
-using System.ServiceModel;
 
 namespace AppCompleteGenericCommon {
 	/// <summary>
