@@ -2,7 +2,6 @@ using System;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Diagnostics;
-using System.Web.Hosting;
 using Eco.Handles;
 using Eco.Support;
 
@@ -25,7 +24,8 @@ namespace Eco.Web.AspProviders
 		public EcoProviderSupport(NameValueCollection config, string providerName)
 		{
 			this.providerName = providerName;
-			ApplicationName = GetConfigValue(config["applicationName"], HostingEnvironment.ApplicationVirtualPath ?? "/");
+			// "/" as the shared login methods of ASP_User use it
+			ApplicationName = GetConfigValue(config["applicationName"], "/");
 			WriteExceptionsToEventLog = Convert.ToBoolean(GetConfigValue(config["writeExceptionsToEventLog"], "false"));
 			ecoSpaceTypeName = config["ecoSpaceTypeName"];
 		}
