@@ -9,22 +9,24 @@ using Eco.UmlCodeAttributes;
 namespace WebFormsDemo
 {
   /// <summary>
-  /// The site's EcoSpace: the library model, kept in an XML file (App_Data/library.xml of the site, or
-  /// the file LibraryEcoSpace.FileName names).
+  /// The site's EcoSpace: the library model, kept by the site's persistence mapper (LibraryPMP).
   /// </summary>
   [EcoSpace]
   public class LibraryEcoSpace : DefaultEcoSpace
   {
     private static ITypeSystemService typeSystemProvider;
 
-    public static string FileName;
-
     protected LibraryPackage IncludeEcoPackage_WebFormsDemo_LibraryPackage;
 
     public LibraryEcoSpace()
     {
-      string file = FileName ?? Path.Combine(HostingEnvironment.MapPath("~/App_Data") ?? ".", "library.xml");
-      PersistenceMapper = new PersistenceMapperXml { FileName = file };
+      PersistenceMapper = PersistenceMapperProvider.GetInstance<LibraryPMP>().PersistenceMapper;
+    }
+
+    public void UpdateDatabase()
+    {
+      if ((Persistence != null) && (DirtyList != null))
+        Persistence.UpdateDatabaseWithList(DirtyList.AllDirtyObjects());
     }
 
     public static ITypeSystemService GetTypeSystemService()

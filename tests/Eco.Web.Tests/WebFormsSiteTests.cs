@@ -8,6 +8,9 @@ using System.Net.Http;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading;
+using Eco.Services;
+using NorviRen.WebApi.Client;
+using WebFormsDemo;
 using Xunit;
 
 namespace Eco.Web.Tests
@@ -181,6 +184,40 @@ namespace Eco.Web.Tests
       var image = client.GetAsync("GetImage.aspx?id=WebFormsDemo.LibraryEcoSpace-" + id + "-Cover").Result;
       Assert.Equal("image/jpeg", image.Content.Headers.ContentType.MediaType);
       Assert.Equal(new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 1, 2, 3 }, image.Content.ReadAsByteArrayAsync().Result);
+    }
+
+    LibraryEcoSpace ClientSpace(string password)
+    {
+      var space = new LibraryEcoSpace();
+      space.PersistenceMapper = new PersistenceMapperWEBAPIClient { Uri = client.BaseAddress + "api/Persistence/", ServerUserName = "api", ServerPassword = password };
+      return space;
+    }
+
+    [Fact]
+    public void AnEcoSpaceFetchesAndSavesThroughTheSitesWebApiPersistence()
+    {
+      Get("Default.aspx"); // the site's first books
+      var space = ClientSpace("api-secret");
+      space.Active = true;
+      var books = space.GetEcoService<IExtentService>().AllInstances<Book>();
+      Assert.Equal(new[] { "Dune", "Emma" }, books.Select(b => b.Title).OrderBy(t => t).ToArray());
+      Assert.Equal("Fiction", books.First().Shelf.Name);
+      books.First(b => b.Title == "Emma").Pages = 500;
+      new Book(space) { Title = "Ubik", Pages = 202 };
+      space.UpdateDatabase();
+      space.Active = false;
+      Assert.Contains("Ubik", Stored());
+      Assert.Equal(new[] { "Dune:412", "Emma:500", "Ubik:202" }, Rows(Get("Default.aspx")));
+
+      var intruder = ClientSpace("wrong");
+      var e = Assert.ThrowsAny<Exception>(() =>
+      {
+        intruder.Active = true;
+        intruder.GetEcoService<IExtentService>().AllInstances<Book>().ToList();
+      });
+      // refused with the controller's error status; its actions wrap VerifyAuthentication's
+      // HttpResponseException once more, so the text is Web API's, not "Needs authentication"
+      Assert.Contains("GenericSend Server returned", e.ToString());
     }
   }
 }
