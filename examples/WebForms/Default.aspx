@@ -8,8 +8,12 @@
   <form id="form1" runat="server">
     <%-- the space stays in the session while it holds unsaved changes --%>
     <eco:EcoSpaceManager ID="esm" runat="server" EcoSpaceTypeName="WebFormsDemo.LibraryEcoSpace" SessionStateMode="IfDirty" />
-    <eco:EcoDataSource ID="books" runat="server" EcoSpaceManagerID="esm" Expression="Book.allInstances->orderBy(b|b.Title)"
+    <eco:EcoDataSource ID="books" runat="server" EcoSpaceManagerID="esm" Expression="Book.allInstances->select(b|b.Pages >= vMinPages)->orderBy(b|b.Title)"
         AddDefaultProperties="false" ManualUpdate="true" NullRowMode="None" SortOnExternalIdWhenNoExplicitSort="false">
+      <%-- ?min=n: only books of at least n pages --%>
+      <Parameters>
+        <asp:QueryStringParameter Name="vMinPages" QueryStringField="min" Type="Int32" DefaultValue="0" />
+      </Parameters>
       <Columns>
         <eco:OclColumn Name="Title" Expression="self.Title" />
         <eco:OclColumn Name="Pages" Expression="self.Pages" />

@@ -134,6 +134,8 @@ namespace Eco.Web.Tests
     {
       string page = Get("Default.aspx");
       Assert.Equal(new[] { "Dune:412", "Emma:474" }, Rows(page));
+      // a query string parameter of the data source is an OCL variable of its expression (Int32)
+      Assert.Equal(new[] { "Emma:474" }, Rows(Get("Default.aspx?min=450")));
 
       // GridView edit and update post back through the EcoDataSource; ManualUpdate keeps the change unsaved
       page = Post("Default.aspx", page, Fields("__EVENTTARGET", "grid", "__EVENTARGUMENT", "Edit$0"));
