@@ -7,6 +7,9 @@ using Modlr.Logic.NoUI;
 using ModlrExtendedModelLayer;
 using TelmeVan;
 
+// one test at a time: the prototype run's validator plugins are process-wide instances that keep state during a run
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Eco.ModelLayer.Tests
 {
     /// <summary>Builds the small test model through the model layer, as the editor does, and describes a model as text.</summary>

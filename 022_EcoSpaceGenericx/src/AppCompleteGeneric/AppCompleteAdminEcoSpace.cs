@@ -11,7 +11,6 @@ using Eco.Ocl.Support;
 using Eco.Handles;
 using Eco.Cache;
 using Eco.Ocl;
-using Eco.Services.Context;
 using Eco.Persistence;
 using AppCompleteGenericCommon;
 using System.Threading;
@@ -252,7 +251,7 @@ namespace AppCompleteGeneric
 
         public static string BuildDate()
         {
-            return Eco.Interfaces.VersionInfo.ThisVersionDateTime.ToString("yyyy-MM-dd HH:mm");
+            return NorviRen.SharedInterfaces.VersionInfo.ThisVersionDateTime.ToString("yyyy-MM-dd HH:mm");
         }
 
         // When export occurs we have to avoid having other threads working on the model

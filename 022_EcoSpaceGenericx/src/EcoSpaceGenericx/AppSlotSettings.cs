@@ -1,22 +1,16 @@
 using System;
 using System.Collections.Generic;
-using Eco.JSonServices.Framework;
-using Eco.ModlrEditor.TalkToRunningModelsRepository;
-using Eco.ObjectWrapper;
 using Eco.ObjectRepresentation;
 using AppCompleteGenericCommon;
 using AppCompleteGeneric;
 using Eco.Handles;
 using Eco.Ocl.Support;
-using Modlr.Interfaces;
 using Eco.Services;
 using Eco.UmlRt;
-using Eco.Services.Context;
 using NorviRen.Net.Http;
 using NorviRen.NorviRenServer;
 using Eco.Framework;
 using EcoSpaceGenericx;
-using Eco.Services.BusinessRules;
 
 
 namespace EcoSpaceGenericx
@@ -40,7 +34,7 @@ namespace EcoSpaceGenericx
         /// </summary>
         public string Connstr = Common.GetConnectionStringToEmbeddedDB();
         public bool IsVistaDBNotCompact = Common.GetEmbeddedDBIsVistaDBNotCompact();
-        public ConnectionType Conntype = ConnectionType.SqlCe;
+        public ConnectionType Conntype = ConnectionType.BuiltInSqlCE;
 
         public List<string> PingServers = new List<string>();
         public string AssetsTKPath = "";
@@ -99,7 +93,7 @@ namespace EcoSpaceGenericx
         {
             get
             {
-                return Conntype == ConnectionType.SqlCe;
+                return Conntype == ConnectionType.BuiltInSqlCE;
             }
         }
        // From version 5.2.1.4-

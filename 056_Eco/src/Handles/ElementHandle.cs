@@ -3,6 +3,7 @@ namespace Eco.Handles
 	using System;
 	using System.Collections;
 	using System.Collections.Generic;
+	using System.Linq;
 	using System.ComponentModel;
 
 	using Eco.Globalization;
@@ -494,6 +495,20 @@ namespace Eco.Handles
 				SetupBinding();
 		}
 
+		/// <summary>
+		/// Adds a column for each member the handle shows by default that no column names yet (the
+		/// designer's "Create default columns").
+		/// </summary>
+		public void CreateDefaultColumns()
+		{
+			ITypedList list = ((IListSource)this).GetList() as ITypedList;
+			if (list == null)
+				return;
+			foreach (PropertyDescriptor property in list.GetItemProperties(null))
+				if (Columns[property.Name] == null)
+					Columns.Add(new Column { Name = property.Name, Expression = property.Name });
+		}
+
 		private void SetupBinding()
 		{
 			m_BindingOutOfDate = false;
@@ -722,9 +737,9 @@ namespace Eco.Handles
 				}
 			}
 
-			public IEnumerator GetEnumerator()
+			public IEnumerator<IExternalVariable> GetEnumerator()
 			{
-				return ((ArrayList)m_Variables.Clone()).GetEnumerator();
+				return new List<IExternalVariable>(((ArrayList)m_Variables.Clone()).Cast<IExternalVariable>()).GetEnumerator();
 			}
 
 			public void Subscribe(ISubscriber subscriber)

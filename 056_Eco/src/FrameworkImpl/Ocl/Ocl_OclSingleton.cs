@@ -1,4 +1,5 @@
 using Eco.ObjectRepresentation;
+using Eco.Ocl.Impl;
 using Eco.Ocl.Support;
 using Eco.Services;
 using Eco.UmlRt;
@@ -6,25 +7,30 @@ using Eco.UmlRt;
 namespace Eco.FrameworkImpl.Ocl
 {
 	/// <summary>
-	/// T.oclSingleton: the one object of the class T (a class tagged Eco.IsSingleton); it is created
-	/// when there is none yet (DefaultEcoSpace ensures the singletons this way).
+	/// T.oclSingleton: the one object of the singleton class T; made when there is none yet.
 	/// </summary>
 	public class Ocl_OclSingleton : OclOperationBase
 	{
 		protected override void Init()
 		{
-			InternalInit("oclSingleton", new IOclType[] { Support.ObjectType }, OclResultTypeDeduceMethod.SameAsSource);
+			InternalInit("oclSingleton", new IOclType[] { Support.ObjectType }, OclResultTypeDeduceMethod.ViaOverloadedDeducer);
 			IsTypeOperation = true;
+		}
+
+		public override IOclType CalculateReturnType(IOclOperationParameters oclParameters)
+		{
+			IClassifier type = OclValueHelper.TypeArgument(oclParameters.Values[0]);
+			return type is IClass ? Support.GetOclTypeFor(type) : null;
 		}
 
 		public override void Evaluate(IOclOperationParameters oclParameters)
 		{
 			IClass type = OclValueHelper.TypeArgument(oclParameters.Values[0]) as IClass;
-			if (type == null || type.IsAbstract)
-				throw OclValueHelper.Error(oclParameters, "oclSingleton needs a class that is not abstract");
+			if (type == null)
+				throw OclValueHelper.Error(oclParameters, "oclSingleton needs a class");
 			IObjectList all = Support.ExtentService.AllInstances(type);
-			IElement single = all.Count > 0 ? (IElement)all[0] : OclValueHelper.Service<IObjectFactoryService>(Support, oclParameters).CreateNewObject(type);
-			oclParameters.Result.SetReferenceElement(single);
+			IObject result = all.Count > 0 ? all[0] : Support.ServiceProvider.GetEcoService<IObjectFactoryService>().CreateNewObject(type);
+			oclParameters.Result.SetReferenceElement(result);
 		}
 	}
 }

@@ -22,6 +22,11 @@ namespace Eco.FrameworkImpl.Ocl
 			methodInstaller.InstallOperation(new Ocl_False());
 			methodInstaller.InstallOperation(new Ocl_Nil());
 			methodInstaller.InstallOperation(new Ocl_AsCommaList());
+			methodInstaller.InstallOperation(new Ocl_OclSingleton());
+			methodInstaller.InstallOperation(new Ocl_SafeCast());
+			methodInstaller.InstallOperation(new Ocl_FilterOnType());
+			methodInstaller.InstallOperation(new Ocl_OclType());
+			methodInstaller.InstallOperation(new Ocl_CaseTrueFalse());
 			methodInstaller.InstallOperation(new Ocl_Add());
 			methodInstaller.InstallOperation(new Ocl_Subtract());
 			methodInstaller.InstallOperation(new Ocl_Multiply());
@@ -64,6 +69,7 @@ namespace Eco.FrameworkImpl.Ocl
 			methodInstaller.InstallOperation(new Ocl_Excludes());
 			methodInstaller.InstallOperation(new Ocl_Count());
 			methodInstaller.InstallOperation(new Ocl_Union());
+			methodInstaller.InstallOperation(new Ocl_Difference());
 			methodInstaller.InstallOperation(new Ocl_Including());
 			methodInstaller.InstallOperation(new Ocl_Excluding());
 			methodInstaller.InstallOperation(new Ocl_AsSet());
@@ -76,18 +82,18 @@ namespace Eco.FrameworkImpl.Ocl
 			methodInstaller.InstallOperation(new Ocl_OclIsTypeOf());
 			methodInstaller.InstallOperation(new Ocl_OclAsType());
 			methodInstaller.InstallOperation(new Ocl_AllInstances());
-			methodInstaller.InstallOperation(new Ocl_OclSingleton());
-			methodInstaller.InstallOperation(new Ocl_ExternalId());
 			methodInstaller.InstallOperation(new Ocl_Constraints());
 			methodInstaller.InstallOperation(new Ocl_SqlLike());
 			methodInstaller.InstallOperation(new Ocl_SqlLikeCaseInsensitive());
 			methodInstaller.InstallOperation(new Ocl_IsNullOrEmpty());
 			methodInstaller.InstallOperation(new Ocl_Subsequence());
+			methodInstaller.InstallOperation(new Ocl_ExternalId());
 			methodInstaller.InstallOperation(new Ocl_Length());
 			methodInstaller.InstallOperation(new Ocl_ToUpper());
 			methodInstaller.InstallOperation(new Ocl_ToLower());
 			methodInstaller.InstallOperation(new Ocl_Concat());
 			methodInstaller.InstallOperation(new Ocl_Substring());
+			methodInstaller.InstallOperation(new Ocl_Replace());
 			OclMethodInstaller.InstallQueryMethods(typeService, typeSystem);
 		}
 	}

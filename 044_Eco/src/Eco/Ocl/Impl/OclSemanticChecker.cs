@@ -24,6 +24,32 @@ namespace Eco.Ocl.Impl
 		private OclEnvironment m_Env;
 
 		/// <summary>
+		/// The signature of an operation for help texts: "name(param: Type, ...): Result", the
+		/// first parameter being the value the operation is called on; repeatable parameters end
+		/// with "...".
+		/// </summary>
+		public static string OperationHelpString(IOclOperation operation)
+		{
+			StringBuilder sb = new StringBuilder(operation.Name).Append('(');
+			IOclType[] formals = operation.FormalParameters ?? new IOclType[0];
+			for (int i = 0; i < formals.Length; i++)
+			{
+				if (i > 0)
+					sb.Append(", ");
+				string name = operation.NameOfParameters != null && i < operation.NameOfParameters.Length ? operation.NameOfParameters[i] : null;
+				if (!string.IsNullOrEmpty(name))
+					sb.Append(name).Append(": ");
+				sb.Append(formals[i] == null ? "?" : formals[i].Name());
+			}
+			if (operation.RepeatParameters > 0)
+				sb.Append(", ...");
+			sb.Append(')');
+			if (operation.ResultType != null)
+				sb.Append(": ").Append(operation.ResultType.Name());
+			return sb.ToString();
+		}
+
+		/// <summary>
 		/// <paramref name="operations"/> are the operations expressions may call, as installed in
 		/// the type service.
 		/// </summary>
@@ -515,6 +541,9 @@ namespace Eco.Ocl.Impl
 			return candidates[0];
 		}
 
+		private static readonly HashSet<string> TypeArgumentOperations = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
+			{ "oclAsType", "safeCast", "oclIsKindOf", "oclIsTypeOf", "filterOnType" };
+
 		private OclNode CheckOperation(OclOperation node)
 		{
 			if (node.Args.Count() > 0 && node.Args[0] == null)
@@ -525,6 +554,12 @@ namespace Eco.Ocl.Impl
 				written[i] = node.Args[i];
 				node.Args[i] = CheckNode(node.Args[i]);
 			}
+
+			// The argument of a type operation (x.safeCast(Nesting)) is the type, also where the
+			// implicit variable has a member of that name.
+			for (int i = 1; i < written.Length && TypeArgumentOperations.Contains(node.OperationName); i++)
+				if (TypeInstead(written[i], node.Args[i]) != null)
+					node.Args[i] = CheckAsType((OclTypeNode)written[i]);
 
 			// #Name literals take the enumeration of the other operand (x = #Red).
 			if (node.Args.Count() == 2)
