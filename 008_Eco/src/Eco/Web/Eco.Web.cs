@@ -465,11 +465,11 @@ namespace Eco.Web
             }
             else
                 navigator.ItemCount = 0;
-            // The OCL library's subsequence counts from 0 and leaves out its upper bound (as the
-            // seeker pages with it), so the page window FirstItem..LastItem is
-            // self->subSequence(FirstItem, LastItem + 1). Math.Max keeps the upper bound from
-            // dropping below the lower one, so an empty list still yields a valid range.
-            _eh.Expression = string.Format("self->subSequence({0}, {1})", navigator.FirstItem, Math.Max(navigator.FirstItem, navigator.LastItem + 1));
+            // OCL subSequence is 1-based and inclusive, so the zero-based page window
+            // FirstItem..LastItem is shifted by one. With FirstItem 10 and LastItem 19 this gives
+            // self->subSequence(11, 20). Math.Max keeps the upper bound from dropping below the
+            // lower one, so an empty list still yields a valid range.
+            _eh.Expression = string.Format("self->subSequence({0}, {1})", navigator.FirstItem + 1, Math.Max(navigator.FirstItem + 1, navigator.LastItem + 1));
 			_eh.EnsureBindingList();
 		}
 	}
