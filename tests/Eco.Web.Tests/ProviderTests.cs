@@ -15,8 +15,9 @@ namespace Eco.Web.Tests
   public class ProviderTests : IDisposable
   {
     const string Key = "0123456789ABCDEF0123456789ABCDEF0123456789ABCDEF0123456789ABCDEF";
-    // read once: System.Web's own configuration system takes over the section reads after the first provider
-    static readonly ProviderSettings Entry = ((MembershipSection)ConfigurationManager.GetSection("system.web/membership")).Providers["EcoMembershipProvider"];
+    // read from the test's own config file: once System.Web's configuration system has taken over (after the
+    // first provider, or the site's tests), ConfigurationManager's section reads no longer see it
+    static readonly ProviderSettings Entry = ((MembershipSection)ConfigurationManager.OpenExeConfiguration(typeof(ProviderTests).Assembly.Location).GetSection("system.web/membership")).Providers["EcoMembershipProvider"];
     readonly EcoMembershipProvider provider;
     readonly WebTestEcoSpace space;
 
