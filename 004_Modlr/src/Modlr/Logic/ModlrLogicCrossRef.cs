@@ -21,6 +21,10 @@ using Eco.Handles;
 using Eco.Modlr.ModelEditor;
 using Eco.Services;
 
+using Column = TelmeVan.Column;
+using Nesting = TelmeVan.Nesting;
+using Expression = Eco.ModelLayer.Expression;
+
 namespace Modlr.Logic
 {
     public static partial class ModlrLogicCrossRef

@@ -14,6 +14,7 @@ public static class ModlrLogicUI
 	private static string _appCompleteCloudGuid = "";
 	private static string _appCompleteCloudName = "";
 	private static EventHandler<OnLoadingAnimationArgs> _onLoadingAnimation;
+	private static Action<Eco.ModelLayer.EcoModelLayerSpace, Eco.ModelLayer.Class, TelmeVan.PlacedClass, string> _onShowAutoClassDiagram;
 
 	/// <summary>The edition limit of the prototype run: models of at most this many classes.</summary>
 	private const int PrototypeClassLimit = 50;
@@ -25,6 +26,52 @@ public static class ModlrLogicUI
 		{
 			string file = ModlrLogic.GetLoadedFile();
 			return string.IsNullOrEmpty(file) ? "" : Path.GetDirectoryName(file);
+		}
+
+		/// <summary>The model element's id in the editor's space ("" for what is no object of it).</summary>
+		public static string ResolveToIdFromModelElement(object modelElement)
+		{
+			var es = GA.Singleton.GetCurrentEcoSpace();
+			if (modelElement is Eco.ObjectRepresentation.IObject o)
+				modelElement = o.AsObject;
+			if (es == null || !(modelElement is Eco.ObjectRepresentation.IEcoObject eo))
+				return "";
+			return es.ExternalIds.IdForObject(eo);
+		}
+
+		/// <summary>The object an id of ResolveToIdFromModelElement names, null for an empty id.</summary>
+		public static Eco.ObjectRepresentation.IObject ResolveToModelElementFromId(string id)
+		{
+			var es = GA.Singleton.GetCurrentEcoSpace();
+			if (es == null || string.IsNullOrEmpty(id))
+				return null;
+			return es.ExternalIds.ObjectForId(id);
+		}
+
+		/// <summary>
+		/// Shows a class (or the class owning a feature) in its auto diagram, through
+		/// OnShowAutoClassDiagram, which the ModelEditor handles.
+		/// </summary>
+		public static void ShowAndFocusAnObject(Eco.ObjectRepresentation.IObject o)
+		{
+			object target = o?.AsObject;
+			if (target is Eco.ModelLayer.Feature f)
+				target = f.Owner;
+			if (target is Eco.ModelLayer.Class c)
+				_onShowAutoClassDiagram?.Invoke(GA.Singleton.GetCurrentEcoSpace(), c, null, "");
+		}
+
+		public static Action<Eco.ModelLayer.EcoModelLayerSpace, Eco.ModelLayer.Class, TelmeVan.PlacedClass, string> OnShowAutoClassDiagram
+		{
+			get { return _onShowAutoClassDiagram; }
+			set { _onShowAutoClassDiagram = value; }
+		}
+
+		/// <summary>The model's one NorviRenStartSingleton (bookmarks); made when the model has none.</summary>
+		public static PackageForStuffWithoutMdrSuper.NorviRenStartSingleton GetTheNorviRenStartSingleton(Eco.ModelLayer.EcoModelLayerSpace es)
+		{
+			var s = es.Extents.AllInstances<PackageForStuffWithoutMdrSuper.NorviRenStartSingleton>().FirstOrDefault();
+			return s ?? new PackageForStuffWithoutMdrSuper.NorviRenStartSingleton(es);
 		}
 
 		public static string GetAppCompleteCloudGuid() { return _appCompleteCloudGuid; }
