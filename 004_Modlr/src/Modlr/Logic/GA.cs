@@ -22,11 +22,14 @@ namespace Modlr.Logic
 		}
 
 		/// <summary>
-		/// Called by the ModelEditor when it is given a model; every action works on this space.
+		/// Called by the ModelEditor when it is given a model; every action works on this space. The
+		/// model logic's UI calls (prototype run window, messages, settings) go to the editor's
+		/// UISeparatorImp from here on.
 		/// </summary>
 		public void InstallEcoSpace(EcoModelLayerSpace_WithDiagrams es)
 		{
 			_ecoSpace = es;
+			global::Modlr.Logic.NoUI.UISeparator.InstallImplementation(new Eco.Modlr.ModelEditor.Logic.UISeparatorImp());
 		}
 
 		public EcoModelLayerSpace_WithDiagrams GetCurrentEcoSpace()

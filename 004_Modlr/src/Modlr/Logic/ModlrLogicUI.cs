@@ -14,6 +14,8 @@ public static class ModlrLogicUI
 	private static string _appCompleteCloudGuid = "";
 	private static string _appCompleteCloudName = "";
 	private static EventHandler<OnLoadingAnimationArgs> _onLoadingAnimation;
+	private static Func<System.Threading.Tasks.Task> _codeGeneratorCallback;
+	private static Func<System.Threading.Tasks.Task> _forceCodeGeneratorCallback;
 	private static Action<Eco.ModelLayer.EcoModelLayerSpace, Eco.ModelLayer.Class, TelmeVan.PlacedClass, string> _onShowAutoClassDiagram;
 
 	/// <summary>The edition limit of the prototype run: models of at most this many classes.</summary>
@@ -72,6 +74,20 @@ public static class ModlrLogicUI
 		{
 			var s = es.Extents.AllInstances<PackageForStuffWithoutMdrSuper.NorviRenStartSingleton>().FirstOrDefault();
 			return s ?? new PackageForStuffWithoutMdrSuper.NorviRenStartSingleton(es);
+		}
+
+		/// <summary>The host's code generation (changed classes only); the generate-code command runs it.</summary>
+		public static Func<System.Threading.Tasks.Task> CodeGeneratorCallback
+		{
+			get { return _codeGeneratorCallback; }
+			set { _codeGeneratorCallback = value; }
+		}
+
+		/// <summary>The host's code generation of every class, checksums or not.</summary>
+		public static Func<System.Threading.Tasks.Task> ForceCodeGeneratorCallback
+		{
+			get { return _forceCodeGeneratorCallback; }
+			set { _forceCodeGeneratorCallback = value; }
 		}
 
 		public static string GetAppCompleteCloudGuid() { return _appCompleteCloudGuid; }

@@ -1,0 +1,156 @@
+// A plain stand-in for the diagram surface ModlrWPFDisplay (a renderer: the class diagrams, state
+// diagrams, view models and the overview are drawn by it). It holds the model space and the diagram
+// shown, raises the editor's diagram events and answers the editor's commands (prototype run, code
+// generation, diagram back/next); it draws nothing of its own and hands out no brushes.
+using System;
+using System.Collections.Generic;
+using System.Windows.Controls;
+using System.Windows.Media;
+using Eco.Modlr.ModelEditor.Logic;
+using Eco.ModelLayer;
+using Eco.ObjectRepresentation;
+using Modlr.Logic;
+using Modlr.ModelEditor;
+using ModlrExtendedModelLayer;
+
+namespace TelmeVan
+{
+	public delegate void ModlrWPFDisplayDiagramChanged(ModlrWPFDisplay sender);
+	public delegate void ModlrWPFDisplayDiagramTypeChanged(ModlrWPFDisplay sender, DiagramType value);
+	public delegate void ModlrWPFDisplayUpdatePropertyGrid(object sender, object selection);
+
+	public class ModlrWPFDisplay : UserControl
+	{
+		private EcoModelLayerSpace_WithDiagrams _es;
+		private readonly List<IElement> _shown = new List<IElement>();
+		private int _shownIndex = -1;
+		private Action _reloadAction;
+
+		public event ModlrWPFDisplayDiagramChanged OnDiagramChanged;
+		public event ModlrWPFDisplayDiagramTypeChanged OnDiagramTypeChanged;
+		public event ModlrWPFDisplayUpdatePropertyGrid OnUpdatePropertyGrid;
+
+		public IElement CurrentDiagram { get { return _shownIndex < 0 ? null : _shown[_shownIndex]; } }
+		public DiagramType CurrentDiagramType { get; private set; }
+		public bool NorviRenStartShown { get; private set; }
+		public bool IsMockotype { get; private set; }
+
+		public void SetEcoSpace(EcoModelLayerSpace_WithDiagrams es)
+		{
+			_es = es;
+			_shown.Clear();
+			_shownIndex = -1;
+			Show(null, DiagramType.NoDiagram);
+		}
+
+		/// <summary>
+		/// Shows a class (its auto diagram), a diagram, a state diagram, a VAC diagram or a view
+		/// model; null shows the overview. A reload flagged before runs first.
+		/// </summary>
+		public void ShowDiagram(IElement diagramOrElement, string optionalHilite)
+		{
+			var reload = _reloadAction;
+			_reloadAction = null;
+			reload?.Invoke();
+			if (diagramOrElement != null)
+			{
+				_shown.RemoveRange(_shownIndex + 1, _shown.Count - _shownIndex - 1);
+				_shown.Add(diagramOrElement);
+				_shownIndex = _shown.Count - 1;
+			}
+			Show(diagramOrElement, TypeOf(diagramOrElement));
+		}
+
+		private static DiagramType TypeOf(IElement diagramOrElement)
+		{
+			object o = diagramOrElement?.AsObject;
+			return o == null ? DiagramType.DiagramOverview
+				: o is Class ? DiagramType.AutoClass
+				: o is AttributeStateDiagram ? DiagramType.StateDiagram
+				: o is VACDiagram ? DiagramType.VACDiagram
+				: DiagramType.ClassDiagram;
+		}
+
+		public void ShowDiagramStateOverview(IElement owner)
+		{
+			Show(owner, DiagramType.StateDiagram);
+		}
+
+		public void ShowInitialDiagram()
+		{
+			var diagrams = _es == null ? null : _es.Extents.AllInstances<Diagram>();
+			ShowDiagram(diagrams != null && diagrams.Count > 0 ? diagrams[0].AsIObject() : null, "");
+		}
+
+		public void ShowActionUsage(EcoModelLayerSpace es, AbstractAction aa)
+		{
+			OnUpdatePropertyGrid?.Invoke(this, aa);
+		}
+
+		private void Show(IElement shown, DiagramType type)
+		{
+			bool typeChanged = type != CurrentDiagramType;
+			CurrentDiagramType = type;
+			if (typeChanged)
+				OnDiagramTypeChanged?.Invoke(this, type);
+			OnDiagramChanged?.Invoke(this);
+			if (shown != null)
+				OnUpdatePropertyGrid?.Invoke(this, shown.AsObject);
+		}
+
+		public bool CommandEnabled(int command)
+		{
+			switch (command)
+			{
+				case 8224: /* ModelEditor.com_PrototypeRun */ return _es != null;
+				case 8225: /* ModelEditor.com_GenerateCode */ return ModlrLogic.CodeGeneratorCallback != null;
+				case 8227: /* ModelEditor.com_ForceGenerateCode */ return ModlrLogic.ForceCodeGeneratorCallback != null;
+				case 8216: /* ModelEditor.com_DiagramButtonBack */ return _shownIndex > 0;
+				case 8217: /* ModelEditor.com_DiagramButtonNext */ return _shownIndex < _shown.Count - 1;
+			}
+			return false;
+		}
+
+		public void CommandExecute(int command)
+		{
+			if (!CommandEnabled(command))
+				return;
+			switch (command)
+			{
+				case 8224: // ModelEditor.com_PrototypeRun
+					ModlrRunStuff.PrototypeRun(_es, ModlrLogic.GetLoadedFilePath(), true, false);
+					break;
+				case 8225: // ModelEditor.com_GenerateCode
+					ModlrLogic.CodeGeneratorCallback();
+					break;
+				case 8227: // ModelEditor.com_ForceGenerateCode
+					ModlrLogic.ForceCodeGeneratorCallback();
+					break;
+				case 8216: // ModelEditor.com_DiagramButtonBack
+					_shownIndex--;
+					Show(_shown[_shownIndex], TypeOf(_shown[_shownIndex]));
+					break;
+				case 8217: // ModelEditor.com_DiagramButtonNext
+					_shownIndex++;
+					Show(_shown[_shownIndex], TypeOf(_shown[_shownIndex]));
+					break;
+			}
+		}
+
+		public void TurnOnNorviRenStart(bool yes) { NorviRenStartShown = yes; }
+		public void CleanBeforeModelClose() { _shown.Clear(); _shownIndex = -1; }
+		public void LoadingAnimation(bool start) { IsEnabled = !start; }
+		public ImageBrush GetImageBrushForDiagram(AbstractDiagram diag) { return null; }
+		public VisualBrush GetVisualBrushForCompleteProcess(VACDefinition vacdef) { return null; }
+		public ImageBrush GetImageBrushForPlacedViewModel(Span span) { return null; }
+		public VisualBrush GetVisualBrushForCompleteStep(VACStep step) { return null; }
+		public void Resize() { }
+		public void CopySelectedContent() { }
+		public void PasteClipBoardContent() { }
+		public void ShowContextMenu() { }
+		public void Eval(bool eval) { }
+		public void UpdateToolButtonsBasedOnMockotype(bool isMockotype) { IsMockotype = isMockotype; }
+		public void FlagCurrentModelAsMustReload(Action reloadAction) { _reloadAction = reloadAction; }
+		public void CleanForFree() { _es = null; CleanBeforeModelClose(); }
+	}
+}
