@@ -36,5 +36,18 @@ namespace Modlr.Logic
 		{
 			return _ecoSpace;
 		}
+
+		/// <summary>Undoes the latest undo block of the model (the editor starts one every few seconds).</summary>
+		public void Undo()
+		{
+			if (_ecoSpace != null && _ecoSpace.Active && _ecoSpace.GetEcoService<Eco.Services.IUndoService>().UndoList.Count > 0)
+				_ecoSpace.GetEcoService<Eco.Services.IUndoService>().UndoLatest();
+		}
+
+		public void Redo()
+		{
+			if (_ecoSpace != null && _ecoSpace.Active && _ecoSpace.GetEcoService<Eco.Services.IUndoService>().RedoList.Count > 0)
+				_ecoSpace.GetEcoService<Eco.Services.IUndoService>().RedoLatest();
+		}
 	}
 }

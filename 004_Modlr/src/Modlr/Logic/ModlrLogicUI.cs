@@ -9,7 +9,7 @@ using Modlr.Logic;
 /// extension members of ModlrLogic: callers write ModlrLogic.X as before. In the global namespace
 /// so that every caller sees them.
 /// </summary>
-public static class ModlrLogicUI
+public static partial class ModlrLogicUI
 {
 	private static string _appCompleteCloudGuid = "";
 	private static string _appCompleteCloudName = "";
@@ -60,7 +60,7 @@ public static class ModlrLogicUI
 			if (target is Eco.ModelLayer.Feature f)
 				target = f.Owner;
 			if (target is Eco.ModelLayer.Class c)
-				_onShowAutoClassDiagram?.Invoke(GA.Singleton.GetCurrentEcoSpace(), c, null, "");
+				ModlrLogic.ShowAutoClassDiagram(GA.Singleton.GetCurrentEcoSpace(), c, null, "");
 		}
 
 		public static Action<Eco.ModelLayer.EcoModelLayerSpace, Eco.ModelLayer.Class, TelmeVan.PlacedClass, string> OnShowAutoClassDiagram
