@@ -90,6 +90,18 @@ public static partial class ModlrLogicUI
 			set { _forceCodeGeneratorCallback = value; }
 		}
 
+		/// <summary>A superclass may not be the class itself or one of its subclasses (no inheritance cycle).</summary>
+		public static bool IsOkSuperclass(Eco.ModelLayer.Class cls, Eco.ModelLayer.Class superclass)
+		{
+			return superclass == null || cls == null || !superclass.AllSuperClassesAndSelf.Contains(cls);
+		}
+
+		/// <summary>A class can be the association class of one association only.</summary>
+		public static bool IsOkAssociationClass(Eco.ModelLayer.Association association, Eco.ModelLayer.Class cls)
+		{
+			return cls == null || cls.Association == null || cls.Association == association;
+		}
+
 		public static string GetAppCompleteCloudGuid() { return _appCompleteCloudGuid; }
 
 		public static string GetAppCompleteCloudName() { return _appCompleteCloudName; }
