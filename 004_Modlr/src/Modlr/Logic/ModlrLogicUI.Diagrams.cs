@@ -62,6 +62,25 @@ public static partial class ModlrLogicUI
 			_onShowNorviRenStart?.Invoke(GA.Singleton.GetCurrentEcoSpace(), yes);
 		}
 
+		/// <summary>
+		/// Shows a found element where it is drawn: a class (or a feature's class) in its auto
+		/// diagram with the sought text hilited, a diagram as itself, a view model in its action
+		/// cross reference.
+		/// </summary>
+		public static void HandleStandardNavigationForObject(EcoModelLayerSpace es, MdrSuper obj, string seekParam)
+		{
+			if (obj is Feature f)
+				obj = f.Owner;
+			if (obj is Class c)
+				_onShowAutoClassDiagram?.Invoke(es, c, null, seekParam);
+			else if (obj is Diagram d)
+				_onShowClassDiagram?.Invoke(es, d);
+			else if (obj is VACDiagram v)
+				_onShowVACDiagram?.Invoke(es, v);
+			else if (obj is Span s)
+				_onShowActionCrossRef?.Invoke(es, s);
+		}
+
 		/// <summary>The diagram's picture from the editor's surface; null without an editor.</summary>
 		public static ImageBrush GetImageBrushForDiagram(AbstractDiagram diag)
 		{

@@ -57,7 +57,7 @@ namespace Eco.Modlr.ModelEditor.Diagrams
       }
 
       (_popup.Child as FindInModel).FindInModelView.SetEcoSpace(GA.Singleton.GetCurrentEcoSpace());
-			(_popup.Child as FindInModel).FindInModelView.RootObject = GA.Singleton.GetCurrentEcoSpace().Ocl.Evaluate("FindInModelSingleton.oclsingleton").GetValue<FindInModelSingleton>();
+			(_popup.Child as FindInModel).FindInModelView.RootObject = GA.Singleton.GetCurrentEcoSpace().Ocl.Evaluate("FindInModelSingleton.oclsingleton").GetValue<TelmeVan.FindInModelSingleton>();
 			// A null target opens the popup at the mouse pointer; otherwise it opens to the right
 			// of the target.
 			_popup.PlacementTarget = target;
@@ -76,7 +76,7 @@ namespace Eco.Modlr.ModelEditor.Diagrams
 			// AbstractDiagram, and a row with neither does nothing.
 			if (e.Element is IObject && (e.Element as IObject).AsObject is TelmeVan.FoundRow)
 			{
-				var oModelElement = ((e.Element as IObject).AsObject as TelmeVan.FoundRow).ModelElement;
+				MdrSuper oModelElement = ((e.Element as IObject).AsObject as TelmeVan.FoundRow).ModelElement;
 				if (oModelElement == null)
 					oModelElement = ((e.Element as IObject).AsObject as TelmeVan.FoundRow).AbstractDiagram;
 				if (oModelElement != null)
