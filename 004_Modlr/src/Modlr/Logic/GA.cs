@@ -22,16 +22,32 @@ namespace Modlr.Logic
 		}
 
 		/// <summary>
-		/// Called by the ModelEditor when it is given a model; every action works on this space.
+		/// Called by the ModelEditor when it is given a model; every action works on this space. The
+		/// model logic's UI calls (prototype run window, messages, settings) go to the editor's
+		/// UISeparatorImp from here on.
 		/// </summary>
 		public void InstallEcoSpace(EcoModelLayerSpace_WithDiagrams es)
 		{
 			_ecoSpace = es;
+			global::Modlr.Logic.NoUI.UISeparator.InstallImplementation(new Eco.Modlr.ModelEditor.Logic.UISeparatorImp());
 		}
 
 		public EcoModelLayerSpace_WithDiagrams GetCurrentEcoSpace()
 		{
 			return _ecoSpace;
+		}
+
+		/// <summary>Undoes the latest undo block of the model (the editor starts one every few seconds).</summary>
+		public void Undo()
+		{
+			if (_ecoSpace != null && _ecoSpace.Active && _ecoSpace.GetEcoService<Eco.Services.IUndoService>().UndoList.Count > 0)
+				_ecoSpace.GetEcoService<Eco.Services.IUndoService>().UndoLatest();
+		}
+
+		public void Redo()
+		{
+			if (_ecoSpace != null && _ecoSpace.Active && _ecoSpace.GetEcoService<Eco.Services.IUndoService>().RedoList.Count > 0)
+				_ecoSpace.GetEcoService<Eco.Services.IUndoService>().RedoLatest();
 		}
 	}
 }
