@@ -332,7 +332,9 @@ public class TurnkeyClientApp : INorviRenBlazorApp
     }
 
     /// <summary>
-    /// A double click runs the first enabled action of the row's class that brings up a view.
+    /// A double click runs the first enabled action of the row's class that brings up a view, one
+    /// that navigates before a modal: it runs on the clicked row (ActionRowClick); a modal opens
+    /// over the page.
     /// </summary>
     public Task HandleDoubleClick(IVMClassObject context, double x, double y, bool wasctrlheld)
     {
@@ -341,8 +343,11 @@ public class TurnkeyClientApp : INorviRenBlazorApp
         if (context is VMClassObject vmo)
         {
             var action = vmo.ViewData.ActionsByGroupAnyRenderPosition(vmo.NameForVMClass)
-                .FirstOrDefault(a => a.Enable && !string.IsNullOrEmpty(a.BringsUpView));
-            action?.ExecuteAction(vmo, wasctrlheld);
+                .Where(a => a.Enable && !string.IsNullOrEmpty(a.BringsUpView)).OrderBy(a => a.IsModal || a.IsPopUp).FirstOrDefault();
+            if (action != null && (action.IsModal || action.IsPopUp))
+                action.ExecuteAction(vmo, wasctrlheld);
+            else if (action != null)
+                vmo.ViewData.CallServerActionRowClick(vmo.VMClassId, action.ActionName);
         }
         return Task.CompletedTask;
     }

@@ -113,6 +113,24 @@ namespace Eco.Turnkey.Tests
       var cut = RenderView("PersonView", id);
       cut.WaitForAssertion(() => Assert.Contains("CID-1", cut.Find(".tk-data-table__native").TextContent), Wait);
 
+      // Edit car: a modal (OpenModal) over the current car; its edit is kept when it closes with OK (ClosingModal)
+      cut.FindAll("#contentToolbar button").First(b => b.TextContent.Contains("Edit car")).Click();
+      cut.WaitForAssertion(() => Assert.Equal("CID-1", cut.Find("md-dialog input#CarView\\.Plate").GetAttribute("value")), Wait);
+      Assert.Single(App.OpenModals);
+      cut.Find("md-dialog input#CarView\\.Plate").Input("CID-9");
+      cut.WaitForAssertion(() => Assert.Contains("\"Value\":\"CID-9\"", FreshStream(id + ";PersonView")), Wait);
+      cut.WaitForAssertion(() => cut.FindAll("md-dialog button").First(b => b.TextContent == "OK").Click(), Wait);
+      cut.WaitForAssertion(() => Assert.Empty(cut.FindAll("md-dialog")), Wait);
+      Assert.Empty(App.OpenModals);
+      cut.WaitForAssertion(() => Assert.Contains("CID-9", cut.Find(".tk-data-table__native").TextContent), Wait);
+
+      // Open car: a double click on a row runs the action on that row (ActionRowClick) and the client follows to its view
+      var nav = Services.GetRequiredService<NavigationManager>();
+      cut.FindAll(".tk-data-table__native tbody td div[tabindex]").First(d => d.TextContent.Contains("CID-9")).DoubleClick();
+      // a navigation renders nothing here (MD is rendered alone), so it is waited for by time
+      string carView = "appl/CarView/" + CarId(site, "CID-9");
+      Assert.True(System.Threading.SpinWait.SpinUntil(() => Uri.UnescapeDataString(nav.Uri).EndsWith(carView), Wait), nav.Uri);
+
       // a column action of the view model runs on the server: a new car row and CarCount 2
       cut.FindAll("#contentToolbar button").First(b => b.TextContent.Contains("AddCar")).Click();
       cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll(".tk-data-table__native tbody tr").Count), Wait);

@@ -21,14 +21,16 @@ public class FakeTurnkeyServer : HttpMessageHandler
     // VMClassId asked for in api/Open -> the VMId given back
     public readonly Dictionary<string, string> VMIds = new();
     public readonly Dictionary<string, List<JsonObject>> Streams = new();
-    public readonly List<(string Path, string Body)> Requests = new();
+    readonly List<(string Path, string Body)> requests = new();
+    // a copy: the client's poll loop adds requests while a test reads them
+    public List<(string Path, string Body)> Requests { get { lock (requests) return requests.ToList(); } }
     public string MainMenuActionTarget = "";
     public string ModalObjectId = "7";
 
     public List<string> Posted(string endpoint)
     {
-        lock (Requests)
-            return Requests.Where(r => r.Path.StartsWith("/api/" + endpoint)).Select(r => r.Body).ToList();
+        lock (requests)
+            return requests.Where(r => r.Path.StartsWith("/api/" + endpoint)).Select(r => r.Body).ToList();
     }
 
     /// <summary>
@@ -50,8 +52,8 @@ public class FakeTurnkeyServer : HttpMessageHandler
         var path = request.RequestUri!.AbsolutePath;
         var query = System.Web.HttpUtility.ParseQueryString(request.RequestUri.Query);
         var body = request.Content == null ? "" : await request.Content.ReadAsStringAsync(cancellationToken);
-        lock (Requests)
-            Requests.Add((path + request.RequestUri.Query, body));
+        lock (requests)
+            requests.Add((path + request.RequestUri.Query, body));
         string answer = "";
         if (path == "/Turnkey/GlobalActionsMeta2")
             answer = MainMenu;

@@ -119,14 +119,15 @@ public class TurnkeyControllerBase<ESType> : Controller,
         return Content(((ITK_OpenController)this).Get(VMClassId, ResetServerApp, Sync, ucparentid));
     }
 
+    // Action is read from the query: bound by name it would take the route's own "action" value.
     [HttpGet("api/OpenModal")]
-    public IActionResult OpenModal(string SourceVMClassId, string ContextId, string VMClassName, string Action)
+    public IActionResult OpenModal(string SourceVMClassId, string ContextId, string VMClassName, [FromQuery] string Action)
     {
         return Content(((ITK_OpenModalController)this).Get(SourceVMClassId, ContextId, VMClassName, Action));
     }
 
     [HttpGet("api/ClosingModal")]
-    public IActionResult ClosingModal(string VMId, bool ClosedWithOk, string Action, string VMIdForModal, string ActionContextId)
+    public IActionResult ClosingModal(string VMId, bool ClosedWithOk, [FromQuery] string Action, string VMIdForModal, string ActionContextId)
     {
         return Content(((ITK_ClosingModalController)this).Get(VMId, ClosedWithOk, Action, VMIdForModal, ActionContextId));
     }
