@@ -162,6 +162,28 @@ namespace Eco.Turnkey.Tests
       Assert.Equal(png, http.GetByteArrayAsync("api/GetVMFile?vmid=" + vmId + "&vmclassid=" + Uri.EscapeDataString(rootId) + "&col=Data").Result);
       // the attribute's value is the image's URL, with a generation that follows the bytes
       Assert.Contains("./api/GetVMImage?vmid=" + vmId, http.GetStringAsync("api/ServerStream?VMId=" + vmId + "&cursor=0&ClientId=").Result);
+
+      // the Report action (OpenDocumentReportShow) merges AttachmentReport into the template held in Data; GetPendingReport hands it out
+      var template = new MemoryStream();
+      using (var zip = new ZipArchive(template, ZipArchiveMode.Create, true))
+      using (var w = new StreamWriter(zip.CreateEntry("content.xml").Open(), Encoding.UTF8))
+        w.Write("<office:document-content xmlns:office='urn:oasis:names:tc:opendocument:xmlns:office:1.0' xmlns:text='urn:oasis:names:tc:opendocument:xmlns:text:1.0'>" +
+          "<office:body><office:text><text:p>Title: %Title%</text:p></office:text></office:body></office:document-content>");
+      form = new MultipartFormDataContent
+      {
+        { new ByteArrayContent(template.ToArray()), "file", "t.odt" }, { new StringContent(vmId), "vmid" }, { new StringContent("Data"), "target" },
+        { new StringContent(rootId), "vmclassid" }, { new StringContent("t.odt"), "filename" }
+      };
+      Assert.True(http.PostAsync("api/UploadFileMultiPart", form).Result.IsSuccessStatusCode);
+      var action = new StringContent("{\"VMId\":\"" + vmId + "\",\"VMClassName\":\"AttachmentView\",\"Action\":\"Report\"}", Encoding.UTF8, "application/json");
+      Assert.Equal("ok", http.PostAsync("api/Action", action).Result.Content.ReadAsStringAsync().Result);
+      stream = http.GetStringAsync("api/ServerStream?VMId=" + vmId + "&cursor=0&ClientId=").Result;
+      string reportId = System.Text.RegularExpressions.Regex.Match(stream, "\"ReportId\":\"([^\"]+)\"").Groups[1].Value;
+      var report = http.GetAsync("api/GetPendingReport?vmid=" + vmId + "&id=" + reportId).Result;
+      Assert.Equal("attachment.odt", report.Content.Headers.ContentDisposition.FileName);
+      using (var zip = new ZipArchive(new MemoryStream(report.Content.ReadAsByteArrayAsync().Result)))
+      using (var r = new StreamReader(zip.GetEntry("content.xml").Open()))
+        Assert.Contains("Title: Logo", r.ReadToEnd());
     }
 
     [Fact]
