@@ -119,7 +119,8 @@ namespace Eco.Turnkey.Tests
       Assert.Single(App.OpenModals);
       cut.Find("md-dialog input#CarView\\.Plate").Input("CID-9");
       cut.WaitForAssertion(() => Assert.Contains("\"Value\":\"CID-9\"", FreshStream(id + ";PersonView")), Wait);
-      cut.WaitForAssertion(() => cut.FindAll("md-dialog button").First(b => b.TextContent == "OK").Click(), Wait);
+      cut.WaitForAssertion(() => Assert.False(cut.FindAll("md-dialog button").First(b => b.TextContent == "OK").HasAttribute("disabled")), Wait);
+      cut.FindAll("md-dialog button").First(b => b.TextContent == "OK").Click();
       cut.WaitForAssertion(() => Assert.Empty(cut.FindAll("md-dialog")), Wait);
       Assert.Empty(App.OpenModals);
       cut.WaitForAssertion(() => Assert.Contains("CID-9", cut.Find(".tk-data-table__native").TextContent), Wait);

@@ -117,6 +117,7 @@ public class TurnkeyServerView
         var ar = ViewModelDefinitionsInApplication.GetActionsRuntime(App.EcoSpace.GetType());
         WriteClass(RootVMClassId, Root, ar);
         WriteVariables();
+        WriteStatus();
         WriteErrors();
         WriteAppInfo(ar);
         return _commands.Count > 0 && _commands[_commands.Count - 1].MNo != before;
@@ -228,6 +229,16 @@ public class TurnkeyServerView
             string currentId = current != null && current.Element != null ? App.IdForObject(current.Element) : "$null$";
             SendAttribute(varsId, "vCurrent_" + vmClass.RuntimeName, "System.String", currentId);
         }
+    }
+
+    /// <summary>VM_Status: ModalOk_Enable (the client's modal OK) is the view model's VM_ModalOkEnable.</summary>
+    void WriteStatus()
+    {
+        string statusId = (string.IsNullOrEmpty(Root.ThisAsExternalId) ? "$null$" : Root.ThisAsExternalId) + ";" + Eco.ViewModel.Runtime.ViewModel.StatusClassName;
+        SendAttribute(RootVMClassId, Eco.ViewModel.Runtime.ViewModel.StatusClassName, "SingleAssociation", statusId);
+        var status = (Root[Eco.ViewModel.Runtime.ViewModel.StatusClassName] as VMSingleAssociation)?.Value;
+        var okEnable = status?[ViewModel.NameOfModalOkEnableColumn] as VMNativeTypeAttribute;
+        SendAttribute(statusId, "ModalOk_Enable", "System.Boolean", okEnable == null || Equals(okEnable.Value, true) ? "true" : "false");
     }
 
     /// <summary>The view model's validations that fail: in the Errors list, and on the columns they validate.</summary>
