@@ -677,6 +677,7 @@ namespace NorviRen.Turnkey.ClientCSharp
         {
             if (modalStartParams.StartingAction != null)
             {
+				await PostUpdatesAndProcessServerMessagesAsync(); // the modal's edits reach the server before it closes
 				int ticket = CommunicationStarted();
 				var response = await _httpClient.GetAsync(ServerApiPath + "ClosingModal?VMId=" + modalStartParams.StartingAction.ViewData.VMId + "&ClosedWithOk=" + closedWithOk.ToString()
 					+ "&Action=" + modalStartParams.StartingAction.ActionName

@@ -118,12 +118,12 @@ namespace Eco.Turnkey.Tests
       cut.WaitForAssertion(() => Assert.Equal("CID-1", cut.Find("md-dialog input#CarView\\.Plate").GetAttribute("value")), Wait);
       Assert.Single(App.OpenModals);
       cut.Find("md-dialog input#CarView\\.Plate").Input("CID-9");
-      cut.WaitForAssertion(() => Assert.Contains("\"Value\":\"CID-9\"", FreshStream(id + ";PersonView")), Wait);
       cut.WaitForAssertion(() => Assert.False(cut.FindAll("md-dialog button").First(b => b.TextContent == "OK").HasAttribute("disabled")), Wait);
       cut.FindAll("md-dialog button").First(b => b.TextContent == "OK").Click();
       cut.WaitForAssertion(() => Assert.Empty(cut.FindAll("md-dialog")), Wait);
       Assert.Empty(App.OpenModals);
       cut.WaitForAssertion(() => Assert.Contains("CID-9", cut.Find(".tk-data-table__native").TextContent), Wait);
+      Assert.Contains("\"Value\":\"CID-9\"", FreshStream(id + ";PersonView"));
 
       // Open car: a double click on a row runs the action on that row (ActionRowClick) and the client follows to its view
       var nav = Services.GetRequiredService<NavigationManager>();
