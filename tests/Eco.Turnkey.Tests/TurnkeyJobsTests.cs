@@ -113,6 +113,25 @@ namespace Eco.Turnkey.Tests
       var cut = RenderView("PersonView", id);
       cut.WaitForAssertion(() => Assert.Contains("CID-1", cut.Find(".tk-data-table__native").TextContent), Wait);
 
+      // Edit car: a modal (OpenModal) over the current car; its edit is kept when it closes with OK (ClosingModal)
+      cut.FindAll("#contentToolbar button").First(b => b.TextContent.Contains("Edit car")).Click();
+      cut.WaitForAssertion(() => Assert.Equal("CID-1", cut.Find("md-dialog input#CarView\\.Plate").GetAttribute("value")), Wait);
+      Assert.Single(App.OpenModals);
+      cut.Find("md-dialog input#CarView\\.Plate").Input("CID-9");
+      cut.WaitForAssertion(() => Assert.False(cut.FindAll("md-dialog button").First(b => b.TextContent == "OK").HasAttribute("disabled")), Wait);
+      cut.FindAll("md-dialog button").First(b => b.TextContent == "OK").Click();
+      cut.WaitForAssertion(() => Assert.Empty(cut.FindAll("md-dialog")), Wait);
+      Assert.Empty(App.OpenModals);
+      cut.WaitForAssertion(() => Assert.Contains("CID-9", cut.Find(".tk-data-table__native").TextContent), Wait);
+      Assert.Contains("\"Value\":\"CID-9\"", FreshStream(id + ";PersonView"));
+
+      // Open car: a double click on a row runs the action on that row (ActionRowClick) and the client follows to its view
+      var nav = Services.GetRequiredService<NavigationManager>();
+      cut.FindAll(".tk-data-table__native tbody td div[tabindex]").First(d => d.TextContent.Contains("CID-9")).DoubleClick();
+      // a navigation renders nothing here (MD is rendered alone), so it is waited for by time
+      string carView = "appl/CarView/" + CarId(site, "CID-9");
+      Assert.True(System.Threading.SpinWait.SpinUntil(() => Uri.UnescapeDataString(nav.Uri).EndsWith(carView), Wait), nav.Uri);
+
       // a column action of the view model runs on the server: a new car row and CarCount 2
       cut.FindAll("#contentToolbar button").First(b => b.TextContent.Contains("AddCar")).Click();
       cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll(".tk-data-table__native tbody tr").Count), Wait);
@@ -144,6 +163,28 @@ namespace Eco.Turnkey.Tests
       Assert.Equal(png, http.GetByteArrayAsync("api/GetVMFile?vmid=" + vmId + "&vmclassid=" + Uri.EscapeDataString(rootId) + "&col=Data").Result);
       // the attribute's value is the image's URL, with a generation that follows the bytes
       Assert.Contains("./api/GetVMImage?vmid=" + vmId, http.GetStringAsync("api/ServerStream?VMId=" + vmId + "&cursor=0&ClientId=").Result);
+
+      // the Report action (OpenDocumentReportShow) merges AttachmentReport into the template held in Data; GetPendingReport hands it out
+      var template = new MemoryStream();
+      using (var zip = new ZipArchive(template, ZipArchiveMode.Create, true))
+      using (var w = new StreamWriter(zip.CreateEntry("content.xml").Open(), Encoding.UTF8))
+        w.Write("<office:document-content xmlns:office='urn:oasis:names:tc:opendocument:xmlns:office:1.0' xmlns:text='urn:oasis:names:tc:opendocument:xmlns:text:1.0'>" +
+          "<office:body><office:text><text:p>Title: %Title%</text:p></office:text></office:body></office:document-content>");
+      form = new MultipartFormDataContent
+      {
+        { new ByteArrayContent(template.ToArray()), "file", "t.odt" }, { new StringContent(vmId), "vmid" }, { new StringContent("Data"), "target" },
+        { new StringContent(rootId), "vmclassid" }, { new StringContent("t.odt"), "filename" }
+      };
+      Assert.True(http.PostAsync("api/UploadFileMultiPart", form).Result.IsSuccessStatusCode);
+      var action = new StringContent("{\"VMId\":\"" + vmId + "\",\"VMClassName\":\"AttachmentView\",\"Action\":\"Report\"}", Encoding.UTF8, "application/json");
+      Assert.Equal("ok", http.PostAsync("api/Action", action).Result.Content.ReadAsStringAsync().Result);
+      stream = http.GetStringAsync("api/ServerStream?VMId=" + vmId + "&cursor=0&ClientId=").Result;
+      string reportId = System.Text.RegularExpressions.Regex.Match(stream, "\"ReportId\":\"([^\"]+)\"").Groups[1].Value;
+      var report = http.GetAsync("api/GetPendingReport?vmid=" + vmId + "&id=" + reportId).Result;
+      Assert.Equal("attachment.odt", report.Content.Headers.ContentDisposition.FileName);
+      using (var zip = new ZipArchive(new MemoryStream(report.Content.ReadAsByteArrayAsync().Result)))
+      using (var r = new StreamReader(zip.GetEntry("content.xml").Open()))
+        Assert.Contains("Title: Logo", r.ReadToEnd());
     }
 
     [Fact]
