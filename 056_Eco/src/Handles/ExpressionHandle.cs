@@ -61,29 +61,6 @@ using Eco.Globalization;
      // here for the sake of design time services
      public event EventHandler<System.EventArgs> BeforeDeriveExpressionIsEvaluated;
 
-     private FilterMode m_FilterMode = FilterMode.None;
-     private Predicate<object> m_FilterPredicateCallback;
-
-     /// <summary>With a mode other than None the rows are filtered by FilterPredicateCallback each time the list is built.</summary>
-     [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-     public FilterMode FilterMode {
-       get { return m_FilterMode; }
-       set { m_FilterMode = value; ApplyFilter(); }
-     }
-
-     /// <summary>Called with each row (a RenderedTuple); false leaves the row out.</summary>
-     [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-     public Predicate<object> FilterPredicateCallback {
-       get { return m_FilterPredicateCallback; }
-       set { m_FilterPredicateCallback = value; ApplyFilter(); }
-     }
-
-     private void ApplyFilter() {
-       RenderedList list = GetList() as RenderedList;
-       if (list != null)
-         list.Filter = m_FilterMode == FilterMode.None ? null : m_FilterPredicateCallback;
-     }
-
      /// <summary>Raised when the rows of the binding list change.</summary>
      public event ListChangedEventHandler ListChanged {
        add { ((IBindingList)GetList()).ListChanged += value; }

@@ -202,7 +202,7 @@ namespace Modlr.ModelEditor {
           // value is then written once more below, after the editor closes.
           result = ModlrLogic.BringUpOCLEditor(
             "Constraints",
-            OclEditorKind.Expression,
+            OclEditorKind.ocl,
             result,
             cp,
             null,

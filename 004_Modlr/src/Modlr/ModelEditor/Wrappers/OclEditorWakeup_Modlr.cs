@@ -86,7 +86,7 @@ namespace Modlr.ModelEditor.Wrappers
 
 		protected virtual OclEditorKind GetOclEditorKind(IStaticContext staticContext, ITypeDescriptorContext context)
 		{
-			return OclEditorKind.OCLOnly;
+			return OclEditorKind.ocl;
 		}
 
 		protected virtual IClassifier GetOclContext(IStaticContext staticContext)

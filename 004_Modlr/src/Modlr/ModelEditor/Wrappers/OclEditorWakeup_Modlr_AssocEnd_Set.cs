@@ -18,7 +18,7 @@ namespace Modlr.ModelEditor.Wrappers
 		/// </summary>
 		protected override OclEditorKind GetOclEditorKind(IStaticContext staticContext, ITypeDescriptorContext context)
 		{
-			return  OclEditorKind.Default;
+			return  OclEditorKind.ocl;
 		}
 
 		protected IClassifier GetInputParamType(IEcoTypeSystem typeSystem, ITypeDescriptorContext context)

@@ -269,7 +269,7 @@ namespace Eco.Modlr.ModelEditor.Diagrams
                     // sp is already known not to be null here, so this is true just when the view
                     // does not require a root object.
                     bool singleModelObjectExpected =sp != null && !sp.RequiresRootObject;
-                    this.EditExpression(c.RuntimeName + " readonly expression", c.RuntimeName, null, OclEditorKind.TransformationResult, ref currentExpression, true, false, false, singleModelObjectExpected,
+                    this.EditExpression(c.RuntimeName + " readonly expression", c.RuntimeName, null, OclEditorKind.ocl, ref currentExpression, true, false, false, singleModelObjectExpected,
                        res => sp.ExpressionForReadOnly = res);
                     sp.ExpressionForReadOnly = currentExpression;
                 }
@@ -287,7 +287,7 @@ namespace Eco.Modlr.ModelEditor.Diagrams
                     SpanValidationRule svr = ((e.OriginalSource as Button).DataContext as IElementProvider).Element.AsObject as SpanValidationRule;
                     string currentExpression = svr.Expression;
                     bool singleModelObjectExpected = sp != null && !sp.RequiresRootObject;
-                    this.EditExpression("Validation rule", sp.Class.RuntimeName, null, OclEditorKind.TransformationResult, ref currentExpression, true,false, false,singleModelObjectExpected,
+                    this.EditExpression("Validation rule", sp.Class.RuntimeName, null, OclEditorKind.ocl, ref currentExpression, true,false, false,singleModelObjectExpected,
                        res => svr.Expression = res);
                     svr.Expression = currentExpression;
                 }
@@ -305,7 +305,7 @@ namespace Eco.Modlr.ModelEditor.Diagrams
                 {
                     string currentExpression = sp.ExpressionForAccess;
                     bool singleModelObjectExpected = sp != null && !sp.RequiresRootObject;
-                    this.EditExpression(c.RuntimeName + " Access expression", c.RuntimeName, null, OclEditorKind.TransformationResult, ref currentExpression, true, false, false, singleModelObjectExpected,
+                    this.EditExpression(c.RuntimeName + " Access expression", c.RuntimeName, null, OclEditorKind.ocl, ref currentExpression, true, false, false, singleModelObjectExpected,
                         res => sp.ExpressionForAccess = res);
                     sp.ExpressionForAccess = currentExpression;
                 }
@@ -370,7 +370,7 @@ namespace Eco.Modlr.ModelEditor.Diagrams
                 // Only a root Span can lack a root object. A container on a Nesting always gets a
                 // root.
                 bool singleModelObjectExpected = pc.SpanNestingBase is Span && !(pc.SpanNestingBase as Span).RequiresRootObject;
-                this.EditExpression("Style expression on PlacingContainer", classruntimename, expressionsToGetContext, OclEditorKind.TransformationResult,ref currentExpression, false, true, false,singleModelObjectExpected,
+                this.EditExpression("Style expression on PlacingContainer", classruntimename, expressionsToGetContext, OclEditorKind.ocl,ref currentExpression, false, true, false,singleModelObjectExpected,
                    res => pc.StyleExpression = res);
                 pc.StyleExpression = currentExpression;
             }
@@ -384,7 +384,7 @@ namespace Eco.Modlr.ModelEditor.Diagrams
             {
                 string currentExpression = pc.VisibleExpression;
                 bool singleModelObjectExpected = pc.SpanNestingBase is Span && !(pc.SpanNestingBase as Span).RequiresRootObject;
-                this.EditExpression("Visible expression on PlacingContainer", classruntimename, expressionsToGetContext, OclEditorKind.TransformationResult,ref currentExpression, true, false, false, singleModelObjectExpected,
+                this.EditExpression("Visible expression on PlacingContainer", classruntimename, expressionsToGetContext, OclEditorKind.ocl,ref currentExpression, true, false, false, singleModelObjectExpected,
                    res => pc.VisibleExpression = res);
                 pc.VisibleExpression = currentExpression;
             }
@@ -413,7 +413,7 @@ namespace Eco.Modlr.ModelEditor.Diagrams
             {
                 string currentExpression = c.ExpressionForReadOnly;
                 bool singleModelObjectExpected = s != null && !s.RequiresRootObject;
-                this.EditExpression(c.Name + " view model column - read only expression", cl.RuntimeName, null, OclEditorKind.TransformationResult, ref currentExpression, true, false, false, singleModelObjectExpected,
+                this.EditExpression(c.Name + " view model column - read only expression", cl.RuntimeName, null, OclEditorKind.ocl, ref currentExpression, true, false, false, singleModelObjectExpected,
                    res => c.ExpressionForReadOnly = res);
                 c.ExpressionForReadOnly = currentExpression;
             }
@@ -511,14 +511,14 @@ namespace Eco.Modlr.ModelEditor.Diagrams
                 // Choice of editor kind: actions get the action editor. Columns of a search
                 // nesting, unless the view is a memory seeker, and persistence-server expressions
                 // are checked as constraints. Anything else is a transformation.
-                OclEditorKind oclEditorKind=OclEditorKind.TransformationResult;
+                OclEditorKind oclEditorKind=OclEditorKind.ocl;
                 if (c.IsAction)
                     oclEditorKind = OclEditorKind.action;
                 else if (c.OwningNesting!=null && c.OwningNesting.UsedForSeekerColumns && !c.OwningNesting.Span.IsMemorySeeker())
-                    oclEditorKind = OclEditorKind.Constraint;
+                    oclEditorKind = OclEditorKind.ocl;
                 else if (c.IsPSExpression())
                 {
-                    oclEditorKind = OclEditorKind.Constraint;
+                    oclEditorKind = OclEditorKind.ocl;
                 }
                 bool singleModelObjectExpected = c.Span!=null && !c.Span.RequiresRootObject;
 
@@ -692,7 +692,7 @@ namespace Eco.Modlr.ModelEditor.Diagrams
             {
                 string currentExpression = c.ExpressionForVisible;
                 bool singleModelObjectExpected = s != null && !s.RequiresRootObject;
-                this.EditExpression(c.Name + " view model column expression for Visible", cl.RuntimeName, null, OclEditorKind.TransformationResult, ref currentExpression, true, false, false, singleModelObjectExpected,
+                this.EditExpression(c.Name + " view model column expression for Visible", cl.RuntimeName, null, OclEditorKind.ocl, ref currentExpression, true, false, false, singleModelObjectExpected,
                    res => c.ExpressionForVisible = res);
                 c.ExpressionForVisible = currentExpression;
             }
@@ -715,7 +715,7 @@ namespace Eco.Modlr.ModelEditor.Diagrams
             {
                 string currentExpression = c.StyleRef;
                 bool singleModelObjectExpected = s != null && !s.RequiresRootObject;
-                this.EditExpression(c.Name + " view model column style expression", cl.RuntimeName, null, OclEditorKind.TransformationResult, ref currentExpression, false,true, false, singleModelObjectExpected,
+                this.EditExpression(c.Name + " view model column style expression", cl.RuntimeName, null, OclEditorKind.ocl, ref currentExpression, false,true, false, singleModelObjectExpected,
                    res => c.StyleRef = res);
                 c.StyleRef = currentExpression;
             }
@@ -735,7 +735,7 @@ namespace Eco.Modlr.ModelEditor.Diagrams
                 string currentExpression = sn.ExpressionActAsForActions;
                 // The ActAs expression must give one model object, and it is never treated as a
                 // no-root Span expression.
-                this.EditExpression(sn.Name+" ActAs Expression", cl.RuntimeName, expressionsToGetContext, OclEditorKind.TransformationResult, ref currentExpression, false,false,true, false,
+                this.EditExpression(sn.Name+" ActAs Expression", cl.RuntimeName, expressionsToGetContext, OclEditorKind.ocl, ref currentExpression, false,false,true, false,
                    res => sn.ExpressionActAsForActions = res);
                 sn.ExpressionActAsForActions = currentExpression;
             }
