@@ -577,6 +577,18 @@ namespace Eco.Handles
 			get { return GetList(); }
 		}
 
+		/// <summary>The row (RenderedTuple) of the binding list that shows element; null when no row does.</summary>
+		public object RenderElement(IElement element)
+		{
+			foreach (object row in List)
+			{
+				RenderedTuple tuple = row as RenderedTuple;
+				if (tuple != null && element != null && tuple.Element != null && element.IsEqual(tuple.Element))
+					return tuple;
+			}
+			return null;
+		}
+
 		/// <summary>Brings the binding list up to date now instead of at the next display.</summary>
 		public void EnsureBindingList()
 		{

@@ -1,0 +1,44 @@
+// Plain stand-in for the view-model editor's tree renderer (not in the first commit): it holds the
+// handle of the view model definition it shows and answers its callers; it draws no tree of its own.
+using System;
+using System.Windows.Controls;
+using Eco.Handles;
+using TelmeVan;
+
+namespace Modlr.ModelEditor
+{
+	/// <summary>
+	/// The tree of one view model (Span) in the editor, also used alone for the placed view model
+	/// containers of a diagram (TreeZoomableGrid).
+	/// </summary>
+	public class SpansTree : UserControl
+	{
+		public readonly Grid TreeZoomableGrid = new Grid();
+		private ReferenceHandle _rhSpan;
+
+		/// <summary>Called with the view model the user switches to from within the tree.</summary>
+		public Action<Span> CallWhenSwitchingViewModel { get; set; }
+
+		public SpansTree()
+		{
+			Content = TreeZoomableGrid;
+		}
+
+		public Span CurrentSpan
+		{
+			get { return _rhSpan != null && _rhSpan.Element != null ? _rhSpan.Element.AsObject as Span : null; }
+		}
+
+		/// <summary>Binds the tree to the handle that points at the view model to show.</summary>
+		public void SetItemSourcePrepareForPlacedViewModelDraw(ReferenceHandle rhSpan)
+		{
+			_rhSpan = rhSpan;
+			TreeZoomableGrid.DataContext = CurrentSpan;
+		}
+
+		/// <summary>The tree's context menu; this stand-in adds no entries of its own.</summary>
+		public void Spans_ContextMenuOpening(object sender, ContextMenuEventArgs e)
+		{
+		}
+	}
+}
