@@ -20,7 +20,7 @@ namespace Eco.Handles
 	/// (RootHandle: an EcoSpace; RootedHandle: a root handle) and how the element is derived.
 	/// </summary>
 	[ToolboxItem(false)]
-	public abstract class ElementHandle : Component, IElementHandle, IListSource
+	public abstract class ElementHandle : Component, IElementHandle, IListSource, IEnumerable
 	{
 		private bool m_Enabled = true;
 		private bool m_AddDefaultProperties = true;
@@ -575,6 +575,12 @@ namespace Eco.Handles
 		public IList List
 		{
 			get { return GetList(); }
+		}
+
+		/// <summary>The rows of the binding list, so WPF lists take the handle as their ItemsSource.</summary>
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return GetList().GetEnumerator();
 		}
 
 		/// <summary>The row (RenderedTuple) of the binding list that shows element; null when no row does.</summary>

@@ -14,10 +14,18 @@ public static partial class ModlrLogicUI
 {
 	private static readonly List<SpanEditor> _viewModelEditors = new List<SpanEditor>();
 	private static Action<EcoModelLayerSpace, Span, AbstractAction> _onShowActionEditor;
+	private static Action<Column> _onShowPickStyle;
+	private static Action<ModelElement> _onShowTaggedValueEditor;
+	private static Action<Eco.Handles.EcoSpace> _onShowStylesInModel;
+	private static Action<System.Windows.FrameworkElement, Column> _onBringUpPickMaterialDesignIcon;
 
 	extension(ModlrLogic)
 	{
 		public static Action<EcoModelLayerSpace, Span, AbstractAction> OnShowActionEditor { get { return _onShowActionEditor; } set { _onShowActionEditor = value; } }
+		public static Action<Column> OnShowPickStyle { get { return _onShowPickStyle; } set { _onShowPickStyle = value; } }
+		public static Action<ModelElement> OnShowTaggedValueEditor { get { return _onShowTaggedValueEditor; } set { _onShowTaggedValueEditor = value; } }
+		public static Action<Eco.Handles.EcoSpace> OnShowStylesInModel { get { return _onShowStylesInModel; } set { _onShowStylesInModel = value; } }
+		public static Action<System.Windows.FrameworkElement, Column> OnBringUpPickMaterialDesignIcon { get { return _onBringUpPickMaterialDesignIcon; } set { _onBringUpPickMaterialDesignIcon = value; } }
 
 		/// <summary>A new view model in the space, named NewViewModel (with a number when taken).</summary>
 		public static Span CreateViewModel(Eco.Handles.EcoSpace es)
@@ -67,6 +75,74 @@ public static partial class ModlrLogicUI
 					return result;
 			}
 			return null;
+		}
+
+		public static void ShowActionEditorForAction(Eco.Handles.EcoSpace es, AbstractAction action)
+		{
+			ShowActionEditor(es as EcoModelLayerSpace, null, action);
+		}
+
+		/// <summary>The style picker for a column (the host's StylesInModel editor).</summary>
+		public static void ShowPickStyle(Column column)
+		{
+			_onShowPickStyle?.Invoke(column);
+		}
+
+		public static void ShowTaggedValueEditor(ModelElement element)
+		{
+			_onShowTaggedValueEditor?.Invoke(element);
+		}
+
+		public static void ShowStylesInModel(Eco.Handles.EcoSpace es)
+		{
+			_onShowStylesInModel?.Invoke(es);
+		}
+
+		/// <summary>The icon picker for a column, placed at the button that asked.</summary>
+		public static void BringUpPickMaterialDesignIcon(System.Windows.FrameworkElement placementTarget, Column column)
+		{
+			_onBringUpPickMaterialDesignIcon?.Invoke(placementTarget, column);
+		}
+
+		/// <summary>The class of the model with that name; null when there is none.</summary>
+		public static Class FindClassFromName(EcoModelLayerSpace es, string name)
+		{
+			foreach (Class c in es.GetEcoService<Eco.Services.IExtentService>().AllInstances<Class>())
+				if (c.Name == name)
+					return c;
+			return null;
+		}
+
+		/// <summary>
+		/// name, or name with a number added, so that no instance of className (a of them, further
+		/// restricted by the OCL in extraCondition) has that Name.
+		/// </summary>
+		public static string UniqifyName(Eco.Handles.EcoSpace es, string className, string name, string extraCondition)
+		{
+			Eco.Services.IOclService ocl = es.GetEcoService<Eco.Services.IOclService>();
+			string result = name;
+			for (int i = 2; (bool)ocl.Evaluate(className + ".allInstances->select(a|(a.Name='" + result + "')" + extraCondition + ")->notEmpty").AsObject; i++)
+				result = name + i;
+			return result;
+		}
+
+		/// <summary>
+		/// The OCL context of the named class in the converted model; ok turns false when the model does
+		/// not convert (said in a message box when showErrors).
+		/// </summary>
+		public static Modlr.ModelEditor.Wrappers.StaticContextProviderForClass CheckModelAndReturnContext(string className, ref bool ok, bool showErrors)
+		{
+			try
+			{
+				return new Modlr.ModelEditor.Wrappers.StaticContextProviderForClass(className, null);
+			}
+			catch (Exception e)
+			{
+				ok = false;
+				if (showErrors)
+					System.Windows.Forms.MessageBox.Show(e.Message, "The model does not convert");
+				return null;
+			}
 		}
 
 		/// <summary>Asks the editor host to show the action editor, on action or on the actions of span.</summary>

@@ -70,9 +70,9 @@ public static partial class ModlrLogicUI
 		}
 
 		/// <summary>The model's one NorviRenStartSingleton (bookmarks); made when the model has none.</summary>
-		public static PackageForStuffWithoutMdrSuper.NorviRenStartSingleton GetTheNorviRenStartSingleton(Eco.ModelLayer.EcoModelLayerSpace es)
+		public static PackageForStuffWithoutMdrSuper.NorviRenStartSingleton GetTheNorviRenStartSingleton(Eco.Handles.EcoSpace es)
 		{
-			var s = es.Extents.AllInstances<PackageForStuffWithoutMdrSuper.NorviRenStartSingleton>().FirstOrDefault();
+			var s = es.GetEcoService<Eco.Services.IExtentService>().AllInstances<PackageForStuffWithoutMdrSuper.NorviRenStartSingleton>().FirstOrDefault();
 			return s ?? new PackageForStuffWithoutMdrSuper.NorviRenStartSingleton(es);
 		}
 

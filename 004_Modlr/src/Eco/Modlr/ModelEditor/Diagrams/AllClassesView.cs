@@ -1,0 +1,21 @@
+// Plain stand-in for the expression analysis view (a renderer, not in the first commit): it holds the
+// view model and the OCL context it was asked to consider; it draws nothing of its own.
+using System.Windows.Controls;
+using Modlr.ModelEditor.Wrappers;
+using TelmeVan;
+
+namespace Eco.Modlr.ModelEditor.Diagrams
+{
+	public class AllClassesView : UserControl
+	{
+		public Span Span { get; private set; }
+		public StaticContextProviderForClass Context { get; private set; }
+
+		/// <summary>Takes the expressions of span, evaluated in context, as what the view shows.</summary>
+		public void ConsiderAllExpressionsOfSpan(Span span, StaticContextProviderForClass context)
+		{
+			Span = span;
+			Context = context;
+		}
+	}
+}
