@@ -1,10 +1,11 @@
 // Plain stand-in for the view-model editor surface hosted by SpanEditor (not in the first commit): it
-// holds the handle of the view model definition under edit and answers its callers through SpansTree;
-// it draws nothing of its own.
+// holds the handle of the view model definition under edit, the SpansTree beside 004's SpanEditorControls
+// (the property panels), and answers its callers; it draws nothing of its own.
 using System.Threading.Tasks;
 using System.Windows.Controls;
 using System.Windows.Media;
 using Eco.Handles;
+using Eco.Modlr.ModelEditor.Diagrams;
 using Eco.Modlr.ModelEditor.Logic;
 using Eco.ViewModel.Runtime;
 using TelmeVan;
@@ -14,14 +15,22 @@ namespace Modlr.ModelEditor
 	public class Spans : UserControl
 	{
 		public readonly SpansTree treeViewUC = new SpansTree();
+		private readonly SpanEditorControls _controls = new SpanEditorControls();
 		private ReferenceHandle _rhSpan;
 		private string _hilite = "";
 
 		public Spans(ReferenceHandle rhSpan)
 		{
 			_rhSpan = rhSpan;
-			Content = treeViewUC;
+			Grid grid = new Grid();
+			grid.ColumnDefinitions.Add(new ColumnDefinition());
+			grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new System.Windows.GridLength(360) });
+			Grid.SetColumn(_controls, 1);
+			grid.Children.Add(treeViewUC);
+			grid.Children.Add(_controls);
+			Content = grid;
 			treeViewUC.SetItemSourcePrepareForPlacedViewModelDraw(rhSpan);
+			_controls.Init(rhSpan.EcoSpace, rhSpan, this, treeViewUC);
 		}
 
 		private Span CurrentSpan
@@ -29,10 +38,14 @@ namespace Modlr.ModelEditor
 			get { return _rhSpan != null && _rhSpan.Element != null ? _rhSpan.Element.AsObject as Span : null; }
 		}
 
-		/// <summary>The handle now points at another view model: the tree shows that one.</summary>
+		/// <summary>The handle now points at another view model: the tree and the panels show that one.</summary>
 		public void ContentChangedRoot()
 		{
 			treeViewUC.SetItemSourcePrepareForPlacedViewModelDraw(_rhSpan);
+			_controls.ContentChangedRoot();
+			object span = CurrentSpan;
+			if (span != null)
+				_controls.UpdateView(ref span, ref span);
 		}
 
 		/// <summary>A setting that changes the drawing (label on top) changed: the view is built again.</summary>
@@ -75,6 +88,7 @@ namespace Modlr.ModelEditor
 		/// <summary>Lets go of the tree; the shared handle is left to its owner.</summary>
 		public void TearDown()
 		{
+			_controls.TearDown();
 			Content = null;
 			_rhSpan = null;
 		}
