@@ -6,7 +6,6 @@ using Eco.ModelLayer;
 using EnvDTE;
 using System.Xml.Linq;
 using System.Linq;
-using Eco.Handles.Design.EnvDTECode;
 using System;
 using System.Windows.Forms;
 using Eco.Modlr.IdeIntegration;

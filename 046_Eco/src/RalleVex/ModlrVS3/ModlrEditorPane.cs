@@ -17,6 +17,7 @@ using Microsoft.VisualStudio.TextManager.Interop;
 using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.OLE.Interop;
 using EnvDTE;
+using SelectionContainer = Microsoft.VisualStudio.Shell.SelectionContainer;
 using EnvDTE80;
 using Modlr.Logic;
 using Modlr.ModelEditor.Wrappers;

@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using System.Collections;
 using EnvDTE;
+using SelectionContainer = Microsoft.VisualStudio.Shell.SelectionContainer;
 using Modlr.ModelEditor.Wrappers;
 using Modlr.ModelEditor;
 using Eco.ModelLayer;

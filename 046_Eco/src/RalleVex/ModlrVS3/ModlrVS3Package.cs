@@ -27,7 +27,6 @@ using System.Globalization;
 using Eco.Ide;
 using System.Threading.Tasks;
 using Task = System.Threading.Tasks.Task;
-using Eco.Handles.Design.EnvDTECode;
 using Microsoft.VisualStudio.Shell.Events;
 
 namespace RalleVex.ModlrVS3
