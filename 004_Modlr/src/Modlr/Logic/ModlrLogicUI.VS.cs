@@ -105,6 +105,13 @@ public static partial class ModlrLogicUI
 			return obj;
 		}
 
+		/// <summary>Navigates to a model element given as an object (a tree node's); anything else is ignored.</summary>
+		public static void HandleStandardNavigationForObject(EcoModelLayerSpace es, object obj, string seekParam)
+		{
+			if (obj is MdrSuper)
+				ModlrLogic.HandleStandardNavigationForObject(es, (MdrSuper)obj, seekParam);
+		}
+
 		public static void InstallDataTypesPath(string path)
 		{
 			_dataTypesPath = path;

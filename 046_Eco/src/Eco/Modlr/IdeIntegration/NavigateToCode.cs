@@ -29,9 +29,9 @@ namespace Eco.Modlr.IdeIntegration
             var nac1 = new NamedObjectAction("Method", "", "Navigate to method code", A_NavigateToCode, "", NamedActionHandle.ActionType.SHOW, "10", Key.F12, ModifierKeys.None);
             var nac2 = new NamedObjectAction("Attribute", "", "Navigate to attribute code", A_NavigateToCode, "", NamedActionHandle.ActionType.SHOW, "10", Key.F12, ModifierKeys.None);
             var nac3 = new NamedObjectAction("Class", "", "Navigate to class code", A_NavigateToCode, "", NamedActionHandle.ActionType.SHOW, "10", Key.F12, ModifierKeys.None);
-            Modlr.Logic.GA.Singleton.Nac.Add(nac1);
-            Modlr.Logic.GA.Singleton.Nac.Add(nac2);
-            Modlr.Logic.GA.Singleton.Nac.Add(nac3);
+            global::Modlr.Logic.GA.Singleton.Nac.Add(nac1);
+            global::Modlr.Logic.GA.Singleton.Nac.Add(nac2);
+            global::Modlr.Logic.GA.Singleton.Nac.Add(nac3);
         }
 
         private void A_NavigateToCode(NamedObjectAction nac)

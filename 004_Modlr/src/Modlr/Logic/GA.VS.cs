@@ -5,13 +5,29 @@ using ModlrExtendedModelLayer;
 namespace Modlr.Logic
 {
 	/// <summary>
-	/// GA's save state: the host's save action, and the undo block started when the model was last
-	/// saved or loaded; the model is dirty when a later block holds changes.
+	/// GA's members for the IDE: the named actions, the model tree, the host's save action, and the
+	/// undo block started when the model was last saved or loaded (the model is dirty when a later
+	/// block holds changes).
 	/// </summary>
 	public partial class GA
 	{
+		private Eco.NamedActions.NamedObjectActionCollection _nac = new Eco.NamedActions.NamedObjectActionCollection();
 		private const string SaveCheckpointBlockName = "SaveCheckpoint";
 		private Action _saveAction;
+
+		private global::Modlr.ModelEditor.ModlrTree _modlrTree;
+
+		/// <summary>The named actions offered for the selected object (menus, smart tags, shortcuts).</summary>
+		public Eco.NamedActions.NamedObjectActionCollection Nac
+		{
+			get { return _nac; }
+		}
+
+		/// <summary>The IDE's model tree; it is shown the space GA works on.</summary>
+		public void InstallModlrTree(global::Modlr.ModelEditor.ModlrTree modlrTree)
+		{
+			_modlrTree = modlrTree;
+		}
 
 		public void InstallSaveAction(Action saveAction)
 		{
