@@ -29,6 +29,13 @@ namespace Modlr.Logic
 			_modlrTree = modlrTree;
 		}
 
+		/// <summary>The model tree shows GA's space again (its model was reloaded).</summary>
+		internal void ReloadModlrTree()
+		{
+			if (_modlrTree != null)
+				_modlrTree.SetEcoSpace(_ecoSpace);
+		}
+
 		public void InstallSaveAction(Action saveAction)
 		{
 			_saveAction = saveAction;

@@ -62,11 +62,12 @@ public static partial class ModlrLogicUI
 		}
 
 		/// <summary>
-		/// Would pass a reload of the current model on to the model tree (046's tool window); its
-		/// ModlrTree control and GA.InstallModlrTree are in no file, so there is no tree to tell.
+		/// Passes a reload of the current model on to the model tree (the IDE's models tool window,
+		/// installed with GA.InstallModlrTree): it shows the model again.
 		/// </summary>
 		public static void FlagCurrentModelAsMustReloadToModlrTree(Action reloadAction)
 		{
+			GA.Singleton.ReloadModlrTree();
 		}
 	}
 }
