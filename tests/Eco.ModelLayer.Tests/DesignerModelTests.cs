@@ -158,8 +158,8 @@ namespace Eco.ModelLayer.Tests
             bool hasErrors = false;
             ModlrRunStuff.PrototypeRunGetNewEcoTypeSystem(es, Path.GetTempPath(), log, ref hasErrors, out var tss, out var dressing, out var changed, false);
             Assert.True(hasErrors, log.ToString());
-            Assert.Contains("Book.div: the expression name \"div\" is a reserved word of OCL", log.ToString());
-            Assert.Contains("Association PersonBook has aggregation on both ends", log.ToString());
+            Assert.Contains("Expression name \"div\" in \"Book.div\" is a reserved word in OCL", log.ToString());
+            Assert.Contains("Association \"PersonBook\" has two ends that are aggregated", log.ToString());
         }
     }
 }
