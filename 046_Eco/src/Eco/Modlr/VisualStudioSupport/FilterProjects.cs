@@ -1,10 +1,12 @@
 namespace Eco.Modlr.VisualStudioSupport
 {
-    /// <summary>Which projects of the solution ProjectFileFinder looks in.</summary>
-    public enum FilterProjects
-    {
-        NoFilter,
-        OnlySilverlight,
-        OnlyNonSilverlight
-    }
+  /// <summary>
+  /// Restricts which projects are taken into account, by whether they target Silverlight.
+  /// </summary>
+  public enum FilterProjects
+  {
+    NoFilter,
+    OnlySilverlight,
+    OnlyNonSilverlight
+  }
 }
