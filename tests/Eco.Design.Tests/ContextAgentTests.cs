@@ -129,8 +129,8 @@ namespace Eco.Design.Tests
 
       var texts = All(Root("Form")).Select(n => n.Text).ToList();
       Assert.Contains(texts, t => t.StartsWith("ehCars: Expression:"));
-      Assert.Contains(texts, t => t.StartsWith("ehLoose: RootHandle is not set"));
-      Assert.Contains("Errors (1)", texts);
+      Assert.Contains(texts, t => t.StartsWith("ehLoose: RootHandle is not specified"));
+      Assert.Contains("Error (1)", texts);
 
       cars.Expression = "self.Cars";
       ContextController.Instance.Refresh();
@@ -160,7 +160,7 @@ namespace Eco.Design.Tests
         Idle();
         var texts = All(Root("Global")).Select(n => n.Text).ToList();
         Assert.Contains("Model validation", texts);
-        Assert.Contains(texts, t => t.StartsWith("Errors ("));
+        Assert.Contains(texts, t => t.StartsWith("Error ("));
         Assert.Contains(texts, t => t.Contains("Shed"));
       }
       finally

@@ -62,7 +62,7 @@ namespace Eco.Design.Tests
         var designer = Assert.IsType<ExpressionHandleDesigner>(host.GetDesigner(cars));
 
         var verb = Assert.Single(designer.Verbs.Cast<DesignerVerb>());
-        Assert.Equal("Create default columns", verb.Text);
+        Assert.Equal("Create Default Columns", verb.Text);
         verb.Invoke();
         Assert.Contains("Plate", cars.Columns.Cast<AbstractColumn>().Select(c => c.Name));
 
