@@ -1,8 +1,6 @@
 namespace PackageLocalServers {
   using System;
   using System.ComponentModel;
-  using PackageLocalServersPackage;
-  using Resources = PackageLocalServersPackage.Resources;
   using TaggedValueAttribute = Eco.UmlCodeAttributes.UmlTaggedValueAttribute;
   using MetaAttribute = Eco.UmlCodeAttributes.UmlMetaAttributeAttribute;
   using Signal = Eco.UmlCodeAttributes.SignalAttribute;
@@ -216,7 +214,7 @@ namespace PackageLocalServers {
     }
     
     [global::Eco.UmlCodeAttributes.UmlElementAttribute("AssociationEnd", Id="774154bb-edb8-4332-a687-ea8bda28d460", Index=5)]
-    [global::Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::PackageLocalServersPackage.AzureAppServicePlanAzureAppServicePlanAzureTennantAzureTennant), Index=0)]
+    [global::Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::PackageLocalServers.PackageLocalServersPackage.AzureAppServicePlanAzureAppServicePlanAzureTennantAzureTennant), Index=0)]
     [System.CodeDom.Compiler.GeneratedCode("ECO", "7.2.0.0")]
     [global::Eco.UmlCodeAttributes.UmlMetaAttribute("multiplicity", "0..1")]
     public global::PackageLocalServers.AzureTennant AzureTennant {
@@ -229,7 +227,7 @@ namespace PackageLocalServers {
     }
     
     [global::Eco.UmlCodeAttributes.UmlElementAttribute("AssociationEnd", Id="a383436c-162c-4bee-af81-e2dc456dd5da", Index=6)]
-    [global::Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::PackageLocalServersPackage.AzureAppAzureAppsAzureAppServicePlanAzureAppServicePlan), Index=1)]
+    [global::Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::PackageLocalServers.PackageLocalServersPackage.AzureAppAzureAppsAzureAppServicePlanAzureAppServicePlan), Index=1)]
     [System.CodeDom.Compiler.GeneratedCode("ECO", "7.2.0.0")]
     [global::Eco.UmlCodeAttributes.UmlMetaAttribute("multiplicity", "0..*")]
     public Eco.ObjectImplementation.IEcoList<global::PackageLocalServers.AzureApp> AzureApps {

@@ -2,8 +2,6 @@ namespace PackageLocalServers
 {
   using System;
   using System.ComponentModel;
-  using PackageLocalServersPackage;
-  using Resources = PackageLocalServersPackage.Resources;
   using TaggedValueAttribute = Eco.UmlCodeAttributes.UmlTaggedValueAttribute;
   using MetaAttribute = Eco.UmlCodeAttributes.UmlMetaAttributeAttribute;
   using Signal = Eco.UmlCodeAttributes.SignalAttribute;
@@ -166,7 +164,7 @@ namespace PackageLocalServers
     }
     
     [global::Eco.UmlCodeAttributes.UmlElementAttribute("AssociationEnd", Id="abf66f66-3677-412c-b6be-83a17e295061", Index=3)]
-    [global::Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::PackageLocalServersPackage.AzureAppServicePlanAzureAppServicePlanAzureTennantAzureTennant), Index=1)]
+    [global::Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::PackageLocalServers.PackageLocalServersPackage.AzureAppServicePlanAzureAppServicePlanAzureTennantAzureTennant), Index=1)]
     [System.CodeDom.Compiler.GeneratedCode("ECO", "7.2.0.0")]
     [global::Eco.UmlCodeAttributes.UmlMetaAttribute("multiplicity", "0..*")]
     public Eco.ObjectImplementation.IEcoList<global::PackageLocalServers.AzureAppServicePlan> AzureAppServicePlan {
@@ -176,7 +174,7 @@ namespace PackageLocalServers
     }
     
     [global::Eco.UmlCodeAttributes.UmlElementAttribute("AssociationEnd", Id="e2ece7b3-97be-4cc2-9684-865dd11e4cff", Index=4)]
-    [global::Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::PackageLocalServersPackage.LocalServerRootSingletonLocalServerRootSingletonAzureTennantAzureTennants), Index=0)]
+    [global::Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::PackageLocalServers.PackageLocalServersPackage.LocalServerRootSingletonLocalServerRootSingletonAzureTennantAzureTennants), Index=0)]
     [System.CodeDom.Compiler.GeneratedCode("ECO", "7.2.0.0")]
     [global::Eco.UmlCodeAttributes.UmlMetaAttribute("multiplicity", "0..1")]
     public global::PackageLocalServers.LocalServerRootSingleton LocalServerRootSingleton {

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Eco.Handles;
 using Eco.ObjectRepresentation;
 using System.Runtime.CompilerServices;
-using PackageLocalServersPackage;
 
 namespace PackageLocalServers
 {

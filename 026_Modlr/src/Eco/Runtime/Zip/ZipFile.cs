@@ -70,6 +70,19 @@ namespace Eco.Runtime.Zip
 			m_Zip[fileName].Extract(stream);
 		}
 
+		/// <summary>Raised as ExtractAll writes each entry (EntriesExtracted of EntriesTotal).</summary>
+		public event EventHandler<Ionic.Zip.ExtractProgressEventArgs> ExtractProgress
+		{
+			add { m_Zip.ExtractProgress += value; }
+			remove { m_Zip.ExtractProgress -= value; }
+		}
+
+		/// <summary>Writes every entry under path; existing files are replaced when overwrite.</summary>
+		public void ExtractAll(string path, bool overwrite)
+		{
+			m_Zip.ExtractAll(path, overwrite ? Ionic.Zip.ExtractExistingFileAction.OverwriteSilently : Ionic.Zip.ExtractExistingFileAction.DoNotOverwrite);
+		}
+
 		public void Save()
 		{
 			m_Zip.Save();

@@ -18,7 +18,7 @@ public class LocalServersES : Eco.Handles.DefaultEcoSpace {
         private static Eco.Services.ITypeSystemService typeSystemProvider;
         private Eco.Persistence.PersistenceMapperXml persistenceMapperXml1;
 
-    protected Eco.Modlr.ModelEditor.LocalServers.PackageLocalServers.PackageLocalServersPackage IncludeEcoPackage_PackageLocalServers_PackageLocalServersPackage;
+    protected global::PackageLocalServers.PackageLocalServersPackage IncludeEcoPackage_PackageLocalServers_PackageLocalServersPackage;
 
         private System.ComponentModel.Container components = null;
 

@@ -6,7 +6,6 @@ using System.Net.Http;
 using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Linq;
-using Eco.Modlr.ModelEditor.LocalServersUC;
 using Modlr.Logic;
 
 namespace Eco.Modlr.ModelEditor.Logic

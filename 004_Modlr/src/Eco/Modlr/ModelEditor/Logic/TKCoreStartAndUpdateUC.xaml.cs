@@ -9,7 +9,6 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
 using System.Xml.Linq;
-using Eco.Modlr.ModelEditor.LocalServersUC;
 using Eco.Runtime.Zip;
 using Modlr.Logic;
 using ZipFile = Eco.Runtime.Zip.ZipFile;
