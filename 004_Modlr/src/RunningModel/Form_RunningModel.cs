@@ -26,6 +26,9 @@ namespace RunningModel
 			var tools = new ToolStrip();
 			tools.Items.Add(_startButton);
 			_startButton.Click += (s, e) => StartUI();
+			var migrate = new ToolStripButton("Data migrate...");
+			migrate.Click += (s, e) => ShowDataMigrate();
+			tools.Items.Add(migrate);
 			Controls.Add(host);
 			Controls.Add(tools);
 			FormClosed += Form_RunningModel_FormClosed;
@@ -55,6 +58,16 @@ namespace RunningModel
 			_started = true;
 			_startButton.Enabled = false;
 			_wecpof.EasyInit(_es);
+		}
+
+		/// <summary>The running model's objects dumped to a migration file, or loaded from one (DataMigrate).</summary>
+		private void ShowDataMigrate()
+		{
+			if (_es == null)
+				return;
+			var w = new Eco.Modlr.ModelEditor.RunningModel.DataMigrate();
+			w.InitForEs(_es);
+			w.ShowDialog();
 		}
 
 		private void Form_RunningModel_FormClosed(object sender, FormClosedEventArgs e)

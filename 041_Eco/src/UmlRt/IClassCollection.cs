@@ -4,7 +4,7 @@ namespace Eco.UmlRt
     /// <summary>
     /// Summary description for IClassCollection.
     /// </summary>
-    public interface IClassCollection : System.Collections.ICollection
+    public interface IClassCollection : System.Collections.ICollection, System.Collections.Generic.IEnumerable<IClass>
     {
         IClass GetItemByName(string name);
 

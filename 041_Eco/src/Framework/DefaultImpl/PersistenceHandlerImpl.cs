@@ -202,55 +202,72 @@ namespace Eco.Framework.DefaultImpl
             return result;
         }
 
-        private IEnumerable<IStructuralFeature> StoredMembers(Locator locator)
+        private static IEnumerable<IStructuralFeature> StoredMembers(ICache cache, Locator locator)
         {
-            foreach (IStructuralFeature feature in Cache.GetUmlClass(locator).AllStructuralFeatures)
+            foreach (IStructuralFeature feature in cache.GetUmlClass(locator).AllStructuralFeatures)
                 if (feature.Persistent && !feature.IsDerived)
                     yield return feature;
         }
 
-        private ObjectId IdOf(Locator locator)
+        private IEnumerable<IStructuralFeature> StoredMembers(Locator locator)
         {
-            return locator == null ? null : Cache.GetIdByLocator(locator);
+            return StoredMembers(Cache, locator);
+        }
+
+        private static ObjectId IdOf(ICache cache, Locator locator)
+        {
+            return locator == null ? null : cache.GetIdByLocator(locator);
         }
 
         /// <summary>
         /// The value of a member as a datablock holds it: ids instead of locators.
         /// </summary>
-        private object StoredValue(Locator locator, IStructuralFeature feature)
+        private static object StoredValue(ICache cache, Locator locator, IStructuralFeature feature)
         {
-            object value = Cache.GetCurrentValue(locator, feature);
+            object value = cache.GetCurrentValue(locator, feature);
             if (!(feature is IAssociationEnd))
                 return value ?? new ObjectContents.NullValue();
             Locator single = value as Locator;
             if (single != null || value == null)
-                return new SingleAssociationEnd(IdOf(single), 0);
+                return new SingleAssociationEnd(IdOf(cache, single), 0);
             ObjectIdList ids = new ObjectIdList();
             foreach (Locator l in (IEnumerable<Locator>)value)
-                ids.Add(IdOf(l));
+                ids.Add(IdOf(cache, l));
             return new MultiAssociationEnd(ids);
         }
 
         private Datablock BuildUpdateBlock(ICollection<Locator> locators)
         {
+            return BuildBlockForUpdate(Cache, locators, UpdateWholeObjects, true);
+        }
+
+        /// <summary>
+        /// The objects as a save sends them: new objects and, with wholeObjects, all objects with
+        /// every stored member, the others with their changed members; deleted objects (without
+        /// members) only with includeDeleted. DataMigrate writes a whole cache this way.
+        /// </summary>
+        public static Datablock BuildBlockForUpdate(ICache cache, IEnumerable<Locator> locators, bool wholeObjects, bool includeDeleted)
+        {
             Datablock datablock = new Datablock();
             foreach (Locator locator in locators)
             {
-                ObjectContents contents = datablock.GetEnsuredObjectContents(Cache.GetIdByLocator(locator));
-                ExistenceState existence = Cache.GetExistenceState(locator);
+                ExistenceState existence = cache.GetExistenceState(locator);
+                if (existence == ExistenceState.Deleted && !includeDeleted)
+                    continue;
+                ObjectContents contents = datablock.GetEnsuredObjectContents(cache.GetIdByLocator(locator));
                 contents.ExistenceState = existence;
                 if (existence == ExistenceState.Deleted)
                     continue;
-                foreach (IStructuralFeature feature in StoredMembers(locator))
+                foreach (IStructuralFeature feature in StoredMembers(cache, locator))
                 {
                     IAssociationEnd end = feature as IAssociationEnd;
                     // A multi link whose other end is single is stored at that end; links of
                     // many-to-many associations are sent from both ends.
                     if (end != null && !end.Multiplicity.IsSingle && end.OppositeEnd != null && end.OppositeEnd.Multiplicity.IsSingle)
                         continue;
-                    if (UpdateWholeObjects || existence == ExistenceState.Created ||
-                        Cache.GetMemberPersistenceState(locator, feature) == PersistenceState.Modified)
-                        contents.SetMember(feature.IndexInAllStructuralFeatures, StoredValue(locator, feature));
+                    if (wholeObjects || existence == ExistenceState.Created ||
+                        cache.GetMemberPersistenceState(locator, feature) == PersistenceState.Modified)
+                        contents.SetMember(feature.IndexInAllStructuralFeatures, StoredValue(cache, locator, feature));
                 }
             }
             return datablock;

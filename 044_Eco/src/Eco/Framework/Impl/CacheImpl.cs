@@ -332,6 +332,44 @@ namespace Eco.Framework.Impl
             UpdateDirty(l);
         }
 
+        /// <summary>A new object of the class: Created, with no member set (DataMigrate fills it in).</summary>
+        public Locator CreateNewObject(IClass umlClass)
+        {
+            if (umlClass == null)
+                throw new ArgumentNullException("umlClass");
+            Locator locator = GetEnsuredLocatorById(Frontside.DefaultFrontsidePolicy.NewInternalId(umlClass));
+            SetExistenceState(locator, ExistenceState.Created);
+            return locator;
+        }
+
+        /// <summary>The object's current member values (locators as the cache holds them), existence and timestamp.</summary>
+        public ObjectContents GetObjectContents(Locator locator)
+        {
+            CacheLocator l = AsCacheLocator(locator);
+            ObjectContents result = new ObjectContents(l.ObjectId) { ExistenceState = l.Existence, Timestamp = l.Timestamp };
+            foreach (object value in l.Contents)
+                result.Members.Add(value);
+            return result;
+        }
+
+        /// <summary>Sets the persistence state of every member of the object (Saved makes the current values the fetched ones).</summary>
+        public void SetPersistenceState(Locator locator, PersistenceState state)
+        {
+            CacheLocator l = AsCacheLocator(locator);
+            for (int i = 0; i < l.States.Length; i++)
+            {
+                if (state == PersistenceState.Current)
+                    l.FetchedValues[i] = l.Contents[i];
+                l.States[i] = state;
+            }
+            UpdateDirty(l);
+        }
+
+        public void SetTimestamp(Locator locator, int timestamp)
+        {
+            AsCacheLocator(locator).Timestamp = timestamp;
+        }
+
         public void SetExtentCurrent(IClass umlClass)
         {
             if (umlClass == null)

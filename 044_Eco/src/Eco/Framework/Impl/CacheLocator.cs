@@ -83,6 +83,9 @@ namespace Eco.Framework.Impl
 
         internal bool Removed { get; set; }
 
+        /// <summary>The stored version of the object (-1 when unknown), set by CacheImpl.SetTimestamp.</summary>
+        internal int Timestamp { get; set; } = -1;
+
         /// <summary>
         /// Publisher of changes of the member with the index; index Contents.Length is the publisher
         /// of the existence of the object.

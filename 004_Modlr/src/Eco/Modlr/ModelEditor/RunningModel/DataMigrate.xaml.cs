@@ -23,6 +23,7 @@ using Eco.UmlRt;
 using Eco.DataRepresentation;
 using Eco.ObjectRepresentation;
 using Eco.Services;
+using Encoding = System.Text.Encoding;
 
 namespace Eco.Modlr.ModelEditor.RunningModel
 {
@@ -125,7 +126,7 @@ namespace Eco.Modlr.ModelEditor.RunningModel
                     // attribute values.
                     foreach (var c in _es.TypeSystem.AllClasses)
                     {
-                        foreach (var st in c.AllStructuralFeatures)
+                        foreach (IStructuralFeature st in c.AllStructuralFeatures)
                         {
                             // Derived members and members of non-persistent classes are never
                             // exported.

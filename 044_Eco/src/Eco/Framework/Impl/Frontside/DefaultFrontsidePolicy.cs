@@ -309,13 +309,18 @@ namespace Eco.Framework.Impl.Frontside
             return CreateObjectContent(umlClass);
         }
 
+        /// <summary>The id of a new object of the class, not yet saved (unique in the process).</summary>
+        internal static ObjectId NewInternalId(IClass umlClass)
+        {
+            return new InternalObjectId(Interlocked.Increment(ref s_NextInternalId), umlClass.InternalIndex);
+        }
+
         /// <summary>
         /// Adds a new object to the cache: Created, with the initial values of its attributes.
         /// </summary>
         internal ObjectContentImpl CreateObjectContent(IClass umlClass)
         {
-            ObjectId id = new InternalObjectId(Interlocked.Increment(ref s_NextInternalId), umlClass.InternalIndex);
-            Locator locator = Cache.GetEnsuredLocatorById(id);
+            Locator locator = Cache.GetEnsuredLocatorById(NewInternalId(umlClass));
             Cache.SetExistenceState(locator, ExistenceState.Created);
             foreach (IStructuralFeature f in umlClass.AllStructuralFeatures)
             {
