@@ -45,7 +45,10 @@ namespace Modlr.ModelEditor
 			_controls.ContentChangedRoot();
 			object span = CurrentSpan;
 			if (span != null)
+			{
 				_controls.UpdateView(ref span, ref span);
+				global::Modlr.Logic.ModlrLogic.ViewModelUnderEditChanged(((Span)span).Name);
+			}
 		}
 
 		/// <summary>A setting that changes the drawing (label on top) changed: the view is built again.</summary>

@@ -21,6 +21,9 @@ namespace Modlr.Logic
 
         public bool IncludeModelIndependantTypeInfoForDesign {get; set;}
 
+        /// <summary>Asks for every attribute value, defaults too (the writer writes them all).</summary>
+        public bool IncludeAllEvenDefaultValues { get; set; }
+
         public void WriteSpan(Span sp, TextWriter w)
         {
             CommonWrite(w, delegate(XmlWriter xw)

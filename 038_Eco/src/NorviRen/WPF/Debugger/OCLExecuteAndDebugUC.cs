@@ -15,9 +15,10 @@ namespace NorviRen.WPF.Debugger
     /// The OCL execute-and-debug panel a host window (IDebuggerSeparator) shows over a running
     /// EcoSpace: a list of expressions (OCL, action language, OCL-PS) with one current, a text of
     /// variables ("name: Type" per line), Execute runs the current expression with self and the
-    /// variables and shows the result; the log of the space's persistence below.
+    /// variables and shows the result; the log of the space's persistence below. It is the OCL
+    /// editor's static context for the host (the space's type system and the variables).
     /// </summary>
-    public class OCLExecuteAndDebugUC : UserControl
+    public class OCLExecuteAndDebugUC : UserControl, IStaticContext
     {
         private EcoSpace _es;
         private IDebuggerSeparator _separator;
@@ -77,6 +78,23 @@ namespace NorviRen.WPF.Debugger
             OnVMUIGetResourceDictionaryForStyleInModel?.Invoke(this, args);
             if (args.CreatedResourceDictionary != null)
                 Resources.MergedDictionaries.Add(args.CreatedResourceDictionary);
+        }
+
+        private ITypeSystemService TypeSystemService { get { return EcoServiceHelper.GetTypeSystemService(_es); } }
+        public IEcoTypeSystem TypeSystem { get { return TypeSystemService.TypeSystem; } }
+        public IOclTypeService OclTypeService { get { return TypeSystemService.StaticEcoServices.GetEcoService<IOclTypeService>(); } }
+        public IOclPsTypeService OclPsTypeService { get { return TypeSystemService.StaticEcoServices.GetEcoService<IOclPsTypeService>(); } }
+        public IActionLanguageTypeService ActionLanguageTypeService { get { return TypeSystemService.StaticEcoServices.GetEcoService<IActionLanguageTypeService>(); } }
+        public IExternalVariableList VariableList { get { return GetVariables(); } }
+
+        /// <summary>The class of the current expression's self (null when it has none).</summary>
+        public IClassifier StaticUmlType
+        {
+            get
+            {
+                _expressions.FindCurrentOCL(out string exp, out OclEditorKind kind, out IObject self, out int max);
+                return self != null ? self.UmlClass : null;
+            }
         }
 
         public string GetTBExpressions()

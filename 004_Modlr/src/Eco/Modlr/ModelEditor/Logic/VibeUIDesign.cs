@@ -491,7 +491,7 @@ This is the user supplied plan:
             if (span.PlacingContainer == null)
             {
                 span.PlacingContainer = new PlacingContainer(es);
-                span.PlacingContainer.Type = PlacingContainerType.HorizontalFlex;
+                span.PlacingContainer.Type = PlacingContainerType.Row;
                 foreach (Column c in span.OwnedColumns)
                     span.PlacingContainer.Columns.Add(c);
                 if (span.OwnedColumns.Count > 1)
