@@ -152,5 +152,24 @@ namespace TelmeVan
 		public void UpdateToolButtonsBasedOnMockotype(bool isMockotype) { IsMockotype = isMockotype; }
 		public void FlagCurrentModelAsMustReload(Action reloadAction) { _reloadAction = reloadAction; }
 		public void CleanForFree() { _es = null; CleanBeforeModelClose(); }
+
+		/// <summary>The drawing of a view model placed on a diagram (the model info export draws each one).</summary>
+		public static class StuffToRememberForPlacedViewModel
+		{
+			/// <summary>
+			/// The view model as its definition is saved, built over the model's type system without
+			/// objects and without UI (runtimevm); the brush gets a blank surface of its default size,
+			/// the renderer drawing nothing.
+			/// </summary>
+			public static void DrawSpanInVisualBrush(EcoModelLayerSpace_WithDiagrams es, Span span, VisualBrush vb, out Eco.ViewModel.Runtime.ViewModel runtimevm, object hilite)
+			{
+				var sw = new System.IO.StringWriter();
+				new SpanXmlWriter().WriteSpan(span, sw);
+				Eco.Services.ITypeSystemService tss;
+				ModlrRunStuff.ModelToTypeSystem(es, ModlrLogic.GetLoadedFilePath(), out tss);
+				runtimevm = Eco.ViewModel.Runtime.ViewModelRTCreator.LoadFromXmlString(sw.ToString()).Iterate(null, null, null, null, null, null, ModlrRunStuff.WrapTypeSystemServiceInSP(tss), false);
+				vb.Visual = new Border { Width = 100, Height = 100, Background = Brushes.White };
+			}
+		}
 	}
 }

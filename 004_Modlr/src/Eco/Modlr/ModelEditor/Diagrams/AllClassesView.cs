@@ -17,5 +17,16 @@ namespace Eco.Modlr.ModelEditor.Diagrams
 			Span = span;
 			Context = context;
 		}
+
+		/// <summary>Draws the view again (nothing to draw here).</summary>
+		public void Refresh()
+		{
+		}
+
+		/// <summary>Per view-model column id, the ids of the model things its expression uses as drawn: none, the view drawing nothing.</summary>
+		public System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>> ViewModelColumnsIdWithListOfModelThingsIDs
+		{
+			get { return new System.Collections.Generic.Dictionary<string, System.Collections.Generic.List<string>>(); }
+		}
 	}
 }

@@ -14,6 +14,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
 using static ModelMeta.ExecutingAction;
+using AccessGroup = ModelMeta.AccessGroup;
 
 namespace Eco.Modlr.ModelEditor.Logic
 {
