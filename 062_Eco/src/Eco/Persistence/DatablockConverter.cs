@@ -13,7 +13,7 @@ namespace Eco.Persistence
 	/// migration file): one Object element per object with its class name, key, timestamp and
 	/// existence, one M element per member by name, values in the invariant culture, links as Id
 	/// elements. Reading maps class and member names to the type system's current ones, so a file
-	/// stays readable after the model changed.
+	/// stays readable after the model changed, and gives the values as the cache holds them.
 	/// </summary>
 	public class DatablockConverter
 	{
@@ -110,10 +110,21 @@ namespace Eco.Persistence
 					IStructuralFeature feature = FindMember(umlClass, (string)member.Attribute("n"));
 					if (feature == null)
 						continue;
-					contents.SetMember(feature.IndexInAllStructuralFeatures, ReadValue(feature, member));
+					SetMemberAsRead(contents, feature.IndexInAllStructuralFeatures, ReadValue(feature, member));
 				}
 			}
 			return result;
+		}
+
+		/// <summary>
+		/// The value as the cache holds it (an enumeration value stays one, where SetMember would
+		/// make it a DynamicEnumString); null as ObjectContents' null value.
+		/// </summary>
+		private static void SetMemberAsRead(ObjectContents contents, int index, object value)
+		{
+			while (contents.Members.Count <= index)
+				contents.Members.Add(null);
+			contents.Members[index] = value ?? new ObjectContents.NullValue();
 		}
 
 		private IStructuralFeature FindMember(IClass umlClass, string name)
