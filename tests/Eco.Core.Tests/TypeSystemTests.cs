@@ -35,6 +35,18 @@ namespace Eco.Core.Tests
       Assert.NotNull(link.AllStructuralFeatures.GetItemByName("Drivers"));
     }
 
+    /// <summary>Each request for int? gives a new type; values of one conform to the other (OCL union of int? lists).</summary>
+    [Fact]
+    public void NullableTypesOfOneClrTypeConformToEachOther()
+    {
+      var ts = TestModel.Build();
+      var a = ts.GetEnsuredSimpleType(typeof(int?));
+      var b = ts.GetEnsuredSimpleType(typeof(int?));
+      Assert.True(a.IsA(b));
+      Assert.Same(a, a.LeastCommonType(b));
+      Assert.False(a.IsA(ts.GetEnsuredSimpleType(typeof(long?))));
+    }
+
     [Fact]
     public void CheckSumFollowsTheModelNotTheInstance()
     {

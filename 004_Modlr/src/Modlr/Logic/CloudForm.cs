@@ -6,7 +6,9 @@ namespace Modlr.Logic
 	/// <summary>
 	/// The cloud connection window (ModlrLogic.DoCloudForm): the NorviRenServer the model is run
 	/// against (its url, user and password, kept in the app-wide settings that GetBorPredServer and
-	/// the local Turnkey start read), and the local servers window, whose "use" actions fill it in.
+	/// the local Turnkey start read), the local servers window, whose "use" actions fill it in, and
+	/// the local Turnkey window (TKCoreStartAndUpdateUC: download, start and point a local Turnkey
+	/// server at this model or the NorviRenServer).
 	/// </summary>
 	public partial class CloudForm : Form
 	{
@@ -37,7 +39,9 @@ namespace Modlr.Logic
 			var cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };
 			var local = new Button { Text = "Local servers...", AutoSize = true };
 			local.Click += (s, e) => { using (var w = new Eco.Modlr.ModelEditor.LocalServers.LocalServersWin()) w.ShowDialog(this); };
-			buttons.Controls.AddRange(new Control[] { cancel, ok, local });
+			var turnkey = new Button { Text = "Local Turnkey...", AutoSize = true };
+			turnkey.Click += (s, e) => new System.Windows.Window { Title = "Local Turnkey", Content = new Eco.Modlr.ModelEditor.Logic.TKCoreStartAndUpdateUC(), SizeToContent = System.Windows.SizeToContent.WidthAndHeight }.ShowDialog();
+			buttons.Controls.AddRange(new Control[] { cancel, ok, local, turnkey });
 			Controls.Add(_tbPwd);
 			Controls.Add(new Label { Text = "Password", Dock = DockStyle.Top });
 			Controls.Add(_tbUser);

@@ -117,12 +117,17 @@ namespace Eco.UmlRt.Impl {
 			return result;
 		}
 
+		/// <summary>
+		/// The same type, or a simple type of the same CLR type: the type system makes a new
+		/// Nullable&lt;T&gt; type at each request (GetEnsuredSimpleType), so int? values of two
+		/// attributes carry two such types.
+		/// </summary>
 		public bool IsA(IClassifier classifier) {
-			return IsSame(classifier);
+			return IsSame(classifier) || (classifier is ISimpleType && classifier.ObjectType != null && classifier.ObjectType == ObjectType);
 		}
 
 		public IClassifier LeastCommonType(IClassifier classifier) {
-			if (IsSame(classifier))
+			if (IsA(classifier))
 				return this;
 			else
 				return null;
