@@ -13,8 +13,8 @@ namespace Eco.VsWizards
         public ConsolePSProjectHandler(SolutionHandler solutionHandler,
                         string rootNameSpace,
                         string languageExtension,
-                        string serverName,
                         string pmpClassName,
+                        string serverName,
                         string projectName,
                         string targetDir,
                         string projectExtension)
