@@ -233,11 +233,14 @@ namespace Modlr.Logic
 				DiagramPlaced.Delete(o);
 		}
 
-		/// <summary>Removes the placement (a placed element or a line) from the diagram; the model element stays.</summary>
+		/// <summary>
+		/// Removes the placed element (class, note, view model...) from the diagram; the model element
+		/// stays. A placed state is the state diagram's own model and is not offered.
+		/// </summary>
 		static void A_RemoveFromDiagram(NamedObjectAction nac)
 		{
 			object o = nac.ObjectToPerformActionOn?.AsObject;
-			nac.Enabled = (o is DiagramPlaced && !(o is PlacedState)) || (o is RootedPoint && !(o is TransitionSource) && !(o is TransitionTarget));
+			nac.Enabled = o is DiagramPlaced && !(o is PlacedState);
 			if (!nac.InitPass)
 				((IEcoObject)o).AsIObject().Delete();
 		}

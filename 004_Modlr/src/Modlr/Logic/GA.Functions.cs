@@ -214,7 +214,9 @@ namespace Modlr.Logic
 				return;
 			try
 			{
-				var vm = ViewModelHelper.CreateFromViewModel(span.Name, running, null, false).ViewModelClass.ViewModel;
+				running.Active = true;
+				running.Init();
+				var vm = ViewModelHelper.CreateFromViewModel(span.RuntimeName, running, null, false).ViewModelClass.ViewModel;
 				vm.ExecuteQueryPlan();
 				EditText("QueryPlan - " + span.Name, vm.DebugInfoAboutQueryPlans());
 			}
