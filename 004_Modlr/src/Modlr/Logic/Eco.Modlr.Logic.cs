@@ -9,7 +9,6 @@ using Modlr;
 using TelmeVan;
 using Eco.Windows.Forms;
 using System.ComponentModel;
-using Eco.Core;
 using System.Xml.Serialization;
 public partial class GA : TelmeVan.IModlrUIEvents
 {

@@ -29,6 +29,9 @@ namespace Modlr.Logic
 		public void InstallEcoSpace(EcoModelLayerSpace_WithDiagrams es)
 		{
 			_ecoSpace = es;
+			// the model's requests for UI (TelmeVan.IModlrUIEvents) come to GA
+			if (es != null && this is TelmeVan.IModlrUIEvents uiEvents)
+				es.RegisterEcoService(uiEvents);
 			global::Modlr.Logic.NoUI.UISeparator.InstallImplementation(new Eco.Modlr.ModelEditor.Logic.UISeparatorImp());
 		}
 
