@@ -126,8 +126,9 @@ namespace Modlr.Logic
 				IAssociationEnd end = f as IAssociationEnd;
 				if (end == null || !end.Multiplicity.IsSingle || end.IsDerived || end.OppositeEnd == null || end.OppositeEnd.Aggregation != AggregationKind.Composite)
 					continue;
-				if (copy.UmlClass is IClass c && (c.IsA((IClass)original.UmlClass) || ((IClass)original.UmlClass).IsA(c)) && original.Properties[f].AsObject != null)
-					copy.Properties[f.Name].AsObject = original.Properties[f].AsObject;
+				IProperty own = copy.Properties.TryGetName(f.Name);
+				if (own != null && original.Properties[f].AsObject != null)
+					own.AsObject = original.Properties[f].AsObject;
 			}
 		}
 
