@@ -7,23 +7,13 @@ using TelmeVan;
 
 /// <summary>
 /// ModlrLogic's members behind GA's Functions menu and the editor's tool buttons: the view model
-/// editor without a given view model, the process (enterprise architecture) diagram, the access
-/// groups editor request (the host answers through OnShowAccessGroupsEditor) and the conversion
-/// of every view model to opt-out actions.
+/// editor without a given view model, the process (enterprise architecture) diagram and the
+/// conversion of every view model to opt-out actions.
 /// </summary>
 public static partial class ModlrLogicUI
 {
-	private static Action<EcoModelLayerSpace> _onShowAccessGroupsEditor;
-
 	extension(ModlrLogic)
 	{
-		public static Action<EcoModelLayerSpace> OnShowAccessGroupsEditor { get { return _onShowAccessGroupsEditor; } set { _onShowAccessGroupsEditor = value; } }
-
-		public static void ShowAccessGroupsEditor(EcoModelLayerSpace es)
-		{
-			_onShowAccessGroupsEditor?.Invoke(es);
-		}
-
 		/// <summary>Shows the open view model editor; else opens one on the first view model (a new one when the model has none).</summary>
 		public static void ShowViewModelEditor()
 		{
