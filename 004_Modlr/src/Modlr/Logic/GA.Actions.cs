@@ -66,11 +66,9 @@ namespace Modlr.Logic
 		/// <summary>Copy action: the action raises AbstractAction.OnCopy, which GA handles.</summary>
 		static void A_ActionCopy(NamedObjectAction nac)
 		{
+			nac.CreateUndoBlock = false;
 			if (!nac.InitPass)
-			{
-				nac.CreateUndoBlock = false;
 				(nac.ObjectToPerformActionOn.AsObject as AbstractAction).Copy();
-			}
 		}
 
 		/// <summary>Paste action: the action raises AbstractAction.OnPaste, which GA handles.</summary>
@@ -98,9 +96,9 @@ namespace Modlr.Logic
 		{
 			FoundRow row = nac.ObjectToPerformActionOn.AsObject as FoundRow;
 			nac.Enabled = FoundElementOf(row) != null;
+			nac.CreateUndoBlock = false;
 			if (!nac.InitPass && nac.Enabled)
 			{
-				nac.CreateUndoBlock = false;
 				var es = Singleton.GetCurrentEcoSpace();
 				ModlrLogic.HandleStandardNavigationForObject(es, FoundElementOf(row), row.FindInModelSingleton?.SeekParam);
 			}

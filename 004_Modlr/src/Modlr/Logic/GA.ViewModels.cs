@@ -61,20 +61,17 @@ namespace Modlr.Logic
 			if (list == null) return false;
 			int i = list.IndexOf(item);
 			if (i < 0 || i + step < 0 || i + step >= list.Count) return false;
-			list.RemoveAt(i);
-			list.Insert(i + step, item);
+			// Insert of a member moves it; the index counts positions before the move.
+			list.Insert(step < 0 ? i + step : i + step + 1, item);
 			return true;
 		}
 
-		/// <summary>Puts the items of list in the order given by key.</summary>
+		/// <summary>Puts the items of list in the order given by key (each moved to its place by Insert, as PlacingContainer sorts).</summary>
 		private static void SortList<T, TKey>(IList<T> list, Func<T, TKey> key)
 		{
 			var sorted = list.OrderBy(key).ToList();
 			for (int i = 0; i < sorted.Count; i++)
-			{
-				list.Remove(sorted[i]);
 				list.Insert(i, sorted[i]);
-			}
 		}
 
 		/// <summary>Adds the column to the owner, in the placing container after the selected column when there is one.</summary>
@@ -285,7 +282,6 @@ namespace Modlr.Logic
 					Type = parent.Type == PlacingContainerType.Column ? PlacingContainerType.Row : PlacingContainerType.Column
 				};
 				parent.ChildContainers.Add(pc);
-				parent.Columns.Remove(col);
 				pc.Columns.Add(col);
 				nac.ResultFromAction = pc;
 			}
@@ -341,10 +337,7 @@ namespace Modlr.Logic
 		{
 			var sorted = list.OrderBy(key, comparer).ToList();
 			for (int i = 0; i < sorted.Count; i++)
-			{
-				list.Remove(sorted[i]);
 				list.Insert(i, sorted[i]);
-			}
 		}
 
 		static void A_MoveUpColumn(NamedObjectAction nac)
@@ -398,11 +391,9 @@ namespace Modlr.Logic
 		/// <summary>Remembers the selected column, nesting, variable, view model or placing container for Paste.</summary>
 		static void A_VMThingsCopy(NamedObjectAction nac)
 		{
+			nac.CreateUndoBlock = false;
 			if (!nac.InitPass)
-			{
 				_vmThingCopied = nac.ObjectToPerformActionOn;
-				nac.CreateUndoBlock = false;
-			}
 		}
 
 		/// <summary>
@@ -464,14 +455,18 @@ namespace Modlr.Logic
 			return to;
 		}
 
-		/// <summary>A copy of the column for owner; its nesting is copied with it into owner's view model.</summary>
+		/// <summary>
+		/// A copy of the column for owner; its nesting is copied with it into owner's view model, its
+		/// validation rules kept when owner is in the same view model.
+		/// </summary>
 		private static Column CopyColumn(Column from, SpanNestingBase owner)
 		{
 			Column col = (Column)CopyAttributes(from.AsIObject()).AsObject;
 			col.ActionToExecute = from.ActionToExecute;
 			col.MountedViewModel = from.MountedViewModel;
-			foreach (SpanValidationRule r in from.Rules)
-				col.Rules.Add(r);
+			if (SpanOf(OwnerOfSelected(from)) == SpanOf(owner))
+				foreach (SpanValidationRule r in from.Rules)
+					col.Rules.Add(r);
 			if (from.ReferedNesting != null && SpanOf(owner) != null)
 				col.ReferedNesting = CopyNesting(from.ReferedNesting, SpanOf(owner));
 			return col;
@@ -675,7 +670,6 @@ namespace Modlr.Logic
 			if (!nac.InitPass)
 			{
 				PlacingContainer parent = pc.Parent;
-				parent.ChildContainers.Remove(pc);
 				parent.Parent.ChildContainers.Insert(parent.Parent.ChildContainers.IndexOf(parent) + 1, pc);
 			}
 		}
