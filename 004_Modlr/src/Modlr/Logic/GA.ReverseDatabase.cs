@@ -18,6 +18,8 @@ namespace Modlr.Logic
 		/// </summary>
 		static void A_ReverseDatabase(NamedObjectAction nac)
 		{
+			if (nac.InitPass)
+				return;
 			var es = Singleton.GetCurrentEcoSpace();
 			var package = nac.ObjectToPerformActionOn?.AsObject as Package ?? es.Extents.AllInstances<Package>().FirstOrDefault();
 			if (package == null)
