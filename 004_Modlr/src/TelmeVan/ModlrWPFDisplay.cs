@@ -141,6 +141,7 @@ namespace TelmeVan
 		public void CleanBeforeModelClose() { _shown.Clear(); _shownIndex = -1; }
 		public void LoadingAnimation(bool start) { IsEnabled = !start; }
 		public ImageBrush GetImageBrushForDiagram(AbstractDiagram diag) { return null; }
+		public VisualBrush GetVisualBrushForDiagram(AbstractDiagram diag) { return null; }
 		public VisualBrush GetVisualBrushForCompleteProcess(VACDefinition vacdef) { return null; }
 		public ImageBrush GetImageBrushForPlacedViewModel(Span span) { return null; }
 		public VisualBrush GetVisualBrushForCompleteStep(VACStep step) { return null; }

@@ -91,14 +91,14 @@ namespace TelmeVan
                 if (dimmed)
                     switch (_modlrDiagramRender.Diagram.ShowAssociationNames)
                     {
-                        case ShowAssociationNamesEnum.Hide:
+                        case ShowAssociationNamesEnum.AlwaysEvenDefaults:
                             dimmed = false;
                             break;
-                        case ShowAssociationNamesEnum.Show:
+                        case ShowAssociationNamesEnum.DimDefaults:
                             break;
                         // ShowIfSet replaces an unset name with a single space rather than empty,
                         // so the row keeps its height.
-                        case ShowAssociationNamesEnum.ShowIfSet:
+                        case ShowAssociationNamesEnum.NotDefaults:
                             if (dimmed)
                             {
                                 dimmed = false;
@@ -130,7 +130,7 @@ namespace TelmeVan
                 // tb1, otherwise in tb2.
                 switch ((RootedPointSideEnum)_rootedPoint.SideToUse)
                 {
-                    case RootedPointSideEnum.LEFT:
+                    case RootedPointSideEnum.sideLeft:
                         _tb1.Text = labelText;
                         _tb2.Text = ae.Multiplicity + extra;
                         _tb1.DataContext = new AssociationEndNameLabel(this);
@@ -144,9 +144,9 @@ namespace TelmeVan
                         _panel2.Children.Clear();
                         _modlrDiagramRender.DrawExtensionSymbols(ae, _panel2, 8);
                         break;
-                    case RootedPointSideEnum.TOP:
-                    case RootedPointSideEnum.RIGHT:
-                    case RootedPointSideEnum.BOTTOM:
+                    case RootedPointSideEnum.sideUp:
+                    case RootedPointSideEnum.sideRight:
+                    case RootedPointSideEnum.sideBottom:
                         _tb1.Text = ae.Multiplicity + extra;
                         _tb2.Text = labelText;
                         _tb2.ToolTip = toolTipText;
@@ -199,13 +199,13 @@ namespace TelmeVan
         {
             switch ((RootedPointSideEnum)_rootedPoint.SideToUse)
             {
-                case RootedPointSideEnum.TOP:
-                case RootedPointSideEnum.RIGHT:
+                case RootedPointSideEnum.sideUp:
+                case RootedPointSideEnum.sideRight:
                     p.Y = p.Y - _grid.DesiredSize.Height;
                     break;
-                case RootedPointSideEnum.BOTTOM:
+                case RootedPointSideEnum.sideBottom:
                     break;
-                case RootedPointSideEnum.LEFT:
+                case RootedPointSideEnum.sideLeft:
                     p.X = p.X - _grid.DesiredSize.Width;
                     p.Y = p.Y - _grid.DesiredSize.Height;
                     break;
@@ -256,15 +256,15 @@ namespace TelmeVan
             double angle = _rootedPoint.LabelAngle;
             switch ((RootedPointSideEnum)_rootedPoint.SideToUse)
             {
-                case RootedPointSideEnum.TOP:
+                case RootedPointSideEnum.sideUp:
                     break;
-                case RootedPointSideEnum.RIGHT:
+                case RootedPointSideEnum.sideRight:
                     angle += Math.PI / 2.0;
                     break;
-                case RootedPointSideEnum.BOTTOM:
+                case RootedPointSideEnum.sideBottom:
                     angle += Math.PI;
                     break;
-                case RootedPointSideEnum.LEFT:
+                case RootedPointSideEnum.sideLeft:
                     angle = Math.PI / 2.0 - angle;
                     break;
             }
@@ -310,16 +310,16 @@ namespace TelmeVan
 
             switch ((RootedPointSideEnum)_rootedPoint.SideToUse)
             {
-                case RootedPointSideEnum.TOP:
+                case RootedPointSideEnum.sideUp:
                     break;
-                case RootedPointSideEnum.RIGHT:
+                case RootedPointSideEnum.sideRight:
                     _rootedPoint.LabelAngle -= Math.PI / 2.0;
                     break;
-                case RootedPointSideEnum.BOTTOM:
+                case RootedPointSideEnum.sideBottom:
                     _rootedPoint.LabelAngle -= Math.PI;
                     break;
                 // Undoes GetPos's LEFT mirror: angle = pi - (a + pi/2) = pi/2 - a.
-                case RootedPointSideEnum.LEFT:
+                case RootedPointSideEnum.sideLeft:
                     _rootedPoint.LabelAngle += Math.PI / 2.0;
                     _rootedPoint.LabelAngle = Math.PI - _rootedPoint.LabelAngle;
                     break;

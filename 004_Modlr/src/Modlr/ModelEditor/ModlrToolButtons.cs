@@ -374,7 +374,7 @@ namespace Modlr.ModelEditor
 
         private void _buttonCheckModel_ContextMenuOpening(object sender, System.Windows.Controls.ContextMenuEventArgs e)
         {
-            (Logic.ModlrLogicCrossRef.PopulateContextMenuWithErrors((sender as System.Windows.Controls.Button).ContextMenu));
+            Logic.ModlrLogicCrossRef.PopulateContextMenuWithErrors((sender as System.Windows.Controls.Button).ContextMenu);
         }
 
         /// <summary>
@@ -383,7 +383,7 @@ namespace Modlr.ModelEditor
         /// </summary>
         private void _buttonCheckModel_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            (Logic.ModlrLogicCrossRef.PopulateContextMenuWithErrors((sender as System.Windows.Controls.Button).ContextMenu));
+            Logic.ModlrLogicCrossRef.PopulateContextMenuWithErrors((sender as System.Windows.Controls.Button).ContextMenu);
             (sender as System.Windows.Controls.Button).ContextMenu.IsOpen = true;
         }
 

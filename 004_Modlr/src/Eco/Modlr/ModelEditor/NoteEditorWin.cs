@@ -14,6 +14,7 @@ namespace Eco.Modlr.ModelEditor
 	public class NoteEditorWin : Form
 	{
 		private static NoteEditorWin _openWin;
+		private static ModelElement _lastElement;
 		private readonly TextBox _text = new TextBox();
 		private ModelElement _element;
 		private bool _loading;
@@ -31,6 +32,8 @@ namespace Eco.Modlr.ModelEditor
 
 		public static void NotifyEditorWinIfOpen(object data)
 		{
+			if (data is ModelElement)
+				_lastElement = (ModelElement)data;
 			if (_openWin != null && data is ModelElement)
 				_openWin.ShowFor((ModelElement)data);
 		}
@@ -52,6 +55,24 @@ namespace Eco.Modlr.ModelEditor
 				_openWin.Show();
 			}
 			_openWin.ShowFor(element as ModelElement);
+		}
+
+		/// <summary>
+		/// The documentation editor a diagram's documentation thumb opens: a text box over the
+		/// documentation of the element selected last, saved as it is typed.
+		/// </summary>
+		public static System.Windows.UIElement GetEditorForModDocDiagramThumb()
+		{
+			ModelElement element = _lastElement;
+			ModelDocumentation doc = element == null ? null : FindDocumentation(element);
+			var box = new System.Windows.Controls.TextBox { AcceptsReturn = true, TextWrapping = System.Windows.TextWrapping.Wrap, IsEnabled = element != null };
+			box.Text = doc == null ? "" : doc.Content;
+			box.TextChanged += (s, a) =>
+			{
+				ModelDocumentation d = FindDocumentation(element) ?? new ModelDocumentation(GA.Singleton.GetCurrentEcoSpace()) { ModelElement = element };
+				d.Content = box.Text;
+			};
+			return box;
 		}
 
 		private static ModelDocumentation FindDocumentation(ModelElement element)

@@ -2,6 +2,7 @@ using Eco.Handles;
 using ModelMeta;
 using System;
 using System.Collections.Generic;
+using Eco.Support;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
