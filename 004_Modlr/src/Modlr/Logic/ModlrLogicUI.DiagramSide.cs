@@ -13,22 +13,17 @@ using TelmeVan;
 /// <summary>
 /// ModlrLogic's members for the diagram side and its tool buttons: the edition check that hides
 /// code generation, tooltips of diagram symbols and labels, the cardinality typed on a diagram, the
-/// class a diagram or the class viewer names by id, the view model editor button, cleaning away
-/// model files no element uses, and the requests for windows that are in no file yet (cloud,
-/// Enterprise Architect information, access groups), which the editor host answers through the On*
+/// class a diagram or the class viewer names by id, cleaning away
+/// model files no element uses, and the requests for windows that are in no file yet (cloud), which the editor host answers through the On*
 /// members.
 /// </summary>
 public static partial class ModlrLogicUI
 {
 	private static Action _onDoCloudForm;
-	private static Action<EcoModelLayerSpace> _onEditProcess;
-	private static Action<EcoModelLayerSpace> _onShowAccessGroupsEditor;
 
 	extension(ModlrLogic)
 	{
 		public static Action OnDoCloudForm { get { return _onDoCloudForm; } set { _onDoCloudForm = value; } }
-		public static Action<EcoModelLayerSpace> OnEditProcess { get { return _onEditProcess; } set { _onEditProcess = value; } }
-		public static Action<EcoModelLayerSpace> OnShowAccessGroupsEditor { get { return _onShowAccessGroupsEditor; } set { _onShowAccessGroupsEditor = value; } }
 
 		/// <summary>
 		/// The editor runs in the Gaffr edition (its own program, not the Visual Studio package), which
@@ -91,16 +86,6 @@ public static partial class ModlrLogicUI
 			return es.Extents.AllInstances<Class>().FirstOrDefault(c => c.id == id);
 		}
 
-		/// <summary>The view model editor, on the first view model of the model (a new one when there is none).</summary>
-		public static void ShowViewModelEditor()
-		{
-			var es = GA.Singleton.GetCurrentEcoSpace();
-			if (es == null)
-				return;
-			Span span = es.Extents.AllInstances<Span>().FirstOrDefault() ?? ModlrLogic.CreateViewModel(es);
-			ModlrLogic.ShowViewModelEditor(span, "");
-		}
-
 		/// <summary>
 		/// The Turnkey live editor: the view model editor, whose definition under edit the running
 		/// prototype reads (ReturnLatestViewModelDefinitionIfUnderEdit). No span opens the first.
@@ -145,16 +130,6 @@ public static partial class ModlrLogicUI
 		public static void DoCloudForm()
 		{
 			_onDoCloudForm?.Invoke();
-		}
-
-		public static void EditProcess(EcoModelLayerSpace es)
-		{
-			_onEditProcess?.Invoke(es);
-		}
-
-		public static void ShowAccessGroupsEditor(EcoModelLayerSpace es)
-		{
-			_onShowAccessGroupsEditor?.Invoke(es);
 		}
 	}
 }
