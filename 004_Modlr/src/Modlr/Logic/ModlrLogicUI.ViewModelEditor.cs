@@ -95,7 +95,10 @@ public static partial class ModlrLogicUI
 
 		public static void ShowStylesInModel(Eco.Handles.EcoSpace es)
 		{
-			_onShowStylesInModel?.Invoke(es);
+			if (_onShowStylesInModel != null)
+				_onShowStylesInModel(es);
+			else
+				ModlrLogic.ShowStylesInModelForm(es);
 		}
 
 		/// <summary>The icon picker for a column, placed at the button that asked.</summary>

@@ -1,6 +1,7 @@
 // Plain stand-in for the view-model editor's tree renderer (not in the first commit): it holds the
 // handle of the view model definition it shows and answers its callers; it draws no tree of its own.
 using System;
+using System.Collections.Generic;
 using System.Windows.Controls;
 using Eco.Handles;
 using TelmeVan;
@@ -11,10 +12,11 @@ namespace Modlr.ModelEditor
 	/// The tree of one view model (Span) in the editor, also used alone for the placed view model
 	/// containers of a diagram (TreeZoomableGrid).
 	/// </summary>
-	public class SpansTree : UserControl
+	public partial class SpansTree : UserControl
 	{
 		public readonly Grid TreeZoomableGrid = new Grid();
 		private ReferenceHandle _rhSpan;
+		private readonly Dictionary<object, ActionsPerLevel> _actionsPerLevel = new Dictionary<object, ActionsPerLevel>();
 
 		/// <summary>Called with the view model the user switches to from within the tree.</summary>
 		public Action<Span> CallWhenSwitchingViewModel { get; set; }
@@ -35,6 +37,20 @@ namespace Modlr.ModelEditor
 			_rhSpan = rhSpan;
 			TreeZoomableGrid.DataContext = CurrentSpan;
 		}
+
+		/// <summary>
+		/// Registers the actions panel a level of the tree (the span or one of its nestings) shows;
+		/// the actions of the levels are then drawn into the panels (SpansTree.ActionsPanel.cs).
+		/// </summary>
+		public void MaintainListOfActionsPerLevel(SpanNestingBase level, ActionsPerLevel panel)
+		{
+			if (level == null || panel == null)
+				return;
+			_actionsPerLevel[level] = panel;
+			OnActionsPerLevelChanged(_actionsPerLevel);
+		}
+
+		partial void OnActionsPerLevelChanged(Dictionary<object, ActionsPerLevel> actionsPerLevel);
 
 		/// <summary>The tree's context menu; this stand-in adds no entries of its own.</summary>
 		public void Spans_ContextMenuOpening(object sender, ContextMenuEventArgs e)

@@ -7,7 +7,7 @@ using Eco.Services;
 using Eco.Support;
 using Eco.UmlRt;
 using Eco.WPF;
-using ExtendedModelLayer;
+using ParameterDirectionKind = Eco.ModelLayer.ParameterDirectionKind;
 
 namespace Modlr.ModelEditor.Wrappers
 {
@@ -130,7 +130,7 @@ namespace Modlr.ModelEditor.Wrappers
 					{
 						// Out and result parameters hold no value at trigger time, so only in and
 						// in-out parameters become variables.
-						if (p.Kind != ParameterDirectionKind.pdkOut && p.Kind != ParameterDirectionKind.pdkResult)
+						if (p.Kind != ParameterDirectionKind.Out && p.Kind != ParameterDirectionKind.Return)
 						{
 							string typeName = ((ModelElement) p.Type).Name;
 							var typeDictionary =

@@ -26,7 +26,7 @@ namespace Modlr.ModelEditor.Wrappers
 		{
 			AddDefaultPropertyDescriptor("Name","Misc");
 			AddDefaultPropertyDescriptor("Kind", "Misc");
-			AddDefaultPropertyDescriptor("Type","Misc","ParameterType", new ParameterTypePickerConverter());
+			AddDefaultPropertyDescriptor("Type","Misc","Type", new ParameterTypePickerConverter());
 		}
 	}
 }

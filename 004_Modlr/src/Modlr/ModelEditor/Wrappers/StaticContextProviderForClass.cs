@@ -41,6 +41,7 @@ namespace Modlr.ModelEditor.Wrappers
 		public IOclPsTypeService OclPsTypeService { get { return _typeSystemService.StaticEcoServices.GetEcoService<IOclPsTypeService>(); } }
 		public IActionLanguageTypeService ActionLanguageTypeService { get { return _typeSystemService.StaticEcoServices.GetEcoService<IActionLanguageTypeService>(); } }
 		public IExternalVariableList VariableList { get { return _variableList; } }
+		public IVariableFactoryService VariableFactoryService { get { return _typeSystemService.StaticEcoServices.GetEcoService<IVariableFactoryService>(); } }
 		public IClassifier StaticUmlType { get { return _classifier; } }
 	}
 }

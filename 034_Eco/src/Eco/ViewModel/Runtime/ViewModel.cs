@@ -135,6 +135,7 @@ namespace Eco.ViewModel.Runtime
         public event EventHandler<OnColumnUIOverrideArgs> OnColumnUIOverride;
         public event EventHandler<VariableChangedEventArgs> OnVariableChanged;
         public event EventHandler<OnBringUpViewPreviewEventArgs> OnBringUpViewPreview;
+        public event EventHandler<OnBringUpViewEventArgs> OnBringUpView;
         public event EventHandler<OnSignalUpdateContextMenuInExternalWECPOFUIComponentEventArgs> OnSignalUpdateContextMenuInExternalWECPOFUIComponent;
         public event EventHandler<OnViewModelActionPopulateEventArgs> OnViewModelActionPopulate;
         /// <summary>Raised when what the validations read has changed (a variable), so the UI checks them again.</summary>

@@ -22,9 +22,6 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using System.Windows.Threading;
 using global::Modlr.Logic;
-using global::Modlr.Logic.DslAccess;
-using global::Modlr.UI;
-using global::Modlr.Logic.L1_DiagramLogic;
 using System.Linq.Expressions;
 using Path = System.IO.Path;
 using System.Windows.Ink;
@@ -32,6 +29,7 @@ using System.Windows.Input;
 using System.Windows.Shapes;
 using WinForms = System.Windows.Forms;
 using Microsoft.Win32;
+using Nesting = TelmeVan.Nesting;
 
 namespace Eco.Modlr.ModelEditor.Diagrams
 {

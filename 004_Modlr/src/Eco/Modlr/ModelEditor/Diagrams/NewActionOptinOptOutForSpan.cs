@@ -19,6 +19,7 @@ using Modlr.Logic;
 using static Modlr.Logic.GA;
 using Modlr.ModelEditor;
 using Eco.Modlr.ModelEditor.Properties;
+using ModelElement = Eco.ModelLayer.ModelElement;
 
 namespace Eco.Modlr.ModelEditor.Diagrams
 {

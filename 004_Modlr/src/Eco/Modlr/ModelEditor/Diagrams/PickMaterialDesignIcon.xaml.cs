@@ -109,7 +109,7 @@ namespace Eco.Modlr.ModelEditor.Diagrams
       // AbstractDiagram; a row with neither is ignored.
       if (e.Element is IObject && (e.Element as IObject).AsObject is TelmeVan.FoundRow)
       {
-        var oModelElement = ((e.Element as IObject).AsObject as TelmeVan.FoundRow).ModelElement;
+        MdrSuper oModelElement = ((e.Element as IObject).AsObject as TelmeVan.FoundRow).ModelElement;
         if (oModelElement == null)
           oModelElement = ((e.Element as IObject).AsObject as TelmeVan.FoundRow).AbstractDiagram;
         if (oModelElement != null)

@@ -7,6 +7,7 @@ using Eco.UmlRt.Impl;
 using static Eco.UmlRt.UmlTaggedValues;
 using TelmeVan;
 using Modlr.Logic;
+using static Modlr.Logic.GA;
 using TaggedValue = Eco.UmlRt.UmlTaggedValues.TaggedValue;
 using Attribute = Eco.ModelLayer.Attribute;
 

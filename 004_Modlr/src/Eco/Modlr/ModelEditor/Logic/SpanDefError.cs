@@ -12,7 +12,7 @@ namespace Eco.Modlr.ModelEditor.Logic
         internal object offender;
     }
 
-    public class SpanDefErrorHelper
+    public partial class SpanDefErrorHelper
     {
         /// <summary>
         /// Builds one variable per span variable. A variable whose type cannot be created is left
