@@ -101,6 +101,19 @@ public static partial class ModlrLogicUI
 			if (obj is PlacedNote) return new PlacedNoteWrapper((PlacedNote)obj, notifyChanged);
 			if (obj is PlacedDiagram) return new PlacedDiagramWrapper((PlacedDiagram)obj, notifyChanged);
 			if (obj is PlacedViewModel) return new PlacedViewModelWrapper((PlacedViewModel)obj, notifyChanged);
+			if (obj is PlacedClass) return new PlacedClassWrapper((PlacedClass)obj, notifyChanged);
+			if (obj is ClassAction) return new ClassActionWrapper((ClassAction)obj, notifyChanged);
+			if (obj is GlobalAction) return new GlobalActionWrapper((GlobalAction)obj, notifyChanged);
+			if (obj is ContextAction) return new ContextActionWrapper((ContextAction)obj, notifyChanged);
+			if (obj is VACDefinition) return new VACDefinitionWrapper((VACDefinition)obj, notifyChanged);
+			if (obj is VACDiagram) return new VACDiagramWrapper((VACDiagram)obj, notifyChanged);
+			if (obj is PlacedVAC) return new PlacedVACWrapper((PlacedVAC)obj, notifyChanged);
+			if (obj is VACStep) return new VACStepWrapper((VACStep)obj, notifyChanged);
+			if (obj is PlacedVACStep) return new PlacedVACStepWrapper((PlacedVACStep)obj, notifyChanged);
+			if (obj is Constraint) return new ConstraintWrapper2((Constraint)obj, notifyChanged);
+			if (obj is Parameter) return new ParameterWrapper((Parameter)obj, notifyChanged);
+			if (obj is SpanVariable) return new SpanVariableWrapper((SpanVariable)obj, notifyChanged);
+			if (obj is Transition) return new TransitionWrapper((Transition)obj, notifyChanged);
 			if (obj is Eco.ObjectRepresentation.IEcoObject) return new EcoObjectWrapper((Eco.ObjectRepresentation.IEcoObject)obj, notifyChanged);
 			return obj;
 		}

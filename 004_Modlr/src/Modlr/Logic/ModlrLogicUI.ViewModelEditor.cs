@@ -104,7 +104,10 @@ public static partial class ModlrLogicUI
 		/// <summary>The icon picker for a column, placed at the button that asked.</summary>
 		public static void BringUpPickMaterialDesignIcon(System.Windows.FrameworkElement placementTarget, Column column)
 		{
-			_onBringUpPickMaterialDesignIcon?.Invoke(placementTarget, column);
+			if (_onBringUpPickMaterialDesignIcon != null)
+				_onBringUpPickMaterialDesignIcon(placementTarget, column);
+			else
+				Eco.Modlr.ModelEditor.Diagrams.PickMaterialDesignIcon.BringUp(placementTarget, column);
 		}
 
 		/// <summary>The class of the model with that name; null when there is none.</summary>
