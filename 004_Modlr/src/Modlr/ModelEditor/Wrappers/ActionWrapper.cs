@@ -24,7 +24,7 @@ namespace Modlr.ModelEditor.Wrappers
 			AddDefaultPropertyDescriptor("ViewModelIsModal", "Misc", act);
 			AddDefaultPropertyDescriptor("ViewModelIsPopUp", "Misc", act);
 			AddPropertyDescriptor(new EcoDefaultPropertyDescriptor("EnableExpression", "Expressions", "self.EnableExpression", act, new NotifyChanged(NotifyChanged)) { Editor = new OclEditorWakeup_Modlr_bool() });
-			AddPropertyDescriptor(new EcoDefaultPropertyDescriptor("ExecuteExpression", "Expressions", "self.ExecuteExpression", act, new NotifyChanged(NotifyChanged)) { Editor = new OclEditorWakeup_Modlr() });
+			AddDefaultPropertyDescriptor("ExecuteExpression", "Expressions", "self.ExecuteExpression", act);
 			AddPropertyDescriptor(new TaggedValuesDescriptor(act, "Misc", new NotifyChanged(NotifyChanged), TaggableEnum.Action));
 			AddTagExtensionWrappers(act, new NotifyChanged(NotifyChanged));
 		}

@@ -35,7 +35,7 @@ namespace Modlr.ModelEditor.Wrappers
 
 		public override object GetEditor(Type editorBaseType)
 		{
-			return new TaggedValuesEditorBasedOnViewModel();
+			return editorBaseType == typeof(System.Drawing.Design.UITypeEditor) ? new TaggedValuesEditorBasedOnViewModel() : base.GetEditor(editorBaseType);
 		}
 
 		public override object GetValue(object component)
