@@ -95,13 +95,19 @@ public static partial class ModlrLogicUI
 
 		public static void ShowStylesInModel(Eco.Handles.EcoSpace es)
 		{
-			_onShowStylesInModel?.Invoke(es);
+			if (_onShowStylesInModel != null)
+				_onShowStylesInModel(es);
+			else
+				ModlrLogic.ShowStylesInModelForm(es);
 		}
 
 		/// <summary>The icon picker for a column, placed at the button that asked.</summary>
 		public static void BringUpPickMaterialDesignIcon(System.Windows.FrameworkElement placementTarget, Column column)
 		{
-			_onBringUpPickMaterialDesignIcon?.Invoke(placementTarget, column);
+			if (_onBringUpPickMaterialDesignIcon != null)
+				_onBringUpPickMaterialDesignIcon(placementTarget, column);
+			else
+				Eco.Modlr.ModelEditor.Diagrams.PickMaterialDesignIcon.BringUp(placementTarget, column);
 		}
 
 		/// <summary>The class of the model with that name; null when there is none.</summary>
