@@ -14,7 +14,7 @@ using TelmeVan;
 
 /// <summary>
 /// ModlrLogic for the view-model editor's action panels and the small editors: the editor's
-/// keyboard shortcuts, class lookup by id, the styles-in-model window, style fonts, a view model
+/// keyboard shortcuts, the styles-in-model window, style fonts, a view model
 /// of the model shown in a window, Material Design resources, a report column's static text and
 /// the element a diagram shape documents.
 /// </summary>
