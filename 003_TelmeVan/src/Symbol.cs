@@ -16,6 +16,7 @@ namespace TelmeVan
     public Symbol(IEcoServiceProvider serviceProvider) : 
         base(serviceProvider)
     {
+      this.Id = System.Guid.NewGuid().ToString();
     }
 
     [System.CodeDom.Compiler.GeneratedCode("ECO", "7.2.0.0")]
@@ -85,6 +86,21 @@ namespace TelmeVan
       }
     }
 
+    [UmlElement(Index=15, Id="5b0e2c41-7d8a-4f3e-9c6b-2a1d8e4f7c90")]
+    [System.CodeDom.Compiler.GeneratedCode("ECO", "7.2.0.0")]
+    public string Id
+    {
+      get
+      {
+        return (string)this.eco_Content.get_MemberByIndex_OfflineAware(15, typeof(string));
+      }
+
+      set
+      {
+        this.eco_Content.set_MemberByIndex_OfflineAware(15, value, "Id");
+      }
+    }
+
     [System.CodeDom.Compiler.GeneratedCode("ECO", "7.2.0.0")]
     public override void set_MemberByIndex(int index, object value)
     {
@@ -104,7 +120,8 @@ namespace TelmeVan
       public const int AbstractAction=12;
       public const int TaggedValueType=13;
       public const int TaggedValueTypeValue=14;
-      public const int Eco_MemberCount=15;
+      public const int Id=15;
+      public const int Eco_MemberCount=16;
     }
   }
 }
