@@ -38,6 +38,8 @@ namespace TelmeVan
 		public void SetEcoSpace(EcoModelLayerSpace_WithDiagrams es)
 		{
 			_es = es;
+			// the diagrams' smart-tag actions join GA's named actions (once)
+			DiagramActions.AddDiagramActions();
 			_shown.Clear();
 			_shownIndex = -1;
 			Show(null, DiagramType.NoDiagram);

@@ -640,13 +640,9 @@ namespace Modlr.Logic
 		static void A_ChildPlacingContainerColumnarLayout(NamedObjectAction nac)
 		{
 			PlacingContainer pc = nac.ObjectToPerformActionOn.AsObject as PlacingContainer;
-			nac.Enabled = pc.ChildContainers.Count > 0;
+			nac.Enabled = pc.ChildContainers.Count > 0 || pc.Columns.Count > 0;
 			if (!nac.InitPass)
-			{
-				pc.Type = PlacingContainerType.Row;
-				foreach (PlacingContainer child in pc.ChildContainers)
-					child.Type = PlacingContainerType.Column;
-			}
+				PlacingContainerColumnarLayout(pc);
 		}
 
 		/// <summary>"Add sibling Placing container": a new container of the same kind right after this one.</summary>
