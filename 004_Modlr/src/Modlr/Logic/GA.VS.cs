@@ -36,6 +36,13 @@ namespace Modlr.Logic
 				_modlrTree.SetEcoSpace(_ecoSpace);
 		}
 
+		/// <summary>Selects the element's node in the model tree, when the tree shows it.</summary>
+		internal void FocusInTree(object element)
+		{
+			if (_modlrTree != null)
+				_modlrTree.SelectNodeOf(element);
+		}
+
 		public void InstallSaveAction(Action saveAction)
 		{
 			_saveAction = saveAction;

@@ -8,20 +8,16 @@ using TelmeVan;
 /// <summary>
 /// ModlrLogic's model work for the diagram's named actions (TelmeVan.DiagramActions): placing
 /// classes, notes and states at the point clicked, the states the toolbox names (a new start,
-/// plain or final state), regions, a diagram's stable flag, and the request to focus an element in
-/// the model tree, which the tree's host answers through OnFocusInTree.
+/// plain or final state), regions, a diagram's stable flag, and focusing an element in the model
+/// tree.
 /// </summary>
 public static partial class ModlrLogicUI
 {
-	private static Action<object> _onFocusInTree;
-
 	extension(ModlrLogic)
 	{
-		public static Action<object> OnFocusInTree { get { return _onFocusInTree; } set { _onFocusInTree = value; } }
-
 		public static void FocusInTree(object element)
 		{
-			_onFocusInTree?.Invoke(element);
+			GA.Singleton.FocusInTree(element);
 		}
 
 		/// <summary>Toggles the diagram between stable (kept as laid out) and dynamic.</summary>

@@ -7,25 +7,20 @@ using TelmeVan;
 
 /// <summary>
 /// ModlrLogic's view model editor: creating a view model, the open SpanEditor windows (one shown
-/// for a view model, more as duplicates) and the action editor request, which the editor host
-/// answers through OnShowActionEditor.
+/// for a view model, more as duplicates), the action editor, the styles and icon pickers; the style
+/// picker and the tagged-value editor are in no file, so the editor host answers those requests
+/// through OnShowPickStyle and OnShowTaggedValueEditor.
 /// </summary>
 public static partial class ModlrLogicUI
 {
 	private static readonly List<SpanEditor> _viewModelEditors = new List<SpanEditor>();
-	private static Action<EcoModelLayerSpace, Span, AbstractAction> _onShowActionEditor;
 	private static Action<Column> _onShowPickStyle;
 	private static Action<ModelElement> _onShowTaggedValueEditor;
-	private static Action<Eco.Handles.EcoSpace> _onShowStylesInModel;
-	private static Action<System.Windows.FrameworkElement, Column> _onBringUpPickMaterialDesignIcon;
 
 	extension(ModlrLogic)
 	{
-		public static Action<EcoModelLayerSpace, Span, AbstractAction> OnShowActionEditor { get { return _onShowActionEditor; } set { _onShowActionEditor = value; } }
 		public static Action<Column> OnShowPickStyle { get { return _onShowPickStyle; } set { _onShowPickStyle = value; } }
 		public static Action<ModelElement> OnShowTaggedValueEditor { get { return _onShowTaggedValueEditor; } set { _onShowTaggedValueEditor = value; } }
-		public static Action<Eco.Handles.EcoSpace> OnShowStylesInModel { get { return _onShowStylesInModel; } set { _onShowStylesInModel = value; } }
-		public static Action<System.Windows.FrameworkElement, Column> OnBringUpPickMaterialDesignIcon { get { return _onBringUpPickMaterialDesignIcon; } set { _onBringUpPickMaterialDesignIcon = value; } }
 
 		/// <summary>A new view model in the space, named NewViewModel (with a number when taken).</summary>
 		public static Span CreateViewModel(Eco.Handles.EcoSpace es)
@@ -95,19 +90,13 @@ public static partial class ModlrLogicUI
 
 		public static void ShowStylesInModel(Eco.Handles.EcoSpace es)
 		{
-			if (_onShowStylesInModel != null)
-				_onShowStylesInModel(es);
-			else
-				ModlrLogic.ShowStylesInModelForm(es);
+			ModlrLogic.ShowStylesInModelForm(es);
 		}
 
 		/// <summary>The icon picker for a column, placed at the button that asked.</summary>
 		public static void BringUpPickMaterialDesignIcon(System.Windows.FrameworkElement placementTarget, Column column)
 		{
-			if (_onBringUpPickMaterialDesignIcon != null)
-				_onBringUpPickMaterialDesignIcon(placementTarget, column);
-			else
-				Eco.Modlr.ModelEditor.Diagrams.PickMaterialDesignIcon.BringUp(placementTarget, column);
+			Eco.Modlr.ModelEditor.Diagrams.PickMaterialDesignIcon.BringUp(placementTarget, column);
 		}
 
 		/// <summary>The class of the model with that name; null when there is none.</summary>
@@ -151,10 +140,14 @@ public static partial class ModlrLogicUI
 			}
 		}
 
-		/// <summary>Asks the editor host to show the action editor, on action or on the actions of span.</summary>
+		/// <summary>
+		/// The action editor window: the tab of span's actions, else of the class action's class, else
+		/// the global actions; action is selected in it.
+		/// </summary>
 		public static void ShowActionEditor(EcoModelLayerSpace es, Span span = null, AbstractAction action = null)
 		{
-			_onShowActionEditor?.Invoke(es, span, action);
+			Eco.ModelLayer.ModelElement owner = span ?? (Eco.ModelLayer.ModelElement)(action as ClassAction)?.ClassToPerformActionOn ?? (action as ContextAction)?.ViewModelContext;
+			Eco.Modlr.ModelEditor.Diagrams.NewActionHandling.BringUpNewActionDialog(owner, action);
 		}
 	}
 }

@@ -67,6 +67,21 @@ namespace Modlr.ModelEditor
 			_tree.EndUpdate();
 		}
 
+		/// <summary>Selects (and shows) the node of the element, when the tree has one.</summary>
+		public void SelectNodeOf(object element)
+		{
+			foreach (TreeNode node in _tree.Nodes)
+			{
+				TreeNode found = node.Tag == element ? node : node.Nodes.Cast<TreeNode>().FirstOrDefault(n => n.Tag == element);
+				if (found != null)
+				{
+					_tree.SelectedNode = found;
+					found.EnsureVisible();
+					return;
+				}
+			}
+		}
+
 		public bool IsAllDiagramsNode(IElement element)
 		{
 			return element != null && element == _allDiagramsElement;
