@@ -19,5 +19,9 @@ namespace Eco.ObjectRepresentation
         IList<ITrigger> GetTriggers();
         IList<ITrigger> GetTriggers(IRegion region);
         bool CanTrigger(ITrigger trigger, IElement[] parameters, ISubscriber valueChangeSubscriber, ISubscriber resubscribeSubscriber);
+        /// <summary>Whether the trigger of that name can fire now with the arguments (generated X_CanTrigger methods).</summary>
+        bool CanTrigger(string triggerName, params object[] parameters);
+        /// <summary>True when the state (a constant of the generated Eco_StateMachineConsts) is a current state.</summary>
+        bool IsInState(IStateName stateName);
     }
 }

@@ -13,7 +13,7 @@ namespace Eco.ReflectionReader
 	/// ([UmlElement("Package")], listing their classes with [UmlMetaAttribute("ownedElement", typeof(C))]
 	/// and holding the associations as nested [UmlElement("Association")] classes), model classes and
 	/// their attribute and association end properties. The result is ecoified.
-	/// State machines in [StateMachine] attributes are read into ClassData but not installed.
+	/// State machines in [StateMachine] attributes are installed by StateMachineReader.
 	/// </summary>
 	public sealed class TypeSystemReader
 	{
@@ -123,6 +123,9 @@ namespace Eco.ReflectionReader
 			ConnectAssociations();
 
 			m_Model.Ecoify();
+			foreach (Type t in m_ClassOrder)
+				if (m_Classes[t].StateMachineTransports.Count > 0)
+					StateMachineReader.Read(t.Name, m_Classes[t].StateMachineTransports, m_Classes[t].UmlClass);
 			m_Model.PropagateStateMachines();
 			StdTypeConverterInstaller.Install(m_Model);
 		}

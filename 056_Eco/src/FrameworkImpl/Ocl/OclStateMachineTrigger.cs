@@ -38,9 +38,11 @@ namespace Eco.FrameworkImpl.Ocl
 				if (named != null && string.Equals(named.Name, triggerName, StringComparison.OrdinalIgnoreCase))
 					trigger = candidate;
 			}
-			if (trigger == null)
+			// a trigger of the class that the current states do not take cannot fire
+			IMethod method = obj.ObjectInstance.UmlClass.AllMethods.GetItemByName(triggerName);
+			if (trigger == null && (method == null || method.Triggers.Count == 0))
 				throw OclValueHelper.Error(oclParameters, "The state machine has no trigger " + triggerName);
-			bool fire = stateMachine.CanTrigger(trigger, new IElement[0], null, null);
+			bool fire = trigger != null && stateMachine.CanTrigger(trigger, new IElement[0], null, null);
 			if (fire)
 				obj.ObjectInstance.Invoke(((IModelElement)trigger).Name);
 			Support.MakeNewBoolean(oclParameters.Result, fire);

@@ -81,6 +81,7 @@ namespace Eco.FrameworkImpl.Ocl
 			methodInstaller.InstallOperation(new Ocl_OclIsKindOf());
 			methodInstaller.InstallOperation(new Ocl_OclIsTypeOf());
 			methodInstaller.InstallOperation(new Ocl_OclAsType());
+			methodInstaller.InstallOperation(new Ocl_OclIsInState());
 			methodInstaller.InstallOperation(new Ocl_AllInstances());
 			methodInstaller.InstallOperation(new Ocl_Constraints());
 			methodInstaller.InstallOperation(new Ocl_SqlLike());

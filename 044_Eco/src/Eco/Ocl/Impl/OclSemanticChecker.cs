@@ -385,6 +385,15 @@ namespace Eco.Ocl.Impl
 		private OclNode ResolveNamedEnum(OclNode node, IOclType enumType)
 		{
 			TBoldOclNamedEnumLiteral named = node as TBoldOclNamedEnumLiteral;
+			if (named != null && enumType == m_Support.StringType)
+			{
+				// a #Name where a string is taken (oclIsInState(#Active)): the name
+				TBoldOclStrLiteral name = new TBoldOclStrLiteral();
+				name.StrValue = named.Name;
+				name.Position = named.Position;
+				name.OclType = m_Support.StringType;
+				return name;
+			}
 			if (named == null || enumType == null || !enumType.HasUmlType())
 				return node;
 			IEnumerationType enumeration = enumType.UMLType as IEnumerationType;
@@ -704,6 +713,11 @@ namespace Eco.Ocl.Impl
 					// an unresolved #Name fits an enumeration parameter
 					if (arg is TBoldOclNamedEnumLiteral && formal.UMLType is IEnumerationType)
 						continue;
+					if (arg is TBoldOclNamedEnumLiteral && formal == m_Support.StringType)
+					{
+						score += 1;
+						continue;
+					}
 					return -1;
 				}
 				if (SameType(actual, formal))

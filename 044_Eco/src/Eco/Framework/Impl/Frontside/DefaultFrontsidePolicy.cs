@@ -333,6 +333,9 @@ namespace Eco.Framework.Impl.Frontside
                 if (value != null)
                     Cache.SetCurrentValue(locator, f, value);
             }
+            Eco.UmlRt.Impl.StateMachine stateMachine = umlClass.StateMachine as Eco.UmlRt.Impl.StateMachine;
+            if (stateMachine != null)
+                ObjectStateMachineImpl.SetInitialStates(stateMachine, (a, state) => Cache.SetCurrentValue(locator, a, state));
             return (ObjectContentImpl)IObjectForLocator(locator);
         }
 

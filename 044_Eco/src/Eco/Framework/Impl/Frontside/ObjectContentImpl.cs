@@ -17,7 +17,7 @@ namespace Eco.Framework.Impl.Frontside
     /// (IContent) through which an instance of a generated class reads and writes its members.
     /// It holds no values: every member is read from and written to the cache of the policy.
     /// </summary>
-    public sealed class ObjectContentImpl : IObjectInstance, IContent
+    public sealed class ObjectContentImpl : IObjectInstance, IContent, Eco.FrameworkImpl.Frontside.IStateMachineAccess
     {
         private readonly DefaultFrontsidePolicy m_Policy;
         private readonly Locator m_Locator;
@@ -27,6 +27,7 @@ namespace Eco.Framework.Impl.Frontside
         private PropertyChangedEventHandler m_PropertyChanged;
         private bool m_PropertyChangedHooked;
         private readonly Dictionary<int, object> m_EcoLists = new Dictionary<int, object>();
+        private ObjectStateMachineImpl m_StateMachine;
 
         internal ObjectContentImpl(DefaultFrontsidePolicy policy, Locator locator)
         {
@@ -195,9 +196,38 @@ namespace Eco.Framework.Impl.Frontside
             return ((PropertyCollectionImpl)Properties).Get(feature);
         }
 
+        /// <summary>The running state machine of the object; null when its class has none.</summary>
         public IObjectStateMachine StateMachine
         {
-            get { return null; }
+            get
+            {
+                Eco.UmlRt.Impl.StateMachine model = UmlClass.StateMachine as Eco.UmlRt.Impl.StateMachine;
+                if (model == null)
+                    return null;
+                if (m_StateMachine == null)
+                    m_StateMachine = new ObjectStateMachineImpl(this, model);
+                return m_StateMachine;
+            }
+        }
+
+        // IStateMachineAccess
+
+        IObjectInstance Eco.FrameworkImpl.Frontside.IStateMachineAccess.GetOwner()
+        {
+            return this;
+        }
+
+        /// <summary>Sets the state attribute of the state's region to the state's name.</summary>
+        void Eco.FrameworkImpl.Frontside.IStateMachineAccess.SetState(IState state)
+        {
+            Eco.UmlRt.Impl.State s = (Eco.UmlRt.Impl.State)state;
+            if (s.Region.StateAttribute != null)
+                GetProperty(s.Region.StateAttribute).AsObject = s.Name;
+        }
+
+        IUndoService Eco.FrameworkImpl.Frontside.IStateMachineAccess.UndoService
+        {
+            get { return ServiceProvider.GetEcoService<IUndoService>(); }
         }
 
         // Methods
@@ -212,6 +242,14 @@ namespace Eco.Framework.Impl.Frontside
                 if (f is IMethod && f.Name == methodName)
                     modelMethod = (IMethod)f;
             string body = modelMethod == null ? null : EcoTaggedValues.Body.GetValue(modelMethod.TaggedValues);
+            // A trigger method fires its trigger (its code method only hands on to Invoke); its
+            // body, if any, runs after the transition.
+            if (modelMethod != null && modelMethod.IsTrigger && StateMachine != null)
+            {
+                if (!m_StateMachine.Fire(modelMethod, parameters))
+                    throw new InvalidOperationException(Eco.Interfaces.InterfacesStringRes.sUnknownTriggerName(methodName) + " that can fire in the current state of " + ToString());
+                return string.IsNullOrEmpty(body) ? null : InvokeBody(modelMethod, body, parameters);
+            }
             if (!string.IsNullOrEmpty(body))
                 return InvokeBody(modelMethod, body, parameters);
             object target = EnsuredLoopBack();
