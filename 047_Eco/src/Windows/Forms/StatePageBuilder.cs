@@ -139,12 +139,11 @@ namespace Eco.Windows.Forms
       regionLabel.AutoSize = true;
       hostControl.Controls.Add(regionLabel);
       string regionOrSubmachineName = region.Name;
-      // A state's only region takes the state's name. A named region among several becomes
-      // "subregion_" plus its index, so the third is "subregion_2". Unnamed regions keep their
-      // empty name.
+      // A state's only region takes the state's name. An unnamed region becomes "subregion_"
+      // plus its index, so the third is "subregion_2" (as 008's StateBuilder does).
       if (region.Container.Regions.Count == 1 && (region.Container is IState))
         regionOrSubmachineName = ((IState)region.Container).Name;
-      else if (regionOrSubmachineName.Length > 0)
+      else if (regionOrSubmachineName.Length == 0)
       {
         for (int i = 0; i < region.Container.Regions.Count; i++)
           if (region.Container.Regions[i] == region)

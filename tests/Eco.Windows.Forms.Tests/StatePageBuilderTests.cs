@@ -1,0 +1,62 @@
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using Eco.Core.Tests.States;
+using Eco.Handles;
+using Xunit;
+
+namespace Eco.Windows.Forms.Tests
+{
+  /// <summary>047's StatePageBuilder over an object with a state machine, in a window shown under Xvfb.</summary>
+  public class StatePageBuilderTests
+  {
+    private static void Pump()
+    {
+      for (int i = 0; i < 3; i++)
+      {
+        DisplayQueue.DisplayAll();
+        Application.DoEvents();
+      }
+    }
+
+    /// <summary>Job 4: the region's state and its trigger are shown; the button follows the guard, fires, and the page is rebuilt for the new state.</summary>
+    [Fact]
+    public void StatePageShowsTheTriggersOfTheCurrentStateAndFiresOne()
+    {
+      var es = new TicketEcoSpace();
+      es.Active = true;
+      var ticket = new Ticket(es);
+      var rh = new ReferenceHandle { EcoSpace = es, StaticValueTypeName = "Ticket" };
+      rh.SetElement(ticket);
+      var host = new Panel { Width = 400, Height = 200 };
+      // the page's owner keeps the refresher (its subscriber holds it weakly)
+      var refresher = StatePageBuilder.BuildControls(host, es, rh, null);
+      using (var form = new Form { ClientSize = new Size(400, 200) })
+      {
+        form.Controls.Add(host);
+        form.Show();
+        Pump();
+        RunTimeUITests.Screenshot(form, "StatePageBuilder");
+        Panel region = host.Controls.OfType<Panel>().Single();
+        Assert.Equal("Life.New", region.Controls.OfType<Label>().Single().Text);
+        Button activate = region.Controls.OfType<Panel>().Single().Controls.OfType<Button>().Single();
+        Assert.Equal("Activate", activate.Text);
+        Assert.False(activate.Enabled);
+
+        ticket.Approved = true;
+        Pump();
+        Assert.True(activate.Enabled);
+        activate.PerformClick();
+        Assert.Equal("Active", ticket.State);
+        Assert.Equal("activated", ticket.Log);
+
+        // the refresher rebuilds the page for the new state
+        Pump();
+        region = host.Controls.OfType<Panel>().Single();
+        Assert.Equal("Life.Active", region.Controls.OfType<Label>().Single().Text);
+        Assert.Equal("Close", region.Controls.OfType<Panel>().Single().Controls.OfType<Button>().Single().Text);
+      }
+      System.GC.KeepAlive(refresher);
+    }
+  }
+}
