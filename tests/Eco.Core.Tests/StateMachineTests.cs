@@ -74,6 +74,8 @@ namespace Eco.Core.Tests.States
       ticket.Close();
       Assert.Equal("Closed", ticket.State);
       Assert.Equal("activated,closed", ticket.Log);
+      space.GetEcoService<IPersistenceService>().UpdateDatabaseWithList(space.GetEcoService<IDirtyListService>().AllDirtyObjects());
+      space.Active = false;
     }
 
     /// <summary>Job 2: the action language's Trigger fires; a trigger that cannot fire answers false and changes nothing.</summary>

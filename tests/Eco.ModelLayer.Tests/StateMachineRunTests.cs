@@ -113,6 +113,9 @@ namespace Eco.ModelLayer.Tests
                 Assert.False((bool)Ocl(rt, ticket, "self.oclIsInState(#New)"));
                 Assert.True((bool)rt.GetEcoService<IActionLanguageService>().Evaluate(ticket, "self.Trigger('Close')").AsObject);
                 Assert.Equal("activated,closed", ticket.Properties["Log"].AsObject);
+                // an active space left to the finalizer would close its SQLite connection after that was finalized
+                rt.GetEcoService<IPersistenceService>().UpdateDatabaseWithList(rt.GetEcoService<IDirtyListService>().AllDirtyObjects());
+                rt.Active = false;
             }
             finally
             {

@@ -9,7 +9,7 @@ namespace Eco.ReflectionReader
 	/// <summary>
 	/// Reads the state machine transports of a class (the [StateMachine] attributes of generated
 	/// code, or 027's StateMachineToTransport) into the runtime state machine of the class: one top
-	/// region a transport. Vertex names in transitions are full names (see State.FullName); a
+	/// region a transport. Vertex names in transitions are full names (see UmlState.FullName); a
 	/// trigger names a method of the class, which gets the trigger in its Triggers. A region
 	/// without state attribute or initial state is kept, but an object has no state in it. Errors
 	/// are logged to the type system.
@@ -22,15 +22,15 @@ namespace Eco.ReflectionReader
 				return;
 			try
 			{
-				StateMachine stateMachine = new StateMachine(name);
-				Dictionary<string, MethodTrigger> triggers = new Dictionary<string, MethodTrigger>();
+				UmlStateMachine stateMachine = new UmlStateMachine(name);
+				Dictionary<string, UmlMethodTrigger> triggers = new Dictionary<string, UmlMethodTrigger>();
 				foreach (StateMachineTransport transport in transports)
 				{
-					Dictionary<string, State> vertices = new Dictionary<string, State>();
-					List<KeyValuePair<Region, RegionTransport>> regions = new List<KeyValuePair<Region, RegionTransport>>();
-					Region region = ReadRegion(transport.Name, transport, stateMachine, "", umlClass, vertices, regions);
+					Dictionary<string, UmlState> vertices = new Dictionary<string, UmlState>();
+					List<KeyValuePair<UmlRegion, RegionTransport>> regions = new List<KeyValuePair<UmlRegion, RegionTransport>>();
+					UmlRegion region = ReadRegion(transport.Name, transport, stateMachine, "", umlClass, vertices, regions);
 					stateMachine.AddRegion(region);
-					foreach (KeyValuePair<Region, RegionTransport> r in regions)
+					foreach (KeyValuePair<UmlRegion, RegionTransport> r in regions)
 						ReadTransitions(r.Key, r.Value, umlClass, vertices, triggers);
 				}
 				umlClass.StateMachine = stateMachine;
@@ -41,11 +41,11 @@ namespace Eco.ReflectionReader
 			}
 		}
 
-		private static Region ReadRegion(string name, RegionTransport transport, IRegionContainer container, string prefix,
-			UmlClass umlClass, Dictionary<string, State> vertices, List<KeyValuePair<Region, RegionTransport>> regions)
+		private static UmlRegion ReadRegion(string name, RegionTransport transport, IRegionContainer container, string prefix,
+			UmlClass umlClass, Dictionary<string, UmlState> vertices, List<KeyValuePair<UmlRegion, RegionTransport>> regions)
 		{
-			Region region = new Region(name, container);
-			regions.Add(new KeyValuePair<Region, RegionTransport>(region, transport));
+			UmlRegion region = new UmlRegion(name, container);
+			regions.Add(new KeyValuePair<UmlRegion, RegionTransport>(region, transport));
 			if (!string.IsNullOrEmpty(transport.StateAttribute))
 			{
 				IAttribute attribute = umlClass.AllStructuralFeatures.GetItemByName(transport.StateAttribute) as IAttribute;
@@ -60,7 +60,7 @@ namespace Eco.ReflectionReader
 			foreach (VertexTransport v in transport.Vertexes)
 			{
 				string fullName = prefix.Length > 0 ? prefix + "." + v.Name : (v.Name ?? string.Empty);
-				State state = new State(v.Name, fullName, v.Kind, region, v.Entry, v.Exit);
+				UmlState state = new UmlState(v.Name, fullName, v.Kind, region, v.Entry, v.Exit);
 				if (vertices.ContainsKey(fullName))
 					umlClass.InitializationError(true, InterfacesStringRes.sMultipleVertextesSameName(region.Name, v.Name));
 				vertices[fullName] = state;
@@ -76,15 +76,15 @@ namespace Eco.ReflectionReader
 			return region;
 		}
 
-		private static void ReadTransitions(Region region, RegionTransport transport, UmlClass umlClass,
-			Dictionary<string, State> vertices, Dictionary<string, MethodTrigger> triggers)
+		private static void ReadTransitions(UmlRegion region, RegionTransport transport, UmlClass umlClass,
+			Dictionary<string, UmlState> vertices, Dictionary<string, UmlMethodTrigger> triggers)
 		{
 			if (transport.Transitions == null)
 				return;
 			foreach (TransitionTransport t in transport.Transitions)
 			{
-				State source;
-				State target;
+				UmlState source;
+				UmlState target;
 				if (!vertices.TryGetValue(t.Source ?? string.Empty, out source))
 				{
 					umlClass.InitializationError(true, InterfacesStringRes.sSourceIsNotAVertex(t.Source, ""));
@@ -95,7 +95,7 @@ namespace Eco.ReflectionReader
 					umlClass.InitializationError(true, InterfacesStringRes.sTargetIsNotAVertex(t.Target, ""));
 					continue;
 				}
-				MethodTrigger trigger = null;
+				UmlMethodTrigger trigger = null;
 				if (!string.IsNullOrEmpty(t.Trigger))
 				{
 					if (source.Kind == VertexKind.InitialState)
@@ -107,7 +107,7 @@ namespace Eco.ReflectionReader
 							umlClass.InitializationError(true, InterfacesStringRes.sTriggerIsNotAMethodOnClass(t.Trigger, umlClass.Name));
 						else if (!method.IsTrigger)
 							umlClass.InitializationError(true, InterfacesStringRes.sIsTriggerNotSet(umlClass.Name, method.Name));
-						trigger = new MethodTrigger(t.Trigger, method);
+						trigger = new UmlMethodTrigger(t.Trigger, method);
 						triggers[t.Trigger] = trigger;
 						Method m = method as Method;
 						if (m != null)
@@ -119,7 +119,7 @@ namespace Eco.ReflectionReader
 				if (guardConstraints != null)
 					for (int i = 0; i < guardConstraints.Length; i++)
 						guardConstraints[i] = guardConstraints[i].Trim();
-				Transition transition = new Transition(region, source, target, trigger, t.Guard, t.Effect, guardConstraints);
+				UmlTransition transition = new UmlTransition(region, source, target, trigger, t.Guard, t.Effect, guardConstraints);
 				region.AddTransition(transition);
 				source.AddOutgoing(transition);
 			}

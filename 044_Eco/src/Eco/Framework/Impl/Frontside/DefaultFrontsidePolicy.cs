@@ -333,7 +333,7 @@ namespace Eco.Framework.Impl.Frontside
                 if (value != null)
                     Cache.SetCurrentValue(locator, f, value);
             }
-            Eco.UmlRt.Impl.StateMachine stateMachine = umlClass.StateMachine as Eco.UmlRt.Impl.StateMachine;
+            Eco.UmlRt.Impl.UmlStateMachine stateMachine = umlClass.StateMachine as Eco.UmlRt.Impl.UmlStateMachine;
             if (stateMachine != null)
                 ObjectStateMachineImpl.SetInitialStates(stateMachine, (a, state) => Cache.SetCurrentValue(locator, a, state));
             return (ObjectContentImpl)IObjectForLocator(locator);

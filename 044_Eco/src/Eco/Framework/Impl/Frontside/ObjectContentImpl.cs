@@ -201,7 +201,7 @@ namespace Eco.Framework.Impl.Frontside
         {
             get
             {
-                Eco.UmlRt.Impl.StateMachine model = UmlClass.StateMachine as Eco.UmlRt.Impl.StateMachine;
+                Eco.UmlRt.Impl.UmlStateMachine model = UmlClass.StateMachine as Eco.UmlRt.Impl.UmlStateMachine;
                 if (model == null)
                     return null;
                 if (m_StateMachine == null)
@@ -220,7 +220,7 @@ namespace Eco.Framework.Impl.Frontside
         /// <summary>Sets the state attribute of the state's region to the state's name.</summary>
         void Eco.FrameworkImpl.Frontside.IStateMachineAccess.SetState(IState state)
         {
-            Eco.UmlRt.Impl.State s = (Eco.UmlRt.Impl.State)state;
+            Eco.UmlRt.Impl.UmlState s = (Eco.UmlRt.Impl.UmlState)state;
             if (s.Region.StateAttribute != null)
                 GetProperty(s.Region.StateAttribute).AsObject = s.Name;
         }

@@ -20,9 +20,9 @@ namespace Eco.Framework.Impl.Frontside
     public sealed class ObjectStateMachineImpl : IObjectStateMachine
     {
         private readonly ObjectContentImpl m_Owner;
-        private readonly Eco.UmlRt.Impl.StateMachine m_StateMachine;
+        private readonly Eco.UmlRt.Impl.UmlStateMachine m_StateMachine;
 
-        internal ObjectStateMachineImpl(ObjectContentImpl owner, Eco.UmlRt.Impl.StateMachine stateMachine)
+        internal ObjectStateMachineImpl(ObjectContentImpl owner, Eco.UmlRt.Impl.UmlStateMachine stateMachine)
         {
             m_Owner = owner;
             m_StateMachine = stateMachine;
@@ -39,9 +39,9 @@ namespace Eco.Framework.Impl.Frontside
         }
 
         /// <summary>The current state of the region, or null.</summary>
-        private State CurrentState(IRegion region)
+        private UmlState CurrentState(IRegion region)
         {
-            Region r = region as Region;
+            UmlRegion r = region as UmlRegion;
             if (r == null || r.StateAttribute == null)
                 return null;
             string name = m_Owner.GetProperty(r.StateAttribute).AsObject as string;
@@ -50,20 +50,20 @@ namespace Eco.Framework.Impl.Frontside
 
         public bool IsInRegion(IRegion region)
         {
-            State container = region.Container as State;
+            UmlState container = region.Container as UmlState;
             if (container != null && !IsActive(container))
                 return false;
             return CurrentState(region) != null;
         }
 
-        private bool IsActive(State state)
+        private bool IsActive(UmlState state)
         {
             return IsInRegion(state.Region) && CurrentState(state.Region) == state;
         }
 
         private void CollectStates(IRegion region, bool deep, List<IState> result)
         {
-            State state = CurrentState(region);
+            UmlState state = CurrentState(region);
             if (state == null)
                 return;
             result.Add(state);
@@ -91,7 +91,7 @@ namespace Eco.Framework.Impl.Frontside
 
         public bool IsInState(IStateName stateName)
         {
-            foreach (State state in GetStates(StateFilter.All))
+            foreach (UmlState state in GetStates(StateFilter.All))
                 if (string.Equals(state.FullName, stateName.Name, StringComparison.OrdinalIgnoreCase)
                     || string.Equals(state.Name, stateName.Name, StringComparison.OrdinalIgnoreCase))
                     return true;
@@ -113,16 +113,16 @@ namespace Eco.Framework.Impl.Frontside
                     SubscribeToRegion(inner, subscriber);
         }
 
-        private IEnumerable<Eco.UmlRt.Impl.Transition> OutgoingOfCurrent(IRegion region)
+        private IEnumerable<Eco.UmlRt.Impl.UmlTransition> OutgoingOfCurrent(IRegion region)
         {
-            List<Eco.UmlRt.Impl.Transition> result = new List<Eco.UmlRt.Impl.Transition>();
+            List<Eco.UmlRt.Impl.UmlTransition> result = new List<Eco.UmlRt.Impl.UmlTransition>();
             List<IState> states = new List<IState>();
             if (IsInRegion(region))
                 CollectStates(region, true, states);
             // inner states first: their transitions win over those of the enclosing state
             states.Reverse();
             foreach (IState state in states)
-                foreach (Eco.UmlRt.Impl.Transition t in state.Outgoing)
+                foreach (Eco.UmlRt.Impl.UmlTransition t in state.Outgoing)
                     result.Add(t);
             return result;
         }
@@ -140,7 +140,7 @@ namespace Eco.Framework.Impl.Frontside
         public IList<ITrigger> GetTriggers(IRegion region)
         {
             List<ITrigger> result = new List<ITrigger>();
-            foreach (Eco.UmlRt.Impl.Transition t in OutgoingOfCurrent(region))
+            foreach (Eco.UmlRt.Impl.UmlTransition t in OutgoingOfCurrent(region))
                 if (t.Trigger != null && !result.Contains(t.Trigger))
                     result.Add(t.Trigger);
             return result;
@@ -163,16 +163,16 @@ namespace Eco.Framework.Impl.Frontside
             return false;
         }
 
-        private Eco.UmlRt.Impl.Transition FindTransition(ITrigger trigger, object[] args, ISubscriber valueChangeSubscriber, ISubscriber resubscribeSubscriber)
+        private Eco.UmlRt.Impl.UmlTransition FindTransition(ITrigger trigger, object[] args, ISubscriber valueChangeSubscriber, ISubscriber resubscribeSubscriber)
         {
             foreach (IRegion region in m_StateMachine.Regions)
-                foreach (Eco.UmlRt.Impl.Transition t in OutgoingOfCurrent(region))
+                foreach (Eco.UmlRt.Impl.UmlTransition t in OutgoingOfCurrent(region))
                     if (t.Trigger == trigger && GuardHolds(t, args, valueChangeSubscriber, resubscribeSubscriber))
                         return t;
             return null;
         }
 
-        private IModifiableVariableList Variables(Eco.UmlRt.Impl.Transition transition, object[] args)
+        private IModifiableVariableList Variables(Eco.UmlRt.Impl.UmlTransition transition, object[] args)
         {
             IModifiableVariableList vars = m_Owner.ServiceProvider.GetEcoService<IVariableFactoryService>().CreateVariableList();
             IMethodTrigger trigger = transition.Trigger as IMethodTrigger;
@@ -186,7 +186,7 @@ namespace Eco.Framework.Impl.Frontside
             return vars;
         }
 
-        private bool GuardHolds(Eco.UmlRt.Impl.Transition transition, object[] args, ISubscriber valueChangeSubscriber, ISubscriber resubscribeSubscriber)
+        private bool GuardHolds(Eco.UmlRt.Impl.UmlTransition transition, object[] args, ISubscriber valueChangeSubscriber, ISubscriber resubscribeSubscriber)
         {
             IOclService ocl = m_Owner.ServiceProvider.GetEcoService<IOclService>();
             List<string> conditions = new List<string>();
@@ -216,7 +216,7 @@ namespace Eco.Framework.Impl.Frontside
         {
             foreach (ITrigger trigger in method.Triggers)
             {
-                Eco.UmlRt.Impl.Transition transition = FindTransition(trigger, args, null, null);
+                Eco.UmlRt.Impl.UmlTransition transition = FindTransition(trigger, args, null, null);
                 if (transition == null)
                     continue;
                 IModifiableVariableList vars = Variables(transition, args);
@@ -237,7 +237,7 @@ namespace Eco.Framework.Impl.Frontside
         /// <summary>Leaves the current state of the region: the states nested in it first.</summary>
         private void Exit(IRegion region, IModifiableVariableList vars)
         {
-            State state = CurrentState(region);
+            UmlState state = CurrentState(region);
             if (state == null)
                 return;
             foreach (IRegion inner in state.Regions)
@@ -245,20 +245,20 @@ namespace Eco.Framework.Impl.Frontside
             Run(state.Exit, vars);
         }
 
-        private void Enter(State state, IModifiableVariableList vars)
+        private void Enter(UmlState state, IModifiableVariableList vars)
         {
             Access.SetState(state);
             Run(state.Entry, vars);
-            foreach (Region inner in state.Regions)
+            foreach (UmlRegion inner in state.Regions)
                 EnterInitial(inner, vars);
         }
 
-        private void EnterInitial(Region region, IModifiableVariableList vars)
+        private void EnterInitial(UmlRegion region, IModifiableVariableList vars)
         {
-            State initial = region.Initial;
+            UmlState initial = region.Initial;
             if (initial == null || initial.Outgoing.Count == 0)
                 return;
-            foreach (Eco.UmlRt.Impl.Transition t in initial.Outgoing)
+            foreach (Eco.UmlRt.Impl.UmlTransition t in initial.Outgoing)
             {
                 Run(t.Effect, vars);
                 Enter(t.Target, vars);
@@ -271,21 +271,21 @@ namespace Eco.Framework.Impl.Frontside
         /// the target of its initial pseudo state (and so for the regions of a composite target).
         /// No action runs: the object is being made.
         /// </summary>
-        internal static void SetInitialStates(Eco.UmlRt.Impl.StateMachine stateMachine, Action<IAttribute, string> setValue)
+        internal static void SetInitialStates(Eco.UmlRt.Impl.UmlStateMachine stateMachine, Action<IAttribute, string> setValue)
         {
-            foreach (Region region in stateMachine.Regions)
+            foreach (UmlRegion region in stateMachine.Regions)
                 SetInitialState(region, setValue);
         }
 
-        private static void SetInitialState(Region region, Action<IAttribute, string> setValue)
+        private static void SetInitialState(UmlRegion region, Action<IAttribute, string> setValue)
         {
-            State initial = region.Initial;
+            UmlState initial = region.Initial;
             if (initial == null || region.StateAttribute == null)
                 return;
-            foreach (Eco.UmlRt.Impl.Transition t in initial.Outgoing)
+            foreach (Eco.UmlRt.Impl.UmlTransition t in initial.Outgoing)
             {
                 setValue(region.StateAttribute, t.Target.Name);
-                foreach (Region inner in t.Target.Regions)
+                foreach (UmlRegion inner in t.Target.Regions)
                     SetInitialState(inner, setValue);
                 return;
             }

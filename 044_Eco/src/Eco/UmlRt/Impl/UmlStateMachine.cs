@@ -4,12 +4,12 @@ namespace Eco.UmlRt.Impl
     /// The runtime state machine of a class, built by StateMachineReader: one top region for each
     /// state machine transport of the class.
     /// </summary>
-    public sealed class StateMachine : IStateMachine
+    public sealed class UmlStateMachine : IStateMachine
     {
         private readonly string m_Name;
         private readonly RegionCollection m_Regions = new RegionCollection();
 
-        public StateMachine(string name)
+        public UmlStateMachine(string name)
         {
             m_Name = name;
         }
@@ -24,7 +24,7 @@ namespace Eco.UmlRt.Impl
             get { return m_Regions; }
         }
 
-        internal void AddRegion(Region region)
+        internal void AddRegion(UmlRegion region)
         {
             m_Regions.Add(region);
         }

@@ -5,9 +5,9 @@ namespace Eco.UmlRt.Impl
     /// state or a final state. FullName is the name the transports use: the names of the
     /// enclosing states (and of their regions when a state has more than one) joined by dots.
     /// </summary>
-    public sealed class State : SimpleUmlRtElement, IState
+    public sealed class UmlState : SimpleUmlRtElement, IState
     {
-        private readonly Region m_Region;
+        private readonly UmlRegion m_Region;
         private readonly VertexKind m_Kind;
         private readonly string m_FullName;
         private readonly IActivity m_Entry;
@@ -15,7 +15,7 @@ namespace Eco.UmlRt.Impl
         private readonly RegionCollection m_Regions = new RegionCollection();
         private readonly TransitionCollection m_Outgoing = new TransitionCollection();
 
-        public State(string name, string fullName, VertexKind kind, Region region, string entry, string exit)
+        public UmlState(string name, string fullName, VertexKind kind, UmlRegion region, string entry, string exit)
             : base(name ?? string.Empty)
         {
             m_FullName = fullName;
@@ -36,7 +36,7 @@ namespace Eco.UmlRt.Impl
         }
 
         /// <summary>The region that holds the state.</summary>
-        public Region Region
+        public UmlRegion Region
         {
             get { return m_Region; }
         }
@@ -66,12 +66,12 @@ namespace Eco.UmlRt.Impl
             get { return m_Outgoing; }
         }
 
-        internal void AddRegion(Region region)
+        internal void AddRegion(UmlRegion region)
         {
             m_Regions.Add(region);
         }
 
-        internal void AddOutgoing(Transition transition)
+        internal void AddOutgoing(UmlTransition transition)
         {
             m_Outgoing.Add(transition);
         }

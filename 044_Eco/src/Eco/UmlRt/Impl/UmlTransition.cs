@@ -5,17 +5,17 @@ namespace Eco.UmlRt.Impl
     /// class constraints named in GuardConstraints hold; its effect runs between the source's exit
     /// and the target's entry.
     /// </summary>
-    public sealed class Transition : ITransition
+    public sealed class UmlTransition : ITransition
     {
-        private readonly Region m_Region;
-        private readonly State m_Source;
-        private readonly State m_Target;
+        private readonly UmlRegion m_Region;
+        private readonly UmlState m_Source;
+        private readonly UmlState m_Target;
         private readonly ITrigger m_Trigger;
         private readonly IExpression m_Guard;
         private readonly IActivity m_Effect;
         private readonly string[] m_GuardConstraints;
 
-        public Transition(Region region, State source, State target, ITrigger trigger, string guard, string effect, string[] guardConstraints)
+        public UmlTransition(UmlRegion region, UmlState source, UmlState target, ITrigger trigger, string guard, string effect, string[] guardConstraints)
         {
             m_Region = region;
             m_Source = source;
@@ -46,12 +46,12 @@ namespace Eco.UmlRt.Impl
             get { return m_Region; }
         }
 
-        public State Source
+        public UmlState Source
         {
             get { return m_Source; }
         }
 
-        public State Target
+        public UmlState Target
         {
             get { return m_Target; }
         }

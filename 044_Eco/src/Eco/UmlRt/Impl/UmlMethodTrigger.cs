@@ -4,11 +4,11 @@ namespace Eco.UmlRt.Impl
     /// The trigger of a trigger method: calling the method fires the transitions it triggers. It
     /// has the method's name.
     /// </summary>
-    public sealed class MethodTrigger : SimpleUmlRtElement, IMethodTrigger
+    public sealed class UmlMethodTrigger : SimpleUmlRtElement, IMethodTrigger
     {
         private readonly IMethod m_Method;
 
-        public MethodTrigger(string name, IMethod method)
+        public UmlMethodTrigger(string name, IMethod method)
             : base(name)
         {
             m_Method = method;

@@ -6,15 +6,15 @@ namespace Eco.UmlRt.Impl
     /// A region of a state machine or composite state: its vertices (the initial pseudo state among
     /// them), its transitions and the attribute that holds its current state by name.
     /// </summary>
-    public sealed class Region : SimpleUmlRtElement, IRegion
+    public sealed class UmlRegion : SimpleUmlRtElement, IRegion
     {
         private readonly IRegionContainer m_Container;
         private readonly StateNamedCollection m_States = new StateNamedCollection();
         private readonly TransitionCollection m_Transitions = new TransitionCollection();
-        private readonly List<State> m_Vertices = new List<State>();
+        private readonly List<UmlState> m_Vertices = new List<UmlState>();
         private IAttribute m_StateAttribute;
 
-        public Region(string name, IRegionContainer container)
+        public UmlRegion(string name, IRegionContainer container)
             : base(name ?? string.Empty)
         {
             m_Container = container;
@@ -59,38 +59,38 @@ namespace Eco.UmlRt.Impl
         }
 
         /// <summary>The initial pseudo state, or null.</summary>
-        public State Initial
+        public UmlState Initial
         {
             get
             {
-                foreach (State v in m_Vertices)
+                foreach (UmlState v in m_Vertices)
                     if (v.Kind == VertexKind.InitialState)
                         return v;
                 return null;
             }
         }
 
-        internal IList<State> Vertices
+        internal IList<UmlState> Vertices
         {
             get { return m_Vertices; }
         }
 
-        internal void AddVertex(State vertex)
+        internal void AddVertex(UmlState vertex)
         {
             m_Vertices.Add(vertex);
             if (vertex.Kind != VertexKind.InitialState)
                 m_States.Add(vertex);
         }
 
-        internal void AddTransition(Transition transition)
+        internal void AddTransition(UmlTransition transition)
         {
             m_Transitions.Add(transition);
         }
 
         /// <summary>The state of the region with the name (a plain or a full name), or null.</summary>
-        public State StateByName(string name)
+        public UmlState StateByName(string name)
         {
-            foreach (State v in m_Vertices)
+            foreach (UmlState v in m_Vertices)
                 if (v.Kind != VertexKind.InitialState && (v.Name == name || v.FullName == name))
                     return v;
             return null;
