@@ -121,7 +121,10 @@ namespace Eco.ModelLayer {
 		/// A link is written from one of its two ends: derived, transient and link-object ends are not
 		/// written; an end that the code of its class declares wins over one that exists only in the
 		/// model (the other side of a link into another package); then the owning (composite) end;
-		/// then the single-valued end; else the first end of the association.
+		/// then the end whose objects a reference can name (a Region or a validation rule has no id);
+		/// then the single-valued end; else the last end of the association, the side the readers
+		/// read (Column.ReferedNesting, Region.StateAttribute, SpanValidationRule.ValidatesColumns,
+		/// AccessGroup.AbstractActions).
 		/// </summary>
 		private static bool WrittenFromThisEnd(IObject element, IAssociationEnd end) {
 			if (!end.IsNavigable || end.IsDerived || !end.Persistent || end.AssociationEndKind != AssociationEndKind.Normal)
@@ -137,9 +140,20 @@ namespace Eco.ModelLayer {
 				return true;
 			if (other.Aggregation == AggregationKind.Composite)
 				return false;
+			bool referableThere = IsReferable(other.Owner), referableHere = IsReferable(end.Owner);
+			if (referableThere != referableHere)
+				return referableThere;
 			if (end.Multiplicity.IsSingle != other.Multiplicity.IsSingle)
 				return end.Multiplicity.IsSingle;
-			return end.Association == null || end.Association.Count == 0 || end.Association[0] == end;
+			return end.Association == null || end.Association.Count == 0 || end.Association[end.Association.Count - 1] == end;
+		}
+
+		/// <summary>Whether IdOf gives the objects of the class a name to be referred to by.</summary>
+		private static bool IsReferable(IClassifier classifier) {
+			IClass c = classifier as IClass;
+			if (c == null || (c.ObjectType != null && (typeof(Datatype).IsAssignableFrom(c.ObjectType) || typeof(Enumeration).IsAssignableFrom(c.ObjectType))))
+				return true;
+			return c.AllStructuralFeatures.GetItemByName("id") != null || c.AllStructuralFeatures.GetItemByName("Id") != null;
 		}
 
 		private static bool IsDeclared(Type type, string propertyName) {

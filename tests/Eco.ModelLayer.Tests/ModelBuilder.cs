@@ -22,7 +22,7 @@ namespace Eco.ModelLayer.Tests
 
         public static EcoModelLayerSpace_WithDiagrams NewSpace()
         {
-            var es = new EcoModelLayerSpace_WithDiagrams(new TypeDictionary());
+            var es = new EcoModelLayerSpace_WithDiagrams(AppCompleteGenericCommon.Common.LoadTypeDictionary());
             es.Active = true;
             return es;
         }
@@ -88,18 +88,63 @@ namespace Eco.ModelLayer.Tests
             return p;
         }
 
+        /// <summary>
+        /// BuildModel with the other kinds of model element: an abstract superclass Party (Since:
+        /// DateTime) of Person; Person's Age (Integer), Active (Boolean), Salary (Decimal), the
+        /// derived Summary and the state attribute LifeState of its state machine; Book's Pages; the
+        /// *-* association Person.Read - Book.Readers; in PersonView the column Books with its
+        /// nesting BookRows (Title, Pages) and a validation rule on the column Age.
+        /// </summary>
+        public static Package BuildFullModel(EcoModelLayerSpace_WithDiagrams es)
+        {
+            var p = BuildModel(es);
+            var person = es.AllInstances<Class>().Single(c => c.Name == "Person");
+            var book = es.AllInstances<Class>().Single(c => c.Name == "Book");
+            var party = new Class(es) { Name = "Party", IsAbstract = true };
+            p.OwnedElement.Add(party);
+            person.Superclass = party;
+            AddAttribute(es, party, "Since", "DateTime");
+            AddAttribute(es, person, "Age", "Integer");
+            AddAttribute(es, person, "Active", "Boolean");
+            AddAttribute(es, person, "Salary", "Decimal");
+            AddAttribute(es, book, "Pages", "Integer");
+            var summary = AddAttribute(es, person, "Summary", "String");
+            summary.SetTaggedValue("derived", "True");
+            summary.SetTaggedValue("Eco.DerivationOCL", "self.Name + ' ' + self.Age.asString");
+            person.StateMachine.Single().Region.Single().StateAttribute = AddAttribute(es, person, "LifeState", "String");
+
+            var reading = new Association(es) { Name = "Reading" };
+            p.OwnedElement.Add(reading);
+            reading.AssociationEnd.Add(new AssociationEnd(es) { Name = "Read", Multiplicity = "0..*", Participant = book, IsNavigable = true });
+            reading.AssociationEnd.Add(new AssociationEnd(es) { Name = "Readers", Multiplicity = "0..*", Participant = person, IsNavigable = true });
+
+            var span = es.AllInstances<Span>().Single(s => s.Name == "PersonView");
+            var age = new Column(es) { Name = "Age", Expression = "self.Age" };
+            span.OwnedColumns.Add(age);
+            var rows = new Nesting(es) { Name = "BookRows", Class = book };
+            span.Nesting.Add(rows);
+            rows.OwnedColumns.Add(new Column(es) { Name = "Title", Expression = "self.Title" });
+            rows.OwnedColumns.Add(new Column(es) { Name = "Pages", Expression = "self.Pages" });
+            span.OwnedColumns.Add(new Column(es) { Name = "Books", Expression = "self.Books", ReferedNesting = rows });
+            var rule = new SpanValidationRule(es) { Name = "AgeNotNegative", Expression = "self.Age >= 0", Message = "Age can not be negative" };
+            span.SpanValidations.Add(rule);
+            rule.ValidatesColumns.Add(age);
+            return p;
+        }
+
         /// <summary>The model as sorted lines of text, to compare two models.</summary>
         public static string Describe(EcoModelLayerSpace es)
         {
             var lines = new List<string>();
             foreach (var c in es.AllInstances<Class>())
             {
-                lines.Add("class " + c.Name + " in " + c.Package_?.Name);
+                lines.Add("class " + c.Name + " in " + c.Package_?.Name + (c.IsAbstract ? " abstract" : "") + (c.Superclass != null ? " : " + c.Superclass.Name : ""));
                 foreach (var f in c.Feature)
-                    lines.Add("  " + c.Name + "." + f.Name + " " + f.GetType().Name + " " + ((f as Attribute)?.AttributeTypeNullable ?? (f as Method)?.Body));
+                    lines.Add("  " + c.Name + "." + f.Name + " " + f.GetType().Name + " " + (f is Attribute a ? a.AttributeTypeNullable + " " + a.GetTaggedValue("Eco.DerivationOCL") : (f as Method)?.Body));
                 foreach (var sm in c.StateMachine)
                     foreach (var r in sm.Region)
                     {
+                        lines.Add("  " + c.Name + " state attribute " + r.StateAttribute?.Name);
                         foreach (var v in r.Vertex)
                             lines.Add("  " + c.Name + " state " + v.Name);
                         foreach (var tr in r.Transition)
@@ -114,7 +159,13 @@ namespace Eco.ModelLayer.Tests
                 foreach (var pc in es.AllInstances<PlacedClass>().Where(x => x.Diagram == d))
                     lines.Add("diagram " + d.Name + " shows " + pc.Class?.Name);
             foreach (var s in es.AllInstances<Span>())
-                lines.Add("viewmodel " + s.Name + " of " + s.Class?.Name + ": " + string.Join(",", s.OwnedColumns.Select(c => c.Name + "=" + c.Expression)));
+            {
+                lines.Add("viewmodel " + s.Name + " of " + s.Class?.Name + ": " + string.Join(",", s.OwnedColumns.Select(c => c.Name + "=" + c.Expression + (c.ReferedNesting != null ? "->" + c.ReferedNesting.Name : ""))));
+                foreach (var n in s.Nesting)
+                    lines.Add("nesting " + n.Name + " of " + n.Class?.Name + " for " + n.ReferedByColumn?.Name + ": " + string.Join(",", n.OwnedColumns.Select(c => c.Name + "=" + c.Expression)));
+                foreach (var r in s.SpanValidations)
+                    lines.Add("rule " + r.Name + " " + r.Expression + " on " + string.Join(",", r.ValidatesColumns.Select(c => c.Name)));
+            }
             foreach (var ca in es.AllInstances<ClassAction>())
                 lines.Add("action " + ca.Name + " on " + ca.ClassToPerformActionOn?.Name);
             lines.Sort(StringComparer.Ordinal);

@@ -19,7 +19,7 @@ namespace Eco.ModelLayer.Tests
         public void ModlrFileRoundTrip()
         {
             var es = ModelBuilder.NewSpace();
-            ModelBuilder.BuildModel(es);
+            ModelBuilder.BuildFullModel(es);
             string expected = ModelBuilder.Describe(es);
             string file = TempFile(".modlr");
             ModlrFileHandler.SaveModlrFile(es, file, true, false, false, null, null);
@@ -27,14 +27,17 @@ namespace Eco.ModelLayer.Tests
             var res = ModlrFileHandler.LoadModlrFile(es2, file, false, false, null);
             Assert.False(res.HasErrors, res.Errors);
             Assert.Equal(expected, ModelBuilder.Describe(es2));
-            Assert.Contains("viewmodel PersonView of Person", expected);
+            foreach (string kept in new[] { "class Party in Library abstract", "class Person in Library : Party", "Person.Age Attribute Integer", "Person.Salary Attribute Decimal",
+                "Person.Summary Attribute String self.Name + ' ' + self.Age.asString", "Person state attribute LifeState", "end Readers 0..* Person of Reading",
+                "Books=self.Books->BookRows", "nesting BookRows of Book for Books: Title=self.Title,Pages=self.Pages", "rule AgeNotNegative self.Age >= 0 on Age" })
+                Assert.Contains(kept, expected);
         }
     
         [Fact]
         public void EcoMdlFolderRoundTrip()
         {
             var es = ModelBuilder.NewSpace();
-            ModelBuilder.BuildModel(es);
+            ModelBuilder.BuildFullModel(es);
             string expected = ModelBuilder.Describe(es);
             string dir = TempFile("");
             Directory.CreateDirectory(dir);

@@ -51,9 +51,14 @@ namespace AppCompleteGenericCommon {
 			return (DatabaseIdentity)Enum.Parse(typeof(DatabaseIdentity), databaseIdentity);
 		}
 
-		/// <summary>The data types a loaded model's attributes can take.</summary>
+		/// <summary>The folder of EcoDatatypes.xml: the host's install folder (ModlrLogic.InstallDataTypesPath), else the Config folder beside this assembly.</summary>
+		public static string DataTypesPath { get; set; } = Path.Combine(Path.GetDirectoryName(typeof(Common).Assembly.Location), "Config");
+
+		/// <summary>The data types a loaded model's attributes can take, read from EcoDatatypes.xml in DataTypesPath.</summary>
 		public static TypeDictionary LoadTypeDictionary() {
-			return new TypeDictionary();
+			TypeDictionary dictionary = new TypeDictionary();
+			new TypeDictionaryReader().ReadFromFile(Path.Combine(DataTypesPath, "EcoDatatypes.xml"), dictionary);
+			return dictionary;
 		}
 
 		/// <summary>The slots' default database: a compact file in the host's App_Data.</summary>

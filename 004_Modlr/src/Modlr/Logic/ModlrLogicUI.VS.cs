@@ -21,7 +21,6 @@ public static partial class ModlrLogicUI
 	private static EventHandler<CloudForm.OnOpenModelArgs> _onOpenModel;
 	private static Action<object> _onSelectedElementChanged;
 	private static readonly Dictionary<EcoModelLayerSpace, Package> _mostLikelyIntendedPackage = new Dictionary<EcoModelLayerSpace, Package>();
-	private static string _dataTypesPath;
 
 	extension(ModlrLogic)
 	{
@@ -44,7 +43,7 @@ public static partial class ModlrLogicUI
 		/// <summary>A new, active model space; with a package and a diagram when addPackageAndDiagram.</summary>
 		public static EcoModelLayerSpace_WithDiagrams CreateNewEmptyModel(bool addPackageAndDiagram, ITypeResolutionService typeResolutionService)
 		{
-			EcoModelLayerSpace_WithDiagrams es = new EcoModelLayerSpace_WithDiagrams(new TypeDictionary(), null, typeResolutionService);
+			EcoModelLayerSpace_WithDiagrams es = new EcoModelLayerSpace_WithDiagrams(AppCompleteGenericCommon.Common.LoadTypeDictionary(), null, typeResolutionService);
 			es.Active = true;
 			if (addPackageAndDiagram)
 			{
@@ -127,7 +126,7 @@ public static partial class ModlrLogicUI
 
 		public static void InstallDataTypesPath(string path)
 		{
-			_dataTypesPath = path;
+			AppCompleteGenericCommon.Common.DataTypesPath = path;
 		}
 	}
 }

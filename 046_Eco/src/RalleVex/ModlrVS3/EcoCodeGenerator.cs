@@ -68,7 +68,7 @@ namespace RalleVex.ModlrVS3
         /// </summary>
         public static List<string> GenerateCode(string modelFileName, IIdeProject project, ForceCodegenEnum force, List<string> embeddedResources)
         {
-            EcoModelLayerSpace_WithDiagrams es = new EcoModelLayerSpace_WithDiagrams(new TypeDictionary());
+            EcoModelLayerSpace_WithDiagrams es = new EcoModelLayerSpace_WithDiagrams(AppCompleteGenericCommon.Common.LoadTypeDictionary());
             es.Active = true;
             List<string> modelFiles = new List<string>();
             modelFiles.Add(modelFileName);
