@@ -9,6 +9,7 @@ using Eco.ModelLayer;
 using Eco.ModelLayer.CodeGen;
 using Eco.ObjectRepresentation;
 using Eco.Services;
+using Eco.ViewModel.Runtime;
 using EcoSpaceGenericx;
 using Modlr.Logic;
 using Modlr.Logic.NoUI;
@@ -19,14 +20,14 @@ namespace ModelFileDemo
 {
     /// <summary>
     /// Does the model editor's part in a console: builds a small model through the model layer,
-    /// saves it as .modlr and .ecomdl, loads it back, validates and prototype-runs it, and
-    /// generates C# for it.
+    /// saves it as .modlr and .ecomdl, loads it back, validates and prototype-runs it (its view
+    /// model through the view-model runtime, as the editor shows it), and generates C# for it.
     /// </summary>
     public static class Program
     {
         static EcoModelLayerSpace_WithDiagrams NewSpace()
         {
-            var es = new EcoModelLayerSpace_WithDiagrams(new TypeDictionary());
+            var es = new EcoModelLayerSpace_WithDiagrams(AppCompleteGenericCommon.Common.LoadTypeDictionary());
             es.Active = true;
             return es;
         }
@@ -39,7 +40,9 @@ namespace ModelFileDemo
             p.OwnedElement.Add(person);
             p.OwnedElement.Add(book);
             person.Feature.Add(new Eco.ModelLayer.Attribute(es) { Name = "Name", AttributeTypeNullable = "String" });
+            person.Feature.Add(new Eco.ModelLayer.Attribute(es) { Name = "Born", AttributeTypeNullable = "DateTime" });
             book.Feature.Add(new Eco.ModelLayer.Attribute(es) { Name = "Title", AttributeTypeNullable = "String" });
+            book.Feature.Add(new Eco.ModelLayer.Attribute(es) { Name = "Pages", AttributeTypeNullable = "Integer" });
             var assoc = new Association(es) { Name = "PersonBook" };
             p.OwnedElement.Add(assoc);
             assoc.AssociationEnd.Add(new AssociationEnd(es) { Name = "Owner", Multiplicity = "0..1", Participant = person, IsNavigable = true });
@@ -47,7 +50,31 @@ namespace ModelFileDemo
             var span = new Span(es) { Name = "PersonView", Class = person };
             span.OwnedColumns.Add(new Column(es) { Name = "Name", Expression = "self.Name" });
             span.OwnedColumns.Add(new Column(es) { Name = "BookCount", Expression = "self.Books->size" });
+            span.OwnedColumns.Add(new Column(es) { Name = "PageCount", Expression = "self.Books.Pages->sum" });
+            var rows = new Nesting(es) { Name = "BookRows", Class = book };
+            span.Nesting.Add(rows);
+            rows.OwnedColumns.Add(new Column(es) { Name = "Title", Expression = "self.Title" });
+            rows.OwnedColumns.Add(new Column(es) { Name = "Pages", Expression = "self.Pages" });
+            span.OwnedColumns.Add(new Column(es) { Name = "Books", Expression = "self.Books", ReferedNesting = rows });
+            var rule = new SpanValidationRule(es) { Name = "NameGiven", Expression = "self.Name <> ''", Message = "A person has a name" };
+            span.SpanValidations.Add(rule);
+            rule.ValidatesColumns.Add(span.OwnedColumns[0]);
             return p;
+        }
+
+        /// <summary>The view model's columns with their values; a nesting's column with its rows.</summary>
+        static string Show(VMClass vm)
+        {
+            return string.Join(", ", vm.VMClassDescriptor.ViewModelClass.Columns.Select(col =>
+            {
+                var member = vm.AsDictionary[col.RuntimeName];
+                if (member is VMManyAssociation)
+                {
+                    var rows = (VMManyAssociation)member;
+                    return col.RuntimeName + " = [" + string.Join("; ", Enumerable.Range(0, rows.Count).Select(i => Show(rows[i]))) + "]";
+                }
+                return col.RuntimeName + " = " + (member as VMNativeTypeAttribute)?.Value;
+            }));
         }
 
         public static void Main()
@@ -79,15 +106,28 @@ namespace ModelFileDemo
             var factory = rt.GetEcoService<IObjectFactoryService>();
             var ann = factory.CreateNewObject("Person");
             ann.Properties["Name"].AsObject = "Ann";
-            var book = factory.CreateNewObject("Book");
-            book.Properties["Title"].AsObject = "Models";
-            book.Properties["Owner"].AsObject = ann.AsObject;
+            foreach (var title in new[] { "Models", "Types" })
+            {
+                var book = factory.CreateNewObject("Book");
+                book.Properties["Title"].AsObject = title;
+                book.Properties["Pages"].AsObject = title.Length * 50;
+                book.Properties["Owner"].AsObject = ann.AsObject;
+            }
             var ocl = rt.GetEcoService<IOclService>();
+            var ts = rt.GetEcoService<ITypeSystemService>().TypeSystem;
+            Console.WriteLine("Type system: " + string.Join(", ", new[] { "Person.Born", "Book.Pages", "Book.Title" }.Select(m =>
+                m + " " + ((Eco.UmlRt.IAttribute)((Eco.UmlRt.IClass)ts.GetClassifierByName(m.Split('.')[0])).Features.GetItemByName(m.Split('.')[1])).Type_.ObjectType)));
             Console.WriteLine("Prototype run: Person.allInstances->first.Books->size = " + ocl.Evaluate("Person.allInstances->first.Books->size").AsObject
+                + ", Book.allInstances.Pages->sum = " + ocl.Evaluate("Book.allInstances.Pages->sum").AsObject
                 + ", Book.allInstances->first.Owner.Name = " + ocl.Evaluate("Book.allInstances->first.Owner.Name").AsObject);
+
+            // the view model as the editor shows it: the span written and read as a ViewModelRTCreator, run over Ann
             string xml = "";
-            ModlrRunStuff.SpanToViewModelRTCreator(fromModlr.AllInstances<Span>().Single(), ref xml);
-            Console.WriteLine("View model PersonView: " + string.Join(", ", fromModlr.AllInstances<Column>().Select(c => c.Name + " = " + ocl.Evaluate(ann, c.Expression).AsObject)));
+            var vmc = ModlrRunStuff.SpanToViewModelRTCreator(fromModlr.AllInstances<Span>().Single(), ref xml);
+            var vm = ViewModelHelper.CreateFromViewModel(rt, (IEcoObject)ann.AsObject, vmc, null, false, false);
+            Console.WriteLine("View model PersonView: " + Show(vm));
+            ann.Properties["Name"].AsObject = "";
+            Console.WriteLine("View model PersonView with no name: Name's validation says \"" + ((System.ComponentModel.IDataErrorInfo)vm)["Name"] + "\"");
 
             var info = new CodeGenGoverningInfo(true);
             var provider = CodeDomProvider.CreateProvider("CSharp");

@@ -61,7 +61,7 @@ namespace Eco.ModelLayer.Tests
         public void GeneratedCodeCompilesAndRuns()
         {
             var es = ModelBuilder.NewSpace();
-            var p = ModelBuilder.BuildModel(es);
+            var p = ModelBuilder.BuildFullModel(es);
             var sources = GenerateCSharp(es, p);
             string ns = p.EffectiveNameSpace;
             sources.Add(GenerateViewModel(es, ns, out var rt, out var vmc, out var rtPerson));
@@ -73,6 +73,12 @@ namespace Eco.ModelLayer.Tests
             var personType = asm.GetType(ns + ".Person");
             var person = (IEcoObject)Activator.CreateInstance(personType, new object[] { (IEcoServiceProvider)space });
             personType.GetProperty("Name").SetValue(person, "Ann");
+            Assert.Equal(typeof(int), personType.GetProperty("Age").PropertyType);
+            Assert.Equal(typeof(decimal), personType.GetProperty("Salary").PropertyType);
+            Assert.Equal(typeof(bool), personType.GetProperty("Active").PropertyType);
+            Assert.True(asm.GetType(ns + ".Party").IsAbstract);
+            personType.GetProperty("Age").SetValue(person, 42);
+            Assert.Equal("Ann 42", personType.GetProperty("Summary").GetValue(person));
             var book = (IEcoObject)Activator.CreateInstance(asm.GetType(ns + ".Book"), new object[] { (IEcoServiceProvider)space });
             asm.GetType(ns + ".Book").GetProperty("Owner").SetValue(book, person);
             Assert.Equal("Ann", space.GetEcoService<IOclService>().Evaluate(book.AsIObject(), "self.Owner.Name").AsObject);

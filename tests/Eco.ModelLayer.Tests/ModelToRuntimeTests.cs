@@ -13,24 +13,36 @@ namespace Eco.ModelLayer.Tests
 {
     public class ModelToRuntimeTests
     {
+        /// <summary>The full model's type system: the data types' CLR types, a derived attribute, a *-* association and OCL over numbers.</summary>
         [Fact]
         public void GoodModelRunsObjectsAndOcl()
         {
             var es = ModelBuilder.NewSpace();
-            ModelBuilder.BuildModel(es);
+            ModelBuilder.BuildFullModel(es);
             var log = new StringBuilder();
             bool hasErrors = false;
             var ets = ModlrRunStuff.PrototypeRunGetNewEcoTypeSystem(es, Path.GetTempPath(), log, ref hasErrors, out var tss, out var dressing, out var changed, false);
             Assert.False(hasErrors, log.ToString());
-            Assert.NotNull(ets.GetClassifierByName("Person"));
+            var personClass = (Eco.UmlRt.IClass)ets.GetClassifierByName("Person");
+            Type TypeOf(Eco.UmlRt.IClass c, string name) => ((Eco.UmlRt.IAttribute)c.Features.GetItemByName(name)).Type_.ObjectType;
+            Assert.Equal(typeof(int), TypeOf(personClass, "Age"));
+            Assert.Equal(typeof(bool), TypeOf(personClass, "Active"));
+            Assert.Equal(typeof(decimal), TypeOf(personClass, "Salary"));
+            Assert.Equal(typeof(DateTime), TypeOf((Eco.UmlRt.IClass)ets.GetClassifierByName("Party"), "Since"));
+            Assert.True(ets.GetClassifierByName("Party").IsAbstract);
             var rs = new PrototypeEcoSpace(ets);
             rs.Active = true;
             var person = rs.GetEcoService<IObjectFactoryService>().CreateNewObject("Person");
             person.Properties["Name"].AsObject = "Ann";
+            person.Properties["Age"].AsObject = 42;
             var book = rs.GetEcoService<IObjectFactoryService>().CreateNewObject("Book");
             ((IObjectList)person.Properties["Books"]).Add(book);
-            Assert.Equal("Ann", rs.GetEcoService<IOclService>().Evaluate(book, "self.Owner.Name").AsObject);
-            Assert.Equal(1, rs.GetEcoService<IOclService>().Evaluate("Person.allInstances->size").AsObject);
+            ((IObjectList)person.Properties["Read"]).Add(book);
+            var ocl = rs.GetEcoService<IOclService>();
+            Assert.Equal("Ann", ocl.Evaluate(book, "self.Owner.Name").AsObject);
+            Assert.Equal(1, ocl.Evaluate(book, "self.Readers->size").AsObject);
+            Assert.Equal(42, ocl.Evaluate("Person.allInstances.Age->sum").AsObject);
+            Assert.Equal("Ann 42", ocl.Evaluate(person, "self.Summary").AsObject);
         }
 
         [Fact]
