@@ -26,7 +26,7 @@ namespace Eco.Ide.VisualStudio.Tests
         }
 
         /// <summary>
-        /// Package Library: Person (Name, Status: an enum, method Greet), Book (Title), association
+        /// Package Library: Person (Name, Status: an enum, Age: Integer, method Greet), Book (Title), association
         /// Person.Books (0..*) - Book.Owner (0..1), a view model and an action; saved as an .ecomdl folder.
         /// </summary>
         static string SaveModel(Action<EcoModelLayerSpace_WithDiagrams, Package> change = null, string file = null)
@@ -44,6 +44,7 @@ namespace Eco.Ide.VisualStudio.Tests
             status.EnumValues.Add(new EnumValue(es) { Name = "Retired" });
             person.Feature.Add(new Attribute(es) { Name = "Name", AttributeTypeNullable = "String" });
             person.Feature.Add(new Attribute(es) { Name = "Status", AttributeTypeNullable = "PersonStatus" });
+            person.Feature.Add(new Attribute(es) { Name = "Age", AttributeTypeNullable = "Integer" });
             book.Feature.Add(new Attribute(es) { Name = "Title", AttributeTypeNullable = "String" });
             person.Feature.Add(new Method(es) { Name = "Greet", Body = "'Hello ' + self.Name" });
             var assoc = new Association(es) { Name = "PersonBook" };
@@ -97,6 +98,7 @@ namespace Eco.Ide.VisualStudio.Tests
             string person = File.ReadAllText(written.Single(f => f.EndsWith("Person.eco.cs")));
             Assert.Contains("Checksum", person);
             Assert.Contains("IEcoList<Library.Book> Books", person);
+            Assert.Contains("public int Age", person);
             Compile(written);
 
             Assert.Contains(resources, r => r.EndsWith(".spans"));

@@ -20,11 +20,11 @@ namespace Eco.MVC.Core.Tests
     readonly SiteFixture site;
     public ServerSideEcoSpacesTests(SiteFixture site) { this.site = site; }
 
-    /// <summary>A .modlr file made with the model layer: package Shop, class Item (Name: String).</summary>
+    /// <summary>A .modlr file made with the model layer: package Shop, class Item (Name: String, Price: Integer).</summary>
     static byte[] ShopModlr(string folder)
     {
       global::Modlr.Logic.NoUI.UISeparator.InstallImplementation(new UISeparatorImp());
-      var es = new EcoModelLayerSpace_WithDiagrams(new TypeDictionary());
+      var es = new EcoModelLayerSpace_WithDiagrams(AppCompleteGenericCommon.Common.LoadTypeDictionary());
       es.Active = true;
       var p = new Package(es) { Name = "Shop" };
       var item = new Class(es) { Name = "Item" };
@@ -32,6 +32,7 @@ namespace Eco.MVC.Core.Tests
       var name = new Eco.ModelLayer.Attribute(es) { Name = "Name" };
       name.AttributeTypeNullable = "String";
       item.Feature.Add(name);
+      item.Feature.Add(new Eco.ModelLayer.Attribute(es) { Name = "Price", AttributeTypeNullable = "Integer" });
       string file = Path.Combine(folder, "Shop.modlr");
       ModlrFileHandler.SaveModlrFile(es, file, true, false, false, null, null);
       return File.ReadAllBytes(file);
@@ -50,6 +51,8 @@ namespace Eco.MVC.Core.Tests
       IObject item = es.GetEcoService<IObjectFactoryService>().CreateNewObject("Item");
       item.Properties["Name"].AsObject = "Kettle";
       Assert.Equal("Kettle", es.GetEcoService<IOclService>().Evaluate("Item.allInstances->first.Name").AsObject);
+      item.Properties["Price"].AsObject = 12;
+      Assert.Equal(12, es.GetEcoService<IOclService>().Evaluate("Item.allInstances.Price->sum").AsObject);
       RunningModelEcoSpaceBase.ReturnEcoSpace(es);
       Assert.Throws<Exception>(() => RunningModelEcoSpaceBase.ReturnEcoSpace(es));
       Assert.Same(es, RunningModelEcoSpaceBase.Borrow("shop-1", () => modlr, "", appData)); // the pool lends it again
