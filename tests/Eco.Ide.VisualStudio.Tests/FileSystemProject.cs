@@ -29,7 +29,8 @@ namespace Eco.Ide.VisualStudio.Tests
             return null;
         }
 
-        public IIdeFile AddNewSourceFile(string fileName, string content) => AddNewTextFile(fileName, content);
+        // as Visual Studio's IdeProjectImpl, which implements only AddNewTextFile
+        public IIdeFile AddNewSourceFile(string fileName, string content) => throw new NotImplementedException("AddNewSourceFile");
 
         public void AddReferencedAssembly(string assemblyName) => throw new NotSupportedException();
         public bool CompileProject() => throw new NotSupportedException();

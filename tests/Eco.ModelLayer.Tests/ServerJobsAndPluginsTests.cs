@@ -27,7 +27,10 @@ namespace Eco.ModelLayer.Tests
             Assert.Equal(10, d.MaxItemsPerBatch);
         }
 
-        /// <summary>LoadPlugIns finds the IModlrPlugin of an assembly in the plugin folder.</summary>
+        /// <summary>
+        /// LoadPlugIns (the editor's GA loads them when it starts) finds the IModlrPlugin of an assembly in
+        /// the plugin folder and the view models of a .modlr there, which GA offers as plugin actions.
+        /// </summary>
         [Fact]
         public void PluginIsFound()
         {
@@ -42,8 +45,14 @@ namespace Eco.ModelLayer.Tests
                 new[] { CSharpSyntaxTree.ParseText("public class TestPlugin : Modlr.Plugins.IModlrPlugin { public string GetName() { return \"Test plugin\"; } }") },
                 refs, new CSharpCompilationOptions(OutputKind.DynamicallyLinkedLibrary));
             Assert.True(comp.Emit(Path.Combine(dir, "TestModlrPlugin.dll")).Success);
+            using (var zip = System.IO.Compression.ZipFile.Open(Path.Combine(dir, "Extras.modlr"), System.IO.Compression.ZipArchiveMode.Create))
+            using (var w = new StreamWriter(zip.CreateEntry("PersonList.spans").Open()))
+                w.Write("<Span Name=\"PersonList\" RequiresRootObject=\"true\"><Class><Class Name=\"Person\" /></Class><OwnedColumns /></Span>");
             PluginInfrastructure.LoadPlugIns(typeof(ModlrExtendedModelLayer.EcoModelLayerSpace_WithDiagrams));
             Assert.Contains(PluginInfrastructure.PlugInList, p => p.GetName() == "Test plugin");
+            var view = Assert.Single(PluginInfrastructure.PluginViewModels2);
+            Assert.Equal(new[] { "Extras", "PersonList", "Person" }, new[] { view.PluginName, view.ViewModelName, view.RootClassName });
+            Assert.True(view.RequiresRoot);
         }
     }
 }

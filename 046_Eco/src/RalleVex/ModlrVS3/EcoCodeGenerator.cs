@@ -219,7 +219,7 @@ namespace RalleVex.ModlrVS3
             if (project.ContainsFile(fileName))
                 File.WriteAllText(fileName, code);
             else
-                project.AddNewSourceFile(fileName, code);
+                project.AddNewTextFile(fileName, code);
             written.Add(fileName);
         }
 
