@@ -63,6 +63,50 @@ namespace TelmeVan
             }
         }
 
+        /// <summary>
+        /// A class as the JSON that AddAttribAndAssocAndClassesFromClipboardJsonRecurse builds from: each
+        /// attribute a value of its type, each navigable association end an object (0..1) or an array of
+        /// one object (many) of the class at its other end, built the same way; a class met again is empty.
+        /// </summary>
+        internal static JObject ClassAsClipboardJson(Class cls, HashSet<Class> visited = null)
+        {
+            visited = visited ?? new HashSet<Class>();
+            var json = new JObject();
+            if (!visited.Add(cls))
+                return json;
+            foreach (var attribute in cls.Feature.OfType<Eco.ModelLayer.Attribute>())
+                json[attribute.Name] = JsonValueForTypeName(attribute.AttributeTypeNullable ?? attribute.AttributeType);
+            foreach (AssociationEnd own in cls.AssociationEnd)
+            {
+                AssociationEnd end = own.OtherEnd;
+                if (end == null || !end.IsNavigable || end.Participant == null || json[end.EffectiveName] != null)
+                    continue;
+                JObject other = ClassAsClipboardJson(end.Participant, visited);
+                json[end.EffectiveName] = end.Multiplicity != null && (end.Multiplicity.EndsWith("*") || end.Multiplicity.EndsWith("n")) ? (JToken)new JArray(other) : other;
+            }
+            return json;
+        }
+
+        /// <summary>The JSON clipboard text built into the placed class target (as the action from the clipboard does).</summary>
+        internal static void AddFromClipboardJson(string text, PlacedClass target, Point p, Diagram diagram)
+        {
+            if (Newtonsoft.Json.JsonConvert.DeserializeObject(text) is JObject json)
+                AddAttribAndAssocAndClassesFromClipboardJsonRecurse(json, target.AsIObject(), p, diagram);
+        }
+
+        /// <summary>A JSON value that TypeNameForJsonValue reads back as the attribute type.</summary>
+        static JToken JsonValueForTypeName(string typeName)
+        {
+            switch ((typeName ?? "").Replace("System.", "").TrimEnd('?'))
+            {
+                case "Int16": case "Int32": case "Int64": case "Integer": case "Byte": return 0;
+                case "Double": case "Single": case "Decimal": case "Float": case "Currency": return 0.5;
+                case "Boolean": return false;
+                case "DateTime": return new System.DateTime(2000, 1, 1);
+                default: return "";
+            }
+        }
+
         /// <summary>The attribute type of a JSON value; a string for text, null and arrays of values.</summary>
         static string TypeNameForJsonValue(JToken value)
         {

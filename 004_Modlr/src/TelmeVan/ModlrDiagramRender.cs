@@ -1,8 +1,8 @@
 // A plain stand-in for the diagram renderer ModlrDiagramRender (it draws one class or state
 // diagram on its MainCanvas and is the Context of the diagram's named actions). It holds the model
 // space and the diagram, the drawing mode the actions put it in and the last layout run; it draws
-// no diagram and no tag-extension symbols (TagExtensionSymbolDrawing is out of the build) and copies
-// its canvas as a bitmap.
+// no diagram and no tag-extension symbols (TagExtensionSymbolDrawing is out of the build), copies
+// its canvas as a bitmap and its selected class as JSON, and pastes JSON into it.
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -104,14 +104,21 @@ namespace TelmeVan
 			Clipboard.SetImage(bitmap);
 		}
 
-		/// <summary>The stand-in has no selection: nothing is copied.</summary>
+		/// <summary>The placed element selected on the diagram (the stand-in draws nothing to click: the display sets it).</summary>
+		public Eco.ObjectRepresentation.IObject Selection { get; set; }
+
+		/// <summary>The selected class, as the JSON text that a paste builds from, to the clipboard.</summary>
 		public void CopySelectedContent()
 		{
+			if (Selection?.AsObject is PlacedClass pc && pc.Class != null)
+				Clipboard.SetText(DiagramActions.ClassAsClipboardJson(pc.Class).ToString());
 		}
 
-		/// <summary>The stand-in has no selection to paste into: nothing is pasted.</summary>
+		/// <summary>The clipboard's JSON into the selected class: its attributes, associations and new classes.</summary>
 		public void PasteClipboardContent()
 		{
+			if (Selection?.AsObject is PlacedClass pc && Diagram != null && Clipboard.ContainsText())
+				DiagramActions.AddFromClipboardJson(Clipboard.GetText(), pc, OpStartPoint, Diagram);
 		}
 	}
 }

@@ -1,6 +1,7 @@
 // A plain stand-in for the diagram surface ModlrWPFDisplay (a renderer: the class diagrams, state
-// diagrams, view models and the overview are drawn by it). It holds the model space and the diagram
-// shown, raises the editor's diagram events and answers the editor's commands (prototype run, code
+// diagrams, view models and the overview are drawn by it). It holds the model space, the diagram
+// shown and its renderer stand-in (the context of the diagram's actions: copy, paste, context menu),
+// raises the editor's diagram events and answers the editor's commands (prototype run, code
 // generation, diagram back/next); it draws nothing of its own and hands out no brushes.
 using System;
 using System.Collections.Generic;
@@ -25,6 +26,7 @@ namespace TelmeVan
 		private readonly List<IElement> _shown = new List<IElement>();
 		private int _shownIndex = -1;
 		private Action _reloadAction;
+		private ModlrDiagramRender _render;
 
 		public event ModlrWPFDisplayDiagramChanged OnDiagramChanged;
 		public event ModlrWPFDisplayDiagramTypeChanged OnDiagramTypeChanged;
@@ -34,6 +36,13 @@ namespace TelmeVan
 		public DiagramType CurrentDiagramType { get; private set; }
 		public bool NorviRenStartShown { get; private set; }
 		public bool IsMockotype { get; private set; }
+
+		/// <summary>The element selected on the shown diagram (nothing is drawn to click on: the host sets it).</summary>
+		public IElement SelectedElement
+		{
+			get { return _render?.Selection; }
+			set { if (_render != null) _render.Selection = value as IObject; }
+		}
 
 		public void SetEcoSpace(EcoModelLayerSpace_WithDiagrams es)
 		{
@@ -91,6 +100,7 @@ namespace TelmeVan
 
 		private void Show(IElement shown, DiagramType type)
 		{
+			_render = shown?.AsObject is AbstractDiagram diagram ? new ModlrDiagramRender(_es, diagram) : null;
 			bool typeChanged = type != CurrentDiagramType;
 			CurrentDiagramType = type;
 			if (typeChanged)
@@ -148,9 +158,18 @@ namespace TelmeVan
 		public ImageBrush GetImageBrushForPlacedViewModel(Span span) { return null; }
 		public VisualBrush GetVisualBrushForCompleteStep(VACStep step) { return null; }
 		public void Resize() { }
-		public void CopySelectedContent() { }
-		public void PasteClipBoardContent() { }
-		public void ShowContextMenu() { }
+		public void CopySelectedContent() { _render?.CopySelectedContent(); }
+		public void PasteClipBoardContent() { _render?.PasteClipboardContent(); }
+
+		/// <summary>The diagram's actions (GA's smart-tag menu) for the selected element, or the diagram, with the renderer as their context.</summary>
+		public void ShowContextMenu()
+		{
+			if (_render == null)
+				return;
+			ContextMenu cm = new ContextMenu { PlacementTarget = this };
+			GA.Singleton.PopulateContextMenu(cm, _render.Selection ?? _render.AbstractDiagram.AsIObject(), 0, 0, _render, true, _es, "SMARTTAG", null, this);
+			cm.IsOpen = true;
+		}
 		public void Eval(bool eval) { }
 		public void UpdateToolButtonsBasedOnMockotype(bool isMockotype) { IsMockotype = isMockotype; }
 		public void FlagCurrentModelAsMustReload(Action reloadAction) { _reloadAction = reloadAction; }
