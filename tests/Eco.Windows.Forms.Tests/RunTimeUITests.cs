@@ -93,6 +93,49 @@ namespace Eco.Windows.Forms.Tests
       }
     }
 
+    private static Project NewProject(out ProjectEcoSpace es)
+    {
+      es = new ProjectEcoSpace();
+      es.Active = true;
+      ViewModelDefinitionsInApplication.Init(es);
+      var project = new Project(es) { Name = "Bridge", Budget = 1500 };
+      new Task(es) { Title = "Plan", Hours = 10, Project = project };
+      new Task(es) { Title = "Build", Hours = 6, Project = project };
+      return project;
+    }
+
+    /// <summary>
+    /// The fields follow the object: a change made in code shows after the display queue runs, and the
+    /// read-only derived total follows a change in code and an edit in the grid.
+    /// </summary>
+    [Fact]
+    public void FieldsFollowTheObject()
+    {
+      ProjectEcoSpace es;
+      var project = NewProject(out es);
+      var uc = new ViewModelUserControl { ViewModelName = "ProjectView" };
+      uc.SetEcoSpace(es);
+      uc.SetElement(project);
+      using (Form form = Show(uc))
+      {
+        var budget = uc.TableLayoutPanel.Controls.OfType<TextBox>().Single(t => t.Name == "Budget");
+        var total = uc.TableLayoutPanel.Controls.OfType<TextBox>().Single(t => t.Name == "TotalHours");
+        Assert.Equal(new[] { "1500", "16" }, new[] { budget.Text, total.Text });
+
+        project.Budget = 1600;
+        project.Tasks[1].Hours = 9;
+        Pump();
+        Assert.Equal(new[] { "1600", "19" }, new[] { budget.Text, total.Text });
+
+        var grid = uc.TableLayoutPanel.Controls.OfType<DataGridView>().Single();
+        grid.Rows[0].Cells["Hours"].Value = 12;
+        Pump();
+        Screenshot(form, "FieldsFollowTheObject");
+        Assert.Equal(12, project.Tasks[0].Hours);
+        Assert.Equal("21", total.Text);
+      }
+    }
+
     [Fact]
     public void CurrencyManagerHandleFollowsTheCurrentRowOfABoundGrid()
     {

@@ -156,7 +156,14 @@ namespace Eco.ViewModel.WinForms
           ctrl = new TextBox() { ReadOnly = readOnly };
           property = "Text";
         }
-        ctrl.DataBindings.Add(new Binding(property, vcol.OwningDisplayClass.Handle, vcol.RuntimeName, true, _targetcontrol.DefaultDataSourceUpdateMode));
+        Binding binding = new Binding(property, vcol.OwningDisplayClass.Handle, vcol.RuntimeName, true, _targetcontrol.DefaultDataSourceUpdateMode);
+        ctrl.DataBindings.Add(binding);
+        // a changed cell (ItemChanged of its row) is read again: Mono's CurrencyManager does not pass it on to the bindings
+        ((System.ComponentModel.IBindingList)((System.ComponentModel.IListSource)vcol.OwningDisplayClass.Handle).GetList()).ListChanged += (s, e) =>
+        {
+          if (e.ListChangedType == System.ComponentModel.ListChangedType.ItemChanged && (e.PropertyDescriptor == null || e.PropertyDescriptor.Name == vcol.RuntimeName))
+            binding.ReadValue();
+        };
       }
       AddAndPosition(vcol, ctrl, !vcol.IsStatic);
     }
