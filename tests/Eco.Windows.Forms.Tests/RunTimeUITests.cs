@@ -136,6 +136,66 @@ namespace Eco.Windows.Forms.Tests
       }
     }
 
+    private static void DoubleClick(Control c)
+    {
+      typeof(Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(c, new object[] { EventArgs.Empty });
+      Pump();
+    }
+
+    /// <summary>A double click on a row of a view model's grid opens the row's auto form; its method button calls the method.</summary>
+    [Fact]
+    public void DoubleClickOnARowOpensItsAutoForm()
+    {
+      ProjectEcoSpace es;
+      var project = NewProject(out es);
+      var uc = new ViewModelUserControl { ViewModelName = "ProjectView" };
+      uc.SetEcoSpace(es);
+      uc.SetElement(project);
+      using (Form form = Show(uc))
+      {
+        var grid = uc.TableLayoutPanel.Controls.OfType<DataGridView>().Single();
+        grid.CurrentCell = grid.Rows[1].Cells[0];
+        Pump();
+        DoubleClick(grid);
+        using (var auto = Application.OpenForms.OfType<AutoForm>().Single())
+        {
+          Screenshot(auto, "AutoForm");
+          Assert.Equal("Task", auto.Text);
+          Assert.Equal("Build", auto.Tabs.TabPages[0].Controls.OfType<TextBox>().First().Text);
+          var methods = auto.Tabs.TabPages.Cast<TabPage>().Single(p => p.Text == "Methods");
+          auto.Tabs.SelectedTab = methods;
+          Pump();
+          methods.Controls.OfType<Panel>().Single().Controls.OfType<Button>().Single(b => b.Text == "Double").PerformClick();
+          Assert.Equal(12, project.Tasks[1].Hours);
+        }
+      }
+    }
+
+    /// <summary>The auto form of an object has a tab per multilink; a double click there opens the linked object's auto form.</summary>
+    [Fact]
+    public void MultilinkTabOpensTheLinkedObjectsAutoForm()
+    {
+      ProjectEcoSpace es;
+      var project = NewProject(out es);
+      var args = new AutoContainerArgs(es);
+      var projectForm = (AutoForm)AutoContainerService.Instance.RetrieveContainer(project.AsIObject(), args);
+      projectForm.Show(args);
+      Pump();
+      using (projectForm)
+      {
+        var tasks = projectForm.Tabs.TabPages.OfType<MultilinkBuilder.MultilinkTabPage>().Single();
+        Assert.Equal("Tasks", tasks.Text);
+        projectForm.Tabs.SelectedTab = tasks;
+        Pump();
+        Screenshot(projectForm, "AutoFormMultilink");
+        var grid = tasks.Controls.OfType<DataGridView>().Single();
+        Assert.Equal(2, grid.Rows.Count);
+        DoubleClick(grid);
+        using (var taskForm = Application.OpenForms.OfType<AutoForm>().Single(f => f != projectForm))
+          Assert.Equal("Plan", taskForm.Tabs.TabPages[0].Controls.OfType<TextBox>().First().Text);
+      }
+    }
+
     [Fact]
     public void CurrencyManagerHandleFollowsTheCurrentRowOfABoundGrid()
     {

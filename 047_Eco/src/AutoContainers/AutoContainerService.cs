@@ -15,6 +15,12 @@ namespace Eco.AutoContainers
     private readonly ArrayList m_Factories = new ArrayList();
     private readonly Dictionary<IElement, IAutoContainer> m_Containers = new Dictionary<IElement, IAutoContainer>();
 
+    /// <summary>The WinForms auto form is the container of every class unless a factory added later matches first.</summary>
+    private AutoContainerService()
+    {
+      m_Factories.Add(new Eco.Windows.Forms.AutoFormFactory());
+    }
+
     public static AutoContainerService Instance
     {
       get { return s_Instance; }
