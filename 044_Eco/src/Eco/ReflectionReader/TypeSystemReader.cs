@@ -33,6 +33,7 @@ namespace Eco.ReflectionReader
 		private readonly Dictionary<Type, Package> m_Packages = new Dictionary<Type, Package>();
 		private readonly Dictionary<Type, UmlAssociation> m_Associations = new Dictionary<Type, UmlAssociation>();
 		private readonly List<AssociationLink> m_AssociationLinks = new List<AssociationLink>();
+		private readonly List<AssociationClassLink> m_AssociationClassLinks = new List<AssociationClassLink>();
 		private readonly Dictionary<AssociationEndNormal, Type> m_EndTargets = new Dictionary<AssociationEndNormal, Type>();
 
 		private TypeSystemReader(string name)
@@ -200,6 +201,9 @@ namespace Eco.ReflectionReader
 			foreach (UmlMetaAttributeAttribute meta in cracker.MetaAttributes)
 				if (meta.Key == MetaConstraint && meta.Value is string)
 					AddConstraint(umlClass, (string)meta.Value);
+				else if (meta.Key == MetaAssociation && meta.Value is Type)
+					// [UmlMetaAttribute("association", typeof(A))] on a class: it is A's association class.
+					m_AssociationClassLinks.Add(new AssociationClassLink(((Type)meta.Value).FullName, umlClass));
 
 			data = new ClassData(umlClass, cracker.StateMachines);
 			data.FoundInPackage = package != null && foundInPackage;
@@ -276,10 +280,15 @@ namespace Eco.ReflectionReader
 				return ia != ib ? ia.CompareTo(ib) : a.Order.CompareTo(b.Order);
 			});
 
+			bool isLinkClass = m_AssociationClassLinks.Exists(l => l.Class_ == umlClass);
 			foreach (MemberEntry entry in entries)
 			{
 				if (IsAssociationEnd(entry.Cracker))
-					ReadAssociationEnd(umlClass, entry.Property, entry.Cracker);
+				{
+					// A link class's ends to the two participants name no association: Ecoify makes them.
+					if (!isLinkClass || HasAssociation(entry.Cracker))
+						ReadAssociationEnd(umlClass, entry.Property, entry.Cracker);
+				}
 				else
 					ReadAttribute(umlClass, entry.Property, entry.Cracker);
 			}
@@ -294,8 +303,11 @@ namespace Eco.ReflectionReader
 
 		private static bool IsAssociationEnd(CustomAttributeCracker cracker)
 		{
-			if (cracker.UmlElement.Kind == UmlConstants.AssociationEnd)
-				return true;
+			return cracker.UmlElement.Kind == UmlConstants.AssociationEnd || HasAssociation(cracker);
+		}
+
+		private static bool HasAssociation(CustomAttributeCracker cracker)
+		{
 			foreach (UmlMetaAttributeAttribute meta in cracker.MetaAttributes)
 				if (meta.Key == MetaAssociation)
 					return true;
@@ -433,6 +445,20 @@ namespace Eco.ReflectionReader
 		/// </summary>
 		private void ConnectAssociations()
 		{
+			foreach (AssociationClassLink link in m_AssociationClassLinks)
+			{
+				UmlAssociation association = null;
+				foreach (KeyValuePair<Type, UmlAssociation> pair in m_Associations)
+					if (pair.Key.FullName == link.Association)
+						association = pair.Value;
+				if (association == null)
+					link.Class_.InitializationError(false, string.Format(CultureInfo.InvariantCulture, "{0}: link class of {1}, which no association end names", link.Class_.Name, link.Association));
+				else
+				{
+					association.AssociationClass = link.Class_;
+					link.Class_.AssociationInfo = association;
+				}
+			}
 			Dictionary<string, List<AssociationLink>> byAssociation = new Dictionary<string, List<AssociationLink>>();
 			foreach (AssociationLink link in m_AssociationLinks)
 			{
