@@ -43,6 +43,19 @@ namespace Eco.FrameworkImpl.Ocl
 		}
 
 		/// <summary>
+		/// The type of the element's value, null for null: an object's own class (a navigated value
+		/// is typed by its end, which may name a superclass), else the element's type.
+		/// </summary>
+		public static IClassifier ValueType(IElement element)
+		{
+			object value = Value(element);
+			if (value == null)
+				return null;
+			IObject obj = element as IObject ?? Eco.Framework.Impl.Frontside.SingleLinkPropertyImpl.ToIObject(value);
+			return obj != null && obj.UmlClass != null ? obj.UmlClass : element.UmlType;
+		}
+
+		/// <summary>
 		/// The node's value as a collection; null when it has none.
 		/// </summary>
 		public static IElementCollection List(OclNode node)

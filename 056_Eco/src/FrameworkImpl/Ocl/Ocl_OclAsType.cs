@@ -24,8 +24,7 @@ namespace Eco.FrameworkImpl.Ocl
 		{
 			IClassifier type = OclValueHelper.TypeArgument(oclParameters.Values[1]);
 			IElement element = oclParameters.Values[0].Element;
-			bool hasValue = OclValueHelper.Value(element) != null;
-			IClassifier actual = hasValue ? element.UmlType : null;
+			IClassifier actual = OclValueHelper.ValueType(element);
 			if (actual != null && type != null && (actual == type || actual.ConformsTo(type)))
 				oclParameters.Result.SetReferenceElement(element);
 			else

@@ -1,6 +1,7 @@
 using Eco.ObjectRepresentation;
 using Eco.Ocl.Impl;
 using Eco.Ocl.Support;
+using Eco.UmlRt;
 
 namespace Eco.FrameworkImpl.Ocl
 {
@@ -17,9 +18,8 @@ namespace Eco.FrameworkImpl.Ocl
 
 		public override void Evaluate(IOclOperationParameters oclParameters)
 		{
-			IElement element = oclParameters.Values[0].Element;
-			bool hasValue = OclValueHelper.Value(element) != null;
-			OclValueHelper.SetResult(Support, oclParameters, hasValue ? element.UmlType.Name : "");
+			IClassifier actual = OclValueHelper.ValueType(oclParameters.Values[0].Element);
+			OclValueHelper.SetResult(Support, oclParameters, actual != null ? actual.Name : "");
 		}
 	}
 }
