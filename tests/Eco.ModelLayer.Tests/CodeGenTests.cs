@@ -76,7 +76,9 @@ namespace Eco.ModelLayer.Tests
             Assert.Equal(typeof(int), personType.GetProperty("Age").PropertyType);
             Assert.Equal(typeof(decimal), personType.GetProperty("Salary").PropertyType);
             Assert.Equal(typeof(bool), personType.GetProperty("Active").PropertyType);
+            Assert.Equal(asm.GetType(ns + ".Party"), personType.BaseType);
             Assert.True(asm.GetType(ns + ".Party").IsAbstract);
+            personType.GetProperty("Since").SetValue(person, new DateTime(2020, 1, 2));
             personType.GetProperty("Age").SetValue(person, 42);
             Assert.Equal("Ann 42", personType.GetProperty("Summary").GetValue(person));
             var book = (IEcoObject)Activator.CreateInstance(asm.GetType(ns + ".Book"), new object[] { (IEcoServiceProvider)space });
