@@ -95,6 +95,19 @@ namespace Eco.Turnkey.Tests
     }
 
     [Fact]
+    public void Job1_TheStartPageIsTheIndexView()
+    {
+      site.NewPerson("Ida");
+      // MD with no view named opens Index (root $null$)
+      var cut = RenderView(null, null);
+      cut.WaitForAssertion(() =>
+      {
+        Assert.Equal("Index", cut.Find("#viewmodelSection").GetAttribute("vmname"));
+        Assert.Contains("Ida", cut.Find(".tk-data-table__native").TextContent);
+      }, Wait);
+    }
+
+    [Fact]
     public void Job2_AnEditIsSavedAndTheServersFollowUpComesBack()
     {
       string id = site.NewPerson("Bea");
