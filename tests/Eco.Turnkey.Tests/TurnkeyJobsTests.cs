@@ -152,6 +152,27 @@ namespace Eco.Turnkey.Tests
     }
 
     [Fact]
+    public void Job3_AModalsViewStaysForTheClientsCacheOfViews()
+    {
+      string id = site.NewPerson("Moe", "MOE-1");
+      var cut = RenderView("PersonView", id);
+      cut.WaitForAssertion(() => Assert.Contains("MOE-1", cut.Find(".tk-data-table__native").TextContent), Wait);
+      cut.FindAll("#contentToolbar button").First(b => b.TextContent.Contains("Edit car")).Click();
+      cut.WaitForAssertion(() => Assert.Equal("MOE-1", cut.Find("md-dialog input#CarView\\.Plate").GetAttribute("value")), Wait);
+      cut.WaitForAssertion(() => Assert.False(cut.FindAll("md-dialog button").First(b => b.TextContent == "OK").HasAttribute("disabled")), Wait);
+      cut.FindAll("md-dialog button").First(b => b.TextContent == "OK").Click();
+      cut.WaitForAssertion(() => Assert.Empty(cut.FindAll("md-dialog")), Wait);
+
+      // 063 keeps the modal's view data and shows it again for the same root: the server still knows its VMId
+      var modalData = App.ViewDataService.GetAllViews().Single(v => v.ViewModelName == "CarView");
+      Assert.NotNull(StreamingAppGenericAPIAndControllers.TurnkeyServerApp.FindView(modalData.VMId));
+      var again = RenderView("CarView", CarId(site, "MOE-1"));
+      again.WaitForAssertion(() => Assert.Equal("MOE-1", again.Find("input#CarView\\.Plate").GetAttribute("value")), Wait);
+      Assert.Same(modalData, App.ViewDataService.GetAllViews().Single(v => v.ViewModelName == "CarView"));
+      Assert.DoesNotContain(((Bunit.TestDoubles.BunitNavigationManager)Services.GetRequiredService<NavigationManager>()).History, h => h.Options.ForceLoad);
+    }
+
+    [Fact]
     public void Job4_BytesOfAnAttributeAreStoredAndReturned()
     {
       string attId = site.Saved(s =>

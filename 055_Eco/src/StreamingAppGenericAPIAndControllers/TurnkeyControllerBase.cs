@@ -310,7 +310,9 @@ public class TurnkeyControllerBase<ESType> : Controller,
 
     /// <summary>
     /// The modal is closed: with OK the action's after-OK expression runs (the modal's variables
-    /// as vModalResult_*); the modal's view is dropped.
+    /// as vModalResult_*). The modal's view stays: 063's ViewDataService keeps the view data of
+    /// that root and VMId and shows it again (the same row's modal, or its page); like every view
+    /// it goes when it has not been polled for ten minutes (api/Open).
     /// </summary>
     string ITK_ClosingModalController.Get(string VMId, bool ClosedWithOk, string Action, string VMIdForModal, string ActionContextId)
     {
@@ -324,7 +326,6 @@ public class TurnkeyControllerBase<ESType> : Controller,
                 if (ClosedWithOk && !string.IsNullOrEmpty(aa.ViewModelExecuteExpressionAfterModalOk))
                     ActionModalityHelper.CheckAndPerformActionAfterOk(source.App.EcoSpace, modal.Root.Variables,
                         modal.Root.Element?.AsObject as IEcoObject, aa, source.Root.Variables);
-                source.App.Close(modal);
             }
             return "ok";
         }) ?? "";
