@@ -173,6 +173,17 @@ namespace Eco.Turnkey.Tests
     }
 
     [Fact]
+    public void Job3_TheActionButtonPlacedInTheViewRunsItsAction()
+    {
+      string id = site.NewPerson("Ned", "NED-1");
+      var cut = RenderView("PersonView", id);
+      // AddCar is in the toolbar and, as a column of PersonView, a button in the view
+      cut.WaitForAssertion(() => Assert.False(cut.Find("#vmSection .tk-button button").HasAttribute("disabled")), Wait);
+      cut.Find("#vmSection .tk-button button").Click();
+      cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll(".tk-data-table__native tbody tr").Count), Wait);
+    }
+
+    [Fact]
     public void Job4_BytesOfAnAttributeAreStoredAndReturned()
     {
       string attId = site.Saved(s =>

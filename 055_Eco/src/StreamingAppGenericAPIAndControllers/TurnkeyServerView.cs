@@ -143,8 +143,13 @@ public class TurnkeyServerView
         {
             if (col.IsAction)
             {
+                bool can = vmc.CanExecuteNamedAction(col.RuntimeName, false);
                 if (vmc == Root || IsCurrent(vmc))
-                    SendAction(vmClass, col.RuntimeName, col.PresentationString, vmc.CanExecuteNamedAction(col.RuntimeName, false), false, null, vmc == Root);
+                    SendAction(vmClass, col.RuntimeName, col.PresentationString, can, false, null, vmc == Root);
+                // the button placed in the view (058's MDCompButtonField) reads the column's _Enabled, and is
+                // drawn again when the column itself changes (then it hooks onto _Enabled)
+                SendAttribute(id, col.RuntimeName + "_Enabled", "System.Boolean", can ? "true" : "false");
+                SendAttribute(id, col.RuntimeName, "System.Boolean", can ? "true" : "false");
                 continue;
             }
             var member = vmc[col.RuntimeName];
