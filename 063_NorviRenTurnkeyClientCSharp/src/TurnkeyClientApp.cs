@@ -304,6 +304,11 @@ public class TurnkeyClientApp : INorviRenBlazorApp
         }
         else
         {
+            // the menu acts on the row it was opened on: the row becomes current (as a click on it
+            // makes it), and the menu's actions take it as their object (ContextMenuRow)
+            if (vmo.Column("vCurrent") is VMAttribute current && !current.ValueAsBool)
+                current.ValueAsBool = true;
+            ContextMenuRow = vmo;
             var group = vmo.ViewData.ActionGroupForVMClassname(vmo.NameForVMClass);
             p.SortedSubMenuGroups = group != null
                 ? ((IVMLeftSideActionGroup)group).GetSortedSubMenuGroups().ToList()
@@ -326,8 +331,12 @@ public class TurnkeyClientApp : INorviRenBlazorApp
         BringUpContextMenu(vmForAction, LastKnownXpos, LastKnownYpos);
     }
 
+    /// <summary>The row a row menu is open on, until the menu closes.</summary>
+    public VMClassObject ContextMenuRow { get; private set; }
+
     public void ContextMenuHasClosed()
     {
+        ContextMenuRow = null;
         _callbackOnContextMenu?.Invoke(null);
     }
 

@@ -132,9 +132,11 @@ namespace NorviRen.Turnkey.ClientCSharp
             StreamingAppClient.LastClickWasCtrlClick=wascontrolheld;
             if(forVMClassObject==null)
             {
-                // A null context means the current object of this action's VM class.
-                // ExecuteAfterModal passes one explicitly instead.
-                forVMClassObject = ViewData.GetCurrentForVMClass(VMClassName);
+                // A null context means the current object of this action's VM class, or the row
+                // of an open row menu. ExecuteAfterModal passes one explicitly instead.
+                var row = TheClientSingleton.GetClientSingleton().ContextMenuRow;
+                forVMClassObject = row != null && row.ViewData == ViewData && row.NameForVMClass == VMClassName
+                    ? row : ViewData.GetCurrentForVMClass(VMClassName);
             }
 
             // A null or empty question skips the alert and proceeds at once.

@@ -184,6 +184,20 @@ namespace Eco.Turnkey.Tests
     }
 
     [Fact]
+    public void Job3_TheRowMenuActsOnItsRow()
+    {
+      string id = site.NewPerson("Ola", "OLA-1", "OLA-2");
+      var cut = RenderView("PersonView", id);
+      cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll(".gridrowcontentbutton button").Count), Wait);
+      // the first row is current; the menu opened on the second edits the second
+      cut.WaitForAssertion(() => Assert.Contains("current", cut.FindAll(".tk-data-table__native tbody td div[tabindex]")[0].ClassName), Wait);
+      int row = cut.FindAll(".tk-data-table__native tbody td div[tabindex]").ToList().FindIndex(d => d.TextContent.Contains("OLA-2"));
+      cut.FindAll(".gridrowcontentbutton button")[row].Click();
+      cut.WaitForAssertion(() => cut.FindAll(".tk-context-menu__button").First(b => b.TextContent.Contains("Edit car")).Click(), Wait);
+      cut.WaitForAssertion(() => Assert.Equal("OLA-2", cut.Find("md-dialog input#CarView\\.Plate").GetAttribute("value")), Wait);
+    }
+
+    [Fact]
     public void Job4_BytesOfAnAttributeAreStoredAndReturned()
     {
       string attId = site.Saved(s =>
