@@ -198,6 +198,27 @@ namespace Eco.Turnkey.Tests
     }
 
     [Fact]
+    public void Job3_AClickSelectsARowWithAnEmptyCell()
+    {
+      string id = site.NewPerson("Pia", "PIA-1");
+      site.Saved(s =>
+      {
+        var p = (Person)s.ExternalIds.ObjectForId(id).AsObject;
+        new Car(s) { Owner = p };
+        s.GetEcoService<IPersistenceService>().UpdateDatabaseWithList(s.GetEcoService<IDirtyListService>().AllDirtyObjects());
+        return true;
+      });
+      var cut = RenderView("PersonView", id);
+      cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll(".tk-data-table__native tbody td div[tabindex]").Count), Wait);
+      cut.FindAll(".tk-data-table__native tbody td div[tabindex]").First(d => d.TextContent.Replace("more_vert", "") == "").MouseDown();
+      cut.WaitForAssertion(() => Assert.Contains("current", cut.FindAll(".tk-data-table__native tbody td div[tabindex]").First(d => d.TextContent.Replace("more_vert", "") == "").ClassName), Wait);
+      // the row's more_vert ends its cell, the cell itself (a flex row) takes the click
+      string css = http.GetStringAsync("turnkey/_content/NorviRen.Components.WebAssembly/norviren.css").Result;
+      Assert.Contains(".isgridrowdiv { display: flex;", css);
+      Assert.Contains(".gridrowcontentbutton { flex: none; }", css);
+    }
+
+    [Fact]
     public void Job4_BytesOfAnAttributeAreStoredAndReturned()
     {
       string attId = site.Saved(s =>
