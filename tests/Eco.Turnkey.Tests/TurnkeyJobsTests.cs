@@ -268,6 +268,21 @@ namespace Eco.Turnkey.Tests
     }
 
     [Fact]
+    public void Job4_NewAttachmentMakesOneAndOpensIt()
+    {
+      string opened = http.GetStringAsync("api/Open?VMClassId=MAINMENU;NewAttachment&ResetServerApp=false").Result;
+      Assert.Matches("^ok¤[^;$]+;AttachmentView$", opened);
+      string attId = opened.Substring(3, opened.IndexOf(';') - 3);
+      Assert.Equal("New attachment", site.Saved(s => ((WebApp.Attachment)s.ExternalIds.ObjectForId(attId).AsObject).Title));
+      var cut = RenderView("AttachmentView", attId);
+      cut.WaitForAssertion(() =>
+      {
+        Assert.Equal("New attachment", cut.Find("input#AttachmentView\\.Title").GetAttribute("value"));
+        Assert.NotNull(cut.Find("input#AttachmentView\\.Data[type=file]"));
+      }, Wait);
+    }
+
+    [Fact]
     public void Job5_ExportGivesTheRowsShown()
     {
       string id = site.NewPerson("Eve", "EVE-1", "EVE-2");
