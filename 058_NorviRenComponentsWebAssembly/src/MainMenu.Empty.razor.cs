@@ -228,7 +228,8 @@ namespace NorviRen.Components.WebAssembly
                 IsExpanded = false;
             }
 
-            HasExpandedMenu = _currentlySingleOpenedMenuItem != null;
+            // an action node has closed again when it ran (MenuItem.CloseRecurse): no layer is left to take the next click
+            HasExpandedMenu = _currentlySingleOpenedMenuItem != null && !_currentlySingleOpenedMenuItem.IsActionNode;
 
             StateHasChanged();
         }

@@ -311,5 +311,23 @@ namespace Eco.Turnkey.Tests
       cut.WaitForAssertion(() => { lock (notices) Assert.Contains(notices, m => m.StartsWith("Server error:") && m.Contains("NOT NULL")); }, Wait);
       Assert.NotEmpty(cut.FindAll("input#PersonView\\.Name"));
     }
+
+    [Fact]
+    public void Job7_AnEditThenTwoToolbarClicksRunTheActionTwice()
+    {
+      string id = site.NewPerson("Quin");
+      var cut = RenderView("PersonView", id);
+      cut.WaitForAssertion(() => Assert.Equal("Quin", cut.Find("input#PersonView\\.Name").GetAttribute("value")), Wait);
+      // a main menu action leaves no layer over the page (it took the next click)
+      cut.FindAll("nav a").First(a => a.TextContent == "People").Click();
+      Assert.Empty(cut.FindAll("#globalNavWrapper > div[style*='z-index:10']"));
+      cut.Find("input#PersonView\\.Name").Input("Quinn");
+      var addCar = cut.FindAll("#contentToolbar button").First(b => b.TextContent.Contains("AddCar"));
+      addCar.Click();
+      cut.FindAll("#contentToolbar button").First(b => b.TextContent.Contains("AddCar")).Click();
+      cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll(".tk-data-table__native tbody tr").Count), Wait);
+      cut.WaitForAssertion(() => Assert.Equal(2, site.Saved(s => ((Person)s.ExternalIds.ObjectForId(id).AsObject).Cars.Count)), Wait);
+      Assert.Equal("Quinn", site.Saved(s => ((Person)s.ExternalIds.ObjectForId(id).AsObject).Name));
+    }
   }
 }
