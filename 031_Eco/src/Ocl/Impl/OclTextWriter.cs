@@ -23,7 +23,7 @@ namespace Eco.Ocl.Impl
 		private static readonly HashSet<string> s_ListOperations = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
 		{
 			"size", "isEmpty", "notEmpty", "first", "last", "at", "indexOf", "includes", "excludes", "count", "sum",
-			"union", "including", "excluding", "asSet", "minValue", "maxValue", "subsequence", "add", "remove", "clear"
+			"union", "intersection", "including", "excluding", "asSet", "minValue", "maxValue", "subsequence", "add", "remove", "clear"
 		};
 
 		public string Write(OclNode node)

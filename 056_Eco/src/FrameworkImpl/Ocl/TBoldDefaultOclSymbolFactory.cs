@@ -70,6 +70,7 @@ namespace Eco.FrameworkImpl.Ocl
 			methodInstaller.InstallOperation(new Ocl_Count());
 			methodInstaller.InstallOperation(new Ocl_Union());
 			methodInstaller.InstallOperation(new Ocl_Difference());
+			methodInstaller.InstallOperation(new Ocl_Intersection());
 			methodInstaller.InstallOperation(new Ocl_Including());
 			methodInstaller.InstallOperation(new Ocl_Excluding());
 			methodInstaller.InstallOperation(new Ocl_AsSet());

@@ -72,6 +72,8 @@ namespace Eco.ViewModel.Runtime
             SplitterPosColumns = new List<int>();
             SplitterPosRows = new List<int>();
             _variables = _sp.GetEcoService<IVariableFactoryService>().CreateVariableList();
+            // the action language's selfVM: this view model
+            _variables.AddConstant("selfVM", new Eco.UmlRt.ViewModelReferenceType(this));
             _modernQueryPlanvCurrentSubs.Receive += (s, e) => { };
         }
 
@@ -530,6 +532,19 @@ namespace Eco.ViewModel.Runtime
             }
             ViewModelClass vmc = col.OwningDisplayClass;
             IElement self = content ?? GetOclVariableValueFromName(vmc.NameOfCurrentVariable_Ocl());
+            _executeAgainOnce = false;
+            Execute(self, col);
+            // selfVM.ExecuteCurrentActionAgainOnce asked for one more run: the second run's own
+            // request is not honoured
+            if (_executeAgainOnce)
+                Execute(self, col);
+            _executeAgainOnce = false;
+        }
+
+        private bool _executeAgainOnce;
+
+        private void Execute(IElement self, ViewModelColumn col)
+        {
             AbstractActionRuntime aa = col.GetAbstractAction();
             if (aa != null)
             {
@@ -882,8 +897,10 @@ namespace Eco.ViewModel.Runtime
             }
         }
 
+        /// <summary>The action being executed runs once more when it ends.</summary>
         public void ExecuteCurrentActionAgainOnce()
         {
+            _executeAgainOnce = true;
         }
 
         public void LogEntry(string entry)

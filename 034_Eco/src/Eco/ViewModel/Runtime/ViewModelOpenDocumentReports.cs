@@ -105,14 +105,16 @@ namespace Eco.ViewModel.Runtime
 		}
 
 		/// <summary>
-		/// The rows of a nesting: the data holds a list as &lt;N&gt;&lt;N&gt;row&lt;/N&gt;...&lt;/N&gt;.
+		/// The rows of a column's list: ViewModelXMLUtils writes it as &lt;Column&gt;&lt;Row&gt;...&lt;/Row&gt;&lt;/Column&gt;,
+		/// the rows named after the nesting (or its NodeName); a list written without its wrapper
+		/// (XmlChildnode false) is one row per element.
 		/// </summary>
 		private static IEnumerable<XElement> RowsOf(XElement data, string nesting)
 		{
 			foreach (XElement list in data.Elements(nesting))
 			{
-				if (list.Elements(nesting).Any())
-					foreach (XElement row in list.Elements(nesting))
+				if (!list.HasElements || list.Elements().Any(e => e.HasElements))
+					foreach (XElement row in list.Elements())
 						yield return row;
 				else
 					yield return list;

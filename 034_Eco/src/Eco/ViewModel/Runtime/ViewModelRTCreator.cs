@@ -522,7 +522,8 @@ namespace Eco.ViewModel.Runtime
 			col.ActionPeriodicityMillisec = IntAttr(c, "ActionPeriodicityMillisec", -1);
 			col.NullRowMode = ParseNullRowMode(Attr(c, "NullRowMode"));
 			col.NullRowRepresentation = Attr(c, "NullRowRepresentation");
-			col.AbstractActionIdRef = Attr(c, "AbstractActionIdRef", Attr(c.Elements("AbstractAction").Elements().FirstOrDefault(), "idref"));
+			col.AbstractActionIdRef = Attr(c, "AbstractActionIdRef", Attr(c.Elements("AbstractAction").Elements().FirstOrDefault()
+				?? c.Elements("ActionToExecute").Elements().FirstOrDefault(), "idref")); // the designer writes <ActionToExecute><ClassAction idref=…>
 			if (col.AbstractActionIdRef == "")
 				col.AbstractActionIdRef = null; // a column that renders no abstract action
 			col.IsGroupBox = BoolAttr(c, "IsGroupBox");
