@@ -7,6 +7,8 @@ using Eco.Ocl.Support;
 using Eco.Services;
 using Eco.Subscription;
 using Eco.UmlRt;
+using Eco.UmlRt.Impl;
+using Eco.ObjectRepresentation.Impl;
 
 namespace Eco.FrameworkImpl.Ocl
 {
@@ -25,6 +27,16 @@ namespace Eco.FrameworkImpl.Ocl
 		{
 			IElementCollection result = (IElementCollection)oclParameters.Result.Element;
 			OclNode body = oclParameters.Values[1];
+			UmlTupleType row = ((ICollectionType)oclParameters.Result.OclType.UMLType).ElementType as UmlTupleType;
+			if (row != null && body.OclType.UMLType != row)
+			{
+				// collect(x | a, b, c): one tuple of the values a row
+				object[] values = new object[row.AllStructuralFeatures.Count];
+				for (int i = 0; i < values.Length; i++)
+					values[i] = oclParameters.Values[i + 1].Element;
+				result.Add(new TupleImpl(Support.VariableFactory, row, values, true, false));
+				return;
+			}
 			if (body.Element == null)
 				return;
 			if (body.OclType != null && body.OclType.IsListType())

@@ -497,8 +497,19 @@ namespace Eco.Ocl.Impl
 					break;
 				case TBoldOCLIteratorSpecifier.OclCollect:
 					{
-						if (node.Args.Count() != 2)
-							throw Error(node.Position, "collect takes one expression");
+						if (node.Args.Count() > 2)
+						{
+							// collect(x | a, b, c): a list of tuples with the parts Part1, Part2, Part3
+							List<IClassifier> parts = new List<IClassifier>();
+							for (int i = 1; i < node.Args.Count(); i++)
+							{
+								if (node.Args[i].OclType == null || !node.Args[i].OclType.HasUmlType())
+									throw Error(node.Args[i].Position, "The type of the collected expression is not known");
+								parts.Add(node.Args[i].OclType.UMLType);
+							}
+							node.OclType = m_Support.GetOclTypeFor(Eco.UmlRt.Impl.UmlTupleType.For(m_Support.TypeSystem, parts).CollectionType);
+							break;
+						}
 						IOclType bodyType = node.Args[1].OclType;
 						if (bodyType == null || !bodyType.HasUmlType())
 							throw Error(node.Args[1].Position, "The type of the collected expression is not known");
