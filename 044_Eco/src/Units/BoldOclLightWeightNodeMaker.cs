@@ -214,12 +214,14 @@ namespace Units
 		}
 
 		/// <summary>
-		/// An attribute's mapping decides how an enumeration value is stored (its name or its
-		/// number), which the light tree can not say, so enumeration literals are reported.
+		/// An enumeration literal goes as its number; the SQL side makes it the value the mapper of
+		/// the attribute it is compared with stores (its name or its number).
 		/// </summary>
 		public override void VisitTBoldOclTypedEnumLiteral(TBoldOclTypedEnumLiteral N)
 		{
-			throw Unsupported(N, "The enumeration literal");
+			if (N.EnumValue == null || N.EnumValue.EnumValue == null)
+				throw Unsupported(N, "The enumeration literal");
+			m_Result = new TBoldOLWEnumLiteral(N.Position, System.Convert.ToInt32(N.EnumValue.EnumValue, CultureInfo.InvariantCulture));
 		}
 
         /// <summary>

@@ -109,6 +109,7 @@ namespace BoldSqlNodesResolver
 				{
 				N.Symbol = TBoldSqlSymbols.FindSymbolByName(N.OperationName);
 				N.Args.TraverseList(this);
+				StoredEnumLiterals(N);
 				for (int i = 0; i < N.Args.Count; i++)
 					{
 					if (N.Args[i] is TBoldSqlOperation)
@@ -122,6 +123,29 @@ namespace BoldSqlNodesResolver
 						}
 					}
 				N.ObjectMapper = N.Symbol.ResolveObjectMapper(N);
+				}
+			}
+
+		/// <summary>
+		/// An enumeration literal beside an attribute is the value the attribute's mapper stores:
+		/// the literal's name for a string mapping (GenericEnumAsVarChar), else its number.
+		/// </summary>
+		private static void StoredEnumLiterals(TBoldSqlOperation N)
+			{
+			for (int i = 0; i < N.Args.Count; i++)
+				{
+				TBoldSqlEnumLiteral literal = N.Args[i] as TBoldSqlEnumLiteral;
+				for (int j = 0; literal != null && j < N.Args.Count; j++)
+					{
+					TBoldSqlMember member = N.Args[j] as TBoldSqlMember;
+					TBoldGenericSingleColumnAttributeMapper attribute = member == null ? null : member.MemberMapper as TBoldGenericSingleColumnAttributeMapper;
+					Type enumType = attribute == null ? null : Eco.Support.TypeSupport.StripNullable(attribute.ContentType);
+					if (enumType != null && enumType.IsEnum && attribute.Mapping is Eco.Persistence.Default.AbstractStringSingleColumnAttribute)
+						{
+						N.Args[i] = new TBoldSqlStrLiteral(literal.Position, Enum.ToObject(enumType, literal.Intvalue).ToString());
+						break;
+						}
+					}
 				}
 			}
 

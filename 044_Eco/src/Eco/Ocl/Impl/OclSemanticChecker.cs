@@ -405,6 +405,20 @@ namespace Eco.Ocl.Impl
 			throw Error(named.Position, string.Format(CultureInfo.InvariantCulture, "EnumName ({0}) not valid for {1}", named.Name, enumeration.Name));
 		}
 
+		private static OclNode EnumOfInteger(OclNode node, IOclType enumType)
+		{
+			TBoldOclIntLiteral integer = node as TBoldOclIntLiteral;
+			IEnumerationType enumeration = integer != null && enumType != null && enumType.HasUmlType() ? enumType.UMLType as IEnumerationType : null;
+			if (enumeration == null)
+				return node;
+			foreach (IEnumerationLiteral literal in enumeration.Literals)
+			{
+				if (literal.EnumValue != null && Convert.ToInt32(literal.EnumValue, CultureInfo.InvariantCulture) == integer.IntValue)
+					return new TBoldOclTypedEnumLiteral { EnumType = enumeration, EnumValue = literal, Position = integer.Position, OclType = enumType };
+			}
+			return node;
+		}
+
 		#endregion
 
 		#region operations
@@ -577,6 +591,10 @@ namespace Eco.Ocl.Impl
 			{
 				node.Args[0] = ResolveNamedEnum(node.Args[0], node.Args[1].OclType);
 				node.Args[1] = ResolveNamedEnum(node.Args[1], node.Args[0].OclType);
+				// An integer beside an enumeration is its literal of that value (LINQ writes
+				// o.Status == Status.Paid as Status = 2).
+				node.Args[0] = EnumOfInteger(node.Args[0], node.Args[1].OclType);
+				node.Args[1] = EnumOfInteger(node.Args[1], node.Args[0].OclType);
 			}
 
 			List<IOclOperation> candidates;
