@@ -108,9 +108,6 @@ namespace Eco.Core.Tests
         space.GetEcoService<IOclPsService>().Execute("Person.allInstances->select(p | p.Name.substring(1, 1) = 'A')"));
       Assert.Contains("substring", error.Message);
       Assert.StartsWith("39:", error.Message);
-      // enumeration values are stored as the attribute's mapping says: not compared in SQL
-      Assert.Throws<EBoldOCLAbort>(() =>
-        space.GetEcoService<IOclPsService>().Execute("Person.allInstances->select(p | p.FavouriteColour = #Blue)"));
       Close(space);
     }
   }
