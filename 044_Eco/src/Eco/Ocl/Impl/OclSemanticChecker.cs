@@ -405,6 +405,20 @@ namespace Eco.Ocl.Impl
 			throw Error(named.Position, string.Format(CultureInfo.InvariantCulture, "EnumName ({0}) not valid for {1}", named.Name, enumeration.Name));
 		}
 
+		private static OclNode EnumOfInteger(OclNode node, IOclType enumType)
+		{
+			TBoldOclIntLiteral integer = node as TBoldOclIntLiteral;
+			IEnumerationType enumeration = integer != null && enumType != null && enumType.HasUmlType() ? enumType.UMLType as IEnumerationType : null;
+			if (enumeration == null)
+				return node;
+			foreach (IEnumerationLiteral literal in enumeration.Literals)
+			{
+				if (literal.EnumValue != null && Convert.ToInt32(literal.EnumValue, CultureInfo.InvariantCulture) == integer.IntValue)
+					return new TBoldOclTypedEnumLiteral { EnumType = enumeration, EnumValue = literal, Position = integer.Position, OclType = enumType };
+			}
+			return node;
+		}
+
 		#endregion
 
 		#region operations
@@ -497,8 +511,19 @@ namespace Eco.Ocl.Impl
 					break;
 				case TBoldOCLIteratorSpecifier.OclCollect:
 					{
-						if (node.Args.Count() != 2)
-							throw Error(node.Position, "collect takes one expression");
+						if (node.Args.Count() > 2)
+						{
+							// collect(x | a, b, c): a list of tuples with the parts Part1, Part2, Part3
+							List<IClassifier> parts = new List<IClassifier>();
+							for (int i = 1; i < node.Args.Count(); i++)
+							{
+								if (node.Args[i].OclType == null || !node.Args[i].OclType.HasUmlType())
+									throw Error(node.Args[i].Position, "The type of the collected expression is not known");
+								parts.Add(node.Args[i].OclType.UMLType);
+							}
+							node.OclType = m_Support.GetOclTypeFor(Eco.UmlRt.Impl.UmlTupleType.For(m_Support.TypeSystem, parts).CollectionType);
+							break;
+						}
 						IOclType bodyType = node.Args[1].OclType;
 						if (bodyType == null || !bodyType.HasUmlType())
 							throw Error(node.Args[1].Position, "The type of the collected expression is not known");
@@ -566,6 +591,10 @@ namespace Eco.Ocl.Impl
 			{
 				node.Args[0] = ResolveNamedEnum(node.Args[0], node.Args[1].OclType);
 				node.Args[1] = ResolveNamedEnum(node.Args[1], node.Args[0].OclType);
+				// An integer beside an enumeration is its literal of that value (LINQ writes
+				// o.Status == Status.Paid as Status = 2).
+				node.Args[0] = EnumOfInteger(node.Args[0], node.Args[1].OclType);
+				node.Args[1] = EnumOfInteger(node.Args[1], node.Args[0].OclType);
 			}
 
 			List<IOclOperation> candidates;
