@@ -95,6 +95,19 @@ namespace Eco.Turnkey.Tests
     }
 
     [Fact]
+    public void Job1_TheStartPageIsTheIndexView()
+    {
+      site.NewPerson("Ida");
+      // MD with no view named opens Index (root $null$)
+      var cut = RenderView(null, null);
+      cut.WaitForAssertion(() =>
+      {
+        Assert.Equal("Index", cut.Find("#viewmodelSection").GetAttribute("vmname"));
+        Assert.Contains("Ida", cut.Find(".tk-data-table__native").TextContent);
+      }, Wait);
+    }
+
+    [Fact]
     public void Job2_AnEditIsSavedAndTheServersFollowUpComesBack()
     {
       string id = site.NewPerson("Bea");
@@ -136,6 +149,73 @@ namespace Eco.Turnkey.Tests
       cut.FindAll("#contentToolbar button").First(b => b.TextContent.Contains("AddCar")).Click();
       cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll(".tk-data-table__native tbody tr").Count), Wait);
 
+    }
+
+    [Fact]
+    public void Job3_AModalsViewStaysForTheClientsCacheOfViews()
+    {
+      string id = site.NewPerson("Moe", "MOE-1");
+      var cut = RenderView("PersonView", id);
+      cut.WaitForAssertion(() => Assert.Contains("MOE-1", cut.Find(".tk-data-table__native").TextContent), Wait);
+      cut.FindAll("#contentToolbar button").First(b => b.TextContent.Contains("Edit car")).Click();
+      cut.WaitForAssertion(() => Assert.Equal("MOE-1", cut.Find("md-dialog input#CarView\\.Plate").GetAttribute("value")), Wait);
+      cut.WaitForAssertion(() => Assert.False(cut.FindAll("md-dialog button").First(b => b.TextContent == "OK").HasAttribute("disabled")), Wait);
+      cut.FindAll("md-dialog button").First(b => b.TextContent == "OK").Click();
+      cut.WaitForAssertion(() => Assert.Empty(cut.FindAll("md-dialog")), Wait);
+
+      // 063 keeps the modal's view data and shows it again for the same root: the server still knows its VMId
+      var modalData = App.ViewDataService.GetAllViews().Single(v => v.ViewModelName == "CarView");
+      Assert.NotNull(StreamingAppGenericAPIAndControllers.TurnkeyServerApp.FindView(modalData.VMId));
+      var again = RenderView("CarView", CarId(site, "MOE-1"));
+      again.WaitForAssertion(() => Assert.Equal("MOE-1", again.Find("input#CarView\\.Plate").GetAttribute("value")), Wait);
+      Assert.Same(modalData, App.ViewDataService.GetAllViews().Single(v => v.ViewModelName == "CarView"));
+      Assert.DoesNotContain(((Bunit.TestDoubles.BunitNavigationManager)Services.GetRequiredService<NavigationManager>()).History, h => h.Options.ForceLoad);
+    }
+
+    [Fact]
+    public void Job3_TheActionButtonPlacedInTheViewRunsItsAction()
+    {
+      string id = site.NewPerson("Ned", "NED-1");
+      var cut = RenderView("PersonView", id);
+      // AddCar is in the toolbar and, as a column of PersonView, a button in the view
+      cut.WaitForAssertion(() => Assert.False(cut.Find("#vmSection .tk-button button").HasAttribute("disabled")), Wait);
+      cut.Find("#vmSection .tk-button button").Click();
+      cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll(".tk-data-table__native tbody tr").Count), Wait);
+    }
+
+    [Fact]
+    public void Job3_TheRowMenuActsOnItsRow()
+    {
+      string id = site.NewPerson("Ola", "OLA-1", "OLA-2");
+      var cut = RenderView("PersonView", id);
+      cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll(".gridrowcontentbutton button").Count), Wait);
+      // the first row is current; the menu opened on the second edits the second
+      cut.WaitForAssertion(() => Assert.Contains("current", cut.FindAll(".tk-data-table__native tbody td div[tabindex]")[0].ClassName), Wait);
+      int row = cut.FindAll(".tk-data-table__native tbody td div[tabindex]").ToList().FindIndex(d => d.TextContent.Contains("OLA-2"));
+      cut.FindAll(".gridrowcontentbutton button")[row].Click();
+      cut.WaitForAssertion(() => cut.FindAll(".tk-context-menu__button").First(b => b.TextContent.Contains("Edit car")).Click(), Wait);
+      cut.WaitForAssertion(() => Assert.Equal("OLA-2", cut.Find("md-dialog input#CarView\\.Plate").GetAttribute("value")), Wait);
+    }
+
+    [Fact]
+    public void Job3_AClickSelectsARowWithAnEmptyCell()
+    {
+      string id = site.NewPerson("Pia", "PIA-1");
+      site.Saved(s =>
+      {
+        var p = (Person)s.ExternalIds.ObjectForId(id).AsObject;
+        new Car(s) { Owner = p };
+        s.GetEcoService<IPersistenceService>().UpdateDatabaseWithList(s.GetEcoService<IDirtyListService>().AllDirtyObjects());
+        return true;
+      });
+      var cut = RenderView("PersonView", id);
+      cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll(".tk-data-table__native tbody td div[tabindex]").Count), Wait);
+      cut.FindAll(".tk-data-table__native tbody td div[tabindex]").First(d => d.TextContent.Replace("more_vert", "") == "").MouseDown();
+      cut.WaitForAssertion(() => Assert.Contains("current", cut.FindAll(".tk-data-table__native tbody td div[tabindex]").First(d => d.TextContent.Replace("more_vert", "") == "").ClassName), Wait);
+      // the row's more_vert ends its cell, the cell itself (a flex row) takes the click
+      string css = http.GetStringAsync("turnkey/_content/NorviRen.Components.WebAssembly/norviren.css").Result;
+      Assert.Contains(".isgridrowdiv { display: flex;", css);
+      Assert.Contains(".gridrowcontentbutton { flex: none; }", css);
     }
 
     [Fact]
@@ -188,6 +268,21 @@ namespace Eco.Turnkey.Tests
     }
 
     [Fact]
+    public void Job4_NewAttachmentMakesOneAndOpensIt()
+    {
+      string opened = http.GetStringAsync("api/Open?VMClassId=MAINMENU;NewAttachment&ResetServerApp=false").Result;
+      Assert.Matches("^ok¤[^;$]+;AttachmentView$", opened);
+      string attId = opened.Substring(3, opened.IndexOf(';') - 3);
+      Assert.Equal("New attachment", site.Saved(s => ((WebApp.Attachment)s.ExternalIds.ObjectForId(attId).AsObject).Title));
+      var cut = RenderView("AttachmentView", attId);
+      cut.WaitForAssertion(() =>
+      {
+        Assert.Equal("New attachment", cut.Find("input#AttachmentView\\.Title").GetAttribute("value"));
+        Assert.NotNull(cut.Find("input#AttachmentView\\.Data[type=file]"));
+      }, Wait);
+    }
+
+    [Fact]
     public void Job5_ExportGivesTheRowsShown()
     {
       string id = site.NewPerson("Eve", "EVE-1", "EVE-2");
@@ -215,6 +310,24 @@ namespace Eco.Turnkey.Tests
       cut.Find("input#PersonView\\.Name").Input("");
       cut.WaitForAssertion(() => { lock (notices) Assert.Contains(notices, m => m.StartsWith("Server error:") && m.Contains("NOT NULL")); }, Wait);
       Assert.NotEmpty(cut.FindAll("input#PersonView\\.Name"));
+    }
+
+    [Fact]
+    public void Job7_AnEditThenTwoToolbarClicksRunTheActionTwice()
+    {
+      string id = site.NewPerson("Quin");
+      var cut = RenderView("PersonView", id);
+      cut.WaitForAssertion(() => Assert.Equal("Quin", cut.Find("input#PersonView\\.Name").GetAttribute("value")), Wait);
+      // a main menu action leaves no layer over the page (it took the next click)
+      cut.FindAll("nav a").First(a => a.TextContent == "People").Click();
+      Assert.Empty(cut.FindAll("#globalNavWrapper > div[style*='z-index:10']"));
+      cut.Find("input#PersonView\\.Name").Input("Quinn");
+      var addCar = cut.FindAll("#contentToolbar button").First(b => b.TextContent.Contains("AddCar"));
+      addCar.Click();
+      cut.FindAll("#contentToolbar button").First(b => b.TextContent.Contains("AddCar")).Click();
+      cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll(".tk-data-table__native tbody tr").Count), Wait);
+      cut.WaitForAssertion(() => Assert.Equal(2, site.Saved(s => ((Person)s.ExternalIds.ObjectForId(id).AsObject).Cars.Count)), Wait);
+      Assert.Equal("Quinn", site.Saved(s => ((Person)s.ExternalIds.ObjectForId(id).AsObject).Name));
     }
   }
 }
