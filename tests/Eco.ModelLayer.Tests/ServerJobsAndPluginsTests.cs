@@ -35,6 +35,7 @@ namespace Eco.ModelLayer.Tests
         public void PluginIsFound()
         {
             string data = Path.Combine(Path.GetTempPath(), "ecoplugins" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(data); // GetFolderPath answers "" for a folder that does not exist
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", data);
             string dir = PluginInfrastructure.GetPlugInsDirectory();
             Directory.CreateDirectory(dir);
