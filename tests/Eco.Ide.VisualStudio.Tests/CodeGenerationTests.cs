@@ -26,7 +26,7 @@ namespace Eco.Ide.VisualStudio.Tests
         }
 
         /// <summary>
-        /// Package Library: Person (Name, Status: an enum, Age: Integer, method Greet), Book (Title), association
+        /// Package Library: Person (Name, Status: an enum, Age: Integer, Member: Boolean, Born: DateTime, method Greet), Book (Title), association
         /// Person.Books (0..*) - Book.Owner (0..1), a view model and an action; saved as an .ecomdl folder.
         /// </summary>
         static string SaveModel(Action<EcoModelLayerSpace_WithDiagrams, Package> change = null, string file = null)
@@ -45,6 +45,8 @@ namespace Eco.Ide.VisualStudio.Tests
             person.Feature.Add(new Attribute(es) { Name = "Name", AttributeTypeNullable = "String" });
             person.Feature.Add(new Attribute(es) { Name = "Status", AttributeTypeNullable = "PersonStatus" });
             person.Feature.Add(new Attribute(es) { Name = "Age", AttributeTypeNullable = "Integer" });
+            person.Feature.Add(new Attribute(es) { Name = "Member", AttributeTypeNullable = "Boolean" });
+            person.Feature.Add(new Attribute(es) { Name = "Born", AttributeTypeNullable = "DateTime" });
             book.Feature.Add(new Attribute(es) { Name = "Title", AttributeTypeNullable = "String" });
             person.Feature.Add(new Method(es) { Name = "Greet", Body = "'Hello ' + self.Name" });
             var assoc = new Association(es) { Name = "PersonBook" };
@@ -99,6 +101,8 @@ namespace Eco.Ide.VisualStudio.Tests
             Assert.Contains("Checksum", person);
             Assert.Contains("IEcoList<Library.Book> Books", person);
             Assert.Contains("public int Age", person);
+            Assert.Contains("public bool Member", person);
+            Assert.Contains("public System.DateTime Born", person);
             Compile(written);
 
             Assert.Contains(resources, r => r.EndsWith(".spans"));
