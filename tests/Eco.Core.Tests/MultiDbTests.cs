@@ -41,6 +41,8 @@ namespace Eco.Core.Tests
       var b = doc.CreateElement("Database");
       b.SetAttribute("Name", "B");
       b.AppendChild(a.SelectSingleNode("Table[@Name='Car']"));
+      // B's objects take their root rows in B
+      b.AppendChild(a.SelectSingleNode("Table[@Name='DemoEcoSpaceRoot']").CloneNode(true));
       doc.DocumentElement.AppendChild(b);
       foreach (XmlElement e in doc.SelectNodes("//ClassDef|//AliasDef"))
         e.SetAttribute("Database", e.GetAttribute("Name").StartsWith("Car") ? "B" : "A");
@@ -78,10 +80,12 @@ namespace Eco.Core.Tests
     public void OneSpaceIsSavedOverTwoDatabases()
     {
       var ts = DemoEcoSpace.GetTypeSystemService();
-      // both files get the whole schema (062's CreatePersistentStorage creates the tables of one database)
-      SQLiteMapper(Path.Combine(directory, "a.db")).CreateDatabaseSchema(ts);
-      SQLiteMapper(Path.Combine(directory, "b.db")).CreateDatabaseSchema(ts);
       WriteSplitMapping();
+      // each database gets its own tables
+      MultiDb().CreateDatabaseSchema(ts, "A");
+      MultiDb().CreateDatabaseSchema(ts, "B");
+      Assert.Equal(0L, Sql(Path.Combine(directory, "a.db"), "SELECT COUNT(*) FROM sqlite_master WHERE name = 'Car'"));
+      Assert.Equal(0L, Sql(Path.Combine(directory, "b.db"), "SELECT COUNT(*) FROM sqlite_master WHERE name = 'Person'"));
 
       var space = new DemoEcoSpace { PersistenceMapper = MultiDb() };
       space.Active = true;
@@ -92,8 +96,6 @@ namespace Eco.Core.Tests
       space.Active = false;
 
       Assert.Equal(1, Count(Path.Combine(directory, "a.db"), "Person"));
-      Assert.Equal(0, Count(Path.Combine(directory, "a.db"), "Car"));
-      Assert.Equal(0, Count(Path.Combine(directory, "b.db"), "Person"));
       Assert.Equal(2, Count(Path.Combine(directory, "b.db"), "Car"));
 
       space = new DemoEcoSpace { PersistenceMapper = MultiDb() };

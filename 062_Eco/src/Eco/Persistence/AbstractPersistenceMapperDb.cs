@@ -375,7 +375,7 @@ namespace Eco.Persistence
 
         pm.CreatePersistentStorage(
           db,
-          configureCleanPS);
+          configureCleanPS, databaseName);
 
         // Runs only after storage has been created. The new mapping is then saved through the old
         // provider so a later evolution can compare against it.

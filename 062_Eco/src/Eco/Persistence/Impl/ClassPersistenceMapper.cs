@@ -614,7 +614,9 @@ namespace Eco.Persistence.Impl
                         "Class {0} has a key with IsId=true, but the Id-property of the ClassDef is empty", ExpressionName));
                 m_IdMapper = ClassDef.Id.KeyMapper;
                 IntroducesIdMapper = true;
-                m_IdMapper.InitializePSDescriptions(SystemPersistenceMapper.Mapping.DefaultDatabase);
+                // every database gets the id table: a class takes its new ids in its own database
+                foreach (DatabaseDefinition database in SystemPersistenceMapper.Mapping.Databases)
+                    m_IdMapper.InitializePSDescriptions(database);
             }
             else if (SuperClassMapper != null)
             {

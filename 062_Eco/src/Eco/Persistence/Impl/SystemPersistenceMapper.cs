@@ -927,9 +927,9 @@ namespace Eco.Persistence.Impl
 		}
 
 		//NPS->NPS
-		public void CreatePersistentStorage(IDatabase database, IConfigureCleanPS configureCleanPS)
+		public void CreatePersistentStorage(IDatabase database, IConfigureCleanPS configureCleanPS, string databaseName)
 		{
-			TBoldCreateDatabaseSupport.CreatePersistentStorage(database, configureCleanPS, Mapping.DefaultDatabase, database.Config, TableTable);
+			TBoldCreateDatabaseSupport.CreatePersistentStorage(database, configureCleanPS, Mapping.Databases[databaseName], database.Config, TableTable);
 
 			foreach (ClassPersistenceMapper aPM in ObjectPersistenceMappers)
 			{
