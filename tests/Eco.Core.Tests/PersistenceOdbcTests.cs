@@ -27,10 +27,19 @@ namespace Eco.Core.Tests
       return mapper;
     }
 
+    /// <summary>A second database on the same server, readable by the same login (.ci/databases creates it).</summary>
+    static readonly string OtherMySqlConnectionString = Environment.GetEnvironmentVariable("ECO_TEST_MYSQL_OTHER")
+      ?? "Server=127.0.0.1;Port=3306;Database=eco_test2;Uid=eco;Pwd=eco;SslMode=Disabled";
+
+    /// <summary>The ODBC mapper creates its schema beside another database that holds ECO tables.</summary>
     [Fact]
     public void MariaDbThroughOdbcKeepsObjectsAcrossSpaces()
     {
       EmptyMySql();
+      var other = new PersistenceMapperMySql();
+      DatabaseEngineInitializer.InitializeDbEngineSettings(DataBaseEngine.MySql5Mys, other.SqlDatabaseConfig);
+      other.Connection = new global::MySql.Data.MySqlClient.MySqlConnection(OtherMySqlConnectionString);
+      other.CreateDatabaseSchema(DemoEcoSpace.GetTypeSystemService());
       Func<PersistenceMapper> mapper = () => OdbcMapper(OdbcMySqlConnectionString, DataBaseEngine.MySql5Mys);
       ((PersistenceMapperODBC)mapper()).CreateDatabaseSchema(DemoEcoSpace.GetTypeSystemService());
       RoundTrip(mapper);
