@@ -1,5 +1,6 @@
 // Stand-in for VistaDB.Provider.VistaDBCommand (the VistaDB provider, served by no registry): a command on a
-// VistaDBConnection that hands on to an SQLiteCommand on the connection's SQLite database.
+// VistaDBConnection that hands on to an SQLiteCommand on the connection's SQLite database; its rows come through a
+// VistaDBDataReader.
 using System.Data;
 using System.Data.Common;
 using System.Data.SQLite;
@@ -75,7 +76,7 @@ namespace VistaDB.Provider
 
     protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior)
     {
-      return inner.ExecuteReader(behavior);
+      return new VistaDBDataReader(inner.ExecuteReader(behavior));
     }
 
     public override int ExecuteNonQuery()

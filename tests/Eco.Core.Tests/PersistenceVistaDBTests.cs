@@ -20,6 +20,28 @@ namespace Eco.Core.Tests
       ObjectsAreFetchedByExternalId(() => new PersistenceMapperVistaDB { ConnectionString = connectionString });
     }
 
+    /// <summary>An int, a bool (BooleanAsInteger, an INTEGER column) and a DateTime read back as VistaDB types them.</summary>
+    [Fact]
+    public void VistaDBReadsBackIntBoolAndDateTime()
+    {
+      string connectionString = "Data Source=" + Path.Combine(directory, "typed.vdb");
+      new PersistenceMapperVistaDB { ConnectionString = connectionString }.CreateDatabaseSchema(Typed.TypedEcoSpace.GetTypeSystemService());
+      var played = new System.DateTime(2026, 5, 17, 15, 30, 0);
+      var space = new Typed.TypedEcoSpace { PersistenceMapper = new PersistenceMapperVistaDB { ConnectionString = connectionString } };
+      space.Active = true;
+      new Typed.Match(space) { Goals = 3, Won = true, Played = played };
+      space.GetEcoService<Eco.Services.IPersistenceService>().UpdateDatabaseWithList(space.GetEcoService<Eco.Services.IDirtyListService>().AllDirtyObjects());
+      space.Active = false;
+
+      space = new Typed.TypedEcoSpace { PersistenceMapper = new PersistenceMapperVistaDB { ConnectionString = connectionString } };
+      space.Active = true;
+      var match = System.Linq.Enumerable.Single(space.GetEcoService<Eco.Services.IExtentService>().AllInstances<Typed.Match>());
+      Assert.Equal(3, match.Goals);
+      Assert.True(match.Won);
+      Assert.Equal(played, match.Played);
+      space.Active = false;
+    }
+
     [Fact]
     public void VistaDBPresetTakesItsOwnTextAndBinaryMappers()
     {
