@@ -22,7 +22,14 @@ namespace Eco.Modlr.DbReverse
   /// </summary>
   public abstract class DbReflector
   {
-    public static Dictionary<string, DbReflector> m_DbReflectionDictionary = new Dictionary<string, DbReflector>();
+    public static Dictionary<string, DbReflector> m_DbReflectionDictionary = new Dictionary<string, DbReflector>(StringComparer.OrdinalIgnoreCase);
+
+    /// <summary>Every reflector of this assembly is registered under its name: the engines a database can be reversed from.</summary>
+    static DbReflector()
+    {
+      foreach (DbReflector reflector in new DbReflector[] { new MySqlReflector(), new PostgresSQLReflector(), new ODBCReflector(), new FirebirdReflector(), new OracleReflector() })
+        reflector.RegisterReflector();
+    }
     public static Dictionary<string, DbReflector> DbReflectionDictionary
     {
       get { return m_DbReflectionDictionary; }
@@ -402,7 +409,7 @@ namespace Eco.Modlr.DbReverse
     protected virtual void GetTables()
     {
       this.progressBar.Init("Loading tables, step 1/4");
-      DataTable schemaTable = this.connection.GetSchema("TABLES");
+      DataTable schemaTable = GetSchema("TABLES");
       this.progressBar.Init(schemaTable.Rows.Count);
       foreach (DataRow row in schemaTable.Rows)
       {
@@ -418,6 +425,12 @@ namespace Eco.Modlr.DbReverse
           ExtractSystemTableInfo(row, t);
         }
       }
+    }
+
+    /// <summary>The connection's schema collection of tables or columns that GetTables and GetColumns read.</summary>
+    protected virtual DataTable GetSchema(string collectionName)
+    {
+      return this.connection.GetSchema(collectionName);
     }
 
     protected virtual bool IsTable(DataRow row)
@@ -441,7 +454,7 @@ namespace Eco.Modlr.DbReverse
     protected virtual void GetColumns()
     {
       this.progressBar.Init("Loading columns, step 2/4");
-      DataTable schemaTable = this.connection.GetSchema("Columns");
+      DataTable schemaTable = GetSchema("Columns");
 
       // Each table gets 10 progress units for its DetermineColumnTypes pass, taken with StepIt(10)
       // below.

@@ -75,6 +75,13 @@ namespace Eco.Modlr.DbReverse
             base.GetTables();
         }
 
+        // The driver's catalog holds every database the login can read: the tables and columns of the
+        // connection's own database (the catalog) are read.
+        protected override DataTable GetSchema(string collectionName)
+        {
+            return connection.GetSchema(collectionName, new[] { connection.Database, null, null });
+        }
+
         protected override void GetForeignKeys()
         {
             {
@@ -127,7 +134,7 @@ namespace Eco.Modlr.DbReverse
             foreach (Table t in tables)
             {
                 progressBar.StepIt();
-                foreach (DataRow row in connection.GetSchema("Indexes", new[] { null, t.Schema.Name == "" ? null : t.Schema.Name, t.Name }).Rows)
+                foreach (DataRow row in connection.GetSchema("Indexes", new[] { connection.Database, t.Schema.Name == "" ? null : t.Schema.Name, t.Name }).Rows)
                 {
                     Index i = EnsuredIndex(t, GetString(row, "INDEX_NAME"));
                     i.PrimaryKey = DeterminePrimaryKey(row);
@@ -172,7 +179,7 @@ namespace Eco.Modlr.DbReverse
                 try
                 {
                     string schema = t.Schema.Name == "" ? null : t.Schema.Name;
-                    if (SQLForeignKeysW(stmt, null, SQL_NTS, null, SQL_NTS, null, SQL_NTS, null, SQL_NTS, schema, SQL_NTS, t.Name, SQL_NTS) < 0)
+                    if (SQLForeignKeysW(stmt, null, SQL_NTS, null, SQL_NTS, null, SQL_NTS, connection.Database, SQL_NTS, schema, SQL_NTS, t.Name, SQL_NTS) < 0)
                         throw new InvalidOperationException("SQLForeignKeys failed for table " + t.Name);
                     while (SQLFetch(stmt) == 0)
                     {

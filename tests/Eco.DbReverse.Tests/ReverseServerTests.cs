@@ -27,7 +27,7 @@ namespace Eco.DbReverse.Tests
     static readonly string OdbcMySqlConnectionString = Environment.GetEnvironmentVariable("ECO_TEST_ODBC_MYSQL")
       ?? "Driver={MariaDB Unicode};Server=127.0.0.1;Port=3306;Database=eco_test;Uid=eco;Pwd=eco";
 
-    const string DropTables = "DROP TABLE IF EXISTS rev_owner_item, rev_item, rev_owner";
+    const string DropTables = "DROP TABLE IF EXISTS rev_owner_item, rev_item, rev_owner, rev_other";
 
     internal const string MySqlTables = DropTables + @";
       CREATE TABLE rev_owner (id INT NOT NULL AUTO_INCREMENT PRIMARY KEY, name VARCHAR(40) NOT NULL) ENGINE=InnoDB;
@@ -174,14 +174,24 @@ namespace Eco.DbReverse.Tests
       }
     }
 
+    /// <summary>A second database on the same server, readable by the same login (.ci/databases creates it).</summary>
+    static readonly string OtherMySqlConnectionString = Environment.GetEnvironmentVariable("ECO_TEST_MYSQL_OTHER")
+      ?? "Server=127.0.0.1;Port=3306;Database=eco_test2;Uid=eco;Pwd=eco;SslMode=Disabled";
+
+    /// <summary>
+    /// The ODBC reflector as the editor's engine choice reaches it (by name in DbReflectionDictionary), beside another
+    /// database on the server that holds a table of its own (not read).
+    /// </summary>
     [Fact]
     public void ReverseDbStep1_reads_the_tables_of_a_MariaDB_database_through_ODBC()
     {
       using (MySqlTablesCreated())
+      using (new RevTables(() => new MySqlConnection(OtherMySqlConnectionString), DropTables + "; CREATE TABLE rev_other (id INT NOT NULL)"))
       {
-        var reflector = (DbReflector)Activator.CreateInstance(typeof(DbReflector).Assembly.GetType("Eco.Modlr.DbReverse.ODBCReflector"), true);
+        DbReflector reflector = DbReflector.DbReflectionDictionary["odbc"];
         reflector.ReverseDbStep1(OdbcMySqlConnectionString, null, new RecordingProgressBar());
 
+        Assert.DoesNotContain(reflector.Database.Schemas.SelectMany(s => s.Tables), t => t.Name == "rev_other");
         AssertKeysAndForeignKeys(reflector.Database);
         AssertMariaDbIndexes(reflector.Database);
       }

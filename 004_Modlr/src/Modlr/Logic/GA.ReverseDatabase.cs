@@ -10,11 +10,11 @@ namespace Modlr.Logic
 	public partial class GA
 	{
 		/// <summary>
-		/// "Reverse database to model...": asks for the database (MySQL/MariaDB or PostgreSQL) and its
-		/// connection string (both remembered in the model's settings), reads its tables with the
-		/// engine's reflector, and opens 025's ReverseWorkerHost over them and the package the
-		/// action was called on (else the model's first package), where classes, attributes and
-		/// associations are made from the tables.
+		/// "Reverse database to model...": asks for the database engine (one of the reflectors 025
+		/// registers: MySql, PostgresSQL, ODBC, Firebird, Oracle) and its connection string (both
+		/// remembered in the model's settings), reads its tables with that reflector, and opens 025's
+		/// ReverseWorkerHost over them and the package the action was called on (else the model's
+		/// first package), where classes, attributes and associations are made from the tables.
 		/// </summary>
 		static void A_ReverseDatabase(NamedObjectAction nac)
 		{
@@ -24,16 +24,20 @@ namespace Modlr.Logic
 			var package = nac.ObjectToPerformActionOn?.AsObject as Package ?? es.Extents.AllInstances<Package>().FirstOrDefault();
 			if (package == null)
 				return;
-			string engine = Microsoft.VisualBasic.Interaction.InputBox("Database engine: MySql or PostgreSQL", "Reverse database", ModlrSettings.GetSettingModelSpecific("ReverseDatabaseEngine") ?? "MySql");
+			string engine = Microsoft.VisualBasic.Interaction.InputBox("Database engine: " + string.Join(", ", DbReflector.DbReflectionDictionary.Keys), "Reverse database", ModlrSettings.GetSettingModelSpecific("ReverseDatabaseEngine") ?? "MySql");
 			if (string.IsNullOrEmpty(engine))
 				return;
+			if (!DbReflector.DbReflectionDictionary.TryGetValue(engine.Trim(), out DbReflector reflector))
+			{
+				System.Windows.Forms.MessageBox.Show("No reflector for " + engine + "; choose one of " + string.Join(", ", DbReflector.DbReflectionDictionary.Keys), "Reverse database");
+				return;
+			}
 			string connectionString = Microsoft.VisualBasic.Interaction.InputBox("Connection string", "Reverse database", ModlrSettings.GetSettingModelSpecific("ReverseDatabaseConnectionString") ?? "");
 			if (string.IsNullOrEmpty(connectionString))
 				return;
 			ModlrSettings.SetSettingModelSpecific("ReverseDatabaseEngine", engine);
 			ModlrSettings.SetSettingModelSpecific("ReverseDatabaseConnectionString", connectionString);
 
-			DbReflector reflector = engine.Trim().Equals("PostgreSQL", StringComparison.OrdinalIgnoreCase) ? new PostgresSQLReflector() : (DbReflector)new MySqlReflector();
 			ModlrLogic.LoadingAnimation(true);
 			try
 			{
