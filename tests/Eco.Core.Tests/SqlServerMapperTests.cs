@@ -40,6 +40,19 @@ namespace Eco.Core.Tests
       Assert.NotNull(config.PersistenceMappers.GetMapperDictionary().FindSingleColumnMappingByName("System.Int32"));
     }
 
+    /// <summary>SQL Server 2008 takes the SqlClient preset under its own mappers: the script quotes and types its columns.</summary>
+    [Fact]
+    public void SqlServer2008SchemaScriptQuotesNamesAndTypesColumns()
+    {
+      var mapper = new PersistenceMapperSqlServer { ConnectionString = "Server=127.0.0.1;Database=eco_test" };
+      DatabaseEngineInitializer.InitializeDbEngineSettings(DataBaseEngine.SqlServer2008, mapper.SqlDatabaseConfig);
+      string script = string.Join("\n", mapper.CreateSchemaScript(Typed.TypedEcoSpace.GetTypeSystemService()));
+      Assert.Contains("CREATE TABLE [Match] ([ECO_ID] INT NOT NULL", script);
+      Assert.Contains("[Goals] INT", script);
+      Assert.Contains("[Played] DATETIME", script);
+      Assert.Contains("[Won] BIT", script);
+    }
+
     [Fact]
     public void BinaryMappersTypeTheParameterAndCompareContents()
     {

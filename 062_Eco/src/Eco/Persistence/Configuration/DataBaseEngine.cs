@@ -73,9 +73,9 @@ namespace Eco.Persistence.Configuration
         /// </summary>
         MySqlUnicode = 0x8000000000000,
         /// <summary>
-        /// SQL Server 2005, 2008 and 2012 key only the mappers PersistenceMapperSqlServer registers for them
-        /// (StringAsNVarCharMax, EcoOrMapping and the text and binary mappers); DatabaseEngineInitializer has
-        /// no preset for them. SQL Server 2000 is SqlServerSqlClient.
+        /// SQL Server 2005, 2008 and 2012 key the mappers PersistenceMapperSqlServer registers for them
+        /// (StringAsNVarCharMax, EcoOrMapping and the text and binary mappers); DatabaseEngineInitializer gives
+        /// them SqlServerSqlClient's preset with those mappers over it. SQL Server 2000 is SqlServerSqlClient.
         /// </summary>
         SqlServer2005 = 0x10000000000000,
         SqlServer2008 = 0x20000000000000,

@@ -1780,6 +1780,16 @@ namespace Eco.Persistence.Configuration
         /// </summary>
         public static void InitializeDbEngineSettings(DataBaseEngine engine, SqlDatabaseConfig sqlDatabaseConfig)
         {
+            // SQL Server 2005, 2008 and 2012 are SQL Server over SqlClient: its preset, then the
+            // mappers registered for the version (PersistenceMapperSqlServer's) over it.
+            if (engine != 0 && ((DataBaseEngine.SqlServer2005 | DataBaseEngine.SqlServer2008 | DataBaseEngine.SqlServer2012) & engine) == engine)
+            {
+                InitializeDbEngineSettings(DataBaseEngine.SqlServerSqlClient, sqlDatabaseConfig);
+                foreach (MapperDefinition c in AttributeMapperList)
+                    if ((c.DatabaseEngines & engine) == engine)
+                        sqlDatabaseConfig.SetPMapper(c.TypeName, c.MapperType);
+                return;
+            }
             // Basic values are assigned before anything engine-specific. Any property that both
             // this call and an initializer set therefore ends with the initializer's value. If
             // this call were made after the initializers, any property it sets would replace
