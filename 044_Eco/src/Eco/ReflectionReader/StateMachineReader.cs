@@ -11,8 +11,9 @@ namespace Eco.ReflectionReader
 	/// code, or 027's StateMachineToTransport) into the runtime state machine of the class: one top
 	/// region a transport. Vertex names in transitions are full names (see UmlState.FullName); a
 	/// trigger names a method of the class, which gets the trigger in its Triggers. A region
-	/// without state attribute or initial state is kept, but an object has no state in it. Errors
-	/// are logged to the type system.
+	/// without state attribute or initial state is kept, but an object has no state in it; the
+	/// tagged values IsStateAttribute and IsTrigger are not required (the editor sets neither when
+	/// it links a state attribute or a trigger). Wrong names are logged to the type system.
 	/// </summary>
 	public static class StateMachineReader
 	{
@@ -51,8 +52,6 @@ namespace Eco.ReflectionReader
 				IAttribute attribute = umlClass.AllStructuralFeatures.GetItemByName(transport.StateAttribute) as IAttribute;
 				if (attribute == null)
 					umlClass.InitializationError(true, InterfacesStringRes.sStateAttributeNotAnAttributeOnClass(transport.StateAttribute, umlClass.Name));
-				else if (!attribute.IsStateAttribute)
-					umlClass.InitializationError(true, InterfacesStringRes.sIsStateAttributeNotSet(attribute.Name, umlClass.Name));
 				region.StateAttribute = attribute;
 			}
 			if (transport.Vertexes == null)
@@ -105,8 +104,6 @@ namespace Eco.ReflectionReader
 						IMethod method = umlClass.AllMethods.GetItemByName(t.Trigger);
 						if (method == null)
 							umlClass.InitializationError(true, InterfacesStringRes.sTriggerIsNotAMethodOnClass(t.Trigger, umlClass.Name));
-						else if (!method.IsTrigger)
-							umlClass.InitializationError(true, InterfacesStringRes.sIsTriggerNotSet(umlClass.Name, method.Name));
 						trigger = new UmlMethodTrigger(t.Trigger, method);
 						triggers[t.Trigger] = trigger;
 						Method m = method as Method;

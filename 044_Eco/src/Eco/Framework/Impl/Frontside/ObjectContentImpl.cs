@@ -244,7 +244,7 @@ namespace Eco.Framework.Impl.Frontside
             string body = modelMethod == null ? null : EcoTaggedValues.Body.GetValue(modelMethod.TaggedValues);
             // A trigger method fires its trigger (its code method only hands on to Invoke); its
             // body, if any, runs after the transition.
-            if (modelMethod != null && modelMethod.IsTrigger && StateMachine != null)
+            if (modelMethod != null && (modelMethod.IsTrigger || modelMethod.Triggers.Count > 0) && StateMachine != null)
             {
                 if (!m_StateMachine.Fire(modelMethod, parameters))
                     throw new InvalidOperationException(Eco.Interfaces.InterfacesStringRes.sUnknownTriggerName(methodName) + " that can fire in the current state of " + ToString());
