@@ -58,5 +58,28 @@ namespace Eco.Windows.Forms.Tests
       }
       System.GC.KeepAlive(refresher);
     }
+
+    /// <summary>The auto form of an object with a state machine has the state page: its trigger fires.</summary>
+    [Fact]
+    public void AutoFormsStatePageFiresATrigger()
+    {
+      var es = new TicketEcoSpace();
+      es.Active = true;
+      var ticket = new Ticket(es) { Approved = true };
+      var args = new Eco.AutoContainers.AutoContainerArgs(es);
+      using (var form = (AutoForm)Eco.AutoContainers.AutoContainerService.Instance.RetrieveContainer(ticket.AsIObject(), args))
+      {
+        form.Show(args);
+        TabPage states = form.Tabs.TabPages.Cast<TabPage>().Single(p => p.Text == "States");
+        form.Tabs.SelectedTab = states;
+        Pump();
+        RunTimeUITests.Screenshot(form, "AutoFormStates");
+        Panel region = states.Controls.OfType<Panel>().Single();
+        region.Controls.OfType<Panel>().Single().Controls.OfType<Button>().Single(b => b.Text == "Activate").PerformClick();
+        Assert.Equal("Active", ticket.State);
+        Pump();
+        Assert.Equal("Life.Active", states.Controls.OfType<Panel>().Single().Controls.OfType<Label>().Single().Text);
+      }
+    }
   }
 }

@@ -17,6 +17,7 @@ namespace Eco.Windows.Forms
   {
     private readonly ReferenceHandle m_Handle = new ReferenceHandle();
     private readonly TabControl m_Tabs = new TabControl();
+    private TriggerControlsRefresher m_TriggerControlsRefresher;
 
     public AutoForm()
     {
@@ -78,7 +79,8 @@ namespace Eco.Windows.Forms
         TabPage states = new TabPage("States");
         m_Tabs.TabPages.Add(states);
         m_Handle.SetElement(element);
-        StatePageBuilder.BuildControls(states, autoContainerArgs.EcoSpace, m_Handle, null);
+        // the form keeps the refresher that rebuilds the page when the state changes
+        m_TriggerControlsRefresher = StatePageBuilder.BuildControls(states, autoContainerArgs.EcoSpace, m_Handle, m_TriggerControlsRefresher);
       }
       HookUpGUI(autoContainerArgs.EcoSpace, element);
     }
