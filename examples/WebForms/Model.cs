@@ -1,5 +1,5 @@
 // The site's model, written as attributed classes the way model code for an EcoSpace looks:
-// Book (Title, Pages, Cover as bytes) on Shelf (Name); a shelf holds 0..* books.
+// Book (Title, Pages, Cover as bytes, none when not given) on Shelf (Name); a shelf holds 0..* books.
 using System;
 using System.ComponentModel;
 using Eco.ObjectImplementation;
@@ -70,6 +70,7 @@ namespace WebFormsDemo
     }
 
     [UmlElement(Index = 2)]
+    [UmlTaggedValue("Eco.AllowNULL", "True")]
     public byte[] Cover
     {
       get { return (byte[])eco_Content.get_MemberByIndex_OfflineAware(2, typeof(byte[])); }

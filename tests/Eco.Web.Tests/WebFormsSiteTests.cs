@@ -205,11 +205,16 @@ namespace Eco.Web.Tests
       Assert.Equal(new[] { "Dune", "Emma" }, books.Select(b => b.Title).OrderBy(t => t).ToArray());
       Assert.Equal("Fiction", books.First().Shelf.Name);
       books.First(b => b.Title == "Emma").Pages = 500;
-      new Book(space) { Title = "Ubik", Pages = 202 };
+      var ubik = new Book(space) { Title = "Ubik", Pages = 202 };
       space.UpdateDatabase();
+      string ubikId = space.GetEcoService<IExternalIdService>().IdForObject(ubik);
       space.Active = false;
       Assert.Contains("Ubik", Stored());
       Assert.Equal(new[] { "Dune:412", "Emma:500", "Ubik:202" }, Rows(Get("Default.aspx")));
+      // its Cover was never set: GetImage answers 200 with no bytes
+      var image = client.GetAsync("GetImage.aspx?id=WebFormsDemo.LibraryEcoSpace-" + ubikId + "-Cover").Result;
+      Assert.Equal(HttpStatusCode.OK, image.StatusCode);
+      Assert.Empty(image.Content.ReadAsByteArrayAsync().Result);
 
       var intruder = ClientSpace("wrong");
       var e = Assert.ThrowsAny<Exception>(() =>

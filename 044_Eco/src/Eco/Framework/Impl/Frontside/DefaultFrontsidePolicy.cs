@@ -328,6 +328,10 @@ namespace Eco.Framework.Impl.Frontside
                 if (a == null || f.IsDerived)
                     continue;
                 object value = a.InitialValueAsObject;
+                // an array (bytes) that may be null and has no initial value starts unset, not as its
+                // type's empty array (which a NOT NULL column needs)
+                if (value is Array && a.AllowNull && String.IsNullOrEmpty(a.InitialValue.Body))
+                    value = null;
                 if (value == null)
                     value = DefaultValue(a);
                 if (value != null)
