@@ -17,6 +17,8 @@ namespace WebFormsDemo
     private static ITypeSystemService typeSystemProvider;
 
     protected LibraryPackage IncludeEcoPackage_WebFormsDemo_LibraryPackage;
+    // 020's users, for the membership provider of web.config
+    protected Eco.Web.AspProviders.EcoAspProviderPackage IncludeEcoPackage_Eco_Web_AspProviders_EcoAspProviderPackage;
 
     public LibraryEcoSpace()
     {

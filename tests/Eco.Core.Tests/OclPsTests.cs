@@ -22,7 +22,7 @@ namespace Eco.Core.Tests
       return list.Cast<IObject>().Select(o => ((Person)o.AsObject).Name).ToArray();
     }
 
-    static void OclQueriesRunInTheDatabase(Func<PersistenceMapper> mapper)
+    static void OclQueriesRunInTheDatabase(Func<PersistenceMapper> mapper, bool sql = true)
     {
       var space = Open(mapper());
       var ann = new Person(space) { Name = "Ann", FavouriteColour = Colour.Green };
@@ -39,8 +39,8 @@ namespace Eco.Core.Tests
       IObjectList found = ps.Execute("Person.allInstances->select(p | p.Name = 'Ann')");
       Assert.Equal(new[] { "Ann" }, Names(found));
       Assert.Single(extent.AllLoadedInstances<Person>());   // only the answer came into the space
-      string sql = ps.ReturnPlatformQuery(null, null, "Person.allInstances->select(p | p.Name = 'Ann')");
-      Assert.Contains("WHERE", sql);
+      if (sql)
+        Assert.Contains("WHERE", ps.ReturnPlatformQuery(null, null, "Person.allInstances->select(p | p.Name = 'Ann')"));
 
       // the handle runs its expression through the same service
       var handle = new OclPSHandle
@@ -79,6 +79,14 @@ namespace Eco.Core.Tests
       string file = Path.Combine(directory, "oclps.db");
       SQLiteMapper(file).CreateDatabaseSchema(DemoEcoSpace.GetTypeSystemService());
       OclQueriesRunInTheDatabase(() => SQLiteMapper(file));
+    }
+
+    [Fact]
+    public void XmlFileRunsOclQueries()
+    {
+      // no SQL: the mapper runs the query over the objects of its file (the membership provider's queries on a site)
+      string file = Path.Combine(directory, "oclps.xml");
+      OclQueriesRunInTheDatabase(() => new PersistenceMapperXml { FileName = file }, false);
     }
 
     [Fact]

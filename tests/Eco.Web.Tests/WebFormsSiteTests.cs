@@ -188,6 +188,35 @@ namespace Eco.Web.Tests
       Assert.Equal(new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 1, 2, 3 }, image.Content.ReadAsByteArrayAsync().Result);
     }
 
+    [Fact]
+    public void AUserIsCreatedAndSignsInThroughTheMembershipProviderOfTheSite()
+    {
+      // CreateUserWizard: the provider of web.config (013's, over the site's LibraryEcoSpace) creates the user
+      string page = Get("Login.aspx");
+      Func<string, string> field = name => Regex.Match(page, "name=\"(newUser\\$[^\"]*\\$" + name + ")\"").Groups[1].Value;
+      page = Post("Login.aspx", page, Fields(field("UserName"), "ann", field("Password"), "secret1", field("ConfirmPassword"), "secret1",
+        field("Email"), "ann@example.org", field("StepNextButtonButton"), "Create User"));
+      Assert.Contains("Your account has been successfully created.", page);
+      Assert.Contains("ASP_User", Stored());
+
+      // Login, in a new browser: a wrong password is refused, the right one signs ann in
+      var browser = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = client.BaseAddress };
+      Func<string, string> signIn = password =>
+      {
+        string login = browser.GetStringAsync("Login.aspx").Result;
+        var form = Regex.Matches(login, "<input type=\"hidden\" name=\"([^\"]+)\" id=\"[^\"]*\" value=\"([^\"]*)\"")
+          .Cast<Match>().ToDictionary(m => m.Groups[1].Value, m => WebUtility.HtmlDecode(m.Groups[2].Value));
+        form["login$UserName"] = "ann";
+        form["login$Password"] = password;
+        form["login$LoginButton"] = "Log In";
+        return browser.PostAsync("Login.aspx", new FormUrlEncodedContent(form)).Result.Content.ReadAsStringAsync().Result;
+      };
+      page = signIn("wrong");
+      Assert.Contains("Your login attempt was not successful.", page);
+      Assert.Contains("Signed in as: </p>", page);
+      Assert.Contains("Signed in as: <span id=\"who\">ann</span>", signIn("secret1"));
+    }
+
     LibraryEcoSpace ClientSpace(string password)
     {
       var space = new LibraryEcoSpace();

@@ -4,9 +4,11 @@ using System.ComponentModel;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Xml;
 using Eco.DataRepresentation;
 using Eco.Framework;
+using Eco.Ocl.Impl;
 using Eco.Services;
 using Eco.UmlRt;
 
@@ -435,8 +437,10 @@ namespace Eco.Persistence
       {
         if (condition == null)
           throw new ArgumentNullException("condition");
+        if (condition is TBoldOclCondition)
+          return IdsWithOcl((TBoldOclCondition)condition, maxResults, offset);
         if (!(condition is AllInstancesCondition))
-          throw new NotSupportedException("PersistenceMapperXml only fetches with AllInstancesCondition, not " + condition.GetType().Name);
+          throw new NotSupportedException("PersistenceMapperXml only fetches with AllInstancesCondition or an OCL-PS condition, not " + condition.GetType().Name);
         if (condition.ClassId < 0 || condition.ClassId >= m_TypeSystem.AllClasses.Count)
           throw new ArgumentException("Class id " + condition.ClassId + " is not a class of the model");
         IClass umlClass = m_TypeSystem.AllClasses[condition.ClassId];
@@ -460,6 +464,141 @@ namespace Eco.Persistence
         return result;
       }
 
+      /// <summary>
+      /// An OCL-PS query (the light tree the space sends to a SQL mapper) run over the stored objects:
+      /// allInstances, size, select/reject, orderBy/orderDescending, members, variables, literals, the
+      /// comparisons, and/or/not, isNull/notNull, toUpper/toLower and SqlLike(CaseInsensitive).
+      /// </summary>
+      private ObjectIdList IdsWithOcl(TBoldOclCondition condition, int maxResults, int offset)
+      {
+        ObjectIdList result = new ObjectIdList();
+        lock (m_Owner.m_Lock)
+        {
+          XmlStore store = m_Owner.CurrentStore();
+          var loopVars = new Dictionary<TBoldOLWVariableBinding, object>();
+          IEnumerable<object> found = AsList(Eval(store, condition.RootNode, loopVars, condition.Context));
+          foreach (ObjectId id in found.OfType<ObjectId>().Skip(Math.Max(offset, 0)))
+          {
+            if (maxResults >= 0 && result.Count >= maxResults)
+              break;
+            result.Add(id);
+          }
+        }
+        return result;
+      }
+
+      private static IEnumerable<object> AsList(object value)
+      {
+        if (value is IEnumerable<object>)
+          return (IEnumerable<object>)value;
+        return value == null ? new object[0] : new[] { value };
+      }
+
+      private object Eval(XmlStore store, TBoldOLWNode node, Dictionary<TBoldOLWVariableBinding, object> loopVars, ObjectIdList context)
+      {
+        if (node is TBoldOLWStrLiteral) return ((TBoldOLWStrLiteral)node).StrValue;
+        if (node is TBoldOLWIntLiteral) return ((TBoldOLWIntLiteral)node).IntValue;
+        if (node is TBoldOLWFloatLiteral) return ((TBoldOLWFloatLiteral)node).FloatValue;
+        if (node is TBoldOLWDateLiteral) return ((TBoldOLWDateLiteral)node).DateValue;
+        if (node is TBoldOLWListCoercion) return AsList(Eval(store, ((TBoldOLWListCoercion)node).Child, loopVars, context)).ToList();
+        if (node is TBoldOLWVariableReference)
+        {
+          TBoldOLWVariableBinding binding = ((TBoldOLWVariableReference)node).VariableBinding;
+          object value;
+          if (loopVars.TryGetValue(binding, out value))
+            return value;
+          if (binding.ExternalVarvalue is ObjectIdList)
+            return ((ObjectIdList)binding.ExternalVarvalue).Cast<object>().ToList();
+          if (binding.ExternalVarvalue == null && context != null && context.Count > 0 && string.Equals(binding.Name, "self", StringComparison.OrdinalIgnoreCase))
+            return context[0];
+          return binding.ExternalVarvalue;
+        }
+        if (node is TBoldOLWMember)
+        {
+          TBoldOLWMember member = (TBoldOLWMember)node;
+          ObjectId id = Eval(store, member.MemberOf, loopVars, context) as ObjectId;
+          StoredObject stored;
+          if (id == null || !store.Objects.TryGetValue(KeyOf(id), out stored))
+            return null;
+          object value = FetchedValue(store, KeyOf(id), stored, ClassOf(stored).AllStructuralFeatures[member.MemberIndex]);
+          if (value is SingleAssociationEnd) return ((SingleAssociationEnd)value).Id;
+          if (value is MultiAssociationEnd) return ((MultiAssociationEnd)value).List.Cast<object>().ToList();
+          return value is ObjectContents.NullValue ? null : value;
+        }
+        TBoldOLWOperation operation = node as TBoldOLWOperation;
+        if (operation == null)
+          throw new NotSupportedException("PersistenceMapperXml does not run " + node.GetType().Name + " in an OCL-PS query");
+        string name = operation.OperationName.ToLowerInvariant();
+        if (name == "allinstances")
+        {
+          IClass umlClass = m_TypeSystem.AllClasses[((TBoldOLWTypeNode)operation.Args[0]).TopSortedIndex];
+          return store.Objects.Where(pair => ClassOf(pair.Value).ConformsTo(umlClass)).Select(pair => (object)IdOf(store, pair.Key)).ToList();
+        }
+        if (operation is TBoldOLWIteration)
+        {
+          TBoldOLWVariableBinding loopVar = ((TBoldOLWIteration)operation).LoopVar;
+          List<object> source = AsList(Eval(store, operation.Args[0], loopVars, context)).ToList();
+          Func<object, object> body = item =>
+          {
+            loopVars[loopVar] = item;
+            return Eval(store, operation.Args[1], loopVars, context);
+          };
+          switch (name)
+          {
+            case "select": return source.Where(item => true.Equals(body(item))).ToList();
+            case "reject": return source.Where(item => !true.Equals(body(item))).ToList();
+            case "orderby": return source.Select(item => new { item, key = body(item) }).ToList().OrderBy(p => p.key, Comparer<object>.Create(Compare)).Select(p => p.item).ToList();
+            case "orderdescending": return source.Select(item => new { item, key = body(item) }).ToList().OrderByDescending(p => p.key, Comparer<object>.Create(Compare)).Select(p => p.item).ToList();
+          }
+        }
+        object[] args = new object[operation.Args.Count];
+        for (int i = 0; i < args.Length; i++)
+          args[i] = Eval(store, operation.Args[i], loopVars, context);
+        switch (name)
+        {
+          case "=": return Compare(args[0], args[1]) == 0;
+          case "<>": return Compare(args[0], args[1]) != 0;
+          case "<": return Compare(args[0], args[1]) < 0;
+          case ">": return Compare(args[0], args[1]) > 0;
+          case "<=": return Compare(args[0], args[1]) <= 0;
+          case ">=": return Compare(args[0], args[1]) >= 0;
+          case "and": return true.Equals(args[0]) && true.Equals(args[1]);
+          case "or": return true.Equals(args[0]) || true.Equals(args[1]);
+          case "not": return !true.Equals(args[0]);
+          case "size": return AsList(args[0]).Count();
+          case "isnull": return args[0] == null;
+          case "notnull": return args[0] != null;
+          case "toupper": return args[0] == null ? null : ((string)args[0]).ToUpperInvariant();
+          case "tolower": return args[0] == null ? null : ((string)args[0]).ToLowerInvariant();
+          case "sqllike":
+          case "sqllikecaseinsensitive":
+            if (args[0] == null || args[1] == null)
+              return false;
+            string pattern = "^" + Regex.Escape((string)args[1]).Replace("%", ".*").Replace("_", ".") + "$";
+            return Regex.IsMatch((string)args[0], pattern, RegexOptions.Singleline | (name == "sqllike" ? RegexOptions.None : RegexOptions.IgnoreCase));
+        }
+        throw new NotSupportedException("PersistenceMapperXml does not run " + operation.OperationName + " in an OCL-PS query");
+      }
+
+      /// <summary>Null first; objects by id; numbers as numbers; else the values' own order.</summary>
+      private static int Compare(object a, object b)
+      {
+        if (a == null || b == null)
+          return a == null ? (b == null ? 0 : -1) : 1;
+        if (a is ObjectId || b is ObjectId)
+        {
+          if (a.Equals(b))
+            return 0;
+          int byKey = a is ObjectId && b is ObjectId ? KeyOf((ObjectId)a).CompareTo(KeyOf((ObjectId)b)) : 0;
+          return byKey != 0 ? byKey : 1;
+        }
+        if (a is IConvertible && b is IConvertible && !(a is string) && !(b is string) && !(a is DateTime) && !(b is DateTime))
+          return Convert.ToDecimal(a, CultureInfo.InvariantCulture).CompareTo(Convert.ToDecimal(b, CultureInfo.InvariantCulture));
+        if (a is string && b is string)
+          return string.CompareOrdinal((string)a, (string)b);
+        return Comparer<object>.Default.Compare(a, b);
+      }
+
       public void FetchIDListWithCondition(AbstractCondition condition, out ObjectIdList result, int maxResults, int offset)
       {
         result = IdsWithCondition(condition, maxResults, offset);
@@ -467,6 +606,15 @@ namespace Eco.Persistence
 
       public void FetchDatablockWithCondition(AbstractCondition condition, out Datablock result, int maxResults, int offset)
       {
+        TBoldOclCondition ocl = condition as TBoldOclCondition;
+        if (ocl != null && ocl.PSMode == PsMode.Element)
+        {
+          // a simple value (a size...): member 0 of the object contents of id 0, as the SQL mappers answer it
+          result = new Datablock();
+          lock (m_Owner.m_Lock)
+            result.GetEnsuredObjectContents(new DefaultId(0, -1)).SetMember(0, Eval(m_Owner.CurrentStore(), ocl.RootNode, new Dictionary<TBoldOLWVariableBinding, object>(), ocl.Context));
+          return;
+        }
         Fetch(IdsWithCondition(condition, maxResults, offset), out result, null, FetchStrategy.EagerSingle);
       }
 
