@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Security.Claims;
+using ASPNETIdentity;
 using Eco.ObjectRepresentation;
 using Eco.Services;
 using Eco.UmlRt;
@@ -10,7 +11,10 @@ using Xunit;
 
 namespace Eco.Web.Tests
 {
-  /// <summary>030: the Identity 2 user store over model objects, the model's hashing methods, JWT with a SysCert.</summary>
+  /// <summary>
+  /// 030: the Identity 2 user store over the generated ASPNETIdentity model's objects, the model's hashing methods,
+  /// JWT with a SysCert.
+  /// </summary>
   public class IdentityTests
   {
     public IdentityTests()
@@ -71,12 +75,14 @@ namespace Eco.Web.Tests
       {
         var user = new SysUser(space);
         IClass cls = user.AsIObject().UmlClass;
+        // the methods as an application's model declares them on SysUser
+        var methods = (IClass)space.GetEcoService<ITypeSystemService>().TypeSystem.GetClassifierByName("SysUserMethods");
         IElement result;
         var vars = space.GetEcoService<IVariableFactoryService>().CreateVariableList("pwd", "Secret-1");
-        Assert.True(PatternBasedMethodsPrio2.CheckAndHandleSupportedImports(space, null, cls, user.AsIObject(), (IMethod)cls.Features.GetItemByName("HashPassword"), vars, out result));
+        Assert.True(PatternBasedMethodsPrio2.CheckAndHandleSupportedImports(space, null, cls, user.AsIObject(), (IMethod)methods.Features.GetItemByName("HashPassword"), vars, out result));
         string hash = result.GetValue<string>();
 
-        IMethod verify = (IMethod)cls.Features.GetItemByName("VerifyHashedPassword");
+        IMethod verify = (IMethod)methods.Features.GetItemByName("VerifyHashedPassword");
         vars = space.GetEcoService<IVariableFactoryService>().CreateVariableList("pwd", "Secret-1");
         vars.AddConstant("hash", hash);
         PatternBasedMethodsPrio2.CheckAndHandleSupportedImports(space, null, cls, user.AsIObject(), verify, vars, out result);

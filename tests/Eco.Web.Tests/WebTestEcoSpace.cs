@@ -1,5 +1,5 @@
-// The model the tests run on: 020's provider classes and an application's user model for 030's Identity 2
-// store; kept in PostgreSQL.
+// The model the tests run on: 020's provider classes, the generated ASPNETIdentity model for 030's Identity 2
+// store and the tests' SysCert; kept in PostgreSQL.
 using System;
 using System.ComponentModel;
 using System.Data.Common;
@@ -18,22 +18,15 @@ using NorviRen.Persistence;
 namespace Eco.Web.Tests
 {
   /// <summary>
-  /// The user model an application gives 030's Identity 2 store (the classes and members SysUserManager and
-  /// SysUserInModelImplementation reach by name), and SysCert for its certificate functions. The generated
-  /// ASPNETIdentity classes (030 with 035) are not used: their association class SysUserRole is a link
-  /// class, which Eco.Core's type system reader does not read yet.
+  /// What the tests add to the generated ASPNETIdentity model (projects/NorviRen.IdentityModel) for 030: SysCert,
+  /// which SysUserManager's certificate functions reach by name, and the two methods an application's model gives
+  /// SysUser for 030's PatternBasedMethodsPrio2 (the generated SysUser declares none).
   /// </summary>
   [UmlElement("Package")]
-  [UmlMetaAttribute("ownedElement", typeof(SysUser))]
-  [UmlMetaAttribute("ownedElement", typeof(SysRole))]
-  [UmlMetaAttribute("ownedElement", typeof(SysUserClaim))]
-  [UmlMetaAttribute("ownedElement", typeof(SysExternalLogin))]
   [UmlMetaAttribute("ownedElement", typeof(SysCert))]
-  public abstract class IdentityPackage
+  [UmlMetaAttribute("ownedElement", typeof(SysUserMethods))]
+  public abstract class IdentityTestPackage
   {
-    [UmlElement("Association")] public class UserRoles { }
-    [UmlElement("Association")] public class UserClaims { }
-    [UmlElement("Association")] public class UserLogins { }
   }
 
   /// <summary>Loopback plumbing of the model classes below; members are strings or associations by index.</summary>
@@ -69,65 +62,14 @@ namespace Eco.Web.Tests
     }
   }
 
+  /// <summary>SysUser's model methods as an application's model declares them.</summary>
   [UmlElement]
-  public class SysUser : TestObject
+  public class SysUserMethods : TestObject
   {
-    public SysUser(IEcoServiceProvider sp) : base(sp) { }
-    public SysUser(IContent content) : base(content) { }
-    [UmlElement(Index = 0)] public string Id { get { return Get<string>(0); } set { Set(0, value, "Id"); } }
-    [UmlElement(Index = 1)] public string UserName { get { return Get<string>(1); } set { Set(1, value, "UserName"); } }
-    [UmlElement(Index = 2)] public string PasswordHash { get { return Get<string>(2); } set { Set(2, value, "PasswordHash"); } }
-    [UmlElement(Index = 3)] public string SecurityStamp { get { return Get<string>(3); } set { Set(3, value, "SecurityStamp"); } }
-    [UmlElement("AssociationEnd", Index = 4)]
-    [UmlMetaAttribute("association", typeof(IdentityPackage.UserRoles), Index = 0)]
-    public IEcoList<SysRole> SysRoles { get { return Get<IEcoList<SysRole>>(4); } }
-    [UmlElement("AssociationEnd", Index = 5)]
-    [UmlMetaAttribute("association", typeof(IdentityPackage.UserClaims), Index = 0)]
-    public IEcoList<SysUserClaim> SysUserClaims { get { return Get<IEcoList<SysUserClaim>>(5); } }
-    [UmlElement("AssociationEnd", Index = 6)]
-    [UmlMetaAttribute("association", typeof(IdentityPackage.UserLogins), Index = 0)]
-    public IEcoList<SysExternalLogin> SysExternalLogins { get { return Get<IEcoList<SysExternalLogin>>(6); } }
-    // model methods whose calls 030's PatternBasedMethodsPrio2 answers
+    public SysUserMethods(IEcoServiceProvider sp) : base(sp) { }
+    public SysUserMethods(IContent content) : base(content) { }
     [UmlElement] public string HashPassword(string pwd) { throw new NotSupportedException(); }
     [UmlElement] public int VerifyHashedPassword(string hash, string pwd) { throw new NotSupportedException(); }
-  }
-
-  [UmlElement]
-  public class SysRole : TestObject
-  {
-    public SysRole(IEcoServiceProvider sp) : base(sp) { }
-    public SysRole(IContent content) : base(content) { }
-    [UmlElement(Index = 0)] public string Name { get { return Get<string>(0); } set { Set(0, value, "Name"); } }
-    [UmlElement("AssociationEnd", Index = 1)]
-    [UmlMetaAttribute("association", typeof(IdentityPackage.UserRoles), Index = 1)]
-    public IEcoList<SysUser> SysUsers { get { return Get<IEcoList<SysUser>>(1); } }
-  }
-
-  [UmlElement]
-  public class SysUserClaim : TestObject
-  {
-    public SysUserClaim(IEcoServiceProvider sp) : base(sp) { }
-    public SysUserClaim(IContent content) : base(content) { }
-    [UmlElement(Index = 0)] public string Issuer { get { return Get<string>(0); } set { Set(0, value, "Issuer"); } }
-    [UmlElement(Index = 1)] public string ClaimType { get { return Get<string>(1); } set { Set(1, value, "ClaimType"); } }
-    [UmlElement(Index = 2)] public string ClaimValue { get { return Get<string>(2); } set { Set(2, value, "ClaimValue"); } }
-    [UmlElement(Index = 3)] public string ValueType { get { return Get<string>(3); } set { Set(3, value, "ValueType"); } }
-    [UmlElement(Index = 4)] public string OriginalIssuer { get { return Get<string>(4); } set { Set(4, value, "OriginalIssuer"); } }
-    [UmlElement("AssociationEnd", Index = 5)]
-    [UmlMetaAttribute("association", typeof(IdentityPackage.UserClaims), Index = 1)]
-    public SysUser SysUser { get { return Get<SysUser>(5); } set { Set(5, value, "SysUser"); } }
-  }
-
-  [UmlElement]
-  public class SysExternalLogin : TestObject
-  {
-    public SysExternalLogin(IEcoServiceProvider sp) : base(sp) { }
-    public SysExternalLogin(IContent content) : base(content) { }
-    [UmlElement(Index = 0)] public string LoginProvider { get { return Get<string>(0); } set { Set(0, value, "LoginProvider"); } }
-    [UmlElement(Index = 1)] public string ProviderKey { get { return Get<string>(1); } set { Set(1, value, "ProviderKey"); } }
-    [UmlElement("AssociationEnd", Index = 2)]
-    [UmlMetaAttribute("association", typeof(IdentityPackage.UserLogins), Index = 1)]
-    public SysUser SysUser { get { return Get<SysUser>(2); } set { Set(2, value, "SysUser"); } }
   }
 
   /// <summary>An RSA key pair by key id, as 030's SysUserManager reads and writes it (all members base64 text).</summary>
@@ -154,7 +96,8 @@ namespace Eco.Web.Tests
     static ITypeSystemService typeSystemProvider;
 
     protected EcoAspProviderPackage IncludeEcoPackage_Eco_Web_AspProviders_EcoAspProviderPackage;
-    protected IdentityPackage IncludeEcoPackage_Eco_Web_Tests_IdentityPackage;
+    protected ASPNETIdentity.ASPNETIdentityPackage IncludeEcoPackage_ASPNETIdentity_ASPNETIdentityPackage;
+    protected IdentityTestPackage IncludeEcoPackage_Eco_Web_Tests_IdentityTestPackage;
 
     public WebTestEcoSpace()
     {

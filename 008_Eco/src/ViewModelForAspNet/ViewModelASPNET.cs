@@ -381,7 +381,7 @@ namespace ViewModelForAspNet
               (var.Element as IObjectList).Add(eo.AsIObject() as IEcoObject);
           }
         }
-        else
+        else if (!var.Element.ReadOnly) // a constant of the view model (selfVM) keeps its value
           var.Element.AsObject = oldvalue;
       }
     }
