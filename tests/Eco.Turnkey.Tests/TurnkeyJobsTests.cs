@@ -319,12 +319,12 @@ namespace Eco.Turnkey.Tests
       var cut = RenderView("PersonView", id);
       cut.WaitForAssertion(() => Assert.Equal("Quin", cut.Find("input#PersonView\\.Name").GetAttribute("value")), Wait);
       // a main menu action leaves no layer over the page (it took the next click)
-      cut.FindAll("nav a").First(a => a.TextContent == "People").Click();
+      // each find and its event in one turn of the renderer (the view renders again as the server answers)
+      cut.InvokeAsync(() => cut.FindAll("nav a").First(a => a.TextContent == "People").Click()).Wait();
       Assert.Empty(cut.FindAll("#globalNavWrapper > div[style*='z-index:10']"));
-      cut.Find("input#PersonView\\.Name").Input("Quinn");
-      var addCar = cut.FindAll("#contentToolbar button").First(b => b.TextContent.Contains("AddCar"));
-      addCar.Click();
-      cut.FindAll("#contentToolbar button").First(b => b.TextContent.Contains("AddCar")).Click();
+      cut.InvokeAsync(() => cut.Find("input#PersonView\\.Name").Input("Quinn")).Wait();
+      cut.InvokeAsync(() => cut.FindAll("#contentToolbar button").First(b => b.TextContent.Contains("AddCar")).Click()).Wait();
+      cut.InvokeAsync(() => cut.FindAll("#contentToolbar button").First(b => b.TextContent.Contains("AddCar")).Click()).Wait();
       cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll(".tk-data-table__native tbody tr").Count), Wait);
       cut.WaitForAssertion(() => Assert.Equal(2, site.Saved(s => ((Person)s.ExternalIds.ObjectForId(id).AsObject).Cars.Count)), Wait);
       Assert.Equal("Quinn", site.Saved(s => ((Person)s.ExternalIds.ObjectForId(id).AsObject).Name));
