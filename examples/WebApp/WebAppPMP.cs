@@ -6,7 +6,7 @@ namespace WebApp
 {
   /// <summary>
   /// The one SQLite mapper of the site, shared by its EcoSpaces and by the persistence
-  /// controller; Program sets the file before the first request and makes the schema.
+  /// controller (with sync, so a client sees the others' saves); Program sets the file before the first request and makes the schema.
   /// </summary>
   public class WebAppPMP : PersistenceMapperProvider
   {
@@ -15,7 +15,8 @@ namespace WebApp
     public WebAppPMP()
     {
       EcoSpaceType = typeof(WebAppEcoSpace);
-      PersistenceMapper = new PersistenceMapperSQLite { Connection = new SQLiteConnection("Data Source=" + DatabaseFile) };
+      // the SyncHandler keeps the saves' history that the clients' RetrieveChanges fetch (GetChangesSince)
+      PersistenceMapper = new PersistenceMapperSQLite { Connection = new SQLiteConnection("Data Source=" + DatabaseFile), SyncHandler = new SyncHandler() };
     }
 
     public static void EnsureDatabase(string file)

@@ -36,6 +36,27 @@ namespace Eco.MVC.Core.Tests
     }
 
     [Fact]
+    public void AClientSeesAnotherClientsSaveAfterRetrieveChanges()
+    {
+      string id = site.NewPerson("Sync");
+      var first = ClientSpace("api-secret");
+      var second = ClientSpace("api-secret");
+      first.Active = true;
+      second.Active = true;
+      var seen = (Person)first.ExternalIds.ObjectForId(id).AsObject;
+      Assert.Equal("Sync", seen.Name);
+      var changed = (Person)second.ExternalIds.ObjectForId(id).AsObject;
+      changed.Name = "Synced";
+      second.GetEcoService<IPersistenceService>().UpdateDatabaseWithList(second.GetEcoService<IDirtyListService>().AllDirtyObjects());
+
+      first.GetEcoService<IPersistenceService>().RetrieveChanges(); // the server's SyncHandler reports the change
+      first.GetEcoService<IPersistenceService>().ApplyAllChanges();
+      Assert.Equal("Synced", seen.Name);
+      first.Active = false;
+      second.Active = false;
+    }
+
+    [Fact]
     public void AWrongLoginIsRefused()
     {
       var client = ClientSpace("wrong");
