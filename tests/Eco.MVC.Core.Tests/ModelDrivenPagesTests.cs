@@ -59,6 +59,8 @@ namespace Eco.MVC.Core.Tests
       var browser = site.Browser();
       var css = browser.GetAsync("/Home/StylesInModelCss").Result;
       Assert.Equal("text/css", css.Content.Headers.ContentType.MediaType);
+      string text = css.Content.ReadAsStringAsync().Result; // the Highlight style of WebApp.actions
+      Assert.Contains(".tk-component.Highlight:not(.isgridrowdiv *):not(:has(img)){\n background-color: rgba(230,240,255,1);", text.Replace("\r", ""));
 
       var unknown = browser.GetAsync("/Home/Display/NoSuchView/x").Result;
       Assert.Equal(HttpStatusCode.InternalServerError, unknown.StatusCode);
@@ -73,7 +75,7 @@ namespace Eco.MVC.Core.Tests
     public void WActRunsAModelActionOnlyWhenItsAccessGroupsEnableIt()
     {
       const string common = "ShortcutKeyModifierWindows='false' ShortcutKey='' Presentation='&lt;Name&gt;' EnableExpression='' DividerGroupTagSortKey='' ShortcutKeyModifierControl='false' ShortcutKeyModifierAlt='false' ShortcutKeyModifierShift='false' ViewModelRootObjectExpression='' SubMenuGroup='' DividerGroupTag='' SubMenuGroupSortKey='' ViewModelIsModal='false' ViewModelExecuteExpressionAfterModalOk='' ExecuteFrameworkRuntimeAction='None'";
-      Eco.ViewModel.Runtime.ViewModelDefinitionsInApplication.ExternalLoadOfActions(typeof(WebApp.WebAppEcoSpace), "<allactions>" +
+      Eco.ViewModel.Runtime.ViewModelDefinitionsInApplication.ExternalLoadOfActions(typeof(WebApp.WebAppEcoSpace), SiteActions().Replace("</allactions>", "") + // the site's own actions stay
         "<ClassAction Name='Shout' Id='w1' ExecuteExpression=\"self.Name := self.Name + '!'\" " + common + "><ClassToPerformActionOn><Class Name='Person' idref='Person'/></ClassToPerformActionOn></ClassAction>" +
         "<ClassAction Name='Erase' Id='w2' ExecuteExpression=\"self.Name := 'Erased'\" " + common + "><ClassToPerformActionOn><Class Name='Person' idref='Person'/></ClassToPerformActionOn></ClassAction>" +
         "<AccessGroup Name='Nobody' Id='wg' EnableExpression='1 = 2' VisibleExpression=''><AbstractActions><ClassAction idref='w2'/></AbstractActions></AccessGroup>" +
@@ -89,6 +91,12 @@ namespace Eco.MVC.Core.Tests
       Assert.Equal(HttpStatusCode.InternalServerError, denied.StatusCode);
       Assert.Contains("you must have a ViewModel named AccessDenied", denied.Content.ReadAsStringAsync().Result);
       Assert.Equal(id, site.PersonId(site.Browser(), "Dora!")); // not erased
+    }
+
+    static string SiteActions()
+    {
+      using (var reader = new System.IO.StreamReader(typeof(WebApp.WebAppEcoSpace).Assembly.GetManifestResourceStream("WebApp.WebApp.actions")))
+        return reader.ReadToEnd();
     }
   }
 }
