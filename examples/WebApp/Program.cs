@@ -50,6 +50,7 @@ app.UseAuthentication();
 app.UseAuthorization();
 app.MapHub<StreamingAppGenericAPIAndControllers.ClientPushHub>("/ClientPushHub");
 app.MapFallbackToFile("turnkey/{*path:nonfile}", "turnkey/index.html");
+app.MapControllerRoute("act", "{controller}/{action:regex(^(WAct|ModalOk)$)}/{id}"); // the side menu's and a modal's urls
 app.MapControllerRoute("default", "{controller=Home}/{action=Index}/{view?}/{id?}");
 app.Run();
 

@@ -40,6 +40,40 @@ namespace Eco.MVC.Core.Tests
     }
 
     [Fact]
+    public void ThePageServesTheScriptsItsButtonsCall()
+    {
+      var browser = site.Browser();
+      string page = browser.GetStringAsync("/Home/Display/PersonView/" + site.PersonId(browser, "Ann")).Result;
+      Assert.Contains("onclick=\"SubmitAction(event, this, 'Home/WAct?", page);
+      Assert.Contains("onclick=\"NavigateTo(event, this, './Home/WAct/", page); // the side menu's Edit car
+      Assert.Contains("<base href=\"/\" />", page); // the relative urls resolve against the site's root
+      string scripts = "";
+      foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(page, "<script src=\"([^\"]+)\""))
+        scripts += browser.GetStringAsync("/" + m.Groups[1].Value).Result;
+      foreach (string called in new[] { "function SubmitAction(", "function NavigateTo(", "function SetCurrentRow(", "function ToggleRow(", "jQuery" })
+        Assert.Contains(called, scripts);
+    }
+
+    [Fact]
+    public void AModalsOkSavesItsEditsAndReturnsToTheCallingView()
+    {
+      var browser = site.Browser();
+      string person = site.NewPerson("Eve");
+      browser.GetAsync("/Home/WAct?id=" + person + "&actionref=b.AddCar&rootid=" + person + "&viewname=PersonView").Wait();
+      string car = System.Text.RegularExpressions.Regex.Match(browser.GetStringAsync("/Home/Display/PersonView/" + person).Result, "vCurrent_Cars_AsExternalId\" value=\"([^\"]+)\"").Groups[1].Value;
+      var form = new Dictionary<string, string> { { "ThisViewModelName", "PersonView" }, { "ThisAsExternalId", person } };
+      var modal = browser.PostAsync("/Home/WAct/" + car + "?actionref=EditCar&rootid=" + person + "&viewname=PersonView", new FormUrlEncodedContent(form)).Result; // Edit car, as NavigateTo posts it
+      string modalPage = browser.GetStringAsync(modal.Headers.Location).Result;
+      string ok = System.Text.RegularExpressions.Regex.Match(modalPage, "SubmitAction\\(\\$\\(this\\),&quot;([^&]+&amp;[^&]+&amp;[^&]+)&quot;").Groups[1].Value.Replace("&amp;", "&");
+      Assert.Equal("/Home/ModalOk/Ok/?contextView=PersonView&contextId=" + person + "&contextAction=EditCar", ok);
+
+      var okForm = new Dictionary<string, string> { { "ThisViewModelName", "CarView" }, { "ThisAsExternalId", car }, { "Plate", "EV-1" } };
+      var closed = browser.PostAsync(ok, new FormUrlEncodedContent(okForm)).Result;
+      Assert.Equal("/Home/Display/PersonView/" + person, closed.Headers.Location.OriginalString);
+      Assert.Contains("<div modeltype=\"String\">EV-1</div>", site.Browser().GetStringAsync("/Home/Display/PersonView/" + person).Result);
+    }
+
+    [Fact]
     public void TheEcoSpaceShelvedBySubmitIsTakenByTheRedirectedDisplay()
     {
       var browser = site.Browser();

@@ -461,7 +461,7 @@ namespace Eco.MVC
                     var sb = new StringBuilder();
                     ModalityCookie mc = vmc.Tag as ModalityCookie;
                     var submitButton = new HtmlTag("button").Attr("type", "button").Attr("onclick", "SubmitAction($(this),\"/" + _controllerName + "/ModalOk/Ok/?contextView=" + mc.ContextView + "&contextId=" + mc.ContextId + "&contextAction=" + mc.Action.UniqifiedName + "\")").Value("Ok");
-                    var cancelButton = new HtmlTag("button").Attr("type", "button").Attr("onclick", "SubmitAction($(this),\"/" + _controllerName + "/ModalOk/Cancel/?contextView=" + mc.ContextView + "&contextId=" + mc.ContextId + "&contextAction=" + mc.Action.UniqifiedName + "\")").Value("Ok");
+                    var cancelButton = new HtmlTag("button").Attr("type", "button").Attr("onclick", "SubmitAction($(this),\"/" + _controllerName + "/ModalOk/Cancel/?contextView=" + mc.ContextView + "&contextId=" + mc.ContextId + "&contextAction=" + mc.Action.UniqifiedName + "\")").Value("Cancel");
                     if (renderAsSeperateButtons)
                     {
                         submitButton.AddClasses("btn", "btn-default");

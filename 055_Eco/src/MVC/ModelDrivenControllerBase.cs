@@ -746,7 +746,7 @@ namespace Eco.MVC
                         targetVMClass.Tag = new ModalityCookie
                         {
                             ContextView = onlineVMClass.ViewModelClass.RuntimeName,
-                            ContextId = SafeIDForObject(context),
+                            ContextId = SafeIDForObject(onlineVMClass.ViewModelClass.ViewModel.RootObject), // the calling view's root (context is the action's target)
                             Action = action
                         };
                     }
