@@ -1,4 +1,5 @@
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
 
 namespace StreaminAppCoreWebApp.Views.BlaApp
 {
@@ -23,6 +24,12 @@ namespace StreaminAppCoreWebApp.Views.BlaApp
 
 		[Parameter]
 		public string? BlazorEntryPointId { get; set; }
+
+		// the markup of the layout (its .razor half is in no file): the page
+		protected override void BuildRenderTree(RenderTreeBuilder builder)
+		{
+			builder.AddContent(0, Body);
+		}
 
 		private void NavigationManager_LocationChanged(
 			object? sender,

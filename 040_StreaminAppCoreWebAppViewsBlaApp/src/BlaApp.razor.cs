@@ -84,7 +84,10 @@ public class ViewModelBlaap : ComponentBase
                     // off prerendering for it.
                     var ir = new Microsoft.AspNetCore.Components.Web.InteractiveWebAssemblyRenderMode(false);
 
-                    builder.AddComponentRenderMode(ir);
+                    // An interactive renderer (a server circuit) renders the editors itself: it takes no
+                    // WebAssembly render mode for a child.
+                    if (!RendererInfo.IsInteractive)
+                        builder.AddComponentRenderMode(ir);
 
                     builder.CloseComponent();
 

@@ -24,6 +24,7 @@ builder.Services.AddControllersWithViews(options =>
 builder.Services.AddMemoryCache();
 builder.Services.AddSession();
 builder.Services.AddSignalR(); // the Turnkey client's ClientPushHub
+builder.Services.AddRazorComponents().AddInteractiveServerComponents(); // server-side Blazor: Components/BlaApp.razor
 builder.Services.AddIdentity<SysUserAdaptor, SysRoleAdaptor>()
   .AddUserStore<SysUserAdaptorStore>()
   .AddRoleStore<SysRoleAdaptorStore>()
@@ -49,6 +50,8 @@ app.UseSession();
 app.UseAuthentication();
 app.UseAuthorization();
 app.MapHub<StreamingAppGenericAPIAndControllers.ClientPushHub>("/ClientPushHub");
+app.UseAntiforgery();
+app.MapRazorComponents<WebApp.Components.App>().AddInteractiveServerRenderMode();
 app.MapFallbackToFile("turnkey/{*path:nonfile}", "turnkey/index.html");
 app.MapControllerRoute("act", "{controller}/{action:regex(^(WAct|ModalOk)$)}/{id}"); // the side menu's and a modal's urls
 app.MapControllerRoute("default", "{controller=Home}/{action=Index}/{view?}/{id?}");

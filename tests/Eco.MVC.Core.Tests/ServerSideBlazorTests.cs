@@ -20,6 +20,7 @@ namespace Eco.MVC.Core.Tests
     [Fact]
     public void ViewModelBlaapRendersAnEditorPerColumnInTheViewsCssGrid()
     {
+      SetRendererInfo(new RendererInfo("Static", false)); // the editors get their WebAssembly render mode
       var space = new WebApp.WebAppEcoSpace();
       space.Active = true;
       ViewModelDefinitionsInApplication.Init(space);
@@ -35,6 +36,20 @@ namespace Eco.MVC.Core.Tests
       Assert.Equal("Annika", ann.Name); // written back to the object
       cut.Find(".PersonView_AddCar button").Click();
       Assert.Equal(2, ann.Cars.Count);
+    }
+
+    [Fact]
+    public void TheSitesBlaAppPageSavesAnEditMadeInViewModelBlaap()
+    {
+      SetRendererInfo(new RendererInfo("Server", true)); // the site's circuit: the editors render in it
+      string id = site.NewPerson("Fay"), other = site.NewPerson("Gus");
+      var page = Render<WebApp.Components.BlaApp>(p => p.Add(x => x.View, "PersonView").Add(x => x.Id, id));
+      var second = Render<WebApp.Components.BlaApp>(p => p.Add(x => x.View, "PersonView").Add(x => x.Id, other));
+      Assert.Equal("Gus", second.Find(".PersonView_Name input").GetAttribute("value")); // each page shows its own objects
+
+      page.Find(".PersonView_Name input").Change("Fiona");
+      page.Find("button.save").Click();
+      Assert.Equal(id, site.PersonId(site.Browser(), "Fiona")); // saved
     }
 
     [Fact]

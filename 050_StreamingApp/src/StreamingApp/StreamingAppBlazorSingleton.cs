@@ -8,18 +8,19 @@ namespace StreamingApp
 {
     /// <summary>
     /// What the server-side Blazor app shares: the layout of each view model (its CSS grid styles
-    /// and the grid controls in it), made once per view by the CSS grid UI creator.
+    /// and the grid controls in it), made once per view model instance by the CSS grid UI creator
+    /// (the grid controls hold that instance's columns, whose editors read its objects).
     /// </summary>
     public static class StreamingAppBlazorSingleton
     {
-        static readonly Dictionary<string, BlazorScreen> _screens = new Dictionary<string, BlazorScreen>();
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Eco.ViewModel.Runtime.ViewModel, BlazorScreen> _screens = new();
 
         public static BlazorScreen GetViewComponent(string viewModelRuntimeName, VMClass vmClass)
         {
             lock (_screens)
             {
                 BlazorScreen screen;
-                if (!_screens.TryGetValue(viewModelRuntimeName, out screen))
+                if (!_screens.TryGetValue(vmClass.ViewModelClass.ViewModel, out screen))
                 {
                     var renderer = new BlazorControlRenderer();
                     var creator = new CSSGridViewUICreator(renderer, new List<RenderingDevInfo>(), null);
@@ -27,7 +28,7 @@ namespace StreamingApp
                     screen = renderer.BlazorScreen;
                     screen.CSSGridStyles = creator.GetCSSGridStyleDefAsString();
                     screen.ListOfSeenGridControls = creator.ListOfSeenGridControlsForBlazor;
-                    _screens.Add(viewModelRuntimeName, screen);
+                    _screens.Add(vmClass.ViewModelClass.ViewModel, screen);
                 }
                 return screen;
             }
