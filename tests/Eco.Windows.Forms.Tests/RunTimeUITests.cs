@@ -93,6 +93,109 @@ namespace Eco.Windows.Forms.Tests
       }
     }
 
+    private static Project NewProject(out ProjectEcoSpace es)
+    {
+      es = new ProjectEcoSpace();
+      es.Active = true;
+      ViewModelDefinitionsInApplication.Init(es);
+      var project = new Project(es) { Name = "Bridge", Budget = 1500 };
+      new Task(es) { Title = "Plan", Hours = 10, Project = project };
+      new Task(es) { Title = "Build", Hours = 6, Project = project };
+      return project;
+    }
+
+    /// <summary>
+    /// The fields follow the object: a change made in code shows after the display queue runs, and the
+    /// read-only derived total follows a change in code and an edit in the grid.
+    /// </summary>
+    [Fact]
+    public void FieldsFollowTheObject()
+    {
+      ProjectEcoSpace es;
+      var project = NewProject(out es);
+      var uc = new ViewModelUserControl { ViewModelName = "ProjectView" };
+      uc.SetEcoSpace(es);
+      uc.SetElement(project);
+      using (Form form = Show(uc))
+      {
+        var budget = uc.TableLayoutPanel.Controls.OfType<TextBox>().Single(t => t.Name == "Budget");
+        var total = uc.TableLayoutPanel.Controls.OfType<TextBox>().Single(t => t.Name == "TotalHours");
+        Assert.Equal(new[] { "1500", "16" }, new[] { budget.Text, total.Text });
+
+        project.Budget = 1600;
+        project.Tasks[1].Hours = 9;
+        Pump();
+        Assert.Equal(new[] { "1600", "19" }, new[] { budget.Text, total.Text });
+
+        var grid = uc.TableLayoutPanel.Controls.OfType<DataGridView>().Single();
+        grid.Rows[0].Cells["Hours"].Value = 12;
+        Pump();
+        Screenshot(form, "FieldsFollowTheObject");
+        Assert.Equal(12, project.Tasks[0].Hours);
+        Assert.Equal("21", total.Text);
+      }
+    }
+
+    private static void DoubleClick(Control c)
+    {
+      typeof(Control).GetMethod("OnDoubleClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(c, new object[] { EventArgs.Empty });
+      Pump();
+    }
+
+    /// <summary>A double click on a row of a view model's grid opens the row's auto form; its method button calls the method.</summary>
+    [Fact]
+    public void DoubleClickOnARowOpensItsAutoForm()
+    {
+      ProjectEcoSpace es;
+      var project = NewProject(out es);
+      var uc = new ViewModelUserControl { ViewModelName = "ProjectView" };
+      uc.SetEcoSpace(es);
+      uc.SetElement(project);
+      using (Form form = Show(uc))
+      {
+        var grid = uc.TableLayoutPanel.Controls.OfType<DataGridView>().Single();
+        grid.CurrentCell = grid.Rows[1].Cells[0];
+        Pump();
+        DoubleClick(grid);
+        using (var auto = Application.OpenForms.OfType<AutoForm>().Single())
+        {
+          Screenshot(auto, "AutoForm");
+          Assert.Equal("Task", auto.Text);
+          Assert.Equal("Build", auto.Tabs.TabPages[0].Controls.OfType<TextBox>().First().Text);
+          var methods = auto.Tabs.TabPages.Cast<TabPage>().Single(p => p.Text == "Methods");
+          auto.Tabs.SelectedTab = methods;
+          Pump();
+          methods.Controls.OfType<Panel>().Single().Controls.OfType<Button>().Single(b => b.Text == "Double").PerformClick();
+          Assert.Equal(12, project.Tasks[1].Hours);
+        }
+      }
+    }
+
+    /// <summary>The auto form of an object has a tab per multilink; a double click there opens the linked object's auto form.</summary>
+    [Fact]
+    public void MultilinkTabOpensTheLinkedObjectsAutoForm()
+    {
+      ProjectEcoSpace es;
+      var project = NewProject(out es);
+      var args = new AutoContainerArgs(es);
+      var projectForm = (AutoForm)AutoContainerService.Instance.RetrieveContainer(project.AsIObject(), args);
+      projectForm.Show(args);
+      Pump();
+      using (projectForm)
+      {
+        var tasks = projectForm.Tabs.TabPages.OfType<MultilinkBuilder.MultilinkTabPage>().Single();
+        Assert.Equal("Tasks", tasks.Text);
+        projectForm.Tabs.SelectedTab = tasks;
+        Pump();
+        Screenshot(projectForm, "AutoFormMultilink");
+        var grid = tasks.Controls.OfType<DataGridView>().Single();
+        Assert.Equal(2, grid.Rows.Count);
+        DoubleClick(grid);
+        using (var taskForm = Application.OpenForms.OfType<AutoForm>().Single(f => f != projectForm))
+          Assert.Equal("Plan", taskForm.Tabs.TabPages[0].Controls.OfType<TextBox>().First().Text);
+      }
+    }
+
     [Fact]
     public void CurrencyManagerHandleFollowsTheCurrentRowOfABoundGrid()
     {
