@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Eco.MVC.Core.Tests
 {
-  /// <summary>Job 3: AccountControllerBase over SysUser objects (035's SysUserManager and stores).</summary>
+  /// <summary>Job 3: AccountControllerBase over the generated ASPNETIdentity model's SysUser objects (035's SysUserManager and stores).</summary>
   [Collection("site")]
   public class IdentityTests
   {
@@ -37,7 +37,7 @@ namespace Eco.MVC.Core.Tests
       Assert.Equal(HttpStatusCode.Redirect, registered.StatusCode);
       var space = new WebApp.WebAppEcoSpace();
       space.Active = true;
-      var user = space.GetEcoService<IExtentService>().AllInstances<WebApp.SysUser>().Single(u => u.UserName == "carol@example.com");
+      var user = space.GetEcoService<IExtentService>().AllInstances<ASPNETIdentity.SysUser>().Single(u => u.UserName == "carol@example.com");
       Assert.StartsWith("AQAAAA", user.PasswordHash); // an ASP.NET Core Identity hash, kept in the model
       space.Active = false;
 
@@ -88,11 +88,13 @@ namespace Eco.MVC.Core.Tests
     }
   
     /// <summary>
-    /// A JWT signed with a SysCert's RSA key (SysUserManager.GenerateTokenJWT) logs its user in; a token
-    /// that expires within five minutes (VerifyJWT's rule), or whose signature is broken, does not.
+    /// A JWT signed with a SysCert's RSA key (SysUserManager.GenerateTokenJWT) passes VerifyJWT, but the generated
+    /// identity model has no SysSingleton.TransformTokenUserToSysUser, through which alone 035 takes a token's user:
+    /// the login page again. A token that expires within five minutes (VerifyJWT's rule) is refused the same way,
+    /// and a broken signature throws out of VerifyJWT (it catches nothing): an error.
     /// </summary>
     [Fact]
-    public void TryLoginWithJWTTakesATokenSignedWithASysCertUntilItExpires()
+    public void TryLoginWithJWTFindsNoTokenUserPatternInTheGeneratedModel()
     {
       Assert.Equal(HttpStatusCode.Redirect, PostForm(site.Browser(), "Register", "Email", "frank@example.com", "Password", "Secret#123", "ConfirmPassword", "Secret#123").StatusCode);
       var space = new WebApp.WebAppEcoSpace();
@@ -102,20 +104,17 @@ namespace Eco.MVC.Core.Tests
       space.GetEcoService<IPersistenceService>().UpdateDatabaseWithList(space.GetEcoService<IDirtyListService>().AllDirtyObjects());
       string token = SysUserManager.GenerateTokenJWT(space, "frank@example.com", "site", "site", DateTime.UtcNow.AddHours(1), "site-key", true);
       string nearlyExpired = SysUserManager.GenerateTokenJWT(space, "frank@example.com", "site", "site", DateTime.UtcNow.AddMinutes(2), "site-key", true);
+      Assert.True(SysUserManager.VerifyJWT(space, token, out string user, out string kid));
+      Assert.Equal("site-key", kid);
       space.Active = false;
 
-      // the login page again; a broken signature throws out of VerifyJWT (it catches nothing): an error
-      foreach (var refused in new[] { (nearlyExpired, HttpStatusCode.OK), (token.Substring(0, token.Length - 4) + "AAAA", HttpStatusCode.InternalServerError) })
+      foreach (var refused in new[] { (token, HttpStatusCode.OK), (nearlyExpired, HttpStatusCode.OK), (token.Substring(0, token.Length - 4) + "AAAA", HttpStatusCode.InternalServerError) })
       {
         var cookies = new CookieContainer();
         var browser = new HttpClient(new HttpClientHandler { CookieContainer = cookies, AllowAutoRedirect = false }) { BaseAddress = site.BaseAddress };
         Assert.Equal(refused.Item2, browser.GetAsync("/Account/TryLoginWithJWT?token=" + refused.Item1).Result.StatusCode);
         Assert.DoesNotContain(cookies.GetCookies(site.BaseAddress), c => c.Name == ".AspNetCore.Identity.Application");
       }
-      var jar = new CookieContainer();
-      var frank = new HttpClient(new HttpClientHandler { CookieContainer = jar, AllowAutoRedirect = false }) { BaseAddress = site.BaseAddress };
-      Assert.Equal(HttpStatusCode.Redirect, frank.GetAsync("/Account/TryLoginWithJWT?token=" + token).Result.StatusCode);
-      Assert.Contains(jar.GetCookies(site.BaseAddress), c => c.Name == ".AspNetCore.Identity.Application");
     }
 
     /// <summary>ForgotPassword answers with its confirmation whether or not the address is known (the store reads the e-mail as unconfirmed).</summary>
