@@ -40,6 +40,40 @@ namespace Eco.MVC.Core.Tests
     }
 
     [Fact]
+    public void ThePageServesTheScriptsItsButtonsCall()
+    {
+      var browser = site.Browser();
+      string page = browser.GetStringAsync("/Home/Display/PersonView/" + site.PersonId(browser, "Ann")).Result;
+      Assert.Contains("onclick=\"SubmitAction(event, this, 'Home/WAct?", page);
+      Assert.Contains("onclick=\"NavigateTo(event, this, './Home/WAct/", page); // the side menu's Edit car
+      Assert.Contains("<base href=\"/\" />", page); // the relative urls resolve against the site's root
+      string scripts = "";
+      foreach (System.Text.RegularExpressions.Match m in System.Text.RegularExpressions.Regex.Matches(page, "<script src=\"([^\"]+)\""))
+        scripts += browser.GetStringAsync("/" + m.Groups[1].Value).Result;
+      foreach (string called in new[] { "function SubmitAction(", "function NavigateTo(", "function SetCurrentRow(", "function ToggleRow(", "jQuery" })
+        Assert.Contains(called, scripts);
+    }
+
+    [Fact]
+    public void AModalsOkSavesItsEditsAndReturnsToTheCallingView()
+    {
+      var browser = site.Browser();
+      string person = site.NewPerson("Eve");
+      browser.GetAsync("/Home/WAct?id=" + person + "&actionref=b.AddCar&rootid=" + person + "&viewname=PersonView").Wait();
+      string car = System.Text.RegularExpressions.Regex.Match(browser.GetStringAsync("/Home/Display/PersonView/" + person).Result, "vCurrent_Cars_AsExternalId\" value=\"([^\"]+)\"").Groups[1].Value;
+      var form = new Dictionary<string, string> { { "ThisViewModelName", "PersonView" }, { "ThisAsExternalId", person } };
+      var modal = browser.PostAsync("/Home/WAct/" + car + "?actionref=EditCar&rootid=" + person + "&viewname=PersonView", new FormUrlEncodedContent(form)).Result; // Edit car, as NavigateTo posts it
+      string modalPage = browser.GetStringAsync(modal.Headers.Location).Result;
+      string ok = System.Text.RegularExpressions.Regex.Match(modalPage, "SubmitAction\\(\\$\\(this\\),&quot;([^&]+&amp;[^&]+&amp;[^&]+)&quot;").Groups[1].Value.Replace("&amp;", "&");
+      Assert.Equal("/Home/ModalOk/Ok/?contextView=PersonView&contextId=" + person + "&contextAction=EditCar", ok);
+
+      var okForm = new Dictionary<string, string> { { "ThisViewModelName", "CarView" }, { "ThisAsExternalId", car }, { "Plate", "EV-1" } };
+      var closed = browser.PostAsync(ok, new FormUrlEncodedContent(okForm)).Result;
+      Assert.Equal("/Home/Display/PersonView/" + person, closed.Headers.Location.OriginalString);
+      Assert.Contains("<div modeltype=\"String\">EV-1</div>", site.Browser().GetStringAsync("/Home/Display/PersonView/" + person).Result);
+    }
+
+    [Fact]
     public void TheEcoSpaceShelvedBySubmitIsTakenByTheRedirectedDisplay()
     {
       var browser = site.Browser();
@@ -59,6 +93,8 @@ namespace Eco.MVC.Core.Tests
       var browser = site.Browser();
       var css = browser.GetAsync("/Home/StylesInModelCss").Result;
       Assert.Equal("text/css", css.Content.Headers.ContentType.MediaType);
+      string text = css.Content.ReadAsStringAsync().Result; // the Highlight style of WebApp.actions
+      Assert.Contains(".tk-component.Highlight:not(.isgridrowdiv *):not(:has(img)){\n background-color: rgba(230,240,255,1);", text.Replace("\r", ""));
 
       var unknown = browser.GetAsync("/Home/Display/NoSuchView/x").Result;
       Assert.Equal(HttpStatusCode.InternalServerError, unknown.StatusCode);
@@ -73,7 +109,7 @@ namespace Eco.MVC.Core.Tests
     public void WActRunsAModelActionOnlyWhenItsAccessGroupsEnableIt()
     {
       const string common = "ShortcutKeyModifierWindows='false' ShortcutKey='' Presentation='&lt;Name&gt;' EnableExpression='' DividerGroupTagSortKey='' ShortcutKeyModifierControl='false' ShortcutKeyModifierAlt='false' ShortcutKeyModifierShift='false' ViewModelRootObjectExpression='' SubMenuGroup='' DividerGroupTag='' SubMenuGroupSortKey='' ViewModelIsModal='false' ViewModelExecuteExpressionAfterModalOk='' ExecuteFrameworkRuntimeAction='None'";
-      Eco.ViewModel.Runtime.ViewModelDefinitionsInApplication.ExternalLoadOfActions(typeof(WebApp.WebAppEcoSpace), "<allactions>" +
+      Eco.ViewModel.Runtime.ViewModelDefinitionsInApplication.ExternalLoadOfActions(typeof(WebApp.WebAppEcoSpace), SiteActions().Replace("</allactions>", "") + // the site's own actions stay
         "<ClassAction Name='Shout' Id='w1' ExecuteExpression=\"self.Name := self.Name + '!'\" " + common + "><ClassToPerformActionOn><Class Name='Person' idref='Person'/></ClassToPerformActionOn></ClassAction>" +
         "<ClassAction Name='Erase' Id='w2' ExecuteExpression=\"self.Name := 'Erased'\" " + common + "><ClassToPerformActionOn><Class Name='Person' idref='Person'/></ClassToPerformActionOn></ClassAction>" +
         "<AccessGroup Name='Nobody' Id='wg' EnableExpression='1 = 2' VisibleExpression=''><AbstractActions><ClassAction idref='w2'/></AbstractActions></AccessGroup>" +
@@ -89,6 +125,12 @@ namespace Eco.MVC.Core.Tests
       Assert.Equal(HttpStatusCode.InternalServerError, denied.StatusCode);
       Assert.Contains("you must have a ViewModel named AccessDenied", denied.Content.ReadAsStringAsync().Result);
       Assert.Equal(id, site.PersonId(site.Browser(), "Dora!")); // not erased
+    }
+
+    static string SiteActions()
+    {
+      using (var reader = new System.IO.StreamReader(typeof(WebApp.WebAppEcoSpace).Assembly.GetManifestResourceStream("WebApp.WebApp.actions")))
+        return reader.ReadToEnd();
     }
   }
 }
