@@ -27,12 +27,6 @@ namespace Eco.Windows.Forms
       FormClosed += delegate { AutoContainerService.Instance.UnregisterContainer(this); };
     }
 
-    /// <summary>The handle of the object shown; the controls are bound to its columns.</summary>
-    public ReferenceHandle Handle
-    {
-      get { return m_Handle; }
-    }
-
     public TabControl Tabs
     {
       get { return m_Tabs; }
