@@ -195,6 +195,37 @@ namespace Eco.Turnkey.Tests
       cut.FindAll(".gridrowcontentbutton button")[row].Click();
       cut.WaitForAssertion(() => cut.FindAll(".tk-context-menu__button").First(b => b.TextContent.Contains("Edit car")).Click(), Wait);
       cut.WaitForAssertion(() => Assert.Equal("OLA-2", cut.Find("md-dialog input#CarView\\.Plate").GetAttribute("value")), Wait);
+      cut.WaitForAssertion(() => Assert.False(cut.FindAll("md-dialog button").First(b => b.TextContent == "OK").HasAttribute("disabled")), Wait);
+      cut.FindAll("md-dialog button").First(b => b.TextContent == "OK").Click();
+      cut.WaitForAssertion(() => Assert.Empty(cut.FindAll("md-dialog")), Wait);
+
+      // Open car (a navigation, posted with no row) takes the row the menu made current on the server
+      cut.FindAll(".gridrowcontentbutton button")[row].Click();
+      cut.WaitForAssertion(() => cut.FindAll(".tk-context-menu__button").First(b => b.TextContent.Contains("Open car")).Click(), Wait);
+      var nav = Services.GetRequiredService<NavigationManager>();
+      string carView = "appl/CarView/" + CarId(site, "OLA-2");
+      Assert.True(System.Threading.SpinWait.SpinUntil(() => Uri.UnescapeDataString(nav.Uri).EndsWith(carView), Wait), nav.Uri);
+    }
+
+    [Fact]
+    public void Job3_AClickedRowIsTheToolbarsRow()
+    {
+      string id = site.NewPerson("Rex", "REX-1", "REX-2", "REX-3");
+      var cut = RenderView("PersonView", id);
+      cut.WaitForAssertion(() => Assert.Equal(3, cut.FindAll(".tk-data-table__native tbody tr").Count), Wait);
+      // the client posts vCurrent as "True" (a C# bool)
+      cut.InvokeAsync(() => cut.FindAll(".tk-data-table__native tbody td div[tabindex]").First(d => d.TextContent.Contains("REX-3")).MouseDown()).Wait();
+      // the server's current car (VM_Variables.vCurrent_Cars, streamed back) is the clicked one
+      var view = App.ViewDataService.GetAllViews().Single(v => v.ViewModelName == "PersonView");
+      string rex3 = CarId(site, "REX-3");
+      Assert.True(System.Threading.SpinWait.SpinUntil(() => view.GetCurrentForVMClass_ExternalId("Cars") == rex3, Wait));
+      cut.InvokeAsync(() => cut.FindAll("#contentToolbar button").First(b => b.TextContent.Contains("Edit car")).Click()).Wait();
+      cut.WaitForAssertion(() => Assert.Equal("REX-3", cut.Find("md-dialog input#CarView\\.Plate").GetAttribute("value")), Wait);
+      cut.Find("md-dialog input#CarView\\.Plate").Input("REX-9");
+      cut.WaitForAssertion(() => Assert.False(cut.FindAll("md-dialog button").First(b => b.TextContent == "OK").HasAttribute("disabled")), Wait);
+      cut.FindAll("md-dialog button").First(b => b.TextContent == "OK").Click();
+      cut.WaitForAssertion(() => Assert.Empty(cut.FindAll("md-dialog")), Wait);
+      Assert.Equal("REX-1,REX-2,REX-9", site.Saved(s => string.Join(",", ((Person)s.ExternalIds.ObjectForId(id).AsObject).Cars.Select(c => c.Plate).OrderBy(x => x))));
     }
 
     [Fact]

@@ -370,13 +370,13 @@ public class TurnkeyServerView
             throw new InvalidOperationException("No object " + vmClassId + " in view " + ViewName);
         if (attribute == "vCurrent")
         {
-            if (value == "true")
+            if (string.Equals(value, "true", StringComparison.OrdinalIgnoreCase))
                 MakeCurrent(vmc.ViewModelClass, vmc.Element?.AsObject as IEcoObject);
             return;
         }
         if (attribute == "vSelected")
         {
-            _selected[vmClassId] = value == "true";
+            _selected[vmClassId] = string.Equals(value, "true", StringComparison.OrdinalIgnoreCase);
             _sent["A|" + vmClassId + "|vSelected"] = value;
             return;
         }
@@ -397,7 +397,7 @@ public class TurnkeyServerView
         if (type.IsEnum)
             return Enum.Parse(type, value);
         if (type == typeof(bool))
-            return value == "true";
+            return string.Equals(value, "true", StringComparison.OrdinalIgnoreCase);
         if (type == typeof(DateTime))
             return DateTime.Parse(value, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal);
         return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
