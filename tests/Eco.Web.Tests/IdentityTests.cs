@@ -63,9 +63,16 @@ namespace Eco.Web.Tests
         Assert.True(manager.IsInRoleAsync(id, "admin").Result);
         Assert.False(manager.IsInRoleAsync(id, "guest").Result);
         Assert.Equal(new[] { "admin" }, manager.GetRolesAsync(id).Result.ToArray());
+        // removing a role deletes its SysUserRole link object, which takes the role from the user's SysRoles
+        IUserRoleStore<SysUserInModelImplementation> roles = new UserStoreNorviRen<SysUserInModelImplementation>(space, new SysUserManager());
+        roles.RemoveFromRoleAsync(found, "admin").Wait();
+        Assert.Empty(manager.GetRolesAsync(id).Result);
         Assert.Equal("sales", manager.GetClaimsAsync(id).Result.Single(c => c.Type == "dept").Value);
         Assert.Null(manager.FindByNameAsync("bob@example.org").Result);
       }
+      // and saved (the store saves)
+      using (var space = WebTestEcoSpace.Open())
+        Assert.Empty(Manager(space).GetRolesAsync(id).Result);
     }
 
     [Fact]

@@ -17,7 +17,7 @@ namespace Eco.Web.Tests
     const string Key = "0123456789ABCDEF0123456789ABCDEF0123456789ABCDEF0123456789ABCDEF";
     // read from the test's own config file: once System.Web's configuration system has taken over (after the
     // first provider, or the site's tests), ConfigurationManager's section reads no longer see it
-    static readonly ProviderSettings Entry = ((MembershipSection)ConfigurationManager.OpenExeConfiguration(typeof(ProviderTests).Assembly.Location).GetSection("system.web/membership")).Providers["EcoMembershipProvider"];
+    internal static readonly ProviderSettings Entry = ((MembershipSection)ConfigurationManager.OpenExeConfiguration(typeof(ProviderTests).Assembly.Location).GetSection("system.web/membership")).Providers["EcoMembershipProvider"];
     readonly EcoMembershipProvider provider;
     readonly WebTestEcoSpace space;
 

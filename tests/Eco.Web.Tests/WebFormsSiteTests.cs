@@ -8,7 +8,11 @@ using System.Net.Http;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Web.Configuration;
+using System.Web.Security;
+using Eco.Persistence;
 using Eco.Services;
+using Eco.Web.AspProviders;
 using NorviRen.WebApi.Client;
 using WebFormsDemo;
 using Xunit;
@@ -215,6 +219,18 @@ namespace Eco.Web.Tests
       Assert.Contains("Your login attempt was not successful.", page);
       Assert.Contains("Signed in as: </p>", page);
       Assert.Contains("Signed in as: <span id=\"who\">ann</span>", signIn("secret1"));
+
+      // the provider's LINQ lookups (Where(..).Select(x => x): OCL-PS collect) over the site's XML file
+      var space = new LibraryEcoSpace { PersistenceMapper = new PersistenceMapperXml { FileName = Path.Combine(site, "App_Data", "library.xml") } };
+      space.Active = true;
+      EcoMembershipProvider.PasswordHashKeyAsHexString = "0123456789ABCDEF0123456789ABCDEF0123456789ABCDEF0123456789ABCDEF";
+      var provider = (EcoMembershipProvider)ProvidersHelper.InstantiateProvider(ProviderTests.Entry, typeof(MembershipProvider));
+      provider.InjectEcoSpaceFromOutSide(space);
+      Assert.True(provider.ResetPasswordWithToken(provider.GeneratePasswordResetToken("ann"), "secret2"));
+      Assert.True(provider.ValidateUser("ann", "secret2"));
+      string confirmation = provider.CreateAccount("ann", "secret3", true);
+      ASP_User.GetUserSharedWithCore(space, "ann", "/").TokenConfirmed = true;
+      Assert.True(provider.ConfirmAccount("ann", confirmation));
     }
 
     LibraryEcoSpace ClientSpace(string password)

@@ -466,7 +466,7 @@ namespace Eco.Persistence
 
       /// <summary>
       /// An OCL-PS query (the light tree the space sends to a SQL mapper) run over the stored objects:
-      /// allInstances, size, select/reject, orderBy/orderDescending, members, variables, literals, the
+      /// allInstances, size, select/reject/collect, orderBy/orderDescending, members, variables, literals, the
       /// comparisons, and/or/not, isNull/notNull, toUpper/toLower and SqlLike(CaseInsensitive).
       /// </summary>
       private ObjectIdList IdsWithOcl(TBoldOclCondition condition, int maxResults, int offset)
@@ -547,6 +547,7 @@ namespace Eco.Persistence
           {
             case "select": return source.Where(item => true.Equals(body(item))).ToList();
             case "reject": return source.Where(item => !true.Equals(body(item))).ToList();
+            case "collect": return source.SelectMany(item => AsList(body(item))).ToList();
             case "orderby": return source.Select(item => new { item, key = body(item) }).ToList().OrderBy(p => p.key, Comparer<object>.Create(Compare)).Select(p => p.item).ToList();
             case "orderdescending": return source.Select(item => new { item, key = body(item) }).ToList().OrderByDescending(p => p.key, Comparer<object>.Create(Compare)).Select(p => p.item).ToList();
           }

@@ -631,6 +631,8 @@ namespace Eco.Framework.Impl.Frontside
             IAssociationEnd end = association[0];
             if (end.AssociationClassEndPointingHere == null || end.AssociationClassEndPointingAway == null)
                 return;
+            EnsureFetched(linkObject, end.AssociationClassEndPointingHere);
+            EnsureFetched(linkObject, end.AssociationClassEndPointingAway);
             Locator owner = Cache.GetCurrentValue(linkObject, end.AssociationClassEndPointingHere) as Locator;
             Locator target = Cache.GetCurrentValue(linkObject, end.AssociationClassEndPointingAway) as Locator;
             if (owner == null || target == null)
