@@ -1,6 +1,7 @@
 // The test's own model, as attributed classes like the example's DemoModel.cs: Project (Name, Budget,
-// TotalHours derived by OCL from its tasks' hours) owns 0..* Tasks (Title, Hours, method Double), and its
-// EcoSpace; ProjectView.spans shows a project with its tasks.
+// TotalHours derived by OCL from its tasks' hours) owns 0..* Tasks (Title, Hours, method Double, a state
+// machine Open --Finish--> Finished whose entry sets Done), and its EcoSpace; ProjectView.spans shows a
+// project with its tasks.
 using Eco.Handles;
 using Eco.ObjectImplementation;
 using Eco.ObjectRepresentation;
@@ -59,6 +60,12 @@ namespace Eco.Windows.Forms.Tests
   }
 
   [UmlElement]
+  [StateMachine("Progress", "<?xml version=\"1.0\" encoding=\"utf-16\"?><StateMachineTransport><Name>Progress</Name><StateAttribute>State</StateAttribute>"
+    + "<Vertexes><VertexTransport><Name>Initial</Name><Kind>InitialState</Kind></VertexTransport>"
+    + "<VertexTransport><Name>Open</Name><Kind>RegularState</Kind></VertexTransport>"
+    + "<VertexTransport><Name>Finished</Name><Kind>FinalState</Kind><Entry>self.Done := true</Entry></VertexTransport></Vertexes>"
+    + "<Transitions><TransitionTransport><Source>Initial</Source><Target>Open</Target></TransitionTransport>"
+    + "<TransitionTransport><Source>Open</Source><Target>Finished</Target><Trigger>Finish</Trigger></TransitionTransport></Transitions></StateMachineTransport>")]
   public class Task : DemoObject
   {
     public Task(IEcoServiceProvider serviceProvider) : base(serviceProvider) { }
@@ -87,11 +94,29 @@ namespace Eco.Windows.Forms.Tests
       set { eco_Content.set_MemberByIndex_OfflineAware(2, value, "Project"); }
     }
 
+    [UmlElement(Index = 3)]
+    public bool Done
+    {
+      get { return (bool)eco_Content.get_MemberByIndex_OfflineAware(3, typeof(bool)); }
+      set { eco_Content.set_MemberByIndex_OfflineAware(3, value, "Done"); }
+    }
+
+    [UmlElement(Index = 4)]
+    [UmlTaggedValue("Eco.IsStateAttribute", "True")]
+    public string State
+    {
+      get { return (string)eco_Content.get_MemberByIndex_OfflineAware(4, typeof(string)); }
+    }
+
     [UmlElement]
     public void Double()
     {
       Hours *= 2;
     }
+
+    [UmlElement]
+    [UmlTaggedValue("Eco.IsTrigger", "True")]
+    public void Finish() { AsIObject().Invoke("Finish", new object[0]); }
   }
 
   [EcoSpace]

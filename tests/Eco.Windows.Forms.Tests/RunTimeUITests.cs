@@ -165,7 +165,7 @@ namespace Eco.Windows.Forms.Tests
           var methods = auto.Tabs.TabPages.Cast<TabPage>().Single(p => p.Text == "Methods");
           auto.Tabs.SelectedTab = methods;
           Pump();
-          methods.Controls.OfType<Panel>().Single().Controls.OfType<Button>().Single(b => b.Text == "Double").PerformClick();
+          methods.Controls.OfType<Panel>().SelectMany(p => p.Controls.OfType<Button>()).Single(b => b.Text == "Double").PerformClick();
           Assert.Equal(12, project.Tasks[1].Hours);
         }
       }
@@ -193,6 +193,72 @@ namespace Eco.Windows.Forms.Tests
         DoubleClick(grid);
         using (var taskForm = Application.OpenForms.OfType<AutoForm>().Single(f => f != projectForm))
           Assert.Equal("Plan", taskForm.Tabs.TabPages[0].Controls.OfType<TextBox>().First().Text);
+      }
+    }
+
+    /// <summary>The auto form's fields follow the object: a trigger fired on its States tab and a change made in code.</summary>
+    [Fact]
+    public void AutoFormsFieldsFollowTheObject()
+    {
+      ProjectEcoSpace es;
+      var task = NewProject(out es).Tasks[0];
+      var args = new AutoContainerArgs(es);
+      using (var form = (AutoForm)AutoContainerService.Instance.RetrieveContainer(task.AsIObject(), args))
+      {
+        form.Show(args);
+        TabPage states = form.Tabs.TabPages.Cast<TabPage>().Single(p => p.Text == "States");
+        form.Tabs.SelectedTab = states;
+        Pump();
+        states.Controls.OfType<Panel>().Single().Controls.OfType<Panel>().Single().Controls.OfType<Button>().Single(b => b.Text == "Finish").PerformClick();
+        form.Tabs.SelectedIndex = 0;
+        task.Hours = 7;
+        Pump();
+        Screenshot(form, "AutoFormFollows");
+        var fields = form.Tabs.TabPages[0].Controls;
+        Assert.True(fields.OfType<CheckBox>().Single().Checked);
+        Assert.Equal(new[] { "Plan", "7", "Finished" }, fields.OfType<TextBox>().Select(t => t.Text).ToArray());
+      }
+    }
+
+    /// <summary>The auto form shows a derived member (beside a multilink tab) and follows a change of a part.</summary>
+    [Fact]
+    public void AutoFormShowsADerivedMember()
+    {
+      ProjectEcoSpace es;
+      var project = NewProject(out es);
+      var args = new AutoContainerArgs(es);
+      using (var form = (AutoForm)AutoContainerService.Instance.RetrieveContainer(project.AsIObject(), args))
+      {
+        form.Show(args);
+        Pump();
+        var total = form.Tabs.TabPages[0].Controls.OfType<TextBox>().Last();
+        Assert.Equal("16", total.Text);
+        project.Tasks[1].Hours = 9;
+        Pump();
+        Screenshot(form, "AutoFormDerived");
+        Assert.Equal("19", total.Text);
+      }
+    }
+
+    /// <summary>A method panel over an empty cursor draws: the trigger's can-call query has no object to ask.</summary>
+    [Fact]
+    public void MethodPanelOverAnEmptyCursor()
+    {
+      ProjectEcoSpace es;
+      var project = NewProject(out es);
+      project.Tasks.Clear();
+      var rh = new ReferenceHandle { EcoSpace = es, StaticValueTypeName = "Project" };
+      rh.SetElement(project);
+      var tasks = new ExpressionHandle { RootHandle = rh, Expression = "self.Tasks" };
+      var host = new Panel();
+      var grid = new DataGridView { DataSource = tasks, Dock = DockStyle.Bottom };
+      host.Controls.Add(grid);
+      var cursor = new CurrencyManagerHandle { RootHandle = tasks, BindingContext = grid };
+      MethodCallBuilder.BuildControls(host, es, cursor, (IClass)es.TypeSystem.GetClassifierByName("Task"), new AutoContainerArgs(es));
+      using (Form form = Show(host))
+      {
+        Screenshot(form, "MethodPanelOverAnEmptyCursor");
+        Assert.False(host.Controls.OfType<Panel>().SelectMany(p => p.Controls.OfType<Button>()).Single(b => b.Text == "Finish").Enabled);
       }
     }
 
@@ -229,7 +295,6 @@ namespace Eco.Windows.Forms.Tests
       MethodCallBuilder.BuildControls(host, es, rh, (IClass)es.TypeSystem.GetClassifierByName("Counter"), new AutoContainerArgs(es));
       using (Form form = Show(host))
       {
-        Screenshot(form, "MethodCallBuilder");
         var methodPanel = host.Controls.OfType<Panel>().Single();
         var button = methodPanel.Controls.OfType<Button>().Single();
         Assert.Equal("Add", button.Text);
@@ -238,9 +303,9 @@ namespace Eco.Windows.Forms.Tests
         Assert.Equal("step", parameterPanel.Controls.OfType<Label>().Single().Text);
         var step = parameterPanel.Controls.OfType<TextBox>().Single();
         Assert.Equal("0", step.Text);
-        // the value goes into the parameter's variable (the text box's "self" column is read-only:
-        // an expression that ends in no member)
-        ((ElementHandle)step.DataBindings[0].DataSource).Element.AsObject = 5;
+        step.Text = "5";
+        Pump();
+        Screenshot(form, "MethodCallBuilder");
         button.PerformClick();
         Assert.Equal(5, counter.Count);
       }

@@ -89,8 +89,9 @@ namespace Eco.Handles
 				nested = CreateNestedDescriptor(nesting, staticType, rowContext, out nestedAddDefaultProperties);
 			}
 			AbstractColumn definition = column as AbstractColumn;
+			// self of a variable handle is the variable: its own value is writable (a method's parameter box)
 			bool readOnly = column.IsReadOnly || ((definition == null || !definition.ForceColumnToSignalNotReadOnlyInOrderToWorkAroundWPFBindingLimitation)
-				&& IsComputed(column.Expression, rowContext));
+				&& IsComputed(column.Expression, rowContext) && !(m_StaticContext is VariableHandle && column.Expression == "self"));
 			return new RenderedTuplePropertyDescriptor(column.Name, column.Expression, rowContext, staticType,
 				readOnly, false, column.AsExternalId, column.NullElementRepresentation, nested, nestedAddDefaultProperties);
 		}

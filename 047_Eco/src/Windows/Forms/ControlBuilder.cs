@@ -60,8 +60,17 @@ namespace Eco.Windows.Forms
         hostControl.Controls.Add(label);
         control.Top = label.Bottom + 2;
       }
-      control.DataBindings.Add(new Binding(property, handle, memberName, true, DataSourceUpdateMode.OnPropertyChanged));
+      // added before it is bound: Mono checks a binding when it is added, and not again when a control is
+      // put in a parent that has its binding context already (the auto form's multilink tab makes it)
       hostControl.Controls.Add(control);
+      Binding binding = new Binding(property, handle, memberName, true, DataSourceUpdateMode.OnPropertyChanged);
+      control.DataBindings.Add(binding);
+      // a changed cell (ItemChanged of its row) is read again, as a view model's field is: Mono's CurrencyManager does not pass it on to the bindings
+      ((System.ComponentModel.IBindingList)handle.GetList()).ListChanged += (s, e) =>
+      {
+        if (e.ListChangedType == System.ComponentModel.ListChangedType.ItemChanged && (e.PropertyDescriptor == null || e.PropertyDescriptor.Name == memberName))
+          binding.ReadValue();
+      };
       return new Size(control.Right - location.X, control.Bottom - location.Y);
     }
 

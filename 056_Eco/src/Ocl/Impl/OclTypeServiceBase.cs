@@ -302,8 +302,10 @@ namespace Eco.Ocl.Impl
 			CheckedExpression checkedExpression = Acquire(expression, context, variables);
 			try
 			{
+				// no root object (an empty cursor) is the class's null reference, as a null link is: the
+				// method and trigger queries take self as an object
 				if (checkedExpression.Self != null)
-					checkedExpression.Self.SetReferenceElement(root);
+					checkedExpression.Self.SetReferenceElement(root ?? (context is IClass ? m_Support.VariableFactory.CreateTypedNullReference((IClass)context) : null));
 				if (variables != null)
 				{
 					for (int i = 0; i < variables.Count; i++)
