@@ -126,6 +126,13 @@ namespace Eco.ViewModel.Tests
       Assert.Equal("Number", svc.Translate("Number"));
     }
 
+    private static void AddOrders(ShopEcoSpace es)
+    {
+      new Order(es) { Number = "N1", Customer = "Ann", Status = OrderStatus.Paid, Runs = 1, Placed = new DateTime(2024, 1, 10) };
+      new Order(es) { Number = "N2", Customer = "Bob", Status = OrderStatus.New, Runs = 5, Placed = new DateTime(2024, 3, 1) };
+      new Order(es) { Number = "N3", Customer = "Cid", Status = OrderStatus.Paid, Runs = 9, Placed = new DateTime(2024, 5, 1) };
+    }
+
     private sealed class SQLiteFile : IDisposable
     {
       private readonly string directory = Path.Combine(Path.GetTempPath(), "vmshop-" + Guid.NewGuid().ToString("N"));
@@ -135,9 +142,7 @@ namespace Eco.ViewModel.Tests
         Directory.CreateDirectory(directory);
         Mapper().CreateDatabaseSchema(ShopEcoSpace.GetTypeSystemService());
         var es = NewSpace(Mapper());
-        NewOrder(es, "N1", "Ann", OrderStatus.Paid);
-        NewOrder(es, "N2", "Bob", OrderStatus.New);
-        NewOrder(es, "N3", "Cid", OrderStatus.Paid);
+        AddOrders(es);
         es.GetEcoService<IPersistenceService>().UpdateDatabaseWithList(es.GetEcoService<IDirtyListService>().AllDirtyObjects());
         es.Active = false;
       }
@@ -159,6 +164,35 @@ namespace Eco.ViewModel.Tests
     private static string[] Numbers(IEnumerable<Order> orders)
     {
       return orders.Select(o => o.Number).OrderBy(n => n).ToArray();
+    }
+
+    /// <summary>Searches with the seeker 034 generates for Order, its search variables set as name, value pairs.</summary>
+    private static string[] GeneratedSeek(ShopEcoSpace es, params object[] nameValues)
+    {
+      string name = new ViewModelXmlSeekerBasedOnType().GetAutoFormSeekerForTypeReturnName(es, (Eco.UmlRt.IClass)es.TypeSystem.GetClassifierByName("Order"), "OrderAutoSeeker");
+      ViewModel.Runtime.ViewModel vm = ViewModelHelper.CreateFromViewModel(name, es, null, false).ViewModelClass.ViewModel;
+      for (int i = 0; i < nameValues.Length; i += 2)
+        vm.GetIExternalVariableList()[(string)nameValues[i]].Element.AsObject = nameValues[i + 1];
+      int batch = 0;
+      List<object> old = null;
+      List<ViewModelClass> used;
+      SearchLogic.ExecuteSearch(es, vm, ref batch, ref old, out used, 100);
+      return Numbers(((IObjectList)vm.GetIExternalVariableList()[SearchLogic.vSeekerResult].Element).Cast<IObject>().Select(o => (Order)o.AsObject));
+    }
+
+    [Fact]
+    public void GeneratedSeekerFindsByANumberRangeAndADateInMemoryAndOnSQLite()
+    {
+      var mem = NewSpace();
+      AddOrders(mem);
+      using (var db = new SQLiteFile())
+        foreach (ShopEcoSpace es in new[] { mem, NewSpace(db.Mapper()) })
+        {
+          // the fields follow the attributes by name: Customer, Number, Placed (vSeekParam2_Bigger/_Smaller), Runs (vSeekParam3_...), Status
+          Assert.Equal(new[] { "N2" }, GeneratedSeek(es, "vSeekParam3_Bigger", 1, "vSeekParam3_Smaller", 9));
+          Assert.Equal(new[] { "N2", "N3" }, GeneratedSeek(es, "vSeekParam2_Bigger", new DateTime(2024, 2, 1)));
+          Assert.Equal(new[] { "N1", "N2", "N3" }, GeneratedSeek(es));
+        }
     }
 
     [Fact]

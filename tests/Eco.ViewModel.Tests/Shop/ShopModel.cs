@@ -1,5 +1,5 @@
 // A user's own attributed model for the view-model jobs: Shop 1-* Order 1-* OrderLine, an OrderStatus
-// enum, derived totals, and the Sys* classes the UI translation reads.
+// enum, number and date attributes, derived totals, and the Sys* classes the UI translation reads.
 using Eco.Handles;
 using Eco.ObjectImplementation;
 using Eco.ObjectRepresentation;
@@ -106,6 +106,13 @@ namespace Eco.ViewModel.Tests.Shop
     public decimal Total
     {
       get { return (decimal)eco_Content.get_MemberByIndex_OfflineAware(6, typeof(decimal)); }
+    }
+
+    [UmlElement(Index = 7)]
+    public System.DateTime Placed
+    {
+      get { return (System.DateTime)eco_Content.get_MemberByIndex_OfflineAware(7, typeof(System.DateTime)); }
+      set { eco_Content.set_MemberByIndex_OfflineAware(7, value, "Placed"); }
     }
   }
 

@@ -135,11 +135,16 @@ namespace Eco.ViewModel.Runtime
 			return res;
 		}
 
-		/// <summary>A type name: a class or data type of the model, or a CLR type name (System.String, Collection(Car)).</summary>
+		/// <summary>A type name: a class or data type of the model, or a CLR type name (System.String, Collection(Car)); Int32? is its nullable type, as the generated seeker writes it.</summary>
 		private static IClassifier ResolveType(IEcoTypeSystem ts, string name)
 		{
 			if (string.IsNullOrEmpty(name))
 				return null;
+			if (name.EndsWith("?"))
+			{
+				IClassifier inner = ResolveType(ts, name.Substring(0, name.Length - 1));
+				return inner == null || inner.ObjectType == null || !inner.ObjectType.IsValueType ? inner : ((EcoTypeSystem)ts).GetEnsuredSimpleType(typeof(Nullable<>).MakeGenericType(inner.ObjectType));
+			}
 			IClassifier res = ts.GetClassifierByName(name);
 			if (res == null)
 			{
