@@ -196,6 +196,16 @@ namespace Eco.ViewModel.Tests
     }
 
     [Fact]
+    public void GeneratedSeekerFindsByAnEnumFieldInMemoryAsOnSQLite()
+    {
+      var mem = NewSpace();
+      AddOrders(mem);
+      using (var db = new SQLiteFile())
+        foreach (ShopEcoSpace es in new[] { mem, NewSpace(db.Mapper()) })
+          Assert.Equal(new[] { "N1", "N3" }, GeneratedSeek(es, "vSeekParam4", "Paid"));
+    }
+
+    [Fact]
     public void MemQueryAndPSQueryOnAnEnumGiveTheMatchingOrders()
     {
       using (var db = new SQLiteFile())

@@ -116,12 +116,15 @@ namespace Eco.FrameworkImpl.Ocl
 		}
 
 		/// <summary>
-		/// OCL equality: both null, equal numbers of any numeric type, the same object, or equal values.
+		/// OCL equality: both null, equal numbers of any numeric type, the same object, or equal values
+		/// (an enum value and a string by the literal's name, as in SQL).
 		/// </summary>
 		public static bool ValuesEqual(object a, object b)
 		{
 			if (a == null || b == null)
 				return a == null && b == null;
+			if (a is Enum && b is string || a is string && b is Enum)
+				return a.ToString() == b.ToString();
 			if (IsNumber(a) && IsNumber(b))
 			{
 				if (a is double || a is float || b is double || b is float)
