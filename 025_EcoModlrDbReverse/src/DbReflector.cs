@@ -62,7 +62,7 @@ namespace Eco.Modlr.DbReverse
 
     /// <summary>
     /// Lookup caches keyed by full table name, schema name, "table.column", "table.index" and
-    /// foreign key name; Reset clears all but schemas.
+    /// foreign key name; Reset clears them all (a schema kept would belong to the previous run's ecospace).
     /// </summary>
     private Dictionary<string, Table> tables = new Dictionary<string, Table>();
     private Dictionary<string, Schema> schemas = new Dictionary<string, Schema>();
@@ -187,6 +187,7 @@ namespace Eco.Modlr.DbReverse
       this.db = null;
 
       this.tables.Clear();
+      this.schemas.Clear();
       this.columns.Clear();
       this.indices.Clear();
       this.foreignKeys.Clear();

@@ -180,7 +180,7 @@ namespace Eco.DbReverse.Tests
 
     /// <summary>
     /// The ODBC reflector as the editor's engine choice reaches it (by name in DbReflectionDictionary), beside another
-    /// database on the server that holds a table of its own (not read).
+    /// database on the server that holds a table of its own (not read); that one instance reverses twice alike.
     /// </summary>
     [Fact]
     public void ReverseDbStep1_reads_the_tables_of_a_MariaDB_database_through_ODBC()
@@ -189,11 +189,14 @@ namespace Eco.DbReverse.Tests
       using (new RevTables(() => new MySqlConnection(OtherMySqlConnectionString), DropTables + "; CREATE TABLE rev_other (id INT NOT NULL)"))
       {
         DbReflector reflector = DbReflector.DbReflectionDictionary["odbc"];
-        reflector.ReverseDbStep1(OdbcMySqlConnectionString, null, new RecordingProgressBar());
+        for (int run = 0; run < 2; run++)
+        {
+          reflector.ReverseDbStep1(OdbcMySqlConnectionString, null, new RecordingProgressBar());
 
-        Assert.DoesNotContain(reflector.Database.Schemas.SelectMany(s => s.Tables), t => t.Name == "rev_other");
-        AssertKeysAndForeignKeys(reflector.Database);
-        AssertMariaDbIndexes(reflector.Database);
+          Assert.DoesNotContain(reflector.Database.Schemas.SelectMany(s => s.Tables), t => t.Name == "rev_other");
+          AssertKeysAndForeignKeys(reflector.Database);
+          AssertMariaDbIndexes(reflector.Database);
+        }
       }
     }
 
