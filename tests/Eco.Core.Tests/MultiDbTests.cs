@@ -71,6 +71,11 @@ namespace Eco.Core.Tests
       }
     }
 
+    static void Save(DemoEcoSpace space)
+    {
+      space.GetEcoService<IPersistenceService>().UpdateDatabaseWithList(space.GetEcoService<IDirtyListService>().AllDirtyObjects());
+    }
+
     static long Count(string file, string table)
     {
       return (long)Sql(file, "SELECT COUNT(*) FROM " + table);
@@ -92,7 +97,7 @@ namespace Eco.Core.Tests
       var ann = new Person(space) { Name = "Ann" };
       new Car(space) { Plate = "AB-1", Owner = ann };
       new Car(space) { Plate = "CD-2", Owner = ann };
-      space.GetEcoService<IPersistenceService>().UpdateDatabaseWithList(space.GetEcoService<IDirtyListService>().AllDirtyObjects());
+      Save(space);
       space.Active = false;
 
       Assert.Equal(1, Count(Path.Combine(directory, "a.db"), "Person"));
@@ -103,6 +108,21 @@ namespace Eco.Core.Tests
       var person = space.GetEcoService<IExtentService>().AllInstances<Person>().Single();
       Assert.Equal("Ann", person.Name);
       Assert.Equal(new[] { "AB-1", "CD-2" }, person.Cars.Select(c => c.Plate).OrderBy(p => p).ToArray());
+      // later saves: three new cars (B alone), then a person (A) with a car (B); ids come from one counter
+      for (int i = 3; i <= 5; i++)
+        new Car(space) { Plate = "C-" + i, Owner = person };
+      Save(space);
+      new Car(space) { Plate = "C-6", Owner = new Person(space) { Name = "Bo" } };
+      Save(space);
+      space.Active = false;
+
+      string ids = Sql(Path.Combine(directory, "a.db"), "SELECT group_concat(ECO_ID) FROM Person") + "," + Sql(Path.Combine(directory, "b.db"), "SELECT group_concat(ECO_ID) FROM Car");
+      Assert.Equal(8, ids.Split(',').Distinct().Count());
+      space = new DemoEcoSpace { PersistenceMapper = MultiDb() };
+      space.Active = true;
+      var people = space.GetEcoService<IExtentService>().AllInstances<Person>().OrderBy(p => p.Name).ToArray();
+      Assert.Equal(new[] { "Ann:AB-1,C-3,C-4,C-5,CD-2", "Bo:C-6" },
+        people.Select(p => p.Name + ":" + string.Join(",", p.Cars.Select(c => c.Plate).OrderBy(c => c))));
       space.Active = false;
     }
   }

@@ -614,9 +614,8 @@ namespace Eco.Persistence.Impl
                         "Class {0} has a key with IsId=true, but the Id-property of the ClassDef is empty", ExpressionName));
                 m_IdMapper = ClassDef.Id.KeyMapper;
                 IntroducesIdMapper = true;
-                // every database gets the id table: a class takes its new ids in its own database
-                foreach (DatabaseDefinition database in SystemPersistenceMapper.Mapping.Databases)
-                    m_IdMapper.InitializePSDescriptions(database);
+                // the id table is in the root class's database alone: every new id is taken there (ReserveNewIds)
+                m_IdMapper.InitializePSDescriptions(SystemPersistenceMapper.Mapping.Databases[SystemPersistenceMapper.RootClassObjectPersistenceMapper.DbName]);
             }
             else if (SuperClassMapper != null)
             {

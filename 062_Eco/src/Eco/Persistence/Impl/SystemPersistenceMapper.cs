@@ -1351,7 +1351,8 @@ namespace Eco.Persistence.Impl
                     IKeyMapper keyMapper = aOM.IdMapper;
                     if (keyMapper.GetIdAllocationMode() == IdAllocationMode.PreUpdate)
                     { //The id mapper for the class can allocate the id
-                        ObjectId newID = keyMapper.NewIdPreUpdate(Databases.GetDatabase(aOM.DbName), anId);
+                        // one counter for the mapping, in the root class's database: ids stay unique across databases
+                        ObjectId newID = keyMapper.NewIdPreUpdate(Databases.GetDatabase(RootClassObjectPersistenceMapper.DbName), anId);
                         TranslationList.AddTranslation(anId, newID);
                     }
                 }
