@@ -90,7 +90,7 @@ namespace Eco.Core.Tests
       MultiDb().CreateDatabaseSchema(ts, "A");
       MultiDb().CreateDatabaseSchema(ts, "B");
       Assert.Equal(0L, Sql(Path.Combine(directory, "a.db"), "SELECT COUNT(*) FROM sqlite_master WHERE name = 'Car'"));
-      Assert.Equal(0L, Sql(Path.Combine(directory, "b.db"), "SELECT COUNT(*) FROM sqlite_master WHERE name = 'Person'"));
+      Assert.Equal(0L, Sql(Path.Combine(directory, "b.db"), "SELECT COUNT(*) FROM sqlite_master WHERE name IN ('Person', 'ECO_ID')"));
 
       var space = new DemoEcoSpace { PersistenceMapper = MultiDb() };
       space.Active = true;
