@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using Eco.Modlr.DbReverse;
+using Xunit;
+
+namespace Eco.Net48.Tests
+{
+  /// <summary>Runs in an AppDomain based in the editor's output folder, as the editor's own reflectors run.</summary>
+  public class EditorDomainProbe : MarshalByRefObject
+  {
+    /// <summary>The file the reflector registered under the engine's name loads its mapper from.</summary>
+    public string MapperFile(string engine)
+    {
+      return DbReflector.DbReflectionDictionary[engine].CreatePersistenceMapper(null).GetType().Assembly.Location;
+    }
+  }
+
+  // The editor's (projects/Modlr.Editor, net48) reverse-database engines ODBC and Oracle: their reflectors load the
+  // mapper assemblies by name (Activator.CreateInstance) from the editor's output folder
+  public class EditorReflectorTests
+  {
+    [Fact]
+    public void TheEditorsOdbcAndOracleReflectorsLoadTheirMappersFromItsOutput()
+    {
+      string dir = AppDomain.CurrentDomain.BaseDirectory;
+      string configuration = new DirectoryInfo(dir).Parent.Name;
+      while (!File.Exists(Path.Combine(dir, "Eco.sln")))
+        dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
+      string editor = Path.Combine(dir, "projects", "Modlr.Editor", "bin", configuration, "net48");
+      AppDomain domain = AppDomain.CreateDomain("editor", null, new AppDomainSetup { ApplicationBase = editor });
+      try
+      {
+        var probe = (EditorDomainProbe)domain.CreateInstanceFromAndUnwrap(typeof(EditorDomainProbe).Assembly.Location, typeof(EditorDomainProbe).FullName);
+        Assert.Equal(Path.Combine(editor, "Eco.Persistence.ODBC.dll"), probe.MapperFile("ODBC"));
+        Assert.Equal(Path.Combine(editor, "Eco.Persistence.Oracle.dll"), probe.MapperFile("Oracle"));
+      }
+      finally
+      {
+        AppDomain.Unload(domain);
+      }
+    }
+  }
+}
