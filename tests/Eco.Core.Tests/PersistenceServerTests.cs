@@ -7,6 +7,7 @@ using Eco.Persistence;
 using Eco.Services;
 using Eco.Core.Tests.Evolved;
 using Eco.Persistence.Configuration;
+using FirebirdSql.Data.FirebirdClient;
 using MySql.Data.MySqlClient;
 using NorviRen.Persistence;
 using Npgsql;
@@ -16,8 +17,8 @@ using Xunit;
 namespace Eco.Core.Tests
 {
   /// <summary>
-  /// The round trip against MariaDB and PostgreSQL servers (.ci/databases starts them), a schema evolution and an
-  /// optimistic-locking conflict. The connection strings come from ECO_TEST_MYSQL and ECO_TEST_PG; an unreachable
+  /// The round trip against MariaDB, PostgreSQL and Firebird servers (.ci/databases starts them), a schema evolution and an
+  /// optimistic-locking conflict. The connection strings come from ECO_TEST_MYSQL, ECO_TEST_PG and ECO_TEST_FIREBIRD; an unreachable
   /// server fails the test. Each test empties the database first.
   /// </summary>
   public partial class PersistenceTests
@@ -26,6 +27,8 @@ namespace Eco.Core.Tests
       ?? "Server=127.0.0.1;Port=3306;Database=eco_test;Uid=eco;Pwd=eco;SslMode=Disabled";
     static readonly string PgConnectionString = Environment.GetEnvironmentVariable("ECO_TEST_PG")
       ?? "Host=127.0.0.1;Port=5432;Database=eco_test;Username=eco;Password=eco";
+    static readonly string FirebirdConnectionString = Environment.GetEnvironmentVariable("ECO_TEST_FIREBIRD")
+      ?? "DataSource=127.0.0.1;Port=3050;Database=eco_test;User=eco;Password=eco";
 
     static PersistenceMapperMySql MySqlMapper()
     {
@@ -40,6 +43,14 @@ namespace Eco.Core.Tests
       var mapper = new PersistenceMapperPostgreSQL();
       DatabaseEngineInitializer.InitializeDbEngineSettings(DataBaseEngine.PostgreSQL, mapper.SqlDatabaseConfig);
       mapper.Connection = new NpgsqlConnection(PgConnectionString);
+      return mapper;
+    }
+
+    /// <summary>The mapper as 025's FirebirdReflector sets it up: its own InitializeSqlDatabaseConfig.</summary>
+    static PersistenceMapperFirebird FirebirdMapper()
+    {
+      var mapper = new PersistenceMapperFirebird { ConnectionString = FirebirdConnectionString };
+      mapper.InitializeSqlDatabaseConfig();
       return mapper;
     }
 
@@ -93,6 +104,15 @@ namespace Eco.Core.Tests
       PgMapper().CreateDatabaseSchema(DemoEcoSpace.GetTypeSystemService());
       RoundTrip(PgMapper);
       ObjectsAreFetchedByExternalId(PgMapper);
+    }
+
+    [Fact]
+    public void FirebirdDatabaseKeepsObjectsAcrossSpaces()
+    {
+      EmptyDatabase(new FbConnection(FirebirdConnectionString),
+        "SELECT TRIM(RDB$RELATION_NAME) FROM RDB$RELATIONS WHERE RDB$SYSTEM_FLAG = 0", "DROP TABLE {0}");
+      FirebirdMapper().CreateDatabaseSchema(DemoEcoSpace.GetTypeSystemService());
+      RoundTrip(FirebirdMapper);
     }
 
     static T OpenSpace<T>(PersistenceMapper mapper) where T : DefaultEcoSpace, new()

@@ -5,6 +5,7 @@ using System.Linq;
 using Eco.Modlr.DbReverse;
 using Eco.Services;
 using Index = Eco.Modlr.DbReverse.Index;
+using FirebirdSql.Data.FirebirdClient;
 using MySql.Data.MySqlClient;
 using Npgsql;
 using Xunit;
@@ -194,6 +195,56 @@ namespace Eco.DbReverse.Tests
         Assert.DoesNotContain(reflector.Database.Schemas.SelectMany(s => s.Tables), t => t.Name == "rev_other");
         AssertKeysAndForeignKeys(reflector.Database);
         AssertMariaDbIndexes(reflector.Database);
+      }
+    }
+
+    static readonly string FirebirdConnectionString = Environment.GetEnvironmentVariable("ECO_TEST_FIREBIRD")
+      ?? "DataSource=127.0.0.1;Port=3050;Database=eco_test;User=eco;Password=eco";
+
+    static void ExecuteOnFirebird(params string[] statements)
+    {
+      using (var connection = new FbConnection(FirebirdConnectionString))
+      {
+        connection.Open();
+        foreach (string sql in statements)
+          using (var command = new FbCommand(sql, connection))
+            command.ExecuteNonQuery();
+      }
+    }
+
+    /// <summary>
+    /// The Firebird reflector as the editor takes it, on a Firebird database (names in upper case, as Firebird keeps
+    /// them): REV_PLAYER with a string, an int, a timestamp, a boolean and a foreign key to REV_TEAM, built into a model.
+    /// </summary>
+    [Fact]
+    public void ReverseDbStep1_reads_the_tables_of_a_Firebird_database_into_a_model()
+    {
+      ExecuteOnFirebird("CREATE TABLE rev_team (id INTEGER NOT NULL PRIMARY KEY, name VARCHAR(40) NOT NULL)",
+        "CREATE TABLE rev_player (id INTEGER NOT NULL PRIMARY KEY, name VARCHAR(60), goals INTEGER, born TIMESTAMP, active BOOLEAN, " +
+        "team_id INTEGER NOT NULL, CONSTRAINT rev_fk_player_team FOREIGN KEY (team_id) REFERENCES rev_team (id))");
+      try
+      {
+        DbReflector reflector = DbReflector.DbReflectionDictionary["Firebird"];
+        reflector.ReverseDbStep1(FirebirdConnectionString, null, new RecordingProgressBar());
+        Database db = reflector.Database;
+
+        Table team = TableNamed(db, "REV_TEAM");
+        Table player = TableNamed(db, "REV_PLAYER");
+        Assert.Equal(new[] { "ID" }, team.PrimaryKey.Columns.Select(c => c.Name));
+        Assert.Equal(new[] { "ID System.Int32", "NAME System.String" }, team.Columns.Select(c => c.Name + " " + c.ClrType).OrderBy(n => n));
+        Assert.Equal(new[] { "REV_PLAYER.TEAM_ID->REV_TEAM.ID" }, player.ForeignKeys.Select(Describe));
+
+        new DbAnalysis().Analyze(db);
+        var package = new Eco.ModelLayer.Package(new Eco.ModelLayer.EcoModelLayerSpace(new Eco.ModelLayer.TypeDictionary(), null) { Active = true });
+        new ModelBuilder().BuildModel(db, package, reflector.PMapper.SqlDatabaseConfig, reflector, new List<Table> { team, player }, false);
+        var playerClass = package.OwnedElement.OfType<Eco.ModelLayer.Class>().Single(c => c.Name == "REV_PLAYER");
+        Assert.Equal(new[] { "ACTIVE System.Boolean", "BORN System.DateTime", "GOALS System.Int32", "ID System.Int32", "NAME System.String" },
+          playerClass.Feature.Cast<Eco.ModelLayer.Attribute>().Select(a => a.Name + " " + a.Type.Name).OrderBy(n => n));
+        Assert.Single(package.OwnedElement.OfType<Eco.ModelLayer.Association>());
+      }
+      finally
+      {
+        ExecuteOnFirebird("DROP TABLE rev_player", "DROP TABLE rev_team");
       }
     }
 

@@ -15,12 +15,12 @@ namespace Eco.Net48.Tests
     }
   }
 
-  // The editor's (projects/Modlr.Editor, net48) reverse-database engines ODBC and Oracle: their reflectors load the
-  // mapper assemblies by name (Activator.CreateInstance) from the editor's output folder
+  // The editor's (projects/Modlr.Editor, net48) reverse-database engines ODBC, Oracle and Firebird: their reflectors
+  // load the mapper assemblies by name (Activator.CreateInstance) from the editor's output folder
   public class EditorReflectorTests
   {
     [Fact]
-    public void TheEditorsOdbcAndOracleReflectorsLoadTheirMappersFromItsOutput()
+    public void TheEditorsOdbcOracleAndFirebirdReflectorsLoadTheirMappersFromItsOutput()
     {
       string dir = AppDomain.CurrentDomain.BaseDirectory;
       string configuration = new DirectoryInfo(dir).Parent.Name;
@@ -33,6 +33,7 @@ namespace Eco.Net48.Tests
         var probe = (EditorDomainProbe)domain.CreateInstanceFromAndUnwrap(typeof(EditorDomainProbe).Assembly.Location, typeof(EditorDomainProbe).FullName);
         Assert.Equal(Path.Combine(editor, "Eco.Persistence.ODBC.dll"), probe.MapperFile("ODBC"));
         Assert.Equal(Path.Combine(editor, "Eco.Persistence.Oracle.dll"), probe.MapperFile("Oracle"));
+        Assert.Equal(Path.Combine(editor, "Eco.Persistence.Firebird.dll"), probe.MapperFile("Firebird"));
       }
       finally
       {
