@@ -110,7 +110,7 @@ namespace Eco.Core.Tests
     public void FirebirdDatabaseKeepsObjectsAcrossSpaces()
     {
       EmptyDatabase(new FbConnection(FirebirdConnectionString),
-        "SELECT TRIM(RDB$RELATION_NAME) FROM RDB$RELATIONS WHERE RDB$SYSTEM_FLAG = 0", "DROP TABLE {0}");
+        "SELECT TRIM(RDB$RELATION_NAME) FROM RDB$RELATIONS WHERE RDB$SYSTEM_FLAG = 0 ORDER BY RDB$RELATION_ID DESC", "DROP TABLE {0}");
       FirebirdMapper().CreateDatabaseSchema(DemoEcoSpace.GetTypeSystemService());
       RoundTrip(FirebirdMapper);
     }
