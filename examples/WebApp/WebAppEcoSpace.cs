@@ -6,8 +6,8 @@ using Eco.UmlCodeAttributes;
 namespace WebApp
 {
   /// <summary>
-  /// The site's EcoSpace: the demo model (Person, Car), the generated ASPNETIdentity model
-  /// (SysUser and its classes) that the account pages keep their users in, and the site's SysCert; saved in SQLite.
+  /// The site's EcoSpace: the demo model (Person, Car) and the site's identity package (IdentityModel.cs: SysUser
+  /// and its classes, SysCert, SysSingleton) that the account pages keep their users in; saved in SQLite.
   /// </summary>
   [EcoSpace]
   public class WebAppEcoSpace : DefaultEcoSpace
@@ -15,8 +15,7 @@ namespace WebApp
     private static ITypeSystemService typeSystemProvider;
 
     protected ObjectSpaceDemo.DemoPackage IncludeEcoPackage_ObjectSpaceDemo_DemoPackage;
-    protected ASPNETIdentity.ASPNETIdentityPackage IncludeEcoPackage_ASPNETIdentity_ASPNETIdentityPackage;
-    protected SiteKeysPackage IncludeEcoPackage_WebApp_SiteKeysPackage;
+    protected IdentityPackage IncludeEcoPackage_WebApp_IdentityPackage;
     protected TurnkeyPackage IncludeEcoPackage_WebApp_TurnkeyPackage;
 
     public WebAppEcoSpace()

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Text;
 using System.Text.RegularExpressions;
 using Eco.Services;
 using Microsoft.AspNetCore.Identity;
@@ -13,7 +14,7 @@ using Xunit;
 
 namespace Eco.MVC.Core.Tests
 {
-  /// <summary>Job 3: AccountControllerBase over the generated ASPNETIdentity model's SysUser objects (035's SysUserManager and stores).</summary>
+  /// <summary>Job 3: AccountControllerBase over the site's SysUser objects (035's SysUserManager and stores).</summary>
   [Collection("site")]
   public class IdentityTests
   {
@@ -37,7 +38,7 @@ namespace Eco.MVC.Core.Tests
       Assert.Equal(HttpStatusCode.Redirect, registered.StatusCode);
       var space = new WebApp.WebAppEcoSpace();
       space.Active = true;
-      var user = space.GetEcoService<IExtentService>().AllInstances<ASPNETIdentity.SysUser>().Single(u => u.UserName == "carol@example.com");
+      var user = space.GetEcoService<IExtentService>().AllInstances<WebApp.SysUser>().Single(u => u.UserName == "carol@example.com");
       Assert.StartsWith("AQAAAA", user.PasswordHash); // an ASP.NET Core Identity hash, kept in the model
       space.Active = false;
 
@@ -88,32 +89,39 @@ namespace Eco.MVC.Core.Tests
     }
   
     /// <summary>
-    /// A JWT signed with a SysCert's RSA key (SysUserManager.GenerateTokenJWT) passes VerifyJWT, but the generated
-    /// identity model has no SysSingleton.TransformTokenUserToSysUser, through which alone 035 takes a token's user:
-    /// the login page again. A token that expires within five minutes (VerifyJWT's rule) is refused the same way,
-    /// and a broken signature throws out of VerifyJWT (it catches nothing): an error.
+    /// A JWT signed with a SysCert's RSA key (SysUserManager.GenerateTokenJWT) logs its user in, and so does a SAML2
+    /// assertion signed with the key of SysSingleton.SysCertOfSAMLIdp, posted to SamlLogin as an identity provider does
+    /// (its user, new to the site, is made): 035 takes a token's user only through the site's
+    /// SysSingleton.TransformTokenUserToSysUser. A JWT that expires within five minutes (VerifyJWT's rule) and an
+    /// assertion whose user was changed are refused (the login page again); a JWT's broken signature throws out of
+    /// VerifyJWT (it catches nothing): an error.
     /// </summary>
     [Fact]
-    public void TryLoginWithJWTFindsNoTokenUserPatternInTheGeneratedModel()
+    public void TryLoginWithJWTAndSamlLoginSignInATokensUser()
     {
       Assert.Equal(HttpStatusCode.Redirect, PostForm(site.Browser(), "Register", "Email", "frank@example.com", "Password", "Secret#123", "ConfirmPassword", "Secret#123").StatusCode);
       var space = new WebApp.WebAppEcoSpace();
       space.Active = true;
       var cert = new WebApp.SysCert(space) { KId = "site-key" };
       SysUserManager.GenerateRSAParams(space, cert.AsIObject());
+      var idp = new WebApp.SysCert(space) { KId = "idp-key" };
+      SysUserManager.GenerateRSAParams(space, idp.AsIObject());
+      space.GetEcoService<IExtentService>().AllInstances<WebApp.SysSingleton>().Single().SysCertOfSAMLIdp = idp;
       space.GetEcoService<IPersistenceService>().UpdateDatabaseWithList(space.GetEcoService<IDirtyListService>().AllDirtyObjects());
       string token = SysUserManager.GenerateTokenJWT(space, "frank@example.com", "site", "site", DateTime.UtcNow.AddHours(1), "site-key", true);
       string nearlyExpired = SysUserManager.GenerateTokenJWT(space, "frank@example.com", "site", "site", DateTime.UtcNow.AddMinutes(2), "site-key", true);
-      Assert.True(SysUserManager.VerifyJWT(space, token, out string user, out string kid));
-      Assert.Equal("site-key", kid);
+      string saml = SysUserManager.GenerateTokenSAML2(space, "gus@example.com", "idp", "site", DateTime.UtcNow.AddHours(1), "idp-key", true);
       space.Active = false;
 
-      foreach (var refused in new[] { (token, HttpStatusCode.OK), (nearlyExpired, HttpStatusCode.OK), (token.Substring(0, token.Length - 4) + "AAAA", HttpStatusCode.InternalServerError) })
+      foreach (var answer in new[] { (token, "", HttpStatusCode.Redirect), (nearlyExpired, "", HttpStatusCode.OK),
+        (token.Substring(0, token.Length - 4) + "AAAA", "", HttpStatusCode.InternalServerError), ("", saml, HttpStatusCode.Redirect), ("", saml.Replace("gus@", "eve@"), HttpStatusCode.OK) })
       {
         var cookies = new CookieContainer();
         var browser = new HttpClient(new HttpClientHandler { CookieContainer = cookies, AllowAutoRedirect = false }) { BaseAddress = site.BaseAddress };
-        Assert.Equal(refused.Item2, browser.GetAsync("/Account/TryLoginWithJWT?token=" + refused.Item1).Result.StatusCode);
-        Assert.DoesNotContain(cookies.GetCookies(site.BaseAddress), c => c.Name == ".AspNetCore.Identity.Application");
+        var response = answer.Item2 == "" ? browser.GetAsync("/Account/TryLoginWithJWT?token=" + answer.Item1).Result
+          : browser.PostAsync("/Account/SamlLogin", new FormUrlEncodedContent(new Dictionary<string, string> { { "SamlResponse", Convert.ToBase64String(Encoding.UTF8.GetBytes(answer.Item2)) } })).Result;
+        Assert.Equal(answer.Item3, response.StatusCode);
+        Assert.Equal(answer.Item3 == HttpStatusCode.Redirect, cookies.GetCookies(site.BaseAddress).Any(c => c.Name == ".AspNetCore.Identity.Application"));
       }
     }
 
