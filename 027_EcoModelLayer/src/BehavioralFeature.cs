@@ -201,7 +201,7 @@ namespace Eco.ModelLayer
     { // TransientNetProperty
       get
       {
-        return GetTaggedValueBool(EcoTaggedValues.IsTrigger.Tag) || GetTaggedValue(EcoTaggedValues.Body.Tag) != "";
+        return GetTaggedValueBool(EcoTaggedValues.IsTrigger.Tag) || Trigger.Count > 0 || GetTaggedValue(EcoTaggedValues.Body.Tag) != "";
       }
     }
     

@@ -13,9 +13,10 @@ namespace Eco.ModelLayer.Tests
     public class StateMachineRunTests
     {
         /// <summary>
-        /// Package Shop, class Ticket (State: the state attribute, Approved, Log) with trigger methods Activate and Close and
-        /// the state machine Life: initial -> New; New --Activate [self.Approved] / self.Log := 'activated'--> Active;
-        /// Active --Close--> Closed (final, entry self.Log := self.Log + ',closed').
+        /// Package Shop, class Ticket (State: the state attribute, Approved, Log, Scan: byte[]) with trigger methods Activate and
+        /// Close (no IsTrigger tag, as the editor leaves them) and the state machine Life: initial -> New;
+        /// New --Activate [self.Approved] / self.Log := 'activated'--> Active; Active --Close--> Closed (final, entry
+        /// self.Log := self.Log + ',closed').
         /// </summary>
         internal static Class BuildTicket(EcoModelLayerSpace es, Package p)
         {
@@ -32,11 +33,10 @@ namespace Eco.ModelLayer.Tests
             state.SetTaggedValue(EcoTaggedValues.IsStateAttribute.Tag, "True");
             ModelBuilder.AddAttribute(es, ticket, "Approved", "Boolean");
             ModelBuilder.AddAttribute(es, ticket, "Log", "String");
+            ModelBuilder.AddAttribute(es, ticket, "Scan", "byte[]");
             var activate = new Method(es) { Name = "Activate" };
-            activate.SetTaggedValue(EcoTaggedValues.IsTrigger.Tag, "True");
             ticket.Feature.Add(activate);
             var close = new Method(es) { Name = "Close" };
-            close.SetTaggedValue(EcoTaggedValues.IsTrigger.Tag, "True");
             ticket.Feature.Add(close);
 
             var sm = new StateMachine(es) { Name = "Life" };
@@ -93,6 +93,7 @@ namespace Eco.ModelLayer.Tests
                 var rt = Run(es, file);
                 var ticket = rt.GetEcoService<IObjectFactoryService>().CreateNewObject("Ticket");
                 Assert.Equal("New", ticket.Properties["State"].AsObject);
+                Assert.Equal(typeof(byte[]), ticket.UmlClass.Features.OfType<IAttribute>().Single(a => a.Name == "Scan").Type_.ObjectType);
                 Assert.False((bool)Ocl(rt, ticket, "self.Activate?"));
                 Assert.Throws<InvalidOperationException>(() => ticket.Invoke("Activate"));
                 Assert.Equal("New", ticket.Properties["State"].AsObject);

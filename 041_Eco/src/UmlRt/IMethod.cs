@@ -13,6 +13,7 @@ namespace Eco.UmlRt
         /// <summary>The method of the generated code, or null.</summary>
         MethodInfo MethodInfo { get; }
         ITriggerCollection Triggers { get; }
+        /// <summary>The tagged value Eco.IsTrigger, or a transition's trigger calls the method (Triggers not empty).</summary>
         bool IsTrigger { get; }
         bool IsQuery { get; }
         bool IsEcoCallable { get; }

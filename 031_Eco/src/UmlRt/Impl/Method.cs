@@ -39,7 +39,7 @@ namespace Eco.UmlRt.Impl {
 
 		public IMethod[] Overloads { get { return new IMethod[0]; } }
 
-		public bool IsTrigger { get { return EcoTaggedValues.IsTrigger.GetValue(TaggedValues); } }
+		public bool IsTrigger { get { return EcoTaggedValues.IsTrigger.GetValue(TaggedValues) || m_Triggers.Count > 0; } }
 
 		public bool IsEcoCallable { get { return m_IsEcoCallable; } set { m_IsEcoCallable = value; } }
 

@@ -11,8 +11,8 @@ using Eco.UmlRt;
 namespace Eco.FrameworkImpl.Ocl
 {
 	/// <summary>
-	/// x.EnterStateMachineAdminMode: lists the triggers of the state machine of x regardless of state
-	/// guards, for administration; the result is the names of all its triggers.
+	/// x.EnterStateMachineAdminMode: the names of the triggers of the transitions out of the current
+	/// states of x, their guards not evaluated; it changes nothing.
 	/// </summary>
 	public class OclEnterStateMachineAdminMode : OclOperationBase
 	{

@@ -11,8 +11,9 @@ using Eco.UmlRt;
 namespace Eco.FrameworkImpl.Ocl
 {
 	/// <summary>
-	/// x.Trigger(name): fires the state machine trigger of that name on x when the state machine allows
-	/// it; true when it fired.
+	/// x.Trigger(name): fires the trigger of that name (case ignored) on x and answers true when a
+	/// transition out of a current state takes it and its guard holds; else it changes nothing and
+	/// answers false. A name that is no trigger of the class is an error.
 	/// </summary>
 	public class OclStateMachineTrigger : OclOperationBase
 	{
