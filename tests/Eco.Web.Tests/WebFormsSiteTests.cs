@@ -231,7 +231,6 @@ namespace Eco.Web.Tests
       string confirmation = provider.CreateAccount("ann", "secret3", true);
       ASP_User.GetUserSharedWithCore(space, "ann", "/").TokenConfirmed = true;
       Assert.True(provider.ConfirmAccount("ann", confirmation));
-      space.Active = false;
     }
 
     LibraryEcoSpace ClientSpace(string password)
