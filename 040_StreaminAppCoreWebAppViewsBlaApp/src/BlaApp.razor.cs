@@ -154,7 +154,7 @@ public class ViewModelBlaap : ComponentBase
             return typeof(TurnkeyBlaappComp.Components.ViewModelBlaapEditDouble);
         else if (type == typeof(System.Boolean))
             return typeof(TurnkeyBlaappComp.Components.ViewModelBlaapEditBool);
-        else if (type == null)
+        else if (type == null || vmc.ExpressionResultType is Eco.UmlRt.IClass) // a class of a model with code has a CLR type too
         {
             if (vmc.DetailAssociation is not null && vmc.DetailAssociation.DisplayAsGrid)
             {

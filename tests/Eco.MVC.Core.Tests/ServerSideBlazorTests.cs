@@ -30,7 +30,7 @@ namespace Eco.MVC.Core.Tests
       var cut = Render<ViewModelBlaap>(p => p.Add(x => x.VMClass, vmc));
       Assert.Contains(".PersonView_Name{", cut.Markup); // the view's CSS grid styles
       Assert.Equal("Ann", cut.Find(".PersonView_Name input").GetAttribute("value"));
-      Assert.Empty(cut.FindAll(".PersonView_Cars")); // a list of a class with code has no editor type here
+      Assert.Single(cut.FindAll(".PersonView_Cars")); // the Cars nesting, as a grid
 
       cut.Find(".PersonView_Name input").Change("Annika");
       Assert.Equal("Annika", ann.Name); // written back to the object
@@ -50,6 +50,21 @@ namespace Eco.MVC.Core.Tests
       page.Find(".PersonView_Name input").Change("Fiona");
       page.Find("button.save").Click();
       Assert.Equal(id, site.PersonId(site.Browser(), "Fiona")); // saved
+    }
+
+    [Fact]
+    public void TheSitesBlaAppPageShowsTheCarsAndSavesAPlateEditedThere()
+    {
+      SetRendererInfo(new RendererInfo("Server", true));
+      string id = site.NewPerson("Hal");
+      for (int i = 0; i < 2; i++)
+        site.Browser().GetAsync("/Home/WAct?id=" + id + "&actionref=b.AddCar&rootid=" + id + "&viewname=PersonView").Wait();
+      var page = Render<WebApp.Components.BlaApp>(p => p.Add(x => x.View, "PersonView").Add(x => x.Id, id));
+      Assert.Equal(2, page.FindAll(".PersonView_Cars td input").Count); // a row per car, the Plate cell an editor
+
+      page.FindAll(".PersonView_Cars td input")[1].Change("HL-2");
+      page.Find("button.save").Click();
+      Assert.Contains("<div modeltype=\"String\">HL-2</div>", site.Browser().GetStringAsync("/Home/Display/PersonView/" + id).Result); // saved
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System.Linq;
 using Eco.ObjectRepresentation;
 using Eco.Services;
 using Eco.ViewModel.Runtime;
+using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 
 namespace TurnkeyBlaappComp.Components
@@ -31,7 +32,13 @@ namespace TurnkeyBlaappComp.Components
                     {
                         IElement cell = ocl.Evaluate(row, c.Expression, VMCol.ViewModel.GetIExternalVariableList());
                         builder.OpenElement(6, "td");
-                        builder.AddContent(7, cell == null ? "" : System.Convert.ToString(cell.AsObject, System.Globalization.CultureInfo.InvariantCulture));
+                        // a cell edits the row's member (as an editor does the current object's)
+                        builder.OpenElement(7, "input");
+                        builder.AddAttribute(8, "value", cell == null ? "" : System.Convert.ToString(cell.AsObject, System.Globalization.CultureInfo.InvariantCulture));
+                        builder.AddAttribute(9, "readonly", c.ExpressionResultIsImmutable || c.ModelInfo == null);
+                        builder.AddAttribute(10, "onchange", EventCallback.Factory.Create<ChangeEventArgs>(this, e => row.Properties[c.ModelInfo.Name].AsObject =
+                            System.Convert.ChangeType(e.Value, c.GetNonNullableResultType(), System.Globalization.CultureInfo.InvariantCulture)));
+                        builder.CloseElement();
                         builder.CloseElement();
                     }
                     builder.CloseElement();

@@ -285,6 +285,8 @@ namespace Eco.ViewModel.Runtime
 				IClassifier t = vmc == root ? root.IClass : null;
 				if (vmc != root && vmc.RootColumn != null)
 					t = TypeOf(typeService, vmc.RootColumn.Expression, vmc.RootColumn.OwningDisplayClass.IClass, vm);
+				// a nesting over a list is a grid (its columns are the cells), unless a placing container lays it out
+				vmc.DisplayAsGrid = t is ICollectionType && vmc.PlacingContainer == null;
 				if (t is ICollectionType)
 					t = (t as ICollectionType).ElementType;
 				if (t is IClass)
