@@ -74,6 +74,22 @@ namespace Eco.MVC.Core.Tests
     }
 
     [Fact]
+    public void AClickedRowPostedAsTheCurrentVariableBecomesCurrent()
+    {
+      var browser = site.Browser();
+      string person = site.NewPerson("Ida");
+      for (int i = 0; i < 2; i++)
+        browser.GetAsync("/Home/WAct?id=" + person + "&actionref=b.AddCar&rootid=" + person + "&viewname=PersonView").Wait();
+      var rows = System.Text.RegularExpressions.Regex.Matches(browser.GetStringAsync("/Home/Display/PersonView/" + person).Result, "vCurrent_Cars_AsExternalId\" value=\"([^\"]+)\"");
+      string second = rows[1].Groups[1].Value;
+      var form = new Dictionary<string, string> { { "ThisViewModelName", "PersonView" }, { "ThisAsExternalId", person }, { "VM_Variables.vCurrent_Cars_AsExternalId", second } }; // as SetCurrentRow posts it
+      string page = browser.GetStringAsync(browser.PostAsync("/Home/Submit", new FormUrlEncodedContent(form)).Result.Headers.Location).Result;
+      Assert.Contains("value=\"" + second + "\" current=\"true\" checked=\"checked\"", page); // the row alone is current and selected
+      Assert.Single(System.Text.RegularExpressions.Regex.Matches(page, "checked=\"checked\""));
+      Assert.Contains("WAct/" + second + "?actionref=EditCar", page); // Edit car opens it
+    }
+
+    [Fact]
     public void TheEcoSpaceShelvedBySubmitIsTakenByTheRedirectedDisplay()
     {
       var browser = site.Browser();

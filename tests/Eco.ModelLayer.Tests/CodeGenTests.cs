@@ -110,7 +110,7 @@ namespace Eco.ModelLayer.Tests
             vmc = spans["PersonView"];
             var vm = Eco.ViewModel.Runtime.ViewModelHelper.CreateFromViewModel(rt, (IEcoObject)person.AsObject, spans["PersonView"], null, false, false);
             var span = es.AllInstances<TelmeVan.Span>().Single(s => s.Name == "PersonView");
-            var unit = new ViewModelGenerator(span, TargetLanguage.CSharp, es, ns, vm.VMClassDescriptor, new Dictionary<string, string>()).GenerateViewModel(span);
+            var unit = new ViewModelGenerator(span, TargetLanguage.CSharp, es, ns, vm.VMClassDescriptor, new Dictionary<string, string> { { ((Eco.UmlRt.IModelElement)person.UmlClass).Package.Id, ns } }).GenerateViewModel(span); // the package's namespace types a grid's vCurrent variable
             var sw = new StringWriter();
             CodeDomProvider.CreateProvider("CSharp").GenerateCodeFromCompileUnit(unit, sw, new CodeGeneratorOptions());
             return sw.ToString();

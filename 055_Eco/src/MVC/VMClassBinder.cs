@@ -119,7 +119,7 @@ public class VMClassBinder : IModelBinder
                     
                     // Grid columns are skipped here; values under a grid are not bound by this
                     // path.
-                    if ((vmam as VMNativeTypeAttribute).ViewModelColumn.OwningDisplayClass.DisplayAsGrid)
+                    if ((vmam as VMNativeTypeAttribute).ViewModelColumn?.OwningDisplayClass.DisplayAsGrid == true) // VM_Variables' members have no column
                     {
                         continue;
                     }

@@ -11,7 +11,7 @@ using Eco.UmlRt;
 namespace Eco.FrameworkImpl.Ocl
 {
 	/// <summary>
-	/// list->indexOf(x): the 1-based index of the first element equal to x; 0 when there is none.
+	/// list->indexOf(x): the 0-based index of the first element equal to x; -1 when there is none.
 	/// </summary>
 	public class Ocl_IndexOf : OclOperationBase
 	{
@@ -24,11 +24,11 @@ namespace Eco.FrameworkImpl.Ocl
 		{
 			List<IElement> elements = OclValueHelper.Elements(oclParameters.Values[0]);
 			object value = OclValueHelper.Value(oclParameters.Values[1]);
-			int result = 0;
-			for (int i = 0; i < elements.Count && result == 0; i++)
+			int result = -1;
+			for (int i = 0; i < elements.Count && result == -1; i++)
 			{
 				if (OclValueHelper.ValuesEqual(OclValueHelper.Value(elements[i]), value))
-					result = i + 1;
+					result = i;
 			}
 			OclValueHelper.SetResult(Support, oclParameters, result);
 		}

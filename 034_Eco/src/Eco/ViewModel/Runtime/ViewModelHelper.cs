@@ -301,6 +301,17 @@ namespace Eco.ViewModel.Runtime
             x.StatusVMClassDescriptor.AddAttribute(x.ViewModel.NameOfModalOkEnableColumn,
                             "true", true, ts.TypeSystem.GetClassifierByType(typeof(bool)), false);
 
+            // A grid's current row is posted as VM_Variables.vCurrent_X_AsExternalId and sets the variable vCurrent_X.
+            foreach (ViewModelClass vmc in x.ViewModel.AllViewModelClasses.Values)
+            {
+                IExternalVariable current = vmc.DisplayAsGrid ? x.GetIExternalVariableList()[vmc.NameOfCurrentVariable_Ocl()] : null;
+                if (current != null)
+                {
+                    x.VariablesVMClassDescriptor.AddAttribute(vmc.NameOfCurrentVariable_Runtime(), current.Name, false, current.StaticUmlType, true);
+                    x.VariablesVMClassDescriptor.AddAttribute_AsExternalId(vmc.NameOfCurrentVariable_Runtime(), current.Name, ts.TypeSystem.GetClassifierByType(typeof(string)), true, true);
+                }
+            }
+
             // A null root is replaced with a typed null reference of the root class, so
             // expressions still have a type to evaluate against.
             if (root == null)
