@@ -55,6 +55,18 @@ namespace Eco.MVC.Core.Tests
     }
 
     [Fact]
+    public void ThePageLinksTheStylesThatKeepEachComponentInItsGridCell()
+    {
+      var browser = site.Browser();
+      string page = browser.GetStringAsync("/Home/Display/PersonView/" + site.PersonId(browser, "Ann")).Result;
+      Assert.Contains(".PersonView_Cars .tk-data-table__native {position : absolute}", page); // CSSGridViewUICreator's
+      Assert.Contains("<link rel=\"stylesheet\" href=\"site.css\" />", page);
+      string css = browser.GetStringAsync("/site.css").Result;
+      Assert.Contains(".CSSGridRendering > div { position: relative; overflow: auto; }", css); // the table scrolls in its cell
+      Assert.Contains("md-tooltip", css); // "Show actions" is no text of the rows
+    }
+
+    [Fact]
     public void AModalsOkSavesItsEditsAndReturnsToTheCallingView()
     {
       var browser = site.Browser();
