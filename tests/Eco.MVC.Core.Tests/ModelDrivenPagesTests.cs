@@ -55,6 +55,18 @@ namespace Eco.MVC.Core.Tests
     }
 
     [Fact]
+    public void ThePageLinksTheStylesThatKeepEachComponentInItsGridCell()
+    {
+      var browser = site.Browser();
+      string page = browser.GetStringAsync("/Home/Display/PersonView/" + site.PersonId(browser, "Ann")).Result;
+      Assert.Contains(".PersonView_Cars .tk-data-table__native {position : absolute}", page); // CSSGridViewUICreator's
+      Assert.Contains("<link rel=\"stylesheet\" href=\"site.css\" />", page);
+      string css = browser.GetStringAsync("/site.css").Result;
+      Assert.Contains(".CSSGridRendering > div { position: relative; overflow: auto; }", css); // the table scrolls in its cell
+      Assert.Contains("md-tooltip", css); // "Show actions" is no text of the rows
+    }
+
+    [Fact]
     public void AModalsOkSavesItsEditsAndReturnsToTheCallingView()
     {
       var browser = site.Browser();
@@ -71,6 +83,22 @@ namespace Eco.MVC.Core.Tests
       var closed = browser.PostAsync(ok, new FormUrlEncodedContent(okForm)).Result;
       Assert.Equal("/Home/Display/PersonView/" + person, closed.Headers.Location.OriginalString);
       Assert.Contains("<div modeltype=\"String\">EV-1</div>", site.Browser().GetStringAsync("/Home/Display/PersonView/" + person).Result);
+    }
+
+    [Fact]
+    public void AClickedRowPostedAsTheCurrentVariableBecomesCurrent()
+    {
+      var browser = site.Browser();
+      string person = site.NewPerson("Ida");
+      for (int i = 0; i < 2; i++)
+        browser.GetAsync("/Home/WAct?id=" + person + "&actionref=b.AddCar&rootid=" + person + "&viewname=PersonView").Wait();
+      var rows = System.Text.RegularExpressions.Regex.Matches(browser.GetStringAsync("/Home/Display/PersonView/" + person).Result, "vCurrent_Cars_AsExternalId\" value=\"([^\"]+)\"");
+      string second = rows[1].Groups[1].Value;
+      var form = new Dictionary<string, string> { { "ThisViewModelName", "PersonView" }, { "ThisAsExternalId", person }, { "VM_Variables.vCurrent_Cars_AsExternalId", second } }; // as SetCurrentRow posts it
+      string page = browser.GetStringAsync(browser.PostAsync("/Home/Submit", new FormUrlEncodedContent(form)).Result.Headers.Location).Result;
+      Assert.Contains("value=\"" + second + "\" current=\"true\" checked=\"checked\"", page); // the row alone is current and selected
+      Assert.Single(System.Text.RegularExpressions.Regex.Matches(page, "checked=\"checked\""));
+      Assert.Contains("WAct/" + second + "?actionref=EditCar", page); // Edit car opens it
     }
 
     [Fact]
