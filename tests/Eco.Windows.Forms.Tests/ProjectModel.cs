@@ -1,5 +1,5 @@
 // The test's own model, as attributed classes like the example's DemoModel.cs: Project (Name, Budget,
-// TotalHours derived by OCL from its tasks' hours) owns 0..* Tasks (Title, Hours, method Double, a state
+// TotalHours derived by OCL from its tasks' hours) owns 0..* Tasks (Title, Hours, methods Double and Log, a state
 // machine Open --Finish--> Finished whose entry sets Done), and its EcoSpace; ProjectView.spans shows a
 // project with its tasks.
 using Eco.Handles;
@@ -112,6 +112,12 @@ namespace Eco.Windows.Forms.Tests
     public void Double()
     {
       Hours *= 2;
+    }
+
+    [UmlElement]
+    public void Log(int hours)
+    {
+      Hours += hours;
     }
 
     [UmlElement]

@@ -142,7 +142,7 @@ namespace Eco.Windows.Forms.Tests
       Pump();
     }
 
-    /// <summary>A double click on a row of a view model's grid opens the row's auto form; its method button calls the method.</summary>
+    /// <summary>A double click on a row of a view model's grid opens the row's auto form; its method buttons follow their can-call queries and call the method with a typed parameter.</summary>
     [Fact]
     public void DoubleClickOnARowOpensItsAutoForm()
     {
@@ -165,8 +165,21 @@ namespace Eco.Windows.Forms.Tests
           var methods = auto.Tabs.TabPages.Cast<TabPage>().Single(p => p.Text == "Methods");
           auto.Tabs.SelectedTab = methods;
           Pump();
-          methods.Controls.OfType<Panel>().SelectMany(p => p.Controls.OfType<Button>()).Single(b => b.Text == "Double").PerformClick();
+          Func<string, Button> button = name => methods.Controls.OfType<Panel>().SelectMany(p => p.Controls.OfType<Button>()).Single(b => b.Text == name);
+          button("Double").PerformClick();
           Assert.Equal(12, project.Tasks[1].Hours);
+          // the buttons follow their can-call queries, and a typed parameter reaches its method
+          var log = button("Log").Parent.Controls.OfType<Panel>().Single().Controls.OfType<Panel>().Single().Controls.OfType<TextBox>().Single();
+          Assert.Equal("0", log.Text);
+          log.Text = "3";
+          Pump();
+          button("Log").PerformClick();
+          Assert.Equal(15, project.Tasks[1].Hours);
+          Assert.True(button("Finish").Enabled);
+          button("Finish").PerformClick();
+          Pump();
+          Screenshot(auto, "AutoFormMethods");
+          Assert.False(button("Finish").Enabled);
         }
       }
     }

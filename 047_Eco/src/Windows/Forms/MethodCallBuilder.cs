@@ -86,8 +86,8 @@ namespace Eco.Windows.Forms
       maxMethodWidth = Math.Max(methodPanel.Width, maxMethodWidth);
       // The next panel starts right at this one's bottom edge, so the height must be final by now.
       top = methodPanel.Bottom;
-      BuildControlsForMethod(methodPanel, ecoSpace, handle, method);
       hostControl.Controls.Add(methodPanel);
+      BuildControlsForMethod(methodPanel, ecoSpace, handle, method);
       foreach (IMethod overload in method.Overloads)
         BuildPanelForMethod(hostControl, ecoSpace, handle, overload, autoContainerArgs, ref top, ref maxMethodWidth);
     }
@@ -124,6 +124,7 @@ namespace Eco.Windows.Forms
       // The parameter panel starts 4 pixels right of the method button.
       parameterPanel.Left = methodNameButtonRight + 4;
       parameterPanel.Height = hostControl.Height;
+      hostControl.Controls.Add(parameterPanel);
 
 
       Size sizeParams = BuildParameterControls(parameterPanel, new Point(0, 0), ocl);
@@ -140,7 +141,6 @@ namespace Eco.Windows.Forms
         hostControl.Width = parameterPanel.Right;
         parameterPanel.Anchor = AnchorStyles.Top | AnchorStyles.Left; 
       }
-      hostControl.Controls.Add(parameterPanel);
 
 			// This must run after all buttons are added, or they get no tooltip.
 			AddToolTips(hostControl, new ToolTip());
@@ -244,6 +244,7 @@ namespace Eco.Windows.Forms
       eh.Expression = string.Format(CultureInfo.InvariantCulture, "{0}?{1}", method.Name, parmlist);
       Button button = new Button();
       button.Text = method.Name;
+      hostControl.Controls.Add(button);
       // A method with no implementation, no MethodInfo and no trigger role gets a button that is
       // always disabled.
       if (method.Implementation != null || (method.IsTrigger) || (method.MethodInfo != null))
@@ -258,7 +259,6 @@ namespace Eco.Windows.Forms
       button.Top = 4;
       button.Width = width;
       button.Click += new ButtonExecuteMethod(handle, method,variables.OclVariableCollection).OnClick;
-      hostControl.Controls.Add(button);
       return button.Right;
     }
 
