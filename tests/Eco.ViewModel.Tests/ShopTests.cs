@@ -206,6 +206,28 @@ namespace Eco.ViewModel.Tests
     }
 
     [Fact]
+    public void GeneratedSeekersSearchFieldsWrittenThroughTheViewModelFindAndTheGridStaysReadOnly()
+    {
+      var es = NewSpace();
+      AddOrders(es);
+      string name = new ViewModelXmlSeekerBasedOnType().GetAutoFormSeekerForTypeReturnName(es, (Eco.UmlRt.IClass)es.TypeSystem.GetClassifierByName("Order"), "OrderAutoSeeker");
+      VMClass root = ViewModelHelper.CreateFromViewModel(name, es, null, false);
+      // a host writes a search field by its column (searchColN), as VMClassBinder does
+      Func<string, VMNativeTypeAttribute> field = v => (VMNativeTypeAttribute)root[root.ViewModelClass.Columns.Single(c => c.Expression == v).RuntimeName];
+      field("vSeekParam3_Bigger").Value = 1;
+      field("vSeekParam3_Smaller").Value = 10;
+      field("vSeekParam4").Value = "Paid";
+      Assert.Equal(10, root.ViewModelClass.ViewModel.GetOclVariableValueFromName("vSeekParam3_Smaller").AsObject);
+      root.ExecuteNamedAction("Search");
+      var found = (IObjectList)root.ViewModelClass.ViewModel.GetIExternalVariableList()[SearchLogic.vSeekerResult].Element;
+      Assert.Equal(new[] { "N3" }, Numbers(found.Cast<IObject>().Select(o => (Order)o.AsObject)));
+      // the result grid's columns (ExpressionForReadOnly true) still refuse
+      VMClass row = ((VMManyAssociation)root[root.ViewModelClass.Columns.Single(c => c.Expression == "vSeekerResult").RuntimeName])[0];
+      var cell = (VMNativeTypeAttribute)row[row.ViewModelClass.Columns.First(c => c.Expression == "self.Runs").RuntimeName];
+      Assert.Throws<InvalidOperationException>(() => cell.Value = 7);
+    }
+
+    [Fact]
     public void MemQueryAndPSQueryOnAnEnumGiveTheMatchingOrders()
     {
       using (var db = new SQLiteFile())

@@ -585,7 +585,7 @@ namespace Eco.ViewModel.Runtime
 			string member = col.Expression.StartsWith("self.") ? col.Expression.Substring(5) : null;
 			if (cls != null && member != null && member.IndexOfAny(new[] { '.', '-', '(', ' ' }) < 0)
 				col.ModelInfo = cls.EcoClass.AllStructuralFeatures.GetItemByName(member) ?? cls.AllStructuralFeatures.Cast<IStructuralFeature>().FirstOrDefault(f => f.Name == member);
-			col.ExpressionResultIsImmutable = col.IsStatic || col.ExpressionForReadOnly == "true" || (col.ModelInfo == null && col.DetailAssociation == null);
+			col.ExpressionResultIsImmutable = col.IsStatic || col.ExpressionForReadOnly == "true" || (col.ModelInfo == null && col.DetailAssociation == null && vm.GetIExternalVariableList()[col.Expression] == null);
 		}
 
 		/// <summary>
