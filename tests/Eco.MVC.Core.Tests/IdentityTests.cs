@@ -57,6 +57,23 @@ namespace Eco.MVC.Core.Tests
       Assert.DoesNotContain(cookies.GetCookies(site.BaseAddress), c => c.Name == ".AspNetCore.Identity.Application");
     }
 
+    /// <summary>Manage, the one page that needs a login, shows the signed-in user's name; its form posts LogOff, and Manage then sends to the login page.</summary>
+    [Fact]
+    public void ManageShowsTheUserAndItsLogOffSignsOut()
+    {
+      Assert.Equal(HttpStatusCode.Redirect, PostForm(site.Browser(), "Register", "Email", "hank@example.com", "Password", "Secret#123", "ConfirmPassword", "Secret#123").StatusCode);
+      var browser = site.Browser();
+      Assert.Equal(HttpStatusCode.Redirect, PostForm(browser, "Login", "Email", "hank@example.com", "Password", "Secret#123").StatusCode);
+      var manage = browser.GetAsync("/Account/Manage").Result;
+      Assert.Equal(HttpStatusCode.OK, manage.StatusCode);
+      string page = manage.Content.ReadAsStringAsync().Result;
+      Assert.Contains("hank@example.com", page);
+      string token = Regex.Match(page, "name=\"__RequestVerificationToken\" type=\"hidden\" value=\"([^\"]+)\"").Groups[1].Value;
+      var loggedOff = browser.PostAsync("/Account/LogOff", new FormUrlEncodedContent(new Dictionary<string, string> { { "__RequestVerificationToken", token } })).Result;
+      Assert.Equal(HttpStatusCode.Redirect, loggedOff.StatusCode);
+      Assert.Contains("/Account/Login", browser.GetAsync("/Account/Manage").Result.Headers.Location.OriginalString);
+    }
+
     [Fact]
     public void ResetPasswordWithATokenOfTheUserManagerSetsTheNewPassword()
     {

@@ -72,7 +72,9 @@ namespace NorviRen.ASPNETIdentity
 
         public override Task<SysUserAdaptor> FindByIdAsync(string userId)
         {
-            return Task.FromResult<SysUserAdaptor>(Common_GetSysUserAdaptorFromIUserNorviRen(FindById(_sp, userId)));
+            // GetUserIdAsync above gives the UserName as a user's id (the signed-in NameIdentifier claim that
+            // GetUserAsync reads back): an id that is no SysUser's Id is looked up as a name
+            return Task.FromResult<SysUserAdaptor>(Common_GetSysUserAdaptorFromIUserNorviRen(FindById(_sp, userId) ?? (userId == null ? null : FindByName(_sp, userId))));
         }
 
         public static SysUserAdaptor Common_GetSysUserAdaptorFromIUserNorviRen(IUserNorviRen userNorviRen)
