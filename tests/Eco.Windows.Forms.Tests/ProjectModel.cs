@@ -1,6 +1,6 @@
 // The test's own model, as attributed classes like the example's DemoModel.cs: Project (Name, Budget,
 // TotalHours derived by OCL from its tasks' hours) owns 0..* Tasks (Title, Hours, methods Double and Log, a state
-// machine Open --Finish--> Finished whose entry sets Done), and its EcoSpace; ProjectView.spans shows a
+// machine Open --Start--> Started --Finish--> Finished whose entry sets Done), and its EcoSpace; ProjectView.spans shows a
 // project with its tasks.
 using Eco.Handles;
 using Eco.ObjectImplementation;
@@ -63,9 +63,11 @@ namespace Eco.Windows.Forms.Tests
   [StateMachine("Progress", "<?xml version=\"1.0\" encoding=\"utf-16\"?><StateMachineTransport><Name>Progress</Name><StateAttribute>State</StateAttribute>"
     + "<Vertexes><VertexTransport><Name>Initial</Name><Kind>InitialState</Kind></VertexTransport>"
     + "<VertexTransport><Name>Open</Name><Kind>RegularState</Kind></VertexTransport>"
+    + "<VertexTransport><Name>Started</Name><Kind>RegularState</Kind></VertexTransport>"
     + "<VertexTransport><Name>Finished</Name><Kind>FinalState</Kind><Entry>self.Done := true</Entry></VertexTransport></Vertexes>"
     + "<Transitions><TransitionTransport><Source>Initial</Source><Target>Open</Target></TransitionTransport>"
-    + "<TransitionTransport><Source>Open</Source><Target>Finished</Target><Trigger>Finish</Trigger></TransitionTransport></Transitions></StateMachineTransport>")]
+    + "<TransitionTransport><Source>Open</Source><Target>Started</Target><Trigger>Start</Trigger></TransitionTransport>"
+    + "<TransitionTransport><Source>Started</Source><Target>Finished</Target><Trigger>Finish</Trigger></TransitionTransport></Transitions></StateMachineTransport>")]
   public class Task : DemoObject
   {
     public Task(IEcoServiceProvider serviceProvider) : base(serviceProvider) { }
@@ -119,6 +121,10 @@ namespace Eco.Windows.Forms.Tests
     {
       Hours += hours;
     }
+
+    [UmlElement]
+    [UmlTaggedValue("Eco.IsTrigger", "True")]
+    public void Start() { AsIObject().Invoke("Start", new object[0]); }
 
     [UmlElement]
     [UmlTaggedValue("Eco.IsTrigger", "True")]

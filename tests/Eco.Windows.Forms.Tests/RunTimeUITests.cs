@@ -166,6 +166,11 @@ namespace Eco.Windows.Forms.Tests
           auto.Tabs.SelectedTab = methods;
           Pump();
           Func<string, Button> button = name => methods.Controls.OfType<Panel>().SelectMany(p => p.Controls.OfType<Button>()).Single(b => b.Text == name);
+          // Finish is offered once Start has changed the state
+          Assert.False(button("Finish").Enabled);
+          button("Start").PerformClick();
+          Pump();
+          Assert.False(button("Start").Enabled);
           button("Double").PerformClick();
           Assert.Equal(12, project.Tasks[1].Hours);
           // the buttons follow their can-call queries, and a typed parameter reaches its method
@@ -221,6 +226,8 @@ namespace Eco.Windows.Forms.Tests
         form.Show(args);
         TabPage states = form.Tabs.TabPages.Cast<TabPage>().Single(p => p.Text == "States");
         form.Tabs.SelectedTab = states;
+        Pump();
+        task.Start();
         Pump();
         states.Controls.OfType<Panel>().Single().Controls.OfType<Panel>().Single().Controls.OfType<Button>().Single(b => b.Text == "Finish").PerformClick();
         form.Tabs.SelectedIndex = 0;

@@ -152,6 +152,10 @@ namespace Eco.Ocl.Support
 			if (instance.StateMachine != null)
 			{
 				IObjectStateMachine sm = instance.StateMachine;
+				// Subscribing to the state makes the query re-evaluate when the state changes,
+				// not only when values change.
+				if (oclParameters.SubscriberBlock.ResubscribeSubscriber != null)
+					sm.SubscribeToState(oclParameters.SubscriberBlock.ResubscribeSubscriber);
 				ITrigger trigger = null;
 				// If several of the method's triggers are in the state machine, the last one wins.
 				foreach (ITrigger tr in m_Method.Triggers)
@@ -165,10 +169,6 @@ namespace Eco.Ocl.Support
 					for (int i = 1; i < this.FormalParameters.Length; i++)
 						parameters[i - 1] = oclParameters.Values[i].Element;
 
-					// Subscribing to the state makes the query re-evaluate when the state changes,
-					// not only when values change.
-					if (oclParameters.SubscriberBlock.ResubscribeSubscriber != null)
-						sm.SubscribeToState(oclParameters.SubscriberBlock.ResubscribeSubscriber);
 					// Without a machine or a matching trigger, the result stays false.
 					result = sm.CanTrigger(trigger, parameters, oclParameters.SubscriberBlock.ValueChangeSubscriber, oclParameters.SubscriberBlock.ResubscribeSubscriber);
 				}
