@@ -155,6 +155,18 @@ namespace Eco.MVC.Core.Tests
       Assert.Equal(id, site.PersonId(site.Browser(), "Dora!")); // not erased
     }
 
+    [Fact]
+    public void ASeekerPageShowsItsSearchFieldsAndItsResultGrid()
+    {
+      var space = new WebApp.WebAppEcoSpace(); // the seeker 034 generates for Person, a view of the site
+      string name = new Eco.ViewModel.Runtime.ViewModelXmlSeekerBasedOnType().GetAutoFormSeekerForTypeReturnName(space, (Eco.UmlRt.IClass)space.TypeSystem.GetClassifierByName("Person"), "PersonSeeker");
+      var opened = site.Browser().GetAsync("/Home/Display/" + name).Result;
+      string page = opened.Content.ReadAsStringAsync().Result;
+      Assert.Equal(HttpStatusCode.OK, opened.StatusCode);
+      Assert.Contains("id=\"PersonSeeker.searchCol", page); // a search field
+      Assert.Contains("<table", page); // the result grid
+    }
+
     static string SiteActions()
     {
       using (var reader = new System.IO.StreamReader(typeof(WebApp.WebAppEcoSpace).Assembly.GetManifestResourceStream("WebApp.WebApp.actions")))

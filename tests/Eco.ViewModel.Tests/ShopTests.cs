@@ -228,6 +228,22 @@ namespace Eco.ViewModel.Tests
     }
 
     [Fact]
+    public void GeneratedSeekerSearchedTwiceWithChangedValuesShowsOnlyTheSecondSearchsRows()
+    {
+      var es = NewSpace();
+      AddOrders(es);
+      string name = new ViewModelXmlSeekerBasedOnType().GetAutoFormSeekerForTypeReturnName(es, (Eco.UmlRt.IClass)es.TypeSystem.GetClassifierByName("Order"), "OrderAutoSeeker");
+      VMClass root = ViewModelHelper.CreateFromViewModel(name, es, null, false);
+      ViewModel.Runtime.ViewModel vm = root.ViewModelClass.ViewModel;
+      vm.SetOclVariableValueFromName("vSeekParam4", "Paid");
+      root.ExecuteNamedAction("Search");
+      vm.SetOclVariableValueFromName("vSeekParam4", "New");
+      root.ExecuteNamedAction("Search"); // the view model's Search action, as a page's button runs it
+      var found = (IObjectList)vm.GetIExternalVariableList()[SearchLogic.vSeekerResult].Element;
+      Assert.Equal(new[] { "N2" }, Numbers(found.Cast<IObject>().Select(o => (Order)o.AsObject)));
+    }
+
+    [Fact]
     public void MemQueryAndPSQueryOnAnEnumGiveTheMatchingOrders()
     {
       using (var db = new SQLiteFile())

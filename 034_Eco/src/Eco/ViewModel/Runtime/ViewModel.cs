@@ -676,8 +676,7 @@ namespace Eco.ViewModel.Runtime
             IObjectList seekerResult = GetOclVariableValueFromName("vSeekerResult") as IObjectList;
             if (seekerResult == null || result == null)
                 return;
-            if (reQuery)
-                seekerResult.Clear();
+            seekerResult.Clear();
             foreach (IObject o in result.ToArray())
                 if (!seekerResult.Contains(o))
                     seekerResult.Add(o);

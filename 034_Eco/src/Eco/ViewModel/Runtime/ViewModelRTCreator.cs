@@ -284,7 +284,18 @@ namespace Eco.ViewModel.Runtime
 					pick.DetailAssociation.ClassIsPickList = true;
 			}
 
-			// variables: the current and selected object of every class, then the span's own
+			// variables: the span's own, then the current and selected object of every class (a nesting on a span variable is typed by it)
+			foreach (XElement v in SpanVariables())
+			{
+				IClassifier t = ResolveType(ts, Attr(v, "TypeName"));
+				if (t == null)
+					continue;
+				vm.EnsureVariable(Attr(v, "Name"), t);
+				vm.ViewModelVariables.Add(new ViewModelVariable(vm, Attr(v, "Name"), t));
+				string init = Attr(v, "InitialValue");
+				if (init != "" && !(t is IClass) && !(t is ICollectionType))
+					vm.SetOclVariableValueFromName(Attr(v, "Name"), Convert.ChangeType(init, t.ObjectType ?? typeof(string), System.Globalization.CultureInfo.InvariantCulture));
+			}
 			foreach (ViewModelClass vmc in vm.AllViewModelClasses.Values.ToArray())
 			{
 				IClassifier t = vmc == root ? root.IClass : null;
@@ -299,17 +310,6 @@ namespace Eco.ViewModel.Runtime
 					vm.EnsureVariable(vmc.NameOfCurrentVariable_Ocl(), t);
 					vm.EnsureVariable(vmc.NameOfSelectedVariable_Ocl(), ts.GetClassifierByName("Collection(" + t.Name + ")"));
 				}
-			}
-			foreach (XElement v in SpanVariables())
-			{
-				IClassifier t = ResolveType(ts, Attr(v, "TypeName"));
-				if (t == null)
-					continue;
-				vm.EnsureVariable(Attr(v, "Name"), t);
-				vm.ViewModelVariables.Add(new ViewModelVariable(vm, Attr(v, "Name"), t));
-				string init = Attr(v, "InitialValue");
-				if (init != "" && !(t is IClass) && !(t is ICollectionType))
-					vm.SetOclVariableValueFromName(Attr(v, "Name"), Convert.ChangeType(init, t.ObjectType ?? typeof(string), System.Globalization.CultureInfo.InvariantCulture));
 			}
 			foreach (XElement r in Span.Elements("SpanValidations").Elements("SpanValidationRule"))
 			{
