@@ -178,6 +178,30 @@ namespace Eco.Core.Tests
       Close(space);
     }
 
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    static WeakReference OpenAndForget(string file)
+    {
+      var mapper = SQLiteMapper(file);
+      var space = Open(mapper);
+      Assert.Empty(space.GetEcoService<IExtentService>().AllInstances<Person>());
+      // as if the connection's own finalizer had run first: disposed, without its Disposed event
+      typeof(System.Data.SQLite.SQLiteConnection).GetMethod("Dispose", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new[] { typeof(bool) }, null).Invoke(mapper.Connection, new object[] { false });
+      return new WeakReference(space);
+    }
+
+    [Fact]
+    public void ASpaceLeftActiveIsFinalizedWithoutTouchingItsDatabase()
+    {
+      string file = Path.Combine(directory, "objects.db");
+      SQLiteMapper(file).CreateDatabaseSchema(DemoEcoSpace.GetTypeSystemService());
+      WeakReference space = OpenAndForget(file);
+      // before the mend the finalizer deactivated the space and closed the disposed connection,
+      // which ended the process
+      GC.Collect();
+      GC.WaitForPendingFinalizers();
+      Assert.False(space.IsAlive);
+    }
+
     [Fact]
     public void XmlUpdateThatFailsLeavesFileAndIdCounterUnchanged()
     {

@@ -557,7 +557,7 @@ namespace Eco.Handles
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            if (Active)
+            if (disposing && Active)
             {
                 AllowDeactivateDirty = true;
                 Active = false;
