@@ -135,6 +135,7 @@ namespace Eco.Handles.Design
     protected override IComponent[] CreateComponentsCore(IDesignerHost host)
     {
       InitializeDefinitions(host);
+      createdComponents.Clear();
       DoCreateComponents(host);
       return createdComponents.ToArray();
     }
