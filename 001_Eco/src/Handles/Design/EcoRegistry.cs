@@ -16,6 +16,7 @@ namespace Eco.Handles.Design
     const string wow64Key = @"Software\Wow6432Node\RalleVex\Eco\" + EcoVersion;
 
     static string m_EcoInstallDir="";
+    static bool m_EcoInstallDirForced;
     
     public static RegistryKey GetEcoMachineKey()
     {
@@ -37,6 +38,8 @@ namespace Eco.Handles.Design
     {
       get
       {
+        if (m_EcoInstallDirForced)
+          return m_EcoInstallDir;
         string handlesPath=Assembly.GetAssembly(typeof(EcoRegistry)).Location;
         // An assembly loaded from the GAC gives no install folder, so the machine registry is
         // read; otherwise the assembly's own folder is used.
@@ -63,16 +66,16 @@ namespace Eco.Handles.Design
     {
       get
       {
-        // No separator is added, so this relies on InstallDir ending in a backslash;
+        // Path.Combine adds a separator when InstallDir does not end in one;
         // Path.GetDirectoryName never returns one.
-        return EcoInstallDir+@"Design";
+        return Path.Combine(EcoInstallDir, @"Design");
       }
     }
     static public void ForceEcoInstallDirFromSomeoneThatKnowsBetter(string ecoInstallDir)
     {
-      // Only lasts until the next EcoInstallDir read, which always recomputes and overwrites this
-      // field, except under GAC when the registry has no InstallDir.
+      // Once forced, EcoInstallDir returns this value instead of recomputing it.
       m_EcoInstallDir=ecoInstallDir;
+      m_EcoInstallDirForced=true;
     }
   }
 }
