@@ -259,7 +259,7 @@ namespace Eco.Handles.Design
 		{
 			public bool CheckFilter(System.ComponentModel.IComponent component)
 			{
-				return (component is System.Collections.IList || component is System.Collections.IList);
+				return (component is System.Collections.IList || component is System.ComponentModel.IListSource);
 			}
 		}
 
@@ -290,7 +290,8 @@ namespace Eco.Handles.Design
                 throw new ArgumentNullException("propertyParams");
 
 		    System.Web.UI.DataSourceControl c = PreviousComponent(propertyParams, new ControlFilter()) as System.Web.UI.DataSourceControl;
-			propertyParams.SetValue(c.ClientID);
+			if(c != null)
+				propertyParams.SetValue(c.ClientID);
 		}
 	}
 
