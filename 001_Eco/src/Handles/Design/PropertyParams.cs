@@ -109,6 +109,8 @@ namespace Eco.Handles.Design
 		/// <returns>a string</returns>
 		private string ValueAsString(object value)
 		{
+			if (value == null)
+				return "null";
 			//If the value is a string, the result should be quoted
 			if(value.GetType() == typeof(string))
 				return string.Format("\"{0}\"",(string)value);
