@@ -67,17 +67,16 @@ namespace Eco.Handles.Design
 			// Records the starting value so a change can be detected once the drop-down closes.
 			prevValue = value;
 
-			if (value == null) currValue = value;
+			currValue = value;
 
 			// Starts the selector 
 			m_Selector.Start(editorService, value);
 
 			m_Selector.ShowPlusMinus = true;
-			// The root and class nodes are expanded here; if the filter excludes classes,
-			// classesRootNode is never assigned, so this step relies on ctClass being in the
-			// filter.
+			// The root and class nodes are expanded here; the class node is skipped when the
+			// tree has no class branch.
 			rootNode.Expand();
-			classesRootNode.Expand();
+			if (classesRootNode != null) classesRootNode.Expand();
 
 			// This blocks until the drop-down is closed.
 			editorService.DropDownControl(m_Selector);
@@ -111,6 +110,7 @@ namespace Eco.Handles.Design
 
 			m_Selector = selector;
 			selector.Clear();
+			classesRootNode = null;
 
 			// Without an instance the tree stays empty.
 			if (context.Instance != null) 
@@ -229,8 +229,7 @@ namespace Eco.Handles.Design
 
 		private void AddClassNodes(TreeNodeExtended parentNode, IClassCollection classes)
 		{
-			// With no classes, the class branch is skipped and classesRootNode keeps its earlier
-			// value.
+			// With no classes, the class branch is skipped and classesRootNode stays null.
 			if (classes.Count > 0)
 			{
 				classesRootNode = new TreeNodeExtended(DesignStringRes.sClasses ,notSelectable, NodeType.ntClasses);
