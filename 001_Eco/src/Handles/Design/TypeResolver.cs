@@ -79,6 +79,7 @@ namespace Eco.Handles.Design
 			Type t = GetFromTypeResolutionService(typeName);
 			if(t == null)
 				t = typeof(TypeResolver).Assembly.GetType(typeName);
+			if(t == null)
 			foreach(Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
 				// Dynamic assemblies are skipped. The match is a prefix test on the full assembly
