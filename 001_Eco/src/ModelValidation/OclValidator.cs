@@ -169,8 +169,13 @@ namespace Eco.ModelValidation
         foreach (string expression in features)
         {
           string[] featureInfo = expression.Split(new char[] { '=' }, 2);
+          // An entry without '=' makes featureInfo one element long; it is reported and skipped.
+          if (featureInfo.Length < 2)
+          {
+            m_Reports.AddError(DesignStringRes.ViolationMessage(DesignStringRes.ErrorHeader(Scope_DerivationExpression), class_.Name, expression), class_);
+            continue;
+          }
           string featureName = featureInfo[0];
-          // An entry without '=' makes featureInfo one element long, and this index throws.
           string body = featureInfo[1];
 
           IModelElement feature = LocateModelElement(class_, featureName);
