@@ -242,7 +242,7 @@ public class Column : ModelElement, ISingleLinkCatcher
 			{
 				if (newGroupBox != null && oldGroupBox == null)
 				{
-					if (XPos > newGroupBox.XPos)
+					if (XPos >= newGroupBox.XPos)
 					{
 						XPos -= newGroupBox.XPos;
 					}
