@@ -158,7 +158,7 @@ namespace TelmeVan
 							lcClient.AssociationEndConnection=nearend;
 							lcClient.PercentFromStart=50;
 							item.AssociationConnection.next=lcClient;
-							break;
+							continue;
 						}
 					}
                 }
