@@ -69,8 +69,7 @@ namespace TelmeVan
         {
           List<string> exp;
           ReferedByColumn.OwningNesting.GetExpressionThatDerivesType(out classname, out exp);
-          foreach (var v in exp)
-            expressionThatDerivesType.Insert(0, v);
+          expressionThatDerivesType.InsertRange(0, exp);
         }
       }
       else
