@@ -24,7 +24,7 @@ namespace TelmeVan {
     }
 
     public override PointNoUI GetXYNestingSafe() {
-      if (Vertex.Container.State != null) {
+      if (Vertex != null && Vertex.Container.State != null) {
         var l = (State)Vertex.Container.State;
         return new PointNoUI(Vertex.Container.LastknownoffsetX + x, Vertex.Container.LastknownoffsetY + y);
       }
