@@ -315,7 +315,7 @@ namespace TelmeVan
       {
         ""parts"": [
           {
-            ""text"": '"+datatosendjsonsafe+ @"'
+            ""text"": "+datatosendjsonsafe+ @"
           }
         ]
       }
