@@ -154,7 +154,7 @@ namespace TelmeVan
 		{
 			if (shortlived.ReasonForAdd == existing._ReasonForAdd)
 			{
-				if (existing.OwningColumn == col) // still valid standard column
+				if (existing.UsedColumn == null && existing.OwningColumn == col && shortlived.Column == col) // still valid standard column
 					return true;
 				// A non-standard sub-column stays valid only while its used column keeps the name
 				// it had on creation; after a rename it is deleted and rebuilt.
