@@ -250,7 +250,7 @@ namespace TelmeVan
                 if (Strikethrough)
                     res += " TextDecorations='StrikeThrough'";
                 if (Size > 0 & addsize)
-                    res = res + " FontSize='" + Size + "'";
+                    res = res + " FontSize='" + Size.ToString(System.Globalization.CultureInfo.InvariantCulture) + "'";
             }
             return res;
         }
