@@ -86,26 +86,26 @@ public class StyleTarget: StylesInModelAbstract
         // Thickness syntax in XAML. A side left null becomes 0. For example, BorderLeft=2 with the
         // other sides null gives "2,0,0,0".
         var b1 =
-            (BorderLeft != null ? ((double)BorderLeft).ToString() : "0") + "," +
-            (BorderTop != null ? ((double)BorderTop).ToString() : "0") + "," +
-            (BorderRight != null ? ((double)BorderRight).ToString() : "0") + "," +
-            (BorderBottom != null ? ((double)BorderBottom).ToString() : "0");
+            (BorderLeft != null ? ((double)BorderLeft).ToString(System.Globalization.CultureInfo.InvariantCulture) : "0") + "," +
+            (BorderTop != null ? ((double)BorderTop).ToString(System.Globalization.CultureInfo.InvariantCulture) : "0") + "," +
+            (BorderRight != null ? ((double)BorderRight).ToString(System.Globalization.CultureInfo.InvariantCulture) : "0") + "," +
+            (BorderBottom != null ? ((double)BorderBottom).ToString(System.Globalization.CultureInfo.InvariantCulture) : "0");
 
         // The margin uses the same Left,Top,Right,Bottom order and the same 0 for unset sides. The
         // small modes overwrite it further down.
         var m =
-            (MarginLeft != null ? ((double)MarginLeft).ToString() : "0") + "," +
-            (MarginTop != null ? ((double)MarginTop).ToString() : "0") + "," +
-            (MarginRight != null ? ((double)MarginRight).ToString() : "0") + "," +
-            (MarginBottom != null ? ((double)MarginBottom).ToString() : "0");
+            (MarginLeft != null ? ((double)MarginLeft).ToString(System.Globalization.CultureInfo.InvariantCulture) : "0") + "," +
+            (MarginTop != null ? ((double)MarginTop).ToString(System.Globalization.CultureInfo.InvariantCulture) : "0") + "," +
+            (MarginRight != null ? ((double)MarginRight).ToString(System.Globalization.CultureInfo.InvariantCulture) : "0") + "," +
+            (MarginBottom != null ? ((double)MarginBottom).ToString(System.Globalization.CultureInfo.InvariantCulture) : "0");
 
         // Padding is never reset by any mode, so both small previews still show the configured
         // inner spacing.
         var p =
-            (PaddingLeft != null ? ((double)PaddingLeft).ToString() : "0") + "," +
-            (PaddingTop != null ? ((double)PaddingTop).ToString() : "0") + "," +
-            (PaddingRight != null ? ((double)PaddingRight).ToString() : "0") + "," +
-            (PaddingBottom != null ? ((double)PaddingBottom).ToString() : "0");
+            (PaddingLeft != null ? ((double)PaddingLeft).ToString(System.Globalization.CultureInfo.InvariantCulture) : "0") + "," +
+            (PaddingTop != null ? ((double)PaddingTop).ToString(System.Globalization.CultureInfo.InvariantCulture) : "0") + "," +
+            (PaddingRight != null ? ((double)PaddingRight).ToString(System.Globalization.CultureInfo.InvariantCulture) : "0") + "," +
+            (PaddingBottom != null ? ((double)PaddingBottom).ToString(System.Globalization.CultureInfo.InvariantCulture) : "0");
 
 
         // CornerRadius takes its corners clockwise from the top left:
@@ -113,10 +113,10 @@ public class StyleTarget: StylesInModelAbstract
         // order above, so the fields cannot simply be swapped in. For example, only
         // BorderTopLeftRadius=4 gives "4,0,0,0".
         var c = 
-            (BorderTopLeftRadius != null ? ((double)BorderTopLeftRadius).ToString() : "0") + "," +
-            (BorderTopRightRadius != null ? ((double)BorderTopRightRadius).ToString() : "0") + "," +
-            (BorderBottomRightRadius != null ? ((double)BorderBottomRightRadius).ToString() : "0") + "," +
-            (BorderBottomLeftRadius != null ? ((double)BorderBottomLeftRadius).ToString() : "0");
+            (BorderTopLeftRadius != null ? ((double)BorderTopLeftRadius).ToString(System.Globalization.CultureInfo.InvariantCulture) : "0") + "," +
+            (BorderTopRightRadius != null ? ((double)BorderTopRightRadius).ToString(System.Globalization.CultureInfo.InvariantCulture) : "0") + "," +
+            (BorderBottomRightRadius != null ? ((double)BorderBottomRightRadius).ToString(System.Globalization.CultureInfo.InvariantCulture) : "0") + "," +
+            (BorderBottomLeftRadius != null ? ((double)BorderBottomLeftRadius).ToString(System.Globalization.CultureInfo.InvariantCulture) : "0");
 
         // This default size applies to every mode that is not one of the two small ones.
         var d = "Width='250' Height='100'";
