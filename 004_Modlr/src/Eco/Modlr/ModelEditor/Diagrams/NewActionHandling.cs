@@ -663,7 +663,16 @@ namespace Eco.Modlr.ModelEditor.Diagrams
                 TearDown(_me);
                 if (_eventSubs != null)
                     _eventSubs.CancelAllSubscriptions();
+                _gridToDrawMainMenuIn = null;
+                if (_eventSubsMainMenu != null)
+                    _eventSubsMainMenu.CancelAllSubscriptions();
+                if (_eventSubsViewModelOptInOut != null)
+                    _eventSubsViewModelOptInOut.CancelAllSubscriptions();
                 _wpfcontrol.Teardown();
+                _wpfcontrol_OneClassAction.Teardown();
+                _wpfcontrol_OneContextAction.Teardown();
+                if (_wpfcontrol_GlobalActionsRendered != null)
+                    _wpfcontrol_GlobalActionsRendered.Teardown();
                 _wpfcontrol_ActionsDefinition_PlacementAndLooks.Teardown();
                 _wpfcontrol_ActionsDefinition_WhatTheActionsDoes.Teardown();
                 _tabControl.Items.Remove(_tabItem);
