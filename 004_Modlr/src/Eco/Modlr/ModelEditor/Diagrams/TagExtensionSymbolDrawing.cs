@@ -75,7 +75,7 @@ namespace Eco.Modlr.ModelEditor.Diagrams {
 						Dictionary<string, Dictionary<string, VisualBrush>> dictTypesExtension = _typesWithTagExtensions[ttype.UseForTaggable.ToString()];
 						if (!dictTypesExtension.ContainsKey(ttype.Name)) dictTypesExtension.Add(ttype.Name, new Dictionary<string, VisualBrush>());
 						Dictionary<string, VisualBrush> nameToValueBrushDict = dictTypesExtension[ttype.Name];
-						if (ttype.SymbolWhenNotEmpty != null) {
+						if (ttype.SymbolWhenNotEmpty != null && !nameToValueBrushDict.ContainsKey("SYMBNOTEMPTY")) {
 							nameToValueBrushDict.Add("SYMBNOTEMPTY", GetBrush(ttype.SymbolWhenNotEmpty, brushdict));
 						}
 						foreach (TaggedValueTypeValue ttvalue in ttype.TaggedValueTypeValue) {
