@@ -507,7 +507,7 @@ namespace Eco.Modlr.ModelEditor.Logic
             else if (x2 is Nesting)
             {
                 thespan = (x2 as Nesting).Span;
-                owneruntyped = x.OwnerOfNewColumn.AsObject;
+                owneruntyped = x2;
             }
 
             if (thespan != null)
