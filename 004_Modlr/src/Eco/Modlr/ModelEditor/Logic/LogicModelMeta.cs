@@ -71,6 +71,14 @@ namespace Eco.Modlr.ModelEditor.Logic
                         progressFeedbackAction($"Pass1(8) Class {nummberOfClassesLeft-countedClasses} left {acl.Name}");
                         countedClasses++;
                     }
+                    // Superclass links are set once every class exists, whatever order the extent gives.
+                    foreach (var acl in modlres.Extents.AllInstances<Eco.ModelLayer.Class>())
+                    {
+                        ModelItem subItem, superItem;
+                        if (acl.Superclass is Eco.ModelLayer.Class && _ModellItemDict.TryGetValue(acl.id, out subItem) && subItem is Class
+                            && _ModellItemDict.TryGetValue((acl.Superclass as Eco.ModelLayer.Class).id, out superItem) && superItem is Class)
+                            (subItem as Class).SuperClass = superItem as Class;
+                    }
                     // Needs both ends of every association already in _ModellItemDict, which
                     // HandleContentOfClass fills while handling classes.
                     foreach (var ae in modlres.Extents.AllInstances<Eco.ModelLayer.AssociationEnd>())
@@ -420,9 +428,10 @@ namespace Eco.Modlr.ModelEditor.Logic
                 //there is binding to viewmodelcolumns, check said binding
                 foreach (var item in absact.ExecutedBy)
                 {
-                    // The indexer throws if a column executing this action was not exported as a
-                    // view model column.
-                    actionitem.ViewModelColumns.Add(_ViewModelItemDict[item.id] as ModelMeta.ViewModelColumn);
+                    // Columns that were not exported as view model columns are skipped.
+                    ViewModelItem colItem;
+                    if (_ViewModelItemDict.TryGetValue(item.id, out colItem) && colItem is ModelMeta.ViewModelColumn)
+                        actionitem.ViewModelColumns.Add(colItem as ModelMeta.ViewModelColumn);
                 }
             }
             // The name is the menu group name, a slash and the action name; with no menu group it
@@ -493,8 +502,8 @@ namespace Eco.Modlr.ModelEditor.Logic
             if (c.Superclass is Eco.ModelLayer.Class)
             {
                 ModelItem modelItem;
-                // The superclass is linked only when it was handled earlier in this loop; a
-                // subclass visited before its superclass keeps SuperClass unset.
+                // The superclass is linked here only when it was handled earlier in this loop; a
+                // subclass visited before its superclass is linked after all classes are handled.
                 if (_ModellItemDict.TryGetValue((c.Superclass as Eco.ModelLayer.Class).id, out modelItem))
                 {
                     if (modelItem is Class)
