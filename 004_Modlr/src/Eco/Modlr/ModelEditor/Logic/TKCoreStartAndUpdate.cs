@@ -100,7 +100,7 @@ namespace Eco.Modlr.ModelEditor.Logic
                         if (makeNewXmlDoc)
                         {
                             if (doNorviRenServerInsteadOfXML)
-                                x = new XDocument(new XElement("root", new XElement("notActive"), new XElement("NorviRenServerOverride", new XAttribute("NorviRenServerPWD", mdrPWD ?? ""), mdrUrl ?? "")));
+                                x = new XDocument(new XElement("root", new XElement("notActive"), new XElement("NorviRenServerOverride", new XAttribute("NorviRenServerPWD", mdrPWD ?? ""), new XAttribute("NorviRenServerUSER", mdrUser ?? ""), mdrUrl ?? "")));
                             else
                                 x = new XDocument(new XElement("root", new XElement("notActive"), new XElement("NorviRenServerOverride", new XAttribute("PrototypeWithNorviRenDesignerInPath", currentLoadedFile), "")));
                         }
