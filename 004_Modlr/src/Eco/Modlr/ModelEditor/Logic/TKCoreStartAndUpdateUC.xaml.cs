@@ -173,7 +173,21 @@ namespace Eco.Modlr.ModelEditor.Logic {
                         lblProgress.Text = @"Download "+progressPercentage+"%";
                     }));
                 };
-                Task.WaitAll(ps.StartDownload());
+                try
+                {
+                    Task.WaitAll(ps.StartDownload());
+                }
+                catch (Exception ex)
+                {
+                    Dispatcher.BeginInvoke(DispatcherPriority.Input, (Action)(() =>
+                    {
+                        btnCheckNorviRenTurnkey.Background = new SolidColorBrush(Colors.Pink);
+                        lblProgress.Text = "";
+                        MessageBox.Show("Download failed: " + ex.GetBaseException().Message);
+                    }));
+                    _currentlyDownloading = false;
+                    return;
+                }
 
                 bool notdone = true;
                 while (notdone)
