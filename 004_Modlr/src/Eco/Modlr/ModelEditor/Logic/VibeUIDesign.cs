@@ -180,7 +180,7 @@ This is the user supplied plan:
                     onlyjson = res.Substring(jsonlstart, (jsonstop + 1) - jsonlstart);
                     reducedresPriorTojson = res.Substring(0, backtickfirstpos);
                     // backticklastpos + 3 skips past the three backtick characters.
-                    reducedresAfterTojson = res.Substring(backticklastpos + 3, res.Length - backticklastpos - 3);
+                    reducedresAfterTojson = res.Substring(Math.Min(backticklastpos + 3, res.Length));
                     string explanation = reducedresPriorTojson;
                     if (explanation.Length < reducedresAfterTojson.Length) explanation = reducedresAfterTojson;
                 }
@@ -935,7 +935,7 @@ AsString is considered meta-data and if Name or the like is present that is more
             {
                 onlyjson = res.Substring(jsonlstart, (jsonstop + 1) - jsonlstart);
                 reducedresPriorTojson = res.Substring(0, backtickfirstpos);
-                reducedresAfterTojson = res.Substring(backticklastpos + 3, res.Length - backticklastpos - 3);
+                reducedresAfterTojson = res.Substring(Math.Min(backticklastpos + 3, res.Length));
                 string explanation = reducedresPriorTojson;
                 if (explanation.Length < reducedresAfterTojson.Length) explanation = reducedresAfterTojson;
             }
@@ -1088,7 +1088,7 @@ This is the user supplied plan for that model:
                     {
                         onlyjson = res.Substring(jsonlstart, (jsonstop + 1) - jsonlstart);
                         reducedresPriorTojson = res.Substring(0, backtickfirstpos);
-                        reducedresAfterTojson = res.Substring(backticklastpos + 3, res.Length - backticklastpos - 3);
+                        reducedresAfterTojson = res.Substring(Math.Min(backticklastpos + 3, res.Length));
                         string explanation = reducedresPriorTojson;
                         if (explanation.Length < reducedresAfterTojson.Length) explanation = reducedresAfterTojson;
                     }
