@@ -31,10 +31,12 @@ namespace Eco.Modlr.ModelEditor.Logic {
         }
 
         public void ExportXMI() {
-            // The root is parsed with the same URIs as xmlns_uml and xmlns_xmi so the prefixes
+            // The root is built with the URIs in xmlns_uml and xmlns_xmi so the prefixes
             // uml: and xmi: are declared on it; elements built later with those namespaces then
             // serialize with these prefixes.
-            var doc = XDocument.Parse("<xmi:XMI xmlns:uml='http://www.omg.org/spec/UML/20110701' xmlns:xmi='http://www.omg.org/spec/XMI/20110701'/>");
+            var doc = new XDocument(new XElement(XName.Get("XMI", xmlns_xmi),
+                new XAttribute(XNamespace.Xmlns + "uml", xmlns_uml),
+                new XAttribute(XNamespace.Xmlns + "xmi", xmlns_xmi)));
             var umlmodel = new XElement(XName.Get("Model", xmlns_uml));
             umlmodel.Add(new XAttribute(XName.Get("type", xmlns_xmi), "uml:Model"));
             doc.Root.Add(umlmodel);
@@ -142,6 +144,8 @@ namespace Eco.Modlr.ModelEditor.Logic {
                 }
             }
             foreach (AssociationEnd end in aclass.AssociationEnd) {
+                if (end.Association != null && end.Association.AssociationEnd.Count == 2 && end.Association.Class == null)
+                    continue;
                 ExportOneAssociationEnd(classelem, end);
             }
             // Only the single effective superclass is written, with id "<class id>_super" and the
@@ -189,12 +193,14 @@ namespace Eco.Modlr.ModelEditor.Logic {
                 lower.Add(new XAttribute(XName.Get("id", xmlns_xmi), ae.id + "_low"));
                 upper.Add(new XAttribute(XName.Get("id", xmlns_xmi), ae.id + "_up"));
                 // Multiplicity "0..*" gives lower 0 and upper "*". A single value such as "1"
-                // gives only a lower value, and the importer then defaults the upper to "*".
+                // gives that value as both lower and upper.
                 string[] mults = ae.OtherEnd.Multiplicity.Split(new string[] {".."}, StringSplitOptions.RemoveEmptyEntries);
                 if (mults.Length > 0) 
                     lower.Add(new XAttribute("value",mults[0]));
                 if (mults.Length > 1) 
                     upper.Add(new XAttribute("value", mults[1]));
+                else if (mults.Length == 1)
+                    upper.Add(new XAttribute("value", mults[0]));
             }
         }
     }
