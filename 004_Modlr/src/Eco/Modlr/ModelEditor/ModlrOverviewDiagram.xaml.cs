@@ -56,7 +56,7 @@ namespace Eco.Modlr.ModelEditor
         {
             // Disabled first so the thumbnail is built once per data change, even if the work
             // below throws.
-            _timer.IsEnabled = false;
+            ((DispatcherTimer)sender).IsEnabled = false;
             try
             {
                 if (DataContext is IElementProvider)
