@@ -108,9 +108,9 @@ namespace Eco.Modlr.ModelEditor.RunningModel
                     foreach (var c in _es.TypeSystem.AllClasses)
                         if (!c.IsAbstract && c.Persistent)
                         {
-                            // The query's max answers is capvalue, the number of chunks, while
-                            // Chunker caps at capvalue times 100; the two limits differ.
-                            IObjectList listofall = (IObjectList)_es.OclPs.Execute(c.Name + ".allinstances", capvalue);
+                            // The query's max answers is capvalue times 100, matching the cap
+                            // Chunker applies.
+                            IObjectList listofall = (IObjectList)_es.OclPs.Execute(c.Name + ".allinstances", capvalue * 100);
                             Chunker(asy, c, listofall, (list, maxAnswers) =>
                             {
                                 list.EnsureObjects();
@@ -346,8 +346,8 @@ namespace Eco.Modlr.ModelEditor.RunningModel
                                 var expectedId = sae.Id;
                                 if (expectedId == null) continue;
                                 CacheLocator target;
-                                // A link whose target is not in the file is counted but still
-                                // written with the original reference, not a new locator.
+                                // A link whose target is not in the file is counted and left
+                                // empty.
                                 if (expectedId.Key != null && old2new.TryGetValue(expectedId.Key, out target))
                                 {
                                     o = target;
@@ -355,6 +355,7 @@ namespace Eco.Modlr.ModelEditor.RunningModel
                                 }
                                 else
                                 {
+                                    o = null;
                                     numrelationssetMissingTargetInFile++;
                                 }
 
