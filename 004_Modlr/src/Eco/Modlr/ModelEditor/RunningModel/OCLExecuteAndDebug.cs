@@ -39,12 +39,18 @@ namespace Eco.Modlr.ModelEditor.RunningModel
 
                 // Closes this window whenever the model is about to close, so the debugger never
                 // outlives its ecospace.
-                ModlrLogic.OnCleanBeforeModelClose += (s, e) => { ManagedClose(); };
+                ModlrLogic.OnCleanBeforeModelClose += ModlrLogic_OnCleanBeforeModelClose;
             }
+        }
+
+        private void ModlrLogic_OnCleanBeforeModelClose(object sender, EventArgs e)
+        {
+            ManagedClose();
         }
 
         private void OCLExecuteAndDebug_FormClosing(object sender, FormClosingEventArgs e)
         {
+            ModlrLogic.OnCleanBeforeModelClose -= ModlrLogic_OnCleanBeforeModelClose;
             (elementHost1.Child as NorviRen.WPF.Debugger.OCLExecuteAndDebugUC).Closing();
             SaveSettings();
         }
