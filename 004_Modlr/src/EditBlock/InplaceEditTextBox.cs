@@ -71,6 +71,8 @@ namespace EditBlock
             if (e.Key == Key.Return)
             {
                 e.Handled = true;
+                BindingExpression tbe = _textBox.GetBindingExpression(TextBox.TextProperty);
+                if (tbe != null) tbe.UpdateSource();
                 BindingExpression be = (_textBlock as EditableTextBlock).GetBindingExpression(EditableTextBlock.TextForEditProperty);
 
                 // Commit by pushing the value to the source; edit mode itself ends in the block's
