@@ -52,8 +52,9 @@ namespace Modlr.Logic
         internal string GetRegistryPresentation()
         {
             // Shows only the text after the first underscore of the enum name; a name without an
-            // underscore throws here.
-            var name = this.CrossrefUnderstoodExpression.ToString().Split('_')[1];
+            // underscore is shown whole.
+            var parts = this.CrossrefUnderstoodExpression.ToString().Split('_');
+            var name = parts.Length > 1 ? parts[1] : parts[0];
             if (ScoreMax > 0)
             {
                 name += " CostMax:" + ScoreMax.ToString() + " CostAVG:" + ScoreAvg.ToString();
