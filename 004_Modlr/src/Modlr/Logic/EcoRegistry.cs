@@ -96,9 +96,9 @@ namespace Modlr.Logic
     {
       get
       {
-        // "Design" is appended with no separator, so this relies on EcoInstallDir ending in a path
+        // "Design" is joined to EcoInstallDir as a subfolder, whether or not it ends in a path
         // separator.
-        return EcoInstallDir + "Design";
+        return Path.Combine(EcoInstallDir, "Design");
       }
     }
 
