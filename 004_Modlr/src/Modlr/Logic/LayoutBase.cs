@@ -194,7 +194,7 @@ namespace Modlr.Logic
                     var aOtherEnd = GetOtherEnd(dp, ac);
                     // Generalization and specialization both fill NodePartOfGeneralization, so the
                     // set ignores direction.
-                    if (aOtherEnd != dp)
+                    if ((aOtherEnd != dp) && (aOtherEnd != null))
                     {
                         n.Connections.Add(dict[aOtherEnd]);
                         n.RootedPoints.Add(ac);
@@ -204,7 +204,7 @@ namespace Modlr.Logic
                 foreach (var ac in dp.SpecializationConnection)
                 {
                     var aOtherEnd = GetOtherEnd(dp, ac);
-                    if (aOtherEnd != dp)
+                    if ((aOtherEnd != dp) && (aOtherEnd != null))
                     {
                         n.Connections.Add(dict[aOtherEnd]);
                         n.RootedPoints.Add(ac);
