@@ -674,6 +674,8 @@ namespace Modlr.Logic
             if (Currentgraph == null)
                 return;
             _LinesDict.Clear();
+            foreach (var thisnode in Currentgraph.NodesInGraph)
+                thisnode.ConnectionsDistinct.Clear();
 
             foreach (var thisnode in Currentgraph.NodesInGraph)
             {
