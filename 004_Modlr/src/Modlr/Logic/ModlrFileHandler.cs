@@ -17,6 +17,8 @@ namespace Modlr.Logic
     /// </summary>
     public static class ModlrFileHandler
     {
+        private static string _saveDirectoryPath;
+
         /// <summary>
         /// "Top-level" saving function that saves a modelspace to a .modlr file. First the main the contents of the modlr file is
         /// written to a temporary file, which is then copied to the original file, regardless of whether it already ixsts or not.
@@ -28,6 +30,7 @@ namespace Modlr.Logic
         public static void SaveModlrFile(EcoModelLayerSpace modelSpace, string fileName)
         {
             string tempFileName = Path.GetTempPath() + Path.GetFileNameWithoutExtension(fileName);
+            _saveDirectoryPath = Path.GetDirectoryName(Path.GetFullPath(fileName));
             SaveModlrFileInternal(modelSpace, tempFileName);
             if(!File.Exists(fileName))
                 using (File.Create(fileName)) { }
@@ -103,7 +106,7 @@ namespace Modlr.Logic
                 // Save referenced packages text file
                 MemoryStream refpackageStream = new MemoryStream();
                 StreamWriter refpackageStreamWriter = new StreamWriter(refpackageStream, Encoding.UTF8);
-                string modlrDirectoryPath = Path.GetDirectoryName(fileName);
+                string modlrDirectoryPath = _saveDirectoryPath ?? Path.GetDirectoryName(fileName);
                 foreach(string refpackagepath in modelSpace.ReferencedPackageFileNames())
                 {
                     string correspondingRelativePath = Eco.Support.EcoSupport.MakeRelativePath(modlrDirectoryPath, refpackagepath);
