@@ -225,6 +225,7 @@ namespace Modlr.Logic
 
     public static void SetSettingAppWide (string key, string value)
     {
+      EnsureSettingsLoaded();
       SetSetting(key, value,_configApp);
     }
 
