@@ -198,8 +198,8 @@ namespace Modlr.Logic
             foreach (var n in layout.Currentgraph.NodesInGraph)
             {
                 n.DP.y = n.BoxTopLeft.Y + miny;
-                // The x position is taken from the right of the box while y is taken from the top.
-                n.DP.x =  n.BoxTopRight.X + minx;
+                // The x position is the centre of the box while y is taken from the top.
+                n.DP.x =  n.CookiePos.X + minx;
             }
             
 
