@@ -125,9 +125,9 @@ namespace Modlr.ModelEditor
 
         private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // Ignores selection changes while the shared reference handle is disabled, which
-            // happens while cbCateg_CheckedChanged rebuilds the list.
-            if (!this._SpanEditorSharedHandlesHolder.GetViewModelEditorReferenceHandle().EffectiveEnabled) return;
+            // Ignores selection changes while ehSpan or the shared reference handle is disabled;
+            // ehSpan is disabled while cbCateg_CheckedChanged rebuilds the list.
+            if (!ehSpan.EffectiveEnabled || !this._SpanEditorSharedHandlesHolder.GetViewModelEditorReferenceHandle().EffectiveEnabled) return;
 
             if (comboBox1.SelectedIndex != -1)
             {
