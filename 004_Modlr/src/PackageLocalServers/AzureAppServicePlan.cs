@@ -49,7 +49,7 @@ namespace PackageLocalServers {
       if (string.IsNullOrEmpty(aName)) return false;
       foreach (var app in AzureApps)
       {
-          if (app.Name.ToLower() == aName.ToLower()) return false;
+          if (app.Name != null && app.Name.ToLower() == aName.ToLower()) return false;
       }
       string url = "https://" + aName + ".azurewebsites.net";
       if (Uri.TryCreate(url, UriKind.Absolute, out var uriResult)
