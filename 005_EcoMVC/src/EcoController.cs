@@ -580,6 +580,12 @@ namespace Eco.MVC
             if (EcoLogSwitches.WebDebugPrint)
                 Debug.Print("OnResultExecuted (EcoController out of scope).");
         }
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                ReleaseEcoSpace();
+            base.Dispose(disposing);
+        }
         [Obsolete("ManagedDispose(EcoSpace es) is deprecated, please use ManagedDispose().")]
         protected virtual void ManagedDispose(EcoSpace es)
         {
