@@ -488,7 +488,7 @@ namespace Eco.MVC
     private ActionResult WActInternal(string id, string actionref, string nestingrootid, string nestingname, bool partial, VMClass onlinevm, string vartosetWhenContextActionGridClick)
     {
       if (String.IsNullOrEmpty(actionref))
-        return DoView(partial, onlinevm, false);
+        return onlinevm != null ? DoView(partial, onlinevm, false) : RedirectDisplay(nestingname, nestingrootid, false);
       else
       {
         var rootview = nestingname;
@@ -1116,8 +1116,8 @@ namespace Eco.MVC
               viewModelColumn.ViewModel.ExecuteAction(viewModelColumn.ViewModelClass.RuntimeName, viewModelColumn.RuntimeName);
           }
 
-          // Commit and session-save failures are swallowed, so the caller still receives the live
-          // instance with its edits in memory.
+          // Commit and session-save failures are passed on to the caller, so a failed save is not
+          // reported as saved.
           try
           {
             Commit();
@@ -1125,6 +1125,7 @@ namespace Eco.MVC
           }
           catch
           {            
+            throw;
           }
           
         }
