@@ -27,7 +27,7 @@ namespace Eco.MVC
     {
         /// <summary>
         /// Maps a controller type name to its route name. It is a plain static Dictionary shared by
-        /// every request, so each first-time entry is written without any lock.
+        /// every request, so it is read and written only while locked.
         /// </summary>
         private static Dictionary<string, string> ControllerNameCache =
             new Dictionary<string, string>();
@@ -40,13 +40,16 @@ namespace Eco.MVC
         {
             string controllerName;
             string name = htmlHelper.ViewContext.Controller.GetType().Name;
-            ControllerNameCache.TryGetValue(name, out controllerName);
-            // An entry that maps to an empty string is treated as missing. The Add call that
-            // follows then throws, because the key already exists.
-            if (string.IsNullOrEmpty(controllerName))
+            lock (ControllerNameCache)
             {
-                controllerName = name.Replace("Controller", "");
-                ControllerNameCache.Add(name, controllerName);
+                ControllerNameCache.TryGetValue(name, out controllerName);
+                // An entry that maps to an empty string is treated as missing. The Add call that
+                // follows then throws, because the key already exists.
+                if (string.IsNullOrEmpty(controllerName))
+                {
+                    controllerName = name.Replace("Controller", "");
+                    ControllerNameCache.Add(name, controllerName);
+                }
             }
 
             return controllerName;
@@ -270,7 +273,7 @@ namespace Eco.MVC
                         string strValue = attrValue.ValueAsString;
                         if (!string.IsNullOrEmpty(strValue))
                         {
-                            return new MvcHtmlString(strValue);
+                            return new MvcHtmlString(HttpUtility.HtmlEncode(strValue));
                         }
                     }
                         break;
@@ -396,7 +399,7 @@ namespace Eco.MVC
                     v = valueToFormat.ToString();
             }
 
-            return new MvcHtmlString(v);
+            return new MvcHtmlString(HttpUtility.HtmlEncode(v));
 
         }
 
