@@ -80,8 +80,8 @@ namespace Eco.MVC
         public static PartialViewPathProvider partialViewPathProvider = null;
         /// <summary>
         /// Keyed by full virtual path, which includes the view model class name and the language
-        /// suffix. It is a plain Dictionary with no locking, so concurrent first requests can race
-        /// on Add.
+        /// suffix. It is a plain Dictionary; lookups that may add and clears are done under a lock
+        /// on the dictionary.
         /// </summary>
         static Dictionary<string, PartialViewFile> _PartialViewCache = new Dictionary<string, PartialViewFile>();
         /// <summary>
@@ -138,7 +138,8 @@ namespace Eco.MVC
         public static void AllViewModelsHasChangedUseNewHash(string hashtouse)
         {
             _PartialViewCache_SuggestedFileHashForCurrentModelViews = hashtouse;
-            _PartialViewCache.Clear();
+            lock (_PartialViewCache)
+                _PartialViewCache.Clear();
         }
         static DateTime _translationCache = new DateTime();
         /// <summary>
@@ -172,8 +173,8 @@ namespace Eco.MVC
                 // views built with the old texts are created again.
                 if (translationservice.CacheTime()>_translationCache) {
                     _translationCache = translationservice.CacheTime();
-                    // clear the cache so the views pick up the new translations
-                    _PartialViewCache.Clear();
+                    // clear the cache and replace the hash so the views pick up the new translations
+                    AllViewModelsHasChangedUseNewHash("Translations_" + _translationCache.Ticks);
                 }
             }
             // The language suffix keeps a separate file for each language, for example
@@ -182,9 +183,12 @@ namespace Eco.MVC
             string virtualPath = partialViewPathProvider.virtualPath + "DynamicPartial_"+ viewModelClass.RuntimeName + app+".cshtml"; 
 
             PartialViewFile viewResult = null;
-            _PartialViewCache.TryGetValue(virtualPath, out viewResult);
-            if (viewResult == null)
-                new PartialViewFile(virtualPath, viewModelClass.ViewModel);
+            lock (_PartialViewCache)
+            {
+                _PartialViewCache.TryGetValue(virtualPath, out viewResult);
+                if (viewResult == null)
+                    new PartialViewFile(virtualPath, viewModelClass.ViewModel);
+            }
             return virtualPath;
         }
 
