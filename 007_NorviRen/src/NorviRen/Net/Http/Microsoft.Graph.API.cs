@@ -48,17 +48,19 @@ namespace NorviRen.Net.Http
         public static bool CheckAndHandleSupportedImports(DefaultEcoSpace es, HttpClient httpClient,IClassifier classifier, IObject theobject, IMethod method, IModifiableVariableList variableList, out IElement result, InfoToDecernIfWeNeedNewAccessToken infoToDecernIfWeNeedNewAccessToken)
         {
             result = null;
-            // SysDoc conversions fall through to the final return false even after setting result,
-            // so a caller that relies on the return value will not see them as handled.
+            // SysDoc conversions return true once result is set, so the caller sees them as
+            // handled.
             if (classifier.Name == "SysDoc")
             {
                 if (method.Name == "ConvertToMSOfficeWithLibreOffice")
                 {
                     HandleLibreOfficeConv(es, theobject, false, out result);
+                    return true;
                 }
                 else if (method.Name == "ConvertToPDFWithLibreOffice")
                 {
                     HandleLibreOfficeConv(es, theobject, true, out result);
+                    return true;
                 }
             }
             else if (classifier.Name == "SysGraphAPI")
@@ -275,7 +277,7 @@ namespace NorviRen.Net.Http
             // LibreOfficeInstallPathAndExe.
             var pathToLibreOfficeExe = "C:\\Program Files\\LibreOffice\\program\\soffice.exe";
             var so = es.GetTheSysNorviRenMiscSettingsObject();
-            if (so != null && so.Properties["LibreOfficeInstallPathAndExe"] != null)
+            if (so != null && so.Properties["LibreOfficeInstallPathAndExe"] != null && so.Properties["LibreOfficeInstallPathAndExe"].AsObject != null)
                 pathToLibreOfficeExe = so.Properties["LibreOfficeInstallPathAndExe"].AsObject.ToString();
             // Target format stays pdf unless toPDF is false and the name ends in .odt (to docx) or
             // .ods (to xlsx); other names with toPDF false still convert to pdf.
@@ -298,9 +300,9 @@ namespace NorviRen.Net.Http
             }
 
             var docobjext = System.IO.Path.GetExtension(docobjname);
-            // Replace changes every occurrence of the extension text, not only the suffix; for
-            // example "a.odt.odt" becomes "a.docx.docx".
-            var expectedname = docobjname.Replace(docobjext, "."+toformat);
+            // Only the final extension is changed; for example "a.odt.odt" becomes "a.odt.docx",
+            // and a name without an extension gets the new one appended.
+            var expectedname = System.IO.Path.ChangeExtension(docobjname, "."+toformat);
             // GetTempFileName creates an empty file that only serves as a unique base name; the
             // input is written next to it with the original extension added.
             var tempFile = System.IO.Path.GetTempFileName();
@@ -370,6 +372,8 @@ namespace NorviRen.Net.Http
                     System.IO.File.Delete(docfilepath);
                 if (System.IO.File.Exists(resultfilepathanme))
                     System.IO.File.Delete(resultfilepathanme);
+                if (System.IO.File.Exists(tempFile))
+                    System.IO.File.Delete(tempFile);
             }
         }
 
