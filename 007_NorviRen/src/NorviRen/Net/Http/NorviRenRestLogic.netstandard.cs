@@ -839,7 +839,7 @@ namespace NorviRen.Net.Http
                 soapHeader.Append("<soap:Header> ");
                 soapHeader.Append("  <wsse:Security soap:mustUnderstand=\"1\" xmlns:wsse=\"http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-secext-1.0.xsd\" xmlns:wsu=\"http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-wssecurity-utility-1.0.xsd\" > ");
                 soapHeader.Append("    <wsse:UsernameToken wsu:Id=\"UsernameToken-123\"  > ");
-                soapHeader.Append("      <wsse:Username>" + user + "</wsse:Username>");
+                soapHeader.Append("      <wsse:Username>" + System.Security.SecurityElement.Escape(user) + "</wsse:Username>");
                 if (passwordDigest)
                 {
                     soapHeader.Append("      <wsse:Password Type=\"http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-username-token-profile-1.0#PasswordDigest\" >" + passdigest64 + "</wsse:Password>");
@@ -848,7 +848,7 @@ namespace NorviRen.Net.Http
                 }
                 else
                 {
-                    soapHeader.Append("      <wsse:Password Type=\"http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-username-token-profile-1.0#PasswordText\" >" + pwd + "</wsse:Password>");
+                    soapHeader.Append("      <wsse:Password Type=\"http://docs.oasis-open.org/wss/2004/01/oasis-200401-wss-username-token-profile-1.0#PasswordText\" >" + System.Security.SecurityElement.Escape(pwd) + "</wsse:Password>");
                     soapHeader.Append("      <wsu:Created>" + str + "</wsu:Created>");
                 }
                 soapHeader.Append("    </wsse:UsernameToken>");
