@@ -130,22 +130,30 @@ namespace NorviRen.Net.Http
 			{
 				return;
 			}
+			var cacheimpl = espace.CacheContent.Cache as CacheImpl;
+			// Removing before adding keeps exactly one subscription even if activation
+			// runs again after a deactivation, so each local change is sent only once.
+			cacheimpl.OnRealtimeChangeDetected -= Cache_OnRealtimeChangeDetected;
+			cacheimpl.OnRealtimeChangeDetected += Cache_OnRealtimeChangeDetected;
 			if (_Connection == null)
 			{
 				lock (this)
 				{
 					if (_Connection == null)
 					{
-						var cacheimpl = espace.CacheContent.Cache as CacheImpl;
-						// Removing before adding keeps exactly one subscription even if activation
-						// runs again after a deactivation, so each local change is sent only once.
-						cacheimpl.OnRealtimeChangeDetected -= Cache_OnRealtimeChangeDetected;
-						cacheimpl.OnRealtimeChangeDetected += Cache_OnRealtimeChangeDetected;
 						var uri = pm.Uri.ToString();
 						var i = uri.ToLower().IndexOf("/api/");
 						uri = uri.Substring(0, i);
 						_host = uri;
-						_Connection = ActivateCoreServerConnection();
+						try
+						{
+							_Connection = ActivateCoreServerConnection();
+						}
+						catch
+						{
+							_Active = false;
+							throw;
+						}
 
 						EnsureConnectedToSignalR();
 					}
