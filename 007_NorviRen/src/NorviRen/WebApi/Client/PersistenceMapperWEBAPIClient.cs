@@ -284,16 +284,18 @@ namespace NorviRen.WebApi.Client
         void IPersistenceMapper.Update(Datablock datablock, UpdatePrecondition precondition, out IdTranslationList translationList, out int version, out SyncVersion syncVersion, out UpdateResult result)
         {
             var retryInfo = new RetryInfo(this);
+            bool sent = false;
             while (true)
                 try
                 {
                     EnsureProxy();
+                    sent = true;
                     proxy.Update(datablock, precondition, out translationList, out version, out syncVersion, out result);
                     break;
                 }
                 catch
                 {
-                    if (retryInfo.GiveUp())
+                    if (sent || retryInfo.GiveUp())
                         throw;
                 }
         }
