@@ -228,6 +228,7 @@ namespace Eco.Web
 			if (classifier.ClassifierType == ClassifierType.Primitive)
 			{
 				var tb = MakeNewTextBox(controlName, hostControl);
+				tb.ReadOnly = readOnly;
 				var expressionHandle = new ExpressionHandle();
 				expressionHandle.RootHandle = handle;
 				expressionHandle.Expression = handle.Columns[memberName].Expression + ".asString";
