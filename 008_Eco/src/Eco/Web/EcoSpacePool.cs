@@ -109,12 +109,15 @@ namespace Eco.Web
 
 		internal void FlushPool(Type ecoSpaceType)
 		{
-			lastFlush = DateTime.Now;
-			var q = EnsuredStackForType(ecoSpaceType);
-			while (q.Count > 0)
+			lock (m_Hashtable)
 			{
-				var ecoSpace = (EcoSpace)q.Pop();
-				ecoSpace.Active = false;
+				lastFlush = DateTime.Now;
+				var q = EnsuredStackForType(ecoSpaceType);
+				while (q.Count > 0)
+				{
+					var ecoSpace = (EcoSpace)q.Pop();
+					ecoSpace.Active = false;
+				}
 			}
 		}
 	}
