@@ -1,5 +1,6 @@
 namespace Eco.Web{
 using System;
+using System.Text.RegularExpressions;
 using System.Web.UI.WebControls;
 using Eco.ObjectRepresentation;
 using Eco.UmlRt;
@@ -58,7 +59,7 @@ public class TextBoxAsAttributeBinding : EcoPropertyBinding {
             result = "c." + sf.Name;
             if (sf.Type_.ObjectType != typeof(string))
                 result += ".asString";
-            result += ".regExpMatch('.*" + val + ".*')";
+            result += ".regExpMatch('.*" + Regex.Escape(val).Replace(@"\", @"\\").Replace("'", @"\x27") + ".*')";
         }
         return result;
     }
