@@ -286,6 +286,7 @@ namespace Eco.Web.UI.WebControls
 			newColumn.NestingName = NestingName;
 			newColumn.Nested = Nested;
 			newColumn.IsReadOnly = IsReadOnly;
+			newColumn.AsExternalId = AsExternalId;
 		}
 
 		/// <summary>
