@@ -406,7 +406,7 @@ namespace ViewModelForAspNet
 
     protected bool updatecallback(int affectedRecords, Exception ex)
     {
-      return true;
+      return ex == null;
     }
 
     #region Webcontrol lifecycle and view creation
@@ -684,6 +684,8 @@ namespace ViewModelForAspNet
       {
         OnBeforeInternalDataBind(this, pdba);
       }
+      if (pdba.CancelOperation)
+        return;
       if(pdba.PerformApply)
       Apply(pdba.PerformValidation, pdba.PerformSaveToDatabase, pdba.PerformDataBind);
       else
