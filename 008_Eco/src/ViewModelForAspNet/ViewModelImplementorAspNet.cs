@@ -187,8 +187,8 @@ namespace ViewModelForAspNet
             if (vdisp.DetailAssociation.Columns.Count > 0)
                 ddl.DataTextField = vdisp.DetailAssociation.Columns[0].RuntimeName;
             ddl.DataValueField = "ExternalId";
-            if (ds.Columns.Count > 0)
-                ds.Columns[0].NullElementRepresentation = vcol.NullRowRepresentation;
+            if (ds.Columns.Count > 1)
+                ds.Columns[1].NullElementRepresentation = vcol.NullRowRepresentation;
 
             _targetcontrol.ViewModelBindings.Add(new ViewModelBinding(vcol, ddl, GetValueInDropDownList, SetValueInDropDownList));
             ((Dictionary<string, object>)vcol.SpawnedArtifacts).Add("combobox", ddl);
