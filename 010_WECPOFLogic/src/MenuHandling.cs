@@ -1147,7 +1147,7 @@ namespace WECPOFLogic
                 ViewModel viewModel = (wpw as WECPOFTabBasedScreen).ViewModelUC.ViewModel;
                 if (!string.IsNullOrEmpty(viewModel.ExternalExpressionForReadOnly))
                 {
-                    IClass rootClass = objectToPerformActionOn.AsIObject().UmlClass;
+                    IClass rootClass = objectToPerformActionOn?.AsIObject()?.UmlClass;
                     if (rootClass != null)
                     {
                         if (aa.GetExpressionWillEffectPersistentData(viewModel.EcoServiceProvider, rootClass, viewModel.GetIExternalVariableList()))
