@@ -140,7 +140,7 @@ namespace WECPOFLogic
             double lastlenbetweenfingers = -1.0;
             this.PreviewTouchDown += new EventHandler<TouchEventArgs>((s, e) =>
             {
-                this._downPos = e.GetTouchPoint(ContentGrid).Position;
+                this._downPos = e.GetTouchPoint(this).Position;
                 this._scrollviewerHorizontalOffsetAtClick = _scrollviewer.HorizontalOffset;
                 this._scrollviewerVerticalOffsetAtClick = _scrollviewer.VerticalOffset;
                 fingers.Add(e.TouchDevice.Id);
