@@ -57,6 +57,9 @@ namespace Eco.Web.AspProviders
 				{
 				if (u.TokenConfirmed != null && u.TokenConfirmed.Value)
 					return true;
+				u.TokenConfirmed = true;
+				Save();
+				return true;
 				}
 			return false;
 			}
@@ -209,7 +212,7 @@ namespace Eco.Web.AspProviders
 			var u = this.GetUser(userName);
 			if (u != null)
 				{
-				return u.FailedPasswordAnswerAttemptCount;
+				return u.FailedPasswordAttemptCount;
 				}
 			return 0;
 			}
