@@ -137,9 +137,8 @@ namespace Eco.Persistence
 
         DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.SqlServer2008, "EcoOrMapping", typeof(SqlServer.SqlClient.StringAsNText)));
         
-        // Here "StringAsNVarCharMax" maps to an NVARCHAR(510) column, not NVARCHAR(MAX) as on SQL
-        // Server 2005.
-        DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.SqlServer2008, "StringAsNVarCharMax", typeof(SqlServer.SqlClient.StringAsNVarChar510)));
+        // Here "StringAsNVarCharMax" maps to an NVARCHAR(MAX) column, as on SQL Server 2005.
+        DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.SqlServer2008, "StringAsNVarCharMax", typeof(SqlServer.SqlClient.StringAsNVarCharMax)));
         #endregion
         #region SQLServer2012
         DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.SqlServer2012, "System.Byte[]", typeof(SqlServer.SqlClient.ByteArrayAsImage)));
