@@ -101,8 +101,8 @@ namespace Eco.Persistence.SqlServer
 
     public void StringToParameter(string value, System.Data.IDataParameter parameter)
     {
-      // Only point text is accepted here, through STPointFromText, and it is read with SRID 0.
-      ValueToParameter(Microsoft.SqlServer.Types.SqlGeography.STPointFromText(new System.Data.SqlTypes.SqlChars(new System.Data.SqlTypes.SqlString(value)), 0), parameter);
+      // Only point text is accepted here, through STPointFromText, and it is read with SRID 4326.
+      ValueToParameter(Microsoft.SqlServer.Types.SqlGeography.STPointFromText(new System.Data.SqlTypes.SqlChars(new System.Data.SqlTypes.SqlString(value)), 4326), parameter);
     }
 
     public override object ColumnToValue(object columnValue)
