@@ -131,13 +131,18 @@ namespace Eco.Persistence.Connection
           string beforeParam;
           string paramName;
           StringBuilder sb = new StringBuilder();
+          List<string> convertedNames = new List<string>();
           // Change all parameters to ?... Instead of @
           while (AbstractIDatabaseImpl.FindFirstParam(pendingCommandText, out beforeParam, out paramName, out pendingCommandText))
           {
             // Every marker in the text must have a parameter of the same name in the collection.
-            IDataParameter para = (IDataParameter) parameters[paramName];
-            // A name used twice in the text is prefixed again on each use.
-            para.ParameterName = "?" + para.ParameterName;
+            // A name used twice in the text is prefixed only once.
+            if (!convertedNames.Contains(paramName))
+            {
+              IDataParameter para = (IDataParameter) parameters[paramName];
+              para.ParameterName = "?" + para.ParameterName;
+              convertedNames.Add(paramName);
+            }
             sb.Append(beforeParam);
             sb.Append("?");
             sb.Append(paramName);
