@@ -279,7 +279,7 @@ namespace Eco.Web.AspProviders
 		{
 			IModifiableVariableList variables = ecoSpace.VariableFactory.CreateVariableList("vUser", Email);
 			variables.AddConstant("vRole", rolename);
-			IElement res = ecoSpace.Ocl.Evaluate("ASP_User.allinstances->select(u|u.Name.SqlLikeCaseInsensitive(vUser))->first.Roles->select(r|(r.Name = vRole))", variables);
+			IElement res = ecoSpace.Ocl.Evaluate("ASP_User.allinstances->select(u|u.Name.toUpper() = vUser.toUpper())->first.Roles->select(r|(r.Name = vRole))", variables);
 			if(res is IObjectList) 
 			{
 				if((res as IObjectList).Count > 0) {
