@@ -239,6 +239,7 @@ namespace AppCompleteGeneric
         /// </summary>
         public static void DestructAllFree()
         {
+            lock (LockThisToFreezeJobs)
             lock (_borrowFree)
             {
                 while (_borrowFree.Count > 0)
