@@ -100,7 +100,7 @@ namespace Eco.Modlr.DbReverse
 
             // The association end is named from column1, which holds the key, and targets
             // column2's class.
-            AddAssociation(targetCols, sourceCols, column1.Name + column2.Name);
+            AddAssociation(sourceCols, targetCols, column1.Name + column2.Name);
         }
 
         public void BuildModel(Database db, Package rootPackage, SqlDatabaseConfig config, DbReflector reflector, List<Table> selectedTables, bool forceTableColumnNames)
@@ -112,6 +112,7 @@ namespace Eco.Modlr.DbReverse
             // duplicate classes from an earlier run.
             while (this.rootPackage.OwnedElement.Count > 0)
                 ((MdrSuper)this.rootPackage.OwnedElement[0]).AsIObject().Delete();
+            packages.Clear();
 
 
             // Order matters: classes must exist before link tables and foreign keys look them up
@@ -463,7 +464,7 @@ namespace Eco.Modlr.DbReverse
         {
             foreach (Table table in selectedTables.Values)
             {
-                if (table.IsLinkTable)
+                if (table.IsLinkTable && table.PrimaryKey.Columns.All(k => classDictionary.ContainsKey(k.SourceFKs[0].TargetColumns[0].Table)))
                 {
                     Class owningClass = classDictionary[table];
                     var association = new Association(sp);
