@@ -179,7 +179,7 @@ namespace Eco.Modlr.DbReverse
                     join user_constraints uc 
                      on uc.constraint_name = uccfk.constraint_name 
                     join user_cons_columns uccpk 
-                     on uccpk.constraint_name = uc.r_constraint_name where 
+                     on uccpk.constraint_name = uc.r_constraint_name and uccpk.position = uccfk.position where 
                     uc.constraint_type = 'R' 
             ");
         }
