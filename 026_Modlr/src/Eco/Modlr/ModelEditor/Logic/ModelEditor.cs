@@ -389,8 +389,7 @@ namespace Eco.Modlr.ModelEditor.Logic
 
             /// <summary>
             /// Ties replace the earlier match, so a later pass of equal weight wins. An empty text
-            /// hides this part, because it was absorbed into the previous part's combined match,
-            /// but GetAsStringExpanded then falls back to the raw signature.
+            /// hides this part, because it was absorbed into the previous part's combined match.
             /// </summary>
             public void SetMatched(string text, int weight)
             {
@@ -403,7 +402,7 @@ namespace Eco.Modlr.ModelEditor.Logic
 
             internal string GetAsStringExpanded()
             {
-                if(string.IsNullOrEmpty(_matchedPattern))
+                if(_matchedPattern == null || _matchedPatternWeight < 0)
                 {
                     return this.GetAsStringWithOptions(false,false,false,"").ToString(); 
                 }
@@ -437,10 +436,13 @@ namespace Eco.Modlr.ModelEditor.Logic
                 bool first = true;
                 foreach (var part in this)
                 {
+                    var text = part.GetAsStringExpanded();
+                    if (string.IsNullOrEmpty(text))
+                        continue;
                     if (!first)
                         result.Append(", ");
 
-                    result.Append( part.GetAsStringExpanded());
+                    result.Append(text);
                     first = false;
                 }
                 return result;
