@@ -242,8 +242,8 @@ namespace Eco.ModelLayer
       }
     }
     
-    [Eco.UmlCodeAttributes.UmlTaggedValue("Eco.DerivationOCL", "if self.superClass->isempty then\r\n  allFeatures->union(self.OwningPackage.Defa" +
-        "ultSuperClass.allInheritedFeatures)  \r\nelse\r\n  allFeatures->union(self.superClas" +
+    [Eco.UmlCodeAttributes.UmlTaggedValue("Eco.DerivationOCL", "if self.superClass->isempty then\r\n  if self.OwningPackage.DefaultSuperClass <> self then\r\n    allFeatures->union(self.OwningPackage.Defa" +
+        "ultSuperClass.allInheritedFeatures)\r\n  else\r\n    allFeatures\r\n  endif\r\nelse\r\n  allFeatures->union(self.superClas" +
         "s.SafeCast(Class).allInheritedFeatures)\r\nendif")]
     [Eco.UmlCodeAttributes.UmlTaggedValue("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
     [Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(ModelLayer.CorePackage.ModelElementAllInheritedFeaturesClassClassAllInheritedFeatures), Index = 1)]
