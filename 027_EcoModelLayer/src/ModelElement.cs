@@ -293,7 +293,7 @@ namespace Eco.ModelLayer {
       }
       if (this.Name.Length > 2) {
         char last = this.Name[this.Name.Length - 1];
-        if (last >= '0' && last <= '9') {
+        if (last >= '0' && last <= '9' && names.Contains(this.Name)) {
           int nameEndInt = Int32.Parse(last.ToString());
           nameEndInt++;
           string soFar = this.Name.Substring(0, this.Name.Length - 1);
