@@ -11,8 +11,7 @@ namespace TurnkeyInterfaces
 
         public ServerUpdateCommand()
         {
-            _MNoCounter++;
-            MNo = _MNoCounter;
+            MNo = System.Threading.Interlocked.Increment(ref _MNoCounter);
         }
             public int MNo { get; set; }
 
