@@ -117,7 +117,15 @@ namespace NorviRen.ASPNETIdentity
                 foundUser = SysUserManager.First(sp.GetOclPsService().Execute(null, "SysUser.allinstances->select(UserName=vName)", vars));
                 //So if we did not find user matching case - then we try a case-insensitive like-match
                 if (foundUser == null && name.ToLowerInvariant() != name)
-                    foundUser = SysUserManager.First(sp.GetOclPsService().Execute(null, "SysUser.allinstances->select(UserName.sqlLikeCaseInsensitive(vName))", vars));
+                {
+                    var candidates = sp.GetOclPsService().Execute(null, "SysUser.allinstances->select(UserName.sqlLikeCaseInsensitive(vName))", vars);
+                    for (int i = 0; candidates != null && i < candidates.Count && foundUser == null; i++)
+                    {
+                        var candidate = new SysUserInModelImplementation(candidates[i]);
+                        if (string.Equals(candidate.UserName, name, StringComparison.OrdinalIgnoreCase))
+                            foundUser = candidate;
+                    }
+                }
             });
             return foundUser;
         }
@@ -193,7 +201,7 @@ namespace NorviRen.ASPNETIdentity
 
                         IObject theEcoSessionIO = FindExistingOrCreateAndAssignSysSession(userBeingInstallled.GetElement() as IObject, sessionid);
 
-                        if (sp.GetStateService().IsDirty(theEcoSessionIO))
+                        if (theEcoSessionIO != null && sp.GetStateService().IsDirty(theEcoSessionIO))
                         {
                             theEcoSessionIO.Properties["LoginMethod"].SetValue("COOKIE");
                             theEcoSessionIO.Properties["RemoteIp"].SetValue("not avail");
@@ -230,7 +238,7 @@ namespace NorviRen.ASPNETIdentity
                 try
                 {
                     if (sysuserio.Properties["CurrentSysSession"].AsObject != null)
-                        return sysuserio.Properties["CurrentSysSession"] as IObject;
+                        return sysuserio.ServiceProvider().GetOclService().Evaluate(sysuserio, "self.CurrentSysSession") as IObject;
 
                     var sp = sysuserio.ServiceProvider();
                     var os = sp.GetOclPsService();
@@ -295,7 +303,7 @@ namespace NorviRen.ASPNETIdentity
                 return false;
             }
 
-            var cred = data.Split(':');
+            var cred = data.Split(new[] { ':' }, 2);
             if (cred.Length == 2)
             {
                 username = cred[0];
