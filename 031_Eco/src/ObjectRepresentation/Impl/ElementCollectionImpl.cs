@@ -510,8 +510,9 @@ namespace Eco.ObjectRepresentation.Impl
 			if (ReadOnly)
 				throw new System.InvalidOperationException(InterfacesStringRes.sElementIsReadOnly);
 			EnsureListPrivate();
-			// Move raises no ValueChanged.
+			// Move raises ValueChanged so subscribers see the new order.
 			m_Content.Move(fromPos,toPos);
+			ValueChanged();
 		}
 
 		public int Count 
