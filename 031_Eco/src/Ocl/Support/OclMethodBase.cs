@@ -225,13 +225,13 @@ namespace Eco.Ocl.Support
 				this.Support.MakeNewBoolean(oclParameters.Result, true);
 			else
 			{
-				// The argument variable list is filled but not passed to the evaluation call
+				// The argument variable list is filled and passed to the evaluation call
 				// below.
 				for (int i = 1; i < this.FormalParameters.Length; i++)
 					modlist.Add(m_Method.Parameters[i - 1].Name, oclParameters.Values[i].Element);
 				// The precondition body is evaluated with the object as context, with
 				// subscriptions kept for re-evaluation.
-				IElement res = this.Support.OclService.EvaluateAndSubscribe(oclParameters.Values[0].Element, m_Method.Precondition.Body, oclParameters.SubscriberBlock.ValueChangeSubscriber, oclParameters.SubscriberBlock.ResubscribeSubscriber);
+				IElement res = this.Support.OclService.EvaluateAndSubscribe(oclParameters.Values[0].Element, modlist, m_Method.Precondition.Body, oclParameters.SubscriberBlock.ValueChangeSubscriber, oclParameters.SubscriberBlock.ResubscribeSubscriber);
 				oclParameters.Result.SetOwnedElement(res);
 			}
 		}
