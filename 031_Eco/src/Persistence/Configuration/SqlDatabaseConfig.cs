@@ -745,7 +745,7 @@ namespace Eco.Persistence.Configuration {
 
     public string ForceQuoteName(string unquotedName)
     {
-      if (!string.IsNullOrEmpty(unquotedName) && !unquotedName.StartsWith(SqlPreQuoteChar))
+      if (!string.IsNullOrEmpty(unquotedName) && !(!string.IsNullOrEmpty(SqlPreQuoteChar) ? unquotedName.StartsWith(SqlPreQuoteChar) : (!string.IsNullOrEmpty(SqlQuoteChar) && unquotedName.StartsWith(SqlQuoteChar))))
       {
         // A configured pre/post pair takes precedence. Only when either half is empty does the
         // single SqlQuoteChar wrap both sides.
