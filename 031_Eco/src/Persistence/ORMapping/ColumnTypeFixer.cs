@@ -122,7 +122,7 @@ namespace Eco.Persistence.ORMapping
 
 					// Pseudo or unmatched attribute definitions have no model attribute and are
 					// skipped.
-					if (umlAttr != null && attrDef != null)
+					if (m_Config != null && umlAttr != null && attrDef != null)
 						FixAttribute(attrDef, umlAttr);
 				}
 			}
