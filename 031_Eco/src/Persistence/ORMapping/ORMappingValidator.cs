@@ -185,9 +185,10 @@ namespace Eco.Persistence.ORMapping
 						if (foundKeyImpl.ContainsKey(keyImpl.Key))
 							Mapping.Error(InterfacesStringRes.sInvalidMapping_DuplicateAutoIncKeyImpl
 								(keyImpl.Key.Name, classDef.Name, foundKeyImpl[keyImpl.Key].Alias.Name, aliasDef.Name));
-						// Add throws on a key seen before, right after that key is reported as a
-						// duplicate.
-						foundKeyImpl.Add(keyImpl.Key, keyImpl);
+						// Only the first implementation of a key is kept; later ones are reported
+						// as duplicates.
+						else
+							foundKeyImpl.Add(keyImpl.Key, keyImpl);
 					}
 				}
 			}
@@ -279,7 +280,7 @@ namespace Eco.Persistence.ORMapping
 				discriminatorExists = false;
 				foreach (DiscriminatorImplementation typeDiscImpl in aliasDef.Discriminators)
 				{
-					discriminatorExists = discriminatorExists || (typeDiscImpl.ColumnRef.Column == typDiscImplCol);
+					discriminatorExists = discriminatorExists || (typeDiscImpl.ColumnRef != null && typeDiscImpl.ColumnRef.Column == typDiscImplCol);
 				}
 				if (!discriminatorExists)
 					Mapping.Error(InterfacesStringRes.sKeyImplementationHasUndefinedDiscriminatorColumn(
@@ -300,13 +301,13 @@ namespace Eco.Persistence.ORMapping
 		{
 			if (typeCond.Discriminator == null)
 				Mapping.Error(InterfacesStringRes.sMissingNameForDiscriminatorValue(classDef.Name));
-			// A null Discriminator has already been reported above, but this message still reads
-			// its Name.
+			// A null Discriminator has already been reported above, so this message then gives
+			// no name.
 			if (typeCond.Value == null || typeCond.Value.Length == 0)
-				Mapping.Error(InterfacesStringRes.sMissingValueForDiscriminatorValue(classDef.Name, typeCond.Discriminator.Name));
+				Mapping.Error(InterfacesStringRes.sMissingValueForDiscriminatorValue(classDef.Name, typeCond.Discriminator != null ? typeCond.Discriminator.Name : null));
 
 			// Verify that discriminator value doesn't override a final value from a super class
-			if (classDef.SuperClass != null)
+			if (classDef.SuperClass != null && typeCond.Discriminator != null)
 			{
 				// A value on a class may not override a value its superclass marks final.
 				DiscriminatorValue superClassTypeCondition = typeCond.Discriminator.DiscriminatorValuesByClassId(classDef.SuperClass.ClassId);
@@ -326,7 +327,7 @@ namespace Eco.Persistence.ORMapping
 
 			if (t.ColumnRef == null)
 				Mapping.Error(InterfacesStringRes.sMissingColumnNameForDiscriminatorImpl
-					(classDef.Name, aliasDef.Name, t.Discriminator.Name));
+					(classDef.Name, aliasDef.Name, t.Discriminator != null ? t.Discriminator.Name : null));
 		}
 
 		private void ValidateAttributeDefinition(AttributeDefinition a, ClassDefinition classDef, IClass umlClass)
@@ -375,7 +376,7 @@ namespace Eco.Persistence.ORMapping
 						// With no columns given, one column is made per key signature entry. A
 						// one-part key uses the link name, and a multi-part key adds "_0", "_1"
 						// and so on. Nullability follows Mandatory.
-						if (s.Columns.Count == 0)
+						if (s.Columns.Count == 0 && s.Alias.Table != null)
 						{	// Create columns
 							for (int idx = 0; idx < s.Key.Signature.Count; idx++)
 							{
