@@ -349,7 +349,7 @@ namespace Eco.Persistence.ORMapping
 			
 			boolVal = GetBoolAttribute(node, "ContainsStopTime");
 			if (boolVal)
-				alias.StartTimeColumn = new ColumnReference(alias, alias.Table.GetColumn("TIMESTAMPSTOP"));
+				alias.StopTimeColumn = new ColumnReference(alias, alias.Table.GetColumn("TIMESTAMPSTOP"));
 			alias.IsMainAlias = GetBoolAttribute(node, "IsMainAlias");
 			classDef.Aliases.Add(alias);
 			aliasmap[node] = alias;
@@ -442,7 +442,7 @@ namespace Eco.Persistence.ORMapping
 			if (attr.Alias != null && attr.Alias.Table != null)
 			{
 				string[] columns = GetAttribute(node, "Columns", ',');
-				if (columns.Length == 0 && ImplicitColumnInFeatures)
+				if ((columns.Length == 0 || (columns.Length == 1 && IsEmpty(columns[0]))) && ImplicitColumnInFeatures)
 					columns = new string[] { attr.Name };
 				bool allowNull = GetBoolAttribute(node, "AllowNULL");
 				// Length defaults to 255 when the attribute is absent or does not parse as an int.
@@ -487,7 +487,7 @@ namespace Eco.Persistence.ORMapping
 			if (link.Alias != null && link.Alias.Table != null)
 			{
 				string[] columns = GetAttribute(node, "Columns", ',');
-				if (columns.Length == 0 && ImplicitColumnInFeatures)
+				if ((columns.Length == 0 || (columns.Length == 1 && IsEmpty(columns[0]))) && ImplicitColumnInFeatures)
 					columns = new string[] { link.Name };
 				foreach (string colname in columns)
 				{
