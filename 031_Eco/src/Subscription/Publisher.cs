@@ -169,13 +169,19 @@ namespace Eco.Subscription
 			// The initial capacity guesses that about a tenth of subscribers are inactive. It is
 			// only a sizing hint.
 			var deleteList = new List<ISubscriber> (_subscriberDictionary.Count / 10);
-            foreach (var subscriberReference in _subscriberDictionary.Values)
+            var deadKeys = new List<int>();
+            foreach (var subscriberPair in _subscriberDictionary)
             {
-                // Collected references are skipped here because they have no subscriber to pass to
-                // removal. They stay in the dictionary.
-                if (subscriberReference.IsAlive && !subscriberReference.IsActive)
-                    deleteList.Add(subscriberReference.Subscriber);
+                // Collected references have no subscriber to pass to removal, so they are
+                // removed by key.
+                var subscriber = subscriberPair.Value.Subscriber;
+                if (subscriber == null)
+                    deadKeys.Add(subscriberPair.Key);
+                else if (!subscriber.IsActive())
+                    deleteList.Add(subscriber);
             }
+            foreach (var key in deadKeys)
+                _subscriberDictionary.Remove(key);
             foreach (var subscriber in deleteList)
             {
                 InternalRemoveSubscription(subscriber);
