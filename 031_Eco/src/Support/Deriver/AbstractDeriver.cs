@@ -255,7 +255,10 @@ namespace Eco.Support.Deriver
 					DeriverState = State.Deriving;
 
 				if (!IsDeriving)
+				{
 					CancelAllSubscriptions();
+					DeriverState = State.SubscriptionOutOfDate;
+				}
 			}
 			while (!IsDeriving);
 			DeriverState = State.Current;
