@@ -32,7 +32,7 @@ namespace Telrovik.Subscription
             {
                 return null;
             }
-            return null;
+            return this;
         }
 
         public override int MinIndex =>
