@@ -7,12 +7,14 @@ namespace Eco.UmlRt.Impl {
 	/// </summary>
 	abstract class CollectionTypeAdapter : SimpleUmlRtElement, IEcoClassifier, ICollectionType {
 		private readonly ICollectionType m_BaseType;
+		private readonly string m_Name;
 
 		/// <summary>
-		/// The name passed here is overridden by Name below, which returns the base type's name.
+		/// The name passed here is the kind-specific name returned by Name below.
 		/// </summary>
 		protected CollectionTypeAdapter(ICollectionType baseType, string name) : base(name) {
 			m_BaseType = baseType;
+			m_Name = name;
 		}
 
 		public bool ConformsTo(IClassifier Classifier) {
@@ -43,7 +45,7 @@ namespace Eco.UmlRt.Impl {
 
 		public bool IsAbstract { get { return false; } }
 
-		public override string Name { get { return m_BaseType.Name; } }
+		public override string Name { get { return m_Name; } }
 
 		public Type ObjectType { get { return m_BaseType.ObjectType; } }
 
