@@ -51,9 +51,9 @@ namespace Eco.UmlRt.Impl
             IClassifier destElemType = ((ICollectionType)toType).ElementType;
             if (sourceCollection == null)
                 throw new ArgumentException(string.Format(InterfacesStringRes.sArgumentNotICollection, value), "value");
-            // The target is a new array of the target ObjectType with the same count, and each
+            // The target is a new array of the target element's ObjectType with the same count, and each
             // element is converted to the target element type.
-            Array destCollection = Array.CreateInstance(toType.ObjectType, sourceCollection.Count);
+            Array destCollection = Array.CreateInstance(destElemType.ObjectType, sourceCollection.Count);
             System.Collections.IEnumerator SourceEnumerator = sourceCollection.GetEnumerator();
             int i = 0;
             while (SourceEnumerator.MoveNext())
@@ -144,7 +144,10 @@ namespace Eco.UmlRt.Impl
             if ((classifier == null) || (classifier.ClassifierType != ClassifierType.Collection))
                 return null;
             else
-                return ElementType.LeastCommonType(((ICollectionType)classifier).ElementType);
+            {
+                IClassifier common = ElementType.LeastCommonType(((ICollectionType)classifier).ElementType);
+                return common == null ? null : common.CollectionType;
+            }
         }
     }
 
