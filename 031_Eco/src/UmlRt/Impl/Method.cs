@@ -47,9 +47,9 @@ namespace Eco.UmlRt.Impl {
 		ITriggerCollection IMethod.Triggers { get { return m_Triggers; } }
 
 		/// <summary>
-		/// Reports false until Implementation has been read once with a non-empty body.
+		/// Reports whether the method has a non-empty body.
 		/// </summary>
-		public bool IsImplementedAsActivity { get { return m_Implementation != null; } }
+		public bool IsImplementedAsActivity { get { return Implementation != null; } }
 
 		/// <summary>
 		/// The OCL body is read from the tagged values lazily on first access; an empty body leaves
