@@ -66,8 +66,8 @@ namespace Eco.UmlRt.Impl {
 
 			if (us.IsSame(that))
 				return true;
-			// The lookup uses the argument as given, not its unwrapped form.
-			return m_TypeConverters.ContainsKey(CompareElement);
+			// The lookup uses the unwrapped form of the argument.
+			return m_TypeConverters.ContainsKey(that);
 		}
 
 		public object ConvertAsObject(object value, IClassifier toType) {
