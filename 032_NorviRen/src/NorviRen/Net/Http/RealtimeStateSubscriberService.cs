@@ -131,6 +131,12 @@ namespace NorviRen.Net.Http
             var httpmapper = ecospace.PersistenceMapper as NorviRen.WebApi.Client.PersistenceMapperWEBAPIClient;
             if (httpmapper == null)
                 return;
+            var rtcache = ecospace.CacheContent.Cache as Eco.Framework.Impl.CacheImpl;
+            if (rtcache != null)
+            {
+                rtcache.OnRealtimeChangeDetected -= Cache_OnRealtimeChangeDetected;
+                rtcache.OnRealtimeChangeDetected += Cache_OnRealtimeChangeDetected;
+            }
             // This uses double-checked locking so that only one thread builds the connection and
             // wires up the handlers.
             if (_Connection == null)
