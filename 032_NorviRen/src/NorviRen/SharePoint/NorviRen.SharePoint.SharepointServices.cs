@@ -377,10 +377,11 @@ namespace NorviRen.SharePoint
             var u = new Uri(completeurl);
             host = u.Scheme + "://" + u.Host;
             // The site is taken as the first two path segments after the root, for example
-            // "/sites/team/"; URLs with fewer segments leave site, path and filename empty.
+            // "/sites/team/", or as the root "/" when only a library and file follow it; URLs
+            // with fewer segments leave site, path and filename empty.
             if (u.Segments.Length > 2)
             {
-                site = u.Segments[0] + u.Segments[1] + u.Segments[2];
+                site = u.Segments.Length > 3 ? u.Segments[0] + u.Segments[1] + u.Segments[2] : u.Segments[0];
                 filename = u.Segments[u.Segments.Length - 1];
                 // Replace removes every occurrence of the file name, including any folder segment
                 // containing the same text.
