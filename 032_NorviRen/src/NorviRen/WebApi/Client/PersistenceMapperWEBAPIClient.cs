@@ -259,14 +259,15 @@ namespace NorviRen.WebApi.Client
         try
         {
           EnsureProxy();
-          proxy.Update(datablock, precondition, out translationList, out version, out syncVersion, out result);
-          break;
         }
         catch
         {
           if (retryInfo.GiveUp())
             throw;
+          continue;
         }
+        proxy.Update(datablock, precondition, out translationList, out version, out syncVersion, out result);
+        break;
       }
     }
 
