@@ -227,12 +227,12 @@ namespace NorviRen.Persistence.PostgreSQL
 		}
 
 		/// <summary>
-		/// Any non-string read from the column, such as a number, is turned into its text before
-		/// the type check, so it is read back as a string.
+		/// Any non-string other than DBNull read from the column, such as a number, is turned into
+		/// its text before the type check, so it is read back as a string.
 		/// </summary>
 		public override object ColumnToValue(object columnValue)
 		{
-			if (columnValue != null && !(columnValue is string))
+			if (columnValue != null && !(columnValue is string) && !(columnValue is DBNull))
 				columnValue = (object) Convert.ToString(columnValue);
 			this.EnsureType(columnValue, typeof (string));
 			if (DBNull.Value.Equals(columnValue) || columnValue == null)
@@ -469,7 +469,7 @@ namespace NorviRen.Persistence.PostgreSQL
 		{
 			// A column value of another numeric type is narrowed with Convert.ToInt16, which
 			// throws when the value lies outside -32768 to 32767.
-			if (columnValue != null && !(columnValue is short))
+			if (columnValue != null && !(columnValue is short) && !(columnValue is DBNull))
 				columnValue = (object) Convert.ToInt16(columnValue);
 			this.EnsureType(columnValue, typeof (short));
 			if (DBNull.Value.Equals(columnValue) || columnValue == null)
