@@ -179,7 +179,7 @@ namespace Eco.Actions.Runtime
                             xevm.Attribute("ShortcutKeyModifierShift").Value.ToLower() == "true";
                         aar.Id = xevm.Attribute("Id").Value;
 
-                        if (xevm.Attribute("ViewModelRootObjectExpression").Value != null)
+                        if (xevm.Attribute("ViewModelRootObjectExpression") != null)
                             aar.ViewModelRootObjectExpression =
                                 SafeTrim(xevm.Attribute("ViewModelRootObjectExpression").Value);
                         aar.SubMenuGroup = xevm.Attribute("SubMenuGroup").Value;
