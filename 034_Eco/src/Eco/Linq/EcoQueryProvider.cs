@@ -507,10 +507,15 @@ namespace Eco.Linq
             }
             if ((op == "Take") || (op == "Skip"))
             {
-                // Skip and Take are accepted only on the outermost call with a constant count,
-                // because they become StartAt and MaxFetch for the whole result rather than nodes
-                // in the OCL tree.
-                if ((parentexpression == null) && (methodCallExp.Arguments.Count == 2) && (methodCallExp.Arguments[1] is ConstantExpression))
+                // Skip and Take are accepted only on the outermost calls with a constant count (a
+                // Skip may sit directly under a Take, and either under Single/First), because they
+                // become StartAt and MaxFetch for the whole result rather than nodes in the OCL tree.
+                var parentCall = parentexpression as MethodCallExpression;
+                bool outerPaging = (parentexpression == null)
+                    || ((parentCall != null) && ((op == "Skip" && parentCall.Method.Name == "Take")
+                        || parentCall.Method.Name == "SingleOrDefault" || parentCall.Method.Name == "Single"
+                        || parentCall.Method.Name == "First" || parentCall.Method.Name == "FirstOrDefault"));
+                if (outerPaging && (methodCallExp.Arguments.Count == 2) && (methodCallExp.Arguments[1] is ConstantExpression))
                 {
                     // The cast assumes the constant is a boxed int; any other constant type throws
                     // InvalidCastException.
@@ -524,7 +529,7 @@ namespace Eco.Linq
                     throw new Exception("currently only support Skip and Take on outer most list");
                 // The Skip or Take call itself produces no OCL node; only its source is
                 // translated.
-                return WalkExpression(parentexpression, methodCallExp.Arguments[0], recursedepth + 1);
+                return WalkExpression(methodCallExp, methodCallExp.Arguments[0], recursedepth + 1);
             }
             if (op == "SingleOrDefault" || op == "Single" || op == "First" || op == "FirstOrDefault")
             {
@@ -542,7 +547,7 @@ namespace Eco.Linq
                 }
                 else
                     throw new Exception("currently only support SingleOrDefault/Single/First/FirstOrDefault on outer most list");
-                return WalkExpression(parentexpression, methodCallExp.Arguments[0], recursedepth + 1);
+                return WalkExpression(methodCallExp, methodCallExp.Arguments[0], recursedepth + 1);
             }
             // Only the overloads that take a selector reach this branch; Sum keeps its own name,
             // while Min and Max map to minValue and maxValue.
@@ -1044,9 +1049,9 @@ namespace Eco.Linq
                 string newName = name + i.ToString();
                 if (_uniqueConstants.ContainsKey(newName))
                 {
-                    // Equals is called on the stored value, so a null stored under this name would
-                    // throw here.
-                    if (_uniqueConstants[newName].Equals(value))
+                    // The stored value and the new value are compared with object.Equals, so a
+                    // stored null is matched by a null value.
+                    if (object.Equals(_uniqueConstants[newName], value))
                     {
                         name = newName;
                         break;
@@ -1084,7 +1089,7 @@ namespace Eco.Linq
                 for (int i = 0; i < methodCallExp.Arguments.Count; i++)
                 {
                     Expression exp = methodCallExp.Arguments[i];
-                    itOP.Args.Add(WalkExpression(parentexpression, exp, 0));
+                    itOP.Args.Add(WalkExpression(methodCallExp, exp, 0));
                 }
             }
             finally
