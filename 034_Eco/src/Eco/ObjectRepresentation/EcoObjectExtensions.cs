@@ -10,11 +10,11 @@ namespace Eco.ObjectRepresentation
     public static class EcoObjectExtensions
     {
         /// <summary>
-        /// Throws on a null reference; a wrapper with no IObject or a null instance counts as null.
+        /// A null reference, a wrapper with no IObject or a null instance counts as null.
         /// </summary>
         public static bool IsNull(this IEcoObject ecoObject)
         {
-            if (ecoObject == null) throw new ArgumentNullException(nameof(ecoObject));
+            if (ecoObject == null) return true;
             var io = ecoObject.AsIObject();
             return io == null || io.IsNullInstance;
         }
