@@ -225,7 +225,10 @@ namespace Eco.ViewModel.Runtime
 
                     // The random temporary name gets ".zip" appended because the document is
                     // handled as a zip archive.
-                    string outputTempFile = Path.GetTempFileName() + ".zip";
+                    string tempBaseFile = Path.GetTempFileName();
+                    string outputTempFile = tempBaseFile + ".zip";
+                    try
+                    {
                     templateBlobStream.Position = 0;
                     FileStream filestream = new FileStream(outputTempFile, FileMode.Create);
                     templateBlobStream.WriteTo(filestream);
@@ -250,6 +253,12 @@ namespace Eco.ViewModel.Runtime
                         odr.CleanForFree();
                     }
                     return System.IO.File.ReadAllBytes(outputTempFile);
+                    }
+                    finally
+                    {
+                        System.IO.File.Delete(outputTempFile);
+                        System.IO.File.Delete(tempBaseFile);
+                    }
                 }
             }
             catch (Exception e)
