@@ -333,7 +333,7 @@ namespace Eco.ViewModel.Runtime
 		{
 			get
 			{
-				if (_ownedBy != null) return _ownedBy._offline;
+				if (_ownedBy != null) return _ownedBy.IsOffline;
 				return _offline;
 			}
 		}
