@@ -137,6 +137,11 @@ namespace Eco.ViewModel.Runtime {
      lock (m_ItemList)
       m_ItemList.Clear();
      SignalCollectionChanged(null, NotifyCollectionChangedAction.Reset, -1, -1);
+     foreach (VMClass elemToRemove in oldAllElementDictionary.Values) {
+      if (Owner != null)
+       Owner.MaintainListOfChildVMClassesThatHasDirtyMembersRemove(elemToRemove);
+      elemToRemove.CleanForFree(true);
+     }
      return;
     }
     // Fast path: exactly one more entry than before. If every existing row still sits at the same
@@ -535,8 +540,9 @@ namespace Eco.ViewModel.Runtime {
     return m_ItemList[index];
    }
    set {
-    // The setter inserts rather than replaces, so the list grows by one and the old item shifts.
+    // The setter replaces the item by removing the old one and inserting the new one at the same index.
     EnsureUptoDate();
+    ((IList)this).RemoveAt(index);
     ((IList)this).Insert(index, value);
    }
 
