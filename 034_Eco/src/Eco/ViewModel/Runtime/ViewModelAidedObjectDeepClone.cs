@@ -142,7 +142,7 @@ namespace Eco.ViewModel.Runtime
             {
                 // Unlike Clone, the class is taken from the destination, so source and destination
                 // may be of different classes.
-                IClass iClass = ((IObject)(destinationObject as IObject)).UmlClass;
+                IClass iClass = destinationObject.AsIObject().UmlClass;
                 IExternalVariableList extVar = vmclass.VMClassDescriptor.ViewModelClass.ViewModel.GetIExternalVariableList();
                 ret = TransformMembers(sp, vmclass, destinationObject, iClass, extVar);
             }
