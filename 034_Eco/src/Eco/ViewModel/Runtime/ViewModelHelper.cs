@@ -486,9 +486,9 @@ namespace Eco.ViewModel.Runtime
                                 int count = 0;
                                 foreach (VMClass child in (prop.Value as VMManyAssociation))
                                 {
-                                    // The online count rarely falls below the index here, so
-                                    // nested values are usually not applied in this branch.
-                                    if ((online.AsDictionary[prop.Key] as VMManyAssociation).Count < count) //Oops. offline added element
+                                    // Nested values are applied to the online item at the same
+                                    // index when one exists.
+                                    if ((online.AsDictionary[prop.Key] as VMManyAssociation).Count > count) //Oops. offline added element
                                     {
                                         //do recursive nested update
                                         ApplyValuesInternal(child, (online.AsDictionary[prop.Key] as VMManyAssociation)[count], offlineVMClassToOnlineIElement, listofVariableSettingsActionsToDoAfter);
@@ -540,6 +540,8 @@ namespace Eco.ViewModel.Runtime
             {
                 valuestoShuffle = commastring.Split(new[] { ")," }, StringSplitOptions.None);
                 trimmingsuffix = ")";
+                if (commastring.EndsWith(")"))
+                    valuestoShuffle[valuestoShuffle.Length - 1] = valuestoShuffle[valuestoShuffle.Length - 1].Substring(0, valuestoShuffle[valuestoShuffle.Length - 1].Length - 1);
             }
             else
                 valuestoShuffle = commastring.Split(new[] { ',' });
