@@ -67,7 +67,11 @@ namespace Eco.ViewModel.Runtime
       if (vars != null)
       {
         foreach (IExternalVariable var in vars)
-          vmclass.Variables[var.Name].Element.Assign(var.Element);
+        {
+          IExternalVariable vmclassvar = vmclass.Variables[var.Name];
+          if (vmclassvar != null && vmclassvar.Element != null)
+            vmclassvar.Element.Assign(var.Element);
+        }
       }
 
       if (xData.Root != null)
@@ -115,7 +119,7 @@ namespace Eco.ViewModel.Runtime
               if (vmo is VMSingleAssociation)
               {
                 VMClass assocclass = (vmo as VMSingleAssociation).Value;
-                if (assocclass.AsDictionary.ContainsKey(arr[1]))
+                if (assocclass != null && assocclass.AsDictionary.ContainsKey(arr[1]))
                   vmo = assocclass.AsDictionary[arr[1]];
               }
               // The flag key is rebuilt from the resolved member's own class, so "Customer.Name"
@@ -325,7 +329,7 @@ namespace Eco.ViewModel.Runtime
                       if (VirtualElement.Element == vmo_ie)
                       {
                         if (VirtualElement.AsDictionary.Values.Count > 0 && VirtualElement.AsDictionary.Values.ToArray()[0] is VMNativeTypeAttribute)
-                          txt = (string)(VirtualElement.AsDictionary.Values.ToArray()[0] as VMNativeTypeAttribute).Value;
+                          txt = (VirtualElement.AsDictionary.Values.ToArray()[0] as VMNativeTypeAttribute).Value?.ToString() ?? "";
                         else if ((VirtualElement.Element is IObject))
                           txt = (VirtualElement.Element as IObject).DefaultStringRepresentation;
                         break;
