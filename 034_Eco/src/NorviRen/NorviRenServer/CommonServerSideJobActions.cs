@@ -223,7 +223,7 @@ namespace NorviRen.NorviRenServer
                     var cls = runnerspace.TypeSystem.AllClasses.GetItemByName(rootclassname);
                     // This follows the same rule as in the method path. A concrete root class
                     // always replaces any class id given in the ticket.
-                    if (string.IsNullOrEmpty(classIdPartOfRootId) || !cls.IsAbstract)
+                    if (cls != null && (string.IsNullOrEmpty(classIdPartOfRootId) || !cls.IsAbstract))
                         classIdPartOfRootId = cls.InternalIndex.ToString();
                     if (cls != null)
                     {
@@ -1498,8 +1498,8 @@ namespace NorviRen.NorviRenServer
             foreach (var vmcAttr in vmc.VMClassDescriptor.ViewModelClass.Columns)
             {
                 string name = vmcAttr.Name.ToLower();
-                if (!string.IsNullOrEmpty(postfix))
-                    name =name.Replace(postfix, "");
+                if (!string.IsNullOrEmpty(postfix) && name.EndsWith(postfix))
+                    name = name.Substring(0, name.Length - postfix.Length);
                 if (name == "filename")
                     filename = (String)(vmc[vmcAttr.Name] as VMNativeTypeAttribute).Value;
                 if (name == "path")
@@ -1576,9 +1576,8 @@ namespace NorviRen.NorviRenServer
             var xml = ViewModelXMLUtils.GetDataAsXml(vmc.ViewModelClass.ViewModel.EcoSpace, vmc.Content as IEcoObject, vmc.ViewModelClass.ViewModel.GetIExternalVariableList(), vmc.ViewModelClass.Name, out mapEcoIdRenameToOriginalEcoId);
             if (!string.IsNullOrEmpty(xslttext))
             {
-                // OpenWrite does not truncate an existing file, so shorter output can leave old
-                // bytes at the end.
-                using (Stream outstream = File.OpenWrite(path + System.IO.Path.DirectorySeparatorChar + filename))
+                // Create truncates an existing file, so no old bytes remain at the end.
+                using (Stream outstream = File.Create(path + System.IO.Path.DirectorySeparatorChar + filename))
                 {
                     XslCompiledTransform xslt = new XslCompiledTransform();
                     xslt.Load(XmlReader.Create(new StringReader(xslttext)));
