@@ -679,7 +679,7 @@ public class TranslationPerLanguage
         }
         else
         {
-            if (value!=null && value.Length>current.Length)
+            if (value!=null && (current==null || value.Length>current.Length))
                 _languageDict[language] = value; 
         }
     }
