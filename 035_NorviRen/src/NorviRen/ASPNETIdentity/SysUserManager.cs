@@ -51,13 +51,28 @@ namespace NorviRen.ASPNETIdentity
             _sp= sp;
         }
 
-        public override Task<IdentityResult> CreateAsync(SysUserAdaptor user, string password)
+        public override async Task<IdentityResult> CreateAsync(SysUserAdaptor user, string password)
         {
+            var validationErrors = new List<IdentityError>();
+            foreach (var validator in UserValidators)
+            {
+                var res = await validator.ValidateAsync(this, user);
+                if (!res.Succeeded)
+                    validationErrors.AddRange(res.Errors);
+            }
+            foreach (var validator in PasswordValidators)
+            {
+                var res = await validator.ValidateAsync(this, user, password);
+                if (!res.Succeeded)
+                    validationErrors.AddRange(res.Errors);
+            }
+            if (validationErrors.Count > 0)
+                return IdentityResult.Failed(validationErrors.ToArray());
             IUserNorviRen uman = CreateNew(_sp);
             uman.UserName = user.UserName;
             uman.PasswordHash = PasswordHasher.HashPassword(user, password);
             uman.Save();
-            return Task.FromResult<IdentityResult>(IdentityResult.Success);
+            return IdentityResult.Success;
         }
 
         public override Task<string> GetUserIdAsync(SysUserAdaptor user)
@@ -179,7 +194,15 @@ namespace NorviRen.ASPNETIdentity
             {
                 foundUser = First(sp.GetOclPsService().Execute("SysUser.allinstances->select(UserName=vName)", vars));
                 if (foundUser == null && name.ToLowerInvariant() != name)
-                    foundUser = First(sp.GetOclPsService().Execute("SysUser.allinstances->select(UserName.sqlLikeCaseInsensitive(vName))", vars));
+                {
+                    var candidates = sp.GetOclPsService().Execute("SysUser.allinstances->select(UserName.sqlLikeCaseInsensitive(vName))", vars);
+                    for (int i = 0; candidates != null && i < candidates.Count && foundUser == null; i++)
+                    {
+                        var candidate = new SysUserInModelImplementation(candidates[i]);
+                        if (string.Equals(candidate.UserName, name, StringComparison.OrdinalIgnoreCase))
+                            foundUser = candidate;
+                    }
+                }
             });
             return foundUser;
         }
@@ -278,7 +301,7 @@ namespace NorviRen.ASPNETIdentity
                 try
                 {
                     if (sysuserio.Properties["CurrentSysSession"].AsObject!=null)
-                        return sysuserio.Properties["CurrentSysSession"] as IObject;
+                        return sysuserio.ServiceProvider().GetOclService().Evaluate(sysuserio, "self.CurrentSysSession") as IObject;
                     var sp = sysuserio.ServiceProvider();
                     var ocl = sp.GetOclPsService();
                     var newvars = sp.GetEcoService<IVariableFactoryService>().CreateVariableList("vSessionid", sessionid);
@@ -1040,7 +1063,7 @@ namespace NorviRen.ASPNETIdentity
             if (theIOSysCertOfSAMLIdp == null)
             {
                 //in case of missing oclattributes in model try Kid-lookup
-                theIOSysCertWeGaveToSAMLIdp = GetSysCertFromKeyId(sp, KId);
+                theIOSysCertOfSAMLIdp = GetSysCertFromKeyId(sp, KId);
                 if (theIOSysCertOfSAMLIdp == null)
                 {
                     SysUserInModelImplementation.LoggingOpportunity("SysSingleton.oclSingleton.SysCertWeGaveToSAMLIdp returned null  AND KId lookup returned null");
