@@ -164,7 +164,7 @@ namespace NorviRen.ASPNETIdentity.core
         {
             var message = SysUserManager.AzureGetTokensFromCode(EcoSpace, code, state, session_state);
             _logger.LogInformation("AzureAdAuthorize:" + message);
-            return Redirect(state);
+            return RedirectToLocal(state);
         }
 
         [AllowAnonymous]
@@ -431,7 +431,7 @@ namespace NorviRen.ASPNETIdentity.core
 
             var authenticateResult = HttpContext.AuthenticateAsync(SocialNetwork).Result;
 
-            if (authenticateResult == null)
+            if (authenticateResult == null || !authenticateResult.Succeeded)
                 return RedirectToAction(nameof(Login));
 
             var nameIdentifier = authenticateResult.Principal.FindFirstValue(ClaimTypes.NameIdentifier);
