@@ -132,14 +132,14 @@ namespace Eco.Persistence
 				Eco.Persistence.Configuration.DatabaseEngineInitializer.AttributeMapperList.Add(new Eco.Persistence.Configuration.MapperDefinition(Eco.Persistence.Configuration.DataBaseEngine.SqlServer2008, "EcoOrMapping", typeof(Eco.Persistence.SqlServer.SqlClient.StringAsNText)));
 				Eco.Persistence.Configuration.DatabaseEngineInitializer.AttributeMapperList.Add(new Eco.Persistence.Configuration.MapperDefinition(Eco.Persistence.Configuration.DataBaseEngine.SqlServer2008, "StringAsNVarCharMax", typeof(Eco.Persistence.SqlServer.SqlClient.StringAsNVarCharMax)));
 
-				// SqlServer2012 maps "StringAsNVarCharMax" and plain System.String to
+				// SqlServer2012 maps plain System.String to
 				// StringAsNVarChar510, which gives NVARCHAR(510) columns, not NVARCHAR(MAX).
 				Eco.Persistence.Configuration.DatabaseEngineInitializer.AttributeMapperList.Add(new Eco.Persistence.Configuration.MapperDefinition(Eco.Persistence.Configuration.DataBaseEngine.SqlServer2012, "System.Byte[]", typeof(Eco.Persistence.SqlServer.SqlClient.ByteArrayAsImage)));
 
 				Eco.Persistence.Configuration.DatabaseEngineInitializer.AttributeMapperList.Add(new Eco.Persistence.Configuration.MapperDefinition(Eco.Persistence.Configuration.DataBaseEngine.SqlServer2012, "StringAsText", typeof(Eco.Persistence.SqlServer.SqlClient.StringAsNText)));
 				Eco.Persistence.Configuration.DatabaseEngineInitializer.AttributeMapperList.Add(new Eco.Persistence.Configuration.MapperDefinition(Eco.Persistence.Configuration.DataBaseEngine.SqlServer2012, "StringAsNText", typeof(Eco.Persistence.SqlServer.SqlClient.StringAsNText)));
 				Eco.Persistence.Configuration.DatabaseEngineInitializer.AttributeMapperList.Add(new Eco.Persistence.Configuration.MapperDefinition(Eco.Persistence.Configuration.DataBaseEngine.SqlServer2012, "EcoOrMapping", typeof(Eco.Persistence.SqlServer.SqlClient.StringAsNText)));
-				Eco.Persistence.Configuration.DatabaseEngineInitializer.AttributeMapperList.Add(new Eco.Persistence.Configuration.MapperDefinition(Eco.Persistence.Configuration.DataBaseEngine.SqlServer2012, "StringAsNVarCharMax", typeof(Eco.Persistence.SqlServer.SqlClient.StringAsNVarChar510)));
+				Eco.Persistence.Configuration.DatabaseEngineInitializer.AttributeMapperList.Add(new Eco.Persistence.Configuration.MapperDefinition(Eco.Persistence.Configuration.DataBaseEngine.SqlServer2012, "StringAsNVarCharMax", typeof(Eco.Persistence.SqlServer.SqlClient.StringAsNVarCharMax)));
 				Eco.Persistence.Configuration.DatabaseEngineInitializer.AttributeMapperList.Add(new Eco.Persistence.Configuration.MapperDefinition(Eco.Persistence.Configuration.DataBaseEngine.SqlServer2012, "System.String", typeof(Eco.Persistence.SqlServer.SqlClient.StringAsNVarChar510)));
 			}
 			// Set outside the if block; on the first call it flips the flag once the entries have
