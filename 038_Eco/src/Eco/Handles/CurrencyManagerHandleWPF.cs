@@ -61,6 +61,8 @@ namespace Eco.Handles
             {
                 // Dropping the view forces the next CollectionView read to look it up again and
                 // rewire the CurrentChanged listener.
+                if (_CollectionView != null)
+                    _CollectionView.CurrentChanged -= PositionChanged;
                 _CollectionView = null;
             }
         }
