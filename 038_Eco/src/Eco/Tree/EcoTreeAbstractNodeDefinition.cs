@@ -153,7 +153,7 @@ namespace Eco.Tree
                 {
                     if (io.Properties[i].StructuralFeature.FeatureType == FeatureType.Attribute)
                     {
-                        usercontext = HandleProperty(io.Properties[i], usercontext);
+                        HandleProperty(io.Properties[i], usercontext);
                     }
                 }
                 // Only reached for nodes with a null list. A call-root sub node never gets here,
