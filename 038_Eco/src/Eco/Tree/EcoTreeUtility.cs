@@ -28,7 +28,7 @@ namespace Eco.Tree
                 {
                     (usercontext as XElement).Add(new XElement("attribute",
                         new XAttribute("name", prop.StructuralFeature.Name),
-                        new XText(prop.AsObject.ToString())));
+                        new XText(Convert.ToString(prop.AsObject))));
                 }
             }
             return usercontext;
