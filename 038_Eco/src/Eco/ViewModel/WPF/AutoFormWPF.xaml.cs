@@ -31,6 +31,7 @@ namespace Eco.ViewModel.WPF
         private TabItem _tabForStates; // the tabitem that should contain all state buttons
         private bool _isDisposed = false;
         private bool _draggballMouseDown = false; // internal state variable that is true when we wait for the dragball to be released.
+        private bool _actionHandlerAdded = false; // true once the view model action handler of the main control is attached.
 
         #region BuildForm representation of model elements
 
@@ -141,7 +142,7 @@ namespace Eco.ViewModel.WPF
             if (!_factorySeekerForms[spe].ContainsKey(c))
             {
                 var theAutoFormWPF = new AutoFormWPF();
-                _factorySeekerForms[sp].Add(c, theAutoFormWPF);
+                _factorySeekerForms[spe].Add(c, theAutoFormWPF);
                 if (OnNewAutoFormWPFCreated != null)
                     OnNewAutoFormWPFCreated(_factoryForms, new NewAutoFormWPFCreatedEventArgs() { AutoFormWPF = theAutoFormWPF });
 
@@ -178,7 +179,7 @@ namespace Eco.ViewModel.WPF
 
                 theAutoFormWPF.Show();
             }
-            var form = _factorySeekerForms[sp][c];
+            var form = _factorySeekerForms[spe][c];
             form.BringIntoView();
             form.Activate();
         }
@@ -392,10 +393,14 @@ namespace Eco.ViewModel.WPF
             // This title holds only until Show replaces it with the subscribed OCL title.
             this.Title = viewModelName + " " + eco_space.ExternalIds.IdForObject(theobject);
 
-            this.ViewModelUserControl.ViewModel.OnViewModelActionExecute += delegate (object s, OnViewModelActionExecuteEventArgs e)
+            if (!_actionHandlerAdded)
             {
-                AutoFormButtonActions(theobject, e, ViewmodelBuildInstance, eco_space);
-            };
+                _actionHandlerAdded = true;
+                this.ViewModelUserControl.ViewModel.OnViewModelActionExecute += delegate (object s, OnViewModelActionExecuteEventArgs e)
+                {
+                    AutoFormButtonActions(theobject, e, ViewmodelBuildInstance, eco_space);
+                };
+            }
             return this.MainGrid;
         }
 
@@ -473,7 +478,8 @@ namespace Eco.ViewModel.WPF
             else if (e.ViewModelColumn.Identity.EndsWith("_Open"))
             {
                 var obj = EcoServiceHelper.GetOclService(_theobject.ServiceProvider).Evaluate(_theobject, e.ViewModelColumn.Expression) as IObject;
-                AutoFormWPF.FactoryShow(obj);
+                if (obj != null)
+                    AutoFormWPF.FactoryShow(obj);
             }
             else if (e.ViewModelColumn.Identity.EndsWith("_Seek"))
             {
