@@ -39,6 +39,7 @@ namespace Eco.ViewModel.WPF {
         if (_ViewModel == null && _ViewModelName != null) {
           ViewModelRTCreator creator = ViewModelDefinitionsInApplication.ViewModelFromName(ViewModelName, EcoSpaceType);
           if(creator != null) {
+            _handles.Clear();
             // The creation callback may set _ViewModel before Iterate returns; the assignment here
             // then overwrites it with the returned value.
             _ViewModel = creator.Iterate(this, null, null, _EcoSpaceType, m_ecoSpace, OnViewModelCreatedAction, m_ecoSpace, false);
