@@ -689,15 +689,18 @@ namespace Eco.ViewModel.WPF
 					// known. Afterwards the page width follows the box.
 					rtb.Document = new FlowDocument() { PageWidth = 2000 };
 					PersistedStringToRichTextConverter theconverter = new PersistedStringToRichTextConverter(rtb);
-					// Writes back only into the first element of the owning handle's list.
+					object richTextSource = GetBindingSourceFor(vcol.OwningDisplayClass);
+					// Writes back into the row the box shows: a list row's own tuple, or the provider's row.
 					rtb.LostFocus += (s, e) =>
 						{
 							if (vcol.ViewModelClass.FunctionToFindCurrent != null)
 							{
-								vcol.OwningDisplayClass.Handle.SetRenderedElementProperty(vcol.OwningDisplayClass.Handle.List[0], vcol.RuntimeName, theconverter.RichTextToString(), false);
+								object shownTuple = richTextSource is DataSourceProvider ? (richTextSource as DataSourceProvider).Data : richTextSource;
+								if (shownTuple is RenderedTuple)
+									vcol.OwningDisplayClass.Handle.SetRenderedElementProperty(shownTuple, vcol.RuntimeName, theconverter.RichTextToString(), false);
 							}
 						};
-					Binding richTextBinding = new Binding(vcol.RuntimeName) { Source = GetBindingSourceFor(vcol.OwningDisplayClass), Mode = BindingMode.OneWay, Converter = theconverter };
+					Binding richTextBinding = new Binding(vcol.RuntimeName) { Source = richTextSource, Mode = BindingMode.OneWay, Converter = theconverter };
 					ctrl = rtb;
 					// ZIndex only carries the binding. The converter, which holds the box,
 					// receives each value.
@@ -1098,14 +1101,15 @@ namespace Eco.ViewModel.WPF
 						{
 							if (e.NewValue is RenderedTuple newTuple)
 							{
-								// The style is applied once when a tuple is first seen; later
-								// value changes arrive through OnItemInColumnUpdated.
+								// The style is applied once per column when a tuple is first seen;
+								// later value changes arrive through OnItemInColumnUpdated.
 								if (!_TupleViewModelColumnSpawnedArtifactsMemoryDict.TryGetValue(newTuple, out TupleViewModelColumnSpawnedArtifactsMemory memory))
 								{
 									memory = new TupleViewModelColumnSpawnedArtifactsMemory();
 									_TupleViewModelColumnSpawnedArtifactsMemoryDict.Add(newTuple, memory);
-									ApplyExplicitColumnStyle(vcol, newTuple, newTuple.GetProperty(vcol.GetExplicitColumnFor_Style().RuntimeName) as RenderedTupleProperty);
 								}
+								if (!memory.ViewModelColumnsSpawnedArtifactsCopies.ContainsKey(vcol))
+									ApplyExplicitColumnStyle(vcol, newTuple, newTuple.GetProperty(vcol.GetExplicitColumnFor_Style().RuntimeName) as RenderedTupleProperty);
 								memory.UpdateThisViewModelColumn(vcol);
 							}
 							// The previous tuple's memory is dropped, so the dictionary only holds
