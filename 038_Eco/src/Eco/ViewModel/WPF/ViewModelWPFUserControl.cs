@@ -1400,8 +1400,8 @@ namespace Eco.ViewModel.WPF
 
             Grid layoutGrid = this.Content as Grid;
             // Only the last column and row are reset, since only they are ever stretched; this is
-            // skipped if the column count changed since capture.
-            if (layoutGrid.ColumnDefinitions.Count == _orgColWidths.Count)
+            // skipped if the column or row count changed since capture.
+            if (layoutGrid.ColumnDefinitions.Count == _orgColWidths.Count && layoutGrid.RowDefinitions.Count == _orgRowHeights.Count)
             {
                 layoutGrid.ColumnDefinitions[layoutGrid.ColumnDefinitions.Count - 1].Width = new GridLength(_orgColWidths[layoutGrid.ColumnDefinitions.Count - 1]);
                 layoutGrid.RowDefinitions[layoutGrid.RowDefinitions.Count - 1].Height = new GridLength(_orgRowHeights[layoutGrid.RowDefinitions.Count - 1]);
