@@ -51,8 +51,9 @@ namespace FlexPanelLayout
       // is returned.
       if (_min == _max || _current==-1)
       {
+        var inc = _current == -1 ? _min : _min - _current;
         _current = _min;
-        return _current;
+        return inc;
       }
       var maxInc = _max - _current;
       if (available > maxInc)
@@ -67,7 +68,7 @@ namespace FlexPanelLayout
 
     public bool CanUseMoreSpace()
     {
-      return _current<_max && Flexpanel.GetGrow(_c)>1 && _c.IsVisible;
+      return _current<_max && Flexpanel.GetGrow(_c)>0 && _c.IsVisible;
     }
   }
 
