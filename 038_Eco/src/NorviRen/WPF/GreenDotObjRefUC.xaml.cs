@@ -77,7 +77,7 @@ namespace NorviRen.WPF
           // Reading SelfRef may trigger an id lookup. With no object, nothing is dragged.
           if (iobj != null)
           {
-            var dragdropeffect = DragDrop.DoDragDrop((sender as FrameworkElement), new ExternalIdRefList(iobj), DragDropEffects.Move);
+            var dragdropeffect = DragDrop.DoDragDrop((sender as FrameworkElement), new ExternalIdRefList(iobj), DragDropEffects.Move | DragDropEffects.Link);
           }
         }
       }
