@@ -198,8 +198,8 @@ namespace NorviRen.WPF.Media3D
         }
 
         /// <summary>
-        /// Records the visual of a mesh hit. Other result kinds are ignored. Continue lets the test
-        /// go on past the first hit.
+        /// Records the visual of a mesh hit. Other result kinds are ignored. The test stops at the
+        /// nearest mesh hit.
         /// </summary>
         public HitTestResultBehavior HTResult(HitTestResult rawresult)
         {
@@ -213,6 +213,7 @@ namespace NorviRen.WPF.Media3D
                 {
                     GeometryModel3D gmodel = rayMeshResult.ModelHit as GeometryModel3D;
                     _visualhit = rayMeshResult.VisualHit as ModelVisual3D;
+                    return HitTestResultBehavior.Stop;
                 }
             }
             return HitTestResultBehavior.Continue;
