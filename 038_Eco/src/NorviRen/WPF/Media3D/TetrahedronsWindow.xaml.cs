@@ -141,10 +141,14 @@ namespace NorviRen.WPF.Media3D
 		{
 			if (CheckOkExpressions())
 			{
+				var snapshot = new List<TetrahedronExpression>(_list);
+				foreach (TetrahedronExpression te in snapshot)
+					if (te.Widgetlist == null)
+						te.Widgetlist = new List<TetrahedronWidget>();
 				_sp.GetAsyncSupportService()
 				   .PerformTaskAsync(()=>
 				                     	{
-				                     		foreach (TetrahedronExpression te in _list)
+				                     		foreach (TetrahedronExpression te in snapshot)
 				                     		{
 				                     			// Created once and then reused, so the reference the
 				                     			// 3D control keeps stays valid across draws.
