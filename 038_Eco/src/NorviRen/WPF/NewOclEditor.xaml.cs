@@ -1767,7 +1767,7 @@ namespace NorviRen.WPF
          var userInputSoFarVerb = ""; // depends
          var userInputMarker = "qwqw";
          List<LoopVar> variablesWeShouldRemove = new List<LoopVar>();
-         if (_knownVariables==null)
+         if (_knownVariables.Count==0)
          {
             _knownVariables=new Dictionary<string, IExternalVariable>();
             if (Variables is IModifiableVariableList)
