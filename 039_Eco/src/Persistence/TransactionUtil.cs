@@ -54,10 +54,11 @@ namespace Eco.Persistence
 			catch
 			{
 				ContextUtil.SetAbort();
+				EnlistDatabases(databases, null);
 				throw;
 			}
-			// Passing null releases the databases from the transaction. This step is skipped when
-			// an exception was thrown.
+			// Passing null releases the databases from the transaction. This step also runs before
+			// an exception is thrown again.
 			EnlistDatabases(databases, null);
 		}
 	}
