@@ -36,7 +36,7 @@ namespace Eco.Wcf.Server
                 BasicHttpBinding binding = new BasicHttpBinding();
                 binding.MaxReceivedMessageSize = maxReceivedMessageSize;
                 binding.ReaderQuotas = XmlDictionaryReaderQuotas.Max;
-                binding.MaxBufferSize = int.MaxValue;
+                binding.MaxBufferSize = maxReceivedMessageSize;
                 binding.MaxBufferPoolSize = 0;
 
                 host.AddServiceEndpoint(typeof(IPersistenceMapperWCF), binding, uri1);
