@@ -84,6 +84,13 @@ namespace Eco.DataRepresentation
                         s += contents.Size;
                     }
                 }
+                else if (m_Dictionary != null)
+                {
+                    foreach (ObjectContents contents in m_Dictionary.Values)
+                    {
+                        s += contents.Size;
+                    }
+                }
                 return s;
             }
         }
