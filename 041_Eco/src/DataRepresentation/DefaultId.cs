@@ -36,6 +36,8 @@ namespace Eco.DataRepresentation
                 res=Key.Equals(id.Key);
                 if (!res && id.Key is long)//If we are comparing an Int32 with an Int64 then try converting the Int32 to an Int64 and see if it then fits...
                     return id.Key.Equals(Convert.ToInt64(Key));    
+                if (!res && Key is long)//Same conversion when this id holds the Int64 key
+                    return Key.Equals(Convert.ToInt64(id.Key));
                 return res;
             }
             return false;
