@@ -179,7 +179,7 @@ namespace Eco.DataRepresentation
         public void RemoveMember(int index)
         {
             if (index < members.Count)
-                this[index] = null;
+                members[index] = null;
         }
 
         public int MemberCount
