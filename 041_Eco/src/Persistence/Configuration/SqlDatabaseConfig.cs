@@ -967,7 +967,13 @@ namespace Eco.Persistence.Configuration
 			if (unquotedName == null)
 				throw new ArgumentNullException("unquotedName");
 			if (unquotedName.IndexOf(' ') != -1 || QuoteSqlNames)
+			{
+				// ForceQuoteName keeps every name as it is when SqlPreQuoteChar is empty, so the
+				// symmetric SqlQuoteChar is added here.
+				if (string.IsNullOrEmpty(SqlPreQuoteChar) && !string.IsNullOrEmpty(SqlQuoteChar) && unquotedName != "" && !unquotedName.StartsWith(SqlQuoteChar))
+					return SqlQuoteChar+unquotedName+SqlQuoteChar;
 				return ForceQuoteName(unquotedName);
+			}
 			return unquotedName;
 		}
 		/// <summary>
