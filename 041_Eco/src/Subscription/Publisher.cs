@@ -243,9 +243,15 @@ namespace Eco.Subscription
 
 			// Removal edits the dictionary, so candidates are collected first and removed
 			// afterwards. Count/10 is only an initial capacity guess; for example, 50 entries
-			// gives 5. Only subscribers that are alive but inactive are picked; collected ones
-			// stay until they are explicitly removed.
+			// gives 5. Subscribers that are alive but inactive are picked; entries whose
+			// subscriber was collected are removed by key.
 			List<ISubscriber> subscribersToRemove = new List<ISubscriber>(_subscriberDictionary.Count/10);
+			List<int> deadKeys = new List<int>();
+			foreach (KeyValuePair<int, SubscriberReference> kv in _subscriberDictionary)
+			{
+				if (!kv.Value.IsAlive)
+					deadKeys.Add(kv.Key);
+			}
 
 					foreach (SubscriberReference sr in _subscriberDictionary.Values)
 					{
@@ -256,9 +262,20 @@ namespace Eco.Subscription
 						}
 				
 					}
+			foreach (int key in deadKeys)
+			{
+				_subscriberDictionary.Remove(key);
+			}
 			foreach (ISubscriber subscriber in subscribersToRemove)
 			{
 				InternalRemoveSubscription(subscriber);
+			}
+			if (_subscriberDictionary != null && _subscriberDictionary.Count == 0)
+			{
+				_subscriberDictionary.Dispose();
+				_subscriberDictionary = null;
+				if (_noSubscribersNotification != null && Event == null)
+					_noSubscribersNotification();
 			}
 			
 		}
