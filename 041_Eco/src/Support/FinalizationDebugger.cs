@@ -114,8 +114,8 @@ namespace Eco.Support
         private static void CreatedObject(T obj)
         {
             if (obj == null) throw new ArgumentNullException("obj");
-            // Dispose and Finalizer look up by the raw object, which works because the key's
-            // Equals and GetHashCode compare by identity against its target.
+            // Dispose and Finalizer look up by a key wrapping the raw object, which works because
+            // the key's Equals and GetHashCode compare by identity against its target.
             ObjectEqualityWeakReference weakref = new ObjectEqualityWeakReference(obj);
             // Created now so its stack trace records where the object was registered, not where it
             // was later finalized.
@@ -153,7 +153,7 @@ namespace Eco.Support
         {
             if (obj == null) throw new ArgumentNullException("obj");
             lock (_db)
-                _db.Remove(obj);
+                _db.Remove(new ObjectEqualityWeakReference(obj));
             DisposedObjects++;
         }
         /// <summary>
@@ -167,9 +167,10 @@ namespace Eco.Support
             {
                 // Only registered objects count as missed disposals; an object disposed earlier is
                 // no longer in _db and falls to the else branch.
-                if (_db.TryGetValue(obj,out ex))
+                ObjectEqualityWeakReference key = new ObjectEqualityWeakReference(obj);
+                if (_db.TryGetValue(key,out ex))
                 {
-                    _db.Remove(obj);
+                    _db.Remove(key);
                     MissedDisposals++;
                 }
             }
