@@ -146,9 +146,9 @@ namespace Eco.Support
 
         public MemoryStream GetStream(string tag, byte[] buffer, int offset = 0, int count = Int32.MaxValue)
         {
-            // Count is capped at the buffer length, so the default Int32.MaxValue means the whole
-            // buffer. A null buffer throws here.
-            return MemoryStreamManager.GetStream(tag, buffer, offset, Math.Min(buffer.Length, count));
+            // Count is capped at the buffer length after the offset, so the default Int32.MaxValue
+            // means the rest of the buffer. A null buffer throws here.
+            return MemoryStreamManager.GetStream(tag, buffer, offset, Math.Min(buffer.Length - offset, count));
         }
 
         public MemoryStream GetStream(string tag)
