@@ -642,8 +642,8 @@ SOAPAction - the SOAPAction header attribute value ")]
 			// The list is typed on the first class in AllClasses, the same class
 			// CalculateReturnType uses, so the value and the declared collection type agree.
 			// Change both together.
-			IObjectList result=EcoServiceHelper.GetEcoService<Eco.Services.IVariableFactoryService>(sourcevalue.ServiceProvider).
-				CreateTypedObjectList(EcoServiceHelper.GetEcoService<Eco.Services.ITypeSystemService>(sourcevalue.ServiceProvider).
+			IObjectList result=EcoServiceHelper.GetEcoService<Eco.Services.IVariableFactoryService>(this.Support.ServiceProvider).
+				CreateTypedObjectList(EcoServiceHelper.GetEcoService<Eco.Services.ITypeSystemService>(this.Support.ServiceProvider).
 				                      TypeSystem.AllClasses[0],false);
 			
 			if(sourcevalue!=null && sourcevalue.AsObject is ViewModelReferenceType)
