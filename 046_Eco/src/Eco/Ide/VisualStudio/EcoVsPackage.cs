@@ -150,6 +150,7 @@ namespace Eco.Ide.VisualStudio
         /// upgrades without a second prompt.
         /// </summary>
         public void ProjectOpened(object sender, EventArgs args) {
+            upgradeRequested = false;
             //some logic that handles upgrading ECO4 projects to ECO5
             CheckEco4Project();
             //check for ECO 5 projects and try to upgrade them
@@ -265,7 +266,7 @@ namespace Eco.Ide.VisualStudio
                         VSLangProj.VSProject vSProject = GetVSProject(project);
                         if (vSProject != null) {
                             List<string> todo = new List<string>();
-                            foreach (VSLangProj.Reference re in vSProject.References) {
+                            foreach (VSLangProj.Reference re in vSProject.References.Cast<VSLangProj.Reference>().ToList()) {
                                 if (lst.ContainsKey(re.Name))
                                     re.Remove();
                                 else
@@ -294,9 +295,12 @@ namespace Eco.Ide.VisualStudio
                                 }
                             }
                         }
-                        // Every project in the solution is moved to 3.5, including those without
-                        // VSLangProj support.
-                        project.Properties.Item("TargetFramework").Value = Framework35;
+                        // Every project in the solution that has the property is moved to 3.5,
+                        // including those without VSLangProj support.
+                        try {
+                            project.Properties.Item("TargetFramework").Value = Framework35;
+                        } catch {
+                        }
                     }
                     // The web.config edit only rewrites the one exact version string, so other
                     // version strings need a manual pass.
@@ -353,7 +357,7 @@ namespace Eco.Ide.VisualStudio
                         VSLangProj.VSProject vSProject = GetVSProject(project);
                         if (vSProject != null) {
                             List<string> todo = new List<string>();
-                            foreach (VSLangProj.Reference re in vSProject.References) {
+                            foreach (VSLangProj.Reference re in vSProject.References.Cast<VSLangProj.Reference>().ToList()) {
                                 if (lst.ContainsKey(re.Name))
                                     re.Remove();
                                 else
@@ -379,7 +383,10 @@ namespace Eco.Ide.VisualStudio
                                 }
                             }
                         }
-                        project.Properties.Item("TargetFramework").Value = Framework35;
+                        try {
+                            project.Properties.Item("TargetFramework").Value = Framework35;
+                        } catch {
+                        }
                     }
                     if (updatedwebconfig)
                         MessageBox.Show("Make sure all references to ECO version 5.0.0.0 is replaced by 6.0.0.0, in web.config and aspx-pages (use Find in Files). " + Environment.NewLine + "Also make sure that your projects explicitly references version 5.0.0.0 of any ECO assembly", "Eco upgrader");
