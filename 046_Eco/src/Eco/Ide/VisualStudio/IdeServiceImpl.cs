@@ -155,7 +155,11 @@ namespace Eco.Ide.VisualStudio
       var result = new List<Type>();
       var AssemPaths = new List<string>();
 
-      foreach (Project project in Dte.Solution.Projects)
+      var projects = new List<Project>();
+      foreach (Project p in Dte.Solution.Projects)
+        CollectProjects(p, projects);
+
+      foreach (Project project in projects)
       {
         var fileName = project.FileName;
         var outputPath = GetProjectOutputPath(project);
@@ -236,6 +240,21 @@ namespace Eco.Ide.VisualStudio
 
       var cfg = cfgMgr.ActiveConfiguration;
       return cfg.Properties.Item("OutputPath").Value.ToString();
+    }
+
+    /// <summary>
+    /// Adds the project and, for solution folders, every project nested inside it.
+    /// </summary>
+    private static void CollectProjects(Project project, List<Project> list)
+    {
+      if (project == null)
+        return;
+      list.Add(project);
+      if (project.Kind == EnvDTE80.ProjectKinds.vsProjectKindSolutionFolder && project.ProjectItems != null)
+      {
+        foreach (ProjectItem item in project.ProjectItems)
+          CollectProjects(item.SubProject, list);
+      }
     }
 
     string IIdeService.Ide
@@ -342,7 +361,8 @@ namespace Eco.Ide.VisualStudio
     }
     public override bool Equals(object obj)
     {
-      return m_FinalDestination.Equals(obj);
+      SolutionEventAdapter other = obj as SolutionEventAdapter;
+      return other != null && m_FinalDestination.Equals(other.m_FinalDestination);
     }
     public override int GetHashCode()
     {
