@@ -13,6 +13,7 @@ namespace Eco.Ide.VisualStudio
   public sealed class MessageServiceImpl : IMessageService
   {
     private Package package;
+    private ErrorListProvider errorListProvider;
     private const string EcoTabHeader = "ECO";
 
     public MessageServiceImpl(Package package)
@@ -72,8 +73,10 @@ namespace Eco.Ide.VisualStudio
       IServiceProvider sp = package as IServiceProvider;
       if (sp != null)
       {
-        // A new ErrorListProvider per call, so each error is added through its own provider.
-        ErrorListProvider provider = new ErrorListProvider(sp);
+        // One ErrorListProvider is created on first use and reused for every error.
+        if (errorListProvider == null)
+          errorListProvider = new ErrorListProvider(sp);
+        ErrorListProvider provider = errorListProvider;
         ErrorTask task = new ErrorTask();
         task.Text = message;
         task.ErrorCategory = TaskErrorCategory.Error;
