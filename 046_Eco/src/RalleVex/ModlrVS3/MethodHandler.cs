@@ -670,12 +670,12 @@ namespace RalleVex.ModlrVS3
                             )//the last line signals destroyed input parameters
                         {
 
-                            // The replacement is inserted before the old parameter, so the old one
-                            // moves to position i+2 (1-based) and is removed from there. Doing it
+                            // The replacement is inserted after the old parameter, so the old one
+                            // stays at position i+1 (1-based) and is removed from there. Doing it
                             // in this order keeps the parameter's slot in the signature.
                             var newCp = codeFunction.AddParameter(ecoParameter.RuntimeName, paramType, cp) as CodeParameter2;
                             newCp.ParameterKind = ConvertParameterKind(ecoParameter.Kind);
-                            cp = codeFunction.Parameters.Item(i + 2) as CodeParameter2;//That should be the old parameter
+                            cp = codeFunction.Parameters.Item(i + 1) as CodeParameter2;//That should be the old parameter
                             codeFunction.RemoveParameter(cp);//Since this operaation invalides cp, we just pick the new from the fn-codefunction params list
                             cp = newCp;//we just must mark the new completed, since we will exit this code...
                             MarkItemCompleted(ecoParameter);
@@ -792,13 +792,20 @@ namespace RalleVex.ModlrVS3
             if (codeFunction.Access != preferredAccess)
                 codeFunction.Access = preferredAccess;
 
-            // Only the Obsolete attribute carrying this class's own message is removed, so a
+            // Only the Obsolete attribute carrying this class's own message, and the error
+            // attribute added with it, are removed, so a
             // method that returns to the model is revived. Hand-written Obsolete attributes with
             // other text are left alone. The return ends this pass after the edit.
             foreach (CodeAttribute attr in codeFunction.Attributes)
                 if (attr.Name == "Obsolete" && attr.Value==ObsoleteMessage)
                 {
                     attr.Delete();//Revert from obsolete if needed!
+                    foreach (CodeAttribute errAttr in codeFunction.Attributes)
+                        if (errAttr.Name == "ObsoleteYOUNEEDTOACT")
+                        {
+                            errAttr.Delete();
+                            break;
+                        }
                     return true;
                 }
 
@@ -872,10 +879,10 @@ namespace RalleVex.ModlrVS3
             ThreadHelper.ThrowIfNotOnUIThread(nameof(SyncConditionAttribute));
             if (!string.IsNullOrEmpty(condition))
             {
-                // Quotes are escaped and newlines flattened so the condition fits in a single C#
+                // Backslashes and quotes are escaped and line breaks flattened so the condition fits in a single C#
                 // string literal. Example: a"b becomes "a\"b". This is the same text compared
                 // against argument 2 to decide whether to rewrite.
-                string cleanCond = condition.Replace("\"", "\\\"").Replace(Environment.NewLine, " ");
+                string cleanCond = condition.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace(Environment.NewLine, " ").Replace("\n", " ").Replace("\r", " ");
                 cleanCond = $"\"{cleanCond}\"";
                 // The attribute's argument text can't be changed in place, so a stale condition is
                 // deleted and added again. An empty model condition removes the attribute.
