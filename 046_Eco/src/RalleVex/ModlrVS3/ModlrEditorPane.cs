@@ -207,14 +207,18 @@ namespace RalleVex.ModlrVS3
         {
             if (System.Windows.Forms.MessageBox.Show("Do you really want to replace your current model with the downloaded?\r\n" + e.Filename, "Replace?", System.Windows.Forms.MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)
             {
-                // The old space is deactivated before a new one is created. The editor control and
-                // the tool window are not pointed at the new space here.
+                // The old space is deactivated before a new one is created. The editor control, the
+                // tool window and the conversion tool are then pointed at the new space.
                 _ems.Active = false;
                 _ems = Modlr.Logic.ModlrLogic.CreateNewEmptyModel(false, trs);
                 string assetsDir;
                 Modlr.Logic.ModlrFileHandler.LoadModlrFile(_ems, e.Filename, false, out assetsDir, true, "");
                 if (e.CleanAwayAutoForms)
                     Eco.Modlr.ModelEditor.NoUI.ViewModelBasedAutoForms.CleanAwayExistingAutoForms(_ems);
+                if (_editorControl != null)
+                    _editorControl.SetEcoSpace(_ems);
+                InstallModelConvertTool();
+                NotifyToolWindowAboutFocusedModlrFile();
 
                 if (Directory.Exists(assetsDir))
                 {
@@ -987,8 +991,8 @@ namespace RalleVex.ModlrVS3
 
         /// <summary>
         /// Starts an asynchronous save of the model through the model handler. It only writes when
-        /// the file is found in a non-Silverlight project of the open solution. Otherwise it only
-        /// resets the save checkpoint. The returned value is always the current file name, not
+        /// the file is found in a non-Silverlight project of the open solution. Otherwise it writes
+        /// nothing and keeps the save checkpoint. The returned value is always the current file name, not
         /// aFileName.
         /// </summary>
         private string SaveFile(string aFileName)
@@ -1078,7 +1082,8 @@ namespace RalleVex.ModlrVS3
             }
             // The save checkpoint is reset right away, even though the write may still be running
             // asynchronously.
-            Modlr.Logic.GA.Singleton.CreateSaveCheckpointBlock();
+            if (foundInProject != null && !foundInSilverlight)
+                Modlr.Logic.GA.Singleton.CreateSaveCheckpointBlock();
             return _fileName;
         }
 
@@ -1127,6 +1132,7 @@ namespace RalleVex.ModlrVS3
             // current name is kept.
             if ((pszFilename == null) || (pszFilename == _fileName))
             {
+                pszFilename = _fileName;
                 fRemember = 1;
                 doingSaveOnSameFile = true;
             }
