@@ -82,9 +82,6 @@ namespace RalleVex.ModlrVS3 {
             // ToolWindowPane disposes whatever is assigned to Content, which disposes the host and
             // its child control.
             this.Content = _WindowsFormsHost;
-            // The undo and redo handlers are registered when the window is constructed. If no
-            // command service is available at that point, the window has no undo or redo commands.
-            setupCommands();
             // The path is built by appending the Config folder to the registry-provided install
             // directory, which is expected to have no trailing separator.
             ModlrLogic.InstallDataTypesPath(Eco.Handles.Design.EcoRegistry.EcoInstallDir + @"\Config\");
@@ -124,6 +121,15 @@ namespace RalleVex.ModlrVS3 {
             if (queryEvent != null)
                 menuCommand.BeforeQueryStatus += queryEvent;
             mcs.AddCommand(menuCommand);
+        }
+
+        /// <summary>
+        /// The undo and redo handlers are registered once the pane is sited. If no command service
+        /// is available at that point, the window has no undo or redo commands.
+        /// </summary>
+        protected override void Initialize() {
+            base.Initialize();
+            setupCommands();
         }
 
         private void setupCommands() {
