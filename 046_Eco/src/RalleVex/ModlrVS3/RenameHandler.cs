@@ -565,7 +565,7 @@ namespace RalleVex.ModlrVS3
             {
                 // Visual Basic attribute text uses := for the named argument, while C# uses =,
                 // with optional spaces around it.
-                pattern = @"Id:=''(?<1>[^""]*)''";
+                pattern = @"Id:=""(?<1>[^""]*)""";
             }
             else
             {
