@@ -45,6 +45,7 @@ namespace Eco.Handles
             set
             {
                 this.bindingContext = value;
+                this.ReleaseCurrencyManager();
                 this.OnBindingContextChanged();
                 // Changing the binding control invalidates the derived element.
                 this.ElementChanged();
@@ -60,6 +61,7 @@ namespace Eco.Handles
             set
             {
                 this.bindingSource = value;
+                this.ReleaseCurrencyManager();
                 this.ElementChanged();
             }
         }
@@ -108,6 +110,19 @@ namespace Eco.Handles
         }
 
         private System.Windows.Forms.CurrencyManager m_currencyManager = null;
+
+        private void ReleaseCurrencyManager()
+        {
+            if (m_currencyManager != null)
+            {
+                m_currencyManager.PositionChanged -= new System.EventHandler(this.PositionChanged);
+                m_currencyManager.ItemChanged -= new System.Windows.Forms.ItemChangedEventHandler(this.ItemChanged);
+                m_currencyManager = null;
+            }
+            // the element is derived again, from the manager found next
+            MarkSubscriptionOutOfDate();
+        }
+
         private void FindAndListenToCurrencyManager()
         {
             System.Windows.Forms.CurrencyManager oldCurrencyManager = m_currencyManager;
