@@ -90,7 +90,7 @@ namespace Eco.Windows.Forms
 
 			int buttonLineHeight = 0;
 			Panel buttonPanel = null;
-      if (!autoContainerArgs.ForceReadOnly)
+      if (autoContainerArgs == null || !autoContainerArgs.ForceReadOnly)
       {
 				buttonPanel = new Panel();
   			// The button line is one button height plus a 4 pixel margin above and below.
@@ -115,13 +115,13 @@ namespace Eco.Windows.Forms
 			EcoDragDropExtender ext = new EcoDragDropExtender();
 			ext.SetEcoDragSource(dataGridView, true);
       // Read-only grids can still be dragged from, but nothing can be dropped on them.
-      if (autoContainerArgs.ForceReadOnly)
+      if (autoContainerArgs != null && autoContainerArgs.ForceReadOnly)
         dataGridView.ReadOnly = true;
       else
         ext.SetEcoDropTarget(dataGridView, true);
 
       // When read-only, buttonPanel was never created, so nothing more may be added.
-      if (autoContainerArgs.ForceReadOnly)
+      if (autoContainerArgs != null && autoContainerArgs.ForceReadOnly)
         return;
       int nextLeft = 4;
       Button nb= CreateNavButton(nextLeft, eh, dataGridView, ListAction.Delete);
@@ -187,8 +187,7 @@ namespace Eco.Windows.Forms
       foreach (IClassifier subClassifier in classifier.SubTypes)
       {
         ToolStripMenuItem subMenu = new ToolStripMenuItem();
-        if (menuItem.OwnerItem is ToolStripMenuItem)
-          (menuItem.OwnerItem as ToolStripMenuItem).DropDownItems.Add(subMenu);
+        menuItem.DropDownItems.Add(subMenu);
         BuildCreateMenuTree(subMenu, subClassifier, captionAdd);
       }
 
