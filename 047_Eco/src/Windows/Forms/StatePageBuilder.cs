@@ -40,7 +40,7 @@ namespace Eco.Windows.Forms
         try
         {
           // With no current state, only a notice label is shown.
-          if (obj.ObjectInstance.StateMachine.GetStates(StateFilter.All).Length == 0)
+          if (obj.ObjectInstance.StateMachine == null || obj.ObjectInstance.StateMachine.GetStates(StateFilter.All).Length == 0)
           {
             Label label = new Label();
             label.AutoSize = true;
