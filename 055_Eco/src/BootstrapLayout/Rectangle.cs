@@ -96,7 +96,7 @@ namespace Eco.BootstrapLayout
 
         public bool Intersects(Rectangle rect)
         {
-            return Xrange.Contains(rect.Xrange.Start) && Yrange.Contains(rect.Yrange.End) || Xrange.Contains(rect.Xrange.End) && Yrange.Contains(rect.Yrange.End);
+            return Xrange.Start <= rect.Xrange.End && rect.Xrange.Start <= Xrange.End && Yrange.Start <= rect.Yrange.End && rect.Yrange.Start <= Yrange.End;
         }
         public static Rectangle Intersect(Rectangle a, Rectangle b)
         {
