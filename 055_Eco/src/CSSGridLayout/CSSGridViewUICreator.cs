@@ -304,8 +304,21 @@ namespace Eco.CSSGridLayout
 
         StringBuilder stb = new StringBuilder();
         Dictionary<ViewModelColumn, List<GridControl>> unusedgroupboxlist = new Dictionary<ViewModelColumn, List<GridControl>>();
-        // A fresh, empty group-box map is passed, so group boxes inside a popup have no collected
-        // content.
+        foreach (var pgc in gridaction.InPlacePopupContentList)
+        {
+          ViewModelColumn pvc = ResolveViewModelColumn(pgc);
+          if (pvc != null && pvc.IsGroupBox && !unusedgroupboxlist.ContainsKey(pvc))
+            unusedgroupboxlist.Add(pvc, new List<GridControl>());
+        }
+        foreach (var pgc in gridaction.InPlacePopupContentList)
+        {
+          ViewModelColumn pvc = ResolveViewModelColumn(pgc);
+          ViewModelColumn pgb = pvc?.GetParentGroupBox();
+          if (pgb != null && unusedgroupboxlist.ContainsKey(pgb))
+            unusedgroupboxlist[pgb].Add(pgc);
+        }
+        // A group-box map built from the popup's own controls is passed, so group boxes inside a
+        // popup hold the popup controls placed in them.
         RenderListOfGridControls(gridaction.column.DetailAssociation, gridaction.InPlacePopupContentList, unusedgroupboxlist, stb);
         HtmlTag popTableOuterDiv = new HtmlTag("div"); // Where the pop content will go, regardless of if is is visible or not
         HtmlTag popTableInnerDiv = new HtmlTag("div");
