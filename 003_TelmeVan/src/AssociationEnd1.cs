@@ -47,7 +47,7 @@ namespace TelmeVan
                 // if there is no nesting, but root exists, add column on root with a nesting.
                 Column c = new Column(this.ServiceProvider()){Name = this.Name, Expression = "self." + this.Name};
                 rootNeedsColumn.OwnedColumns.Add(c);
-                AddToLeafPC(sameNesting?.PlacingContainer, c);
+                AddToLeafPC(rootNeedsColumn.PlacingContainer, c);
                 DoNestingOnColumn(root, c);
             }
         }
