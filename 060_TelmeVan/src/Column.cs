@@ -147,7 +147,7 @@ namespace TelmeVan {
             if(newValue!=null && newValue.AsIObject()!=null) newcolumn=newValue.AsIObject().AsObject as Column;
             if(newcolumn!=oldcolumn){//only chec the difference
                     if(newcolumn!=null && oldcolumn==null) {
-                        if(XPos>newcolumn.XPos) XPos-=newcolumn.XPos;
+                        if(XPos>=newcolumn.XPos) XPos-=newcolumn.XPos;
                         if(YPos>=newcolumn.YPos) YPos-=newcolumn.YPos;
                     }else if(newcolumn!=null && oldcolumn!=null) {
                         return; //not touching an attached one
