@@ -60,8 +60,7 @@ namespace TelmeVan
           {
             List<string> x;
             this.ReferedByColumn.OwningNesting.GetExpressionThatDerivesType(out classname, out x);
-            foreach (string s in x)
-              expressionThatDerivesType.Insert(0,s);
+            expressionThatDerivesType.InsertRange(0,x);
           }
 
         }
