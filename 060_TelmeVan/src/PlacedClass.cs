@@ -212,7 +212,7 @@ namespace TelmeVan
     [UmlElement("AssociationEnd", Id = "781729e0-0ed7-43b0-9528-784a84fc125e", Index = Eco_LoopbackIndices.StructuralFeaturesEffective)]
     [UmlMetaAttribute("association", typeof(ExtendedModelLayerPackage.PlacedClassPlacedClass2StructuralFeatureStructuralFeaturesEffective), Index = 1)]
     [UmlMetaAttribute("multiplicity", "0..*")]
-    [UmlTaggedValue("Eco.DerivationOCL", "if (self.PickedFeatureVisibility=#ShowAll)  or (self.ShowAttributes) then\r\n    self.Class.feature.filterontype(Attribute)->orderby(name)\r\nelse\r\n  if (self.PickedFeatureVisibility=#HideAll) or (not self.ShowAttributes) then\r\n   self.PickedStructuralFeatures->select(false)\r\n  else\r\n    if self.PickedFeatureVisibility=#HideOnlyPicked then\r\n      self.Class.Feature->filterontype(StructuralFeature)->difference(self.PickedStructuralFeatures)->orderby(name)\r\n    else\r\n     self.PickedStructuralFeatures->orderby(name) -- must be ShowOnlyPicked\r\n    endif\r\n  endif\r\nendif")]
+    [UmlTaggedValue("Eco.DerivationOCL", "if (self.PickedFeatureVisibility=#ShowAll)  and (self.ShowAttributes) then\r\n    self.Class.feature.filterontype(Attribute)->orderby(name)\r\nelse\r\n  if (self.PickedFeatureVisibility=#HideAll) or (not self.ShowAttributes) then\r\n   self.PickedStructuralFeatures->select(false)\r\n  else\r\n    if self.PickedFeatureVisibility=#HideOnlyPicked then\r\n      self.Class.Feature->filterontype(StructuralFeature)->difference(self.PickedStructuralFeatures)->orderby(name)\r\n    else\r\n     self.PickedStructuralFeatures->orderby(name) -- must be ShowOnlyPicked\r\n    endif\r\n  endif\r\nendif")]
     [GeneratedCode("ECO", "7.1.0.0")]
     public IEcoList<Eco.ModelLayer.StructuralFeature> StructuralFeaturesEffective
     {
