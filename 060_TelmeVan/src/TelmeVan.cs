@@ -261,7 +261,7 @@ namespace TelmeVan {
             if (shortlived.ReasonForAdd == existing._ReasonForAdd) {
                 // OwningColumn is compared with col and not with the request's column, so any
                 // sub-column owned by this column fits every request with the same reason.
-                if (existing.OwningColumn == col)
+                if (existing.UsedColumn == null && existing.OwningColumn == col && shortlived.Column == col)
                     return true;
                 else if (existing.UsedColumn != null)
                     return (existing.UsedColumn.Name == existing._columnNameOnCreation);
