@@ -62,28 +62,28 @@ namespace TelmeVan
           fontdesc += " HorizontalAlignment='Stretch'";
 
         string border = "";
-        border += (this.BorderLeft != null ? this.BorderLeft.Value.ToString() : "0") + ",";
-        border += (this.BorderTop != null ? this.BorderTop.Value.ToString() : "0") + ",";
-        border += (this.BorderRight != null ? this.BorderRight.Value.ToString() : "0") + ",";
-        border += this.BorderBottom != null ? this.BorderBottom.Value.ToString() : "0";
+        border += (this.BorderLeft != null ? this.BorderLeft.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : "0") + ",";
+        border += (this.BorderTop != null ? this.BorderTop.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : "0") + ",";
+        border += (this.BorderRight != null ? this.BorderRight.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : "0") + ",";
+        border += this.BorderBottom != null ? this.BorderBottom.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : "0";
 
         string margin = "";
-        margin += (this.MarginLeft != null ? this.MarginLeft.Value.ToString() : "0") + ",";
-        margin += (this.MarginTop != null ? this.MarginTop.Value.ToString() : "0") + ",";
-        margin += (this.MarginRight != null ? this.MarginRight.Value.ToString() : "0") + ",";
-        margin += this.MarginBottom != null ? this.MarginBottom.Value.ToString() : "0";
+        margin += (this.MarginLeft != null ? this.MarginLeft.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : "0") + ",";
+        margin += (this.MarginTop != null ? this.MarginTop.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : "0") + ",";
+        margin += (this.MarginRight != null ? this.MarginRight.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : "0") + ",";
+        margin += this.MarginBottom != null ? this.MarginBottom.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : "0";
 
         string padding = "";
-        padding += (this.PaddingLeft != null ? this.PaddingLeft.Value.ToString() : "0") + ",";
-        padding += (this.PaddingTop != null ? this.PaddingTop.Value.ToString() : "0") + ",";
-        padding += (this.PaddingRight != null ? this.PaddingRight.Value.ToString() : "0") + ",";
-        padding += this.PaddingBottom != null ? this.PaddingBottom.Value.ToString() : "0";
+        padding += (this.PaddingLeft != null ? this.PaddingLeft.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : "0") + ",";
+        padding += (this.PaddingTop != null ? this.PaddingTop.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : "0") + ",";
+        padding += (this.PaddingRight != null ? this.PaddingRight.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : "0") + ",";
+        padding += this.PaddingBottom != null ? this.PaddingBottom.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : "0";
 
         string radius = "";
-        radius += (this.BorderTopLeftRadius != null ? this.BorderTopLeftRadius.Value.ToString() : "0") + ",";
-        radius += (this.BorderTopRightRadius != null ? this.BorderTopRightRadius.Value.ToString() : "0") + ",";
-        radius += (this.BorderBottomRightRadius != null ? this.BorderBottomRightRadius.Value.ToString() : "0") + ",";
-        radius += this.BorderBottomLeftRadius != null ? this.BorderBottomLeftRadius.Value.ToString() : "0";
+        radius += (this.BorderTopLeftRadius != null ? this.BorderTopLeftRadius.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : "0") + ",";
+        radius += (this.BorderTopRightRadius != null ? this.BorderTopRightRadius.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : "0") + ",";
+        radius += (this.BorderBottomRightRadius != null ? this.BorderBottomRightRadius.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : "0") + ",";
+        radius += this.BorderBottomLeftRadius != null ? this.BorderBottomLeftRadius.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : "0";
 
         string size = "Width='250' Height='100'";
         
