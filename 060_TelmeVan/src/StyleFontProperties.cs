@@ -41,7 +41,7 @@ namespace TelmeVan
         else
         if (this.Strikethrough) res += " TextDecorations='StrikeThrough'";
         if ((this.Size > 0) && addsize)
-          res = res + " FontSize='" + this.Size.ToString()  + "'";
+          res = res + " FontSize='" + this.Size.ToString(System.Globalization.CultureInfo.InvariantCulture)  + "'";
       }
       return res;
 
