@@ -60,5 +60,24 @@ namespace Eco.ModelLayer.Tests
             // a part no pattern covers stays as its signature
             Assert.Contains("[OPERATION:notEmpty:", verbalizing.DoVerbalizeOnThisRoot(CheckedTree("self.Books->notEmpty", "Person")));
         }
+
+        /// <summary>A pattern for two parts together gives one sentence; the second part adds nothing of its own.</summary>
+        [Fact]
+        public void CombinedPatternHidesTheAbsorbedPart()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "ecotest" + Guid.NewGuid().ToString("N") + ".txt");
+            File.WriteAllLines(file, new[]
+            {
+                "patterns for the test",
+                "[VARIABLE:<NAME>:<T>] *** the <T>",
+                "[VARIABLE:<NAME>:<T>].[MEMBER:<NAME2>:<T2>] *** the <NAME2> of the <T>",
+            });
+            var settings = new OclVerbalizingSettings();
+            settings.LoadPatternsFromPath(file);
+            var verbalizing = new OclVerbalizing();
+            verbalizing.AssignSetting(settings);
+
+            Assert.Equal("the Name of the Person", verbalizing.DoVerbalizeOnThisRoot(CheckedTree("self.Name", "Person")));
+        }
     }
 }
