@@ -53,6 +53,32 @@ namespace Eco.ModelLayer.Tests
             Assert.Single(placedPerson.AssociationEndConnection);
         }
 
+        /// <summary>Restoring a diagram's lines joins every placed link class to its association, not only the first.</summary>
+        [Fact]
+        public void RestoreAssociationsConnectsEveryLinkClass()
+        {
+            var es = ModelBuilder.NewSpace();
+            var p = ModelBuilder.BuildModel(es);
+            var person = es.AllInstances<Class>().Single(c => c.Name == "Person");
+            var book = es.AllInstances<Class>().Single(c => c.Name == "Book");
+            var reading = new Association(es) { Name = "Reading" };
+            p.OwnedElement.Add(reading);
+            reading.AssociationEnd.Add(new AssociationEnd(es) { Name = "Readers", Multiplicity = "0..*", Participant = person, IsNavigable = true });
+            reading.AssociationEnd.Add(new AssociationEnd(es) { Name = "ReadBooks", Multiplicity = "0..*", Participant = book, IsNavigable = true });
+            var diagram = es.AllInstances<Diagram>().Single();
+            foreach (var a in es.AllInstances<Association>().ToList())
+            {
+                var link = new Class(es) { Name = a.Name + "Link", Association = a };
+                p.OwnedElement.Add(link);
+                new PlacedClass(es) { Class = link, Diagram = diagram };
+            }
+            diagram.RestoreAssociations();
+
+            var links = diagram.PlacedClass.Where(pc => pc.Class.Association != null).ToList();
+            Assert.Equal(2, links.Count);
+            Assert.All(links, pc => Assert.Same(pc.Class.Association, pc.AssociationConnection?.Association));
+        }
+
         /// <summary>A rename's touched expression gets the new name where the old one stood (¤¤¤).</summary>
         [Fact]
         public void RenameRewritesTouchedExpressions()
