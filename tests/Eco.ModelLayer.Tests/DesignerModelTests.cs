@@ -79,6 +79,21 @@ namespace Eco.ModelLayer.Tests
             Assert.All(links, pc => Assert.Same(pc.Class.Association, pc.AssociationConnection?.Association));
         }
 
+        /// <summary>A placed class that shows attributes but only its picked features lists just the picked ones.</summary>
+        [Fact]
+        public void PlacedClassShowsOnlyPickedFeatures()
+        {
+            var es = ModelBuilder.NewSpace();
+            ModelBuilder.BuildModel(es);
+            var person = es.AllInstances<Class>().Single(c => c.Name == "Person");
+            var placed = es.AllInstances<PlacedClass>().Single(pc => pc.Class == person);
+            placed.ShowAttributes = true;
+            placed.PickedFeatureVisibility = PickedFeatureVisibilityEnum.ShowOnlyPicked;
+            placed.PickedStructuralFeatures.Add(person.Feature.OfType<Attribute>().Single(a => a.Name == "Name"));
+
+            Assert.Equal(new[] { "Name" }, placed.StructuralFeaturesEffective.Select(f => f.Name).ToArray());
+        }
+
         /// <summary>A rename's touched expression gets the new name where the old one stood (¤¤¤).</summary>
         [Fact]
         public void RenameRewritesTouchedExpressions()
