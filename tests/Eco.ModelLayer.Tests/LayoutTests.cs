@@ -61,6 +61,34 @@ namespace Eco.ModelLayer.Tests
         }
 
         [Fact]
+        public void NaturalLayoutAndSoftExpandSeparatesClassesOfDifferentWidths()
+        {
+            // four classes all linked to each other, so the layout's graph reduction keeps them all
+            var es = ModelBuilder.NewSpace();
+            var p = new Package(es) { Name = "Wide" };
+            var classes = new[] { "Wide", "A", "B", "C" }.Select(n => new Class(es) { Name = n }).ToList();
+            foreach (var c in classes)
+                p.OwnedElement.Add(c);
+            var diagram = new Diagram(es) { Name = "Main" };
+            foreach (var c in classes)
+                new PlacedClass(es) { Class = c, Diagram = diagram, x = 100, y = 100, RenderedWidth = c.Name == "Wide" ? 400 : 60, RenderedHeight = 80 };
+            for (int i = 0; i < classes.Count; i++)
+                for (int j = i + 1; j < classes.Count; j++)
+                {
+                    var assoc = new Association(es) { Name = classes[i].Name + classes[j].Name };
+                    p.OwnedElement.Add(assoc);
+                    assoc.AssociationEnd.Add(new AssociationEnd(es) { Name = "To" + classes[j].Name, Multiplicity = "0..1", Participant = classes[i], IsNavigable = true });
+                    assoc.AssociationEnd.Add(new AssociationEnd(es) { Name = "To" + classes[i].Name, Multiplicity = "0..1", Participant = classes[j], IsNavigable = true });
+                }
+            diagram.RestoreAssociations();
+            new NaturalLayoutAndSoftExpand(diagram).LayoutDiagram();
+            var placed = diagram.PlacedClass.ToList();
+            AssertNoOverlap(placed);
+            // x is the centre of a class and y its top: the group's left edge sits on the margin, as its top does
+            Assert.Equal(placed.Min(pc => pc.y), placed.Min(pc => pc.x - pc.RenderedWidth / 2));
+        }
+
+        [Fact]
         public void SquareLayoutPutsClassesOnAGrid()
         {
             var diagram = PiledUpDiagram(out var placed);
