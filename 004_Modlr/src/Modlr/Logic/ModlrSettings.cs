@@ -231,6 +231,7 @@ namespace Modlr.Logic
 
     public static void SetSettingAppWide_Int(string key, int value)
     {
+      EnsureSettingsLoaded();
       SetSetting(key, value.ToString(), _configApp);
     }
 
