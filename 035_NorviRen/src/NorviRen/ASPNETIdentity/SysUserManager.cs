@@ -268,7 +268,7 @@ namespace NorviRen.ASPNETIdentity
                     {
                         currentuseri.Assign(foundUser.GetElement());
                         IObject sysSession = FindExistingOrCreateAndAssignSysSession(foundUser.GetElement() as IObject, sessionid);
-                        if (sp.GetStateService().IsDirty(sysSession))
+                        if (sysSession != null && sp.GetStateService().IsDirty(sysSession))
                         {
                             sysSession.Properties["LoginMethod"].SetValue("COOKIE");
                             sysSession.Properties["RemoteIp"].SetValue("not avail");
@@ -344,7 +344,7 @@ namespace NorviRen.ASPNETIdentity
             {
                 return false;
             }
-            var up = usernamepwd.Split(':');
+            var up = usernamepwd.Split(new[] { ':' }, 2);
             if (up.Length == 2)
             {
                 username = up[0];
