@@ -529,7 +529,7 @@ namespace NorviRen.ASPNETIdentity.core
                 {
                     await _signInManager.SignInAsync(user, isPersistent: false);
                     var authenticateResult = HttpContext.AuthenticateAsync(info.LoginProvider).Result;
-                    if (authenticateResult != null)
+                    if (authenticateResult != null && authenticateResult.Succeeded)
                         info.AuthenticationTokens = authenticateResult.Properties.GetTokens();
                     UpdateUserClaimsAndTokens(user.LookedUpUserNorviRen, info);
 
