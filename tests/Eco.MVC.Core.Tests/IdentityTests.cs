@@ -105,6 +105,18 @@ namespace Eco.MVC.Core.Tests
       Assert.Contains("validation-summary-errors", refused.Content.ReadAsStringAsync().Result);
     }
   
+    /// <summary>The identity's password rules (digit, upper case, other sign) hold for Register: a weaker password makes no user.</summary>
+    [Fact]
+    public void RegisterRefusesAPasswordThatTheIdentityOptionsDoNotAllow()
+    {
+      var refused = PostForm(site.Browser(), "Register", "Email", "ivan@example.com", "Password", "secret", "ConfirmPassword", "secret");
+      Assert.Equal(HttpStatusCode.OK, refused.StatusCode);
+      var space = new WebApp.WebAppEcoSpace();
+      space.Active = true;
+      Assert.DoesNotContain(space.GetEcoService<IExtentService>().AllInstances<WebApp.SysUser>(), u => u.UserName == "ivan@example.com");
+      space.Active = false;
+    }
+
     /// <summary>
     /// A JWT signed with a SysCert's RSA key (SysUserManager.GenerateTokenJWT) logs its user in, and so does a SAML2
     /// assertion signed with the key of SysSingleton.SysCertOfSAMLIdp, posted to SamlLogin as an identity provider does
