@@ -117,6 +117,20 @@ namespace Eco.MVC.Core.Tests
       space.Active = false;
     }
 
+    /// <summary>A Basic header logs its user in also when the password holds a colon (only the first one ends the name).</summary>
+    [Fact]
+    public void ABasicHeaderWithAColonInThePasswordLogsItsUserIn()
+    {
+      Assert.Equal(HttpStatusCode.Redirect, PostForm(site.Browser(), "Register", "Email", "judy@example.com", "Password", "Se:cret#123", "ConfirmPassword", "Se:cret#123").StatusCode);
+      var space = new WebApp.WebAppEcoSpace();
+      space.Active = true;
+      string header = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("judy@example.com:Se:cret#123"));
+      Assert.True(SysUserManager.CommonAccount_TryLoginBasicHeader(space, header, out var username));
+      Assert.Equal("judy@example.com", username);
+      Assert.False(SysUserManager.CommonAccount_TryLoginBasicHeader(space, "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("judy@example.com:Se:cret#124")), out username));
+      space.Active = false;
+    }
+  
     /// <summary>
     /// A JWT signed with a SysCert's RSA key (SysUserManager.GenerateTokenJWT) logs its user in, and so does a SAML2
     /// assertion signed with the key of SysSingleton.SysCertOfSAMLIdp, posted to SamlLogin as an identity provider does
