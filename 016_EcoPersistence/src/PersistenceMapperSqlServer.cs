@@ -149,7 +149,7 @@ namespace Eco.Persistence
 
         DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.SqlServer2012, "EcoOrMapping", typeof(SqlServer.SqlClient.StringAsNText)));
 
-        DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.SqlServer2012, "StringAsNVarCharMax", typeof(SqlServer.SqlClient.StringAsNVarChar510)));
+        DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.SqlServer2012, "StringAsNVarCharMax", typeof(SqlServer.SqlClient.StringAsNVarCharMax)));
         // Only SQL Server 2012 gets a mapping for plain System.String, stored as NVARCHAR(510).
         DatabaseEngineInitializer.AttributeMapperList.Add(new MapperDefinition(DataBaseEngine.SqlServer2012, "System.String", typeof(SqlServer.SqlClient.StringAsNVarChar510)));
         #endregion
