@@ -182,7 +182,7 @@ namespace Eco.Modlr.DbReverse
                      b.attname AS reference_column_name
               FROM pg_constraint c
               JOIN pg_attribute a ON a.attnum = ANY(c.conkey) AND a.attrelid = c.conrelid
-              JOIN pg_attribute b ON b.attnum = ANY(c.confkey) AND b.attrelid = c.confrelid
+              JOIN pg_attribute b ON b.attnum = c.confkey[array_position(c.conkey, a.attnum)] AND b.attrelid = c.confrelid
               WHERE contype = 'f';
             ");
         }
