@@ -24,8 +24,9 @@ namespace Eco.Core.Tests
     [InlineData(DataBaseEngine.SqlServerSqlClient, "System.Byte[]", typeof(ByteArrayAsImage))]
     [InlineData(DataBaseEngine.SqlServerSqlClient, "StringAsText", typeof(StringAsText))]
     [InlineData(DataBaseEngine.SqlServer2005, "StringAsNVarCharMax", typeof(StringAsNVarCharMax))]
-    [InlineData(DataBaseEngine.SqlServer2008, "StringAsNVarCharMax", typeof(StringAsNVarChar510))]
+    [InlineData(DataBaseEngine.SqlServer2008, "StringAsNVarCharMax", typeof(StringAsNVarCharMax))]
     [InlineData(DataBaseEngine.SqlServer2008, "StringAsText", typeof(StringAsNText))]
+    [InlineData(DataBaseEngine.SqlServer2012, "StringAsNVarCharMax", typeof(StringAsNVarCharMax))]
     [InlineData(DataBaseEngine.SqlServer2012, "System.String", typeof(StringAsNVarChar510))]
     public void EachSqlServerVersionGetsItsRegisteredMapper(DataBaseEngine engine, string name, Type expected)
     {
