@@ -216,5 +216,23 @@ namespace Eco.Core.Tests
       Assert.Equal("Anna", space.GetEcoService<IExtentService>().AllInstances<ObjectSpaceDemo.Person>().Single().Name);
       Close(space);
     }
+
+    /// <summary>A statement that uses one parameter twice runs on MariaDB through the mapper's database.</summary>
+    [Fact]
+    public void MariaDbRunsAStatementThatUsesAParameterTwice()
+    {
+      var mapper = MySqlMapper();
+      Eco.Persistence.Connection.IDatabase db = mapper.ConnectionPool.RetrieveDatabaseConnection(true);
+      db.Open();
+      Eco.Persistence.Connection.IQuery query = db.GetQuery();
+      query.AssignSqlText("SELECT :v + 1, :v + 2");
+      query.ParamByName("v").Value = 40;
+      query.Open();
+      Assert.Equal(41L, Convert.ToInt64(query[0].Value));
+      Assert.Equal(42L, Convert.ToInt64(query[1].Value));
+      query.Close();
+      db.ReleaseQuery(query);
+      mapper.ConnectionPool.ReturnDatabaseConnection(db);
+    }
   }
 }
