@@ -62,6 +62,48 @@ namespace Eco.DbReverse.Tests
     }
 
     [Fact]
+    public void BuildModel_skips_the_association_of_a_link_table_whose_referenced_tables_are_not_all_selected()
+    {
+      using (ReverseServerTests.MySqlTablesCreated())
+      {
+        var reflector = new MySqlReflector();
+        reflector.ReverseDbStep1(ReverseServerTests.MySqlConnectionString, null, new ReverseServerTests.RecordingProgressBar());
+        Database db = reflector.Database;
+        new DbAnalysis().Analyze(db);
+        var package = new Package(NewModelSpace()) { Name = "EcoProject1" };
+        List<Table> tables = db.Schemas.SelectMany(s => s.Tables).Where(t => t.Name == "rev_owner" || t.Name == "rev_owner_item").ToList();
+
+        new ModelBuilder().BuildModel(db, package, reflector.PMapper.SqlDatabaseConfig, reflector, tables, false);
+
+        Assert.Equal(new[] { "rev_owner", "rev_owner_item" }, package.OwnedElement.OfType<Class>().Select(c => c.Name).OrderBy(n => n));
+        Assert.Empty(package.OwnedElement.OfType<Association>());
+      }
+    }
+
+    [Fact]
+    public void CreateAssociationFromClassesAndColumns_puts_the_key_end_named_after_the_first_column_on_the_second_columns_class()
+    {
+      using (ReverseServerTests.MySqlTablesCreated())
+      {
+        var reflector = new MySqlReflector();
+        reflector.ReverseDbStep1(ReverseServerTests.MySqlConnectionString, null, new ReverseServerTests.RecordingProgressBar());
+        Database db = reflector.Database;
+        new DbAnalysis().Analyze(db);
+        EcoModelLayerSpace space = NewModelSpace();
+        var package = new Package(space) { Name = "EcoProject1" };
+        Dictionary<string, Table> tables = db.Schemas.SelectMany(s => s.Tables).Where(t => t.Name.StartsWith("rev_")).ToDictionary(t => t.Name);
+        var item = new Class(space) { Name = "Item", Package_ = package };
+        var owner = new Class(space) { Name = "Owner", Package_ = package };
+
+        new ModelBuilder().CreateAssociationFromClassesAndColumns(db, package, reflector.PMapper.SqlDatabaseConfig, reflector,
+          item, tables["rev_item"].Columns.Single(c => c.Name == "owner_id"), owner, tables["rev_owner"].Columns.Single(c => c.Name == "id"), false);
+
+        Association association = package.OwnedElement.OfType<Association>().Single();
+        Assert.Equal(new[] { " 0..* Item", "owner_id 1 Owner" }, association.AssociationEnd.Select(Describe).OrderBy(d => d));
+      }
+    }
+
+    [Fact]
     public void NameBeautifier_strips_prefixes_camel_cases_upper_case_names_and_makes_class_names_singular()
     {
       EcoModelLayerSpace space = NewModelSpace();
