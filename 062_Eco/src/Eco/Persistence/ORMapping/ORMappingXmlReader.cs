@@ -354,11 +354,9 @@ namespace Eco.Persistence.ORMapping
 				// error for the whole document.
 				alias.StartTimeColumn = new ColumnReference(alias, alias.Table.GetColumn("TIMESTAMPSTART"));
 			}
-			// Both the start flag and the stop flag write StartTimeColumn. When both are true, the
-			// stop column replaces the start column.
 			temp = GetBoolAttribute(node, "ContainsStopTime");
 			if (temp)
-				alias.StartTimeColumn = new ColumnReference(alias, alias.Table.GetColumn("TIMESTAMPSTOP"));
+				alias.StopTimeColumn = new ColumnReference(alias, alias.Table.GetColumn("TIMESTAMPSTOP"));
 
 			alias.IsMainAlias = GetBoolAttribute(node, "IsMainAlias");
 
@@ -452,10 +450,9 @@ namespace Eco.Persistence.ORMapping
 			if (attribute.Alias != null  &&  attribute.Alias.Table != null)
 			{
 			    string[] cols = GetAttribute(node, "Columns",',');
-			    // Splitting never returns an empty array, so this fallback to the feature name
-			    // never applies. A missing Columns attribute gives one empty name, which fails the
-			    // column lookup below.
-			    if (cols.Length == 0 && ImplicitColumnInFeatures)
+			    // Splitting never returns an empty array: a missing Columns attribute gives one
+			    // empty name, which falls back to the feature name here.
+			    if ((cols.Length == 0 || (cols.Length == 1 && IsEmpty(cols[0]))) && ImplicitColumnInFeatures)
 			        cols = new string[] { attribute.Name };
 			    bool allowNull = GetBoolAttribute(node, "AllowNULL");
 			    // Missing or unparseable sizes fall back to 255 here. ReadColumn uses -1 for Scale
@@ -504,12 +501,12 @@ namespace Eco.Persistence.ORMapping
 			if (slink.Alias != null  &&  slink.Alias.Table != null)
 			{
 				string[] cols = GetAttribute(node, "Columns", ',');
-				if (cols.Length == 0 && ImplicitColumnInFeatures)
+				if ((cols.Length == 0 || (cols.Length == 1 && IsEmpty(cols[0]))) && ImplicitColumnInFeatures)
 					cols = new string[] { slink.Name };
 				foreach (String colname in cols)
 				{
-					// Unlike attributes, empty names are skipped here, so a link with no Columns
-					// attribute ends up with zero columns.
+					// Unlike attributes, empty names are skipped here, so without implicit columns a
+					// link with no Columns attribute ends up with zero columns.
 					if (colname != null && colname.Length > 0)
 					{
 						ColumnDefinition column = slink.Alias.Table.GetColumn(colname);
