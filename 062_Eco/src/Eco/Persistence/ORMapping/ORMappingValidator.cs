@@ -269,7 +269,7 @@ namespace Eco.Persistence.ORMapping
 				{
 					// A discriminator column is valid when any discriminator implementation of the
 					// same alias maps exactly that column object.
-					found = found || discImpl.ColumnRef.Column == disc;
+					found = found || (discImpl.ColumnRef != null && discImpl.ColumnRef.Column == disc);
 				}
 				if (!found)
 					Mapping.Error(InterfacesStringRes.sKeyImplementationHasUndefinedDiscriminatorColumn(classDef.Name, aliasDef.Name, keyImpl.Key.Name, disc.Name));
@@ -288,8 +288,8 @@ namespace Eco.Persistence.ORMapping
 			if (typeCond.Discriminator == null)
 				Mapping.Error(InterfacesStringRes.sMissingNameForDiscriminatorValue(classDef.Name));
 			if (typeCond.Value == null || typeCond.Value.Length == 0)
-				Mapping.Error(InterfacesStringRes.sMissingValueForDiscriminatorValue(classDef.Name, typeCond.Discriminator.Name));
-			if (classDef.SuperClass != null)
+				Mapping.Error(InterfacesStringRes.sMissingValueForDiscriminatorValue(classDef.Name, typeCond.Discriminator != null ? typeCond.Discriminator.Name : null));
+			if (classDef.SuperClass != null && typeCond.Discriminator != null)
 			{
 				// make sure that type-condition is not overriding a final type-condition
 				DiscriminatorValue superCond = typeCond.Discriminator.DiscriminatorValuesByClassId(classDef.SuperClass.ClassId);
@@ -302,7 +302,7 @@ namespace Eco.Persistence.ORMapping
 			if (typeDisc.Discriminator == null)
 				Mapping.Error(InterfacesStringRes.sMissingDiscriminatorForDiscriminatorImpl(classDef.Name, aliasDef.Name));
 			if (typeDisc.ColumnRef == null)
-				Mapping.Error(InterfacesStringRes.sMissingColumnNameForDiscriminatorImpl(classDef.Name, aliasDef.Name, typeDisc.Discriminator.Name));
+				Mapping.Error(InterfacesStringRes.sMissingColumnNameForDiscriminatorImpl(classDef.Name, aliasDef.Name, typeDisc.Discriminator != null ? typeDisc.Discriminator.Name : null));
 		}
 		private void ValidateAttributeDefinition(AttributeDefinition a, ClassDefinition classDef, IClass umlClass)
 		{
@@ -350,7 +350,7 @@ namespace Eco.Persistence.ORMapping
 					if (s.Key!=null)
 					{
 						// Self implicit discovery and mapping of columns
-						if (s.Columns.Count==0)
+						if (s.Columns.Count==0 && s.Alias.Table!=null)
 						{
 							for (int i = 0; i<s.Key.Signature.Count; i++)
 							{
