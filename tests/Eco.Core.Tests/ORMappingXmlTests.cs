@@ -44,6 +44,17 @@ namespace Eco.Core.Tests
     }
 
     [Fact]
+    public void AVersionedAliasReadsBothItsTimeColumns()
+    {
+      var xml = new XmlDocument();
+      xml.LoadXml("<ORMapping><Database Name=''><Table Name='T'><Column Name='TIMESTAMPSTART'/><Column Name='TIMESTAMPSTOP'/></Table></Database>" +
+        "<ClassDef Name='C'><AliasDef Name='A' Table='T' ContainsStartTime='True' ContainsStopTime='True'/></ClassDef></ORMapping>");
+      AliasDefinition alias = new ORMappingXmlReader().ReadMappingXml(xml).Classes["C"].Aliases["A"];
+      Assert.Equal("TIMESTAMPSTART", alias.StartTimeColumn.Column.Name);
+      Assert.Equal("TIMESTAMPSTOP", alias.StopTimeColumn.Column.Name);
+    }
+
+    [Fact]
     public void IndexOnAnUndefinedColumnIsAMappingError()
     {
       var xml = new XmlDocument();
