@@ -49,5 +49,27 @@ namespace Eco.ModelLayer.Tests
             person.Properties["Age"].AsObject = 30;
             Assert.Equal("", ((IDataErrorInfo)vm)["Age"]);
         }
+
+        /// <summary>A method's precondition reads the method's parameter: Person.Lend(count: Integer) with the precondition count &lt; 3.</summary>
+        [Fact]
+        public void MethodPreconditionReadsItsArguments()
+        {
+            var es = ModelBuilder.NewSpace();
+            ModelBuilder.BuildModel(es);
+            var lend = new Method(es) { Name = "Lend", Precondition = "count < 3" };
+            es.AllInstances<Class>().Single(c => c.Name == "Person").Feature.Add(lend);
+            var count = new Parameter(es);
+            lend.Parameter.Add(count);
+            count.SetParameterType("Integer");
+            count.Name = "count";
+            var log = new System.Text.StringBuilder();
+            bool hasErrors = false;
+            var rt = ModlrRunStuff.PrototypeRunGetNewRunningModelEcoSpace_NoMessageboxes(es, Path.GetTempPath(), log, ref hasErrors, false, false);
+            Assert.False(hasErrors, log.ToString());
+            rt.Active = true;
+            var person = rt.GetEcoService<IObjectFactoryService>().CreateNewObject("Person");
+            Assert.True((bool)rt.GetEcoService<IOclService>().Evaluate(person, "self.Lend?(2)").AsObject);
+            Assert.False((bool)rt.GetEcoService<IOclService>().Evaluate(person, "self.Lend?(3)").AsObject);
+        }
     }
 }
