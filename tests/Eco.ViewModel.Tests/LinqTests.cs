@@ -94,5 +94,26 @@ namespace Eco.ViewModel.Tests
       Assert.Throws<ProviderException>(() => es.MemQuery<Person>().GroupBy(p => p.Name).ToList());
       Assert.Throws<InvalidOperationException>(() => es.MemQuery<Person>().Select(p => new { p.Name }).ToList());
     }
+
+    [Fact]
+    public void SkipBeforeAFilterIsRefusedRatherThanAppliedAfterIt()
+    {
+      var es = new DemoEcoSpace();
+      es.Active = true;
+      new Person(es) { Name = "Ann" };
+      new Person(es) { Name = "Bob" };
+      new Person(es) { Name = "Cid" };
+      Assert.ThrowsAny<Exception>(() => Names(es.MemQuery<Person>().OrderBy(p => p.Name).Skip(1).Where(p => p.Name != "Ann")));
+    }
+
+    [Fact]
+    public void NullLocalComparedTwiceInOneQuery()
+    {
+      var es = new DemoEcoSpace();
+      es.Active = true;
+      new Person(es) { Name = "Ann" };
+      string none = null;
+      Assert.Empty(Names(es.MemQuery<Person>().Where(p => p.Name == none || p.Name == none)));
+    }
   }
 }
