@@ -61,5 +61,12 @@ namespace Eco.Core.Tests
       Assert.Equal(new[] { "ab", "" }, CommaTextSupport.CommaTextToStringCollection("a b,"));
       Assert.Empty(CommaTextSupport.CommaTextToStringCollection(""));
     }
+
+    [Fact]
+    public void DefaultIdWithALongKeyFindsTheSameNumberAsAnIntKey()
+    {
+      var ids = new System.Collections.Generic.Dictionary<ObjectId, string> { { new DefaultId(5L, 1), "stored" } };
+      Assert.True(ids.ContainsKey(new DefaultId(5, 1)));
+    }
   }
 }
