@@ -89,5 +89,19 @@ namespace Eco.Core.Tests
       publisher.Send(null, EventArgs.Empty);
       Assert.Single(seen);
     }
+
+    [Fact]
+    public void CollectedSubscriberIsPrunedAndTheLastOneNotifies()
+    {
+      bool notified = false;
+      var publisher = new Publisher(() => notified = true);
+      SubscribeTemporary(publisher, new List<EventArgs>());
+      GC.Collect();
+      GC.WaitForPendingFinalizers();
+      GC.Collect();
+      publisher.RemoveUnusedSubscribers();
+      Assert.False(publisher.HasSubscribers);
+      Assert.True(notified);
+    }
   }
 }
