@@ -61,5 +61,15 @@ namespace Eco.Core.Tests
       Assert.Equal("ALTER TABLE [dbo.T] DROP CONSTRAINT DF_dboTC; ALTER TABLE dbo.T DROP [C]",
         config.GetDropColumnQuery("[dbo.T]", "[C]"));
     }
+
+    [Fact]
+    public void WithoutAPreQuoteNamesAreQuotedWithTheQuoteChar()
+    {
+      var config = NewConfig();
+      Assert.Equal("\"My Table\"", config.QuoteName("My Table"));
+      config.QuoteSqlNames = true;
+      Assert.Equal("\"Order\"", config.QuoteName("Order"));
+      Assert.Equal("\"Order\"", config.QuoteName("\"Order\""));
+    }
   }
 }
