@@ -445,10 +445,10 @@ namespace Eco.MVC
         private ActionResult WActInternal(string id, string actionref, string nestingrootid, string nestingname,
             bool partial, VMClass onlinevm, string vartosetWhenContextActionGridClick)
         {
-            // An empty action reference just shows the current view. onlinevm must not be null
-            // here, because DoView reads its ViewModelClass.
+            // An empty action reference just shows the current view; with no view model (DoView
+            // reads its ViewModelClass) the display of the nesting root is shown instead.
             if (string.IsNullOrEmpty(actionref))
-                return DoView(partial, onlinevm, false);
+                return onlinevm != null ? DoView(partial, onlinevm, false) : RedirectDisplay(nestingname, nestingrootid, false);
 
             string rootview = nestingname;
             string rootid = nestingrootid;
@@ -873,6 +873,7 @@ namespace Eco.MVC
                     }
                     catch
                     {
+                        throw;
                     }
                 }
                 else
