@@ -40,6 +40,16 @@ namespace Eco.MVC.Core.Tests
     }
 
     [Fact]
+    public void WActWithoutAnActionShowsTheViewOfItsRoot()
+    {
+      var browser = site.Browser();
+      string id = site.PersonId(browser, "Ann");
+      var shown = browser.GetAsync("/Home/WAct?id=" + id + "&actionref=&rootid=" + id + "&viewname=PersonView").Result;
+      Assert.Equal(HttpStatusCode.Redirect, shown.StatusCode);
+      Assert.Contains("PersonView", shown.Headers.Location.ToString());
+    }
+
+    [Fact]
     public void ThePageServesTheScriptsItsButtonsCall()
     {
       var browser = site.Browser();
