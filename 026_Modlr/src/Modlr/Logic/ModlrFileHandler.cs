@@ -56,7 +56,7 @@ namespace Modlr.Logic
 
                         try
                         {
-                            SaveModlrFileInternal(a, tempname, includeReferencedPackagesFullData, dictOfRefPackages);
+                            SaveModlrFileInternal(a, tempname, fileName, includeReferencedPackagesFullData, dictOfRefPackages);
                             FinishFileFromTempToDesiredAndCleanUp(fileName, tempname);
                         }
                         finally
@@ -101,7 +101,7 @@ namespace Modlr.Logic
             {
                 try
                 {
-                    SaveModlrFileInternal(es, tempname, includeReferencedPackagesFullData, null);
+                    SaveModlrFileInternal(es, tempname, fileName, includeReferencedPackagesFullData, null);
                     FinishFileFromTempToDesiredAndCleanUp(fileName, tempname);
 
                     if (!isTempFileDontRememberName)
@@ -162,7 +162,7 @@ namespace Modlr.Logic
             System.IO.File.Delete(tempname);
         }
 
-        private static void SaveModlrFileInternal(EcoModelLayerSpace es, string fileName, bool includeReferencedPackagesFullData, Dictionary<string, string> dictOfRefPackages)
+        private static void SaveModlrFileInternal(EcoModelLayerSpace es, string fileName, string modlrFileName, bool includeReferencedPackagesFullData, Dictionary<string, string> dictOfRefPackages)
         {
             UISeparator.LoadingAnimation(true);
             try
@@ -207,7 +207,7 @@ namespace Modlr.Logic
                     var memstream = new System.IO.MemoryStream();
                     var streamWriter = new System.IO.StreamWriter(memstream, System.Text.Encoding.UTF8);
                     //writeReferencedPackagFilenames
-                    var fileFullPathName = Path.GetDirectoryName(fileName);
+                    var fileFullPathName = Path.GetDirectoryName(Path.GetFullPath(modlrFileName));
                     foreach (var refPackageFileName in es.ReferencedPackageFileNames())
                     {
                         var refPackageFileRelName = EcoSupport.MakeRelativePath(fileFullPathName, refPackageFileName);
