@@ -33,6 +33,26 @@ namespace Eco.ModelLayer.Tests
                 Assert.Contains(kept, expected);
         }
     
+        /// <summary>A referenced package beside the saved .modlr is written relative to the file's folder, not the temp folder, so loading finds it.</summary>
+        [Fact]
+        public void AReferencedPackageBesideTheModelIsReadBackOnLoad()
+        {
+            string dir = TempFile("");
+            Directory.CreateDirectory(dir);
+            var es = ModelBuilder.NewSpace();
+            var p = ModelBuilder.BuildModel(es);
+            string packageFile = Path.Combine(dir, "lib.ecopkg");
+            using (var sw = new StreamWriter(packageFile))
+                new PackageXmlWriter().WritePackage(p, sw);
+            es.AddReferencedPackage(packageFile, p);
+            string file = Path.Combine(dir, "app.modlr");
+            ModlrFileHandler.SaveModlrFile(es, file, true, false, false, null, null);
+            var es2 = ModelBuilder.NewSpace();
+            ModlrFileHandler.LoadModlrFile(es2, file, false, false, null);
+            Assert.Contains("lib.ecopkg", es2.ReferencedPackageFileNames());
+            Assert.Contains(es2.AllInstances<Class>(), c => c.Name == "Person");
+        }
+
         [Fact]
         public void EcoMdlFolderRoundTrip()
         {
