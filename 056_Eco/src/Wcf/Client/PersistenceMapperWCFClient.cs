@@ -183,8 +183,9 @@ namespace Eco.Wcf.Client
             BasicHttpBinding binding = new BasicHttpBinding();
             binding.MaxReceivedMessageSize = this.MaxReceivedMessageSize;
             binding.ReaderQuotas = XmlDictionaryReaderQuotas.Max;
-            // Int32.MaxValue is the largest buffer this property allows.
-            binding.MaxBufferSize = Int32.MaxValue;
+            // Buffered transfer needs the buffer as large as the largest message; Int32.MaxValue is
+            // the largest buffer this property allows.
+            binding.MaxBufferSize = (int)Math.Min(this.MaxReceivedMessageSize, Int32.MaxValue);
             binding.MaxBufferPoolSize = 0;
             binding.Security.Transport.ClientCredentialType = this.ClientCredentialType;
             if (tlsSite)
