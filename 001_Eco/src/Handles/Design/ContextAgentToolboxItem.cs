@@ -96,6 +96,7 @@ namespace Eco.Handles.Design
 			// Definitions must be initialised with the host before any instance is looked up or
 			// created.
 			InitializeDefinitions(host);
+			createdComponents.Clear();
 			DoCreateComponents(host);
 			return createdComponents.ToArray();
 		}
