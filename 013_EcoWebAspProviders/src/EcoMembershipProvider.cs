@@ -70,6 +70,9 @@ namespace Eco.Web.AspProviders
 				{
 				if (u.TokenConfirmed != null && u.TokenConfirmed.Value)
 					return true;
+				u.TokenConfirmed = true;
+				Save();
+				return true;
 				}
 			return false;
 			}

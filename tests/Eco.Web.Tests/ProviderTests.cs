@@ -116,8 +116,8 @@ namespace Eco.Web.Tests
 
       string confirmation = simple.CreateAccount("cid", "secret6", true);
       Assert.True(provider.ValidateUser("cid", "secret6"));
-      Assert.False(simple.ConfirmAccount("cid", confirmation));
-      Assert.False(simple.IsConfirmed("cid"));
+      Assert.True(simple.ConfirmAccount("cid", confirmation));
+      Assert.True(simple.IsConfirmed("cid"));
     }
   }
 }
