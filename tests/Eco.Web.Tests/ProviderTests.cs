@@ -119,5 +119,17 @@ namespace Eco.Web.Tests
       Assert.True(simple.ConfirmAccount("cid", confirmation));
       Assert.True(simple.IsConfirmed("cid"));
     }
+
+    [Fact]
+    public void AnAccountIsConfirmedWithItsTokenAlone()
+    {
+      Create("dora", "secret1", "dora@example.org");
+      ExtendedMembershipProvider simple = provider;
+      string confirmation = simple.CreateAccount("dora", "secret2", true);
+      Assert.False(simple.IsConfirmed("dora"));
+      Assert.False(simple.ConfirmAccount("not-the-token"));
+      Assert.True(simple.ConfirmAccount(confirmation));
+      Assert.True(simple.IsConfirmed("dora"));
+    }
   }
 }
