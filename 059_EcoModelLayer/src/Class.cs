@@ -339,7 +339,7 @@ namespace Eco.ModelLayer
         [Eco.UmlCodeAttributes.UmlElementAttribute("AssociationEnd", Id="632dede1-db95-4e25-8f87-3ac0c16a3bd2", Index=26)]
         [Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("association", typeof(Eco.ModelLayer.CorePackage.ModelElementAllInheritedFeaturesClassClassAllInheritedFeatures), Index=1)]
         [Eco.UmlCodeAttributes.UmlMetaAttributeAttribute("multiplicity", "0..*")]
-        [Eco.UmlCodeAttributes.UmlTaggedValueAttribute("Eco.DerivationOCL", "if self.superClass->isempty then\r\n  allFeatures->union(self.OwningPackage.DefaultSuperClass.allInheritedFeatures)  \r\nelse\r\n  allFeatures->union(self.superClass.SafeCast(Class).allInheritedFeatures)\r\nendif")]
+        [Eco.UmlCodeAttributes.UmlTaggedValueAttribute("Eco.DerivationOCL", "if self.superClass->isempty then\r\n  if self.OwningPackage.DefaultSuperClass <> self then\r\n    allFeatures->union(self.OwningPackage.DefaultSuperClass.allInheritedFeatures)\r\n  else\r\n    allFeatures\r\n  endif\r\nelse\r\n  allFeatures->union(self.superClass.SafeCast(Class).allInheritedFeatures)\r\nendif")]
         [Eco.UmlCodeAttributes.UmlTaggedValueAttribute("Eco.BusinessDeleteRule", "NeedNotBeEmptyNoWarning")]
         [System.CodeDom.Compiler.GeneratedCodeAttribute("ECO", "7.0.0.0")]
         public Eco.ObjectImplementation.IEcoList<Eco.ModelLayer.ModelElement> AllInheritedFeatures
