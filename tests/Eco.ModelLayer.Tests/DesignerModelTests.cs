@@ -145,6 +145,21 @@ namespace Eco.ModelLayer.Tests
             Assert.Equal("Name1", copy.Name);
         }
 
+        /// <summary>A new member whose name ends in a digit keeps it when no other member has it.</summary>
+        [Fact]
+        public void AFreeNameEndingInADigitIsKept()
+        {
+            var es = ModelBuilder.NewSpace();
+            ModelBuilder.BuildModel(es);
+            var person = es.AllInstances<Class>().Single(c => c.Name == "Person");
+            var line = ModelBuilder.AddAttribute(es, person, "Line1", "String");
+            line.LateUniqify();
+            Assert.Equal("Line1", line.Name);
+            var again = ModelBuilder.AddAttribute(es, person, "Line1", "String");
+            again.LateUniqify();
+            Assert.Equal("Line2", again.Name);
+        }
+
         /// <summary>Placing containers number their columns in list order and restore that order; a container finds its view model through its parents.</summary>
         [Fact]
         public void PlacingContainersKeepColumnOrder()
