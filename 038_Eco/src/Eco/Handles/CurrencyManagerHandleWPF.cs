@@ -43,6 +43,11 @@ namespace Eco.Handles
             set
             {
                 _CollectionViewSource = value;
+                // The view of the old source is dropped; the next read finds the new one.
+                if (_CollectionView != null)
+                    _CollectionView.CurrentChanged -= PositionChanged;
+                _CollectionView = null;
+                MarkSubscriptionOutOfDate();
                 OnCollectionViewSourceChanged();
                 ElementChanged();
             }
