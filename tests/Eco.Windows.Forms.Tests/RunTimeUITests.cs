@@ -304,6 +304,31 @@ namespace Eco.Windows.Forms.Tests
     }
 
     [Fact]
+    public void CurrencyManagerHandleFollowsTheGridItIsMovedTo()
+    {
+      var es = NewSpace();
+      new Person(es) { Name = "Ann" };
+      new Person(es) { Name = "Bo" };
+      var all = new ExpressionHandle { Expression = "Person.allInstances" };
+      all.RootHandle = new ReferenceHandle { EcoSpace = es };
+      var first = new DataGridView { DataSource = all, Dock = DockStyle.Left };
+      // the second grid has a currency manager of its own
+      var second = new DataGridView { DataSource = all, Dock = DockStyle.Right, BindingContext = new BindingContext() };
+      var host = new Panel();
+      host.Controls.Add(first);
+      host.Controls.Add(second);
+      var cursor = new CurrencyManagerHandle { RootHandle = all, BindingContext = first };
+      using (Form form = Show(host))
+      {
+        Assert.Equal("Ann", ((Person)cursor.Element.AsObject).Name);
+        cursor.BindingContext = second;
+        second.CurrentCell = second.Rows[1].Cells[0];
+        DisplayQueue.DisplayAll();
+        Assert.Equal("Bo", ((Person)cursor.Element.AsObject).Name);
+      }
+    }
+
+    [Fact]
     public void MethodCallBuilderBuildsAButtonWithItsParameterAndCallsTheMethod()
     {
       var es = new CounterEcoSpace();
