@@ -59,6 +59,20 @@ namespace Eco.Windows.Forms.Tests
       System.GC.KeepAlive(refresher);
     }
 
+    /// <summary>An object whose class has no state machine gets the notice instead of triggers.</summary>
+    [Fact]
+    public void StatePageOfAnObjectWithoutAStateMachineShowsTheNotice()
+    {
+      var es = new ObjectSpaceDemo.DemoEcoSpace();
+      es.Active = true;
+      var person = new ObjectSpaceDemo.Person(es) { Name = "Ann" };
+      var rh = new ReferenceHandle { EcoSpace = es, StaticValueTypeName = "Person" };
+      rh.SetElement(person);
+      var host = new Panel { Width = 400, Height = 200 };
+      StatePageBuilder.BuildControls(host, es, rh, null);
+      Assert.Equal("Object is in an undefined state", host.Controls.OfType<Label>().Single().Text);
+    }
+
     /// <summary>The auto form of an object with a state machine has the state page: its trigger fires.</summary>
     [Fact]
     public void AutoFormsStatePageFiresATrigger()
