@@ -53,6 +53,47 @@ namespace Eco.ModelLayer.Tests
             Assert.Single(placedPerson.AssociationEndConnection);
         }
 
+        /// <summary>Restoring a diagram's lines joins every placed link class to its association, not only the first.</summary>
+        [Fact]
+        public void RestoreAssociationsConnectsEveryLinkClass()
+        {
+            var es = ModelBuilder.NewSpace();
+            var p = ModelBuilder.BuildModel(es);
+            var person = es.AllInstances<Class>().Single(c => c.Name == "Person");
+            var book = es.AllInstances<Class>().Single(c => c.Name == "Book");
+            var reading = new Association(es) { Name = "Reading" };
+            p.OwnedElement.Add(reading);
+            reading.AssociationEnd.Add(new AssociationEnd(es) { Name = "Readers", Multiplicity = "0..*", Participant = person, IsNavigable = true });
+            reading.AssociationEnd.Add(new AssociationEnd(es) { Name = "ReadBooks", Multiplicity = "0..*", Participant = book, IsNavigable = true });
+            var diagram = es.AllInstances<Diagram>().Single();
+            foreach (var a in es.AllInstances<Association>().ToList())
+            {
+                var link = new Class(es) { Name = a.Name + "Link", Association = a };
+                p.OwnedElement.Add(link);
+                new PlacedClass(es) { Class = link, Diagram = diagram };
+            }
+            diagram.RestoreAssociations();
+
+            var links = diagram.PlacedClass.Where(pc => pc.Class.Association != null).ToList();
+            Assert.Equal(2, links.Count);
+            Assert.All(links, pc => Assert.Same(pc.Class.Association, pc.AssociationConnection?.Association));
+        }
+
+        /// <summary>A placed class that shows attributes but only its picked features lists just the picked ones.</summary>
+        [Fact]
+        public void PlacedClassShowsOnlyPickedFeatures()
+        {
+            var es = ModelBuilder.NewSpace();
+            ModelBuilder.BuildModel(es);
+            var person = es.AllInstances<Class>().Single(c => c.Name == "Person");
+            var placed = es.AllInstances<PlacedClass>().Single(pc => pc.Class == person);
+            placed.ShowAttributes = true;
+            placed.PickedFeatureVisibility = PickedFeatureVisibilityEnum.ShowOnlyPicked;
+            placed.PickedStructuralFeatures.Add(person.Feature.OfType<Attribute>().Single(a => a.Name == "Name"));
+
+            Assert.Equal(new[] { "Name" }, placed.StructuralFeaturesEffective.Select(f => f.Name).ToArray());
+        }
+
         /// <summary>A rename's touched expression gets the new name where the old one stood (¤¤¤).</summary>
         [Fact]
         public void RenameRewritesTouchedExpressions()
@@ -102,6 +143,21 @@ namespace Eco.ModelLayer.Tests
             var copy = ModelBuilder.AddAttribute(es, person, "Name", "String");
             copy.LateUniqify();
             Assert.Equal("Name1", copy.Name);
+        }
+
+        /// <summary>A new member whose name ends in a digit keeps it when no other member has it.</summary>
+        [Fact]
+        public void AFreeNameEndingInADigitIsKept()
+        {
+            var es = ModelBuilder.NewSpace();
+            ModelBuilder.BuildModel(es);
+            var person = es.AllInstances<Class>().Single(c => c.Name == "Person");
+            var line = ModelBuilder.AddAttribute(es, person, "Line1", "String");
+            line.LateUniqify();
+            Assert.Equal("Line1", line.Name);
+            var again = ModelBuilder.AddAttribute(es, person, "Line1", "String");
+            again.LateUniqify();
+            Assert.Equal("Line2", again.Name);
         }
 
         /// <summary>Placing containers number their columns in list order and restore that order; a container finds its view model through its parents.</summary>

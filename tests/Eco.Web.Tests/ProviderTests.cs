@@ -116,8 +116,20 @@ namespace Eco.Web.Tests
 
       string confirmation = simple.CreateAccount("cid", "secret6", true);
       Assert.True(provider.ValidateUser("cid", "secret6"));
-      Assert.False(simple.ConfirmAccount("cid", confirmation));
-      Assert.False(simple.IsConfirmed("cid"));
+      Assert.True(simple.ConfirmAccount("cid", confirmation));
+      Assert.True(simple.IsConfirmed("cid"));
+    }
+
+    [Fact]
+    public void AnAccountIsConfirmedWithItsTokenAlone()
+    {
+      Create("dora", "secret1", "dora@example.org");
+      ExtendedMembershipProvider simple = provider;
+      string confirmation = simple.CreateAccount("dora", "secret2", true);
+      Assert.False(simple.IsConfirmed("dora"));
+      Assert.False(simple.ConfirmAccount("not-the-token"));
+      Assert.True(simple.ConfirmAccount(confirmation));
+      Assert.True(simple.IsConfirmed("dora"));
     }
   }
 }

@@ -225,11 +225,13 @@ namespace Modlr.Logic
 
     public static void SetSettingAppWide (string key, string value)
     {
+      EnsureSettingsLoaded();
       SetSetting(key, value,_configApp);
     }
 
     public static void SetSettingAppWide_Int(string key, int value)
     {
+      EnsureSettingsLoaded();
       SetSetting(key, value.ToString(), _configApp);
     }
 

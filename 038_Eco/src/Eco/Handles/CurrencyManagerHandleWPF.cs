@@ -43,6 +43,11 @@ namespace Eco.Handles
             set
             {
                 _CollectionViewSource = value;
+                // The view of the old source is dropped; the next read finds the new one.
+                if (_CollectionView != null)
+                    _CollectionView.CurrentChanged -= PositionChanged;
+                _CollectionView = null;
+                MarkSubscriptionOutOfDate();
                 OnCollectionViewSourceChanged();
                 ElementChanged();
             }
@@ -61,6 +66,8 @@ namespace Eco.Handles
             {
                 // Dropping the view forces the next CollectionView read to look it up again and
                 // rewire the CurrentChanged listener.
+                if (_CollectionView != null)
+                    _CollectionView.CurrentChanged -= PositionChanged;
                 _CollectionView = null;
             }
         }
