@@ -4,7 +4,7 @@ namespace TurnkeyInterfaces
     {
 
         /// <summary>
-        /// Shared by every instance and incremented without locking, so each new command gets the
+        /// Shared by every instance and incremented atomically, so each new command gets the
         /// next number in creation order.
         /// </summary>
         static int _MNoCounter=0 ;

@@ -259,8 +259,7 @@ namespace TelmeVan {
         #region  StillValidFit
         private bool StillValidFit(Column col, ShortLivedGroupRow shortlived, TransientSubCol existing) {
             if (shortlived.ReasonForAdd == existing._ReasonForAdd) {
-                // OwningColumn is compared with col and not with the request's column, so any
-                // sub-column owned by this column fits every request with the same reason.
+                // A standard sub-column (no used column) fits only a request for the column that owns it.
                 if (existing.UsedColumn == null && existing.OwningColumn == col && shortlived.Column == col)
                     return true;
                 else if (existing.UsedColumn != null)
