@@ -22,6 +22,16 @@ namespace Eco.DbReverse.Tests
       return me.TaggedValue.Where(t => t.Tag == tag).Select(t => t.Value).SingleOrDefault();
     }
 
+    /// <summary>The test tables read from MariaDB by the MySQL reflector, keys and link tables found.</summary>
+    static MySqlReflector ReflectedAndAnalyzed(out Database db)
+    {
+      var reflector = new MySqlReflector();
+      reflector.ReverseDbStep1(ReverseServerTests.MySqlConnectionString, null, new ReverseServerTests.RecordingProgressBar());
+      db = reflector.Database;
+      new DbAnalysis().Analyze(db);
+      return reflector;
+    }
+
     static string Describe(AssociationEnd end)
     {
       return end.Name + " " + end.Multiplicity + " " + end.Participant.Name;
@@ -32,10 +42,8 @@ namespace Eco.DbReverse.Tests
     {
       using (ReverseServerTests.MySqlTablesCreated())
       {
-        var reflector = new MySqlReflector();
-        reflector.ReverseDbStep1(ReverseServerTests.MySqlConnectionString, null, new ReverseServerTests.RecordingProgressBar());
-        Database db = reflector.Database;
-        new DbAnalysis().Analyze(db);
+        Database db;
+        var reflector = ReflectedAndAnalyzed(out db);
         var package = new Package(NewModelSpace()) { Name = "EcoProject1" };
         List<Table> tables = db.Schemas.SelectMany(s => s.Tables).Where(t => t.Name.StartsWith("rev_")).ToList();
 
@@ -66,10 +74,8 @@ namespace Eco.DbReverse.Tests
     {
       using (ReverseServerTests.MySqlTablesCreated())
       {
-        var reflector = new MySqlReflector();
-        reflector.ReverseDbStep1(ReverseServerTests.MySqlConnectionString, null, new ReverseServerTests.RecordingProgressBar());
-        Database db = reflector.Database;
-        new DbAnalysis().Analyze(db);
+        Database db;
+        var reflector = ReflectedAndAnalyzed(out db);
         var package = new Package(NewModelSpace()) { Name = "EcoProject1" };
         List<Table> tables = db.Schemas.SelectMany(s => s.Tables).Where(t => t.Name == "rev_owner" || t.Name == "rev_owner_item").ToList();
 
@@ -85,10 +91,8 @@ namespace Eco.DbReverse.Tests
     {
       using (ReverseServerTests.MySqlTablesCreated())
       {
-        var reflector = new MySqlReflector();
-        reflector.ReverseDbStep1(ReverseServerTests.MySqlConnectionString, null, new ReverseServerTests.RecordingProgressBar());
-        Database db = reflector.Database;
-        new DbAnalysis().Analyze(db);
+        Database db;
+        var reflector = ReflectedAndAnalyzed(out db);
         EcoModelLayerSpace space = NewModelSpace();
         var package = new Package(space) { Name = "EcoProject1" };
         Dictionary<string, Table> tables = db.Schemas.SelectMany(s => s.Tables).Where(t => t.Name.StartsWith("rev_")).ToDictionary(t => t.Name);
