@@ -369,7 +369,7 @@ namespace Eco.MVC
     {
       if (vcol.GetExplicitColumnFor_Style() != null)
       {
-        if (vcol.ViewModelClass.ThisIsCallBackPerListViewRow)
+        if (vcol.ViewModelClass.ThisIsCallBackPerListViewRow || vcol.ViewModelClass.DisplayAsGrid)
         {
           addToTag.Attr("ng-class", "row" + vcol.ViewModelClass.NestingLevelPostfix + "." + vcol.GetExplicitColumnFor_Style().RuntimeName);
         }
@@ -607,8 +607,8 @@ namespace Eco.MVC
       if (showOldContextMenu)
       {
         bodyRow.Attr("ng-click", "row" + vclass.NestingLevelPostfix + ".ClickDispatcher($event, true)");
-        bodyRow.Attr("ng-dbclick", "row" + vclass.NestingLevelPostfix + ".DblClickDispatcher($event, true)");
-        bodyRow.Attr("ng-righclick", "row" + vclass.NestingLevelPostfix + ".RightClickDispatcher($event, true)");
+        bodyRow.Attr("ng-dblclick", "row" + vclass.NestingLevelPostfix + ".DblClickDispatcher($event, true)");
+        bodyRow.Attr("ng-rightclick", "row" + vclass.NestingLevelPostfix + ".RightClickDispatcher($event, true)");
       }
       else
       {
