@@ -308,10 +308,10 @@ public class AngularJSComponentRenderer : WebControlRenderer
     {
 
 
-        // These flags only matter for editable rows; a read-only row never looks up a "_ReadOnly"
-        // companion column.
+        // The companion column only matters for editable rows; a read-only row never looks up a
+        // "_ReadOnly" companion column.
         ViewModelColumn readOnlyStatusColumn = null;
-        bool itIsTheReadOnlyColumn = false;
+        bool itIsTheReadOnlyColumn = vcol.RuntimeName.EndsWith("_ReadOnly");
         if (editable)
         {
             readOnlyStatusColumn = vcol.OwningDisplayClass.ColumnFromName(vcol.RuntimeName + "_ReadOnly");
@@ -322,9 +322,11 @@ public class AngularJSComponentRenderer : WebControlRenderer
             itIsTheReadOnlyColumn = vcol.RuntimeName.EndsWith("_ReadOnly");
         }
 
-        // Detail associations, style columns and "_ReadOnly" flag columns produce no cell; style
-        // columns instead style the whole row in the else branch below.
-        if (vcol.DetailAssociation == null && vcol.RuntimeName != StyleColumnName && vcol.RuntimeName != StyleClassColumnName && !itIsTheReadOnlyColumn)
+        // Detail associations, style columns, pick-list sources, actions rendered by another column
+        // and "_ReadOnly" flag columns produce no cell; style columns instead style the whole row
+        // in the else branch below.
+        if (vcol.DetailAssociation == null && vcol.RuntimeName != StyleColumnName && vcol.RuntimeName != StyleClassColumnName && !itIsTheReadOnlyColumn
+            && !vcol.ColumnUsedForPickList && !(vcol.IsAction && vcol.GetActionRenderedBy() != null))
         {
             string expressionResultTypeName = null;
             HtmlTag component = null;
@@ -384,8 +386,8 @@ public class AngularJSComponentRenderer : WebControlRenderer
             if (bDataIsLink)
             {
                 // The link uses the column's presentation string as its text and points at the
-                // same file-download URL that blob columns use.
-                component = new LinkTag(vcol.PresentationString, this.GetSourceUrlExpressionForBlob(vcol));
+                // column's own value.
+                component = new LinkTag(vcol.PresentationString, "{{" + this.Get_modelExpressionForColumn(vcol) + "}}");
                 componentIsSet = true;
             }
 
@@ -971,7 +973,7 @@ public class AngularJSComponentRenderer : WebControlRenderer
         if (forceToReadOnly)
             addToTag.Attr("ng-disabled", "true");
         else if (vcol.ViewModelClass.DisplayAsGrid && vcol.IsAction && vcol.GetAbstractAction() != null)
-            addToTag.Attr("ng-disabled", "!row." + vcol.RuntimeName + "_Enabled");
+            addToTag.Attr("ng-disabled", "!row" + vcol.ViewModelClass.NestingLevelPostfix + "." + vcol.RuntimeName + "_Enabled");
         else
             addToTag.Attr("ng-disabled", "!" + this.Get_StatusExpressionForColumn(vcol, "_Enabled"));
     }
@@ -991,7 +993,7 @@ public class AngularJSComponentRenderer : WebControlRenderer
         // gives "ViewModelRoot.Curr_Order().Name | uppercase".
         this.GetFormatStringFromStyleRef(vcol, out a, out b, true);
         if (!string.IsNullOrEmpty(b))
-            b = " | " + b;
+            b = " | " + b.Trim('{', '}');
 
         addToTag.Attr("ng-model", this.Get_modelExpressionForColumn(vcol) + b);
     }
@@ -1176,9 +1178,9 @@ public class AngularJSComponentRenderer : WebControlRenderer
         HtmlTag image = new HtmlTag("tk-image");
         if (!inTable) image.Attr("label", vcol.PresentationString);
 
-        // The image source always reads through Curr_<class>(), even when inTable is true for grid
-        // rows.
-        image.Attr("image-src", $"ViewModelRoot.Curr_{vcol.ViewModelClass.RuntimeName}().{vcol.RuntimeName}");
+        // The image source reads through Curr_<class>() for form classes and through the row
+        // variable for grid classes.
+        image.Attr("image-src", this.Get_modelExpressionForColumn(vcol));
 
         System.Text.RegularExpressions.Match variantMatch = variant.Match(vcol.StyleRef);
         if (variantMatch.Success)
