@@ -385,7 +385,7 @@ namespace Eco.MVC
 
             if (colType == typeof(byte[]))
             {
-                if ((isBlobDownloadLink) || (vcol.IsStatic && !vcol.IsStatic))
+                if ((isBlobDownloadLink) || (vcol.IsStatic && isBlobType != "image"))
                 {
                     component = CreateBlobDownloadComponent(vcol);
                 }
@@ -809,9 +809,9 @@ namespace Eco.MVC
             if (!inTable)
                 result.Attr("label", vcol.PresentationString);
 
-            // The image source is sent as a client expression string naming the current object's
+            // The image source is sent as a client expression string naming the bound object's
             // property, not as a resolved URL.
-            result.Attr("image-src", $"ViewModelRoot.Curr_{vcol.ViewModelClass.RuntimeName}().{vcol.RuntimeName}");
+            result.Attr("image-src", $"{Get_modelExpressionForVMClass(vcol)}.{vcol.RuntimeName}");
 
             var variant = roundedRegex.Match(vcol.StyleRef);
             if (variant.Success)
@@ -1034,7 +1034,7 @@ namespace Eco.MVC
             {
                 var match = regex.Match(styleRefRuntimeStr);
                 if (match.Success)
-                    elementHolder.TagName(match.Value.ToLower());
+                    elementHolder.TagName(match.Value.Trim().ToLower());
                 else
                     elementHolder.TagName("p");
 
