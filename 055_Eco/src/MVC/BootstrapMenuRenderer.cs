@@ -154,10 +154,10 @@ namespace Eco.MVC
                         htmlListAll.AddClass("dropdown__menu");
                         if (menuLevel >= 1) htmlListAll.AddClasses("dropdown--nested");
 
-                        // ret is replaced, not OR-ed, by the nested result. A later empty or
-                        // non-visible submenu can therefore clear a true value set by an earlier
-                        // sibling.
-                        ret = RenderMenuListAsGlobalMenu(HttpContext_Current, nmenuList, menuLevel + 1, htmlListAll, _controllerName, es, hideAll);
+                        // The nested result decides this submenu link's visibility and is OR-ed
+                        // into ret.
+                        var nestedVisible = RenderMenuListAsGlobalMenu(HttpContext_Current, nmenuList, menuLevel + 1, htmlListAll, _controllerName, es, hideAll);
+                        if (nestedVisible) ret = true;
 
                         // The li wrapper is added only when the nested ul received children, so a
                         // submenu whose descendants are all empty lists produces no markup.
@@ -177,7 +177,7 @@ namespace Eco.MVC
                             htmlLiA.Attr("data-toggle", "dropdown");
                             htmlLiA.Attr("refname", nmenuList.Presentation.ToLower());
                             htmlLiA.Text(nmenuList.Presentation);
-                            if (!ret | hideAll) htmlLiA.AddClass("hidden");
+                            if (!nestedVisible | hideAll) htmlLiA.AddClass("hidden");
 
                             if (menuLevel == 0) {        
                                 // Draw caret only at root items.
@@ -434,7 +434,7 @@ namespace Eco.MVC
                         var buttonWrapper = new HtmlTag("button").AddClasses("tk-sidebar__item", "ripple-effect").Attr("type", "button");
 
                         string navigate = $"./{_controllerName}/WAct/{id}?actionref={aa.UniqifiedName}&rootid={rootid}&viewname={vm.Name}";
-                        buttonWrapper.Attr("onclick", $"NavigateTo(event, this, '{navigate}', '{aa.GetAreYouSureQuestionWithTranslation(vm.EcoServiceProvider)}')");
+                        buttonWrapper.Attr("onclick", $"NavigateTo(event, this, '{navigate}', '{aa.GetAreYouSureQuestionWithTranslation(vm.EcoServiceProvider)?.Replace("\\", "\\\\").Replace("'", "\\'")}')");
                         buttonWrapper.Text(actionMenuNode.Presentation);
                         addToTag.Append(buttonWrapper);
                     }
