@@ -1028,11 +1028,12 @@ namespace Eco.MVC
                 widget.Append(outertag);
             }
             else
+            {
                 img = new HtmlTag("img");
-
-            // The image is always appended directly. When an action renders the column, it is also
-            // put inside the action anchor before it.
-            widget.Append(img);
+                // Without an action, the image is appended directly. Otherwise it sits inside the
+                // action anchor.
+                widget.Append(img);
+            }
 
             if (this is AngularControlRenderer)
             {
@@ -1651,7 +1652,7 @@ namespace Eco.MVC
             string clientmodeltype = null;
 
             ViewModelColumn overriderheadercol = null;
-            bool switchedReadonly = false;
+            bool switchedReadonly = c.RuntimeName.EndsWith("_ReadOnly");
 
             var AdvancedTable = String.Equals(vclass.TaggedValues.ValueForTag("AdvancedTable", ""), bool.TrueString,
                 StringComparison.InvariantCultureIgnoreCase) || RenderSettings.AdvancedTables;
@@ -1767,7 +1768,7 @@ namespace Eco.MVC
                         // Grid checkboxes are forced read-only unless the grid is editable.
                         var check = GetHtmlForCheckbox(c, true, out i, !Editable);
                         if (c.GetRendersAction()!=null)
-                            AddActionForColumn(c, check);
+                            AddActionForColumn(c.GetRendersAction(), check);
                         AddClassStyleExpression(c, cell);
                         AddClassStyleExpression(c, check);
                         cell.Append(check);
