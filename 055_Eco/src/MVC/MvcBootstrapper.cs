@@ -194,9 +194,10 @@ namespace Eco.MVC
             if (vmClass != null)
             {
                 string res = "!!!MVCOnlyHandlesExpressionsThatAreIProperties - and strings that are urls to static things";
-                // The indexer result is checked for null, so a missing attribute name gives the
+                // The lookup result is checked for null, so a missing attribute name gives the
                 // empty result, not a throw.
-                VMAbstractMember mem = vmClass.AsDictionary[attributeName];
+                VMAbstractMember mem;
+                vmClass.AsDictionary.TryGetValue(attributeName, out mem);
                 if (mem != null)
                     if (mem is VMNativeTypeAttribute)
                     {
