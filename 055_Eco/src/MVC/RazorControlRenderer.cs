@@ -118,7 +118,7 @@ namespace Eco.MVC
             HtmlTag uploadHidden = new HtmlTag("input"); uploadHidden.Attr("type", "hidden"); uploadHidden.Attr("name", VMClassBinder.GetBindingName(vcol, false)); uploadDiv.Append(uploadHidden);
 
             //Add a place to click for uploading the file - before this, the Bootstrap.js library took care of this.
-            HtmlTag submitTag = new HtmlTag("input"); submitTag.Attr("type", "submit"); submitTag.Attr("value", "OK"); inputTag.Append(submitTag);
+            HtmlTag submitTag = new HtmlTag("input"); submitTag.Attr("type", "submit"); submitTag.Attr("value", "OK"); uploadDiv.Append(submitTag);
 
             // The id is GetInputId, "VMClass.Column", so scripts and styles can target it.
             AddIdToTag(vcol, inputTag); //JavaScript or CSS can't point to the seed - set it to the real id.
@@ -211,7 +211,7 @@ namespace Eco.MVC
         }
         protected override string GetHtmlTextForComboboxPresentationNotEditable(ViewModelColumn vcol)
         {
-            return "@" + RazorFunction("Html", MvcRazorHtmlHelper.DisplayMemberForvCurrent_nameof, RazorParam(vcol.RuntimeName + "_ComboboxPresentation"), RazorParam(vcol.RuntimeName + "_ComboboxPresentation"), RazorParam(""));
+            return "@" + RazorFunction("Html", MvcRazorHtmlHelper.DisplayMemberForvCurrent_nameof, RazorParam(vcol.ViewModelClass.RuntimeName), RazorParam(vcol.RuntimeName + "_ComboboxPresentation"), RazorParam(""));
         }
 
         protected override string Get_DisplayExpressionForColumn(ViewModelColumn vcol, out HtmlTag displayIsMarkup)
@@ -234,11 +234,12 @@ namespace Eco.MVC
             //Create a an expression with a leading "@" for both columns and vmclasses:
             string displayFormat = GetDisplayFilter(vcol);
             // Outside a grid, object-typed columns display through the vCurrent helper and are
-            // given the class name; every other case reads the member from the row variable.
+            // given the class name; every other case reads the member from the object of its
+            // view-model class.
             if (!vcol.ViewModelClass.DisplayAsGrid && (vcol.ExpressionResultType.ClassifierType == UmlRt.ClassifierType.Class || vcol.ExpressionResultType.ClassifierType == UmlRt.ClassifierType.Class)) //Beware with HTML escaping at e.g. column.IClass.Description!!
                 return "@" + startEncode + RazorFunction("Html", MvcRazorHtmlHelper.DisplayMemberForvCurrent_nameof, RazorParam(vcol.ViewModelClass.RuntimeName), RazorParam(vcol.RuntimeName), RazorParam(displayFormat)) + stopEncode;
             else
-                return "@" + startEncode + RazorFunction("Html", MvcRazorHtmlHelper.DisplayMember_nameOf, RazorParam("row" + vcol.ViewModelClass.NestingLevelPostfix, false), RazorParam(vcol.RuntimeName), RazorParam(displayFormat)) + stopEncode; //false=noQuoting
+                return "@" + startEncode + RazorFunction("Html", MvcRazorHtmlHelper.DisplayMember_nameOf, RazorParam(Get_modelExpressionForVMClass(vcol), false), RazorParam(vcol.RuntimeName), RazorParam(displayFormat)) + stopEncode; //false=noQuoting
         }
 
         protected override void AddModelExpressionForColumn(ViewModelColumn vcol, HtmlTag addToTag, string ngModelExtraForCombos = "")
