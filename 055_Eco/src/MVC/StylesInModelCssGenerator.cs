@@ -74,6 +74,8 @@ public class StylesInModelCssGenerator
         // path.
         if (_css != null && es.CreationChecksum == _cssgeneratedforCS || _cssgeneratedforCS == null)
         {
+            var quickAr = ViewModelDefinitionsInApplication.GetActionsRuntime(((object)es).GetType());
+            bool stylesUnchanged = quickAr == null || quickAr.StylesLastUpdateTime == _stylesLastUpdateTime;
             if (_hasThemeDataInModel)
             {
                 try
@@ -82,10 +84,10 @@ public class StylesInModelCssGenerator
                     if (pickedThemeData != null && !pickedThemeData.IsNull())
                     {
                         nowofresthemeDataName = pickedThemeData.Properties["Name"].GetValue<string>();
-                        // DerivedCSS is read only when the theme name differs from the last build,
-                        // so a changed DerivedCSS under the same name is not picked up by this
-                        // path.
-                        if (nowofresthemeDataName != _lastKnownThemeDataName)
+                        // DerivedCSS is read only when the theme name differs from the last build
+                        // or the styles changed, as both rebuild the CSS; a changed DerivedCSS
+                        // under the same name is not picked up by this path.
+                        if (nowofresthemeDataName != _lastKnownThemeDataName || !stylesUnchanged)
                             current = pickedThemeData.Properties["DerivedCSS"].GetValue<string>();
                     }
                 }
@@ -94,7 +96,7 @@ public class StylesInModelCssGenerator
 
             // Quick return without the lock. An empty theme name never counts as a match, so
             // models without theme data always fall through to the locked check.
-            if (!string.IsNullOrEmpty(_lastKnownThemeDataName) && _lastKnownThemeDataName == nowofresthemeDataName)
+            if (!string.IsNullOrEmpty(_lastKnownThemeDataName) && _lastKnownThemeDataName == nowofresthemeDataName && stylesUnchanged)
                 return _css.ToString();
         }
 
