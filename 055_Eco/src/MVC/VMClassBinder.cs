@@ -133,7 +133,7 @@ public class VMClassBinder : IModelBinder
                     if (typ1==typeof(byte[]) || typ2 == typeof(byte[]))
                         {
                                 // First find the file
-                                var theFile = bindingContext.HttpContext.Request.Form.Files[namepart];
+                                var theFile = bindingContext.HttpContext.Request.Form.Files[key];
                                 HandlePossibleFileUpload(currentMember, vmam as VMNativeTypeAttribute, theFile);
                             continue;
                         }
