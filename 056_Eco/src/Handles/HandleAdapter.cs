@@ -63,12 +63,16 @@ namespace Eco.Handles
 
 		public void EnsureCurrent()
 		{
-			// A failed TryEnter combined with a lock that cannot yield falls through to the try
-			// block, where Monitor.Exit runs on a lock this thread does not hold.
-			if (!Monitor.TryEnter(m_RenderedList.SyncRoot) && m_RenderedList.CanYieldLock)
-			{	//Someone else seems to have the lock, but they'll yield it for us if we delegate to display queue
-				new DisplayQueueThis(() => LazyUpdateOfTupleValue());
-				return;
+			// A failed TryEnter combined with a lock that cannot yield waits for the lock
+			// before the try block.
+			if (!Monitor.TryEnter(m_RenderedList.SyncRoot))
+			{
+				if (m_RenderedList.CanYieldLock)
+				{	//Someone else seems to have the lock, but they'll yield it for us if we delegate to display queue
+					new DisplayQueueThis(() => LazyUpdateOfTupleValue());
+					return;
+				}
+				Monitor.Enter(m_RenderedList.SyncRoot);
 			}
 			try
 			{
