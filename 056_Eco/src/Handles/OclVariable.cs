@@ -29,7 +29,7 @@ using Eco.UmlRt;
 
       Eco.ObjectRepresentation.IElement IExternalVariable.Element
       {
-        get { return elementHandle.Element; }
+        get { return elementHandle != null ? elementHandle.Element : null; }
       }
 
       public Eco.Services.IStaticContext StaticContext
