@@ -154,6 +154,18 @@ namespace Eco.Handles
 			Changed();
 		}
 
+		protected override void OnRemoveComplete(int index, object value)
+		{
+			base.OnRemoveComplete(index, value);
+			Changed();
+		}
+
+		protected override void OnClearComplete()
+		{
+			base.OnClearComplete();
+			Changed();
+		}
+
 		public void Add(OclVariable oclVariable)
 		{
 			List.Add(oclVariable);
