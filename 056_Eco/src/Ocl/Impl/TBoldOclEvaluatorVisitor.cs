@@ -520,6 +520,7 @@ namespace Eco.Ocl.Impl
         {
             IElementCollection Result = (IElementCollection)fHelp.CreateNewVariable(N.OclType);
             IProperty attributeLink;
+            if (elementList != null)
             foreach (IElement e in elementList)
             {
                 IFeatured obj = e as IFeatured;
@@ -562,6 +563,7 @@ namespace Eco.Ocl.Impl
             }
 
 
+            if (elementList != null)
             foreach (IElement e in elementList)
             {
                 IFeatured obj = e as IFeatured;
