@@ -78,7 +78,7 @@ namespace Eco.Services.Impl
         Locator linkedLocator = (Locator) m_Cache.GetCurrentValue(examineLocator, associationEnd);
         // When both sides store the link, the new partner and the old fetched partners must be
         // saved too.
-        if (linkedLocator != null && associationEnd.OppositeEnd.IsStoredInObject)
+        if (associationEnd.OppositeEnd.IsStoredInObject)
         {
           AddLocatorToEnclosure(linkedLocator);
           AddOldValuesForRole(examineLocator, associationEnd);
