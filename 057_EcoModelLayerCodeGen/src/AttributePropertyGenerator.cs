@@ -39,9 +39,9 @@ namespace Eco.ModelLayer.CodeGen
 
 		public override bool IncludeInSetMemberByIndex
 		{
-			// The attribute must be in the set-member-by-index method if this attribute has user code
-			// or is reverse derived
-			get { return HasUserCode | IsReverseDerived; }
+			// The attribute must be in the set-member-by-index method if this attribute is settable
+			// and has user code, or is reverse derived; only then has its property a setter
+			get { return (IsSettable && HasUserCode) | IsReverseDerived; }
 		}
 
 		/// <summary>
@@ -112,7 +112,7 @@ namespace Eco.ModelLayer.CodeGen
 											   new CodeArgumentReferenceExpression("value")));
 				}
 			}
-			else if (attr.HasUserCode)
+			else if (IsSettable && attr.HasUserCode)
 			{
 				// With user code, oldValue and newValue may be left unused by the hooks. FxCop
 				// suppressions for them are added only when compliance is requested.
