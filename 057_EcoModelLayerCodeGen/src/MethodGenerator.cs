@@ -62,6 +62,8 @@ namespace Eco.ModelLayer.CodeGen {
          if (method.IsNew)
             methodMember.Attributes |= MemberAttributes.New;
          foreach(Parameter param in method.Parameter) {
+            if (param.Kind == ParameterDirectionKind.Return)
+               continue;
             methodMember.Parameters.Add(new CodeParameterDeclarationExpression( GenerateParameterType(param, false, imports), param.RuntimeName));
          }
          // The companion carries no UmlElement attribute, doc comment or tagged values, so it is
@@ -137,6 +139,8 @@ namespace Eco.ModelLayer.CodeGen {
       private CodeTypeReference GenerateParameterType(Parameter param, bool nullable, IList<string> imports) {
          /* If it's an internal class use it as type - otherwise try drilling down 
           */
+         if (param.Type == null)
+            return GenerateLanguageSpecificType("System.Boolean", nullable, imports);
          if(allClasses.ContainsKey(param.Type.Name))
             return new CodeTypeReference(GetFQN(allClasses[param.Type.Name], method.OwningPackage));
          else {
