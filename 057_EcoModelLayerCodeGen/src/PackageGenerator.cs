@@ -318,7 +318,7 @@ namespace Eco.ModelLayer.CodeGen {
 
 		/// <summary>
 		/// Generates a public static method that refers to all three constructors (IContent,
-		/// IEcoServiceProvider and no argument) of every owned class, so the linker sees them as
+		/// IEcoServiceProvider and no argument) of every owned non-abstract class, so the linker sees them as
 		/// used.
 		/// </summary>
 		private CodeTypeMember GenerateConstructorReferences(List<ModelElement> ownedElements) {
@@ -337,9 +337,9 @@ namespace Eco.ModelLayer.CodeGen {
 
 			var createExpressions = new List<CodeStatement>();
 			foreach (var element in ownedElements) {
-				// Only direct Class elements of this package are included; classes in nested
-				// packages are not.
-				if (element is Class) {
+				// Only direct, non-abstract Class elements of this package are included; abstract
+				// classes cannot be created with new, and classes in nested packages are not included.
+				if (element is Class && !((Class)element).IsAbstract) {
 					var lv1 = new CodeObjectCreateExpression(new CodeTypeReference(element.RuntimeName), new CodeVariableReferenceExpression("ic"));
 					var lv2 = new CodeObjectCreateExpression(new CodeTypeReference(element.RuntimeName), new CodeVariableReferenceExpression("sp"));
 					var lv3 = new CodeObjectCreateExpression(new CodeTypeReference(element.RuntimeName));
