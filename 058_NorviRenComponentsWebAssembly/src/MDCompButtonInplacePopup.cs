@@ -83,15 +83,15 @@ namespace NorviRen.Components.WebAssembly
         }
 
         /// <summary>
-        /// Clicking again while the popup is open closes it. The position is taken in viewport
-        /// coordinates (ClientX and ClientY) to match the fixed-position backdrop, and is refreshed
+        /// Clicking again while the popup is open closes it. The position is taken in page
+        /// coordinates (PageX and PageY) to match the absolutely positioned popup, and is refreshed
         /// on close too.
         /// </summary>
         private void Click(MouseEventArgs e)
         {
             PopupShowing = !PopupShowing;
-            XPos = e.ClientX;
-            YPos = e.ClientY;
+            XPos = e.PageX;
+            YPos = e.PageY;
         }
     }
 }
