@@ -602,8 +602,7 @@ void IListGroupCoordinator.HandleCellMouseDown(MouseEventArgs e, MDCompHolder co
         {
             // Shift-click selects the contiguous run between the anchor and the clicked row in
             // list order, whichever comes first, and clears every row outside it. If anchor and
-            // clicked row are the same, the flag opens and closes on that row and only it stays
-            // selected.
+            // clicked row are the same, no run is opened and only that row stays selected.
             if (e.ShiftKey && _shiftMouseDownAnchor != null)
             {
                 bool isinside = false;
@@ -611,7 +610,7 @@ void IListGroupCoordinator.HandleCellMouseDown(MouseEventArgs e, MDCompHolder co
                 {
                     if (!isinside)
                     {
-                        if (item == _shiftMouseDownAnchor || item == contextiVMClassObject)
+                        if ((item == _shiftMouseDownAnchor || item == contextiVMClassObject) && _shiftMouseDownAnchor != contextiVMClassObject)
                             isinside = true;
                     }
                     else
