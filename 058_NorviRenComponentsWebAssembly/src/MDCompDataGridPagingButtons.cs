@@ -119,8 +119,8 @@ public class MDCompDataGridPagingButtons : ComponentBase
         builder.CloseElement();
 
         builder.OpenRegion(28);
-        // Next and last are disabled once Page reaches PageCount - 1; with PageCount 0 or 1 they
-        // are always disabled.
+        // Next and last are disabled once Page reaches the view model's vSeekerPageCount - 1; with
+        // a page count of 0 or 1 they are always disabled.
         RenderPagingButton(builder, Forward, false, DisableWhenSeekerPageAtEnd(), "chevron_right", "ViewModelRoot.VM_Variables.vSeekerPage>=ViewModelRoot.VM_Variables.vSeekerPageCount-1");
         builder.CloseRegion();
 
@@ -255,7 +255,7 @@ public class MDCompDataGridPagingButtons : ComponentBase
     }
 
     bool DisableWhenSeekerPageLessThan1() => Page < 1;
-    bool DisableWhenSeekerPageAtEnd() => Page >= PageCount - 1;
+    bool DisableWhenSeekerPageAtEnd() => Page >= GetPageCount() - 1;
 
     void Forward()
         => ViewClient.CallServerAction("GLOBAL", "__SM_FORWARD", false);
