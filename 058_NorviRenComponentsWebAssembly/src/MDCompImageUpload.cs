@@ -85,8 +85,8 @@ public class MDCompImageUpload : MDCompBase
     private string GetFallbackImage() => NorviRenBlazorApp.GetServerUrl() + "/Content/icons/fallback-image.svg";
 
     /// <summary>
-    /// async void as an event handler; the finally clears the uploading flag and re-renders even on
-    /// failure.
+    /// async void as an event handler; a failed upload is written to the console instead of escaping
+    /// the handler, and the finally clears the uploading flag and re-renders even on failure.
     /// </summary>
     async void AddFile(InputFileChangeEventArgs e)
     {
@@ -98,6 +98,10 @@ public class MDCompImageUpload : MDCompBase
             {
                 // long.MaxValue lifts InputFile's default read limit.
                 await ViewClient.UploadFile(BindInfoColumn, DataHolder.Owner.IdForVMClassObject, e.File.OpenReadStream(long.MaxValue), e.File.Size, e.File.Name);
+            }
+            catch (System.Exception ex)
+            {
+                System.Console.WriteLine(ex);
             }
             finally
             {
