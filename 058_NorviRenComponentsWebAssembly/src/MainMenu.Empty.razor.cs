@@ -188,9 +188,10 @@ namespace NorviRen.Components.WebAssembly
                 _inEnsure++;
                 try
                 {
-                    MainMenuXml = await NorviRenBlazorApp.GetMainMenuXml();
+                    XDocument menuXml = await NorviRenBlazorApp.GetMainMenuXml();
                     string retStr = await NorviRenBlazorApp.GetLoginMarkup();
                     LoginMarkup = (MarkupString)retStr;
+                    MainMenuXml = menuXml;
                 }
                 catch (Exception ex)
                 {
