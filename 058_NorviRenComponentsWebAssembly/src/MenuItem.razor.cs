@@ -159,7 +159,8 @@ public class MenuItem : ComponentBase
 
     /// <summary>
     /// A click on an open item closes it and its ancestors; otherwise it opens and the owner closes
-    /// siblings. Action nodes then close the whole chain before running the action.
+    /// siblings. Action nodes then close the whole chain before running the action, unless the app
+    /// reports the action disabled.
     /// </summary>
     private async Task<bool> click(MouseEventArgs args)
     {
@@ -176,7 +177,8 @@ public class MenuItem : ComponentBase
             CloseRecurse();
             // Click coordinates and Ctrl state are passed so the action can place popups or react
             // to Ctrl.
-            NorviRenBlazorApp.ExecuteGLobalMenuAction(ActionToExecute, NavigationManager,args.ClientX,args.ClientY,args.CtrlKey);
+            if (!IsDisabled())
+                NorviRenBlazorApp.ExecuteGLobalMenuAction(ActionToExecute, NavigationManager,args.ClientX,args.ClientY,args.CtrlKey);
         }
 
         return true;
