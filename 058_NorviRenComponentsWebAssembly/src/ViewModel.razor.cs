@@ -60,7 +60,7 @@ namespace NorviRen.Components.WebAssembly
             // another render.
             _renderedViewClient = ViewClient;
             _renderedMetaDescription = MetaDescription;
-            if (MetaDescription != null && MetaDescription.Root.HasElements)
+            if (MetaDescription != null && MetaDescription.Root != null && MetaDescription.Root.HasElements)
             {
                 int sequence = 1;
                 if (ViewClient != null)
