@@ -277,7 +277,7 @@ ViewClient.SubscribeToLeftSideActions("Modal",Invalidate);
     // stylesheet layout.
     if (ModalStartParams != null && ModalStartParams.IsPopUp&&!NorviRenBlazorApp.GlobalCenteredPopUp)
     {
-      return $@"position: absolute;left: {ModalStartParams.XPos}px;top: {ModalStartParams.YPos}px;tranform:none;";
+      return $@"position: absolute;left: {ModalStartParams.XPos}px;top: {ModalStartParams.YPos}px;transform:none;";
     }
     return "";
   }
