@@ -109,7 +109,7 @@ namespace NorviRen.Components.WebAssembly
             _renderedViewClient = ViewClient;
             _renderedMetaDescription = MetaDescription;
             
-            if (MetaDescription != null && MetaDescription.Root.HasElements)
+            if (MetaDescription != null && MetaDescription.Root != null && MetaDescription.Root.HasElements)
             {
                 int counter = 1; 
                 if (ViewClient != null)
