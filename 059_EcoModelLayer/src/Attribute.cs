@@ -163,7 +163,19 @@ namespace Eco.ModelLayer
         [System.CodeDom.Compiler.GeneratedCode("ECO", "7.0.0.0")]
 	    public override object get_MemberByIndex(int index)
 	    {
-			return base.get_MemberByIndex(index);
+			switch (index)
+			{
+				case 18:
+					return this.HasUserCode;
+				case 21:
+					return this.EditablePresentation;
+				case 22:
+					return this.AttributeMode;
+				case 24:
+					return this.AttributeTypeNullable;
+				default:
+					return base.get_MemberByIndex(index);
+			}
 	    }
 
         public struct Eco_LoopbackIndices
