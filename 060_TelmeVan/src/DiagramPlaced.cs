@@ -1093,7 +1093,7 @@ private static void FindFreeBucket(RootedPoint rootedPoint, IList<RootedPoint> r
 
         }
             
-        freePositionOnSideUp[Math.Min(insertIndex,freePositionOnSideUp.Count-1)].contents.Add(toCheck);
+        freePositionOnSideUp[Math.Max(0, Math.Min(insertIndex,freePositionOnSideUp.Count-1))].contents.Add(toCheck);
 
 
     }
@@ -1347,7 +1347,7 @@ public void SolveMoveOfLinesGoingThruSelf()
   public string GetWebColor() {
     int effectiveColor = GetEffectiveColor();
     System.Drawing.Color c = IntToColor(effectiveColor);
-    return string.Format("rgba({0},{1},{2},{3})", c.R, c.G, c.B, 1 - c.A / 255);
+    return string.Format(System.Globalization.CultureInfo.InvariantCulture, "rgba({0},{1},{2},{3})", c.R, c.G, c.B, c.A / 255.0);
   }
 
   [GeneratedCode("ECO", "7.1.0.0")]
