@@ -50,14 +50,14 @@ namespace TelmeVan
             // fine for small positions but can overflow if PCIndex values lie near int.MaxValue.
             var columns = Columns.Sort((a, b) => (a.PCIndex.HasValue ? a.PCIndex.Value : 0) - (b.PCIndex.HasValue ? b.PCIndex.Value : 0));
             // Each column is re-inserted at its own PCIndex, so the indices are expected to run
-            // 0..Count-1 with no gaps. A column with a null PCIndex gets past the sort above as 0
-            // but throws on .Value here.
+            // 0..Count-1 with no gaps. A column with a null PCIndex is counted as 0 here too, as
+            // in the sort above.
             foreach (var c in columns)
             {
                 // Insert on an ordered ECO association that already holds the column moves it
                 // rather than adding a second link. Inserting in ascending PCIndex order means
                 // each column lands in its final slot before higher ones are placed.
-                Columns.Insert(c.PCIndex.Value, c);
+                Columns.Insert(c.PCIndex.HasValue ? c.PCIndex.Value : 0, c);
             }
             // Children are handled only after this container's columns are in order, and each
             // subtree is handled on its own. So a column's PCIndex only has meaning within its own
