@@ -24,9 +24,9 @@ using Eco.UmlCodeAttributes;
     [UmlElement(Id = "ce033c20-4dd4-45c6-a759-11811997d93a")]
     public void GetModlrDataFromClipboard()
     {
-      // GetDataObject may return null, and the next line does not check for it.
+      // GetDataObject may return null, and the next line checks for it.
       var iData = System.Windows.Clipboard.GetDataObject();
-      if (iData.GetDataPresent(ModlrClipContent))
+      if (iData != null && iData.GetDataPresent(ModlrClipContent))
       {
         var data = (string) iData.GetData(ModlrClipContent);
         // The marker test is a plain substring search, not an XML parse, so the text is stored as
