@@ -318,12 +318,12 @@ namespace TelmeVan
     
     private void XamlDerive(ref string res)
     {
-      res= "<Grid xmlns=\'http://schemas.microsoft.com/winfx/2006/xaml/presentation\'  >    <TextBlock Text=\'"+this.AsIObject().DefaultStringRepresentation+"\' "+ this.GetFontInfo(true)+"></TextBlock></Grid>";
+      res= "<Grid xmlns=\'http://schemas.microsoft.com/winfx/2006/xaml/presentation\'  >    <TextBlock Text=\'"+System.Security.SecurityElement.Escape(this.AsIObject().DefaultStringRepresentation)+"\' "+ this.GetFontInfo(true)+"></TextBlock></Grid>";
     }
 
     private void XamlWithoutSizeDerive(ref string res)
     {
-      res = "<Grid xmlns=\'http://schemas.microsoft.com/winfx/2006/xaml/presentation\'  >    <TextBlock VerticalAlignment=\'Top\' Text=\'" + this.AsIObject().DefaultStringRepresentation + "\' " + this.GetFontInfo(false) + "></TextBlock></Grid>";
+      res = "<Grid xmlns=\'http://schemas.microsoft.com/winfx/2006/xaml/presentation\'  >    <TextBlock VerticalAlignment=\'Top\' Text=\'" + System.Security.SecurityElement.Escape(this.AsIObject().DefaultStringRepresentation) + "\' " + this.GetFontInfo(false) + "></TextBlock></Grid>";
     }
 
     public struct Eco_LoopbackIndices
