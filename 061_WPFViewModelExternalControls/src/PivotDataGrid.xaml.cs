@@ -206,13 +206,14 @@ namespace WPFViewModelExternalControls
                     bool acceptReturn = false;
                     if (_viewModelColumnForAcceptsReturn != null)
                     {
-                        acceptReturn = _pivotCells[curRow].AcceptsReturn(GetColumnHeaderKeyFromIndex(curCol));
+                        acceptReturn = _pivotCells[curRow].AcceptsReturn(GetColumnHeaderKeyFromIndex(DataGrid.Columns.IndexOf(cellInfo.Column)));
                     }
 
-                    // Rows are split on CR, and the LF that follows each CR is removed below. For
-                    // example, "1\t2\r\n3\t4" pastes 1 and 2 into the current row, then 3 and 4
-                    // into the next row.
-                    string[] rowStrings = str.Split('\r');
+                    // One trailing CRLF, as spreadsheets add after the last row, is dropped. Rows
+                    // are then split on CR, and the LF that follows each CR is removed below. For
+                    // example, "1\t2\r\n3\t4\r\n" pastes 1 and 2 into the current row, then 3
+                    // and 4 into the next row.
+                    string[] rowStrings = (str.EndsWith("\r\n") ? str.Substring(0, str.Length - 2) : str).Split('\r');
 
                     // When the target cell accepts returns, the whole clipboard text goes into
                     // that one cell, with trailing CRLF pairs stripped. "a\r\nb\r\n\r\n" becomes
@@ -247,9 +248,11 @@ namespace WPFViewModelExternalControls
         }
 
         /// <summary>
-        /// Cells outside the grid are ignored. Rows past the end are skipped here, and columns past
-        /// the end get an empty key. Read-only cells are skipped, and a failed conversion leaves
-        /// that one cell unchanged so the rest of the paste still applies.
+        /// x is a display position, turned here into the index of its column in Columns. Cells
+        /// outside the grid are ignored: rows past the end are skipped here, and columns past the
+        /// end make ColumnFromDisplayIndex throw, which skips the cell. Read-only cells are
+        /// skipped, and a failed conversion leaves that one cell unchanged so the rest of the
+        /// paste still applies.
         /// </summary>
         private void DoPasteCell(int x, int y, string cellvalue)
         {
@@ -257,6 +260,7 @@ namespace WPFViewModelExternalControls
             {
                 try
                 {
+                    x = DataGrid.Columns.IndexOf(DataGrid.ColumnFromDisplayIndex(x));
                     if (!IsCellReadOnly(_pivotCells[y], x))
                         _pivotCells[y].UpdateValue(GetColumnHeaderKeyFromIndex(x), cellvalue);
                 }
@@ -295,7 +299,7 @@ namespace WPFViewModelExternalControls
                 if (reselectY != -1)
                 {
                     _reselectY = reselectY;
-                    _reselectX = DataGrid.CurrentCell.Column.DisplayIndex;
+                    _reselectX = DataGrid.Columns.IndexOf(DataGrid.CurrentCell.Column);
                 }
                 pX = _colDict[DataGrid.CurrentCell.Column];
                 pY = (DataGrid.CurrentCell.Item as OneRow).Element;
@@ -320,7 +324,7 @@ namespace WPFViewModelExternalControls
         {
             e.Cancel = true;
             UpdateVCurrentVarsOfGrid();
-            if (!IsCellReadOnly(e.Row.Item as OneRow, DataGrid.CurrentCell.Column.DisplayIndex))
+            if (!IsCellReadOnly(e.Row.Item as OneRow, DataGrid.Columns.IndexOf(DataGrid.CurrentCell.Column)))
             {
                 e.Cancel = false;
                 string styleName = (e.Row.Item as OneRow).StyleName(_colKeyDict[DataGrid.CurrentCell.Column]);
@@ -576,7 +580,7 @@ Optional Cell column AcceptsReturn - return boolean - this will effect paste to 
             {
                 if (ContainsKey(colkey) && !_dummyvaluesAdded.Contains(colkey))
                 {
-                    return (string)_typedescPerCol[colkey].GetProperties()["Style"].GetValue(_typedescPerCol[colkey]);
+                    return (string)_typedescPerCol[colkey].GetProperties()["Style"]?.GetValue(_typedescPerCol[colkey]);
                 }
                 else
                     return "";
@@ -873,9 +877,10 @@ Optional Cell column AcceptsReturn - return boolean - this will effect paste to 
         }
 
         /// <summary>
-        /// Restores the previously current cell after a rebuild, by position. The positions start
-        /// at 0, so before anything has been selected this selects the top-left cell. The binding
-        /// is async so that it applies after the new items have been generated.
+        /// Restores the previously current cell after a rebuild, by its row position and its
+        /// column's index in Columns. The positions start at 0, so before anything has been
+        /// selected this selects the first row's first column. The binding is async so that it
+        /// applies after the new items have been generated.
         /// </summary>
         private void ConsiderReselectCell()
         {
