@@ -132,7 +132,8 @@ namespace BoldSQLQuery
 			MaxAnswers = -1;
 			this.Offset = 0;
 
-			this.HistoryVersion = __NameSpace.HistoryVersion;
+			if (__NameSpace != null)
+				this.HistoryVersion = __NameSpace.HistoryVersion;
 
 		}
 		#endregion
@@ -581,9 +582,9 @@ namespace BoldSQLQuery
 		{
 			if (p is int) return DbType.Int32;
 			if (p is string) return DbType.String;
-			// Only float is mapped here; a double value falls through to DbType.Object and is
-			// skipped.
+			// Both float and double values map to DbType.Double.
 			if (p is float) return DbType.Double;
+			if (p is double) return DbType.Double;
 			if (p is DateTime) return DbType.DateTime;
 			if (p is TimeSpan) return DbType.Time;
 			if (p is bool) return DbType.Boolean;
