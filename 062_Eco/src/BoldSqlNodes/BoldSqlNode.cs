@@ -254,9 +254,9 @@ namespace BoldSqlNodes
             {
                 TKeyJoinPair lKeyJoinPair = null;
                 int j = 0;
-                // Because the new reference was just added, the search also tries Alias against
-                // itself.
-                while ((null == lKeyJoinPair) && (j < fAliasReferences.Count))
+                // The new reference was just added as the last entry, so the search stops before
+                // it.
+                while ((null == lKeyJoinPair) && (j < fAliasReferences.Count - 1))
                 {
                     lKeyJoinPair = TKeyJoinPair.FindJoinKey(Alias, fAliasReferences[j].AliasDefinition);
 
