@@ -124,6 +124,7 @@ namespace BoldSqlQueryGenerator{
 					for (int i = 0; i < EmbeddingMapper.Key.KeyColumnCount; i++)
 						N.Query.AddJoin(ObjectMapperAliasRef.GetColumnReference(columnReferences[i].Column.SqlName), 
 							MemberOverAliasRef.GetColumnReference(OwningKey.KeyColumns[i].Column.SqlName), false);
+					CheckVersioning(N, N.ObjectMapper, ObjectMapperAliasRef);
 					CheckVersioning(N, N.MemberOf.ObjectMapper, MemberOverAliasRef);			
 				}
 			}
@@ -135,10 +136,12 @@ namespace BoldSqlQueryGenerator{
 		/// </summary>
 		void CheckVersioningLinkClass(BoldSqlNodes.TBoldSqlMember N, ClassPersistenceMapper ObjectMapper, TBoldSQLAliasReference mainAliasRefForLinkClass){
 			if (ObjectMapper.Versioned){
-				// When the alias already is the stop-time table there is nothing to join or filter
-				// here.
-				if (mainAliasRefForLinkClass.AliasDefinition == ObjectMapper.StopTimeAlias)
+				// When the alias already is the stop-time table no join is needed; the filter is
+				// applied on that alias directly.
+				if (mainAliasRefForLinkClass.AliasDefinition == ObjectMapper.StopTimeAlias) {
+					CheckVersioning(N, ObjectMapper, mainAliasRefForLinkClass);
 					return;
+				}
 
 				TBoldSQLAliasReference StopTimeAliasRef = N.Query.AddAliasReference(ObjectMapper.StopTimeAlias);
 				for (int i=0; i < mainAliasRefForLinkClass.AliasDefinition.IdKey.KeyColumns.Count;++i){
