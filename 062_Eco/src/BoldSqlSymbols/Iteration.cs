@@ -100,7 +100,7 @@ namespace BoldSqlSymbols
                   // When the member's column lives in a different alias than the one found, the
                   // alias is resolved again against q.
                   if (airef.AliasDefinition != m.MemberMapper.Alias)
-                     airef = OperationNode.MainAliasRef(q);
+                     airef = OperationNode.AliasReferenceForAlias(m.MemberMapper.Alias, q, false);
                   String ColumnName = m.MemberMapper.ColumnReferences[0].Column.SqlName;
                   TBoldSQLColumnReference column = airef.GetColumnReference(ColumnName);
                   q.AddColumnToTupleFetch(column.PrefixedColumnName, true);
