@@ -71,7 +71,7 @@ namespace Eco.Collections
 
         public void CopyTo(Array array, int index)
         {
-            InternalList.CopyTo(array, index);
+            InternalList.Values.CopyTo(array, index);
         }
 
         public int Count
