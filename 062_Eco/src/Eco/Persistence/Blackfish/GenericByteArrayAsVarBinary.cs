@@ -23,8 +23,8 @@ namespace Eco.Persistence.Blackfish
 	    }
 
         /// <summary>
-        /// A length of -1 gives an unbounded VARBINARY. Lengths above 64 give VARBINARY(64,n), for
-        /// example VARBINARY(64,200). Otherwise both arguments equal the length, for example
+        /// A length of -1 gives an unbounded VARBINARY. Lengths above 64 give VARBINARY(n,64), for
+        /// example VARBINARY(200,64). Otherwise both arguments equal the length, for example
         /// VARBINARY( 10,10).
         /// </summary>
         public string ColumnType(int length)
@@ -38,7 +38,7 @@ namespace Eco.Persistence.Blackfish
             {
                 if (length > 64)
                 {
-                    return "VARBINARY(64," + length.ToString(CultureInfo.InvariantCulture) + ")";
+                    return "VARBINARY(" + length.ToString(CultureInfo.InvariantCulture) + ",64)";
                 }
                 else
                 {
