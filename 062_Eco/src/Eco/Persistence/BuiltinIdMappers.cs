@@ -512,11 +512,13 @@ namespace Eco.Persistence
 				m_NextId.Value = -1;
 			}
 
-			// A new block is fetched only when the current one is used up and a reservation was
-			// requested. Otherwise ids keep coming from the thread's current block, even past its
-			// end when ReservedCount is zero.
-			if (m_NextId.Value > m_LastReservedId.Value && ReservedCount.Value > 0)
+			// A new block is fetched whenever the current one is used up, sized by the requested
+			// reservation and never smaller than one id. Otherwise ids keep coming from the
+			// thread's current block.
+			if (m_NextId.Value > m_LastReservedId.Value)
 			{
+				if (ReservedCount.Value <= 0)
+					ReservedCount.Value = 1;
 				// A transaction the caller already owns is left open, and only one started here is
 				// committed or rolled back.
 				bool transaction = db.InTransaction;
@@ -583,8 +585,8 @@ namespace Eco.Persistence
 					db.ReleaseExecQuery(execIdTable);
 				}
 			}
-			// The request is consumed, so the next call reserves again only after ReserveId or
-			// another setter raises the count.
+			// The request is consumed, so a later call takes ids from the current block and, once
+			// it is used up, a block of one id unless ReserveId raises the count.
 			ReservedCount.Value = 0;
 			ObjectId reserved = new DefaultId(m_NextId.Value, oldId.ClassId);
 			m_NextId.Value++;
