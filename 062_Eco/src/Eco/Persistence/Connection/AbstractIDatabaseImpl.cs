@@ -340,9 +340,9 @@ namespace Eco.Persistence.Connection
         if ((lParam.DbType == DbType.AnsiString) || (lParam.DbType == DbType.String))
           lValue = "'" + lParam.Value.ToString().Replace("'", "''") + "'";
         else if ((lParam.DbType == DbType.Time) || (lParam.DbType == DbType.Date) || (lParam.DbType == DbType.DateTime))
-          lValue = "'" + lParam.Value.ToString().Replace("'", "''") + "'";
+          lValue = "'" + Convert.ToString(lParam.Value, CultureInfo.InvariantCulture).Replace("'", "''") + "'";
         else
-          lValue = lParam.Value.ToString();
+          lValue = Convert.ToString(lParam.Value, CultureInfo.InvariantCulture);
         lCommand.Append(lHead);
         lCommand.Append(lValue);
       }
