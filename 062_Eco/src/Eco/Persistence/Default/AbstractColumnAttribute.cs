@@ -228,7 +228,7 @@ namespace Eco.Persistence.Default
 		public override object ColumnToValue(object columnValue) {
             // Non-string column values, such as numbers from a driver, are converted to text
             // before the type check so they are not rejected.
-            if (columnValue != null && !(columnValue is string)) {
+            if (columnValue != null && columnValue != DBNull.Value && !(columnValue is string)) {
                 columnValue = Convert.ToString(columnValue);
             }
 			EnsureType(columnValue, typeof(string));
@@ -321,7 +321,7 @@ namespace Eco.Persistence.Default
 		#endregion
 
 		public override object ColumnToValue(object columnValue) {
-            if (columnValue != null && !(columnValue is string)) {
+            if (columnValue != null && columnValue != DBNull.Value && !(columnValue is string)) {
                 columnValue = Convert.ToString(columnValue);
             }
 			EnsureType(columnValue, typeof(string));
