@@ -49,12 +49,10 @@ public sealed class Int32AsInteger : AbstractNumericSingleColumnAttribute, ISing
         // Providers may return the column as another integral type such as Int64 or decimal; it is
         // narrowed first, and Convert.ToInt32 throws OverflowException when the value does not
         // fit.
-        if (columnValue != null && !(columnValue is Int32))
+        if (columnValue != null && !(columnValue is DBNull) && !(columnValue is Int32))
             columnValue = Convert.ToInt32(columnValue);
         EnsureType(columnValue, typeof(Int32));
-        // DBNull skips the conversion above because Convert.ToInt32 is never reached for it only
-        // if it is an Int32; a DBNull goes through Convert.ToInt32, which must accept it for this
-        // check to be reached.
+        // DBNull skips the conversion above and is returned as null here.
         if (DBNull.Value.Equals(columnValue) || columnValue == null)
             return null;
         else
@@ -593,9 +591,10 @@ public sealed class SByteAsSmallInt : AbstractNumericSingleColumnAttribute, ISin
 
     public void StringToParameter(String value, IDataParameter parameter)
     {
-        // Text is parsed as Byte, while ValueToParameter requires a boxed SByte, so the type check
-        // decides whether this call succeeds.
-        ValueToParameter(MappingUtils.ConvertStringToByte(value), parameter);
+        // Text is parsed as Int16 and narrowed to SByte, which throws when the value is out of
+        // range.
+        Object parsed = MappingUtils.ConvertStringToInt16(value);
+        ValueToParameter(parsed == null ? null : (Object)Convert.ToSByte(parsed), parameter);
     }
 
     public override Object ColumnToValue(Object columnValue)
