@@ -83,8 +83,8 @@ namespace Eco.Persistence.Default
 		{
 			if (value == null || value.Length == 0) 
 				return null;
-			// The result is an Int32, not a decimal, so fractional or out-of-range input throws.
-			return Int32.Parse(value, CultureInfo.InvariantCulture);
+			// The result is a decimal, parsed with the invariant culture.
+			return Decimal.Parse(value, CultureInfo.InvariantCulture);
 		}
 
 		public static object ConvertStringToDateTime(string value) 
