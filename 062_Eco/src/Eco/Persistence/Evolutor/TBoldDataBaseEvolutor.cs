@@ -188,8 +188,8 @@ namespace Eco.Persistence.Evolutor
         string[] sarr = sa.Split(splitby, StringSplitOptions.None);
         string ColumnName = sarr[sarr.Length-1];
         // The table name is what is left after removing ".Column". For "dbo.Person.Name" that
-        // gives "dbo.Person". Replace removes every match, not just the last one.
-        string TableName = s.Replace("."+ColumnName,"");
+        // gives "dbo.Person". Only the trailing ".Column" is removed.
+        string TableName = s.Substring(0, s.Length - ColumnName.Length - 1);
         if((!OldColumns.ContainsKey(s))&& OldTables.ContainsKey(TableName))
         {
           TableDefinition def = NewMapping.DefaultDatabase.Tables[TableName];
