@@ -194,6 +194,7 @@ namespace Eco.Persistence.Impl
                             // Ids are sent in blocks of FetchBlockSize so that each generated
                             // WHERE list stays bounded.
                             ObjectIdCollection IdListBlock = IdsToCheck.ExtractIds(Database.Config.FetchBlockSize);
+                            Query.ClearParams();
                             string SqlText = SQuery.GenerateSql(IdListBlock, null, IdMapper, true, PrimaryAlias, Query);
                             Query.AssignSqlText(SqlText);
                             Query.Open();
@@ -650,14 +651,6 @@ namespace Eco.Persistence.Impl
                             "Duplicate alias name \"{0}\" in mapping file", Alias.Name));
                     }
                     SystemPersistenceMapper.Aliases.Add(Alias);
-                    // An alias flagged as main always replaces the current choice. Otherwise the
-                    // first alias wins, unless a later one carries the id key and the current one
-                    // does not. Example: aliases A (no id key) then B (id key) gives B; A (id key)
-                    // then B (id key) gives A.
-                    if (MainAlias == null || Alias.IsMainAlias || (!MainAlias.HasIdKey && Alias.HasIdKey))
-                    {
-                        MainAlias = Alias;
-                    }
                     foreach (KeyImplementation keyImpl in Alias.Keys)
                     {
                         foreach (ConstantColumnDefinition ccDef in keyImpl.ConstantColumns)
@@ -677,6 +670,14 @@ namespace Eco.Persistence.Impl
                         {
                             Alias.MarkHasIdKey();
                         }
+                    }
+                    // An alias flagged as main always replaces the current choice. Otherwise the
+                    // first alias wins, unless a later one carries the id key and the current one
+                    // does not. Example: aliases A (no id key) then B (id key) gives B; A (id key)
+                    // then B (id key) gives A.
+                    if (MainAlias == null || Alias.IsMainAlias || (!MainAlias.HasIdKey && Alias.HasIdKey))
+                    {
+                        MainAlias = Alias;
                     }
                 }
             }
@@ -789,6 +790,8 @@ namespace Eco.Persistence.Impl
             if (DbName != "<UNKNOWN>")
                 Database = Databases.GetDatabase(DbName);
 
+            AllSubClassesIncludingSelf.Add(this);
+
             if (superClass != null)
             {
                 // NOTE: We must use InternalIndex since SuperClass may point to an interface, not a
@@ -801,7 +804,6 @@ namespace Eco.Persistence.Impl
 
                 SuperClassMapper.HasSubClasses = true;
                 SuperClassMapper.DirectSubClasses.Add(this);
-                AllSubClassesIncludingSelf.Add(this);
                 // This class is added to the subclass list of every ancestor, not only to the
                 // direct superclass. Ancestors therefore see the whole subtree.
                 for (ClassPersistenceMapper Run = SuperClassMapper; Run != null; Run = Run.SuperClassMapper)
@@ -1503,15 +1505,15 @@ namespace Eco.Persistence.Impl
                           // A non-versioned row still gets a start time, fixed at 0.
                           Param.Value = 0; //new not versioned objects use timestamp 0
                         }
+                    }
 
-                        if (Alias.StopTimeColumn != null)
-                        {
-                            Param = aQuery.ParamByName(Alias.StopTimeColumn.Column.ParamName);
-                            Param.DbType = DbType.Int32;
-                            // Int32.MaxValue as stop time marks the row as the current, still open
-                            // version. PMUpdateStopTime matches on this value.
-                            Param.Value = Int32.MaxValue;
-                        }
+                    if (Alias.StopTimeColumn != null)
+                    {
+                        IDataParameter Param = aQuery.ParamByName(Alias.StopTimeColumn.Column.ParamName);
+                        Param.DbType = DbType.Int32;
+                        // Int32.MaxValue as stop time marks the row as the current, still open
+                        // version. PMUpdateStopTime matches on this value.
+                        Param.Value = Int32.MaxValue;
                     }
                     aQuery.ExecSql();
 
