@@ -84,12 +84,14 @@ public class StaticDependencyEquivalenceGroup
 		foreach (StaticDependencyEquivalenceGroup subGroup in Group.fSubGroups)
 		{
 			subGroup.fSuperGroups.Remove(Group);
-			AddDependency(subGroup);
+			if (subGroup != this)
+				AddDependency(subGroup);
 		}
 		foreach (StaticDependencyEquivalenceGroup StaticDependencyEquivalenceGroup in Group.fSuperGroups)
 		{
 			StaticDependencyEquivalenceGroup.fSubGroups.Remove(Group);
-			StaticDependencyEquivalenceGroup.AddDependency(this);
+			if (StaticDependencyEquivalenceGroup != this)
+				StaticDependencyEquivalenceGroup.AddDependency(this);
 		}
 		foreach (ClassPersistenceMapper ObjectPersistenceMapper in Group.fMappers)
 		{
