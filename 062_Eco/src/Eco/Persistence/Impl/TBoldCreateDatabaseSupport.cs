@@ -235,6 +235,13 @@ namespace Eco.Persistence.Impl
             {
                 Script.Add(DbMetaSupport.SqlForCreateTable(tableDef, config));
                 AddScriptSeparator(Script, config);
+                foreach (IndexDefinition index in tableDef.Indices)
+                {
+                    if ((config.SupportsConstraintsInCreateTable) && (index.IsPrimary))
+                        continue;
+                    Script.Add(DbMetaSupport.SqlForSecondaryIndex(index, config));
+                    AddScriptSeparator(Script, config);
+                }
             }
             GenerateScriptForTableNames(dbDef, config, Script, tableTable);
         }
@@ -348,8 +355,10 @@ namespace Eco.Persistence.Impl
             }
             else
             {
+                bool hasTables = false;
                 foreach (TableDefinition tableDef in dbDef.Tables)
                 {
+                    hasTables = true;
                     foreach (ColumnDefinition column in tableDef.Columns)
                     {
                         if (String.IsNullOrEmpty(column.SqlType))
@@ -363,6 +372,8 @@ namespace Eco.Persistence.Impl
                         }
                     }
                 }
+                if (!hasTables)
+                    message.Add("The schema to be produced contains no tables. Possible causes: Model is empty, all classes are transient or no packages selected.");
             }
             // Problems are collected first and thrown together in one exception, one line per
             // problem, so every untyped column is reported at once.
