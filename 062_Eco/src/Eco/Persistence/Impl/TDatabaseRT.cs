@@ -13,7 +13,7 @@ public class TDatabaseRT
 	/// CurrentTimeStamp set to -1 tells TBoldTimeStampMember to increment each object's own
 	/// timestamp instead of using this value.
 	/// </summary>
-	public int CurrentTimeStamp = 0;
+	public int CurrentTimeStamp = -1;
 	public string Name = string.Empty;
 	#endregion
 }
