@@ -72,6 +72,11 @@ namespace Eco.Persistence.Interbase
                     tableName, columnName, generatorName));
 				eq.ExecSql();
 			}
+			catch
+			{
+				database.RollBack();
+				throw;
+			}
 			finally
 			{
 				// Both query objects are released before the commit, even when an error occurs.
