@@ -39,10 +39,10 @@ namespace Eco.Persistence.MySql
 		}
 
         /// <summary>
-        /// The text is parsed with the Int16 converter and then goes through the UInt16 type check.
+        /// The text is parsed as a UInt16 and then goes through the UInt16 type check.
         /// </summary>
         public void StringToParameter(string value, IDataParameter parameter) {
-            ValueToParameter(MappingUtils.ConvertStringToInt16(value), parameter);
+            ValueToParameter(string.IsNullOrEmpty(value) ? null : (object)UInt16.Parse(value, System.Globalization.CultureInfo.InvariantCulture), parameter);
         }
 
         /// <summary>
