@@ -20,8 +20,8 @@ namespace Eco.Persistence.ORMapping
     ISingleColumnAttributemapping m_Int32Mapper;
 
     /// <summary>
-    /// The config may be null. Mapper-based typing is then skipped, but the final pass still
-    /// dereferences the config.
+    /// The config may be null. Mapper-based typing and the unquoted column names are then
+    /// skipped; a single link with a key still dereferences the config.
     /// </summary>
     static public void FixTypes(ORMappingDefinition mapping, SqlDatabaseConfig config, IEcoTypeSystem model)
     {
@@ -134,9 +134,10 @@ namespace Eco.Persistence.ORMapping
             columnsSoFar[colDef.Name] = colDef;
             if (colDef.SqlType == null || colDef.SqlType.Length == 0)
               m_Mapping.Warning(InterfacesStringRes.MissingTypeForColumn(table.Name, colDef.Name));
-            // Runs after typing, so every column gets its unquoted and parameter name even when a
-            // warning was raised.
-            colDef.SetUnquotedName(m_Config.DeQuoteName(colDef.Name));
+            // Runs after typing, so with a config every column gets its unquoted and parameter name
+            // even when a warning was raised.
+            if (m_Config != null)
+              colDef.SetUnquotedName(m_Config.DeQuoteName(colDef.Name));
           }
         }
       }
@@ -217,6 +218,8 @@ namespace Eco.Persistence.ORMapping
 
     private void FixAttribute(AttributeDefinition attrDef, IAttribute attr)
     {
+      if (m_Config == null)
+        return;
       object attrMap = m_MapperDictionary
         .FindMapping(attrDef.AttributeMapper,
         attr.Owner.Name + "." + attr.Name,
