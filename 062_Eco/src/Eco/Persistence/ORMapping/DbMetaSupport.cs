@@ -122,7 +122,7 @@ namespace Eco.Persistence.ORMapping
 
         public static string SqlForSecondaryIndex(IndexDefinition index, SqlDatabaseConfig config)
         {
-            // Without filtered-index support, UNIQUE is dropped too, because the added key columns
+            // Without filtered-index support, UNIQUE is dropped on filtered indexes, because the added key columns
             // below would change what uniqueness means.
             bool configSupportsFilteredIndex = config.SupportsFilteredIndex;
             if (index == null)
@@ -131,7 +131,7 @@ namespace Eco.Persistence.ORMapping
             bool pastFirstColumn;
             buf = new StringBuilder();
             buf.Append("CREATE ");
-            if (index.IsUnique && configSupportsFilteredIndex)
+            if (index.IsUnique && (configSupportsFilteredIndex || !index.IsFilteredOnNotNull))
                 buf.Append("UNIQUE ");
             buf.Append("INDEX ");
             buf.Append(config.QuoteName(index.Name));
