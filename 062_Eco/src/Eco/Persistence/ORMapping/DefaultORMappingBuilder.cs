@@ -1284,6 +1284,11 @@ namespace Eco.Persistence.ORMapping
             // does not keep discriminators from the first.
             highestUsedType = -1;
             types = new System.Collections.Generic.Dictionary<string, Int16>();
+            updatedDiscriminators.Clear();
+            newDiscriminators.Clear();
+            m_ClassesWithoutDiscriminator = new System.Collections.Generic.Dictionary<string, IClass>();
+            m_HasDiscriminatorlessClasses = false;
+            m_HasClassesWithExplicitPrimaryKey = false;
 
             m_config = config;
             m_MapperDictionary = config.PersistenceMappers.GetMapperDictionary();
@@ -1513,6 +1518,20 @@ namespace Eco.Persistence.ORMapping
                     // table exists, just remove all values
                     execQ.AssignSqlText(string.Format(CultureInfo.InvariantCulture, "DELETE FROM {0}", Config.QuoteName(EffectiveTypeTableName)));
                     execQ.ExecSql();
+                    // write back the known values; new ones are inserted by SaveTypesToDb
+                    execQ.AssignSqlText(string.Format(CultureInfo.InvariantCulture, "INSERT INTO {0} ({1}, {2}) VALUES (:DISCVALUE, :CLASSNAME)", Config.QuoteName(EffectiveTypeTableName), Config.QuoteName(TypeColumnName), Config.QuoteName(ClassNameColumnName)));
+                    foreach (System.Collections.Generic.KeyValuePair<string, Int16> kv in this.types)
+                    {
+                        bool isNew = false;
+                        foreach (DiscriminatorValue dv in this.newDiscriminators)
+                            if (dv.Class_.Name == kv.Key)
+                                isNew = true;
+                        if (isNew)
+                            continue;
+                        DiscriminatorMapper.ValueToParameter(kv.Value, execQ.ParamByName("DISCVALUE"));
+                        ClassNameMapper.ValueToParameter(kv.Key, execQ.ParamByName("CLASSNAME"));
+                        execQ.ExecSql();
+                    }
                 }
                 else
                 {
