@@ -328,7 +328,7 @@ namespace Eco.Persistence.ORMapping
 			// rather than the local CommaSeparate helpers.
 			SetAttribute(nodeIndex, doc, "Columns", ix.Columns.CommaList());
 			SetAttribute(nodeIndex, doc, "IsUnique", ix.IsUnique.ToString());
-			SetAttribute(nodeIndex, doc, "IsCaseSensitive", ix.IsCaseInsensitive.ToString());
+			SetAttribute(nodeIndex, doc, "IsCaseSensitive", (!ix.IsCaseInsensitive).ToString());
 			SetAttribute(nodeIndex, doc, "IsPrimary", ix.IsPrimary.ToString());
 			SetAttribute(nodeIndex, doc, "IsDescending", ix.IsDescending.ToString());
 			SetAttribute(nodeIndex, doc, "IsFilteredOnNotNull", ix.IsFilteredOnNotNull.ToString());

@@ -821,7 +821,7 @@ namespace Eco.Persistence.ORMapping
 		}
 
 		/// <summary>
-		/// Reads what the generator writes. Its IsCaseSensitive attribute carries IsCaseInsensitive.
+		/// Reads what the generator writes. Its IsCaseSensitive attribute is the inverse of IsCaseInsensitive.
 		/// An unknown column throws, which the document-level catch reports as an error.
 		/// </summary>
 		private void ReadIndex(XmlNode node, TableDefinition tableDef)
@@ -832,7 +832,7 @@ namespace Eco.Persistence.ORMapping
 			foreach (string colname in GetAttribute(node, "Columns", ','))
 				index.Columns.Add(tableDef.GetColumn(colname));
 			index.IsUnique = GetBoolAttribute(node, "IsUnique");
-			index.IsCaseInsensitive = GetBoolAttribute(node, "IsCaseSensitive");
+			index.IsCaseInsensitive = !GetBoolAttribute(node, "IsCaseSensitive");
 			index.IsPrimary = GetBoolAttribute(node, "IsPrimary");
 			index.IsDescending = GetBoolAttribute(node, "IsDescending");
 			index.IsFilteredOnNotNull = GetBoolAttribute(node, "IsFilteredOnNotNull");
