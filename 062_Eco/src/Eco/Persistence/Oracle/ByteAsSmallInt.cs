@@ -39,10 +39,12 @@ namespace Eco.Persistence.Oracle
 		}
 
         /// <summary>
-        /// The text is parsed as Int16 before the byte type check in ValueToParameter.
+        /// The text is parsed as Int16 and narrowed to byte before it is passed on, so it gets past
+        /// the byte type check in ValueToParameter. A value outside 0..255 throws.
         /// </summary>
         public void StringToParameter(string value, IDataParameter parameter) {
-            ValueToParameter(MappingUtils.ConvertStringToInt16(value), parameter);
+            object parsed = MappingUtils.ConvertStringToInt16(value);
+            ValueToParameter(parsed == null ? null : (object)Convert.ToByte(parsed), parameter);
         }
 
         /// <summary>
