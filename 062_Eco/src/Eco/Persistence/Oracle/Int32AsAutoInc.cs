@@ -25,11 +25,11 @@ namespace Eco.Persistence.Oracle
         /// Reads the key as int. DBNull or null gives null.
         /// </summary>
         public override object ColumnToValue(object columnValue) {
-            EnsureType(columnValue, typeof (int));
             if (DBNull.Value.Equals(columnValue) || columnValue == null)
                 return null;
-            else
-                return columnValue;
+            object value = Convert.ToInt32(columnValue);
+            EnsureType(value, typeof (int));
+            return value;
         }
 	}
 }
