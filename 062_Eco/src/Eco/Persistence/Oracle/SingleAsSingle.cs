@@ -40,11 +40,12 @@ namespace Eco.Persistence.Oracle
 		}
 
         /// <summary>
-        /// The text is parsed as a double and then passed on, so it must get past the float type
-        /// check in ValueToParameter.
+        /// The text is parsed as a double and narrowed to float before it is passed on, so it gets
+        /// past the float type check in ValueToParameter.
         /// </summary>
         public void StringToParameter(string value, IDataParameter parameter) {
-            ValueToParameter(MappingUtils.ConvertStringToDouble(value), parameter);
+            object parsed = MappingUtils.ConvertStringToDouble(value);
+            ValueToParameter(parsed == null ? null : (object)Convert.ToSingle(parsed), parameter);
         }
 
         /// <summary>
