@@ -109,15 +109,15 @@ namespace Eco.Persistence
         // Each GetPersistenceMapper is expected to be paired with a ReturnPersistenceMapper, which
         // decrements the count; the count unlocks the type setters only when it drops back to
         // zero.
-        m_UseCount++;
-
         Type type = MapperProviderType;
         if (type == null)
           throw new InvalidOperationException(PersistenceStringRes.UnableToResolveMapperProviderType(MapperProviderTypeName));
 
         // All sharers naming the same provider type reach one shared provider instance through
         // GetInstance.
-        return PersistenceMapperProvider.GetInstance(type).GetPersistenceMapper(typeSystemService);
+        IPersistenceMapper result = PersistenceMapperProvider.GetInstance(type).GetPersistenceMapper(typeSystemService);
+        m_UseCount++;
+        return result;
       }
     }
 
