@@ -42,8 +42,11 @@ namespace Eco.Persistence.Sybase
 		public string DefaultDbValue(string modeledValue, SqlDatabaseConfig sqlDatabaseConfig)
 		{
 			// An empty or null modeled default becomes "0", which stores false in the BIT column.
+			bool parsed;
 			if (modeledValue == null || modeledValue.Length == 0)
 				return 0.ToString(CultureInfo.InvariantCulture);
+			else if (bool.TryParse(modeledValue, out parsed))
+				return (parsed ? 1 : 0).ToString(CultureInfo.InvariantCulture);
 			else
 				return modeledValue;
 		}
