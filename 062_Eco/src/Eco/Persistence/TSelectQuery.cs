@@ -500,7 +500,7 @@ namespace Eco.Persistence
       {
         SqlBuilder.Append("WHERE ");
         SqlBuilder.Append(
-          EcoSupport.SeparateStringCollection(SelectColumnList, " AND ", "", ""));
+          EcoSupport.SeparateStringCollection(SelectColumnList, " AND ", "", " "));
       }
 
       if (this.OrderBy.Count != 0)
