@@ -62,7 +62,7 @@ namespace Eco.Persistence.Validator
 		/// <summary>
 		/// Runs a query comparing two tables. The ids found are put in IdList
 		/// </summary>
-		/// <param name="SQLTemplate">SQL template that must have a result column wich can be used to find values in the second table</param><param name="CheckList">list of comparisions already preformed</param><param name="args">the arguments to insert in the SQLTemplate</param><param name="table1">the first table</param><param name="table2">the second table</param><param name="IdList">receives the ids found</param><param name="TypeList">receives a value per id found, may be null</param>
+		/// <param name="SQLTemplate">SQL template that must have a result column wich can be used to find values in the second table</param><param name="CheckList">list of comparisions already preformed</param><param name="args">the arguments to insert in the SQLTemplate</param><param name="table1">the first table</param><param name="table2">the second table</param><param name="IdList">receives the ids found</param><param name="TypeList">receives, per id found, the value of the column named by args[4], may be null</param>
 		/// <returns>true if the values were found</returns>
 		private bool Prepare2TableTest(string SQLTemplate, List<string> CheckList, object[] args, string table1, string table2, List<string> IdList, List<string> TypeList)
 		{
@@ -86,10 +86,10 @@ namespace Eco.Persistence.Validator
 				{
 					while (!Query.Eof)
 					{
-						IdList.Add((string)Query.FieldByName(IdColumnName).Value);
+						IdList.Add(Query.FieldByName(IdColumnName).Value.ToString());
 						if (TypeList != null)
 						{
-							TypeList.Add((string)Query.FieldByName(IdColumnName).Value);
+							TypeList.Add(Query.FieldByName(args[4].ToString()).Value.ToString());
 						}
 						Query.Next();
 					}
@@ -408,12 +408,12 @@ WHERE (PARENT.{1} = OWN.{3}) AND
 			string Table = ObjectSQLMapper.MainAlias.Table.SqlName;
 			string IdColumnName = ObjectSQLMapper.MainAlias.Table.PrimaryKeyIndex.Columns[0].SqlName;
 
-			// Each row is grouped on its id together with both role columns. Only groups with two
-			// or more rows are returned.
-			Query.AssignSqlText(string.Format(@"SELECT LINKTABLE.{0}, LINKTABLE.{1}, LINKTABLE.{2}, COUNT(*)
+			// A row is returned when another row with a different id has the same values in both
+			// role columns.
+			Query.AssignSqlText(string.Format(@"SELECT LINKTABLE.{0}, LINKTABLE.{1}, LINKTABLE.{2}
 FROM {3} LINKTABLE
-GROUP BY LINKTABLE.{0}, LINKTABLE.{1}, LINKTABLE.{2} 
-HAVING COUNT(*) >= 2
+WHERE EXISTS(SELECT OTHER.{0} FROM {3} OTHER
+  WHERE OTHER.{1} = LINKTABLE.{1} AND OTHER.{2} = LINKTABLE.{2} AND OTHER.{0} <> LINKTABLE.{0})
 ORDER BY LINKTABLE.{0}", IdColumnName, R1.Column.SqlName,R2.Column.SqlName, Table));
 
 			// The SQL text is kept so the remedy can show the exact query that found the rows.
