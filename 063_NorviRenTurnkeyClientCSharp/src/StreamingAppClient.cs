@@ -159,7 +159,16 @@ namespace NorviRen.Turnkey.ClientCSharp
             }
 			// The server answers with the new VMId; cached view data is cleared so the first poll
 			// rebuilds the view from scratch.
-			var response = await _httpClient.GetAsync(ServerApiPath + "Open?VMClassId=" + viewData.VMClassIdMultiView.asString + "&ResetServerApp=" + resetServerApp.ToString() + userControl);
+			HttpResponseMessage response;
+			try
+			{
+				response = await _httpClient.GetAsync(ServerApiPath + "Open?VMClassId=" + viewData.VMClassIdMultiView.asString + "&ResetServerApp=" + resetServerApp.ToString() + userControl);
+			}
+			catch
+			{
+				CommunicationEnded(false);
+				throw;
+			}
             if (response.IsSuccessStatusCode)
             {
                 string vmId = await response.Content.ReadAsStringAsync();
@@ -360,9 +369,16 @@ namespace NorviRen.Turnkey.ClientCSharp
                 _httpPostInProgress = true;
 
                 var content = new StringContent(JsonSerializer.Serialize(_updateCommandBatch, _updateCommandBatch.GetType()), System.Text.Encoding.UTF8, "application/json");
-                var response = await _httpClient.PostAsync(ServerApiPath + "UpdateMany", content);
+                HttpResponseMessage response = null;
+                try
+                {
+                    response = await _httpClient.PostAsync(ServerApiPath + "UpdateMany", content);
+                }
+                catch
+                {
+                }
 
-                if (response.IsSuccessStatusCode)
+                if (response != null && response.IsSuccessStatusCode)
                 {
                     CommunicationEnded(true);
                     _httpPostInProgress = false;
@@ -518,8 +534,17 @@ namespace NorviRen.Turnkey.ClientCSharp
 			try
             {
                 int ticket = CommunicationStarted();
-				HttpResponseMessage response = await _httpClient.PostAsync(
+				HttpResponseMessage response;
+				try
+				{
+					response = await _httpClient.PostAsync(
                   ServerApiPath + "UploadFileMultiPart", content);
+				}
+				catch
+				{
+					CommunicationEnded(false);
+					throw;
+				}
 				if (response.IsSuccessStatusCode)
                 {
                     CommunicationEnded(true);
@@ -1191,7 +1216,7 @@ namespace NorviRen.Turnkey.ClientCSharp
                 var modalClose = (ServerUpdateCommand_ModalCodeClose)(serverUpdateCommand);
                 if (modalClose.IsCloseWithOk)
                 {
-                    TheClientSingleton.GetClientSingleton().ServerClosedModal(false);
+                    TheClientSingleton.GetClientSingleton().ServerClosedModal(true);
                 }
                 else
                 {
