@@ -155,8 +155,8 @@ public class VMClassObject : Dictionary<string, VMAttribute>, IVMClassMember,IVM
     }
 
     /// <summary>
-    /// Int64 and Byte values are parsed as int, so values outside the Int32 range throw
-    /// OverflowException. DateTime and TimeSpan strip the last character (expected "Z") and both
+    /// Byte values are parsed as int and Int64 values as long. DateTime and TimeSpan strip the
+    /// last character (expected "Z") and both
     /// return a DateTime. Unknown types pass through as the raw string.
     /// </summary>
     public static object ConvertString(string value, string dataType) {
@@ -193,7 +193,7 @@ public class VMClassObject : Dictionary<string, VMAttribute>, IVMClassMember,IVM
                 value = null;
                 return value;
             }
-            return int.Parse(value, CultureInfo.InvariantCulture);
+            return long.Parse(value, CultureInfo.InvariantCulture);
         }
         else if (dataType == "Nullable<System.Decimal>" || dataType == "System.Decimal" || dataType == "Decimal") {
             if (value == "$null$") {
