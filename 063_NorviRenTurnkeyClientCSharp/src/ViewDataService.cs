@@ -115,9 +115,21 @@ public class ViewDataService
 
         if (needsinit)
         {
-            var result = await _viewMetaService.GetViewMetaForNamedView(rootVMClassId.VMClassName);
-            vmd.ViewMeta = result;
-            await _streamingAppClient.OpenView(vmd, false);
+            try
+            {
+                var result = await _viewMetaService.GetViewMetaForNamedView(rootVMClassId.VMClassName);
+                vmd.ViewMeta = result;
+                await _streamingAppClient.OpenView(vmd, false);
+            }
+            catch
+            {
+                lock (this)
+                {
+                    _ViewModelDataStore.Remove(vmd);
+                }
+                vmd.CleanForFree();
+                throw;
+            }
         }
         else
         {
