@@ -406,7 +406,7 @@ namespace Eco.Wcf.Client
     }
 
     /// <summary>
-    /// Update is also retried, so a call that failed after the server already applied it would be
+    /// Update is retried only while connecting, so a call that failed after it was sent is not
     /// sent a second time.
     /// </summary>
     void IPersistenceMapper.Update(Datablock datablock, UpdatePrecondition precondition, out IdTranslationList translationList, out int version, out SyncVersion syncVersion, out UpdateResult result)
@@ -417,7 +417,6 @@ namespace Eco.Wcf.Client
         try
         {
           this.EnsureProxy();
-          proxy.Update(datablock, precondition, out translationList, out version, out syncVersion, out result);
         }
         catch
         {
@@ -425,6 +424,7 @@ namespace Eco.Wcf.Client
             throw;
           continue;
         }
+        proxy.Update(datablock, precondition, out translationList, out version, out syncVersion, out result);
         break;
       }
     }
