@@ -57,7 +57,7 @@ namespace TelmeVan {
 
     public bool IsSingleLinkReference(){
       if(this.ReferedNesting != null && VeryTemporaryInfoAboutResultTypeFromLastErrorCheck!=null){
-        if(VeryTemporaryInfoAboutResultTypeFromLastErrorCheck.ClassifierType!=Eco.UmlRt.ClassifierType.Class) return true;
+        if(VeryTemporaryInfoAboutResultTypeFromLastErrorCheck.ClassifierType==Eco.UmlRt.ClassifierType.Class) return true;
       }
       return false;
     }
