@@ -66,11 +66,13 @@ namespace Eco.MVC
             if (_css == null)
                 _css = new StringBuilder();
 
-            // Fast path. When the checksum matches and the picked theme has the same name as
-            // before, the cached CSS is returned without rebuilding. DerivedCSS is only read when
-            // the theme name has changed.
+            // Fast path. When the checksum matches, the picked theme has the same name as before
+            // and the styles have not changed, the cached CSS is returned without rebuilding.
+            // DerivedCSS is only read when the theme name or the styles have changed.
             if ( (_css != null && es.CreationChecksum == _cssgeneratedforCS) || _cssgeneratedforCS == null)
             { 
+                ActionsRuntime quickAr = ViewModelDefinitionsInApplication.GetActionsRuntime(es.GetType());
+                bool stylesUnchanged = quickAr == null || quickAr.StylesLastUpdateTime == _stylesLastUpdateTime;
                 if (_hasThemeDataInModel)
                 {
                     try
@@ -82,7 +84,7 @@ namespace Eco.MVC
                             if (!themedata.IsNull())
                             {
                                 thenameinmodel = themedata.Properties["Name"].GetValue<string>();
-                                if (thenameinmodel != _lastKnownThemeDataName)
+                                if (thenameinmodel != _lastKnownThemeDataName || !stylesUnchanged)
                                     derivedCSSInModel = themedata.Properties["DerivedCSS"].GetValue<string>();
                             }
 
@@ -91,7 +93,7 @@ namespace Eco.MVC
                     {
                     }
                 }
-                if (!string.IsNullOrEmpty(_lastKnownThemeDataName) && _lastKnownThemeDataName == thenameinmodel)
+                if (!string.IsNullOrEmpty(_lastKnownThemeDataName) && _lastKnownThemeDataName == thenameinmodel && stylesUnchanged)
                     return _css.ToString();
             }
 
