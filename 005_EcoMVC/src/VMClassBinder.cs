@@ -77,7 +77,7 @@ namespace Eco.MVC {
                                     classifier); // typeof(decimal) in case of nullable decimal
 
                             if (classifier == typeof(byte[]) || typeNullably == typeof(byte[])) {
-                                HttpPostedFileBase file = request.Files[step];
+                                HttpPostedFileBase file = request.Files[key];
                                 HandlePossibleFileUpload(vmc, (tmp as VMNativeTypeAttribute), file);
                             } else if (typeNullably == null && classifier != null) {
                                 (tmp as VMNativeTypeAttribute).Value =
