@@ -647,9 +647,9 @@ public class AngularJSComponentRenderer : WebControlRenderer
         }
         if (vcol.ExpressionResultType.ObjectType == typeof(byte[]))
         {
-            // The second operand is always false, so only BlobDownloadLink selects the download
+            // BlobDownloadLink, or a static column that is not an image, selects the download
             // component; otherwise byte[] columns that are not images get an upload control.
-            if (BlobDownloadLink || (vcol.IsStatic && !vcol.IsStatic))
+            if (BlobDownloadLink || (vcol.IsStatic && blob != "image"))
             {
                 elementTag = this.CreateBlobDownloadComponent(vcol, false);
             }
@@ -1463,7 +1463,7 @@ public class AngularJSComponentRenderer : WebControlRenderer
         var variantMatch = regex.Match(string.IsNullOrEmpty(vcol.StyleRefExpression) ? vcol.StyleRef : "");
         // Apply text rendering
         if (variantMatch.Success)
-            element.TagName(variantMatch.Value.ToLower());
+            element.TagName(variantMatch.Value.Trim().ToLower());
         else element.TagName("p"); // when no heading tag still make it a paragraph 
 
         this.AddClassStyleExpression(vcol, element);
@@ -1489,7 +1489,7 @@ public class AngularJSComponentRenderer : WebControlRenderer
         var variantMatch = regex.Match(string.IsNullOrEmpty(vcol.StyleRefExpression) ? vcol.StyleRef : "");
 
         // Apply text rendering
-        if (variantMatch.Success) cell.TagName(variantMatch.Value.ToLower());
+        if (variantMatch.Success) cell.TagName(variantMatch.Value.Trim().ToLower());
 
         string s1 = "";
         if (vcol.ExpressionResultType != null && vcol.ExpressionResultType.ObjectType != null)
