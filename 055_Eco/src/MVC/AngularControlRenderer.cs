@@ -229,7 +229,7 @@ namespace Eco.MVC
       string dummy1, ngModelExtra;
       GetFormatStringFromStyleRef(vcol, out dummy1, out ngModelExtra, true);
       if (!string.IsNullOrEmpty(ngModelExtra))
-        ngModelExtra = " | " + ngModelExtra;
+        ngModelExtra = " | " + ngModelExtra.Trim('{', '}');
       // Inputs with a format filter cannot carry the filter in ng-model, so they either get the
       // number-input pair below or drop the filter.
       var inputHack = addToTag.TagName() == "input" && !string.IsNullOrEmpty(ngModelExtra);
