@@ -239,8 +239,8 @@ namespace Eco.MVC
                 string filename =
                     "!!!MVCOnlyHandlesExpressionsThatAreIProperties - and strings that are urls to static things";
 
-                // The indexer throws if attributeName is not a member of vmClass.
-                switch (vmClass.AsDictionary[attributeName])
+                // An attributeName that is not a member of vmClass gives the empty result.
+                switch (vmClass.AsDictionary.TryGetValue(attributeName, out VMAbstractMember member) ? member : null)
                 {
                     // The guard requires a property with an owner, so the owner's external id can
                     // be part of the url.
