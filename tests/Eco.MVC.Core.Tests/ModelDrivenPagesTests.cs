@@ -126,6 +126,31 @@ namespace Eco.MVC.Core.Tests
     }
 
     [Fact]
+    public void SubmitSavesAFileUploadedToANestedColumn()
+    {
+      string xml = "<Span Name='AttachmentHolderView' id='AttachmentHolderView'><Class><Class Name='Attachment' /></Class>" +
+        "<Nesting><Nesting Name='Me' id='AHMe'><OwnedColumns><Column Name='Data' id='AHData' Expression='self.Data' IsAction='False' /></OwnedColumns></Nesting></Nesting>" +
+        "<OwnedColumns><Column Name='Title' id='AHTitle' Expression='self.Title' IsAction='False' />" +
+        "<Column Name='Me' id='AHMeCol' Expression='self' IsAction='False'><ReferedNesting><Nesting Name='Me' idref='AHMe' /></ReferedNesting></Column></OwnedColumns></Span>";
+      Eco.ViewModel.Runtime.ViewModelDefinitionsInApplication.InjectViewModelWithName("AttachmentHolderView", Eco.ViewModel.Runtime.ViewModelRTCreator.LoadFromXmlString(xml), typeof(WebApp.WebAppEcoSpace));
+      var space = new WebApp.WebAppEcoSpace();
+      space.Active = true;
+      var attachment = new WebApp.Attachment(space) { Title = "Scan" };
+      space.GetEcoService<Eco.Services.IPersistenceService>().UpdateDatabaseWithList(space.GetEcoService<Eco.Services.IDirtyListService>().AllDirtyObjects());
+      string id = space.ExternalIds.IdForObject(attachment);
+      space.Active = false;
+
+      var form = new MultipartFormDataContent { { new StringContent("AttachmentHolderView"), "ThisViewModelName" }, { new StringContent(id), "ThisAsExternalId" },
+        { new StringContent(""), "Me.Data" }, { new ByteArrayContent(new byte[] { 1, 2, 3 }), "Me.Data", "scan.bin" } }; // a file input and its hidden twin, named by VMClassBinder.GetBindingName
+      Assert.Equal(HttpStatusCode.Redirect, site.Browser().PostAsync("/Home/Submit", form).Result.StatusCode);
+
+      space = new WebApp.WebAppEcoSpace();
+      space.Active = true;
+      Assert.Equal(new byte[] { 1, 2, 3 }, (space.ExternalIds.ObjectForId(id).AsObject as WebApp.Attachment).Data);
+      space.Active = false;
+    }
+
+    [Fact]
     public void StylesInModelCssIsCssAndAnUnknownViewIsTheCodesOwnError()
     {
       var browser = site.Browser();
