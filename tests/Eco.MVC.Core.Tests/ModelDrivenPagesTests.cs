@@ -151,6 +151,23 @@ namespace Eco.MVC.Core.Tests
     }
 
     [Fact]
+    public void AFileUploadHasItsOkButtonBesideTheFileInput()
+    {
+      string xml = "<Span Name='AttachmentFileView' id='AttachmentFileView'><Class><Class Name='Attachment' /></Class>" +
+        "<OwnedColumns><Column Name='Data' id='AFData' Expression='self.Data' IsAction='False' /></OwnedColumns></Span>";
+      Eco.ViewModel.Runtime.ViewModelDefinitionsInApplication.InjectViewModelWithName("AttachmentFileView", Eco.ViewModel.Runtime.ViewModelRTCreator.LoadFromXmlString(xml), typeof(WebApp.WebAppEcoSpace));
+      var space = new WebApp.WebAppEcoSpace();
+      space.Active = true;
+      var attachment = new WebApp.Attachment(space) { Title = "Form" };
+      space.GetEcoService<Eco.Services.IPersistenceService>().UpdateDatabaseWithList(space.GetEcoService<Eco.Services.IDirtyListService>().AllDirtyObjects());
+      string id = space.ExternalIds.IdForObject(attachment);
+      space.Active = false;
+
+      string page = site.Browser().GetStringAsync("/Home/Display/AttachmentFileView/" + id).Result;
+      Assert.Contains("<input type=\"hidden\" name=\"Data\" /><input type=\"submit\" value=\"OK\" />", page); // not inside the void file input
+    }
+
+    [Fact]
     public void StylesInModelCssIsCssAndAnUnknownViewIsTheCodesOwnError()
     {
       var browser = site.Browser();
