@@ -97,6 +97,17 @@ namespace Eco.ModelLayer.Tests
             Assert.Equal("Ann", vmType.GetProperty("Name").GetValue(typed));
         }
 
+        /// <summary>A derived attribute can never be set, also when it has user code: its property gets no setter.</summary>
+        [Fact]
+        public void ADerivedAttributeWithUserCodeGetsNoSetter()
+        {
+            var es = ModelBuilder.NewSpace();
+            var p = ModelBuilder.BuildFullModel(es);
+            es.AllInstances<Attribute>().Single(a => a.Name == "Summary").SetTaggedValue("Eco.HasUserCode", "True");
+            var asm = Compile(GenerateCSharp(es, p));
+            Assert.False(asm.GetType(p.EffectiveNameSpace + ".Person").GetProperty("Summary").CanWrite);
+        }
+
         /// <summary>The typed class of the model's view model (057's ViewModelGenerator) from its descriptor in a prototype run.</summary>
         static string GenerateViewModel(EcoModelLayerSpace es, string ns, out Eco.Handles.EcoSpace rt, out Eco.ViewModel.Runtime.ViewModelRTCreator vmc, out IObject person)
         {
