@@ -276,5 +276,17 @@ namespace Eco.Core.Tests
       parameter.Element.AsObject = "Two";
       Assert.Equal(1, call.Element.AsObject);
     }
+
+    /// <summary>A disabled handle has no list; read through a variable, its members are empty lists.</summary>
+    [Fact]
+    public void MembersOfADisabledListHandleUsedAsAVariableAreEmpty()
+    {
+      var authors = new ExpressionHandle { RootHandle = root, Expression = "Author.allInstances", Enabled = false };
+      var variables = new OclVariables();
+      variables.OclVariableCollection.Add(new OclVariable("authors", authors));
+      var ocl = space.GetEcoService<Eco.Services.IOclService>();
+      Assert.Empty((IElementCollection)ocl.Evaluate("authors.Name", variables.OclVariableCollection));
+      Assert.Empty((IElementCollection)ocl.Evaluate("authors.Books", variables.OclVariableCollection));
+    }
   }
 }
