@@ -142,12 +142,12 @@ public class TurnkeyViewTests : BunitContext
         Assert.Contains(Server.Requests, r => r.Path.StartsWith("/api/ClosingModal?VMId=vm1&ClosedWithOk=True&Action=EditCar&VMIdForModal=vm2"));
         Assert.Empty(App.OpenModals);
 
-        // The server may close the top modal in code; the client reports it closed without OK.
+        // The server may close the top modal in code; the client reports it closed with the server's OK flag.
         cut.FindAll("#contentToolbar button").First(b => b.TextContent.Contains("Edit car")).Click();
         cut.WaitForAssertion(() => Assert.Single(cut.FindAll("md-dialog")), Wait);
         Server.Push("vm2", new System.Text.Json.Nodes.JsonObject { ["CType"] = "ServerUpdateCommand_ModalCodeClose", ["IsCloseWithOk"] = true });
         cut.WaitForAssertion(() => Assert.Empty(cut.FindAll("md-dialog")), Wait);
-        Assert.Contains(Server.Requests, r => r.Path.StartsWith("/api/ClosingModal?VMId=vm1&ClosedWithOk=False"));
+        Assert.Equal(2, Server.Requests.Count(r => r.Path.StartsWith("/api/ClosingModal?VMId=vm1&ClosedWithOk=True")));
     }
 
     [Fact]
