@@ -75,8 +75,8 @@ public class MDCompFileUpload : MDCompBase
     }
 
     /// <summary>
-    /// async void because it is the picker's change handler; the finally resets the flag and
-    /// re-renders whether the upload succeeds or throws.
+    /// async void because it is the picker's change handler; a failed upload is written to the
+    /// console instead of escaping the handler, and the finally resets the flag and re-renders.
     /// </summary>
     async void AddFile(InputFileChangeEventArgs e)
     {
@@ -89,6 +89,10 @@ public class MDCompFileUpload : MDCompBase
                 // A read limit of long.MaxValue lifts InputFile's default size cap, so files of
                 // any size are streamed to the server.
                 await ViewClient.UploadFile(BindInfoColumn, DataHolder.Owner.IdForVMClassObject, e.File.OpenReadStream(long.MaxValue), e.File.Size, e.File.Name);
+            }
+            catch (System.Exception ex)
+            {
+                System.Console.WriteLine(ex);
             }
             finally
             {
