@@ -82,6 +82,10 @@ public class MDCompImage : MDCompBase
                 // file field.
                 await ViewClient.UploadFile(BindInfoColumn, DataHolder.Owner.IdForVMClassObject, e.File.OpenReadStream(long.MaxValue), e.File.Size, e.File.Name);
             }
+            catch (System.Exception ex)
+            {
+                System.Console.WriteLine(ex);
+            }
             finally
             {
                 isUploading = false;
