@@ -192,7 +192,16 @@ namespace NorviRen.Turnkey.ClientCSharp
             else
             {
                 int ticket = CommunicationStarted();
-                var response = await _httpClient.GetAsync(ServerApiPath + "Open?VMClassId=MAINMENU;" + nameofGlobalAction +"&ResetServerApp=false");
+                HttpResponseMessage response;
+                try
+                {
+                    response = await _httpClient.GetAsync(ServerApiPath + "Open?VMClassId=MAINMENU;" + nameofGlobalAction +"&ResetServerApp=false");
+                }
+                catch
+                {
+                    CommunicationEnded(false);
+                    throw;
+                }
 
                 if (response.IsSuccessStatusCode)
                 {
@@ -571,8 +580,17 @@ namespace NorviRen.Turnkey.ClientCSharp
 			try
 			{
 				int ticket = CommunicationStarted();
-				HttpResponseMessage response = await _httpClient.PostAsync(
+				HttpResponseMessage response;
+				try
+				{
+					response = await _httpClient.PostAsync(
 					ServerApiPath + "ExcelPlugin", content);
+				}
+				catch
+				{
+					CommunicationEnded(false);
+					throw;
+				}
 				if (response.IsSuccessStatusCode)
 				{
 					CommunicationEnded(true);
@@ -594,8 +612,17 @@ namespace NorviRen.Turnkey.ClientCSharp
 			try
 			{
 				int ticket = CommunicationStarted();
-				HttpResponseMessage response = await _httpClient.GetAsync(
+				HttpResponseMessage response;
+				try
+				{
+					response = await _httpClient.GetAsync(
 					ServerApiPath + "ExportTabSep?VMId="+viewDataRef.VMId+ "&allOrJustPage="+allOrJustCurrentPage);
+				}
+				catch
+				{
+					CommunicationEnded(false);
+					throw;
+				}
 				if (response.IsSuccessStatusCode)
 				{
 					CommunicationEnded(true);
@@ -704,11 +731,18 @@ namespace NorviRen.Turnkey.ClientCSharp
             {
 				await PostUpdatesAndProcessServerMessagesAsync(); // the modal's edits reach the server before it closes
 				int ticket = CommunicationStarted();
-				var response = await _httpClient.GetAsync(ServerApiPath + "ClosingModal?VMId=" + modalStartParams.StartingAction.ViewData.VMId + "&ClosedWithOk=" + closedWithOk.ToString()
+				HttpResponseMessage response = null;
+				try
+				{
+					response = await _httpClient.GetAsync(ServerApiPath + "ClosingModal?VMId=" + modalStartParams.StartingAction.ViewData.VMId + "&ClosedWithOk=" + closedWithOk.ToString()
 					+ "&Action=" + modalStartParams.StartingAction.ActionName
 					+ "&VMIdForModal=" + modalStartParams.ModalVMId
 					+ "&ActionContextId=" + modalStartParams.StartingActionObjectId);
-				if (response.IsSuccessStatusCode)
+				}
+				catch
+				{
+				}
+				if (response != null && response.IsSuccessStatusCode)
 				{
 					CommunicationEnded(true);
 					PollServerAsSoonAsPossible();
