@@ -26,6 +26,8 @@ public class FakeTurnkeyServer : HttpMessageHandler
     public List<(string Path, string Body)> Requests { get { lock (requests) return requests.ToList(); } }
     public string MainMenuActionTarget = "";
     public string ModalObjectId = "7";
+    // the next request to this path fails as a network error would
+    public string FailNextRequestTo;
 
     public List<string> Posted(string endpoint)
     {
@@ -54,6 +56,11 @@ public class FakeTurnkeyServer : HttpMessageHandler
         var body = request.Content == null ? "" : await request.Content.ReadAsStringAsync(cancellationToken);
         lock (requests)
             requests.Add((path + request.RequestUri.Query, body));
+        if (path == FailNextRequestTo)
+        {
+            FailNextRequestTo = null;
+            throw new HttpRequestException("network down");
+        }
         string answer = "";
         if (path == "/Turnkey/GlobalActionsMeta2")
             answer = MainMenu;

@@ -151,6 +151,20 @@ public class TurnkeyViewTests : BunitContext
     }
 
     [Fact]
+    public async System.Threading.Tasks.Task AViewWhoseOpeningFailedOnTheNetworkOpensOnTheNextTry()
+    {
+        Server.FailNextRequestTo = "/api/Open";
+        await Assert.ThrowsAsync<HttpRequestException>(() => App.ViewDataService.GetViewClientFor(new VMClassId("42", "PersonView")));
+
+        // The next try opens the view anew and its polls bring the object's values.
+        var viewClient = await App.ViewDataService.GetViewClientFor(new VMClassId("42", "PersonView"));
+        Assert.Equal("vm1", viewClient.VMId());
+        for (int i = 0; i < 100 && viewClient.Root()?.Column("Name").ValueAsString != "Ada"; i++)
+            await System.Threading.Tasks.Task.Delay(100);
+        Assert.Equal("Ada", viewClient.Root()?.Column("Name").ValueAsString);
+    }
+
+    [Fact]
     public void FieldComponentFollowsElementTypeAndTaggedValues()
     {
         var cut = RenderApp();
