@@ -165,6 +165,12 @@ public class TurnkeyViewTests : BunitContext
     }
 
     [Fact]
+    public void AnInt64ValueBeyondTheInt32RangeIsReadAsLong()
+    {
+        Assert.Equal(5000000000L, VMClassObject.ConvertString("5000000000", "System.Int64"));
+    }
+
+    [Fact]
     public void FieldComponentFollowsElementTypeAndTaggedValues()
     {
         var cut = RenderApp();
