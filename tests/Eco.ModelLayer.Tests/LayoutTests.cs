@@ -88,6 +88,43 @@ namespace Eco.ModelLayer.Tests
             Assert.Equal(placed.Min(pc => pc.y), placed.Min(pc => pc.x - pc.RenderedWidth / 2));
         }
 
+        /// <summary>A line's end finds a free spot on its side although another end there lies above the side's start, as after the class was shrunk.</summary>
+        [Fact]
+        public void FreeSpotOnASideIgnoresAnEndBeforeTheSideStart()
+        {
+            var es = ModelBuilder.NewSpace();
+            var p = ModelBuilder.BuildModel(es);
+            var person = es.AllInstances<Class>().Single(c => c.Name == "Person");
+            var shelf = new Class(es) { Name = "Shelf" };
+            p.OwnedElement.Add(shelf);
+            var assoc = new Association(es) { Name = "PersonShelf" };
+            p.OwnedElement.Add(assoc);
+            assoc.AssociationEnd.Add(new AssociationEnd(es) { Name = "Keeper", Multiplicity = "0..1", Participant = person, IsNavigable = true });
+            assoc.AssociationEnd.Add(new AssociationEnd(es) { Name = "Shelves", Multiplicity = "0..*", Participant = shelf, IsNavigable = true });
+            var diagram = es.AllInstances<Diagram>().Single();
+            new PlacedClass(es) { Class = shelf, Diagram = diagram, x = 500, y = 400, RenderedWidth = 120, RenderedHeight = 80 };
+            var placedPerson = diagram.PlacedClass.Single(pc => pc.Class == person);
+            placedPerson.x = 500;
+            placedPerson.y = 100;
+            placedPerson.RenderedWidth = 120;
+            placedPerson.RenderedHeight = 80;
+            var placedBook = diagram.PlacedClass.Single(pc => pc.Class.Name == "Book");
+            placedBook.x = 100;
+            placedBook.y = 110;
+            placedBook.RenderedWidth = 120;
+            placedBook.RenderedHeight = 80;
+            diagram.RestoreAssociations();
+
+            var toBook = placedPerson.AssociationEndConnection.Single(c => c.AssociationEnd.Name == "Owner");
+            var toShelf = placedPerson.AssociationEndConnection.Single(c => c.AssociationEnd.Name == "Keeper");
+            toShelf.SideToUse = (int)RootedPointSideEnum.sideLeft;
+            toShelf.y = -50;
+            DiagramPlaced.SetConflictFreePositionOnRootedPoint(toBook);
+
+            Assert.Equal((int)RootedPointSideEnum.sideLeft, toBook.SideToUse);
+            Assert.InRange(toBook.y, 0, placedPerson.RenderedHeight);
+        }
+
         [Fact]
         public void SquareLayoutPutsClassesOnAGrid()
         {
