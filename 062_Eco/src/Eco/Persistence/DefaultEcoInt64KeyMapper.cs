@@ -87,6 +87,8 @@ namespace Eco.Persistence
 
       if (this.m_NextId.Value > this.m_LastReservedId.Value)
       {
+        if (this.ReservedCount.Value <= 0)
+          this.ReservedCount.Value = 1;
         db.StartTransaction();
         IQuery qs = db.GetQuery();
         IExecQuery ExQry = db.GetExecQuery();
