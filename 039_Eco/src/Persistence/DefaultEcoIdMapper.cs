@@ -67,8 +67,8 @@ namespace Eco.Persistence
 
         /// <summary>
         /// Hands out the next id from this thread's reserved block. It reserves a new block in the
-        /// id table only when the block is used up and ReservedCount is positive. Failures are
-        /// wrapped in EcoCantGetNewObjectIdException.
+        /// id table whenever the block is used up, of ReservedCount ids and at least one. Failures
+        /// are wrapped in EcoCantGetNewObjectIdException.
         /// </summary>
         public ObjectId NewIdPreUpdate(IDatabase db, ObjectId oldId)
         {
@@ -86,10 +86,11 @@ namespace Eco.Persistence
                 m_NextId.Value = -1;
             }
 
-            // With ReservedCount at 0 no block is reserved, even when the current one is used up;
-            // ids then keep counting up from m_NextId.
-            if (m_NextId.Value > m_LastReservedId.Value && ReservedCount.Value > 0)
+            // A used-up block is always replaced; with ReservedCount at 0 the new block holds one id.
+            if (m_NextId.Value > m_LastReservedId.Value)
             {
+                if (ReservedCount.Value <= 0)
+                    ReservedCount.Value = 1;
                 // When the caller already has a transaction open, the reservation joins it and is
                 // committed or rolled back with the caller's work.
                 bool doCommit = !db.InTransaction;
@@ -171,7 +172,7 @@ namespace Eco.Persistence
                 }
             }
             // The reservation request is used up by this call. Until something sets ReservedCount
-            // again, later calls take ids only from the current block.
+            // again, later calls take ids from the current block and then from blocks of one id.
             ReservedCount.Value = 0;
             ObjectId ret = new DefaultId(m_NextId.Value, oldId.ClassId);
             m_NextId.Value++;
