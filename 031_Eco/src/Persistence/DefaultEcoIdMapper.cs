@@ -118,6 +118,8 @@ namespace Eco.Persistence
 			// memory.
 			if (m_NextId > m_LastReservedId)
 			{
+				if (m_ReservedCount <= 0)
+					m_ReservedCount = 1;
 				db.StartTransaction();
 				IQuery query = db.GetQuery();
 				IExecQuery execQuery = db.GetExecQuery();
@@ -159,8 +161,8 @@ namespace Eco.Persistence
 					// The stored value is the end of the block. Example: stored 110, count 10
 					// gives next 100 and last 109.
 					m_NextId = nextId-m_ReservedCount;
-					// With a count of 0 the block is empty, so the next call fetches again and
-					// each id costs a round trip.
+					// With a count of 1 the block holds this id only, so the next call fetches
+					// again and each id costs a round trip.
 					m_LastReservedId = m_NextId + m_ReservedCount - 1;
 				} 
 				catch (Exception e) 
