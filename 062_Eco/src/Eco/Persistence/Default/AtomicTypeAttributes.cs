@@ -149,9 +149,10 @@ public sealed class UInt16AsLongInteger : AbstractNumericSingleColumnAttribute, 
 
     public void StringToParameter(String value, IDataParameter parameter)
     {
-        // The text is parsed as Int32, while ValueToParameter requires a boxed UInt16, so the type
-        // check decides whether this call succeeds.
-        ValueToParameter(MappingUtils.ConvertStringToInt32(value), parameter);
+        // The text is parsed as Int32 and narrowed to UInt16, which throws when the value is out
+        // of range.
+        Object parsed = MappingUtils.ConvertStringToInt32(value);
+        ValueToParameter(parsed == null ? null : (Object)Convert.ToUInt16(parsed), parameter);
     }
 
     public override Object ColumnToValue(Object columnValue)
