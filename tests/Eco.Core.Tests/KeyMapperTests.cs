@@ -83,5 +83,29 @@ namespace Eco.Core.Tests
       Assert.Null(int32.IdFromFields(new IField[] { new Field { Value = -1 } }, null, 2, int.MaxValue));
       Assert.IsType<TimestampedDefaultId>(int32.IdFromFields(new IField[] { new Field { Value = 12 } }, null, 2, 40));
     }
+
+    /// <summary>Two sessions ask for ids without a reservation: each id comes from the id table, so none repeats.</summary>
+    [Fact]
+    public void Int32KeyTakesIdsFromTheIdTableWithoutAReservation()
+    {
+      string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".db");
+      var sqlite = new PersistenceMapperSQLite { Connection = new System.Data.SQLite.SQLiteConnection("Data Source=" + file) };
+      sqlite.CreateDatabaseSchema(ObjectSpaceDemo.DemoEcoSpace.GetTypeSystemService());
+      IDatabase db = sqlite.ConnectionPool.RetrieveDatabaseConnection(true);
+      db.Open();
+      var int32 = new ArrayList { sqlite.SqlDatabaseConfig.PersistenceMappers.GetMapperDictionary().FindEnsuredSingleColumnMappingByName("System.Int32") };
+      var first = new DefaultEcoIdMapper();
+      first.Initialize(sqlite.SqlDatabaseConfig, int32);
+      var second = new DefaultEcoIdMapper();
+      second.Initialize(sqlite.SqlDatabaseConfig, int32);
+      var newId = new DefaultId(-5, 2);
+
+      int[] ids = { (int)first.NewIdPreUpdate(db, newId).Key, (int)first.NewIdPreUpdate(db, newId).Key, (int)second.NewIdPreUpdate(db, newId).Key };
+      sqlite.ConnectionPool.ReturnDatabaseConnection(db);
+      System.IO.File.Delete(file);
+
+      Assert.All(ids, id => Assert.True(id > 0));
+      Assert.Equal(3, ids.Distinct().Count());
+    }
   }
 }
