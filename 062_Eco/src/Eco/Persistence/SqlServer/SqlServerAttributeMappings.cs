@@ -257,9 +257,11 @@ namespace Eco.Persistence.SqlServer
 		public string ColumnType(int length) { return "BIT"; }
 		public string DefaultDbValue(string modeledValue, SqlDatabaseConfig sqlDatabaseConfig)
 		{
-			// An empty or missing modeled default becomes "0", that is, false. Any other text is
-			// passed through as written.
+			// An empty or missing modeled default becomes "0", that is, false. A true or false word
+			// becomes "1" or "0"; any other text is passed through as written.
+			bool parsed;
 			if (modeledValue == null || modeledValue.Length == 0) return 0.ToString(System.Globalization.CultureInfo.InvariantCulture);
+			else if (bool.TryParse(modeledValue, out parsed)) return (parsed ? 1 : 0).ToString(System.Globalization.CultureInfo.InvariantCulture);
 			else return modeledValue;
 		}
 
