@@ -54,6 +54,16 @@ namespace Eco.Core.Tests
       Assert.Contains("[Won] BIT", script);
     }
 
+    /// <summary>The schema script also creates the index of a link column, as creating the database directly does.</summary>
+    [Fact]
+    public void SchemaScriptCreatesTheIndexOfALinkColumn()
+    {
+      var mapper = new PersistenceMapperSqlServer { ConnectionString = "Server=127.0.0.1;Database=eco_test" };
+      DatabaseEngineInitializer.InitializeDbEngineSettings(DataBaseEngine.SqlServer2008, mapper.SqlDatabaseConfig);
+      var script = mapper.CreateSchemaScript(ObjectSpaceDemo.DemoEcoSpace.GetTypeSystemService());
+      Assert.Contains("CREATE INDEX [IX_Car_Owner] ON [Car] ([Owner])", script);
+    }
+
     [Fact]
     public void BinaryMappersTypeTheParameterAndCompareContents()
     {
