@@ -236,5 +236,15 @@ namespace Eco.Core.Tests
       Assert.Equal(new object[] { 1, 2 }, ids.Select(id => id.Key).ToArray());
       Close(space);
     }
+
+    [Fact]
+    public void ASharerWhoseProviderIsNotFoundCanBePointedAtAnother()
+    {
+      var sharer = new PersistenceMapperSharer { MapperProviderTypeName = "No.Such.Provider" };
+      Assert.Throws<InvalidOperationException>(() => sharer.GetPersistenceMapper(DemoEcoSpace.GetTypeSystemService()));
+      // no mapper was handed out, so the sharer is not in use
+      sharer.MapperProviderTypeName = "Another.Provider";
+      Assert.Equal("Another.Provider", sharer.MapperProviderTypeName);
+    }
   }
 }
