@@ -1,4 +1,6 @@
 using Eco.Interfaces;
+using Eco.Persistence.ORMapping;
+using Eco.UmlRt.Impl;
 using Xunit;
 
 namespace Eco.Core.Tests
@@ -24,6 +26,19 @@ namespace Eco.Core.Tests
       mapping.Validate(config, TestModel.Build("Registration"));
       Assert.Contains(InterfacesStringRes.sError + InterfacesStringRes.sMissingMappingForFeature("Car", "Registration"), mapping.Messages);
       Assert.Contains(InterfacesStringRes.sError + InterfacesStringRes.sAttributeNotInModel("Car", "Plate"), mapping.Messages);
+    }
+
+    [Fact]
+    public void ABuilderInitializedForASecondModelKeepsNothingOfTheFirst()
+    {
+      var config = TestModel.Config();
+      var first = TestModel.Build();
+      ((UmlClass)first.GetClassifierByName("Car")).SetTaggedValue("Eco.Discriminator", "<NONE>");
+      var builder = new DefaultORMappingBuilder();
+      builder.Initialize(first, null, config, true);
+      var ts = TestModel.Build();
+      builder.Initialize(ts, null, config, true);
+      Assert.NotNull(builder.Mapping.Classes[ts.AllClasses[0].Name].Discriminators[builder.TypeDiscriminatorName]);
     }
   }
 }
