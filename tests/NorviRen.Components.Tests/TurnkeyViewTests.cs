@@ -142,12 +142,32 @@ public class TurnkeyViewTests : BunitContext
         Assert.Contains(Server.Requests, r => r.Path.StartsWith("/api/ClosingModal?VMId=vm1&ClosedWithOk=True&Action=EditCar&VMIdForModal=vm2"));
         Assert.Empty(App.OpenModals);
 
-        // The server may close the top modal in code; the client reports it closed without OK.
+        // The server may close the top modal in code; the client reports it closed with the server's OK flag.
         cut.FindAll("#contentToolbar button").First(b => b.TextContent.Contains("Edit car")).Click();
         cut.WaitForAssertion(() => Assert.Single(cut.FindAll("md-dialog")), Wait);
         Server.Push("vm2", new System.Text.Json.Nodes.JsonObject { ["CType"] = "ServerUpdateCommand_ModalCodeClose", ["IsCloseWithOk"] = true });
         cut.WaitForAssertion(() => Assert.Empty(cut.FindAll("md-dialog")), Wait);
-        Assert.Contains(Server.Requests, r => r.Path.StartsWith("/api/ClosingModal?VMId=vm1&ClosedWithOk=False"));
+        Assert.Equal(2, Server.Requests.Count(r => r.Path.StartsWith("/api/ClosingModal?VMId=vm1&ClosedWithOk=True")));
+    }
+
+    [Fact]
+    public async System.Threading.Tasks.Task AViewWhoseOpeningFailedOnTheNetworkOpensOnTheNextTry()
+    {
+        Server.FailNextRequestTo = "/api/Open";
+        await Assert.ThrowsAsync<HttpRequestException>(() => App.ViewDataService.GetViewClientFor(new VMClassId("42", "PersonView")));
+
+        // The next try opens the view anew and its polls bring the object's values.
+        var viewClient = await App.ViewDataService.GetViewClientFor(new VMClassId("42", "PersonView"));
+        Assert.Equal("vm1", viewClient.VMId());
+        for (int i = 0; i < 100 && viewClient.Root()?.Column("Name").ValueAsString != "Ada"; i++)
+            await System.Threading.Tasks.Task.Delay(100);
+        Assert.Equal("Ada", viewClient.Root()?.Column("Name").ValueAsString);
+    }
+
+    [Fact]
+    public void AnInt64ValueBeyondTheInt32RangeIsReadAsLong()
+    {
+        Assert.Equal(5000000000L, VMClassObject.ConvertString("5000000000", "System.Int64"));
     }
 
     [Fact]
