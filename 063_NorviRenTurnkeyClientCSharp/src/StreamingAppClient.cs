@@ -159,16 +159,7 @@ namespace NorviRen.Turnkey.ClientCSharp
             }
 			// The server answers with the new VMId; cached view data is cleared so the first poll
 			// rebuilds the view from scratch.
-			HttpResponseMessage response;
-			try
-			{
-				response = await _httpClient.GetAsync(ServerApiPath + "Open?VMClassId=" + viewData.VMClassIdMultiView.asString + "&ResetServerApp=" + resetServerApp.ToString() + userControl);
-			}
-			catch
-			{
-				CommunicationEnded(false);
-				throw;
-			}
+			var response = await EndCommunicationOnError(() => _httpClient.GetAsync(ServerApiPath + "Open?VMClassId=" + viewData.VMClassIdMultiView.asString + "&ResetServerApp=" + resetServerApp.ToString() + userControl));
             if (response.IsSuccessStatusCode)
             {
                 string vmId = await response.Content.ReadAsStringAsync();
@@ -192,16 +183,7 @@ namespace NorviRen.Turnkey.ClientCSharp
             else
             {
                 int ticket = CommunicationStarted();
-                HttpResponseMessage response;
-                try
-                {
-                    response = await _httpClient.GetAsync(ServerApiPath + "Open?VMClassId=MAINMENU;" + nameofGlobalAction +"&ResetServerApp=false");
-                }
-                catch
-                {
-                    CommunicationEnded(false);
-                    throw;
-                }
+                var response = await EndCommunicationOnError(() => _httpClient.GetAsync(ServerApiPath + "Open?VMClassId=MAINMENU;" + nameofGlobalAction +"&ResetServerApp=false"));
 
                 if (response.IsSuccessStatusCode)
                 {
@@ -293,6 +275,23 @@ namespace NorviRen.Turnkey.ClientCSharp
         private bool OutstandingTicket()
         {
             return !(_ticketNumber == (_loadingSuccessCount + _loadingErrorCount));
+        }
+
+        /// <summary>
+        /// Sends a request of a started communication; a network error ends that communication
+        /// before it is passed on, so no ticket stays open and later polls still run.
+        /// </summary>
+        private async Task<HttpResponseMessage> EndCommunicationOnError(Func<Task<HttpResponseMessage>> request)
+        {
+            try
+            {
+                return await request();
+            }
+            catch
+            {
+                CommunicationEnded(false);
+                throw;
+            }
         }
 
         private void CommunicationEnded(bool success)
@@ -543,17 +542,8 @@ namespace NorviRen.Turnkey.ClientCSharp
 			try
             {
                 int ticket = CommunicationStarted();
-				HttpResponseMessage response;
-				try
-				{
-					response = await _httpClient.PostAsync(
-                  ServerApiPath + "UploadFileMultiPart", content);
-				}
-				catch
-				{
-					CommunicationEnded(false);
-					throw;
-				}
+				HttpResponseMessage response = await EndCommunicationOnError(() => _httpClient.PostAsync(
+                  ServerApiPath + "UploadFileMultiPart", content));
 				if (response.IsSuccessStatusCode)
                 {
                     CommunicationEnded(true);
@@ -580,17 +570,8 @@ namespace NorviRen.Turnkey.ClientCSharp
 			try
 			{
 				int ticket = CommunicationStarted();
-				HttpResponseMessage response;
-				try
-				{
-					response = await _httpClient.PostAsync(
-					ServerApiPath + "ExcelPlugin", content);
-				}
-				catch
-				{
-					CommunicationEnded(false);
-					throw;
-				}
+				HttpResponseMessage response = await EndCommunicationOnError(() => _httpClient.PostAsync(
+					ServerApiPath + "ExcelPlugin", content));
 				if (response.IsSuccessStatusCode)
 				{
 					CommunicationEnded(true);
@@ -612,17 +593,8 @@ namespace NorviRen.Turnkey.ClientCSharp
 			try
 			{
 				int ticket = CommunicationStarted();
-				HttpResponseMessage response;
-				try
-				{
-					response = await _httpClient.GetAsync(
-					ServerApiPath + "ExportTabSep?VMId="+viewDataRef.VMId+ "&allOrJustPage="+allOrJustCurrentPage);
-				}
-				catch
-				{
-					CommunicationEnded(false);
-					throw;
-				}
+				HttpResponseMessage response = await EndCommunicationOnError(() => _httpClient.GetAsync(
+					ServerApiPath + "ExportTabSep?VMId="+viewDataRef.VMId+ "&allOrJustPage="+allOrJustCurrentPage));
 				if (response.IsSuccessStatusCode)
 				{
 					CommunicationEnded(true);
