@@ -125,6 +125,19 @@ namespace Eco.MVC.Core.Tests
       Assert.False(cache.TryGetValue("PersonView" + id, out object _));
     }
 
+    // Registers the view from its XML and saves an Attachment for it; gives the attachment's external id.
+    static string SavedAttachmentShownBy(string viewName, string xml, string title)
+    {
+      Eco.ViewModel.Runtime.ViewModelDefinitionsInApplication.InjectViewModelWithName(viewName, Eco.ViewModel.Runtime.ViewModelRTCreator.LoadFromXmlString(xml), typeof(WebApp.WebAppEcoSpace));
+      var space = new WebApp.WebAppEcoSpace();
+      space.Active = true;
+      var attachment = new WebApp.Attachment(space) { Title = title };
+      space.GetEcoService<Eco.Services.IPersistenceService>().UpdateDatabaseWithList(space.GetEcoService<Eco.Services.IDirtyListService>().AllDirtyObjects());
+      string id = space.ExternalIds.IdForObject(attachment);
+      space.Active = false;
+      return id;
+    }
+
     [Fact]
     public void SubmitSavesAFileUploadedToANestedColumn()
     {
@@ -132,19 +145,13 @@ namespace Eco.MVC.Core.Tests
         "<Nesting><Nesting Name='Me' id='AHMe'><OwnedColumns><Column Name='Data' id='AHData' Expression='self.Data' IsAction='False' /></OwnedColumns></Nesting></Nesting>" +
         "<OwnedColumns><Column Name='Title' id='AHTitle' Expression='self.Title' IsAction='False' />" +
         "<Column Name='Me' id='AHMeCol' Expression='self' IsAction='False'><ReferedNesting><Nesting Name='Me' idref='AHMe' /></ReferedNesting></Column></OwnedColumns></Span>";
-      Eco.ViewModel.Runtime.ViewModelDefinitionsInApplication.InjectViewModelWithName("AttachmentHolderView", Eco.ViewModel.Runtime.ViewModelRTCreator.LoadFromXmlString(xml), typeof(WebApp.WebAppEcoSpace));
-      var space = new WebApp.WebAppEcoSpace();
-      space.Active = true;
-      var attachment = new WebApp.Attachment(space) { Title = "Scan" };
-      space.GetEcoService<Eco.Services.IPersistenceService>().UpdateDatabaseWithList(space.GetEcoService<Eco.Services.IDirtyListService>().AllDirtyObjects());
-      string id = space.ExternalIds.IdForObject(attachment);
-      space.Active = false;
+      string id = SavedAttachmentShownBy("AttachmentHolderView", xml, "Scan");
 
       var form = new MultipartFormDataContent { { new StringContent("AttachmentHolderView"), "ThisViewModelName" }, { new StringContent(id), "ThisAsExternalId" },
         { new StringContent(""), "Me.Data" }, { new ByteArrayContent(new byte[] { 1, 2, 3 }), "Me.Data", "scan.bin" } }; // a file input and its hidden twin, named by VMClassBinder.GetBindingName
       Assert.Equal(HttpStatusCode.Redirect, site.Browser().PostAsync("/Home/Submit", form).Result.StatusCode);
 
-      space = new WebApp.WebAppEcoSpace();
+      var space = new WebApp.WebAppEcoSpace();
       space.Active = true;
       Assert.Equal(new byte[] { 1, 2, 3 }, (space.ExternalIds.ObjectForId(id).AsObject as WebApp.Attachment).Data);
       space.Active = false;
@@ -155,13 +162,7 @@ namespace Eco.MVC.Core.Tests
     {
       string xml = "<Span Name='AttachmentFileView' id='AttachmentFileView'><Class><Class Name='Attachment' /></Class>" +
         "<OwnedColumns><Column Name='Data' id='AFData' Expression='self.Data' IsAction='False' /></OwnedColumns></Span>";
-      Eco.ViewModel.Runtime.ViewModelDefinitionsInApplication.InjectViewModelWithName("AttachmentFileView", Eco.ViewModel.Runtime.ViewModelRTCreator.LoadFromXmlString(xml), typeof(WebApp.WebAppEcoSpace));
-      var space = new WebApp.WebAppEcoSpace();
-      space.Active = true;
-      var attachment = new WebApp.Attachment(space) { Title = "Form" };
-      space.GetEcoService<Eco.Services.IPersistenceService>().UpdateDatabaseWithList(space.GetEcoService<Eco.Services.IDirtyListService>().AllDirtyObjects());
-      string id = space.ExternalIds.IdForObject(attachment);
-      space.Active = false;
+      string id = SavedAttachmentShownBy("AttachmentFileView", xml, "Form");
 
       string page = site.Browser().GetStringAsync("/Home/Display/AttachmentFileView/" + id).Result;
       Assert.Contains("<input type=\"hidden\" name=\"Data\" /><input type=\"submit\" value=\"OK\" />", page); // not inside the void file input
