@@ -1,51 +1,30 @@
-using Eco.UmlRt;
-using Eco.UmlRt.Impl;
-using System.Security.Permissions;
+using Eco.Handles;
 
 namespace Eco.AutoContainers
 {
-    #region  enums
-
     /// <summary>
-    /// Selects how a request for a container treats one that is already open for the same class or
-    /// element.
+    /// What an automatically built container is built for and how: the space its element lives in,
+    /// whether editing is offered, and which members it shows.
     /// </summary>
-    public enum ContainerReusage
+    public class AutoContainerArgs
     {
-        /// <summary>
-        /// don't reuse a previous container, always create a new one
-        /// </summary>
-        NeverReuse,
-        /// <summary>
-        /// if there already is a container for the same class, reuse that container, assume everything is the same
-        /// </summary>
-        ReuseForClass,
-        /// <summary>
-        /// if there already is a container for the element, reuse that container
-        /// </summary>
-        ReuseForElement
+        private readonly EcoSpace m_EcoSpace;
+
+        public AutoContainerArgs(EcoSpace ecoSpace)
+        {
+            m_EcoSpace = ecoSpace;
+        }
+
+        /// <summary>The space of the element the container shows.</summary>
+        public EcoSpace EcoSpace
+        {
+            get { return m_EcoSpace; }
+        }
+
+        /// <summary>True to show the element read-only, with no editing, linking or deleting; false by default.</summary>
+        public bool ForceReadOnly { get; set; }
+
+        /// <summary>Which members are shown; all members by default.</summary>
+        public AutoContainerMemberVisibility MemberVisibility { get; set; }
     }
-
-    /// <summary>
-    /// Controls which members an automatically built container shows; every value includes members
-    /// inherited from superclasses.
-    /// </summary>
-    public enum AutoContainerMemberVisibility
-    {
-
-        /// <summary>
-        /// show all members, including members of superclasses
-        /// </summary>
-        AllMembers,
-        /// <summary>
-        /// show protected, internal, and public members, including members of superclasses
-        /// </summary>
-        ProtectedOrHigher,
-        /// <summary>
-        /// show only public members, including members of superclasses
-        /// </summary>
-        PublicOnly,
-    }
-
-    #endregion
 }
