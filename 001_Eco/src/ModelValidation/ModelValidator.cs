@@ -307,7 +307,7 @@ namespace Eco.ModelValidation
 				throw new ArgumentNullException("validationArgs");
 
 			// Validate names of persistent model elements that are needed
-			ValidateNames(associationEnd, ((IFeature) associationEnd).Owner.Name + "." + associationEnd.Name, validationArgs);
+			ValidateNames(associationEnd, associationEnd.Owner.Name + "." + associationEnd.Name, validationArgs);
 
 			if (associationEnd.Class_ == null)
 			{
@@ -344,7 +344,7 @@ namespace Eco.ModelValidation
 				throw new ArgumentNullException("validationArgs");
 
 			// Validate names of persistent model elements that are needed
-			ValidateNames(attribute, ((IFeature) attribute).Owner.Name + "." + attribute.Name, validationArgs);
+			ValidateNames(attribute, attribute.Owner.Name + "." + attribute.Name, validationArgs);
 
 			if (validationArgs.DatabaseConfig != null && attribute.Persistent)
 			{

@@ -231,7 +231,7 @@ namespace Eco.Handles.Design
 		{
 			get
 			{
-				return (MetaCreator)m_MetaCreatorList[index];
+				return m_MetaCreatorList[index];
 			}
 		}
 	}

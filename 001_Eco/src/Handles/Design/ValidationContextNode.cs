@@ -37,7 +37,7 @@ namespace Eco.Handles.Design
         /// <param name="description">Text that will be displayed in the node.</param>
         /// <param name="bitmapHolder">Type that could be a descendant of any toolboxItem (ToolboxItem or exetended with .ComponentCreator).</param>
         public ValidationContextNode(String description, Type bitmapHolder)
-            : this((Object)bitmapHolder, description)
+            : this(bitmapHolder, description)
         {
             // The base constructor runs first with the type as owner, so Component is null and
             // Text falls back to the description.
