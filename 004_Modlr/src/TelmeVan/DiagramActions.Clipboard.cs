@@ -82,7 +82,7 @@ namespace TelmeVan
                 if (end == null || !end.IsNavigable || end.Participant == null || json[end.EffectiveName] != null)
                     continue;
                 JObject other = ClassAsClipboardJson(end.Participant, visited);
-                json[end.EffectiveName] = end.Multiplicity != null && (end.Multiplicity.EndsWith("*") || end.Multiplicity.EndsWith("n")) ? (JToken)new JArray(other) : other;
+                json[end.EffectiveName] = end.Multiplicity != null && (end.Multiplicity.EndsWith("*") || end.Multiplicity.EndsWith("n")) ? new JArray(other) : other;
             }
             return json;
         }

@@ -172,7 +172,7 @@ namespace TelmeVan
                 // are skipped.
                 if (tt.Transition.Trigger is MethodTrigger &&
                     (tt.Transition.Trigger as MethodTrigger).Method != null)
-                    labelText.AppendLine(((Eco.ModelLayer.ModelElement)(tt.Transition.Trigger as MethodTrigger).Method).Name);
+                    labelText.AppendLine((tt.Transition.Trigger as MethodTrigger).Method.Name);
                 if (!String.IsNullOrEmpty(tt.Transition.Guard.Body))
                     labelText.AppendLine("[ " + tt.Transition.Guard.Body + " ]");
                 if (tt.Transition.Effect != null)

@@ -191,7 +191,7 @@ namespace Eco.NamedActions
                 {
                     objasobj = ObjectToPerformActionOn.AsObject;
                 }
-                if (global::Modlr.Logic.GA.Singleton.GetCurrentEcoSpace() != null) undos = ((DefaultEcoSpace)global::Modlr.Logic.GA.Singleton.GetCurrentEcoSpace()).GetEcoService<IUndoService>();
+                if (global::Modlr.Logic.GA.Singleton.GetCurrentEcoSpace() != null) undos = global::Modlr.Logic.GA.Singleton.GetCurrentEcoSpace().GetEcoService<IUndoService>();
                 // A new undo block is opened only when none is in progress, so an action started
                 // inside another transaction joins the outer block.
                 if (CreateUndoBlock && undos != null && !undos.IsInTransaction)
@@ -250,7 +250,7 @@ namespace Eco.NamedActions
                 // name is not in the model, the action is rejected every time.
                 if (_forObjectsOfType == null && _actionObjectClassName != "" && focusObject != null)
                 {
-                    ITypeSystemService typeservice = ((IElement)focusObject).ServiceProvider.GetEcoService<ITypeSystemService>();
+                    ITypeSystemService typeservice = focusObject.ServiceProvider.GetEcoService<ITypeSystemService>();
                     _forObjectsOfType = typeservice.TypeSystem.AllClasses.GetItemByName(_actionObjectClassName);
                     if (_forObjectsOfType == null)
                     {
@@ -262,7 +262,7 @@ namespace Eco.NamedActions
                 // An empty class name makes the action apply to any focus, including null.
                 // Otherwise the focus must be of that class or a subclass and must have a backing
                 // object.
-                if (_actionObjectClassName == "" || ((focusObject != null) && ((IClass)focusObject.UmlClass).IsA(_forObjectsOfType) && focusObject.AsObject != null))
+                if (_actionObjectClassName == "" || ((focusObject != null) && focusObject.UmlClass.IsA(_forObjectsOfType) && focusObject.AsObject != null))
                 {
                     AddToMenu = true;
                     // Presentation defaults are reset before the init-pass callback, which may

@@ -78,7 +78,7 @@ namespace Eco.NamedActions
 				yield break;
 			foreach (var conv in converts)
 			{
-				if (!IsOrInherits(focusObject.UmlClass as IClass, conv.FromClassName))
+				if (!IsOrInherits(focusObject.UmlClass, conv.FromClassName))
 					continue;
 				var member = focusObject.Properties[conv.RoleName];
 				var target = member == null ? null : member.AsObject as IElement;

@@ -28,7 +28,7 @@ namespace Modlr.Logic
 
 		private static string AskFile(bool save, string filter, string defaultExt)
 		{
-			System.Windows.Forms.FileDialog dialog = save ? (System.Windows.Forms.FileDialog)new System.Windows.Forms.SaveFileDialog() : new System.Windows.Forms.OpenFileDialog();
+			System.Windows.Forms.FileDialog dialog = save ? new System.Windows.Forms.SaveFileDialog() : new System.Windows.Forms.OpenFileDialog();
 			using (dialog)
 			{
 				dialog.Filter = filter;

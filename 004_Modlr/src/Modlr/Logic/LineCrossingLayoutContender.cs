@@ -580,7 +580,7 @@ namespace Modlr.Logic
                     {
                         // TestOnePos leaves the cookie on the last tried cell, so the original
                         // spot is restored before the grid is rebuilt from the cookies.
-                        n1.Cookie = (object)orgpos;
+                        n1.Cookie = orgpos;
                         DeflateGrid();
                         InflateGrid();
                         TestNodeNodeOnAllEmptySpots(n1, ref aSomethingChanged, ref totalpain, dontlooptoomuch + 1);
@@ -612,7 +612,7 @@ namespace Modlr.Logic
             }
             // Each trial leaves the cookie on the cell last tried. This puts the node back on the
             // best cell found.
-            n1.Cookie = (object)bestpos;
+            n1.Cookie = bestpos;
         }
 
         /// <summary>
@@ -623,7 +623,7 @@ namespace Modlr.Logic
         /// </summary>
         private void TestOnePos(Node n1, ref bool aSomethingChanged, ref double totalpain, ref PointNoUI bestpos, int x, int y)
         {
-            n1.Cookie = (object)new PointNoUI(x, y);
+            n1.Cookie = new PointNoUI(x, y);
 
             int linecrosserpain3;
             int nodecrosserpain3;
@@ -888,7 +888,7 @@ namespace Modlr.Logic
                             {
                                 tmpLen = (int)(distmax / (len2 + 0.0001));
                             }
-                            thisnode.Pain += (int)tmpLen;
+                            thisnode.Pain += tmpLen;
                         }
                     }
                 }
@@ -1190,13 +1190,13 @@ namespace Modlr.Logic
                 if (bottomrightinner.Y - topleftinner.Y < maxheight)
                     bottomrightinner.Y = topleftinner.Y + maxheight;
             
-                nodetopleft.Cookie = (object)new PointNoUI(topleftinner.X + nodetopleft.DP.RenderedWidth / 2,
+                nodetopleft.Cookie = new PointNoUI(topleftinner.X + nodetopleft.DP.RenderedWidth / 2,
                     topleftinner.Y + nodetopleft.DP.RenderedHeight / 2);
-                nodetopright.Cookie = (object)new PointNoUI(bottomrightinner.X - nodetopright.DP.RenderedWidth / 2,
+                nodetopright.Cookie = new PointNoUI(bottomrightinner.X - nodetopright.DP.RenderedWidth / 2,
                     topleftinner.Y + nodetopright.DP.RenderedHeight / 2);
-                nodebottomleft.Cookie = (object)new PointNoUI(topleftinner.X + nodebottomleft.DP.RenderedWidth / 2,
+                nodebottomleft.Cookie = new PointNoUI(topleftinner.X + nodebottomleft.DP.RenderedWidth / 2,
                     bottomrightinner.Y - nodebottomleft.DP.RenderedHeight / 2);
-                nodebottomright.Cookie = (object)new PointNoUI(bottomrightinner.X - nodebottomright.DP.RenderedWidth / 2,
+                nodebottomright.Cookie = new PointNoUI(bottomrightinner.X - nodebottomright.DP.RenderedWidth / 2,
                     bottomrightinner.Y - nodebottomright.DP.RenderedHeight / 2);
 
                 foreach (var n in _nodes)
@@ -1405,7 +1405,7 @@ namespace Modlr.Logic
         /// </summary>
         private  bool IsNewShrinkedPosOk(ref bool somethingchanged, ref int oldlinecrosserpain, ref int oldnodecrosserpain, ref double oldtotallinelength, ref double oldboxcrosserpain, Node n, PointNoUI testpos, PointNoUI orgpos)
         {
-            n.Cookie = (object)testpos;
+            n.Cookie = testpos;
             int linecrossed;
             int nodecrosssed;
             double changed;
@@ -1417,7 +1417,7 @@ namespace Modlr.Logic
                 // true for it.
                 if (n.Ossicialetes(testpos))
                 {
-                    n.Cookie = (object)orgpos;
+                    n.Cookie = orgpos;
                     return false;
                 }
                 somethingchanged = true;
@@ -1427,7 +1427,7 @@ namespace Modlr.Logic
                 oldboxcrosserpain = boxcrosserpain;
                 return true;
             }
-            n.Cookie = (object)orgpos;
+            n.Cookie = orgpos;
             return false;
         }
 

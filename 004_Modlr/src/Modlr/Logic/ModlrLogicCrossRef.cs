@@ -83,12 +83,12 @@ namespace Modlr.Logic
         {
             string s;
             if (col == "Message")
-                s = ((IElement)entry.Properties["Message"]).AsObject.ToString();
+                s = entry.Properties["Message"].AsObject.ToString();
             else if (col == "Element")
             {
                 IObject o = entry.Properties["obj"] as IObject;
                 if (o.IsNull())
-                    s = ((IElement)entry.Properties["Name"]).AsObject.ToString();
+                    s = entry.Properties["Name"].AsObject.ToString();
                 else
                     s = o.DefaultStringRepresentation;
             }
@@ -99,10 +99,10 @@ namespace Modlr.Logic
 
                 if (o.IsNull())
                 {
-                    s = ((IElement)entry.Properties["Type"]).AsObject.ToString();
+                    s = entry.Properties["Type"].AsObject.ToString();
                 }
                 else
-                    s = (((IObjectContainer)((entry.Properties["obj"] as IObject))).UmlClass).Name;
+                    s = ((entry.Properties["obj"] as IObject).UmlClass).Name;
                 // fix # 43374
                 if (s == "Span")
                     s = "ViewModel";
@@ -146,9 +146,9 @@ namespace Modlr.Logic
                     IProperty p = ((s as MenuItem).Tag as ITuple).Properties["id"];
                     // An empty or non-string id means the error has no locatable element, so the
                     // click does nothing.
-                    if (((IElement)p).AsObject is string)
-                        if (((IElement)p).AsObject as string != "")
-                            LocateModelElement_OnDoubleClickInConstraints(((IElement)p).AsObject);
+                    if (p.AsObject is string)
+                        if (p.AsObject as string != "")
+                            LocateModelElement_OnDoubleClickInConstraints(p.AsObject);
                 };
                 cm.Items.Add(mi);
             }
@@ -201,13 +201,13 @@ namespace Modlr.Logic
                         MenuItem mi = item as MenuItem;
                         if (mi.Tag is ITuple == false) continue;
                         ITuple t = mi.Tag as ITuple;
-                        IProperty p = ((t as ITuple).Properties["id"]);
-                        if (((IElement)p).AsObject is string)
+                        IProperty p = (t.Properties["id"]);
+                        if (p.AsObject is string)
                         {
-                            if (((IElement)p).AsObject as string != "")
+                            if (p.AsObject as string != "")
                             {
-                                var o = ModlrLogic.ResolveToModelElementFromId(((IElement)p).AsObject as string);
-                                if ((object)o == null) continue;
+                                var o = ModlrLogic.ResolveToModelElementFromId(p.AsObject as string);
+                                if (o == null) continue;
 
                                 // Add is followed by IndexOf, so the comment is written to
                                 // whichever BookMark entry the element sits at. If the element was
@@ -350,11 +350,11 @@ namespace Modlr.Logic
                 transition = (usingObject as TransitionTarget).Transition;
             else if (usingObject is Activity)
             {
-                if (((usingObject as Activity).EntryOf as State) != null)
+                if ((usingObject as Activity).EntryOf != null)
                     state = (usingObject as Activity).EntryOf;
-                else if (((usingObject as Activity).ExitOf as State) != null)
+                else if ((usingObject as Activity).ExitOf != null)
                     state = (usingObject as Activity).ExitOf;
-                else if (((usingObject as Activity).Transition as Transition) != null)
+                else if ((usingObject as Activity).Transition != null)
                     transition = (usingObject as Activity).Transition;
 
             }
@@ -393,7 +393,7 @@ namespace Modlr.Logic
             }
             else if (usingObject is Nesting)
             {
-                span = ((usingObject as Nesting) as SpanNestingBase).OwningSpan;
+                span = (usingObject as Nesting).OwningSpan;
             }
             else if (usingObject is PlacingContainer)
             {
@@ -551,7 +551,7 @@ namespace Modlr.Logic
                 if (x.Count > 0)
                 {
                     HashSet<string> hs = new HashSet<string>();
-                    var ens = ((DefaultEcoSpace)GA.Singleton.GetCurrentEcoSpace()).Extents.AllInstances<StyleDefinition>();
+                    var ens = GA.Singleton.GetCurrentEcoSpace().Extents.AllInstances<StyleDefinition>();
                     HashSet<string> ec = new HashSet<string>();
                     foreach (StyleDefinition sd in ens)
                     {

@@ -20,7 +20,7 @@ public static partial class ModlrLogicUI
 				return;
 			DataGrid grid = new DataGrid { AutoGenerateColumns = false, CanUserAddRows = false };
 			foreach (string p in new[] { "Name", "EnableExpression", "VisibleExpression", "ViewEnableExpression", "ActAsInterestGroup", "CodeComment" })
-				grid.Columns.Add(p == "ActAsInterestGroup" ? (DataGridColumn)new DataGridCheckBoxColumn { Header = p, Binding = new System.Windows.Data.Binding(p) } : new DataGridTextColumn { Header = p, Binding = new System.Windows.Data.Binding(p) });
+				grid.Columns.Add(p == "ActAsInterestGroup" ? new DataGridCheckBoxColumn { Header = p, Binding = new System.Windows.Data.Binding(p) } : new DataGridTextColumn { Header = p, Binding = new System.Windows.Data.Binding(p) });
 			var groups = new System.Collections.ObjectModel.ObservableCollection<AccessGroup>(es.Extents.AllInstances<AccessGroup>());
 			grid.ItemsSource = groups;
 			Button add = new Button { Content = "Add", MinWidth = 75, Margin = new Thickness(4) };

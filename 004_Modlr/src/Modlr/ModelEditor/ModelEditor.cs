@@ -132,7 +132,7 @@ namespace Modlr.ModelEditor {
 
     private void UpdateEcoSpaceUsedForModelEditor(EcoModelLayerSpace_WithDiagrams designThis) {
       _ModlrWPFDisplay.SetEcoSpace(designThis);
-      ((RootHandle)referenceHandleRoot).EcoSpace = designThis;
+      referenceHandleRoot.EcoSpace = designThis;
     }
 
     /// <summary>
@@ -165,8 +165,8 @@ namespace Modlr.ModelEditor {
       _undoTimer.IsEnabled = false;
       _undoTimer.Tick -= timerUndoIntervall_Tick;
 
-      if (((RootHandle)referenceHandleRoot).EcoSpace is EcoModelLayerSpace_WithDiagrams ems) {
-        if (((RootHandle)referenceHandleRoot).EcoSpace.Active) {
+      if (referenceHandleRoot.EcoSpace is EcoModelLayerSpace_WithDiagrams ems) {
+        if (referenceHandleRoot.EcoSpace.Active) {
           // Without this flag, deactivating a space that holds unsaved changes would not go
           // through here.
           ems.AllowDeactivateDirty = true;
@@ -263,7 +263,7 @@ namespace Modlr.ModelEditor {
     }
 
     public EcoModelLayerSpace_WithDiagrams GetEcoSpace() {
-      return ((RootHandle)referenceHandleRoot).EcoSpace as EcoModelLayerSpace_WithDiagrams;
+      return referenceHandleRoot.EcoSpace as EcoModelLayerSpace_WithDiagrams;
     }
 
     #endregion // Constructor/ Destructor
@@ -354,7 +354,7 @@ namespace Modlr.ModelEditor {
     /// </summary>
     public void SetEcoSpace(EcoModelLayerSpace_WithDiagrams ems) {
       if (!(ems == GetEcoSpace())) {
-        ((RootHandle)referenceHandleRoot).EcoSpace = ems;
+        referenceHandleRoot.EcoSpace = ems;
         _ModlrWPFDisplay.SetEcoSpace(ems);
       }
     }
@@ -388,7 +388,7 @@ namespace Modlr.ModelEditor {
       var es = GetEcoSpace();
       if (es != null) {
         if (es.Active) {
-          var ius = ((Eco.Handles.DefaultEcoSpace)es).GetEcoService<IUndoService>();
+          var ius = es.GetEcoService<IUndoService>();
           // Only opens a new block when no transaction is running and the current top block holds
           // changes, so idle ticks never pile up empty undo steps. Property edits made within one
           // 3 second interval end up in a single undo step.

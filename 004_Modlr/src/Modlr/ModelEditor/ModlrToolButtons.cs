@@ -436,11 +436,11 @@ namespace Modlr.ModelEditor
         {
             // The handle is reached through RootHandle to read EcoSpace. The "as" cast passes null
             // if that space is not an EcoModelLayerSpace.
-            Logic.ModlrLogic.ShowAccessGroupsEditor(((Eco.Handles.RootHandle)_rootHandle).EcoSpace as Eco.ModelLayer.EcoModelLayerSpace);
+            Logic.ModlrLogic.ShowAccessGroupsEditor(_rootHandle.EcoSpace as Eco.ModelLayer.EcoModelLayerSpace);
         }
         private void _buttonOpenActionsEditor_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            Logic.ModlrLogic.ShowActionEditor(((Eco.Handles.RootHandle)_rootHandle).EcoSpace as Eco.ModelLayer.EcoModelLayerSpace);
+            Logic.ModlrLogic.ShowActionEditor(_rootHandle.EcoSpace as Eco.ModelLayer.EcoModelLayerSpace);
         }
 
         private void _buttonOpenViewModels_Click(object sender, System.Windows.RoutedEventArgs e)
@@ -455,7 +455,7 @@ namespace Modlr.ModelEditor
 
         private void _buttonOpenStyleEdit_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            Logic.ModlrLogic.ShowStylesInModel(((Eco.Handles.RootHandle)_rootHandle).EcoSpace);
+            Logic.ModlrLogic.ShowStylesInModel(_rootHandle.EcoSpace);
         }
 
 

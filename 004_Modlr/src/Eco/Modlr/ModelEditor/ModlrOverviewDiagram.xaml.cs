@@ -77,7 +77,7 @@ namespace Eco.Modlr.ModelEditor
                             {
                                 // Only a border that has no parent yet is made the root of the
                                 // temporary source. One already in the tree gets a null root.
-                                _HwndSource.RootVisual = (Visual)((System.Windows.Media.VisualTreeHelper.GetParent(_b) == null) ? _b : null);
+                                _HwndSource.RootVisual = (System.Windows.Media.VisualTreeHelper.GetParent(_b) == null) ? _b : null;
                                 // The empty SystemIdle call blocks until all queued work at higher
                                 // priority has run.
                                 _b.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.SystemIdle, new Action(() =>

@@ -132,7 +132,7 @@ namespace Modlr.ModelEditor.Wrappers
 						// in-out parameters become variables.
 						if (p.Kind != ParameterDirectionKind.Out && p.Kind != ParameterDirectionKind.Return)
 						{
-							string typeName = ((ModelElement) p.Type).Name;
+							string typeName = p.Type.Name;
 							var typeDictionary =
 								ctx.AsIObject().ServiceProvider.GetEcoService<TypeDictionary>();
 							TypeDictionaryEntry typeEntry = typeDictionary.GetTypeByCommonName(typeName);
@@ -143,7 +143,7 @@ namespace Modlr.ModelEditor.Wrappers
 								type = typeSystemService.TypeSystem.GetClassifierByType(typeEntry.Type);
 							else
 								type = typeSystemService.TypeSystem.GetClassifierByName(typeName);
-							vl.Add(((ModelElement) p).Name, type);
+							vl.Add(p.Name, type);
 						}
 					}
 

@@ -186,7 +186,7 @@ namespace Eco.Modlr.ModelEditor.Diagrams
                     // has a host to install into, which it needs to populate context menus for
                     // view model classes.
                     wecp.Visibility = Visibility.Collapsed;
-                    _menuHandling = new MenuHandling((EcoSpace)GA.Singleton.GetCurrentEcoSpace());
+                    _menuHandling = new MenuHandling(GA.Singleton.GetCurrentEcoSpace());
                     wecp.InstallMenuHandling(_menuHandling);
                     _menuHandling.InitMainMenu(null, wecp, wecp, _mainContentGrid);
                     var rd = new ResourceDictionary();
@@ -315,7 +315,7 @@ namespace Eco.Modlr.ModelEditor.Diagrams
                 {
                     if (e.ViewModelColumn.Name == "TaggedValues")
                     {
-                        ModlrLogic.ShowTaggedValueEditor((e.ViewModelColumn.ViewModelClass.Handle as ElementHandle).Element.AsObject as Eco.ModelLayer.ModelElement);
+                        ModlrLogic.ShowTaggedValueEditor(e.ViewModelColumn.ViewModelClass.Handle.Element.AsObject as Eco.ModelLayer.ModelElement);
                         e.ContinueWithStandardImplementation = false;
                     }
                     else
@@ -395,14 +395,14 @@ namespace Eco.Modlr.ModelEditor.Diagrams
                     // The global menu is drawn into the grid that the view model column spawned
                     // under the "control" key; one subscriber redraws it whenever subscribed data
                     // changes.
-                    _gridToDrawMainMenuIn = (e.ViewModelColumn.SpawnedArtifacts as Dictionary<string, object>)["control"] as Grid;
+                    _gridToDrawMainMenuIn = e.ViewModelColumn.SpawnedArtifacts["control"] as Grid;
                     _eventSubsMainMenu = new EventSubscriber();
                     _eventSubsMainMenu.Receive += (s, ee) => OnInvalidateMainMenu();
                     OnInvalidateMainMenu();
                 }
                 else if (e.ViewModelColumn.RuntimeName == "AllActionsForAView")
                 {
-                    var gridExt = (e.ViewModelColumn.SpawnedArtifacts as Dictionary<string, object>)["control"] as Grid;
+                    var gridExt = e.ViewModelColumn.SpawnedArtifacts["control"] as Grid;
                     var scr = new ScrollViewer() { VerticalScrollBarVisibility = ScrollBarVisibility.Auto };
                     _gridToDrawViewModelActionsIn = new Grid() { VerticalAlignment = VerticalAlignment.Top };
                     gridExt.Children.Add(scr);
@@ -488,7 +488,7 @@ namespace Eco.Modlr.ModelEditor.Diagrams
                     {
                         using (_esWhenOpen.GetEcoService<IAutoSubscriptionService>().StartSubscribe(_eventSubsMainMenu.AsISubscriber, ""))
                         {
-                            IEcoList<GlobalAction> gas = _esWhenOpen.GetExtentService().AllInstances<GlobalAction>() as IEcoList<GlobalAction>;
+                            IEcoList<GlobalAction> gas = _esWhenOpen.GetExtentService().AllInstances<GlobalAction>();
                             _gridToDrawMainMenuIn.Children.Clear();
                             var menu = new Menu();
                             menu.Margin = new Thickness(5);
@@ -646,9 +646,9 @@ namespace Eco.Modlr.ModelEditor.Diagrams
 
             private void ViewModel_OnViewModelActionPopulate(object sender, OnViewModelActionPopulateEventArgs e)
             {
-                if (e.ViewModelClassToPerformActionOn.RootColumn != null  && (e.ViewModelClassToPerformActionOn.RootColumn.SpawnedArtifacts as Dictionary<string, object>).ContainsKey("control"))
+                if (e.ViewModelClassToPerformActionOn.RootColumn != null  && e.ViewModelClassToPerformActionOn.RootColumn.SpawnedArtifacts.ContainsKey("control"))
                 {
-                    var c = (e.ViewModelClassToPerformActionOn.RootColumn.SpawnedArtifacts as Dictionary<string, object>)["control"] as FrameworkElement;
+                    var c = e.ViewModelClassToPerformActionOn.RootColumn.SpawnedArtifacts["control"] as FrameworkElement;
                     _menuHandling.ContextMenuPopulateBasedOnViewModelClass(e.ViewModelClassToPerformActionOn, c, e.UntypedMenuToFill as ContextMenu);
                 }
                 // The automatic form action is switched off for every populated menu in these
@@ -709,7 +709,7 @@ namespace Eco.Modlr.ModelEditor.Diagrams
                         c = _me.AsIObject();
                     // The selection is read from the list's vCurrent_AllActions variable with
                     // subscription, so changing the selection re-runs this method.
-                    var selected = (GA.Singleton.GetCurrentEcoSpace() as DefaultEcoSpace).Ocl.EvaluateAndSubscribe(c, _wpfcontrol.ViewModel.GetIExternalVariableList(), "vCurrent_AllActions", _eventSubs.AsISubscriber, _eventSubs.AsISubscriber).GetValue<AbstractAction>();
+                    var selected = GA.Singleton.GetCurrentEcoSpace().Ocl.EvaluateAndSubscribe(c, _wpfcontrol.ViewModel.GetIExternalVariableList(), "vCurrent_AllActions", _eventSubs.AsISubscriber, _eventSubs.AsISubscriber).GetValue<AbstractAction>();
                     // Also subscribes to the element itself, so that its deletion triggers
                     // OnInvalidated and closes the tab.
                     if (c!= null)

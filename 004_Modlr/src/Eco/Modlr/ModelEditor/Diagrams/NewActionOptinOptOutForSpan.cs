@@ -382,11 +382,11 @@ namespace Eco.Modlr.ModelEditor.Diagrams
                         TextBlock tbact = new TextBlock();
                         string on = "";
                         if (act is ContextAction && ((act as ContextAction).ViewModelContext != null))
-                                on = "VM:" + ((act as ContextAction).ViewModelContext as ModelElement).Name + " ";
+                                on = "VM:" + (act as ContextAction).ViewModelContext.Name + " ";
                         // For an action that is both kinds, the class label overwrites the
                         // view-model label.
                         if (act is ClassAction && (act as ClassAction).ClassToPerformActionOn != null) 
-                                on = "CL:" + ((act as ClassAction).ClassToPerformActionOn as ModelElement).Name + " ";
+                                on = "CL:" + (act as ClassAction).ClassToPerformActionOn.Name + " ";
                         
 
                         string viewModelIsPopUpOrModal = "";
@@ -397,7 +397,7 @@ namespace Eco.Modlr.ModelEditor.Diagrams
 
                         // Example: a class action on class Order in group Edit named ShowOrder
                         // gives "CL:Order Edit/ShowOrder".
-                        tbact.Text = on + (act.MenuGroup != null ? act.MenuGroup.Name : "") + "/" + (act as ModelElement).Name + viewModelIsPopUpOrModal;
+                        tbact.Text = on + (act.MenuGroup != null ? act.MenuGroup.Name : "") + "/" + act.Name + viewModelIsPopUpOrModal;
 
                         // The action is held weakly so that the text block does not keep the model
                         // object alive. Target can be null once it has been collected.

@@ -57,7 +57,7 @@ namespace Eco.Modlr.ModelEditor.Diagrams
 
         private void Init(object asObject)
         {
-            var space = GA.Singleton.GetCurrentEcoSpace() as ModlrExtendedModelLayer.EcoModelLayerSpace_WithDiagrams;
+            var space = GA.Singleton.GetCurrentEcoSpace();
             RenameOperationView.SetEcoSpace(space);
             // RenameOperation is an OCL singleton, so every wizard reuses the same object. That is
             // why the touched expressions left over from an earlier rename are deleted below.
@@ -87,7 +87,7 @@ namespace Eco.Modlr.ModelEditor.Diagrams
             }
             foreach (var item in _RenameOperation.RenameThouchedExpression.ToArray())
             {
-                ((IObject)item.AsIObject()).Delete();
+                item.AsIObject().Delete();
             }
             // Every expression that cross-references the element's id gets one row, with Apply set
             // to true. The text-based preview is computed here, and DoApply later overwrites it

@@ -13,7 +13,7 @@ namespace Eco.Modlr.ModelEditor.Diagrams {
     public partial class SimplifiedViewModelEditToolsUC : System.Windows.Controls.UserControl {
         public SimplifiedViewModelEditToolsUC() {
             InitializeComponent();
-            TheViewModelWPFUserControl.SetEcoSpace((Eco.Handles.EcoSpace)global::Modlr.Logic.GA.Singleton.GetCurrentEcoSpace());
+            TheViewModelWPFUserControl.SetEcoSpace(global::Modlr.Logic.GA.Singleton.GetCurrentEcoSpace());
             TheViewModelWPFUserControl.ViewModelName = "SimplifiedViewModelEditTools";
         }
 

@@ -126,7 +126,7 @@ namespace Eco.Modlr.ModelEditor.Diagrams
                     var column = this.ViewAssistentVMSimple.ViewModel.GetOclVariableValueFromName("vCol").AsObject as Column;
                     // The column is cast without a null check, so this action assumes vCol was set
                     // by SetCurrentColumn.
-                    string taggedValueUIFirst = ((ModelElement)column).GetTaggedValue("UIFirst");
+                    string taggedValueUIFirst = column.GetTaggedValue("UIFirst");
                     var span = this.ViewAssistentVMSimple.ViewModel.GetOclVariableValueFromName("vVM").AsObject as Span;
 
                     // The create panel is shown before this check. If the column has no derived
@@ -249,8 +249,8 @@ namespace Eco.Modlr.ModelEditor.Diagrams
             bool flagCombo = column != null && column.ColumnForPickList != null;
             // GetTaggedValue "UIFirst" set to "ViewInView" is the only thing that separates nested
             // columns into the grid view or the view-in-view view.
-            bool flagGrid = column != null && column.ReferedNesting != null && ((ModelElement)column).GetTaggedValue("UIFirst") != "ViewInView";
-            bool flagViewInView = column != null && column.ReferedNesting != null && ((ModelElement)column).GetTaggedValue("UIFirst") == "ViewInView";
+            bool flagGrid = column != null && column.ReferedNesting != null && column.GetTaggedValue("UIFirst") != "ViewInView";
+            bool flagViewInView = column != null && column.ReferedNesting != null && column.GetTaggedValue("UIFirst") == "ViewInView";
             bool flagShowMain = !flagSimple && !flagAction && !flagGrid && !flagCombo && !flagViewInView;
 
             ViewAssistentVM.ViewModel.GetOclVariableValueFromName("vCol").AsObject = column;

@@ -41,7 +41,7 @@ namespace Eco.Modlr.ModelEditor.Logic
             }
             try
             {
-                ITypeService typeService = kind == OclEditorKind.action ? (ITypeService)details.Context.ActionLanguageTypeService : details.Context.OclTypeService;
+                ITypeService typeService = kind == OclEditorKind.action ? details.Context.ActionLanguageTypeService : details.Context.OclTypeService;
                 IClassifier type = typeService.ExpressionType(expression, details.Contextclassifier, true, details.Variables);
                 if (boolExpected && (type == null || type.ObjectType != typeof(bool)))
                     warnings.Add(new ActionDefError { FilterTag = filterTag, error = "The " + filterTag + " of " + action.Name + " does not evaluate to bool", offender = action });

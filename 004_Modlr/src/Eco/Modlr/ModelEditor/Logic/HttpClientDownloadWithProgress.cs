@@ -42,7 +42,7 @@ namespace Eco.Modlr.ModelEditor.Logic
                     {
                         await target.WriteAsync(buffer, 0, read).ConfigureAwait(false);
                         totalRead += read;
-                        ProgressChanged?.Invoke(totalBytes, totalRead, totalBytes.HasValue && totalBytes.Value > 0 ? Math.Round(100.0 * totalRead / totalBytes.Value, 2) : (double?)null);
+                        ProgressChanged?.Invoke(totalBytes, totalRead, totalBytes.HasValue && totalBytes.Value > 0 ? Math.Round(100.0 * totalRead / totalBytes.Value, 2) : null);
                     }
                 }
             }

@@ -620,7 +620,7 @@ namespace Eco.Modlr.ModelEditor.Logic
                 newst.Name = item.Name;
                 newst.Id = item.id;
                 stm.States.Add(newst);
-                newst.Owner = (stm as ClassOwned).Owner;
+                newst.Owner = stm.Owner;
                 foreach (var item2 in item.Outgoing)
                 {
                     //MethodTrigger
@@ -633,7 +633,7 @@ namespace Eco.Modlr.ModelEditor.Logic
                             newtr.Name = tr.Method.Name;
                             newtr.Id = item2.id;
                             newst.Triggers.Add(newtr);
-                            newtr.Owner = (stm as ClassOwned).Owner;
+                            newtr.Owner = stm.Owner;
                         }
                     }
 

@@ -376,7 +376,7 @@ namespace Eco.Modlr.ModelEditor.Logic {
                             }
 
                             if (!skip) {
-                                var owner = myclass as Eco.ModelLayer.Class;
+                                var owner = myclass;
                                 Eco.ModelLayer.Attribute newAttribute = new Eco.ModelLayer.Attribute(_es);
                                 if (fname != null) {
                                     newAttribute.Name = fname.Value;

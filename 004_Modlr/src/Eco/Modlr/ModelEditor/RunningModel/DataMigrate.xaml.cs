@@ -110,7 +110,7 @@ namespace Eco.Modlr.ModelEditor.RunningModel
                         {
                             // The query's max answers is capvalue times 100, matching the cap
                             // Chunker applies.
-                            IObjectList listofall = (IObjectList)_es.OclPs.Execute(c.Name + ".allinstances", capvalue * 100);
+                            IObjectList listofall = _es.OclPs.Execute(c.Name + ".allinstances", capvalue * 100);
                             Chunker(asy, c, listofall, (list, maxAnswers) =>
                             {
                                 list.EnsureObjects();
