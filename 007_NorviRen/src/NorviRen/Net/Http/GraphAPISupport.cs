@@ -524,7 +524,7 @@ namespace NorviRen.Net.Http
             GetPropAndAssign(fromjson, jsonelem, "onPremisesLastSyncDateTime");
             GetPropAndAssign(fromjson, jsonelem, "renewedDateTime");
             GetPropAndAssign(fromjson, jsonelem, "securityEnabled");
-            return (Eco.ObjectRepresentation.IObject)fromjson;
+            return fromjson;
         }
 
         /// <summary>
@@ -546,7 +546,7 @@ namespace NorviRen.Net.Http
             GetPropAndAssign(fromjson, jsonelem, "surname");
             GetPropAndAssign(fromjson, jsonelem, "userPrincipalName");
             GetPropAndAssign(fromjson, jsonelem, "id");
-            return (Eco.ObjectRepresentation.IObject)fromjson;
+            return fromjson;
         }
 
         /// <summary>
@@ -584,18 +584,18 @@ namespace NorviRen.Net.Http
           Eco.ObjectRepresentation.IObject sysGraphApi, string weburl, string id, string driveid, string name,
           int rank, string dtype, string sharepointdocid, string versionnumber, bool isFolder, string parentid, JsonElement fieldsJsonElement)
         {
-            var newrow = (IObjectInstance)EcoServiceHelper.GetObjectFactoryService(sysGraphApi).CreateNewObject("SysGraphAPIResultRow");
+            var newrow = EcoServiceHelper.GetObjectFactoryService(sysGraphApi).CreateNewObject("SysGraphAPIResultRow");
             newrow.Properties["SysGraphAPI"].Assign(sysGraphApi);
-            newrow.Properties["Rank"].AsObject = (object)rank;
-            newrow.Properties["WebUrl"].AsObject = (object)weburl;
-            newrow.Properties["Name"].AsObject = (object)name;
-            newrow.Properties["ItemId"].AsObject = (object)id;
-            newrow.Properties["DriveId"].AsObject = (object)driveid;
-            newrow.Properties["Type"].AsObject = (object)dtype;
-            newrow.Properties["SharepointDocId"].AsObject = (object)sharepointdocid;
-            newrow.Properties["VersionNumber"].AsObject = (object)versionnumber;
-            newrow.Properties["IsFolder"].AsObject = (object)isFolder;
-            newrow.Properties["ParentItemId"].AsObject = (object)parentid;
+            newrow.Properties["Rank"].AsObject = rank;
+            newrow.Properties["WebUrl"].AsObject = weburl;
+            newrow.Properties["Name"].AsObject = name;
+            newrow.Properties["ItemId"].AsObject = id;
+            newrow.Properties["DriveId"].AsObject = driveid;
+            newrow.Properties["Type"].AsObject = dtype;
+            newrow.Properties["SharepointDocId"].AsObject = sharepointdocid;
+            newrow.Properties["VersionNumber"].AsObject = versionnumber;
+            newrow.Properties["IsFolder"].AsObject = isFolder;
+            newrow.Properties["ParentItemId"].AsObject = parentid;
             var prop = newrow.UmlClass.AllStructuralFeatures.GetItemByName("SysGraphAPIResultRowFields");
             // The fields association is optional in the model. Rows are still created without it.
             if (prop != null && newrow.Properties[prop].AsObject is IObjectListProvider)
@@ -609,15 +609,15 @@ namespace NorviRen.Net.Http
                     foreach (var item in fieldsJsonElement.EnumerateObject())
                     {
                         Eco.ObjectRepresentation.IObject rowtooperateon = row.AsIObjectList.AddNew() as IObject;
-                        rowtooperateon.Properties["Name"].AsObject = (object)item.Name;
+                        rowtooperateon.Properties["Name"].AsObject = item.Name;
                         // The value is stored as its ToString text, so nested objects and numbers
                         // end up as their JSON text.
-                        rowtooperateon.Properties["Value"].AsObject = (object)item.Value.ToString();
+                        rowtooperateon.Properties["Value"].AsObject = item.Value.ToString();
                     }
                 }
             }
 
-            return (Eco.ObjectRepresentation.IObject)newrow;
+            return newrow;
         }
 
         /// <summary>

@@ -158,7 +158,7 @@ namespace NorviRen.Net.Http
             {
                 foreach (IStructuralFeature f in modlrType.AllStructuralFeatures)
                 {
-                    if ((f as IModelElement).ModeledName == name || (f as IModelElement).ModeledName == name.Replace("-", "_"))
+                    if (f.ModeledName == name || f.ModeledName == name.Replace("-", "_"))
                         return f;
                 }
             }

@@ -406,7 +406,7 @@ namespace NorviRen.Net.Http
 			{
 				connectionToCoreServer.SendAsync("RealtimeChangeInClient",
 					e.Locator.Id.Key,
-					((e.Feature as IFeature).Owner as IClass).InternalIndex,
+					(e.Feature.Owner as IClass).InternalIndex,
 					e.Feature.IndexInAllStructuralFeatures);
 			}
 			else
@@ -415,7 +415,7 @@ namespace NorviRen.Net.Http
 				{
 					connectionToCoreServer.SendAsync("RealtimeChangeInClient",
 						e.Locator.Id.Key,
-						((e.Feature as IFeature).Owner as IClass).InternalIndex,
+						(e.Feature.Owner as IClass).InternalIndex,
 						e.Feature.IndexInAllStructuralFeatures);
 				});
 			}
