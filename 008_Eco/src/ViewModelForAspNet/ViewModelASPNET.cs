@@ -614,7 +614,7 @@ namespace ViewModelForAspNet
           // already be in _data; this is why the root is selected before the other classes.
           IElement element = GetElementForNonGridElementDisplay(owner);
           if (element != null)
-            eds.RootExternalId = EcoSpaceManager.EcoSpace.GetEcoService<IExternalIdService>().IdForObject((IEcoObject)(element as IObject));
+            eds.RootExternalId = EcoSpaceManager.EcoSpace.GetEcoService<IExternalIdService>().IdForObject(element as IObject);
           else
             eds.RootExternalId = "$null$";
         }

@@ -112,7 +112,7 @@ namespace ViewModelForAspNet
         {
             // Data sources are stored by "EcoDataSource_" + RuntimeName in CreateHandle; a class
             // whose handle was never created gives a missing-key exception.
-            return ((Dictionary<string, object>) viewModelClass.ViewModel.SpawnedDataComponents)["EcoDataSource_" +
+            return viewModelClass.ViewModel.SpawnedDataComponents["EcoDataSource_" +
                 viewModelClass.RuntimeName] as EcoDataSource;
         }
 
@@ -149,7 +149,7 @@ namespace ViewModelForAspNet
             // drop-down values all have it.
             ds.Columns.Add(new OclColumn() {Name = "ExternalId", Expression = "self.ExternalId"});
 
-            ((Dictionary<string, object>)vm.SpawnedDataComponents).Add(("EcoDataSource_" + name), ds);
+            vm.SpawnedDataComponents.Add(("EcoDataSource_" + name), ds);
             _targetcontrol.Controls.Add(ds);
             return new ExpressionHandle();
         }
@@ -191,7 +191,7 @@ namespace ViewModelForAspNet
                 ds.Columns[1].NullElementRepresentation = vcol.NullRowRepresentation;
 
             _targetcontrol.ViewModelBindings.Add(new ViewModelBinding(vcol, ddl, GetValueInDropDownList, SetValueInDropDownList));
-            ((Dictionary<string, object>)vcol.SpawnedArtifacts).Add("combobox", ddl);
+            vcol.SpawnedArtifacts.Add("combobox", ddl);
             AddAndPosition(vcol, ddl);
             _targetcontrol.ConsiderChangePostback(vcol, ddl);
         }
@@ -223,7 +223,7 @@ namespace ViewModelForAspNet
             cell.Controls.Add(ctrl);
             cell.ColumnSpan = vcol.ColSpan;
             cell.RowSpan = vcol.RowSpan;
-            ((Dictionary<string, object>)vcol.SpawnedArtifacts).Add("control", ctrl);
+            vcol.SpawnedArtifacts.Add("control", ctrl);
             if (addLabel)
                 if (vcol.PresentationString.Trim() != "")
                 {
@@ -237,7 +237,7 @@ namespace ViewModelForAspNet
                         cellLabel.ColumnSpan = vcol.PresentationStringColSpan;
                         cellLabel.Controls.Add(lbl);
                         lbl.ControlStyle.Width = new Unit("100%");
-                        ((Dictionary<string, object>) vcol.SpawnedArtifacts).Add("label", lbl);
+                        vcol.SpawnedArtifacts.Add("label", lbl);
                     }
                 }
         }
@@ -345,7 +345,7 @@ namespace ViewModelForAspNet
             // Grids never show an empty null row; that row is only for pick lists.
             ds.NullRowMode = NullRowMode.None;
 
-            ((Dictionary<string, object>)vclass.RootColumn.SpawnedArtifacts).Add("grid", gv);
+            vclass.RootColumn.SpawnedArtifacts.Add("grid", gv);
 
             // opens up for long grids - have scrollbars on label
             Label lscroll = new Label();
@@ -488,7 +488,7 @@ namespace ViewModelForAspNet
                     // type is a plain datatype; object-valued columns stay read-only.
                     col.ReadOnly = !(!vcol.ExpressionResultIsImmutable && !ReadOnly) || vcol.ExpressionResultType.ClassifierType != ClassifierType.Primitive;
                     
-                    ((Dictionary<string, object>)vcol.SpawnedArtifacts).Add("column", col);
+                    vcol.SpawnedArtifacts.Add("column", col);
                     col.ControlStyle.CssClass = vcol.StyleRef;
                     col.ItemStyle.Width = new Unit(vcol.ColSpanWhenInGrid * widthRatio, UnitType.Pixel);
                     col.ControlStyle.Width = col.ItemStyle.Width;
@@ -766,7 +766,7 @@ namespace ViewModelForAspNet
             else if (mt == typeof (byte[]) && vcol.ModelInfo!=null &&
                      Eco.UmlRt.EcoTaggedValues.BlobType.GetValue(vcol.ModelInfo.TaggedValues)==Eco.UmlRt.EcoTaggedValues.BlobTypeEnum.Image)
             {
-                ((Dictionary<string, object>)vcol.SpawnedArtifacts).Add("DoNotFetchData",true);
+                vcol.SpawnedArtifacts.Add("DoNotFetchData",true);
                 wc= new Image();
                 
                 _targetcontrol.ViewModelBindings.Add(new ViewModelBinding(vcol, wc, GetValueFromImageUrl,

@@ -95,7 +95,7 @@ public class Navigator : System.Web.UI.WebControls.WebControl, INamingContainer 
 			if (ItemsPerPage == 0){
 				return 0;
 			}
-    		return (int)Math.Ceiling((double)ItemCount / (double)ItemsPerPage);
+    		return (int)Math.Ceiling(ItemCount / (double)ItemsPerPage);
 		}
 	}
 

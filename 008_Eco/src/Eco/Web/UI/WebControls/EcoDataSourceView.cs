@@ -874,7 +874,7 @@ namespace Eco.Web.UI.WebControls
           PropertyDescriptorCollection adesc = ((ITypedList)data).GetItemProperties(null);
           PropertyDescriptor desc = adesc.Find(parts[0], true);
           if (desc != null)
-            ((IBindingList)data).ApplySort(desc, direction);
+            data.ApplySort(desc, direction);
         }
         else    // if no explicit sorting then sort on ExternalId
         {
@@ -887,11 +887,11 @@ namespace Eco.Web.UI.WebControls
             PropertyDescriptorCollection adesc = ((ITypedList)data).GetItemProperties(null);
             PropertyDescriptor desc = adesc.Find("ExternalId", true);
             if (desc != null)
-              ((IBindingList)data).ApplySort(desc, ListSortDirection.Ascending);
+              data.ApplySort(desc, ListSortDirection.Ascending);
           }
         }
 
-        ((RenderedList)data).MakeListsCurrent();
+        data.MakeListsCurrent();
         // Set once the data is built, so an exception thrown from a Selected handler is rethrown
         // without raising Selected a second time with the error.
         exceptionHandled = true;

@@ -54,7 +54,7 @@ namespace Eco.Web.UI.WebControls
 
 		internal UmlRt.IClassifier GetStaticType(EcoDataSource datasource)
 		{
-			var ds = datasource as EcoDataSource;
+			var ds = datasource;
 			var os = Eco.Services.EcoServiceHelper.GetOclService(ds.EcoSpaceManager.EcoSpace);
 			var vfs = Eco.Services.EcoServiceHelper.GetVariableFactoryService(ds.EcoSpaceManager.EcoSpace);
 
