@@ -241,7 +241,7 @@ namespace NorviRen.Persistence.WebApi
                         }
                         finally
                         {
-                            ((PooledList<ObjectId>)idList).Dispose();
+                            idList.Dispose();
                         }
                     }
                 }
