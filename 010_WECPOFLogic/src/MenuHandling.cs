@@ -240,7 +240,7 @@ namespace WECPOFLogic
         public void EnterModalityWithNewWinEnv(IWECPOFWindowEnvironment winenv)
         {
             if (_winenv.CurrentWindow() is WECPOFTabBasedScreen)
-                ((_winenv.CurrentWindow() as WECPOFTabBasedScreen).ViewModelUC.ViewModel as ViewModel).BlockedByModal = true;
+                (_winenv.CurrentWindow() as WECPOFTabBasedScreen).ViewModelUC.ViewModel.BlockedByModal = true;
             _listofwinEnvs.Add(_winenv);
             _winenv = winenv;
         }
@@ -250,7 +250,7 @@ namespace WECPOFLogic
             _winenv = _listofwinEnvs[_listofwinEnvs.Count - 1];
             _listofwinEnvs.RemoveAt(_listofwinEnvs.Count - 1);
             if (_winenv.CurrentWindow() is WECPOFTabBasedScreen)
-                ((_winenv.CurrentWindow() as WECPOFTabBasedScreen).ViewModelUC.ViewModel as ViewModel).BlockedByModal = false;
+                (_winenv.CurrentWindow() as WECPOFTabBasedScreen).ViewModelUC.ViewModel.BlockedByModal = false;
         }
         public IWECPOFWindowEnvironment CurrentWinEnv
         {

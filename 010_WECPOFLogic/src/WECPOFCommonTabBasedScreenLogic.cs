@@ -58,7 +58,7 @@ namespace WECPOFLogic
           {
              // The root starts as a typed null reference of the root class, not as C# null, so
              // expressions on the root still know their type.
-             viewModelUC.RootObject = (IEcoObject)Eco.Services.EcoServiceHelper.GetVariableFactoryService(es).CreateTypedNullReference(viewModelUC.ViewModel.RootViewModelClass.IClass as IClass);
+             viewModelUC.RootObject = Eco.Services.EcoServiceHelper.GetVariableFactoryService(es).CreateTypedNullReference(viewModelUC.ViewModel.RootViewModelClass.IClass as IClass);
              viewModelUC.ViewModel.OnViewModelActionExecute += ViewModel_OnViewModelActionExecute;
              viewModelUC.ViewModel.OnViewModelActionPopulate += ViewModel_OnViewModelActionPopulate;
              viewModelUC.ViewModel.OnSelfVMSearch += ViewModel_OnSelfVMSearch;
@@ -96,9 +96,9 @@ namespace WECPOFLogic
 
                 if (vc.DisplayAsGrid)
                 {
-                   if (((Dictionary<string, object>)vc.RootColumn.SpawnedArtifacts).ContainsKey("grid"))
+                   if (vc.RootColumn.SpawnedArtifacts.ContainsKey("grid"))
                    {
-                      Control grid = ((Dictionary<string, object>)vc.RootColumn.SpawnedArtifacts)["grid"] as Control;
+                      Control grid = vc.RootColumn.SpawnedArtifacts["grid"] as Control;
 
                       if (grid != null)
                       {
@@ -122,11 +122,11 @@ namespace WECPOFLogic
                 {
                    foreach (ViewModelColumn vcolumn in vc.Columns)
                    {                      
-                      if (((Dictionary<string, object>)vcolumn.SpawnedArtifacts).ContainsKey("control") && ((Dictionary<string, object>)vcolumn.SpawnedArtifacts)["control"] is ComboBox)
+                      if (vcolumn.SpawnedArtifacts.ContainsKey("control") && vcolumn.SpawnedArtifacts["control"] is ComboBox)
                       {
                          if (vcolumn.ColumnForPickList != null && vcolumn.ColumnForPickList.DetailAssociation != null) 
                          {
-                            Control cntrl = ((Dictionary<string, object>)vcolumn.SpawnedArtifacts)["control"] as Control;
+                            Control cntrl = vcolumn.SpawnedArtifacts["control"] as Control;
                             if (cntrl != null) 
                             {
                                ContextMenu cm = cntrl.ContextMenu;
@@ -347,8 +347,8 @@ namespace WECPOFLogic
                if (vc != null)
                {
                   
-                  (((Dictionary<string, object>)vc.SpawnedArtifacts)["control"] as Button).Focus();
-                  (((Dictionary<string, object>)vc.SpawnedArtifacts)["control"] as Button).RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
+                  (vc.SpawnedArtifacts["control"] as Button).Focus();
+                  (vc.SpawnedArtifacts["control"] as Button).RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
                }
                else
                   ExecuteSearch();
@@ -691,7 +691,7 @@ namespace WECPOFLogic
                            _info.Clear();
 
                            ((WECPOFTabBasedScreen)win).ViewModelUC.ViewModel.UpdateErrorsFromConstraints(_errors, _warnings, _info, _subsForConstraints.AsISubscriber);
-                           ((((WECPOFTabBasedScreen)win).ViewModelUC.ViewModel.RootHandle as ElementHandle)).SubscribeToElement(_subsForConstraints.AsISubscriber);
+                           ((WECPOFTabBasedScreen)win).ViewModelUC.ViewModel.RootHandle.SubscribeToElement(_subsForConstraints.AsISubscriber);
                         }
                      }
                }
@@ -858,7 +858,7 @@ namespace WECPOFLogic
                ViewModel vm = _WECPOFTabBasedScreen.ViewModelUC.ViewModel;
                // Reads the column that binding at line 912 also reads, so the OK state matches the
                // button.
-               Boolean b = (Boolean)(vm.RootHandle as ElementHandle).GetRenderedValueDefaultOnNull(0, vm.NameOfModalOkEnableColumn, false);
+               Boolean b = (Boolean)vm.RootHandle.GetRenderedValueDefaultOnNull(0, vm.NameOfModalOkEnableColumn, false);
                return b;
             }
             else return true;
@@ -1005,7 +1005,7 @@ namespace WECPOFLogic
                   
                _theOkButton.SetBinding(Button.IsEnabledProperty, new System.Windows.Data.Binding(vm.NameOfModalOkEnableColumn)
                {
-                  Source = new EcoObjectDataProvider(vm.RootHandle as ElementHandle),
+                  Source = new EcoObjectDataProvider(vm.RootHandle),
                   Mode = System.Windows.Data.BindingMode.OneWay
                });
             }
@@ -1238,10 +1238,10 @@ namespace WECPOFLogic
          {
             if (vmc.DisplayAsGrid && vmc.RootColumn.Expression.Contains("vSeekerResult"))
             {
-               if (((Dictionary<string, object>)vmc.RootColumn.SpawnedArtifacts).ContainsKey("grid"))
+               if (vmc.RootColumn.SpawnedArtifacts.ContainsKey("grid"))
                {
-                  DataGrid grid = ((Dictionary<string, object>)vmc.RootColumn.SpawnedArtifacts)["grid"] as DataGrid;
-                  if (grid != null && grid.Tag is ViewModelClass && (grid.Tag as ViewModelClass).Handle != null) ((grid.Tag as ViewModelClass).Handle as ElementHandle).EnsureBindingList();
+                  DataGrid grid = vmc.RootColumn.SpawnedArtifacts["grid"] as DataGrid;
+                  if (grid != null && grid.Tag is ViewModelClass && (grid.Tag as ViewModelClass).Handle != null) (grid.Tag as ViewModelClass).Handle.EnsureBindingList();
                   if (grid != null && grid.Items.Count > 0)
                   {
                      if (grid.SelectionUnit == DataGridSelectionUnit.FullRow)
@@ -1274,8 +1274,8 @@ namespace WECPOFLogic
 
                         DataGridColumn dgc = null;
 
-                        if (((Dictionary<string, object>)vc.SpawnedArtifacts).ContainsKey("control"))
-                           dgc = ((Dictionary<string, object>)vc.SpawnedArtifacts)["control"] as DataGridColumn;
+                        if (vc.SpawnedArtifacts.ContainsKey("control"))
+                           dgc = vc.SpawnedArtifacts["control"] as DataGridColumn;
 
                         if (dgc != null)
                         {

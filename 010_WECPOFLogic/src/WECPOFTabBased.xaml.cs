@@ -1093,17 +1093,17 @@ namespace WECPOFLogic
                 Eco.ObjectRepresentation.IObject sdc = ViewModel.SysDocBatchReportCatcherGetActive(GetEcoSpace());
                 if (sdc != null && !sdc.IsNull())
                 {
-                    ((IElement)sdc.Properties["SysDocBatchViewRequested"]).SetValue<bool>(true);
+                    sdc.Properties["SysDocBatchViewRequested"].SetValue<bool>(true);
                 }
                 Eco.Framework.Impl.Frontside.MultiLinkPropertyImpl f = sdc.Properties["SysDocs"] as Eco.Framework.Impl.Frontside.MultiLinkPropertyImpl;
                 if (f != null)
                 {
                     IObject newcat = f.AddNew() as IObject;
-                    ((IElement)newcat.Properties.TryGetName("InfoOnFailed")).AsObject = e.InfoOnFailed;
-                    ((IElement)newcat.Properties.TryGetName("DocData")).AsObject = e.OpenDocumentData;
-                    ((IElement)newcat.Properties.TryGetName("DocName")).AsObject = e.Reportname;
-                    ((IElement)newcat.Properties.TryGetName("DocDirectory")).AsObject = e.ReportDirectoryName;
-                    ((IElement)newcat.Properties.TryGetName("IsReport")).AsObject = (bool)true;
+                    newcat.Properties.TryGetName("InfoOnFailed").AsObject = e.InfoOnFailed;
+                    newcat.Properties.TryGetName("DocData").AsObject = e.OpenDocumentData;
+                    newcat.Properties.TryGetName("DocName").AsObject = e.Reportname;
+                    newcat.Properties.TryGetName("DocDirectory").AsObject = e.ReportDirectoryName;
+                    newcat.Properties.TryGetName("IsReport").AsObject = true;
                     // The result is true only when the document row was added. A false result lets
                     // the caller open the document itself.
                     handled = true;
@@ -1139,7 +1139,7 @@ namespace WECPOFLogic
                     // dissolve does not open the view again.
                     if (sdc != null && !sdc.IsNull())
                     {
-                        ((IElement)sdc.Properties["SysDocBatchViewShowing"]).SetValue<bool>(true);
+                        sdc.Properties["SysDocBatchViewShowing"].SetValue<bool>(true);
                     }
                     _menuHandling.ExecuteAction(car, null, ViewModel.SysDocBatchReportCatcherGetActive(GetEcoSpace()));
                 }
