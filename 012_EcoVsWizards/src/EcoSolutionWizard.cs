@@ -33,7 +33,7 @@ namespace Eco.VsWizards
 		}
 		private void DoCreateNewSolution(_DTE dte)
 		{
-			((_Solution)dte.Solution).Close(true);
+			dte.Solution.Close(true);
 
 			string defaultLocation = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal),
 					"Visual Studio 2008\\Projects");
