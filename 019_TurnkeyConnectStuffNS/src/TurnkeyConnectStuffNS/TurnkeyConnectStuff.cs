@@ -20,7 +20,7 @@ namespace TurnkeyConnectStuffNS
             // A store that exists but has no registered service is treated like no store and is
             // replaced below.
             if (_turnkeylocales != null)
-                h = (object)_turnkeylocales.GetEcoService<IContextFullHttpClientService>();
+                h = _turnkeylocales.GetEcoService<IContextFullHttpClientService>();
 
             if (h == null) {
                 _turnkeylocales = new TurnkeyLocalModel.TurnkeyLocalModelEcoSpace();
