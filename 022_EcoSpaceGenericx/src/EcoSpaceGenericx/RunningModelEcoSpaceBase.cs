@@ -648,7 +648,7 @@ namespace EcoSpaceGenericx
                     // TheCountOfFreeEcoSpacesToSave applies to every space that is not pruned for
                     // its checksum. For example, with a cap of 10 and 12 kept spaces, the 11th and
                     // 12th are disposed.
-                    if (((object)fraw).GetType() == esTypeToCheck
+                    if (fraw.GetType() == esTypeToCheck
                         && f.CreationChecksum != checksumToKeep)
                     {
                         _freeEcoSpaceX.Remove(fraw);
