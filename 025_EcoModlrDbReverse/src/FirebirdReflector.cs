@@ -58,7 +58,7 @@ namespace Eco.Modlr.DbReverse
 		{
 			// The initializer is found by reflection as a public method with no parameters; if it
 			// is absent, mi is null and Invoke throws.
-			MethodInfo mi = (pmapper as Object).GetType().GetMethod("InitializeSqlDatabaseConfig", new Type[0]);
+			MethodInfo mi = pmapper.GetType().GetMethod("InitializeSqlDatabaseConfig", new Type[0]);
 			mi.Invoke(pmapper, new object[]{});
 		}
 

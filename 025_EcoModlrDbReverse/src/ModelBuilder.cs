@@ -60,7 +60,7 @@ namespace Eco.Modlr.DbReverse
             // The table's real indexes are dropped here, so the chosen column becomes the only
             // primary key.
             col.Table.Indexes.Clear();
-            Index index = new Index(((IElement)col.AsIObject()).ServiceProvider);
+            Index index = new Index(col.AsIObject().ServiceProvider);
             index.PrimaryKey = true;
             index.Columns.Add(col);
             col.Table.Indexes.Add(index);
@@ -111,7 +111,7 @@ namespace Eco.Modlr.DbReverse
             // Deletes everything under the root package first, so rebuilding never leaves
             // duplicate classes from an earlier run.
             while (this.rootPackage.OwnedElement.Count > 0)
-                ((MdrSuper)this.rootPackage.OwnedElement[0]).AsIObject().Delete();
+                this.rootPackage.OwnedElement[0].AsIObject().Delete();
             packages.Clear();
 
 
@@ -136,7 +136,7 @@ namespace Eco.Modlr.DbReverse
 
             MissingColumnMappings = new Dictionary<string, string>();
             this.reflector = reflector;
-            sp = ((IElement)((MdrSuper)rootPackage).AsIObject()).ServiceProvider;
+            sp = rootPackage.AsIObject().ServiceProvider;
             this.config = config;
 
             InitMappers();
