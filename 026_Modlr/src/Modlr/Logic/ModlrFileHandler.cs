@@ -1408,8 +1408,8 @@ namespace Modlr.Logic
                 //Perform the actual delete
                 foreach (var alreadyreadObject in storedAlreadyReadObjects)
                 {
-                    if(((IObject)alreadyreadObject.AsIObject()).IsDeletable)
-                        ((IObject)alreadyreadObject.AsIObject()).Delete();
+                    if(alreadyreadObject.AsIObject().IsDeletable)
+                        alreadyreadObject.AsIObject().Delete();
                 }
                 storedAlreadyReadObjects.Clear();
 
@@ -1426,8 +1426,8 @@ namespace Modlr.Logic
 
                 foreach (var alreadyreadObject in storedAlreadyReadObjects)
                 {
-                    if(((IObject)alreadyreadObject.AsIObject()).IsDeletable)
-                        ((IObject)alreadyreadObject.AsIObject()).Delete();
+                    if(alreadyreadObject.AsIObject().IsDeletable)
+                        alreadyreadObject.AsIObject().Delete();
                 }
 
                 UISeparator.LoadingAnimation(false);
@@ -1446,7 +1446,7 @@ namespace Modlr.Logic
             if (x == null)
                 return "nullref:";
 
-            var id = ((x as IEcoObject).AsIObject().UmlClass as Eco.UmlRt.IModelElement).Name+":";
+            var id = (x as IEcoObject).AsIObject().UmlClass.Name+":";
 
             if (x is Eco.ModelLayer.Package)
                 return id + (x as Eco.ModelLayer.Package).RuntimeName;
@@ -1496,7 +1496,7 @@ namespace Modlr.Logic
             {
                 var cont = (x as TelmeVan.PlacingContainer);
                 if (cont.Parent != null)
-                    return id + GetMergeEqualityName(cont.Parent)+"."+((x as TelmeVan.PlacingContainer).Parent as TelmeVan.PlacingContainer).ChildContainers.IndexOf(x as TelmeVan.PlacingContainer)+"."+ (x as Eco.ModelLayer.ModelElement).Name;
+                    return id + GetMergeEqualityName(cont.Parent)+"."+(x as TelmeVan.PlacingContainer).Parent.ChildContainers.IndexOf(x as TelmeVan.PlacingContainer)+"."+ (x as Eco.ModelLayer.ModelElement).Name;
                 else
                     return id + GetMergeEqualityName((x as TelmeVan.PlacingContainer).SpanNestingBase)+"."+(x as Eco.ModelLayer.ModelElement).Name;
             }

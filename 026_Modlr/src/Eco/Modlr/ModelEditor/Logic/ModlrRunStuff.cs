@@ -162,7 +162,7 @@ namespace Eco.Modlr.ModelEditor.Logic
                 logging.AppendLine(etsx.NonRunnableReason);
                 return etsx;
             }
-            Eco.ModelValidation.ValidatorPluginsValidator validator = new Eco.ModelValidation.ValidatorPluginsValidator(tss.StaticEcoServices, null as SqlDatabaseConfig);
+            Eco.ModelValidation.ValidatorPluginsValidator validator = new Eco.ModelValidation.ValidatorPluginsValidator(tss.StaticEcoServices, null);
             validator.Validate();
             foreach (Handles.Design.ValidationIncident incident in validator.Report.Incidents)
             {
@@ -414,11 +414,11 @@ namespace Eco.Modlr.ModelEditor.Logic
 
                             // Only classes that exist in this type system are dressed. The
                             // dictionary is keyed by UmlClass reference, not by name.
-                            if (cddict.TryGetValue(umlClass as UmlClass, out theType) ) 
+                            if (cddict.TryGetValue(umlClass, out theType) )
                             {
                                 logging.Append(umlClass.Name);
                                 logging.Append(" ");
-                                InjectCodegenClassOntoUmlClass(ets, umlClass as UmlClass, theType,ref codeDressing);
+                                InjectCodegenClassOntoUmlClass(ets, umlClass, theType,ref codeDressing);
                             }
                         }
                         logging.AppendLine();
