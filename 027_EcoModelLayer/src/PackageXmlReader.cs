@@ -39,7 +39,7 @@ namespace Eco.ModelLayer {
 			var es = esp.GetEcoService<Eco.Services.IExtentService>();
 			var dts = es.AllInstances(typeof(Datatype));
 			foreach(var el in dts){
-				var dt = (el as IElement).AsObject as Datatype;
+				var dt = el.AsObject as Datatype;
 				datatypes[dt.Name] = dt;
 			}
 		}
