@@ -169,7 +169,7 @@ namespace NorviRen.ASPNETIdentity
 			asyncService.PerformTaskAsyncWaitUntilFinished(delegate ()
 			{
 				IObject SysRole = EcoServiceHelper.GetObjectFactoryService(_ielem).CreateNewObject("SysRole");
-				(SysRole.Properties["Name"] as IElement).SetValue(role);
+				SysRole.Properties["Name"].SetValue(role);
 				((_ielem as IObject).Properties["SysRoles"] as IObjectList).Add(SysRole);
 			});
 		}
@@ -188,7 +188,7 @@ namespace NorviRen.ASPNETIdentity
 					return;	//Some other App had done changes that invalidated the structure of SysUser
 				foreach (IObject item in (_ielem as IObject).Properties["SysRoles"] as IObjectList)
 				{
-					roleNames.Add((item.Properties["Name"] as IElement).GetValue<string>());
+					roleNames.Add(item.Properties["Name"].GetValue<string>());
 				}
 			});
 			return roleNames;
@@ -204,7 +204,7 @@ namespace NorviRen.ASPNETIdentity
 				// Stops at the first matching item, so at most one entry is deleted per call.
 				foreach (IObject item in (_ielem as IObject).Properties["SysUserRole"] as IObjectList)
 				{
-					if (((item.Properties["SysRoles"] as IObject).Properties["Name"] as IElement).GetValue<string>() == role)
+					if ((item.Properties["SysRoles"] as IObject).Properties["Name"].GetValue<string>() == role)
 					{
 						item.Delete();
 						return;
@@ -222,9 +222,9 @@ namespace NorviRen.ASPNETIdentity
 				// Every claim of the given type gets the new value, not just the first one.
 				foreach (IObject item in (_ielem as IObject).Properties["SysUserClaims"] as IObjectList)
 				{
-					if ((item.Properties["ClaimType"] as IElement).GetValue<string>() == claim.Type)
+					if (item.Properties["ClaimType"].GetValue<string>() == claim.Type)
 					{
-						(item.Properties["ClaimValue"] as IElement).SetValue(claim.Value);
+						item.Properties["ClaimValue"].SetValue(claim.Value);
 					}
 				}
 			});
@@ -237,11 +237,11 @@ namespace NorviRen.ASPNETIdentity
 			asyncService.PerformTaskAsyncWaitUntilFinished(delegate ()
 			{
 				IObject SysUserClaim = EcoServiceHelper.GetObjectFactoryService(_ielem).CreateNewObject("SysUserClaim");
-				(SysUserClaim.Properties["Issuer"] as IElement).SetValue(claim.Issuer);
-				(SysUserClaim.Properties["ClaimType"] as IElement).SetValue(claim.Type);
-				(SysUserClaim.Properties["ClaimValue"] as IElement).SetValue(claim.Value);
-				(SysUserClaim.Properties["ValueType"] as IElement).SetValue(claim.ValueType);
-				(SysUserClaim.Properties["OriginalIssuer"] as IElement).SetValue(claim.OriginalIssuer);
+				SysUserClaim.Properties["Issuer"].SetValue(claim.Issuer);
+				SysUserClaim.Properties["ClaimType"].SetValue(claim.Type);
+				SysUserClaim.Properties["ClaimValue"].SetValue(claim.Value);
+				SysUserClaim.Properties["ValueType"].SetValue(claim.ValueType);
+				SysUserClaim.Properties["OriginalIssuer"].SetValue(claim.OriginalIssuer);
 				((_ielem as IObject).Properties["SysUserClaims"] as IObjectList).Add(SysUserClaim);
 			});
 		}
@@ -263,7 +263,7 @@ namespace NorviRen.ASPNETIdentity
 
 				foreach (IObject item in (_ielem as IObject).Properties["SysUserClaims"] as IObjectList)
 				{
-					ClaimsList.Add(new System.Security.Claims.Claim((item.Properties["ClaimType"] as IElement).GetValue<string>(), (item.Properties["ClaimValue"] as IElement).GetValue<string>(), (item.Properties["ValueType"] as IElement).GetValue<string>(), (item.Properties["Issuer"] as IElement).GetValue<string>(), (item.Properties["OriginalIssuer"] as IElement).GetValue<string>()));
+					ClaimsList.Add(new System.Security.Claims.Claim(item.Properties["ClaimType"].GetValue<string>(), item.Properties["ClaimValue"].GetValue<string>(), item.Properties["ValueType"].GetValue<string>(), item.Properties["Issuer"].GetValue<string>(), item.Properties["OriginalIssuer"].GetValue<string>()));
 				}
 			});
 
@@ -286,8 +286,8 @@ namespace NorviRen.ASPNETIdentity
 				// deletable are kept.
 				foreach (IObject item in SysUserClaims.ToArray())
 				{
-					if (claim.Type == (item.Properties["ClaimType"] as IElement).GetValue<string>()
-						&& claim.Issuer == (item.Properties["Issuer"] as IElement).GetValue<string>()
+					if (claim.Type == item.Properties["ClaimType"].GetValue<string>()
+						&& claim.Issuer == item.Properties["Issuer"].GetValue<string>()
 						&& item.IsDeletable)
 						item.Delete();
 				}
@@ -300,8 +300,8 @@ namespace NorviRen.ASPNETIdentity
 			// The login object is created and filled before the wait, and only attached to the
 			// user inside it.
 			IObject ExternalLogin = EcoServiceHelper.GetObjectFactoryService(_ielem).CreateNewObject("SysExternalLogin");
-			(ExternalLogin.Properties["LoginProvider"] as IElement).SetValue(login.LoginProvider);
-			(ExternalLogin.Properties["ProviderKey"] as IElement).SetValue(login.ProviderKey);
+			ExternalLogin.Properties["LoginProvider"].SetValue(login.LoginProvider);
+			ExternalLogin.Properties["ProviderKey"].SetValue(login.ProviderKey);
 
 			IAsyncSupportService asyncService = EcoServiceHelper.GetAsyncSupportService(_ielem);
 			asyncService.PerformTaskAsyncWaitUntilFinished(delegate ()
@@ -326,9 +326,9 @@ namespace NorviRen.ASPNETIdentity
 				{
 #if NETCOREAPP
 					// ASP.NET Core's UserLoginInfo also takes a display name: the provider's name
-					loginInfo.Add(new UserLoginInfo((item.Properties["LoginProvider"] as IElement).GetValue<string>(), (item.Properties["ProviderKey"] as IElement).GetValue<string>(), (item.Properties["LoginProvider"] as IElement).GetValue<string>()));
+					loginInfo.Add(new UserLoginInfo(item.Properties["LoginProvider"].GetValue<string>(), item.Properties["ProviderKey"].GetValue<string>(), item.Properties["LoginProvider"].GetValue<string>()));
 #else
-					loginInfo.Add(new UserLoginInfo((item.Properties["LoginProvider"] as IElement).GetValue<string>(), (item.Properties["ProviderKey"] as IElement).GetValue<string>()));
+					loginInfo.Add(new UserLoginInfo(item.Properties["LoginProvider"].GetValue<string>(), item.Properties["ProviderKey"].GetValue<string>()));
 #endif
 				}
 			});
@@ -344,8 +344,8 @@ namespace NorviRen.ASPNETIdentity
 				// Both provider and key must match, and only the first match is deleted.
 				foreach (IObject item in (_ielem as IObject).Properties["SysExternalLogins"] as IObjectList)
 				{
-					if ((item.Properties["LoginProvider"] as IElement).GetValue<string>() == login.LoginProvider
-						&& (item.Properties["ProviderKey"] as IElement).GetValue<string>() == login.ProviderKey)
+					if (item.Properties["LoginProvider"].GetValue<string>() == login.LoginProvider
+						&& item.Properties["ProviderKey"].GetValue<string>() == login.ProviderKey)
 					{
 						item.Delete();
 						return;

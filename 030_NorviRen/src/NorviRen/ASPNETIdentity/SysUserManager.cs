@@ -179,7 +179,7 @@ namespace NorviRen.ASPNETIdentity
                     {
                         if (!string.IsNullOrEmpty(user))
                         { // It could seem that there is a user in AspNetIdentity UI that should be here, but isn´t. (for example if we were installed before we started using otherside application?)
-                            var newuser = (IUserNorviRen)Common_CreateNew(sp);
+                            var newuser = Common_CreateNew(sp);
                             newuser.UserName = user;
                             newuser.SetId(user);
                             sp.GetPersistenceService().UpdateDatabase(((SysUserInModelImplementation)newuser).GetElement() as IObject);
@@ -783,7 +783,7 @@ namespace NorviRen.ASPNETIdentity
                                     var rsa = new RSACryptoServiceProvider();
                                     rsa.ImportParameters(new RSAParameters() { Modulus = FromBase64Url(Modulus64), Exponent = FromBase64Url(Exponent64) });
 
-                                    var key = new RsaSecurityKey((RSA)rsa);
+                                    var key = new RsaSecurityKey(rsa);
 
 
 

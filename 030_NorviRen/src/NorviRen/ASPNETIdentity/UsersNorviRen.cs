@@ -81,7 +81,7 @@ namespace NorviRen.ASPNETIdentity
 			eu.PasswordHash = user.PasswordHash;
 			eu.SecurityStamp = user.SecurityStamp;
 			eu.Save();
-			return Task.FromResult<Object>((object)null);
+			return Task.FromResult<Object>(null);
 		}
 
 		Task IUserStore<SysUserInModel, string>.DeleteAsync(SysUserInModel user)
@@ -138,7 +138,7 @@ namespace NorviRen.ASPNETIdentity
 				return Task.FromResult<string>(eu.PasswordHash);
 			}
 			// An unknown user gives an empty hash, not null.
-			return Task.FromResult<string>((string)"");
+			return Task.FromResult<string>("");
 		}
 
 		Task<bool> IUserPasswordStore<SysUserInModel, string>.HasPasswordAsync(SysUserInModel user)
@@ -148,7 +148,7 @@ namespace NorviRen.ASPNETIdentity
 			{
 				return Task.FromResult<bool>(!string.IsNullOrEmpty(eu.PasswordHash));
 			}
-			return Task.FromResult<bool>((bool)false);
+			return Task.FromResult<bool>(false);
 		}
 
 		Task IUserPasswordStore<SysUserInModel, string>.SetPasswordHashAsync(SysUserInModel user, string passwordHash)
