@@ -14,7 +14,7 @@ namespace Eco.ObjectRepresentation.Impl
     {}
 
     public ElementCollectionVariableImpl(IElementImplContext elementImplContext, ICollectionType umlCollectionType)
-      : base(elementImplContext, umlCollectionType, (Object) null)
+      : base(elementImplContext, umlCollectionType, null)
     {}
 
     public ElementCollectionVariableImpl(IElementImplContext elementImplContext, ElementCollectionImpl value)

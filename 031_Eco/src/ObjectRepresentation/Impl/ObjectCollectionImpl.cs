@@ -106,7 +106,7 @@ namespace Eco.ObjectRepresentation.Impl
         public override IElement AddNew()
         {
             if (SupportsAddNew)
-                return (IElement)ObjectFactoryService.CreateNewObject(UmlClass);
+                return ObjectFactoryService.CreateNewObject(UmlClass);
             else
                 throw new NotSupportedException();
         }

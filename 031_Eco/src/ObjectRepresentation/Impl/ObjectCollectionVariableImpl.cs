@@ -22,7 +22,7 @@ namespace Eco.ObjectRepresentation.Impl
     }
 
     public ObjectCollectionVariableImpl(IElementImplContext elementImplContext, ICollectionType umlCollectionType)
-      : this(elementImplContext, umlCollectionType, (Object) null)
+      : this(elementImplContext, umlCollectionType, null)
     {}
 
     public ObjectCollectionVariableImpl(IElementImplContext elementImplContext, ObjectCollectionImpl value)

@@ -80,7 +80,7 @@ namespace Eco.Ocl.Support
 		/// </summary>
 		protected void InternalInit(string name, IOclType[] formalParameters, OclResultTypeDeduceMethod deduceMethod)
 		{
-			InternalInit(name, formalParameters, (IOclType)null);
+			InternalInit(name, formalParameters, null);
 			m_DeduceMethod = deduceMethod;
 		}
 

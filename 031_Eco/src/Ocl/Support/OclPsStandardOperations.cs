@@ -121,7 +121,7 @@ namespace Eco.Ocl.Support
 		{
 			// Converting to double keeps fractions (7/2 gives 3.5), and division by zero gives
 			// Infinity or NaN instead of throwing.
-			return (((double) a) / ((double) b));
+			return (a / ((double) b));
 		}
 
 		/// <summary>
@@ -133,7 +133,7 @@ namespace Eco.Ocl.Support
 		public static double op_Division(long a, long b)
 		{
 			// Longs above 2^53 lose precision when converted to double.
-			return (((double) a) / ((double) b));
+			return (a / ((double) b));
 		}
 
 		/// <summary>

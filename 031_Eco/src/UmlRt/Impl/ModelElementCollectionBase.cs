@@ -154,12 +154,12 @@ namespace Eco.UmlRt.Impl
         IModelElement IModelElementCollection.GetItemByName(string Name)
         {
             // Throws for an unknown name, whereas the public GetItemByName returns default(T).
-            return (IModelElement)m_NameDictionary[Name];
+            return m_NameDictionary[Name];
         }
 
         IModelElement IModelElementCollection.this[int index]
         {
-            get { return (IModelElement)this[index]; }
+            get { return this[index]; }
         }
 
         bool IModelElementCollection.Contains(IModelElement item)
