@@ -501,12 +501,12 @@ namespace NorviRen.SharePoint
                                         }
                                         if (versionlabel != null)
                                         {
-                                            times[versionlabel as string] = modifiedtime as string;
+                                            times[versionlabel] = modifiedtime;
                                             // The editor takes precedence over the author when
                                             // both lookup ids are present.
-                                            whos[versionlabel as string] = author as string; 
+                                            whos[versionlabel] = author;
                                             if (!string.IsNullOrEmpty(user))
-                                                whos[versionlabel as string] = user as string;
+                                                whos[versionlabel] = user;
                                         }
                                     }
                                 }
