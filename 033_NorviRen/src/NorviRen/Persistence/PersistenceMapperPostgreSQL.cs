@@ -45,7 +45,7 @@ namespace NorviRen.Persistence
 			}
 			set
 			{
-				this.DbConnection = (DbConnection) value;
+				this.DbConnection = value;
 			}
 		}
 
@@ -53,7 +53,7 @@ namespace NorviRen.Persistence
 		{
 			// The current UseInformationSchema value is copied into each new adapter; changing it
 			// afterwards leaves adapters already made unchanged.
-			return (IDatabase) new PostgreSQLIDatabaseImpl(connection as NpgsqlConnection, config, this.UseInformationSchema);
+			return new PostgreSQLIDatabaseImpl(connection as NpgsqlConnection, config, this.UseInformationSchema);
 		}
 
 		public bool UseInformationSchema

@@ -31,7 +31,7 @@ namespace Eco.Persistence.Connection
 		{
 			get
 			{
-				return (IDbConnection) this.m_Connection;
+				return m_Connection;
 			}
 		}
 
@@ -60,7 +60,7 @@ namespace Eco.Persistence.Connection
 		/// </summary>
 		public override DataTable GetIndexDefsForTable(string tableName)
 		{
-			string sql = string.Format((IFormatProvider) CultureInfo.InvariantCulture, "SELECT * FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_SCHEMA = '{0}' AND TABLE_NAME = '{1}'", new object[2] {(object) this.m_Connection.Database, (object) tableName});
+			string sql = string.Format(CultureInfo.InvariantCulture, "SELECT * FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_SCHEMA = '{0}' AND TABLE_NAME = '{1}'", new object[2] { m_Connection.Database, tableName });
 			DataTable dataTable = new DataTable();
 			dataTable.Columns.Add(PostgreSQLIDatabaseImpl.CreateColumn("IndexName", "System.String"));
 			dataTable.Columns.Add(PostgreSQLIDatabaseImpl.CreateColumn("ColumnName", "System.String"));
@@ -74,7 +74,7 @@ namespace Eco.Persistence.Connection
 		public override IList<string> AllTableNames(string pattern)
 		{
 			this.EnsureConnected();
-			IList<string> list = (IList<string>) new List<string>();
+			IList<string> list = new List<string>();
 			IQuery query = this.GetQuery();
 			try
 			{
@@ -122,7 +122,7 @@ namespace Eco.Persistence.Connection
 				((IDbCommand) command).Transaction = this.CurrentTransaction;
 			else if (this.InImplicitTransaction)
 				((IDbCommand) command).Transaction = this.ImplicitTransaction;
-			return (AbstractIQueryImpl) new SqlIQueryImpl(command, this);
+			return new SqlIQueryImpl(command, this);
 		}
 
 		/// <summary>
@@ -172,7 +172,7 @@ namespace Eco.Persistence.Connection
 		private PostgreSQLIDatabaseImpl m_ConnectionAdapter;
 
 		public SqlIQueryImpl(NpgsqlCommand command, PostgreSQLIDatabaseImpl connectionAdapter)
-			: base((IDbCommand) command, (AbstractIDatabaseImpl) connectionAdapter)
+			: base(command, connectionAdapter)
 		{
 			this.m_Command = command;
 			this.m_ConnectionAdapter = connectionAdapter;
@@ -182,7 +182,7 @@ namespace Eco.Persistence.Connection
 		{
 			NpgsqlParameter npgsqlParameter = new NpgsqlParameter();
 			npgsqlParameter.ParameterName = paramName;
-			return (IDataParameter) npgsqlParameter;
+			return npgsqlParameter;
 		}
 	}
 }

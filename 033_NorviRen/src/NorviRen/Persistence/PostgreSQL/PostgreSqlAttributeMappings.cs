@@ -33,7 +33,7 @@ namespace NorviRen.Persistence.PostgreSQL
 			this.EnsureType(value, typeof (byte[]));
 			parameter.DbType = DbType.Binary;
 			if (value == null)
-				parameter.Value = (object) DBNull.Value;
+				parameter.Value = DBNull.Value;
 			else
 				parameter.Value = value;
 		}
@@ -48,7 +48,7 @@ namespace NorviRen.Persistence.PostgreSQL
 		{
 			this.EnsureType(columnValue, typeof (byte[]));
 			if (DBNull.Value.Equals(columnValue) || columnValue == null)
-				return (object) null;
+				return null;
 			else
 				return columnValue;
 		}
@@ -80,7 +80,7 @@ namespace NorviRen.Persistence.PostgreSQL
 		{
 			this.EnsureType(columnValue, typeof (int));
 			if (DBNull.Value.Equals(columnValue) || columnValue == null)
-				return (object) null;
+				return null;
 			else
 				return columnValue;
 		}
@@ -126,21 +126,21 @@ namespace NorviRen.Persistence.PostgreSQL
 		{
 			this.EnsureType(value, typeof (string));
 			if (value == null)
-				parameter.Value = (object) DBNull.Value;
+				parameter.Value = DBNull.Value;
 			else
 				parameter.Value = value;
 		}
 
 		public void StringToParameter(string value, IDataParameter parameter)
 		{
-			this.ValueToParameter((object) value, parameter);
+			this.ValueToParameter(value, parameter);
 		}
 
 		public override object ColumnToValue(object columnValue)
 		{
 			this.EnsureType(columnValue, typeof (string));
 			if (DBNull.Value.Equals(columnValue) || columnValue == null)
-				return (object) null;
+				return null;
 			else
 				return columnValue;
 		}
@@ -167,21 +167,21 @@ namespace NorviRen.Persistence.PostgreSQL
 		{
 			this.EnsureType(value, typeof (string));
 			if (value == null)
-				parameter.Value = (object) DBNull.Value;
+				parameter.Value = DBNull.Value;
 			else
 				parameter.Value = value;
 		}
 
 		public void StringToParameter(string value, IDataParameter parameter)
 		{
-			this.ValueToParameter((object) value, parameter);
+			this.ValueToParameter(value, parameter);
 		}
 
 		public override object ColumnToValue(object columnValue)
 		{
 			this.EnsureType(columnValue, typeof (string));
 			if (DBNull.Value.Equals(columnValue) || columnValue == null)
-				return (object) null;
+				return null;
 			else
 				return columnValue;
 		}
@@ -216,14 +216,14 @@ namespace NorviRen.Persistence.PostgreSQL
 		{
 			this.EnsureType(value, typeof (string));
 			if (value == null)
-				parameter.Value = (object) DBNull.Value;
+				parameter.Value = DBNull.Value;
 			else
 				parameter.Value = value;
 		}
 
 		public void StringToParameter(string value, IDataParameter parameter)
 		{
-			this.ValueToParameter((object) value, parameter);
+			this.ValueToParameter(value, parameter);
 		}
 
 		/// <summary>
@@ -233,10 +233,10 @@ namespace NorviRen.Persistence.PostgreSQL
 		public override object ColumnToValue(object columnValue)
 		{
 			if (columnValue != null && !(columnValue is string) && !(columnValue is DBNull))
-				columnValue = (object) Convert.ToString(columnValue);
+				columnValue = Convert.ToString(columnValue);
 			this.EnsureType(columnValue, typeof (string));
 			if (DBNull.Value.Equals(columnValue) || columnValue == null)
-				return (object) null;
+				return null;
 			else
 				return columnValue;
 		}
@@ -256,7 +256,7 @@ namespace NorviRen.Persistence.PostgreSQL
 		public string ColumnType(int length)
 		{
 			if (length > 0)
-				return string.Format((IFormatProvider) CultureInfo.InvariantCulture, "VARCHAR({0:d}) CHARACTER SET utf8", (object) length);
+				return string.Format(CultureInfo.InvariantCulture, "VARCHAR({0:d}) CHARACTER SET utf8", length);
 			else
 				return "VARCHAR CHARACTER SET utf8";
 		}
@@ -267,21 +267,21 @@ namespace NorviRen.Persistence.PostgreSQL
 				throw new ArgumentNullException("parameter");
 			this.EnsureType(value, typeof (string));
 			if (value == null)
-				parameter.Value = (object) DBNull.Value;
+				parameter.Value = DBNull.Value;
 			else
 				parameter.Value = value;
 		}
 
 		public void StringToParameter(string value, IDataParameter parameter)
 		{
-			this.ValueToParameter((object) value, parameter);
+			this.ValueToParameter(value, parameter);
 		}
 
 		public override object ColumnToValue(object columnValue)
 		{
 			this.EnsureType(columnValue, typeof (string));
 			if (DBNull.Value.Equals(columnValue) || columnValue == null)
-				return (object) null;
+				return null;
 			else
 				return columnValue;
 		}
@@ -315,7 +315,7 @@ namespace NorviRen.Persistence.PostgreSQL
 		{
 			// Precision is capped at 38, e.g. length 50 gives DECIMAL(38) and length 12 gives
 			// DECIMAL(12).
-			return string.Format((IFormatProvider) CultureInfo.InvariantCulture, "DECIMAL({0:d})", (object) Math.Min(length, 38));
+			return string.Format(CultureInfo.InvariantCulture, "DECIMAL({0:d})", Math.Min(length, 38));
 		}
 	}
 
@@ -324,7 +324,7 @@ namespace NorviRen.Persistence.PostgreSQL
 		public override string ColumnType(int length)
 		{
 			// Same cap as the decimal mapping: length 40 gives NUMERIC(38).
-			return string.Format((IFormatProvider) CultureInfo.InvariantCulture, "NUMERIC({0:d})", (object) Math.Min(length, 38));
+			return string.Format(CultureInfo.InvariantCulture, "NUMERIC({0:d})", Math.Min(length, 38));
 		}
 	}
 
@@ -371,21 +371,21 @@ namespace NorviRen.Persistence.PostgreSQL
 		{
 			this.EnsureType(value, typeof (string));
 			if (value == null)
-				parameter.Value = (object) DBNull.Value;
+				parameter.Value = DBNull.Value;
 			else
 				parameter.Value = value;
 		}
 
 		public void StringToParameter(string value, IDataParameter parameter)
 		{
-			this.ValueToParameter((object) value, parameter);
+			this.ValueToParameter(value, parameter);
 		}
 
 		public override object ColumnToValue(object columnValue)
 		{
 			this.EnsureType(columnValue, typeof (string));
 			if (DBNull.Value.Equals(columnValue) || columnValue == null)
-				return (object) null;
+				return null;
 			else
 				return columnValue;
 		}
@@ -413,21 +413,21 @@ namespace NorviRen.Persistence.PostgreSQL
 			this.EnsureType(value, typeof (long));
 			parameter.DbType = DbType.Int64;
 			if (value == null)
-				parameter.Value = (object) DBNull.Value;
+				parameter.Value = DBNull.Value;
 			else
 				parameter.Value = value;
 		}
 
 		public void StringToParameter(string value, IDataParameter parameter)
 		{
-			this.ValueToParameter((object) MappingUtils.ConvertStringToInt64(value), parameter);
+			this.ValueToParameter(MappingUtils.ConvertStringToInt64(value), parameter);
 		}
 
 		public override object ColumnToValue(object columnValue)
 		{
 			this.EnsureType(columnValue, typeof (long));
 			if (DBNull.Value.Equals(columnValue) || columnValue == null)
-				return (object) null;
+				return null;
 			else
 				return columnValue;
 		}
@@ -453,7 +453,7 @@ namespace NorviRen.Persistence.PostgreSQL
 			this.EnsureType(value, typeof (long));
 			parameter.DbType = DbType.Int16;
 			if (value == null)
-				parameter.Value = (object) DBNull.Value;
+				parameter.Value = DBNull.Value;
 			else
 				parameter.Value = value;
 		}
@@ -462,7 +462,7 @@ namespace NorviRen.Persistence.PostgreSQL
 		{
 			// Text is parsed into a 16 bit number first, so values beyond the short range cannot
 			// pass through as text.
-			this.ValueToParameter((object) MappingUtils.ConvertStringToInt16(value), parameter);
+			this.ValueToParameter(MappingUtils.ConvertStringToInt16(value), parameter);
 		}
 
 		public override object ColumnToValue(object columnValue)
@@ -470,10 +470,10 @@ namespace NorviRen.Persistence.PostgreSQL
 			// A column value of another numeric type is narrowed with Convert.ToInt16, which
 			// throws when the value lies outside -32768 to 32767.
 			if (columnValue != null && !(columnValue is short) && !(columnValue is DBNull))
-				columnValue = (object) Convert.ToInt16(columnValue);
+				columnValue = Convert.ToInt16(columnValue);
 			this.EnsureType(columnValue, typeof (short));
 			if (DBNull.Value.Equals(columnValue) || columnValue == null)
-				return (object) null;
+				return null;
 			else
 				return columnValue;
 		}
