@@ -1180,7 +1180,7 @@ namespace Eco.Linq
 
                 OclEntry contextOclEntry;
                 string checkedOclExpression =
-                    ((OclServiceImpl)OclService).ExpandDerivationsInExpression(_resultingOclExpression,
+                    OclService.ExpandDerivationsInExpression(_resultingOclExpression,
                         oclExpressionContextClassifier, false, env,
                         out contextOclEntry);
 

@@ -190,9 +190,9 @@ namespace NorviRen.NorviRenServer
         {
             var info = "";
 
-            (theobj.Properties["Done"] as IProperty).SetValue(DateTime.UtcNow);
-            var viewModel = (theobj.Properties["ViewModel"] as IProperty).GetValue<string>();
-            var rootid = (theobj.Properties["RootId"] as IProperty).GetValue<string>();
+            theobj.Properties["Done"].SetValue(DateTime.UtcNow);
+            var viewModel = theobj.Properties["ViewModel"].GetValue<string>();
+            var rootid = theobj.Properties["RootId"].GetValue<string>();
             var classIdPartOfRootId = "";
             // A root id of the form "classid!objectid" is split at the '!'. For example, "12!345"
             // gives class id "12" and object id "345". An id without '!' is kept whole and the
@@ -259,7 +259,7 @@ namespace NorviRen.NorviRenServer
                         info = "ViewModel not found:" + viewModel;
                 }
 
-                var error = (theobj.Properties["Error"] as IProperty);
+                var error = theobj.Properties["Error"];
                 if (error.StructuralFeature != null)
                 {
                     var tv = error.StructuralFeature.TaggedValues.GetItemByTag("Eco.Length");
@@ -279,12 +279,12 @@ namespace NorviRen.NorviRenServer
                     }
                 }
                 error.SetValue(info);
-                int keeprecMins = (theobj.Properties["KeepReceiptMinutes"] as IProperty).GetValue<Int32>();
+                int keeprecMins = theobj.Properties["KeepReceiptMinutes"].GetValue<Int32>();
                 // A zero or negative keep time falls back to 10 minutes before the receipt is
                 // deleted.
                 if (keeprecMins <= 0)
                     keeprecMins = 10;
-                (theobj.Properties["DeleteTime"] as IProperty).SetValue(DateTime.UtcNow.AddMinutes(keeprecMins));
+                theobj.Properties["DeleteTime"].SetValue(DateTime.UtcNow.AddMinutes(keeprecMins));
                 
                 if (!string.IsNullOrEmpty(info)) Logging(GetTagForLogging() + "SysAsyncTicket Error:" + info);
                 // The ticket object is saved even when info holds an error, so the error text and

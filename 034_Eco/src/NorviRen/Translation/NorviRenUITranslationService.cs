@@ -110,9 +110,9 @@ public class NorviRenUITranslationImpl : INorviRenUITranslation
             if (type == typeof(decimal?)) n = (decimal?)value?? 0m;
             else
             throw new ArgumentException("Unsupported type");
-            return (decimal?)n;
+            return n;
         }
-        return (decimal?)null;
+        return null;
     }
 
     /// <summary>
@@ -168,7 +168,7 @@ public class NorviRenUITranslationImpl : INorviRenUITranslation
 
             return n;
         }
-        return (decimal?)null;
+        return null;
     }
 
     /// <summary>
@@ -248,9 +248,9 @@ public class NorviRenUITranslationImpl : INorviRenUITranslation
                     if (type == typeof(double?))
                         return (double)newn;
                     if (type == typeof(decimal))
-                        return (decimal)newn;
+                        return newn;
                     if (type == typeof(decimal?))
-                        return (decimal)newn;
+                        return newn;
                 }
             }
         }

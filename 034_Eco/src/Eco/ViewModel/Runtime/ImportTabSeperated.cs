@@ -152,7 +152,7 @@ namespace Eco.ViewModel.Runtime
 				if (rowbuilderDescriptor == null)
 					throw new Exception("Cannot find the rowbuilder " + rowbuildername + ", it must have an association to the ViewModel");
 
-				var vmclassROW = rowbuilderDescriptor.CreateInstance(vmclass, null) as VMClass;
+				var vmclassROW = rowbuilderDescriptor.CreateInstance(vmclass, null);
 
 
 				//for each header, we need: A list of lookup-dictionaries
@@ -363,7 +363,7 @@ namespace Eco.ViewModel.Runtime
 							// logged.
 							if (ae.AssociationEndKind == AssociationEndKind.Normal || ae.AssociationEndKind == AssociationEndKind.InnerLink)
 							{
-								var vmcol = ((VMAbstractMember)themembertoset).ViewModelColumn;
+								var vmcol = themembertoset.ViewModelColumn;
 								if (vmcol.ColumnForPickList != null)
 								{
 									string theexpression = vmcol.ColumnForPickList.Expression;
@@ -422,8 +422,8 @@ namespace Eco.ViewModel.Runtime
 										// rights are lowered again right after.
 										if (ae is AssociationEndInnerLink)
 										{
-											var property = (((VMNativeTypeAttribute)themembertoset).IElement as Eco.Framework.Impl.Frontside.SingleLinkPropertyImpl).MemberPolicy as InnerLinkFrontsidePolicy;
-											cprop = property as InnerLinkFrontsidePolicy;
+											var property = (((VMNativeTypeAttribute)themembertoset).IElement as SingleLinkPropertyImpl).MemberPolicy;
+											cprop = property;
 											if (cprop != null)
 												cprop.ElevatedPriviliges();
 										}

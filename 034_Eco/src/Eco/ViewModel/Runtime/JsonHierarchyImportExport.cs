@@ -281,7 +281,7 @@ namespace Eco.ViewModel.Runtime
                                         var jtokenFirst = objattr.First;
                                         if (jtokenFirst is JProperty jpFirst)
                                         {
-                                            var val = ((JToken)jpFirst.Value).ToString();
+                                            var val = jpFirst.Value.ToString();
                                             JsonHierarchyImportExport.TryToUpdateImportKeyVariable(vmClass, val);
                                         }
                                         newobject = EcoServiceHelper.GetActionLanguageService(vmClass.ViewModelClass.ViewModel.EcoSpace).Evaluate(vmClass.Element as IObject, getnewMemberExpression.Expression, vmClass.Variables) as IObject;
@@ -406,7 +406,7 @@ namespace Eco.ViewModel.Runtime
                 // test to see if we got an object
                 if (jarraychild is JObject)
                 {
-                    var firstprop = jarraychild.First as JToken;
+                    var firstprop = jarraychild.First;
 
                     JProperty id;
                     if ((jarraychild as JObject).ContainsKey(theKeyColumnInManyAssociation))

@@ -114,14 +114,14 @@ namespace Eco.ViewModel.Runtime
             if (vmdef == null)
                 return false;
             string expr = vmdef.GetExpressionForAccess();
-            if (vmdef.GetViewModelRequiresRootObject() && ((IElement)vmroot).AsObject == null)
+            if (vmdef.GetViewModelRequiresRootObject() && vmroot.AsObject == null)
                 return false;
             if (!string.IsNullOrEmpty(expr))
             {
                 ISubscriber sub = EcoServiceHelper.GetEcoService<IAutoSubscriptionService>(es).ActiveSubscriber;
                 // Evaluated with the active subscriber so that callers are notified when the
                 // access result changes.
-                return EcoServiceHelper.GetEcoService<IOclService>(es).EvaluateAndSubscribe((IElement)vmroot, expr, sub, sub).GetValue<bool>();
+                return EcoServiceHelper.GetEcoService<IOclService>(es).EvaluateAndSubscribe(vmroot, expr, sub, sub).GetValue<bool>();
             }
             return true;
         }
@@ -151,8 +151,8 @@ namespace Eco.ViewModel.Runtime
 
                 var reportDirectoryNameElement = vmWithDataXDoc.Root.Element(("ReportDirectoryName"));
                 reportDirectoryName = "";
-                if(reportDirectoryNameElement != null &&(reportDirectoryNameElement as XElement).Value!= null)
-                    reportDirectoryName =(reportDirectoryNameElement as XElement) .Value;
+                if(reportDirectoryNameElement != null &&reportDirectoryNameElement.Value!= null)
+                    reportDirectoryName =reportDirectoryNameElement .Value;
 
                 bool istemplatehtml = false;
 

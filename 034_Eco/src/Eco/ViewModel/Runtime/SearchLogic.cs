@@ -432,7 +432,7 @@ namespace Eco.ViewModel.Runtime
                             totalr = Convert.ToInt32((long)seekerResultCountVar.Element.AsObject);
                         // Rounds up to whole pages: 45 results at 20 per page gives 2.25, so 3
                         // pages, while 40 gives exactly 2.
-                        float tempPages = (float)totalr / (float)maxFetch;
+                        float tempPages = totalr / (float)maxFetch;
                         int pages = 0;
                         if (tempPages == Math.Truncate(tempPages))
                             pages = (int)Math.Truncate(tempPages);

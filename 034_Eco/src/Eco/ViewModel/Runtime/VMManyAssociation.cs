@@ -400,7 +400,7 @@ namespace Eco.ViewModel.Runtime {
     if (Owner.Content != null && os != null && !(Owner.Content is NullElement)) {
      UmlRt.IClassifier olrt = null;
      if (Owner.Content != null)
-      olrt = Owner.Content.UmlType as IClassifier;
+      olrt = Owner.Content.UmlType;
      var os2 = EcoServiceHelper.GetOclPsTypeService(Owner.Sp);
 // ReSharper disable PossibleNullReferenceException
      var ct = os2.ExpressionType(Expression, olrt, false, Owner.Variables);

@@ -202,13 +202,13 @@ namespace Eco.ViewModel.Runtime
 
 		double? IVMNativeTypeAttributeÍntf.ValueAsDouble
 		{
-			get { return Value == null ? (double?)null : Convert.ToDouble(Value, CultureInfo.CurrentCulture); }
+			get { return Value == null ? null : Convert.ToDouble(Value, CultureInfo.CurrentCulture); }
 			set { Value = value; }
 		}
 
 		int? IVMNativeTypeAttributeÍntf.ValueAsInt
 		{
-			get { return Value == null ? (int?)null : Convert.ToInt32(Value, CultureInfo.CurrentCulture); }
+			get { return Value == null ? null : Convert.ToInt32(Value, CultureInfo.CurrentCulture); }
 			set { Value = value; }
 		}
 

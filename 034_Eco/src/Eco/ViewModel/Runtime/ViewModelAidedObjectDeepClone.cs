@@ -24,7 +24,7 @@ namespace Eco.ViewModel.Runtime
             {
                 // Clone returns null when the view model root resolves to no object; that null is
                 // passed on rather than wrapped.
-                IEcoObject ret = ViewModelAidedObjectDeepClone.Clone(_sp, (IEcoObject)rootobject, viewModelName);
+                IEcoObject ret = ViewModelAidedObjectDeepClone.Clone(_sp, rootobject, viewModelName);
                 if (ret != null)
                     return ret.AsIObject();
                 return null;
@@ -32,7 +32,7 @@ namespace Eco.ViewModel.Runtime
 
             public bool Transform(IObject rootobject, string viewModelName, IObject destinationObject)
             {
-                return ViewModelAidedObjectDeepClone.Transform(_sp, (IEcoObject)rootobject, viewModelName, (IEcoObject)destinationObject);
+                return ViewModelAidedObjectDeepClone.Transform(_sp, rootobject, viewModelName, destinationObject);
             }
 
             public string AsTaJson(IObject obj, string viewModelName, bool skipempties)
@@ -87,7 +87,7 @@ namespace Eco.ViewModel.Runtime
 			// The final false is passed through unchanged; the VMClass built here gives the shape
 			// that decides which members are copied.
 			VMClass vmclass = ViewModelHelper.CreateFromViewModel(vmName, es, objectToClone, false);
-			return Clone((IEcoServiceProvider)es, vmclass);
+			return Clone(es, vmclass);
         }
 
         /// <summary>
@@ -101,7 +101,7 @@ namespace Eco.ViewModel.Runtime
             {
                 // The new object takes the source's UML class, so the clone always has exactly the
                 // source type.
-                IClass iClass = ((IObject)(vmclass.Element as IObject)).UmlClass;
+                IClass iClass = (vmclass.Element as IObject).UmlClass;
                 // External variables come from the view model so that member expressions are
                 // evaluated against the same variable set.
                 IExternalVariableList extVar = vmclass.VMClassDescriptor.ViewModelClass.ViewModel.GetIExternalVariableList();
@@ -128,7 +128,7 @@ namespace Eco.ViewModel.Runtime
         public static bool Transform(EcoSpace es , IEcoObject rootobject, string vmName, IEcoObject destinationObject)
         {
 			VMClass vmclass = ViewModelHelper.CreateFromViewModel(vmName, es, rootobject, false);
-			return Transform((IEcoServiceProvider)es, vmclass, destinationObject);
+			return Transform(es, vmclass, destinationObject);
         }
 
         /// <summary>

@@ -1368,7 +1368,7 @@ namespace Eco.ViewModel.Runtime
                 var owner = RootColumn.OwningDisplayClass.GetDerivedType(sp);
                 // PS expressions are typed by the PS type service and others by the OCL type
                 // service. Both use the view model's variables.
-                var result = RootColumn.IsPSExpression?((Services.ITypeService) sp.GetEcoService<Services.IOclPsTypeService>()).ExpressionType(RootColumn.Expression, owner, false, ViewModel.GetIExternalVariableList()):((Services.ITypeService) sp.GetEcoService<Services.IOclTypeService>()).ExpressionType(RootColumn.Expression, owner, false, ViewModel.GetIExternalVariableList());
+                var result = RootColumn.IsPSExpression? sp.GetEcoService<Services.IOclPsTypeService>().ExpressionType(RootColumn.Expression, owner, false, ViewModel.GetIExternalVariableList()): sp.GetEcoService<Services.IOclTypeService>().ExpressionType(RootColumn.Expression, owner, false, ViewModel.GetIExternalVariableList());
                 if (result is ICollectionType)
                     result = (result as ICollectionType).ElementType;
                 return result;
@@ -1519,7 +1519,7 @@ namespace Eco.ViewModel.Runtime
                     // marks the actions out of date.
                     using (Services.EcoServiceHelper.GetEcoService<Services.IAutoSubscriptionService>(this.ViewModel.EcoSpace).StartSubscribe(_subsForActions.AsISubscriber))
                     {
-                        var current = Services.EcoServiceHelper.GetOclService(this.ViewModel.EcoSpace).Evaluate((ObjectRepresentation.IElement)null,
+                        var current = Services.EcoServiceHelper.GetOclService(this.ViewModel.EcoSpace).Evaluate(null,
                             NameOfCurrentVariable_Ocl(), ViewModel.GetIExternalVariableList());
                         var referenceobject = ar.ResolveIElementToIEcoObjectMultiStrategy(current, this);
                         List<Eco.Actions.Runtime.AbstractActionRuntime> allvalidactions, allinvalidactions;
@@ -1535,7 +1535,7 @@ namespace Eco.ViewModel.Runtime
                             MakeAbsActActionInViewModel(referenceobject, action, true);
                         }
                         // Actions are ordered by SortKeyCombined, ascending.
-                        _actions.Sort((Comparison<ActionInViewModel>) ((x, y) => x.Action.SortKeyCombined.CompareTo(y.Action.SortKeyCombined)));
+                        _actions.Sort((x, y) => x.Action.SortKeyCombined.CompareTo(y.Action.SortKeyCombined));
                     }
                     _actionsoutofdate = false;
                 }
@@ -1560,7 +1560,7 @@ namespace Eco.ViewModel.Runtime
                 {
                     presCon = action.PresentationBasedOnContext(target);
                     if (target != null && target.AsIObject() != null)
-                        pretarget = ((Eco.ObjectRepresentation.IObject)target.AsIObject()).DefaultStringRepresentation;
+                        pretarget = target.AsIObject().DefaultStringRepresentation;
                 }
                 else
                     presCon = action.GetPresentationWithTranslation(ViewModel.EcoSpace);
@@ -1826,7 +1826,7 @@ namespace Eco.ViewModel.Runtime
                         foreach (var x in p as ObjectRepresentation.IObjectList)
                         {
                             if(x!=null)
-                                allobjects.Add((Eco.ObjectRepresentation.IObject)x);
+                                allobjects.Add(x);
                         }
                     }
                 }

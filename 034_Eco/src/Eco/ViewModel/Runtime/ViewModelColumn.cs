@@ -1037,7 +1037,7 @@ namespace Eco.ViewModel.Runtime
                             if (contextforlevel is IElementCollection)
                                 foreach (IElement e in contextforlevel as IElementCollection)
                                 {
-                                    var elem = e as IElement;
+                                    var elem = e;
                                     var io = elem as IObject;
                                     if (io != null)
                                     {

@@ -479,7 +479,7 @@ namespace Eco.ViewModel.Runtime
     /// <returns></returns>
     public static bool HasViewModel(string name)
     {
-      return HasViewModel(name,(Type)null);
+      return HasViewModel(name, null);
     }
     /// <summary>
     /// Return true if a ViewModel with the Name or RuntimeName is in the list
@@ -761,7 +761,7 @@ namespace Eco.ViewModel.Runtime
     /// </summary>
     public static void ExternalLoadOfActions(string actioncontentxml)
     {
-      ExternalLoadOfActions((Type) null, actioncontentxml);
+      ExternalLoadOfActions(null, actioncontentxml);
     }
     /// <summary>
     /// Loads actions from xml into current actions for given EcoSpaceType overwriting without regard

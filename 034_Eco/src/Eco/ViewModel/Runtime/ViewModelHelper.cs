@@ -43,7 +43,7 @@ namespace Eco.ViewModel.Runtime
                 // The generated Create method takes the root as a plain object, so the element is
                 // unwrapped; a missing or null root is passed as null.
                 if (ieo != null && ieo.AsIObject() != null)
-                    root = (ieo.AsIObject() as IElement).AsObject;
+                    root = ieo.AsIObject().AsObject;
 
                 // Relies on the generated type exposing a static Create(EcoSpace, object); a
                 // different signature fails at invoke time.
@@ -197,12 +197,12 @@ namespace Eco.ViewModel.Runtime
                 vmc_c = ViewModelDefinitionsInApplication.ViewModelFromName("RedirectView", es);
                 if (vmc_c == null)
                     throw new Exception("No such viewmodel(4) " + viewmodelName);
-                VMClass redirectvmc = (VMClass)CreateFromViewModel(es, root, vmc_c, creator, useDisplayQueueDrivenAutoPopulate, useExtendedUIFunctions);
+                VMClass redirectvmc = CreateFromViewModel(es, root, vmc_c, creator, useDisplayQueueDrivenAutoPopulate, useExtendedUIFunctions);
                 redirectvmc.ViewModelClass.ViewModel.SetOclVariableValueFromName("ErrorCode", "404");
                 redirectvmc.ViewModelClass.ViewModel.SetOclVariableValueFromName("RawURL", viewmodelName);
                 return redirectvmc;
             }
-            return (VMClass)CreateFromViewModel(es, root, vmc_c, creator, useDisplayQueueDrivenAutoPopulate, useExtendedUIFunctions);
+            return CreateFromViewModel(es, root, vmc_c, creator, useDisplayQueueDrivenAutoPopulate, useExtendedUIFunctions);
        }
 
         public static VMClass CreateFromViewModel(Type esType, IEcoObject root, ViewModelRTCreator vmc_c, GetVMClassTypeDelegate creator,

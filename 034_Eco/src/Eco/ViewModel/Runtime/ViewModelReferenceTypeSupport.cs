@@ -36,7 +36,7 @@ namespace Eco.ViewModel.Runtime
     public Dictionary<string, object> ViewModelAsDictionaryHierarcy(string vmname, IObject io)
     {
       VMClass vmclass =
-        ViewModelHelper.CreateFromViewModel(vmname, EcoServiceHelper.GetEcoSpaceService(_sp).GetEcoSpace() as Handles.EcoSpace, (IEcoObject)io, false);
+        ViewModelHelper.CreateFromViewModel(vmname, EcoServiceHelper.GetEcoSpaceService(_sp).GetEcoSpace() as Handles.EcoSpace, io, false);
       Dictionary<string, object> resdict = new Dictionary<string, object>();
       DoDict(vmclass, resdict);
       return resdict;

@@ -638,7 +638,7 @@ namespace Eco.ViewModel.Runtime
                     cfplcol.SetAttributeValue("Name", x.Name + "picklist");
                     cfplcol.SetAttributeValue("idref", xeforid.Attribute("id").Value);
                     xeforid.SetAttributeValue("Name", x.Name + "picklist");
-                    string enumtypename = (x.Type_ as IClassifier).Name;
+                    string enumtypename = x.Type_.Name;
                     // For reflected enumerations, the name of the CLR type is used in the
                     // allinstances expression instead of the model name.
                     if (x.Type_ is Eco.UmlRt.Impl.ReflectedEnumerationType)
