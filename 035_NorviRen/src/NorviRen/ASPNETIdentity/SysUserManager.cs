@@ -306,7 +306,7 @@ namespace NorviRen.ASPNETIdentity
                     var ocl = sp.GetOclPsService();
                     var newvars = sp.GetEcoService<IVariableFactoryService>().CreateVariableList("vSessionid", sessionid);
                     newvars.AddConstant("vServerSessionId", Eco.MVC.ServerSession.Id);
-                    var listofUsersWithMatchingSessionId = ocl.Execute(sysuserio, $"self.SysSessions->select(ss|(ss.SessionId=vSessionid) and (ss.ServerSessionId=vServerSessionId))", newvars) as IObjectList;
+                    var listofUsersWithMatchingSessionId = ocl.Execute(sysuserio, $"self.SysSessions->select(ss|(ss.SessionId=vSessionid) and (ss.ServerSessionId=vServerSessionId))", newvars);
                     if (listofUsersWithMatchingSessionId!=null && listofUsersWithMatchingSessionId.Count > 0)
                     {
                         sysuserio.Properties["CurrentSysSession"].Assign(listofUsersWithMatchingSessionId[0]);
@@ -602,7 +602,7 @@ namespace NorviRen.ASPNETIdentity
 
             IModifiableVariableList vars;
             vars = fact.CreateVariableList("vKid", kId);
-            IObjectList list = (ops.Execute("SysCert.Allinstances->select(d|d.KId=vKid)", vars) as IObjectList);
+            IObjectList list = ops.Execute("SysCert.Allinstances->select(d|d.KId=vKid)", vars);
 
             if (list.Count > 0)
             {
@@ -731,15 +731,15 @@ namespace NorviRen.ASPNETIdentity
                                     aud += theaudpart;
                                     first = false;
                                 }
-                                IObjectList list = (sp.GetOclPsService().Execute("SysExternalJWTDefinition.Allinstances->select(d|d.Kid=vKid)", vars) as IObjectList);
+                                IObjectList list = sp.GetOclPsService().Execute("SysExternalJWTDefinition.Allinstances->select(d|d.Kid=vKid)", vars);
                                 if (list.Count == 0)
                                 {
                                     SysUserInModelImplementation.LoggingOpportunity("No SysExternalJWTDefinition matching Kid=" + jwttoken.Header.Kid);
                                     result = false;
                                     return;
                                 }
-                                string modulus = sp.GetEcoService<IOclService>().Evaluate(list[0] as IObject, "self.Modulus").GetValue<string>();
-                                string exponent = sp.GetEcoService<IOclService>().Evaluate(list[0] as IObject, "self.Exponent").GetValue<string>();
+                                string modulus = sp.GetEcoService<IOclService>().Evaluate(list[0], "self.Modulus").GetValue<string>();
+                                string exponent = sp.GetEcoService<IOclService>().Evaluate(list[0], "self.Exponent").GetValue<string>();
 
                                 RSACryptoServiceProvider rsaProvider = new RSACryptoServiceProvider();
                                 rsaProvider.ImportParameters(new RSAParameters { Modulus = FromBase64Url(modulus), Exponent = FromBase64Url(exponent) });
@@ -791,7 +791,7 @@ namespace NorviRen.ASPNETIdentity
 
                                 var vars2 = fact.CreateVariableList("vIdToUse", idToUse);
                                 vars2.AddConstant("vAud", aud);
-                                tempusername = acl.Evaluate(list[0] as IObject, "self.AcceptAndTransformUserName(vIdToUse,vAud)", vars2).GetValue<string>();
+                                tempusername = acl.Evaluate(list[0], "self.AcceptAndTransformUserName(vIdToUse,vAud)", vars2).GetValue<string>();
 
                                 if (string.IsNullOrEmpty(tempusername))
                                 {
