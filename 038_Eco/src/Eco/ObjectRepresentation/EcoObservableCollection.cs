@@ -137,7 +137,7 @@ namespace Eco.ObjectRepresentation
         /// </summary>
         void Eco.Handles.INotifyOnIdle.NotifyOnIdle()
         {
-            (this.list.AsIObjectList as IElement).SubscribeToValue(subs.AsISubscriber);
+            list.AsIObjectList.SubscribeToValue(subs.AsISubscriber);
         }
 
         #endregion
@@ -182,12 +182,12 @@ namespace Eco.ObjectRepresentation
         {
             // New items and removals are allowed exactly when the underlying element is not
             // read-only.
-            get { return !(list.AsIObjectList as IElement).ReadOnly; }
+            get { return !list.AsIObjectList.ReadOnly; }
         }
 
         bool IBindingList.AllowRemove
         {
-            get { return !(list.AsIObjectList as IElement).ReadOnly; }
+            get { return !list.AsIObjectList.ReadOnly; }
         }
 
         void IBindingList.ApplySort(PropertyDescriptor property, ListSortDirection direction)

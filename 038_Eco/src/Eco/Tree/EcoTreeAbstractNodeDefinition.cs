@@ -123,7 +123,7 @@ namespace Eco.Tree
             // object.
             if (cls != null)
             {
-                if (io.UmlClass != cls && !(io.UmlClass as IClassifier).IsA(cls))
+                if (io.UmlClass != cls && !io.UmlClass.IsA(cls))
                 {
                     return;
                 }
@@ -134,7 +134,7 @@ namespace Eco.Tree
             // left to the root it calls.
             foreach (EcoTreeSubNodeDefinition etnd in childNavigations)
             {
-                EcoTreeSubNodeDefinition etsnd = etnd as EcoTreeSubNodeDefinition;
+                EcoTreeSubNodeDefinition etsnd = etnd;
                 if (etsnd.CallToOtherRoot(io, usercontext, HandleProperty, HandleObject, etd))
                 {
                     calledAnotherRoot = true;
@@ -163,7 +163,7 @@ namespace Eco.Tree
                 // Check subnodes
                 foreach (EcoTreeSubNodeDefinition etnd in childNavigations)
                 {
-                    EcoTreeSubNodeDefinition etsnd = etnd as EcoTreeSubNodeDefinition;
+                    EcoTreeSubNodeDefinition etsnd = etnd;
                     for (int i = 0; i < io.Properties.Count; i++)
                     {
                         // A sub node matches a link by name. If several link properties share the

@@ -62,7 +62,7 @@ namespace Eco.Tree
         protected override bool Valid(IObject io)
         {
             if (_ic == null && _validForClass != "") _ic = io.UmlType.TypeSystem.GetClassifierByName(_validForClass);
-            if (_validForClass == "" || (io.UmlClass as IClassifier).IsA(_ic))
+            if (_validForClass == "" || io.UmlClass.IsA(_ic))
             {
                 return true;
             }

@@ -24,7 +24,7 @@ namespace Eco.Xaml
                 DateTime d;
                 if (string.IsNullOrWhiteSpace((string)value))
                     return null;
-                return DateTime.TryParse((string)value, culture, DateTimeStyles.None, out d) ? (object)d : Binding.DoNothing;
+                return DateTime.TryParse((string)value, culture, DateTimeStyles.None, out d) ? d : Binding.DoNothing;
             }
             return value;
         }

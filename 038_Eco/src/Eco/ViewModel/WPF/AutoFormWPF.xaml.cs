@@ -385,7 +385,7 @@ namespace Eco.ViewModel.WPF
             this.ViewModelUserControl.LabelOnTop = true;
             // The EcoSpace is taken from the object's own service provider, so the form always
             // works in the space the object belongs to.
-            var eco_space = EcoServiceHelper.GetEcoSpaceService(((IElement)theobject.ObjectInstance).ServiceProvider) as DefaultEcoSpace;
+            var eco_space = EcoServiceHelper.GetEcoSpaceService(theobject.ObjectInstance.ServiceProvider) as DefaultEcoSpace;
             var viewModelName = ViewmodelBuildInstance.CreateAndReturnName(theobject.UmlClass, eco_space, "");
             this.ViewModelUserControl.ViewModelName = viewModelName;
             this.ViewModelUserControl.SetEcoSpace(eco_space);
@@ -414,7 +414,7 @@ namespace Eco.ViewModel.WPF
             GetDisplayGrid(theobject);
             // The window is shown before the subscriptions are set up.
             base.Show();
-            var sp = ((IElement)theobject).ServiceProvider;
+            var sp = theobject.ServiceProvider;
             _EventSubscriber = new EventSubscriber();
             _EventSubscriber.Receive += delegate
                                             {

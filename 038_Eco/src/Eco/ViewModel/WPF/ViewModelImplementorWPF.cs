@@ -1109,7 +1109,7 @@ namespace Eco.ViewModel.WPF
 									_TupleViewModelColumnSpawnedArtifactsMemoryDict.Add(newTuple, memory);
 								}
 								if (!memory.ViewModelColumnsSpawnedArtifactsCopies.ContainsKey(vcol))
-									ApplyExplicitColumnStyle(vcol, newTuple, newTuple.GetProperty(vcol.GetExplicitColumnFor_Style().RuntimeName) as RenderedTupleProperty);
+									ApplyExplicitColumnStyle(vcol, newTuple, newTuple.GetProperty(vcol.GetExplicitColumnFor_Style().RuntimeName));
 								memory.UpdateThisViewModelColumn(vcol);
 							}
 							// The previous tuple's memory is dropped, so the dictionary only holds
@@ -1431,7 +1431,7 @@ namespace Eco.ViewModel.WPF
 				colval = colval.Replace("\n", "");
 				RenderedTuple rt = dg.Items[newy] as RenderedTuple;
 				RenderedTuplePropertyDescriptor rpd = rt.Owner.TupleDescriptor[newx] as RenderedTuplePropertyDescriptor;
-				RenderedTupleProperty rtprop = rt.GetProperty(rpd) as RenderedTupleProperty;
+				RenderedTupleProperty rtprop = rt.GetProperty(rpd);
 				if (dg.Tag is ViewModelClass vmc2)
 				{
 					Runtime.ViewModel vm = vmc2.ViewModel;
@@ -2271,8 +2271,8 @@ namespace Eco.ViewModel.WPF
 			{
 				Grid.SetColumn(ctrl, vcol.XPos);
 				Grid.SetRow(ctrl, vcol.YPos);
-				Grid.SetColumnSpan((UIElement) ctrl, vcol.ColSpan);
-				Grid.SetRowSpan((UIElement) ctrl, vcol.RowSpan);
+				Grid.SetColumnSpan(ctrl, vcol.ColSpan);
+				Grid.SetRowSpan(ctrl, vcol.RowSpan);
 
 				// With label-on-top a check box shows its label as content. theLabel is then
 				// cleared so it is not added or positioned again. The queued lambda reads theLabel
@@ -2283,7 +2283,7 @@ namespace Eco.ViewModel.WPF
 					(ctrl as CheckBox).HorizontalAlignment = HorizontalAlignment.Left;
 					theLabel = null;
 					Grid.SetColumn(ctrl, xpos);
-					Grid.SetColumnSpan((UIElement) ctrl, xcolumnspannli);
+					Grid.SetColumnSpan(ctrl, xcolumnspannli);
 				}
 				
 				var groupbox = vcol.GetParentGroupBox();
@@ -2638,10 +2638,10 @@ namespace Eco.ViewModel.WPF
 										if (dgcast != null && !string.IsNullOrEmpty(dgcast.ExpressionActAsForActions))
 										{
 											var o = EcoServiceHelper.GetOclService(dso.Element).Evaluate(dso.Element as IObject, dgcast.ExpressionActAsForActions) as IObject;
-											if(((IElement)o).AsObject!=null)
+											if(o.AsObject!=null)
 												source = o;
 										}
-										((List<ExternalIdRef>)IdList).Add(new ExternalIdRef(source));
+										IdList.Add(new ExternalIdRef(source));
 									}
 								}
 								if (IdList != null)
@@ -3033,7 +3033,7 @@ namespace Eco.ViewModel.WPF
 								foreach (var stylecol in trackstylecolumns)
 								{
 									RenderedTupleProperty cell =
-										row.GetProperty(stylecol.RuntimeName) as RenderedTupleProperty;
+										row.GetProperty(stylecol.RuntimeName);
 									DataGridColumn dgc = LoopUpGridColumnToStyleFromViewModelColumnWithStyle(stylecol);
 									if (cell != null && dgc != null)
 									{
@@ -3115,7 +3115,7 @@ namespace Eco.ViewModel.WPF
 						{
 							if (attachcolumn.ExpressionResultIsImmutable) //we are doing this to handle the one immutable column we have - String
 							{
-								AbstractColumn ab = attachcolumn.OwningDisplayClass.Handle.Columns[firstTextualColumn] as AbstractColumn;
+								AbstractColumn ab = attachcolumn.OwningDisplayClass.Handle.Columns[firstTextualColumn];
 								if (ab != null)
 									ab.ForceColumnToSignalNotReadOnlyInOrderToWorkAroundWPFBindingLimitation = true;
 							}
@@ -3681,7 +3681,7 @@ namespace Eco.ViewModel.WPF
 			DataGrid datagrid = sender as DataGrid;
 			if (datagrid != null && datagrid.SelectionUnit == DataGridSelectionUnit.Cell)
 			{
-				ViewModelClass vmc = (datagrid as DataGrid).Tag as ViewModelClass;
+				ViewModelClass vmc = datagrid.Tag as ViewModelClass;
 				if (vmc != null)
 				{
 					// Queued so CurrentCell has been updated; in cell selection the current cell's
@@ -3709,11 +3709,11 @@ namespace Eco.ViewModel.WPF
 
 		private void UpdateCurrentForDataGrid(DataGrid dataGrid)
 		{
-			ViewModelClass vmc = (dataGrid as DataGrid).Tag as ViewModelClass;
+			ViewModelClass vmc = dataGrid.Tag as ViewModelClass;
 			if (vmc != null)
 				new Eco.Handles.DisplayQueueThis(() =>
 					{
-						UpdateStandardvSelectedVariable(vmc, (dataGrid as DataGrid));
+						UpdateStandardvSelectedVariable(vmc, dataGrid);
 						UpdateTheGridSelectionCommonTooltip(dataGrid);
 					});
 		}

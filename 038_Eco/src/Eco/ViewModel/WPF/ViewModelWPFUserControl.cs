@@ -721,7 +721,7 @@ namespace Eco.ViewModel.WPF
             }
             else if (vc.Handle != null)
             {
-                return ((ElementHandle)vc.Handle).Element;
+                return vc.Handle.Element;
             }
             return null;
         }

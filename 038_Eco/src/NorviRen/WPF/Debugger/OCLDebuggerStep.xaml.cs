@@ -238,7 +238,7 @@ public partial class OCLDebuggerStep : Window
         else if (node is TBoldOclMember)
         {
             var m = node as TBoldOclMember;
-            s += (m.MemberMeta as IFeature).Owner.Name + "." + m.MemberName;
+            s += m.MemberMeta.Owner.Name + "." + m.MemberName;
             s += " -> " + SafeGetValueAsString(m.Element);
         }
         
@@ -289,7 +289,7 @@ public partial class OCLDebuggerStep : Window
             if (m.MemberMeta.IsDerived)
             {
                 _stepintoContext = m.MemberOf.Element;
-                _stepintoOcl = ((m.MemberMeta as IFeature).Owner as IClass).GetDerivationOcl(m.MemberMeta);
+                _stepintoOcl = (m.MemberMeta.Owner as IClass).GetDerivationOcl(m.MemberMeta);
                 _stepintoEnabled = !string.IsNullOrEmpty(_stepintoOcl);
                 _varsForMethodArgs = null;
             }
@@ -309,13 +309,13 @@ public partial class OCLDebuggerStep : Window
             _varsForMethodArgs = EcoServiceHelper.GetVariableFactoryService(_es).CreateVariableList();
             // Method parameters map to Args starting at index 1, in declaration order.
             var c = 1;//0th = self
-            foreach (var item in (oper.MemberMeta as IMethod).Parameters)
+            foreach (var item in oper.MemberMeta.Parameters)
             {
                 _varsForMethodArgs.Add(item.Name, (node as OclOperation).Args[c].Element);
                 c++;
             }
-            if ((oper.MemberMeta as IMethod).Implementation != null)
-                _stepintoOcl = (oper.MemberMeta as IMethod).Implementation.Body;
+            if (oper.MemberMeta.Implementation != null)
+                _stepintoOcl = oper.MemberMeta.Implementation.Body;
             else
                 _stepintoOcl = "";
             _stepintoEnabled = !string.IsNullOrEmpty(_stepintoOcl);

@@ -155,7 +155,7 @@ namespace NorviRen.WPF.Media3D
                         var c = (e.TetrahedronWidget.Reference as IObject).UmlClass;
                         if (c == null)
                             return;
-                        var widget = e.TetrahedronWidget as TetrahedronWidget;
+                        var widget = e.TetrahedronWidget;
                         var objectholder = widget.RepresentsObjectHolderAndPossibleRelationInstances;
 
                         var aelist = new List<IAssociationEnd>();
@@ -224,7 +224,7 @@ namespace NorviRen.WPF.Media3D
                                             //tetragonaround with angle opposite index
                                             var localtetrawidget = widget.Reference as IObject;
 
-                                            var newtheta = (double)indexuniqueperloop / (double)c.AllStructuralFeatures.Count;
+                                            var newtheta = indexuniqueperloop / (double)c.AllStructuralFeatures.Count;
                                             AddVectorForExpandedRelation(widget, objectholder, newtheta, ae, ae.Name, null, null,0);
                                         }
                                     }
@@ -432,7 +432,7 @@ namespace NorviRen.WPF.Media3D
             {
                 // Spreads the members evenly over a full turn by their index among all members,
                 // attributes included.
-                var newtheta = (double)index / (double)vmclass.AsDictionary.Values.Count;
+                var newtheta = index / (double)vmclass.AsDictionary.Values.Count;
 
                 if (item is VMManyAssociation)
                 {
