@@ -144,7 +144,7 @@ namespace Eco.Wcf.Server
                     {
                         pmapper.FetchIDListWithCondition(param.Condition, out list, param.MaxResults, param.Offset);
                         timing.Condition = param.Condition;
-                        timing.ResultSize = (int)list.Count;
+                        timing.ResultSize = list.Count;
                         return list;
                     }
                 }
