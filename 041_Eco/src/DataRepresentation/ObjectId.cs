@@ -88,7 +88,7 @@ namespace Eco.DataRepresentation
             var bw = new BinaryWriter(target);
             if (id == null)
             {
-                bw.Write((int) 0);
+                bw.Write(0);
             }
             else
             {
@@ -109,22 +109,22 @@ namespace Eco.DataRepresentation
                     Type keytype = id.Key.GetType();
                     if (keytype == typeof (int))
                     {
-                        bw.Write((int) 0);
+                        bw.Write(0);
                         bw.Write((int) id.Key);
                     }
                     else if (keytype == typeof (System.Guid))
                     {
-                        bw.Write((int) 1);
+                        bw.Write(1);
                         bw.Write(((System.Guid) id.Key).ToByteArray());
                     }
                     else if (keytype == typeof (string))
                     {
-                        bw.Write((int) 2);
+                        bw.Write(2);
                         bw.Write((string) id.Key);
                     }
                     else
                     {
-                        bw.Write((int) 3);
+                        bw.Write(3);
                         var bf = new BinaryFormatter();
                         bf.Serialize(target, id.Key);
                     }

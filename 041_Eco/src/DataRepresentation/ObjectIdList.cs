@@ -105,7 +105,7 @@ namespace Eco.DataRepresentation
 
         public ObjectIdList Clone()
         {
-            return new ObjectIdList((System.Collections.IEnumerable)this);
+            return new ObjectIdList(this);
         }
 
         public ObjectId[] GetAsArray()

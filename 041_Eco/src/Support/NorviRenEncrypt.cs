@@ -46,7 +46,7 @@ namespace Eco.Support
 			{
 				if (i < l)
 					ret[i] = b[i];
-				else ret[i] = (byte)77;
+				else ret[i] = 77;
 			}
 			return ret;
 		}

@@ -61,9 +61,9 @@ namespace Eco.Framework.DefaultImpl
                     {
                         m_OclTypeServicesRegistered = true;
                         OclServicesImpl ocl = new OclServicesImpl(m_TypeSystem, m_StaticEcoServices);
-                        m_StaticEcoServices.RegisterEcoService<IOclTypeService>((IOclTypeService)ocl.OclService);
-                        m_StaticEcoServices.RegisterEcoService<IOclPsTypeService>((IOclPsTypeService)ocl.OclPsService);
-                        m_StaticEcoServices.RegisterEcoService<IActionLanguageTypeService>((IActionLanguageTypeService)ocl.ActionLanguageService);
+                        m_StaticEcoServices.RegisterEcoService<IOclTypeService>(ocl.OclService);
+                        m_StaticEcoServices.RegisterEcoService<IOclPsTypeService>(ocl.OclPsService);
+                        m_StaticEcoServices.RegisterEcoService<IActionLanguageTypeService>(ocl.ActionLanguageService);
                     }
                 }
                 return m_StaticEcoServices;
