@@ -36,7 +36,7 @@ namespace Units
                     // representation, compared with culture-sensitive string.Compare. Any other
                     // pair throws.
                     if (elem1 is IEcoObject && elem2 is IEcoObject)
-                        Result = string.Compare(((IObject)((IEcoObject)elem1).AsIObject()).DefaultStringRepresentation, ((IObject)((IEcoObject)elem2).AsIObject()).DefaultStringRepresentation);
+                        Result = string.Compare(((IEcoObject)elem1).AsIObject().DefaultStringRepresentation, ((IEcoObject)elem2).AsIObject().DefaultStringRepresentation);
                     else
                     {
                         throw new EBoldOCLError(string.Format(CultureInfo.CurrentCulture, BoldOclConst.Units.BoldOclConst.sIComparableNotImplemented, elem1.GetType().ToString()));

@@ -222,7 +222,7 @@ namespace Eco.Services.Impl;
 				listType = umlClass.CollectionType.CollectionKinds.SequenceType;
 			else
 				listType = umlClass.CollectionType.CollectionKinds.OrderedSetType;
-			return new ObjectCollectionVariableImpl(this, listType, (object)null);
+			return new ObjectCollectionVariableImpl(this, listType, null);
 		}
 
 		public IObjectList CreateTypedObjectList(Type type, bool allowDuplicates)
@@ -234,12 +234,12 @@ namespace Eco.Services.Impl;
 
 		public IElementCollection CreateUntypedElementCollection(bool allowDuplicates)
 		{
-			return new ElementCollectionVariableImpl(this, this.TypeSystem.PredefinedTypes.GenericCollectionType, (object)null);
+			return new ElementCollectionVariableImpl(this, this.TypeSystem.PredefinedTypes.GenericCollectionType, null);
 		}
 
 		public IElementCollection CreateTypedElementCollection(Type type, bool allowDuplicates)
 		{
-			return new ElementCollectionVariableImpl(this, GetEnsuredClassifier(type).CollectionType, (object)null);
+			return new ElementCollectionVariableImpl(this, GetEnsuredClassifier(type).CollectionType, null);
 		}
 
 		IModifiableVariableList IVariableFactoryService.CreateVariableList()

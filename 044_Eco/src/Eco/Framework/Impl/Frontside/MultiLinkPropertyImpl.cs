@@ -191,7 +191,7 @@ namespace Eco.Framework.Impl.Frontside
         IElement IElementCollection.this[int index]
         {
             get { return this[index]; }
-            set { this[index] = (IObjectInstance)SingleLinkPropertyImpl.ToIObject(value).ObjectInstance; }
+            set { this[index] = SingleLinkPropertyImpl.ToIObject(value).ObjectInstance; }
         }
 
         public IObjectInstance InternalGet(int index)

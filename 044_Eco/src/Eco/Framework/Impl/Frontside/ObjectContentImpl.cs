@@ -372,7 +372,7 @@ namespace Eco.Framework.Impl.Frontside
             IObject obj = element as IObject;
             if (obj == null && element.AsObject is IObjectProvider)
                 obj = ((IObjectProvider)element.AsObject).AsIObject();
-            return obj != null && obj.ObjectInstance == (IObjectInstance)this;
+            return obj != null && obj.ObjectInstance == this;
         }
 
         public int GetIsEqualHashCode()
