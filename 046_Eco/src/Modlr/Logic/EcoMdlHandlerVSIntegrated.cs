@@ -98,7 +98,7 @@ namespace Modlr.Logic
                             {
                                 // DependentUpon holds only the parent's file name, for example
                                 // "Model.ecomdl", not a full path.
-                                p.Properties.Item("DependentUpon").Value = System.IO.Path.GetFileName((string)itemToCheck.FileNames[0]);
+                                p.Properties.Item("DependentUpon").Value = System.IO.Path.GetFileName(itemToCheck.FileNames[0]);
                             }
                             catch
                             {
@@ -116,7 +116,7 @@ namespace Modlr.Logic
                         {
                             try
                             {
-                                foundItem.Properties.Item("DependentUpon").Value = System.IO.Path.GetFileName((string)(itemToCheck.FileNames[0]));
+                                foundItem.Properties.Item("DependentUpon").Value = System.IO.Path.GetFileName(itemToCheck.FileNames[0]);
                             }
                             catch
                             {

@@ -57,7 +57,7 @@ namespace RalleVex.ModlrVS3
             }           
             m_FileExtension = fileExtension;
             // Requires at least one package; the service provider is taken from the first one.
-            _sp = ((MdrSuper)packages[0]).AsIObject().ServiceProvider;
+            _sp = packages[0].AsIObject().ServiceProvider;
             m_typeDictionary = _sp.GetEcoService<TypeDictionary>();
             this.ecoSpace = ecoSpace;
         }

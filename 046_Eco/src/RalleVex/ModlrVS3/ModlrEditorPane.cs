@@ -101,7 +101,7 @@ namespace RalleVex.ModlrVS3
         {
             get
             {
-                return _editorControl as IWin32Window;
+                return _editorControl;
             }
         }
         /// <summary>
@@ -162,10 +162,10 @@ namespace RalleVex.ModlrVS3
             ThreadHelper.ThrowIfNotOnUIThread();
             // create control
             _editorControl = new Modlr.ModelEditor.ModelEditor(_ems);
-            ((Control) _editorControl).AllowDrop = true;
-            ((Control)_editorControl).TabIndex = 0;
-            ((Control)_editorControl).Text = string.Empty;
-            ((Control)_editorControl).Name = "EditorPane";
+            _editorControl.AllowDrop = true;
+            _editorControl.TabIndex = 0;
+            _editorControl.Text = string.Empty;
+            _editorControl.Name = "EditorPane";
 
             // Each handler is removed before it is added, so building the pane again never hooks
             // the static event twice. These events are static and shared by all open panes.
@@ -185,8 +185,8 @@ namespace RalleVex.ModlrVS3
             _editorControl.OnUpdatePropertyGrid += editorControl_OnUpdatePropertyGrid;
            
             setupCommands();
-            ((Control) this._editorControl).ContextMenuStrip = new System.Windows.Forms.ContextMenuStrip();
-            ((Control)this._editorControl).ContextMenuStrip.Opening += new System.ComponentModel.CancelEventHandler(ContextMenuStrip_Opening);
+            _editorControl.ContextMenuStrip = new System.Windows.Forms.ContextMenuStrip();
+            _editorControl.ContextMenuStrip.Opening += new System.ComponentModel.CancelEventHandler(ContextMenuStrip_Opening);
             NotifyToolWindowAboutFocusedModlrFile();
             // The global save action is bound to this pane, and it saves to whatever _fileName is
             // when it runs. The last pane built or focused wins.
@@ -367,7 +367,7 @@ namespace RalleVex.ModlrVS3
                 ITrackSelection trackSel = TrackSelection;
                 if (trackSel != null)
                 {
-                    trackSel.OnSelectChange((ISelectionContainer)_selContainer);
+                    trackSel.OnSelectChange(_selContainer);
                 }
 
                 NotifyDocumentationWin(selection);
@@ -526,7 +526,7 @@ namespace RalleVex.ModlrVS3
             ITrackSelection trackSel = TrackSelection;
             if (trackSel != null)
             {
-                ErrorHandler.ThrowOnFailure(trackSel.OnSelectChange((ISelectionContainer)this._selContainer));
+                ErrorHandler.ThrowOnFailure(trackSel.OnSelectChange(_selContainer));
             }
         }
 
@@ -553,15 +553,15 @@ namespace RalleVex.ModlrVS3
                 // Multi-level undo and redo reuse the single-step handlers.
                 addCommand(mcs, VSConstants.GUID_VSStandardCommandSet97, (int)VSConstants.VSStd97CmdID.MultiLevelUndo, new EventHandler(onUndo), new EventHandler(onQueryUndo));
                 addCommand(mcs, VSConstants.GUID_VSStandardCommandSet97, (int)VSConstants.VSStd97CmdID.MultiLevelRedo, new EventHandler(onRedo), new EventHandler(onQueryRedo));
-                addCommand(mcs, guidMenuAndCommandsCmdSet, (int) 0x2010, this.MenuCommandCallback, this.MenuQueryCommandCallback);
-                addCommand(mcs, guidMenuAndCommandsCmdSet, (int) 0x2011, this.MenuCommandCallback, this.MenuQueryCommandCallback);
-                addCommand(mcs, guidMenuAndCommandsCmdSet, (int) 0x2012, this.MenuCommandCallback, this.MenuQueryCommandCallback);
-                addCommand(mcs, guidMenuAndCommandsCmdSet, (int) 0x2015, this.MenuCommandCallback, this.MenuQueryCommandCallback);
-                addCommand(mcs, guidMenuAndCommandsCmdSet, (int) 0x2018, this.MenuCommandCallback, this.MenuQueryCommandCallback);
-                addCommand(mcs, guidMenuAndCommandsCmdSet, (int) 0x2019, this.MenuCommandCallback, this.MenuQueryCommandCallback);
-                addCommand(mcs, guidMenuAndCommandsCmdSet, (int) 0x2020, this.MenuCommandCallback, this.MenuQueryCommandCallback);
-                addCommand(mcs, guidMenuAndCommandsCmdSet, (int) 0x2021, this.MenuCommandCallback, this.MenuQueryCommandCallback);
-                addCommand(mcs, guidMenuAndCommandsCmdSet, (int) 0x2023, this.MenuCommandCallback, this.MenuQueryCommandCallback);
+                addCommand(mcs, guidMenuAndCommandsCmdSet, 0x2010, this.MenuCommandCallback, this.MenuQueryCommandCallback);
+                addCommand(mcs, guidMenuAndCommandsCmdSet, 0x2011, this.MenuCommandCallback, this.MenuQueryCommandCallback);
+                addCommand(mcs, guidMenuAndCommandsCmdSet, 0x2012, this.MenuCommandCallback, this.MenuQueryCommandCallback);
+                addCommand(mcs, guidMenuAndCommandsCmdSet, 0x2015, this.MenuCommandCallback, this.MenuQueryCommandCallback);
+                addCommand(mcs, guidMenuAndCommandsCmdSet, 0x2018, this.MenuCommandCallback, this.MenuQueryCommandCallback);
+                addCommand(mcs, guidMenuAndCommandsCmdSet, 0x2019, this.MenuCommandCallback, this.MenuQueryCommandCallback);
+                addCommand(mcs, guidMenuAndCommandsCmdSet, 0x2020, this.MenuCommandCallback, this.MenuQueryCommandCallback);
+                addCommand(mcs, guidMenuAndCommandsCmdSet, 0x2021, this.MenuCommandCallback, this.MenuQueryCommandCallback);
+                addCommand(mcs, guidMenuAndCommandsCmdSet, 0x2023, this.MenuCommandCallback, this.MenuQueryCommandCallback);
             }
         }
 
@@ -963,7 +963,7 @@ namespace RalleVex.ModlrVS3
                 if (trackSel != null)
                 {
                     errorhuntpos = 130;
-                    hr = trackSel.OnSelectChange((ISelectionContainer)this._selContainer);
+                    hr = trackSel.OnSelectChange(_selContainer);
                     if (Microsoft.VisualStudio.ErrorHandler.Failed(hr))
                         return hr;
                 }
@@ -1029,7 +1029,7 @@ namespace RalleVex.ModlrVS3
                     // All watchers are stopped before writing. The list is copied first because
                     // SetFileChangeNotification removes entries from _watchers while the loop
                     // runs.
-                    var scriptPaths = new List<string>((IEnumerable<string>) _watchers.Keys);
+                    var scriptPaths = new List<string>(_watchers.Keys);
                     foreach (var scriptPath in scriptPaths)
                         SetFileChangeNotification(scriptPath, false);
                     DateTime starttime = DateTime.Now;
@@ -1188,7 +1188,7 @@ namespace RalleVex.ModlrVS3
             ITrackSelection trackSel = TrackSelection;
             if (trackSel != null)
             {
-                hr = trackSel.OnSelectChange((ISelectionContainer)this._selContainer);
+                hr = trackSel.OnSelectChange(_selContainer);
             }
             // After a successful save, the pending backup is treated as current.
             backupObsolete = false;
@@ -1246,7 +1246,7 @@ namespace RalleVex.ModlrVS3
                         case (uint)tagVSQuerySaveResult.QSR_NoSave_Cancel:
                             // Note that this value is synonymous with
                             // QSR_NoSave_UserCanceled.
-                            pfSaveCanceled = ~((int)0);
+                            pfSaveCanceled = ~0;
                             break;
                         case (uint)tagVSQuerySaveResult.QSR_SaveOK:
                             {
@@ -1301,7 +1301,7 @@ namespace RalleVex.ModlrVS3
         {
             ThreadHelper.ThrowIfNotOnUIThread();
             // IPersistFileFormat::Load handles all we need to do
-            int hr = ((Microsoft.VisualStudio.Shell.Interop.IPersistFileFormat)this).Load(pszMkDocument, (uint)0, 0);
+            int hr = ((Microsoft.VisualStudio.Shell.Interop.IPersistFileFormat)this).Load(pszMkDocument, 0, 0);
             return hr;
         }
 
@@ -1867,7 +1867,7 @@ namespace RalleVex.ModlrVS3
                     ITrackSelection trackSel = TrackSelection;
                     if (trackSel != null)
                     {
-                        trackSel.OnSelectChange((ISelectionContainer)this._selContainer);
+                        trackSel.OnSelectChange(_selContainer);
                     }
                     backupObsolete = true;
                 }

@@ -192,7 +192,7 @@ namespace RalleVex.ModlrVS3
             {
                 // Only the first file name of the item is used.
                 if (current.Name.EndsWith(".ecomdl"))
-                    return (string)current.FileNames[0];
+                    return current.FileNames[0];
 
                 // Recurses into child items, such as dependent files, before moving on to the next
                 // sibling.

@@ -70,7 +70,7 @@ namespace Eco.Ide.VisualStudio
 
     public void AddErrorMessage(string message)
     {
-      IServiceProvider sp = package as IServiceProvider;
+      IServiceProvider sp = package;
       if (sp != null)
       {
         // One ErrorListProvider is created on first use and reused for every error.
