@@ -180,7 +180,7 @@ namespace Eco.ViewModel.WinForms
         cmh.BindingContext = grid;
       if (_targetcontrol.AutoformOnDoubleClick)
         grid.DoubleClick += delegate { _targetcontrol.Navigate(_targetcontrol.Current(vclass)); };
-      ((System.Collections.Generic.Dictionary<string, object>)vclass.RootColumn.SpawnedArtifacts)["grid"] = grid;
+      vclass.RootColumn.SpawnedArtifacts["grid"] = grid;
       AddAndPosition(vclass.RootColumn, grid, true);
     }
 
@@ -196,7 +196,7 @@ namespace Eco.ViewModel.WinForms
         if (pick.Columns.Count > 0)
           combo.DisplayMember = pick.Columns[0].RuntimeName;
       }
-      ((System.Collections.Generic.Dictionary<string, object>)vcol.SpawnedArtifacts)["combobox"] = combo;
+      vcol.SpawnedArtifacts["combobox"] = combo;
       AddAndPosition(vcol, combo, true);
     }
 

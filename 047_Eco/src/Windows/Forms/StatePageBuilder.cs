@@ -153,7 +153,7 @@ namespace Eco.Windows.Forms
       location.Y = regionLabel.Bottom+4;
       // A composite state nests its regions, indented 8 pixels and 16 pixels narrower. A simple
       // state lists the triggers available in the region.
-      if (((IRegionContainer)state).Regions.Count>0)
+      if (state.Regions.Count>0)
       {
         Panel statePanel = new Panel();
         statePanel.BorderStyle = BorderStyle.None;
@@ -161,7 +161,7 @@ namespace Eco.Windows.Forms
         statePanel.Left = location.X + 8;
         hostControl.Controls.Add(statePanel);
         statePanel.Width = hostControl.Width-16;
-        Size size = BuildRegionContainer(statePanel, new Point(0, 0), (IRegionContainer)state, ecoSpace, handle);
+        Size size = BuildRegionContainer(statePanel, new Point(0, 0), state, ecoSpace, handle);
         statePanel.Height = size.Height+4;
         statePanel.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
         location.Y += statePanel.Height;
