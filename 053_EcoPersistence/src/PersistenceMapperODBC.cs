@@ -37,7 +37,7 @@ namespace Eco.Persistence
             return typeof(OdbcConnection);
         }
 
-        [DefaultValue((string)null)]
+        [DefaultValue(null)]
         public DbConnection Connection
         {
             get
