@@ -146,7 +146,7 @@ public class AngularJSComponentRenderer : WebControlRenderer
         // Always builds the form-style expression "ViewModelRoot.Curr_<class>().<column>", even
         // for grid classes, because it addresses the list that the rows are repeated over rather
         // than a single row.
-        return string.Concat((object)this.ViewModelRoot, ".Curr_", (object)vcol.ViewModelClass.RuntimeName, "().", (object)vcol.RuntimeName);
+        return string.Concat(ViewModelRoot, ".Curr_", vcol.ViewModelClass.RuntimeName, "().", (object)vcol.RuntimeName);
     }
     private void RenderTableComponent(GridControl GC, HtmlTag parentTag)
     {
@@ -814,7 +814,7 @@ public class AngularJSComponentRenderer : WebControlRenderer
     {
         // Builds root status paths; a statusValueName of "_Visible" gives e.g.
         // "ViewModelRoot.VM_Status.Order_Name_Visible".
-        return string.Format("{0}.VM_Status.{1}_{2}{3}", (object)this.ViewModelRoot, (object)vcol.ViewModelClass.RuntimeName, (object)vcol.RuntimeName, (object)statusValueName);
+        return string.Format("{0}.VM_Status.{1}_{2}{3}", ViewModelRoot, vcol.ViewModelClass.RuntimeName, vcol.RuntimeName, statusValueName);
     }
 
     protected string Get_DisplayExpressionForColumn(ViewModelColumn vcol, out HtmlTag displayIsMarkup)
@@ -901,7 +901,7 @@ public class AngularJSComponentRenderer : WebControlRenderer
                 else
                 {
                     if (!format2.StartsWith("date:"))
-                        return string.Format("| date:'{0}'", (object)format2);
+                        return string.Format("| date:'{0}'", format2);
                 }
             }
             if (!string.IsNullOrEmpty(format2))

@@ -192,7 +192,7 @@ namespace Eco.MVC
 
                     if (vcol.ModelInfo != null && vcol.ModelInfo.TaggedValues.GetItemByTag("Eco.Length") != null)
                     {
-                        var lengthTagvalue = ((UmlRt.IModelElement)vcol.ModelInfo).TaggedValues.GetItemByTag("Eco.Length").Value;
+                        var lengthTagvalue = vcol.ModelInfo.TaggedValues.GetItemByTag("Eco.Length").Value;
                         // maxlength is set only for a positive integer. Unparsable or zero lengths
                         // are ignored.
                         if (int.TryParse(lengthTagvalue, out var maxLength) && maxLength > 0)

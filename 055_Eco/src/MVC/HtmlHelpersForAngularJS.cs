@@ -187,7 +187,7 @@ namespace Eco.MVC
                     var renderer = rendererCreatorFunc.Invoke();
                     // The cast requires every renderer from the factory to derive from
                     // WebControlRenderer, or this throws at runtime.
-                    var viewuicreator = new Eco.CSSGridLayout.CSSGridViewUICreator((WebControlRenderer)renderer, RenderingDevInfo, creator);
+                    var viewuicreator = new Eco.CSSGridLayout.CSSGridViewUICreator(renderer, RenderingDevInfo, creator);
 
                     // Iterating with the UI creator fills RenderingDevInfo as a side effect; the
                     // loop below reads it afterwards.

@@ -133,7 +133,7 @@ namespace Eco.MVC
                         IObject contextObject = EcoSpace.ExternalIds.ObjectForId(contextId);
                         var contextOnlineVm = CreateVMClassFromName(contextView, contextObject);
                         AbstractActionRuntime action = ViewModelDefinitionsInApplication.GetActionsRuntime(EcoSpace.GetType()).AllActionsByUniqifiedName[contextAction];
-                        ActionModalityHelper.CheckAndPerformActionAfterOk(EcoSpace, onlinevm.Variables, (IObject)contextObject, action, contextOnlineVm.Variables);
+                        ActionModalityHelper.CheckAndPerformActionAfterOk(EcoSpace, onlinevm.Variables, contextObject, action, contextOnlineVm.Variables);
                         if (!Commit())
                             UpdateDatabase();
                     });

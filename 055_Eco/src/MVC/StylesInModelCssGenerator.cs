@@ -74,7 +74,7 @@ public class StylesInModelCssGenerator
         // path.
         if (_css != null && es.CreationChecksum == _cssgeneratedforCS || _cssgeneratedforCS == null)
         {
-            var quickAr = ViewModelDefinitionsInApplication.GetActionsRuntime(((object)es).GetType());
+            var quickAr = ViewModelDefinitionsInApplication.GetActionsRuntime(es.GetType());
             bool stylesUnchanged = quickAr == null || quickAr.StylesLastUpdateTime == _stylesLastUpdateTime;
             if (_hasThemeDataInModel)
             {
@@ -100,7 +100,7 @@ public class StylesInModelCssGenerator
                 return _css.ToString();
         }
 
-        var ar = ViewModelDefinitionsInApplication.GetActionsRuntime(((object)es).GetType());
+        var ar = ViewModelDefinitionsInApplication.GetActionsRuntime(es.GetType());
         if (ar == null) return "{}";
         lock (ar)
         {
