@@ -259,7 +259,7 @@ using Eco.UmlRt;
           // Matched by name through reflection rather than a control base type, so any object
           // exposing an enumerable Controls property is walked.
           if (property.Name == "Controls") {
-            IEnumerable controls = (IEnumerable)(property.GetValue(obj, new object[0]) as IEnumerable);
+            IEnumerable controls = property.GetValue(obj, new object[0]) as IEnumerable;
             if (controls != null)
               UpdateMaxLengths(controls);
           }

@@ -190,7 +190,7 @@ namespace Eco.Handles
 		/// </summary>
 		private IEcoServiceProvider GetInternalServiceProvider() {
 			if(this.EcoSpace != null)
-				return this.EcoSpace as IEcoServiceProvider;
+				return EcoSpace;
 			if(IsDisposed)
 				return null;
 			Type typeSystemProviderType = EcoSpaceType;

@@ -31,7 +31,7 @@ namespace Eco.FrameworkImpl.Ocl
 			object raw = sourcevalue == null ? null : sourcevalue.AsObject;
 			if (!(raw is ViewModelReferenceType))
 				throw OclValueHelper.Error(oclParameters, Name + " needs a view model reference (selfVM)");
-			IViewModelReferenceService_net45Part service = OclValueHelper.Service<IViewModelReferenceService>(Support, oclParameters) as IViewModelReferenceService_net45Part;
+			IViewModelReferenceService_net45Part service = OclValueHelper.Service<IViewModelReferenceService>(Support, oclParameters);
 			if (service == null)
 				throw OclValueHelper.Error(oclParameters, "The view model reference service does not support " + Name);
 			OclValueHelper.SetResult(Support, oclParameters, Call(service, (ViewModelReferenceType)raw, OclValueHelper.Value(oclParameters.Values[1]) as string, OclValueHelper.Value(oclParameters.Values[2]) as string, OclValueHelper.Value(oclParameters.Values[3]) as string, OclValueHelper.Value(oclParameters.Values[4]) as string));

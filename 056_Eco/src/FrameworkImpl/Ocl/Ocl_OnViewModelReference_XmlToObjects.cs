@@ -28,7 +28,7 @@ namespace Eco.FrameworkImpl.Ocl
 			if (!(raw is ViewModelReferenceType))
 				throw OclValueHelper.Error(oclParameters, Name + " needs a view model reference (selfVM)");
 			ViewModelReferenceType vmref = (ViewModelReferenceType)raw;
-			Eco.Services.IViewModelReferenceService_net45Part service = OclValueHelper.Service<IViewModelReferenceService>(Support, oclParameters) as Eco.Services.IViewModelReferenceService_net45Part;
+			Eco.Services.IViewModelReferenceService_net45Part service = OclValueHelper.Service<IViewModelReferenceService>(Support, oclParameters);
 			if (service == null)
 				throw OclValueHelper.Error(oclParameters, "The view model reference service does not support " + Name);
 			OclValueHelper.SetElementResult(Support, oclParameters, service.XmlToObjects(vmref, OclValueHelper.TypeArgument(oclParameters.Values[1]) as IClass, OclValueHelper.Value(oclParameters.Values[2]) as string));

@@ -39,7 +39,7 @@ namespace Eco.FrameworkImpl.Ocl
 				if (!real)
 					sum += OclValueHelper.ToDecimal(value);
 			}
-			OclValueHelper.SetResult(Support, oclParameters, real ? (object)realSum : sum);
+			OclValueHelper.SetResult(Support, oclParameters, real ? realSum : sum);
 		}
 	}
 }

@@ -614,7 +614,7 @@ namespace Eco.Ocl.Impl
                     {
                         IObject memberObject = (IObject) obj.Properties[N.MemberMeta];
                         SubscribeToIElement(memberObject, N.Resubscribe);
-                        if (((IObject)memberObject).Count > 0) Result.Add(memberObject);
+                        if (memberObject.Count > 0) Result.Add(memberObject);
                     }
                 }
             return Result;
@@ -628,9 +628,9 @@ namespace Eco.Ocl.Impl
             N.MemberOf.AcceptVisitor(this);
             memberType = N.MemberOf.OclType;
             if (memberType.HasUmlType() &&
-                ((((IClassifier) memberType.UMLType).ClassifierType == ClassifierType.Class) ||
-                 (((IClassifier) memberType.UMLType).ClassifierType == ClassifierType.AssociationClass) ||
-                 (((IClassifier) memberType.UMLType).ClassifierType == ClassifierType.Tuple)))
+                ((memberType.UMLType.ClassifierType == ClassifierType.Class) ||
+                 (memberType.UMLType.ClassifierType == ClassifierType.AssociationClass) ||
+                 (memberType.UMLType.ClassifierType == ClassifierType.Tuple)))
             {
                 IObject memberObject = null;
                 if (N.MemberOf.Element != null)
@@ -647,13 +647,13 @@ namespace Eco.Ocl.Impl
                     {
                         throw new InvalidOperationException(string.Format(CultureInfo.CurrentCulture,
                                                                           "unknown type of memberof: {0}",
-                                                                          ((IModelElement)N.MemberOf.Element.UmlType).Name));
+                                                                          N.MemberOf.Element.UmlType.Name));
                     }
                 }
 
                 // An object reference whose Count is 0, that is an empty link, gives the default
                 // value and not a member lookup.
-                if ((memberOf != null) && ((memberObject == null) || ((IObjectContainer)memberObject).Count>0))
+                if ((memberOf != null) && ((memberObject == null) || memberObject.Count>0))
                     {
                         if (N.Qualifier != null)
                         {
@@ -704,7 +704,7 @@ namespace Eco.Ocl.Impl
             {
                 throw new InvalidOperationException(string.Format(CultureInfo.CurrentCulture,
                                                                    "unknown type of member: {0}",
-                                                                   ((IModelElement)N.MemberOf.Element.UmlType).Name));
+                                                                   N.MemberOf.Element.UmlType.Name));
             }
 
             SubScribeToElem(N);

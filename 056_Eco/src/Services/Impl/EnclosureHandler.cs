@@ -108,7 +108,7 @@ namespace Eco.Services.Impl
       for (int i = 0; i < m_LocatorList.Count; i++)
       {
         Locator examineLocator = m_LocatorList[i];
-        foreach (IStructuralFeature sf in ((IFeaturedType) m_Cache.GetUmlClass(examineLocator)).AllStructuralFeatures)
+        foreach (IStructuralFeature sf in m_Cache.GetUmlClass(examineLocator).AllStructuralFeatures)
           if (sf.FeatureType == FeatureType.AssociationEnd)
             HandleAssociationEnd(examineLocator, (IAssociationEnd) sf);
 
