@@ -93,7 +93,7 @@ namespace Eco.ModelLayer.CodeGen {
       private Type GetTypeFromCanonicalName(string canonicalName, IList<string> imports) {
          // The TypeDictionary is reached through the element's object runtime, so Element must be
          // an MdrSuper whose AsIObject gives a service provider that holds a TypeDictionary.
-         var dictionary = ((MdrSuper)Element).AsIObject().ServiceProvider.GetEcoService<TypeDictionary>();
+         var dictionary = Element.AsIObject().ServiceProvider.GetEcoService<TypeDictionary>();
          return CodegenUtils.GetTypeFromCanonicalName(canonicalName, imports, dictionary);
       }
 
@@ -101,7 +101,7 @@ namespace Eco.ModelLayer.CodeGen {
       /// Convert canonical type to CodeTypeReference
       /// </summary>
       protected CodeTypeReference GenerateLanguageSpecificType(string canonicalName, bool nullable, CodeMemberProperty prop, IList<string> imports) {
-         var dictionary = ((MdrSuper)Element).AsIObject().ServiceProvider.GetEcoService<TypeDictionary>();
+         var dictionary = Element.AsIObject().ServiceProvider.GetEcoService<TypeDictionary>();
 
          //Strip off array specifiers and save them for later.
          int isArray = 0;
@@ -166,7 +166,7 @@ namespace Eco.ModelLayer.CodeGen {
       /// Return the correct language type name for this CannonicalName and taking care of nullable 
       /// </summary>
       protected string GenerateLanguageSpecificTypeName(string canonicalName, bool nullable, IList<string> imports) {
-         var dictionary = ((MdrSuper)Element).AsIObject().ServiceProvider.GetEcoService<TypeDictionary>();
+         var dictionary = Element.AsIObject().ServiceProvider.GetEcoService<TypeDictionary>();
          var typeEntry = dictionary.GetType(canonicalName);
          Type t = this.GetTypeFromCanonicalName(canonicalName, imports);
          if(t != null) {

@@ -159,8 +159,8 @@ namespace Eco.ModelLayer.CodeGen {
             string typName = param.Type.RuntimeName;
             // Without a runtime object, the raw RuntimeName is used and the nullable and
             // dictionary handling is skipped.
-            if (((MdrSuper)Element).AsIObject() != null) {
-               typName = ParameterNullableHandler.GetParameterType_HandlesNullables(param, ((MdrSuper)Element).AsIObject().ServiceProvider);
+            if (Element.AsIObject() != null) {
+               typName = ParameterNullableHandler.GetParameterType_HandlesNullables(param, Element.AsIObject().ServiceProvider);
             }
             return GenerateLanguageSpecificType(typName, nullable, imports);
          }

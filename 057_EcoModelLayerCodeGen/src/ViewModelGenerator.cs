@@ -76,7 +76,7 @@ namespace Eco.ModelLayer.CodeGen
         {            
             // Columns owned by this view and by its nesting are gathered once here, because
             // CheckForAndAddTaggedValues searches them for every property.
-            _allcolumns = (IList<Column>)space.Ocl.Evaluate(vm.AsIObject(), "self.OwnedColumns->union(self.Nesting.OwnedColumns)", null).GetAsIList<Column>();
+            _allcolumns = space.Ocl.Evaluate(vm.AsIObject(), "self.OwnedColumns->union(self.Nesting.OwnedColumns)", null).GetAsIList<Column>();
             var compileUnit = new CodeCompileUnit(); 
             // Each view gets its own namespace, for example base namespace Acme and view Orders
             // give Acme.ViewModelCodeGen_Orders, so two views can use the same nested class names.
@@ -95,7 +95,7 @@ namespace Eco.ModelLayer.CodeGen
 
             // The package may list extra imports separated by commas; blank entries and
             // surrounding spaces are dropped, so "A, ,B" gives imports A and B.
-            string[] additionalNameSpaces = ((ModelElement)vm.Class).Package_.AdditionalNamespaces.Split(',');
+            string[] additionalNameSpaces = vm.Class.Package_.AdditionalNamespaces.Split(',');
             // This controls additional nemeSpaces typed in umlpackage
             foreach (string str in additionalNameSpaces)
             {
@@ -228,7 +228,7 @@ namespace Eco.ModelLayer.CodeGen
             createMethod.Name = "Create";
             createMethod.Attributes = MemberAttributes.Public | MemberAttributes.Static;
             createMethod.Parameters.Add(new CodeParameterDeclarationExpression(typeof(Eco.Handles.EcoSpace), "es"));
-            createMethod.Parameters.Add(new CodeParameterDeclarationExpression(new CodeTypeReference(((ModelElement)ViewModel.Class).Package_.EffectiveNameSpace + "." + ((ModelElement)ViewModel.Class).RuntimeName), "obj"));
+            createMethod.Parameters.Add(new CodeParameterDeclarationExpression(new CodeTypeReference(ViewModel.Class.Package_.EffectiveNameSpace + "." + ViewModel.Class.RuntimeName), "obj"));
             createMethod.ReturnType = new CodeTypeReference(_vMClassDescriptor.Name);
 
             CodeDelegateCreateExpression cdgme = new CodeDelegateCreateExpression(new CodeTypeReference("GetVMClassTypeDelegate"), new CodeTypeReferenceExpression(_vMClassDescriptor.Name), "GetVMClassType");
@@ -408,7 +408,7 @@ namespace Eco.ModelLayer.CodeGen
                 Type objectType = desc.MemberType.ObjectType;
                 if (desc.MemberType.ClassifierType == Eco.UmlRt.ClassifierType.Enumeration)
                 {
-                    typeName = ((IModelElement)desc.MemberType).Name;
+                    typeName = desc.MemberType.Name;
                     if (desc.AllowNull)
                     {
                         // Enumerations that allow null are emitted as Nullable of the enumeration
@@ -418,8 +418,8 @@ namespace Eco.ModelLayer.CodeGen
                 }
                 else if (desc.MemberType.ClassifierType == Eco.UmlRt.ClassifierType.Collection && (desc.MemberType as ICollectionType).ElementType.ClassifierType == Eco.UmlRt.ClassifierType.Enumeration)
                 {
-                    typeName = "IEnumerable<" + ((IModelElement)(desc.MemberType as ICollectionType).ElementType).Name + ">";
-                    string nativeTypeCollectionTypeName = "Eco.ViewModel.Runtime.VMNativeTypeCollection<" + ((IModelElement)(desc.MemberType as ICollectionType).ElementType).Name + ">";
+                    typeName = "IEnumerable<" + (desc.MemberType as ICollectionType).ElementType.Name + ">";
+                    string nativeTypeCollectionTypeName = "Eco.ViewModel.Runtime.VMNativeTypeCollection<" + (desc.MemberType as ICollectionType).ElementType.Name + ">";
                     CodeMethodInvokeExpression attrx = new CodeMethodInvokeExpression(new CodeMethodReferenceExpression(new CodeThisReferenceExpression(), "GetMemberOfflineAware"));
                     attrx.Parameters.Add(new CodePrimitiveExpression(name));
                     attrx.Parameters.Add(new CodeTypeOfExpression(nativeTypeCollectionTypeName));
@@ -465,11 +465,11 @@ namespace Eco.ModelLayer.CodeGen
                         // Collections of classes are read-only; the runtime type carries the full
                         // namespace looked up by package id.
                         skipSetter = true;
-                        string tn = ((IModelElement)(desc.MemberType as ICollectionType).ElementType).Name;
+                        string tn = (desc.MemberType as ICollectionType).ElementType.Name;
                         // Element types with a package are qualified through the package-id
                         // dictionary; the lookup throws if the id is missing from it.
-                        if (((IModelElement)(desc.MemberType as ICollectionType).ElementType).Package != null)
-                            tn = _packageidnamespaceDict[((IModelElement)(desc.MemberType as ICollectionType).ElementType).Package.Id] + "." + tn;
+                        if ((desc.MemberType as ICollectionType).ElementType.Package != null)
+                            tn = _packageidnamespaceDict[(desc.MemberType as ICollectionType).ElementType.Package.Id] + "." + tn;
                         typeName = "IEnumerable<" + tn + ">";
                         // ^^ use this type in code
                         // vv use this actual type as a cast from the Eco Runtime
@@ -482,9 +482,9 @@ namespace Eco.ModelLayer.CodeGen
                     }
                     else
                     {
-                        string tn = ((IModelElement)desc.MemberType).Name;
-                        if (((IModelElement)desc.MemberType).Package != null)
-                            tn = _packageidnamespaceDict[((IModelElement)desc.MemberType).Package.Id] + "." + tn;
+                        string tn = desc.MemberType.Name;
+                        if (desc.MemberType.Package != null)
+                            tn = _packageidnamespaceDict[desc.MemberType.Package.Id] + "." + tn;
                         typeName = tn;
                     }
                 }
@@ -563,9 +563,9 @@ namespace Eco.ModelLayer.CodeGen
                 {
                     foreach (Column m in _allcolumns)
                     {
-                        if (((ModelElement)m).Name == vc.Name && m.SpanNestingBase != null)
+                        if (m.Name == vc.Name && m.SpanNestingBase != null)
                         {
-                            if (((ModelElement)m.SpanNestingBase).Name == vmc.Name)
+                            if (m.SpanNestingBase.Name == vmc.Name)
                             {
                                 CodegenUtils.GenerateTaggedValues(m, codeAttributeDeclarationCollection);
                                 return;
