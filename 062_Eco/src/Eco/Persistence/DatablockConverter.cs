@@ -147,7 +147,7 @@ namespace Eco.Persistence
 			}
 			string key = (string)element.Attribute("key");
 			int intKey;
-			return new DefaultId(int.TryParse(key, NumberStyles.Integer, CultureInfo.InvariantCulture, out intKey) ? (object)intKey : key, umlClass.InternalIndex);
+			return new DefaultId(int.TryParse(key, NumberStyles.Integer, CultureInfo.InvariantCulture, out intKey) ? intKey : key, umlClass.InternalIndex);
 		}
 
 		private object ReadValue(IStructuralFeature feature, XElement member)

@@ -60,7 +60,7 @@ namespace Eco.Persistence
       long vidData = (long)vDotNetValue;
 
       // The internal null key value -1 comes back as no id.
-      if (vidData != (long)DefaultEcoKeyMapperBase.INTERNALNULLKEY)
+      if (vidData != INTERNALNULLKEY)
       {
         // int.MaxValue marks the current version, which needs no timestamped id.
         if (timeStamp != int.MaxValue)

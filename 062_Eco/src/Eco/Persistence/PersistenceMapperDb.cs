@@ -910,7 +910,7 @@ namespace Eco.Persistence
           {
             // The SyncHandler is cast to ISyncSink; when sync is off it is passed as null, and the
             // out syncVersion keeps SyncVersion.None unless the adaptee sets it.
-            Adaptee.Update(databases, datablock, precondition, out translationList, out version, out result, out syncVersion, (ISyncSink)m_PersistenceMapperDb.SyncHandler);
+            Adaptee.Update(databases, datablock, precondition, out translationList, out version, out result, out syncVersion, m_PersistenceMapperDb.SyncHandler);
             success = true;
           }
           catch (Exception e)

@@ -118,7 +118,7 @@ namespace Eco.Persistence
     [
     Eco.Globalization.LocalizableCategory("Eco.Persistence.PersistenceStringRes", "sCategoryEco"),
     Eco.Globalization.LocalizableDescription("Eco.Persistence.PersistenceStringRes", "sPropertyPersistenceMapper"),
-    DefaultValue((string)null)
+    DefaultValue(null)
     ]
     public PersistenceMapper PersistenceMapper
     {

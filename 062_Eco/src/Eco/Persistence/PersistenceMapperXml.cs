@@ -208,7 +208,7 @@ namespace Eco.Persistence
                 break;
               case "Single":
                 string id = member.GetAttribute("Id");
-                stored.SingleLinks[name] = id.Length == 0 ? (int?)null : int.Parse(id, CultureInfo.InvariantCulture);
+                stored.SingleLinks[name] = id.Length == 0 ? null : int.Parse(id, CultureInfo.InvariantCulture);
                 break;
               case "Multi":
                 List<int> ids = new List<int>();
@@ -662,7 +662,7 @@ namespace Eco.Persistence
         if (value is SingleAssociationEnd)
         {
           ObjectId target = ((SingleAssociationEnd)value).Id;
-          stored.SingleLinks[feature.Name] = target == null ? (int?)null : StoredKey(store, target, translations);
+          stored.SingleLinks[feature.Name] = target == null ? null : StoredKey(store, target, translations);
         }
         else if (value is MultiAssociationEnd)
         {

@@ -436,7 +436,7 @@ namespace Eco.Persistence.Connection
       String lHead;
       System.Text.StringBuilder lCommand = new System.Text.StringBuilder();
       // A list is required to be able to reorder duplicate params
-      IList lParams = (IList)(parameters);
+      IList lParams = parameters;
       int lNextParamPos = 0;
       while (AbstractIDatabaseImpl.FindFirstParam(lRest, out lHead, out lParamName, out lRest))
       {

@@ -48,7 +48,7 @@ namespace Eco.Persistence.Connection
       EnsureConnected();
       IDbCommand lCommand = Connection.CreateCommand();
       lCommand.CommandTimeout = CommandTimeout;
-      lCommand.Connection = Connection as IDbConnection;
+      lCommand.Connection = Connection;
       // An explicit transaction takes priority over the implicit read transaction. The two never
       // coexist, because each start method rejects the other.
       if (InTransaction)

@@ -152,7 +152,7 @@ public sealed class UInt16AsLongInteger : AbstractNumericSingleColumnAttribute, 
         // The text is parsed as Int32 and narrowed to UInt16, which throws when the value is out
         // of range.
         Object parsed = MappingUtils.ConvertStringToInt32(value);
-        ValueToParameter(parsed == null ? null : (Object)Convert.ToUInt16(parsed), parameter);
+        ValueToParameter(parsed == null ? null : Convert.ToUInt16(parsed), parameter);
     }
 
     public override Object ColumnToValue(Object columnValue)
@@ -595,7 +595,7 @@ public sealed class SByteAsSmallInt : AbstractNumericSingleColumnAttribute, ISin
         // Text is parsed as Int16 and narrowed to SByte, which throws when the value is out of
         // range.
         Object parsed = MappingUtils.ConvertStringToInt16(value);
-        ValueToParameter(parsed == null ? null : (Object)Convert.ToSByte(parsed), parameter);
+        ValueToParameter(parsed == null ? null : Convert.ToSByte(parsed), parameter);
     }
 
     public override Object ColumnToValue(Object columnValue)

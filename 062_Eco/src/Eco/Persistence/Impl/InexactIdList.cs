@@ -67,7 +67,7 @@ public class InexactIdList : Hashtable
 		ObjectIdList retValue = new ObjectIdList();
 		foreach (TInexactId inexactId in this.Values)
 		{
-			((PooledList<ObjectId>)retValue).Add(inexactId.InnerId);
+			retValue.Add(inexactId.InnerId);
 		}
 		return retValue;
 	}

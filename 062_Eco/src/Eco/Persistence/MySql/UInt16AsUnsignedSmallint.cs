@@ -42,7 +42,7 @@ namespace Eco.Persistence.MySql
         /// The text is parsed as a UInt16 and then goes through the UInt16 type check.
         /// </summary>
         public void StringToParameter(string value, IDataParameter parameter) {
-            ValueToParameter(string.IsNullOrEmpty(value) ? null : (object)UInt16.Parse(value, System.Globalization.CultureInfo.InvariantCulture), parameter);
+            ValueToParameter(string.IsNullOrEmpty(value) ? null : UInt16.Parse(value, System.Globalization.CultureInfo.InvariantCulture), parameter);
         }
 
         /// <summary>

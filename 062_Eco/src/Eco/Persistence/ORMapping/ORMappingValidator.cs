@@ -181,7 +181,7 @@ namespace Eco.Persistence.ORMapping
 					if (keyImpl.AutoInc)
 					{
 						if (autoIncKeyImpl.ContainsKey(keyImpl.Key))
-							Mapping.Error(InterfacesStringRes.sInvalidMapping_DuplicateAutoIncKeyImpl(keyImpl.Key.Name, classDef.Name, ((KeyImplementation)autoIncKeyImpl[keyImpl.Key]).Alias.Name, aliasDef.Name));
+							Mapping.Error(InterfacesStringRes.sInvalidMapping_DuplicateAutoIncKeyImpl(keyImpl.Key.Name, classDef.Name, autoIncKeyImpl[keyImpl.Key].Alias.Name, aliasDef.Name));
 						else
 							autoIncKeyImpl.Add(keyImpl.Key, keyImpl);
 					}

@@ -44,7 +44,7 @@ namespace Eco.Persistence.Oracle
         /// </summary>
         public void StringToParameter(string value, IDataParameter parameter) {
             object parsed = MappingUtils.ConvertStringToInt16(value);
-            ValueToParameter(parsed == null ? null : (object)Convert.ToByte(parsed), parameter);
+            ValueToParameter(parsed == null ? null : Convert.ToByte(parsed), parameter);
         }
 
         /// <summary>

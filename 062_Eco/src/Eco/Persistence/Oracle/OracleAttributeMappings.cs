@@ -62,7 +62,7 @@ namespace Eco.Persistence.Oracle
 		/// </summary>
 		private static Int32 obj2Int32(object value)
 		{
-			if (value is Int16) return (Int32)(Int16)value;
+			if (value is Int16) return (Int16)value;
 			if (value is Int32) return (Int32)value;
 			if (value is double) return (Int32)Math.Round((double)value);
 			if (value is decimal) return (Int32)Math.Round((decimal)value);
@@ -362,8 +362,8 @@ namespace Eco.Persistence.Oracle
 			EnsureType(value, typeof(bool));
 			parameter.DbType = System.Data.DbType.Int32;
 			if (value == null) parameter.Value = DBNull.Value;
-			else if ((bool)value) parameter.Value = (int)1;
-			else parameter.Value = (int)0;
+			else if ((bool)value) parameter.Value = 1;
+			else parameter.Value = 0;
 		}
 
 		public void StringToParameter(string value, System.Data.IDataParameter parameter)

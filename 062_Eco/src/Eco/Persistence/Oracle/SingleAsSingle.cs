@@ -45,7 +45,7 @@ namespace Eco.Persistence.Oracle
         /// </summary>
         public void StringToParameter(string value, IDataParameter parameter) {
             object parsed = MappingUtils.ConvertStringToDouble(value);
-            ValueToParameter(parsed == null ? null : (object)Convert.ToSingle(parsed), parameter);
+            ValueToParameter(parsed == null ? null : Convert.ToSingle(parsed), parameter);
         }
 
         /// <summary>

@@ -184,7 +184,7 @@ namespace Eco.Services.Impl
             List<object> candidates = KeyCandidates(key);
             foreach (object candidate in candidates)
             {
-                ObjectId candidateId = isNew ? (ObjectId)new InternalObjectId(candidate, topSortedIndex) : new DefaultId(candidate, topSortedIndex);
+                ObjectId candidateId = isNew ? new InternalObjectId(candidate, topSortedIndex) : new DefaultId(candidate, topSortedIndex);
                 locator = Cache.GetLocatorById(candidateId);
                 if (locator != null)
                     break;
@@ -233,7 +233,7 @@ namespace Eco.Services.Impl
         {
             EnsureSetUp();
             const string variableName = "externalIdGuid";
-            IModifiableVariableList variables = ServiceProvider.GetEcoService<IVariableFactoryService>().CreateVariableList(variableName, (object)guid);
+            IModifiableVariableList variables = ServiceProvider.GetEcoService<IVariableFactoryService>().CreateVariableList(variableName, guid);
             string expression = theclass.Name + ".allInstances->select(" + guidAttribute.Name + " = " + variableName + ")";
             IElementCollection hits;
             IPersistenceService persistenceService = ServiceProvider.GetEcoService<IPersistenceService>();

@@ -36,7 +36,7 @@ namespace Eco.Services.Impl
             if (discriminatorValue == null) throw new InvalidOperationException(PersistenceStringRes.ClassHasNoDiscriminatorValueDefined);
             // A final discriminator value may only belong to a leaf class; a class with subtypes
             // would make one value ambiguous.
-            if (discriminatorValue.IsFinal && ((IClass)obj.UmlClass).SubTypes.Count > 0)
+            if (discriminatorValue.IsFinal && obj.UmlClass.SubTypes.Count > 0)
                 throw new InvalidOperationException(PersistenceStringRes.DiscriminatorIsFinal);
             return discriminatorValue.Value;
         }
@@ -56,7 +56,7 @@ namespace Eco.Services.Impl
             // The mapped class is matched to the type system by name, so class names must agree
             // between the mapping and the model.
             IClass cls = this.TypeSystem.AllClasses.GetItemByName(discriminatorValue.Class_.Name);
-            if (discriminatorValue.IsFinal && ((IClass)cls).SubTypes.Count > 0)
+            if (discriminatorValue.IsFinal && cls.SubTypes.Count > 0)
                 throw new InvalidOperationException(PersistenceStringRes.DiscriminatorIsFinal);
             return cls.InternalIndex;
         }
