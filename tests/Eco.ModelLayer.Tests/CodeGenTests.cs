@@ -71,7 +71,7 @@ namespace Eco.ModelLayer.Tests
             var space = (DefaultEcoSpace)Activator.CreateInstance(asm.GetType(ns + ".TestEcoSpace"));
             space.Active = true;
             var personType = asm.GetType(ns + ".Person");
-            var person = (IEcoObject)Activator.CreateInstance(personType, new object[] { (IEcoServiceProvider)space });
+            var person = (IEcoObject)Activator.CreateInstance(personType, new object[] { space });
             personType.GetProperty("Name").SetValue(person, "Ann");
             Assert.Equal(typeof(int), personType.GetProperty("Age").PropertyType);
             Assert.Equal(typeof(decimal), personType.GetProperty("Salary").PropertyType);
@@ -81,7 +81,7 @@ namespace Eco.ModelLayer.Tests
             personType.GetProperty("Since").SetValue(person, new DateTime(2020, 1, 2));
             personType.GetProperty("Age").SetValue(person, 42);
             Assert.Equal("Ann 42", personType.GetProperty("Summary").GetValue(person));
-            var book = (IEcoObject)Activator.CreateInstance(asm.GetType(ns + ".Book"), new object[] { (IEcoServiceProvider)space });
+            var book = (IEcoObject)Activator.CreateInstance(asm.GetType(ns + ".Book"), new object[] { space });
             asm.GetType(ns + ".Book").GetProperty("Owner").SetValue(book, person);
             Assert.Equal("Ann", space.GetEcoService<IOclService>().Evaluate(book.AsIObject(), "self.Owner.Name").AsObject);
             Assert.Equal(1, space.GetEcoService<IOclService>().Evaluate(person.AsIObject(), "self.Books->size").AsObject);
@@ -121,7 +121,7 @@ namespace Eco.ModelLayer.Tests
             vmc = spans["PersonView"];
             var vm = Eco.ViewModel.Runtime.ViewModelHelper.CreateFromViewModel(rt, (IEcoObject)person.AsObject, spans["PersonView"], null, false, false);
             var span = es.AllInstances<TelmeVan.Span>().Single(s => s.Name == "PersonView");
-            var unit = new ViewModelGenerator(span, TargetLanguage.CSharp, es, ns, vm.VMClassDescriptor, new Dictionary<string, string> { { ((Eco.UmlRt.IModelElement)person.UmlClass).Package.Id, ns } }).GenerateViewModel(span); // the package's namespace types a grid's vCurrent variable
+            var unit = new ViewModelGenerator(span, TargetLanguage.CSharp, es, ns, vm.VMClassDescriptor, new Dictionary<string, string> { { person.UmlClass.Package.Id, ns } }).GenerateViewModel(span); // the package's namespace types a grid's vCurrent variable
             var sw = new StringWriter();
             CodeDomProvider.CreateProvider("CSharp").GenerateCodeFromCompileUnit(unit, sw, new CodeGeneratorOptions());
             return sw.ToString();

@@ -139,7 +139,7 @@ namespace Eco.ModelLayer.Tests
             var space = (Eco.Handles.DefaultEcoSpace)Activator.CreateInstance(asm.GetType(ns + ".TicketEcoSpace"));
             space.Active = true;
             var type = asm.GetType(ns + ".Ticket");
-            var ticket = (IEcoObject)Activator.CreateInstance(type, new object[] { (IEcoServiceProvider)space });
+            var ticket = (IEcoObject)Activator.CreateInstance(type, new object[] { space });
             var consts = type.GetNestedType("Eco_StateMachineConsts");
             IStateName Const(string name) => (IStateName)consts.GetField(name).GetValue(null);
             Assert.True(ticket.AsIObject().StateMachine.IsInState(Const("New")));

@@ -45,13 +45,13 @@ namespace Eco.Turnkey.Tests
 
     IRenderedComponent<NorviRenMainLayout> RenderView(string view, string id)
     {
-      var cut = Render<NorviRenMainLayout>(p => p.Add(l => l.Body, (RenderFragment)(b =>
+      var cut = Render<NorviRenMainLayout>(p => p.Add(l => l.Body, b =>
       {
         b.OpenComponent<MD>(0);
         b.AddComponentParameter(1, "ViewName", view);
         b.AddComponentParameter(2, "Id", id);
         b.CloseComponent();
-      })));
+      }));
       App.CallbackWhenClientWantsNewTab(url => { lock (opened) opened.Add(url); });
       return cut;
     }

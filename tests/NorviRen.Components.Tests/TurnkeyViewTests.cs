@@ -78,13 +78,13 @@ public class TurnkeyViewTests : BunitContext
 
     IRenderedComponent<NorviRenMainLayout> RenderApp()
     {
-        return Render<NorviRenMainLayout>(p => p.Add(l => l.Body, (RenderFragment)(b =>
+        return Render<NorviRenMainLayout>(p => p.Add(l => l.Body, b =>
         {
             b.OpenComponent<MD>(0);
             b.AddComponentParameter(1, "ViewName", "PersonView");
             b.AddComponentParameter(2, "Id", "42");
             b.CloseComponent();
-        })));
+        }));
     }
 
     [Fact]
