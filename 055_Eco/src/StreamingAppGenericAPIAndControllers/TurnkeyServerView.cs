@@ -386,8 +386,7 @@ public class TurnkeyServerView
         if (vmc.GetReadOnly(col, true))
             throw new InvalidOperationException(attribute + " is read only");
         var type = col.GetNonNullableResultType();
-        object converted = value == "$null$" ? null : ConvertFromClient(value, type);
-        attr.Value = converted;
+        attr.Value = value == "$null$" ? null : ConvertFromClient(value, type);
     }
 
     static object ConvertFromClient(string value, Type type)

@@ -75,8 +75,7 @@ namespace Eco.Framework.Impl.Frontside
             {
                 if (m_LoopBack == null)
                 {
-                    object obj = ctor.Invoke(new object[] { this });
-                    m_LoopBack = obj;
+                    m_LoopBack = ctor.Invoke(new object[] { this });
                     m_LoopBackValid = true;
                 }
             }
