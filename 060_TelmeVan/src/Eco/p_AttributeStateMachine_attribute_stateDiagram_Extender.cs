@@ -45,8 +45,8 @@ namespace Eco {
 namespace Eco {
   namespace ModelLayer {
     /// <summary>
-    /// Reaches Span through the end numbered 41. Class_DuckTypedBy_Extender reaches the same type
-    /// through 51, so each keeps its own index.
+    /// Reaches Span through the end numbered 51. Class_DuckTypedBy_Extender reaches the same type
+    /// through 61, so each keeps its own index.
     /// </summary>
     public static class Class_Span_Extender {
       #region Extension Members
@@ -352,8 +352,8 @@ namespace Eco {
 namespace Eco {
   namespace ModelLayer {
     /// <summary>
-    /// Returns Span instances through end 51, distinct from the end Class_Span_Extender resolves
-    /// with 41, even though the element type is the same.
+    /// Returns Span instances through end 61, distinct from the end Class_Span_Extender resolves
+    /// with 51, even though the element type is the same.
     /// </summary>
     public static class Class_DuckTypedBy_Extender {
       #region Extension Members
