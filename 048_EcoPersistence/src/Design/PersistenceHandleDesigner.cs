@@ -35,8 +35,7 @@ namespace Eco.Persistence.Design
                 {
                     if (!IsFor(configurator))
                         continue;
-                    IMapperVerbConfigurator chosen = configurator;
-                    verbs.Add(new DesignerVerb(configurator.Caption(), delegate { InitializeComponent(chosen); }));
+                    verbs.Add(new DesignerVerb(configurator.Caption(), delegate { InitializeComponent(configurator); }));
                 }
                 return verbs;
             }
