@@ -1,5 +1,5 @@
 // A plain stand-in for the diagram renderer's bitmap export (a renderer: the state diagrams are drawn by
-// the diagram surface, which is no part of the first commit); it gives a blank bitmap and draws nothing.
+// the diagram surface, whose source is not here); it gives a blank bitmap and draws nothing.
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 

@@ -1,4 +1,4 @@
-// Plain stand-in for the view-model editor surface hosted by SpanEditor (not in the first commit): it
+// Plain stand-in for the view-model editor surface hosted by SpanEditor (whose source is not here): it
 // holds the handle of the view model definition under edit, the SpansTree beside 004's SpanEditorControls
 // (the property panels), and answers its callers; it draws nothing of its own.
 using System.Threading.Tasks;

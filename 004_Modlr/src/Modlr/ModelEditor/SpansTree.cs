@@ -1,4 +1,4 @@
-// Plain stand-in for the view-model editor's tree renderer (not in the first commit): it holds the
+// Plain stand-in for the view-model editor's tree renderer (whose source is not here): it holds the
 // handle of the view model definition it shows and answers its callers; it draws no tree of its own.
 using System;
 using System.Collections.Generic;

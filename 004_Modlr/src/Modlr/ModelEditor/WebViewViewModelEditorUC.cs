@@ -1,4 +1,4 @@
-// Plain stand-in for the web-view variant of the view-model editor (not in the first commit; a web
+// Plain stand-in for the web-view variant of the view-model editor (whose source is not here; a web
 // view renders the view model there): it holds the tree of the view model under edit, which the
 // level action panels register with; it renders nothing.
 using System.Windows.Controls;

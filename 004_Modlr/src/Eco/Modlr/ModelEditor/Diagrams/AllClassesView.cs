@@ -1,4 +1,4 @@
-// Plain stand-in for the expression analysis view (a renderer, not in the first commit): it holds the
+// Plain stand-in for the expression analysis view (a renderer whose source is not here): it holds the
 // view model and the OCL context it was asked to consider; it draws nothing of its own.
 using System.Windows.Controls;
 using Modlr.ModelEditor.Wrappers;
