@@ -19,8 +19,7 @@ namespace Eco.ObjectRepresentation
         /// </summary>
         public static int GetMemberIndexOfOtherEnd(IEcoObject obj, Type targetType, int loopbackIndexInTarget)
         {
-            IObjectInstance o = obj.AsIObject();
-            IClass target = o.UmlClass.TypeSystem.GetClassifierByType(targetType) as IClass;
+            IClass target = obj.AsIObject().UmlClass.TypeSystem.GetClassifierByType(targetType) as IClass;
             if (target == null)
                 throw new InvalidOperationException(targetType.FullName + " is not a class of the type system");
             int index = target.GetStructuralFeatureIndexByLoopbackIndex(loopbackIndexInTarget);
