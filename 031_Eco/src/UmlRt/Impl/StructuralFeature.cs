@@ -133,8 +133,8 @@ namespace Eco.UmlRt.Impl
         }
 
         /// <summary>
-        /// True when DeriveAndSubscribeMethod takes no arguments, so the member's subscriptions are
-        /// made automatically while it runs.
+        /// True when DeriveAndSubscribeMethod takes no arguments (or only the by-reference result),
+        /// so the member's subscriptions are made automatically while it runs.
         /// </summary>
         public bool IsAutoDerived
         {
