@@ -195,8 +195,8 @@ namespace Eco.Core.Tests
       string file = Path.Combine(directory, "objects.db");
       SQLiteMapper(file).CreateDatabaseSchema(DemoEcoSpace.GetTypeSystemService());
       WeakReference space = OpenAndForget(file);
-      // before the mend the finalizer deactivated the space and closed the disposed connection,
-      // which ended the process
+      // the finalizer must not deactivate the space and close the disposed connection,
+      // which would end the process
       GC.Collect();
       GC.WaitForPendingFinalizers();
       Assert.False(space.IsAlive);
