@@ -48,7 +48,7 @@ namespace Eco.Core.Tests
       return result;
     }
 
-    // --- the three jobs
+    // --- expressions, actions and derived attributes
 
     [Fact]
     public void AnExpressionIsEvaluatedOverTheObjects()

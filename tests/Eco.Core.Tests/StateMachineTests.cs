@@ -32,7 +32,7 @@ namespace Eco.Core.Tests.States
       return (bool)space.GetEcoService<IOclService>().Evaluate(o.AsIObject(), expression).AsObject;
     }
 
-    /// <summary>Job 1 from attributed classes: initial state, guard, effect, entry, IsInState, oclIsInState, saved to SQLite.</summary>
+    /// <summary>The state machine of attributed classes: initial state, guard, effect, entry, IsInState, oclIsInState, saved to SQLite.</summary>
     [Fact]
     public void ObjectRunsItsStateMachineAndKeepsItsStateInTheDatabase()
     {
@@ -78,7 +78,7 @@ namespace Eco.Core.Tests.States
       space.Active = false;
     }
 
-    /// <summary>Job 2: the action language's Trigger fires; a trigger that cannot fire answers false and changes nothing.</summary>
+    /// <summary>The action language's Trigger fires; a trigger that cannot fire answers false and changes nothing.</summary>
     [Fact]
     public void ActionLanguageTriggerFiresOrAnswersFalse()
     {
