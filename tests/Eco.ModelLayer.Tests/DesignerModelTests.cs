@@ -192,7 +192,7 @@ namespace Eco.ModelLayer.Tests
             var person = es.AllInstances<Class>().Single(c => c.Name == "Person");
             es.AddReferencedPackage("lib.modlr", p);
             Assert.True(es.IsReferencedPackage(p));
-            var e = Assert.Throws<InvalidOperationException>(() => person.Name = "Customer");
+            Assert.Throws<InvalidOperationException>(() => person.Name = "Customer");
             Assert.Equal("Person", person.Name);
             new PlacedClass(es) { Class = person };
             es.AdoptReferencedPackage(p);
@@ -205,7 +205,7 @@ namespace Eco.ModelLayer.Tests
         public void ValidationMessages()
         {
             var es = ModelBuilder.NewSpace();
-            var p = ModelBuilder.BuildModel(es);
+            ModelBuilder.BuildModel(es);
             var book = es.AllInstances<Class>().Single(c => c.Name == "Book");
             ModelBuilder.AddAttribute(es, book, "div", "String");
             foreach (var end in es.AllInstances<AssociationEnd>())

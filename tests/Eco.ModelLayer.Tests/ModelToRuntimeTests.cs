@@ -49,7 +49,7 @@ namespace Eco.ModelLayer.Tests
         public void BadModelGivesErrors()
         {
             var es = ModelBuilder.NewSpace();
-            var p = ModelBuilder.BuildModel(es);
+            ModelBuilder.BuildModel(es);
             var person = es.AllInstances<Class>().First(c => c.Name == "Person");
             var derived = ModelBuilder.AddAttribute(es, person, "Broken", "String");
             derived.SetTaggedValue("derived", "True");
