@@ -10,7 +10,7 @@ namespace Eco.ModelLayer.Tests
 {
     public class AutoFormsAndMergeTests
     {
-        /// <summary>Job 4: every class gets a seeker and a document form tagged AutoForm; cleaning removes them and leaves the model's own view model.</summary>
+        /// <summary>Every class gets a seeker and a document form tagged AutoForm; cleaning removes them and leaves the model's own view model.</summary>
         [Fact]
         public void AutoFormsAreMadeAndCleanedAway()
         {

@@ -11,7 +11,7 @@ namespace Eco.ModelLayer.Tests
     public class ModelMetaTests
     {
         /// <summary>
-        /// Job 10's store: what LogicModelMeta.ExportModelInfo fills (a class with an attribute and the
+        /// The model meta store: what LogicModelMeta.ExportModelInfo fills (a class with an attribute and the
         /// expression that uses it) saved by ModelMetaEcoSpace.UpdateDatabase through its
         /// PersistenceMapperXml file and read back into a new space. ExportModelInfo itself draws with
         /// WPF (see README) and is not run here.

@@ -81,7 +81,7 @@ namespace Eco.ModelLayer.Tests
             return rt.GetEcoService<IOclService>().Evaluate(o, expression).AsObject;
         }
 
-        /// <summary>Job 1 from a model-layer model in a prototype run: initial state, guard, effect, oclIsInState, saved to SQLite and read back.</summary>
+        /// <summary>The state machine of a model-layer model in a prototype run: initial state, guard, effect, oclIsInState, saved to SQLite and read back.</summary>
         [Fact]
         public void PrototypeRunObjectRunsItsStateMachine()
         {
@@ -124,7 +124,7 @@ namespace Eco.ModelLayer.Tests
             }
         }
     
-        /// <summary>Job 3: 057's code for the model compiles; its [StateMachine] attribute is read back, its trigger methods fire and its IsInState constants answer.</summary>
+        /// <summary>057's code for the model compiles; its [StateMachine] attribute is read back, its trigger methods fire and its IsInState constants answer.</summary>
         [Fact]
         public void GeneratedTriggerMethodsFire()
         {
@@ -152,7 +152,7 @@ namespace Eco.ModelLayer.Tests
             Assert.Equal("activated", type.GetProperty("Log").GetValue(ticket));
         }
 
-        /// <summary>Job 5: 001's OclValidator, run by the prototype run, reports a guard that does not check.</summary>
+        /// <summary>001's OclValidator, run by the prototype run, reports a guard that does not check.</summary>
         [Fact]
         public void ValidatorReportsBrokenGuard()
         {

@@ -30,7 +30,7 @@ namespace Eco.ModelLayer.Tests
         }
 
         /// <summary>
-        /// Job 11: patterns read from a file turn an expression into a sentence, part by part
+        /// Patterns read from a file turn an expression into a sentence, part by part
         /// (type names left out where the key says &lt;T&gt;), the body of an iteration and the
         /// operand of = through &lt;ARG_1&gt;.
         /// </summary>
