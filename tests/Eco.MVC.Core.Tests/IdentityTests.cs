@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Eco.MVC.Core.Tests
 {
-  /// <summary>Job 3: AccountControllerBase over the site's SysUser objects (035's SysUserManager and stores).</summary>
+  /// <summary>AccountControllerBase over the site's SysUser objects (035's SysUserManager and stores).</summary>
   [Collection("site")]
   public class IdentityTests
   {

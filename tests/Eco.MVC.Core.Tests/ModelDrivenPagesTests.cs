@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Eco.MVC.Core.Tests
 {
-  /// <summary>Job 1: the model-driven pages of ModelDrivenControllerBase over the PersonView view model.</summary>
+  /// <summary>The model-driven pages of ModelDrivenControllerBase over the PersonView view model.</summary>
   [Collection("site")]
   public class ModelDrivenPagesTests
   {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Eco.MVC.Core.Tests
 {
-  /// <summary>Job 7: 050's Init installs the hashing hooks (Identity 2 format through the stand-in).</summary>
+  /// <summary>050's Init installs the hashing hooks (Identity 2 format through the stand-in).</summary>
   public class PasswordHashingHooksTests
   {
     [Fact]

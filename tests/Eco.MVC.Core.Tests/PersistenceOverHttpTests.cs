@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Eco.MVC.Core.Tests
 {
-  /// <summary>Job 4: an EcoSpace whose mapper is PersistenceMapperWEBAPIClient, against the site's persistence controller (014).</summary>
+  /// <summary>An EcoSpace whose mapper is PersistenceMapperWEBAPIClient, against the site's persistence controller (014).</summary>
   [Collection("site")]
   public class PersistenceOverHttpTests
   {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Eco.MVC.Core.Tests
 {
-  /// <summary>Job 2: 055's other renderers over PersonView, through the CSS grid UI creator, as plain code.</summary>
+  /// <summary>055's other renderers over PersonView, through the CSS grid UI creator, as plain code.</summary>
   [Collection("site")]
   public class RenderersTests
   {

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Eco.MVC.Core.Tests
 {
-  /// <summary>Job 5: the action language's REST bridge (007's NorviRenRestLogic) against the site's own endpoints.</summary>
+  /// <summary>The action language's REST bridge (007's NorviRenRestLogic) against the site's own endpoints.</summary>
   [Collection("site")]
   public class RestBridgeTests
   {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Eco.MVC.Core.Tests
 {
-  /// <summary>Job 7: 040's ViewModelBlaap over a VMClass and 021's GenericBlaappLoc, rendered in bUnit.</summary>
+  /// <summary>040's ViewModelBlaap over a VMClass and 021's GenericBlaappLoc, rendered in bUnit.</summary>
   [Collection("site")]
   public class ServerSideBlazorTests : BunitContext
   {

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Eco.MVC.Core.Tests
 {
-  /// <summary>Job 6: 022's server-side EcoSpaces run a model loaded at run time; the admin EcoSpace over the site's api/admin_WebApi.</summary>
+  /// <summary>022's server-side EcoSpaces run a model loaded at run time; the admin EcoSpace over the site's api/admin_WebApi.</summary>
   [Collection("site")]
   public class ServerSideEcoSpacesTests
   {
