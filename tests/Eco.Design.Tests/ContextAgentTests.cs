@@ -15,7 +15,7 @@ using Xunit;
 namespace Eco.Design.Tests
 {
   /// <summary>
-  /// Jobs 3 and 4: the context agent (001) over the surfaces of a DesignSurfaceManager (the IDE's
+  /// The context agent (001) over the surfaces of a DesignSurfaceManager (the IDE's
   /// IDesignerEventService), with what Registration.IDERegister registers: the creators for the selected
   /// component, the form validation (WinFormValidator) and the model validation.
   /// </summary>
@@ -85,7 +85,7 @@ namespace Eco.Design.Tests
     }
 
     /// <summary>
-    /// Job 3: selecting a form lists the creators for it (from ContextComponents.xml): a reference handle.
+    /// Selecting a form lists the creators for it (from ContextComponents.xml): a reference handle.
     /// (Invoking a creator goes through the root designer's IToolboxUser.ToolPicked: Mono's form designer
     /// creates the component with ToolboxItem.CreateComponents(host), without the default values that
     /// the creator's properties are set from, then selects it, and its UISelectionService casts every
@@ -110,7 +110,7 @@ namespace Eco.Design.Tests
     }
 
     /// <summary>
-    /// Job 4: the form validation (ErrorManager with WinFormValidator) lists a handle whose expression
+    /// The form validation (ErrorManager with WinFormValidator) lists a handle whose expression
     /// does not parse under the form's errors, and a handle without a root handle under its hints.
     /// </summary>
     [Fact]
@@ -141,7 +141,7 @@ namespace Eco.Design.Tests
     }
 
     /// <summary>
-    /// Job 4: after a compile of the project the model validation (ModelValidationManager) runs the
+    /// After a compile of the project the model validation (ModelValidationManager) runs the
     /// registered model validators (001's ModelValidator and OclValidator) and lists what they report.
     /// </summary>
     [Fact]

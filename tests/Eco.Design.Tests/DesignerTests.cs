@@ -12,7 +12,7 @@ using Xunit;
 namespace Eco.Design.Tests
 {
   /// <summary>
-  /// Job 2: handles on a form's design surface with the designers their attributes name, and the
+  /// Handles on a form's design surface with the designers their attributes name, and the
   /// property editors of 001 (OCL editor, column collection editor). Not here: the EcoSpace's root
   /// designer (EcoDesigner derives from ComponentDocumentDesigner, whose every member throws
   /// NotImplementedException in Mono's System.Design) and the type-name editors (their drop-down is an

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Eco.Design.Tests
 {
-  /// <summary>Job 6: the mapper designers (042, 054, 052, 037) on the EcoSpace's design surface.</summary>
+  /// <summary>The mapper designers (042, 054, 052, 037) on the EcoSpace's design surface.</summary>
   public class MapperDesignerTests
   {
     /// <summary>The settings of a config as text: every simple property and the mappers' names.</summary>

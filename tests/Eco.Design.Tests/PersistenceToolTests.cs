@@ -17,7 +17,7 @@ using Xunit;
 namespace Eco.Design.Tests
 {
   /// <summary>
-  /// Job 5: the EcoSpace designer's persistence tools (048) on an EcoSpace component whose mapper is
+  /// The EcoSpace designer's persistence tools (048) on an EcoSpace component whose mapper is
   /// PostgreSQL (ECO_TEST_PG; the SQLite mapper is net10.0 only), as its tray buttons run them.
   /// </summary>
   public class PersistenceToolTests

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Eco.Design.Tests
 {
-  /// <summary>Job 7: the WebForms designers (049) on a page with an EcoSpaceManager and an EcoDataSource.</summary>
+  /// <summary>The WebForms designers (049) on a page with an EcoSpaceManager and an EcoDataSource.</summary>
   public class WebDesignTests
   {
     static EcoDataSource PersonsOnAPage(string expression)
