@@ -22,7 +22,6 @@ namespace Eco.Design.Tests
   public class ContextAgentTests
   {
     static readonly DesignSurfaceManager Manager = new DesignSurfaceManager();
-    static readonly List<TestProject> Projects = new List<TestProject>();
 
     static ContextAgentTests()
     {
