@@ -17,7 +17,7 @@ using Package = Eco.ModelLayer.Package;
 
 namespace Eco.Ide.VisualStudio.Tests
 {
-    /// <summary>Job 1: EcoCodeGenerator turns a model file into source in a project.</summary>
+    /// <summary>EcoCodeGenerator turns a model file into source in a project.</summary>
     public class CodeGenerationTests
     {
         static CodeGenerationTests()

@@ -10,7 +10,7 @@ namespace Eco.Ide.VisualStudio.Tests
     public class IdeRegistrationTests
     {
         /// <summary>
-        /// Job 4, EcoVsPackage.InitializeAsync's registration step: the IDE services, the persistence
+        /// EcoVsPackage.InitializeAsync's registration step: the IDE services, the persistence
         /// tools, the context agent's creator handlers and the form validators of the design-time assemblies.
         /// An AsyncPackage cannot be made without Visual Studio (its constructor asks the shell for its task
         /// scheduler), so no package is handed on: the services keep it for later calls into the shell.
