@@ -37,7 +37,7 @@ namespace Eco.Web.Tests
       return new[] { c }.Concat(c.Controls.Cast<Control>().SelectMany(All)).ToArray();
     }
 
-    /// <summary>Job 4: the region's state and its trigger button (enabled by the guard); a click fires the trigger and saves.</summary>
+    /// <summary>The region's state and its trigger button (enabled by the guard); a click fires the trigger and saves.</summary>
     [Fact]
     public void StateSectionShowsTheTriggersAndAClickFiresOne()
     {
