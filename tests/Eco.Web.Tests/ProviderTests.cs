@@ -84,7 +84,7 @@ namespace Eco.Web.Tests
         Assert.True(ASP_User.ValidateUserSharedWithCore(space, "ann", "secret1"));
 
       // more wrong passwords within the window than maxInvalidPasswordAttempts (3) lock the user out
-      for (int i = 0; i < 3; i++)
+      for (int i = 0; i < provider.MaxInvalidPasswordAttempts; i++)
         provider.ValidateUser("anna", "wrong");
       Assert.False(provider.GetUser("anna", false).IsLockedOut);
       provider.ValidateUser("anna", "wrong");
