@@ -19,7 +19,7 @@ namespace Eco.Windows.Forms.Tests
       }
     }
 
-    /// <summary>Job 4: the region's state and its trigger are shown; the button follows the guard, fires, and the page is rebuilt for the new state.</summary>
+    /// <summary>The region's state and its trigger are shown; the button follows the guard, fires, and the page is rebuilt for the new state.</summary>
     [Fact]
     public void StatePageShowsTheTriggersOfTheCurrentStateAndFiresOne()
     {
