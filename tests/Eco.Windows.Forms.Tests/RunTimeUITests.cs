@@ -409,8 +409,7 @@ namespace Eco.Windows.Forms.Tests
         editor.AcceptButton.PerformClick();
       };
       timer.Start();
-      bool ok = OclEditorSupport.ShowEditor("Expression", eh);
-      Assert.True(ok);
+      Assert.True(OclEditorSupport.ShowEditor("Expression", eh));
       Assert.Equal("self.Cars->size", eh.Expression);
       Assert.Contains("Nme", statusOfBroken);
     }
