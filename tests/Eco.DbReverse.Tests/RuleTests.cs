@@ -6,7 +6,7 @@ using Index = Eco.Modlr.DbReverse.Index;
 
 namespace Eco.DbReverse.Tests
 {
-  /// <summary>The rules the jobs rest on, on objects made in a DbReverseEcoSpace without a server.</summary>
+  /// <summary>The rules the reverse engineering rests on, on objects made in a DbReverseEcoSpace without a server.</summary>
   public class RuleTests
   {
     readonly DbReverseEcoSpace space = new DbReverseEcoSpace();
