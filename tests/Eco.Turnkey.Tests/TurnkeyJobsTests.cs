@@ -76,7 +76,7 @@ namespace Eco.Turnkey.Tests
     }
 
     [Fact]
-    public void Job1_MainMenuAndAViewWithTheObjectsValues()
+    public void MainMenuAndAViewWithTheObjectsValues()
     {
       string id = site.NewPerson("Ada", "ADA-1", "ADA-2");
       var cut = RenderView("PersonView", id);
@@ -95,7 +95,7 @@ namespace Eco.Turnkey.Tests
     }
 
     [Fact]
-    public void Job1_TheStartPageIsTheIndexView()
+    public void TheStartPageIsTheIndexView()
     {
       site.NewPerson("Ida");
       // MD with no view named opens Index (root $null$)
@@ -108,7 +108,7 @@ namespace Eco.Turnkey.Tests
     }
 
     [Fact]
-    public void Job2_AnEditIsSavedAndTheServersFollowUpComesBack()
+    public void AnEditIsSavedAndTheServersFollowUpComesBack()
     {
       string id = site.NewPerson("Bea");
       var cut = RenderView("PersonView", id);
@@ -120,7 +120,7 @@ namespace Eco.Turnkey.Tests
     }
 
     [Fact]
-    public void Job3_ActionsNavigationAndModals()
+    public void ActionsNavigationAndModals()
     {
       string id = site.NewPerson("Cid", "CID-1");
       var cut = RenderView("PersonView", id);
@@ -152,7 +152,7 @@ namespace Eco.Turnkey.Tests
     }
 
     [Fact]
-    public void Job3_AModalsViewStaysForTheClientsCacheOfViews()
+    public void AModalsViewStaysForTheClientsCacheOfViews()
     {
       string id = site.NewPerson("Moe", "MOE-1");
       var cut = RenderView("PersonView", id);
@@ -173,7 +173,7 @@ namespace Eco.Turnkey.Tests
     }
 
     [Fact]
-    public void Job3_TheActionButtonPlacedInTheViewRunsItsAction()
+    public void TheActionButtonPlacedInTheViewRunsItsAction()
     {
       string id = site.NewPerson("Ned", "NED-1");
       var cut = RenderView("PersonView", id);
@@ -184,7 +184,7 @@ namespace Eco.Turnkey.Tests
     }
 
     [Fact]
-    public void Job3_TheRowMenuActsOnItsRow()
+    public void TheRowMenuActsOnItsRow()
     {
       string id = site.NewPerson("Ola", "OLA-1", "OLA-2");
       var cut = RenderView("PersonView", id);
@@ -208,7 +208,7 @@ namespace Eco.Turnkey.Tests
     }
 
     [Fact]
-    public void Job3_AClickedRowIsTheToolbarsRow()
+    public void AClickedRowIsTheToolbarsRow()
     {
       string id = site.NewPerson("Rex", "REX-1", "REX-2", "REX-3");
       var cut = RenderView("PersonView", id);
@@ -229,7 +229,7 @@ namespace Eco.Turnkey.Tests
     }
 
     [Fact]
-    public void Job3_AClickSelectsARowWithAnEmptyCell()
+    public void AClickSelectsARowWithAnEmptyCell()
     {
       string id = site.NewPerson("Pia", "PIA-1");
       site.Saved(s =>
@@ -250,7 +250,7 @@ namespace Eco.Turnkey.Tests
     }
 
     [Fact]
-    public void Job4_BytesOfAnAttributeAreStoredAndReturned()
+    public void BytesOfAnAttributeAreStoredAndReturned()
     {
       string attId = site.Saved(s =>
       {
@@ -299,7 +299,7 @@ namespace Eco.Turnkey.Tests
     }
 
     [Fact]
-    public void Job4_NewAttachmentMakesOneAndOpensIt()
+    public void NewAttachmentMakesOneAndOpensIt()
     {
       string opened = http.GetStringAsync("api/Open?VMClassId=MAINMENU;NewAttachment&ResetServerApp=false").Result;
       Assert.Matches("^ok¤[^;$]+;AttachmentView$", opened);
@@ -314,7 +314,7 @@ namespace Eco.Turnkey.Tests
     }
 
     [Fact]
-    public void Job5_ExportGivesTheRowsShown()
+    public void ExportGivesTheRowsShown()
     {
       string id = site.NewPerson("Eve", "EVE-1", "EVE-2");
       string vmId = http.GetStringAsync("api/Open?VMClassId=" + id + ";PersonView&ResetServerApp=false").Result;
@@ -330,7 +330,7 @@ namespace Eco.Turnkey.Tests
     }
 
     [Fact]
-    public void Job6_AServerErrorComesBackAsTheClientsNotice()
+    public void AServerErrorComesBackAsTheClientsNotice()
     {
       string id = site.NewPerson("Fay");
       var cut = RenderView("PersonView", id);
@@ -344,7 +344,7 @@ namespace Eco.Turnkey.Tests
     }
 
     [Fact]
-    public void Job7_AnEditThenTwoToolbarClicksRunTheActionTwice()
+    public void AnEditThenTwoToolbarClicksRunTheActionTwice()
     {
       string id = site.NewPerson("Quin");
       var cut = RenderView("PersonView", id);
