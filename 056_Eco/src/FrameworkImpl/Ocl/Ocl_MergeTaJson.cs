@@ -26,9 +26,9 @@ namespace Eco.FrameworkImpl.Ocl
 		public override void Evaluate(IOclOperationParameters oclParameters)
 		{
 			OclValueHelper.EnsureSideEffectsAllowed(Support, oclParameters, Name);
-			IDeepCloneService clone = OclValueHelper.Service<IDeepCloneService>(Support, oclParameters);
+			IDeepCloneService cloneService = OclValueHelper.Service<IDeepCloneService>(Support, oclParameters);
 			IObject obj = OclValueHelper.SourceObject(oclParameters.Values[0], oclParameters, Name);
-			OclValueHelper.SetResult(Support, oclParameters, clone.MergeTaJson(obj, OclValueHelper.Value(oclParameters.Values[1]) as string, OclValueHelper.Value(oclParameters.Values[2]) as string));
+			OclValueHelper.SetResult(Support, oclParameters, cloneService.MergeTaJson(obj, OclValueHelper.Value(oclParameters.Values[1]) as string, OclValueHelper.Value(oclParameters.Values[2]) as string));
 		}
 	}
 }

@@ -26,10 +26,10 @@ namespace Eco.FrameworkImpl.Ocl
 		public override void Evaluate(IOclOperationParameters oclParameters)
 		{
 			OclValueHelper.EnsureSideEffectsAllowed(Support, oclParameters, Name);
-			IDeepCloneService clone = OclValueHelper.Service<IDeepCloneService>(Support, oclParameters);
+			IDeepCloneService cloneService = OclValueHelper.Service<IDeepCloneService>(Support, oclParameters);
 			IObject obj = OclValueHelper.SourceObject(oclParameters.Values[0], oclParameters, Name);
 			IObject destination = OclValueHelper.SourceObject(oclParameters.Values[2], oclParameters, Name);
-			Support.MakeNewBoolean(oclParameters.Result, clone.Transform(obj, OclValueHelper.Value(oclParameters.Values[1]) as string, destination));
+			Support.MakeNewBoolean(oclParameters.Result, cloneService.Transform(obj, OclValueHelper.Value(oclParameters.Values[1]) as string, destination));
 		}
 	}
 }
