@@ -109,8 +109,7 @@ namespace Eco.Services.Impl
         {
             if (!Recording || locator == null || feature == null || !Cache.Contains(locator))
                 return;
-            UndoBlock block = RecordingBlock();
-            block.RecordMember(locator, feature, Copy(Cache.GetCurrentValue(locator, feature)), Cache.GetMemberPersistenceState(locator, feature));
+            RecordingBlock().RecordMember(locator, feature, Copy(Cache.GetCurrentValue(locator, feature)), Cache.GetMemberPersistenceState(locator, feature));
             m_RedoList.Clear();
         }
 
