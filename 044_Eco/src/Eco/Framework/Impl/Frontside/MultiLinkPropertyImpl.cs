@@ -368,8 +368,7 @@ namespace Eco.Framework.Impl.Frontside
 
         public IEnumerator<IObjectInstance> GetEnumerator()
         {
-            IList<Locator> list = Locators();
-            foreach (Locator l in list)
+            foreach (Locator l in Locators())
             {
                 if (m_RemoveDeletedObjects && (!Cache.Contains(l) || Cache.GetExistenceState(l) == Eco.DataRepresentation.ExistenceState.Deleted))
                     continue;
