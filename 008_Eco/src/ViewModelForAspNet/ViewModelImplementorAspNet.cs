@@ -126,9 +126,9 @@ namespace ViewModelForAspNet
             // column expression.
             dsDetail.RootExternalId = "$null$";
             //Atm this assumes the column is enclosing (containment).
-            var ttt1 = vclassDetail.RootColumn.OwningDisplayClass;
-            var ttt2 = ttt1.IClass;
-            IClassifier ic = ttt2;
+            var owningDisplayClass = vclassDetail.RootColumn.OwningDisplayClass;
+            var owningClass = owningDisplayClass.IClass;
+            IClassifier ic = owningClass;
             dsDetail.RootExternalIdClass = ic as IClass;
         }
 

@@ -1269,12 +1269,12 @@ namespace Eco.Handles
                 var SysDocBatchElements = opposite2.OppositeEnd.Owner as UmlRt.IClass;
                 if (viewmodels && SysDocBatchElements != null)
                 {
-                    var foo = SysDocBatchElements.AllStructuralFeatures.GetItemByName("InfoOnFailed") != null;
-                    var bar = SysDocBatchElements.AllStructuralFeatures.GetItemByName("DocData") != null;
-                    var xxx = SysDocBatchElements.AllStructuralFeatures.GetItemByName("DocName") != null;
-                    var yyy = SysDocBatchElements.AllStructuralFeatures.GetItemByName("DocDirectory") != null;
-                    var zzz = SysDocBatchElements.AllStructuralFeatures.GetItemByName("IsReport") != null;
-                    this._ModelPatternCheck_SysDocBatchResult = foo && bar && xxx && yyy && zzz;
+                    var hasInfoOnFailed = SysDocBatchElements.AllStructuralFeatures.GetItemByName("InfoOnFailed") != null;
+                    var hasDocData = SysDocBatchElements.AllStructuralFeatures.GetItemByName("DocData") != null;
+                    var hasDocName = SysDocBatchElements.AllStructuralFeatures.GetItemByName("DocName") != null;
+                    var hasDocDirectory = SysDocBatchElements.AllStructuralFeatures.GetItemByName("DocDirectory") != null;
+                    var hasIsReport = SysDocBatchElements.AllStructuralFeatures.GetItemByName("IsReport") != null;
+                    this._ModelPatternCheck_SysDocBatchResult = hasInfoOnFailed && hasDocData && hasDocName && hasDocDirectory && hasIsReport;
                 }
             }
             this._ModelPatternCheck_SysDocBatchDone = true;

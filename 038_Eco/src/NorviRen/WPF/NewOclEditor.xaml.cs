@@ -1653,11 +1653,11 @@ namespace NorviRen.WPF
                         if ((ai.Multiplicity.Upper > 1 || ai.Multiplicity.IsUnbounded))
                         {
                            post = ": List<" + ai.Type_.Name + ">";
-                           var tmp = ((IModelElement) ai).TaggedValues.ValueForTag("MDRStatsMax", "-1");
-                           if (tmp != "-1")
+                           var statsMax = ((IModelElement) ai).TaggedValues.ValueForTag("MDRStatsMax", "-1");
+                           if (statsMax != "-1")
                            {
-                              var tmp2 = ((IModelElement)ai).TaggedValues.ValueForTag("MDRStatsAvg", "-1");
-                              post = post + " count:" + tmp + "/" + tmp2;
+                              var statsAvg = ((IModelElement)ai).TaggedValues.ValueForTag("MDRStatsAvg", "-1");
+                              post = post + " count:" + statsMax + "/" + statsAvg;
                            }
 
                         }

@@ -703,8 +703,8 @@ namespace Eco.ViewModel.Runtime
 					// value counts as disabled.
 					if (vcol.GetAbstractAction() != null)
 					{
-						bool foo;
-						bool ret = vcol.GetAbstractAction().Enable(ViewModelClass.ViewModel.EcoSpace, Element as IObject, ViewModelClass.ViewModel, out foo);
+						bool visible;
+						bool ret = vcol.GetAbstractAction().Enable(ViewModelClass.ViewModel.EcoSpace, Element as IObject, ViewModelClass.ViewModel, out visible);
 						return ret;
 
 					}
