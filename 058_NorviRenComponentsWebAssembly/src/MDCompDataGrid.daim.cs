@@ -109,7 +109,7 @@ namespace NorviRen.Components.WebAssembly
                         cellBuilder.AddComponentParameter(32, "IsLastGridCell", false);
                         cellBuilder.AddComponentParameter(33, "XElement", GetSelectCheckboxXmlElem());
                         cellBuilder.AddComponentParameter(34, "ContextIVMClassObject", context);
-                        cellBuilder.AddComponentParameter(35, "OptionalIListGroupCoordinator", (IListGroupCoordinator)this);
+                        cellBuilder.AddComponentParameter(35, "OptionalIListGroupCoordinator", this);
                         cellBuilder.AddComponentParameter(36, "IsGridEditable", true);
                         cellBuilder.CloseComponent();
                     }));
@@ -140,7 +140,7 @@ namespace NorviRen.Components.WebAssembly
                         cellBuilder.AddComponentParameter(52, "IsLastGridCell", colmeta == _lastVisibleColumn);
                         cellBuilder.AddComponentParameter(53, "XElement", colmeta.XElement);
                         cellBuilder.AddComponentParameter(54, "ContextIVMClassObject", context);
-                        cellBuilder.AddComponentParameter(55, "OptionalIListGroupCoordinator", (IListGroupCoordinator)this);
+                        cellBuilder.AddComponentParameter(55, "OptionalIListGroupCoordinator", this);
                         cellBuilder.AddComponentParameter(56, "IsGridCellExtraDivClass", GetCellCssClass(context, colmeta));
                         cellBuilder.AddComponentParameter(57, "IsGridEditable", IsGridEditableCheck());
                         cellBuilder.CloseComponent();

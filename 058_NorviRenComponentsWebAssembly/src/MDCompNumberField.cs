@@ -41,8 +41,8 @@ public class MDCompNumberField:MDCompBase
             __builder.AddAttribute(13, "disabled", !Enabled);
             __builder.AddAttribute(14, "readonly", !Enabled);
             __builder.AddAttribute(15, "placeholder", Placeholder);
-            __builder.AddAttribute(16, "onfocus", EventCallback.Factory.Create<FocusEventArgs>((object) this, new Func<FocusEventArgs, Task>(HandleFocusDisplay)));
-            __builder.AddAttribute(17, "onblur", EventCallback.Factory.Create<FocusEventArgs>((object) this, new Func<FocusEventArgs, Task>(HandleFocusLostDisplay)));
+            __builder.AddAttribute(16, "onfocus", EventCallback.Factory.Create<FocusEventArgs>(this, new Func<FocusEventArgs, Task>(HandleFocusDisplay)));
+            __builder.AddAttribute(17, "onblur", EventCallback.Factory.Create<FocusEventArgs>(this, new Func<FocusEventArgs, Task>(HandleFocusLostDisplay)));
             __builder.AddAttribute(18, "class", this.GetStyleAndThis("tk-input-field__native"));
             __builder.AddAttribute(19, "value", LocalValueAsString);
             __builder.AddAttribute(20, "oninput", EventCallback.Factory.CreateBinder<string>(this, (Action<string>)(__value => LocalValueAsString = __value), LocalValueAsString));

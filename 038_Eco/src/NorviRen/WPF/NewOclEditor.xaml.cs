@@ -1592,12 +1592,12 @@ namespace NorviRen.WPF
                         x = x + " Link";
                      if (typeSystemClass.IsImplicit)
                         x = x + " Implicit";
-                     var tmp = ((IModelElement) typeSystemClass).TaggedValues.ValueForTag("MDRStatsCount", "-1");
+                     var tmp = typeSystemClass.TaggedValues.ValueForTag("MDRStatsCount", "-1");
                      if(tmp!="-1")
                         x = x + " count:" + tmp;
                      var p = "";
                      added = added + 1;
-                     tNode = NewNode(((IModelElement) typeSystemClass).Name, lItemExpr, p,
+                     tNode = NewNode(typeSystemClass.Name, lItemExpr, p,
                                      x,
                                      whattheuserenteredsofar, typeSystemClass, null);
                      nodes.Add(tNode);
@@ -1653,10 +1653,10 @@ namespace NorviRen.WPF
                         if ((ai.Multiplicity.Upper > 1 || ai.Multiplicity.IsUnbounded))
                         {
                            post = ": List<" + ai.Type_.Name + ">";
-                           var statsMax = ((IModelElement) ai).TaggedValues.ValueForTag("MDRStatsMax", "-1");
+                           var statsMax = ai.TaggedValues.ValueForTag("MDRStatsMax", "-1");
                            if (statsMax != "-1")
                            {
-                              var statsAvg = ((IModelElement)ai).TaggedValues.ValueForTag("MDRStatsAvg", "-1");
+                              var statsAvg = ai.TaggedValues.ValueForTag("MDRStatsAvg", "-1");
                               post = post + " count:" + statsMax + "/" + statsAvg;
                            }
 
@@ -1672,7 +1672,7 @@ namespace NorviRen.WPF
                      }
                      else if (f.FeatureType == FeatureType.Method)
                      {
-                        var cnt = "." + ((IModelElement) f).Name;
+                        var cnt = "." + f.Name;
                         var lItemExpr = cnt;
                         var pre = "";
                         var post = "";
@@ -3301,7 +3301,7 @@ namespace NorviRen.WPF
          internal bool IsTheMoreNode()
          {
             // A node is the More node only when it is the instance its parent created.
-            return (Parent!=null &&((object)this == (object)Parent._theMoreButtonTreeNode));
+            return (Parent!=null &&(this == Parent._theMoreButtonTreeNode));
          }
 
          internal void DoTheMoreAction()

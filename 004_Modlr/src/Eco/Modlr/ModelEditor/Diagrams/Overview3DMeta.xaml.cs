@@ -489,12 +489,12 @@ namespace Eco.Modlr.ModelEditor.Diagrams
         /// </summary>
         private MeshGeometry3D GetGeometry(int pixelWidth, int pixelHeight, out double theratiox, out double theratioy)
         {
-            theratiox = (double)pixelWidth / (double)pixelHeight;
+            theratiox = pixelWidth / (double)pixelHeight;
             theratioy = 1;
             if (theratiox > 1)
             {
                 theratiox = 1;
-                theratioy = (double)pixelHeight / (double)pixelWidth;
+                theratioy = pixelHeight / (double)pixelWidth;
             }
 
             MeshGeometry3D mg = new MeshGeometry3D();

@@ -192,12 +192,12 @@ namespace Eco.Modlr.ModelEditor.NoUI
             var allSpans = ems.Ocl.Evaluate("Span.allinstances->select(x|x.TaggedValue->exists(y|y.Tag='AutoForm'))").GetAsIList<TelmeVan.Span>();
 
             foreach (var a in allAA)
-                if (((IObject)a.AsIObject()).IsDeletable)
-                    ((IObject)a.AsIObject()).Delete();
+                if (a.AsIObject().IsDeletable)
+                    a.AsIObject().Delete();
 
             foreach (var s in allSpans)
-                if (((IObject)s.AsIObject()).IsDeletable) // It may be locked if it is a span that is used while editing a model!
-                    ((IObject)s.AsIObject()).Delete();
+                if (s.AsIObject().IsDeletable) // It may be locked if it is a span that is used while editing a model!
+                    s.AsIObject().Delete();
         }
 
         /// <summary>
@@ -265,7 +265,7 @@ namespace Eco.Modlr.ModelEditor.NoUI
 
             // Association ends are collected from this class and all superclasses through the
             // opposite end, so each ae is the end pointing away from c, ordered by effective name.
-            var sortedAssociationName = ems.Ocl.Evaluate((IElement)c.AsIObject(), "allSuperClassesAndSelf.AssociationEnd.otherend->orderby(effectiveName)").GetAsIList<Eco.ModelLayer.AssociationEnd>();
+            var sortedAssociationName = ems.Ocl.Evaluate(c.AsIObject(), "allSuperClassesAndSelf.AssociationEnd.otherend->orderby(effectiveName)").GetAsIList<Eco.ModelLayer.AssociationEnd>();
 
             foreach (var ae in sortedAssociationName)
             {
@@ -614,7 +614,7 @@ namespace Eco.Modlr.ModelEditor.NoUI
                                 span.OwnedColumns.Add(new TelmeVan.Column(ems) { Name = "AddNew" + ae.RuntimeName, XPos = 4, YPos = yoffset, IsAction = true, ColSpan = 2, ActionToExecute = addnew, PresentationString = "<Name>..." });
                                 // The last column added is the AddNew column just created, so its
                                 // action is the one opted out.
-                                span.OptOutActionInSpan.Add(new TelmeVan.OptOutActionInSpan(ems) { AbstractAction = (TelmeVan.AbstractAction)span.OwnedColumns.Last().ActionToExecute });
+                                span.OptOutActionInSpan.Add(new TelmeVan.OptOutActionInSpan(ems) { AbstractAction = span.OwnedColumns.Last().ActionToExecute });
                             }
                         });
 
@@ -787,7 +787,7 @@ namespace Eco.Modlr.ModelEditor.NoUI
 
 
 
-            var sortedAssociationName = ems.Ocl.Evaluate((IElement)c.AsIObject(), "allSuperClassesAndSelf.AssociationEnd.otherend->orderby(effectiveName)").GetAsIList<Eco.ModelLayer.AssociationEnd>();
+            var sortedAssociationName = ems.Ocl.Evaluate(c.AsIObject(), "allSuperClassesAndSelf.AssociationEnd.otherend->orderby(effectiveName)").GetAsIList<Eco.ModelLayer.AssociationEnd>();
 
             foreach (var ae in sortedAssociationName)
             {
