@@ -624,12 +624,12 @@ namespace NorviRen.Net.Http
         /// Sends a GET and parses the body as JSON whatever the HTTP status. Callers detect failure
         /// from an "error" property in the body.
         /// </summary>
-        async static Task<JsonDocument> RunTheQuery(HttpClient client, string qqq)
+        async static Task<JsonDocument> RunTheQuery(HttpClient client, string queryUrl)
         {
             HttpResponseMessage response;
             try
             {
-                var request = new HttpRequestMessage(HttpMethod.Get, qqq);
+                var request = new HttpRequestMessage(HttpMethod.Get, queryUrl);
                 response = await client.SendAsync(request);
                 string content = await response.Content.ReadAsStringAsync();
                 var json = JsonDocument.Parse(content);
@@ -655,8 +655,8 @@ namespace NorviRen.Net.Http
             // base64 "YWJj", so the id is "u!YWJj".
             var base64Value = Convert.ToBase64String(Encoding.UTF8.GetBytes(url));
             var encodedUrl = "u!" + base64Value.TrimEnd(new char[] { '=' }).Replace('/', '_').Replace('+', '-');
-            var qqq = "https://graph.microsoft.com/v1.0/shares/" + encodedUrl + "/driveItem?$expand=listItem($expand=fields)";
-            JsonDocument json = await RunTheQuery(httpClient, qqq);
+            var queryUrl = "https://graph.microsoft.com/v1.0/shares/" + encodedUrl + "/driveItem?$expand=listItem($expand=fields)";
+            JsonDocument json = await RunTheQuery(httpClient, queryUrl);
             JsonElement error;
             if (json.RootElement.TryGetProperty("error", out error))
             {
@@ -764,8 +764,8 @@ namespace NorviRen.Net.Http
         public static async Task<Eco.ObjectRepresentation.IObject> LookUpFromDriveIdAndIdAndVersion(HttpClient httpClient, Eco.ObjectRepresentation.IObject sysGraphApi, string driveid, string itemid, string version, InfoToDecernIfWeNeedNewAccessToken infoToDecernIfWeNeedNewAccessToken)
         {
             SetAccessTokenOnClient(httpClient, sysGraphApi);
-            var qqq = "https://graph.microsoft.com/v1.0/drives/" + driveid + "/Items/" + itemid + "?$expand=listItem($expand=fields)";
-            JsonDocument json = await RunTheQuery(httpClient, qqq);
+            var queryUrl = "https://graph.microsoft.com/v1.0/drives/" + driveid + "/Items/" + itemid + "?$expand=listItem($expand=fields)";
+            JsonDocument json = await RunTheQuery(httpClient, queryUrl);
             JsonElement root = json.RootElement;
             JsonElement error;
             if (root.TryGetProperty("error", out error))
@@ -928,8 +928,8 @@ namespace NorviRen.Net.Http
         public static async Task<string> DriveDriveItemToThumbnailUrl(HttpClient httpClient, Eco.ObjectRepresentation.IObject sysGraphApi, string driveid, string itemid, InfoToDecernIfWeNeedNewAccessToken infoToDecernIfWeNeedNewAccessToken)
         {
             SetAccessTokenOnClient(httpClient, sysGraphApi);
-            var qqq = "https://graph.microsoft.com/v1.0/drives/" + driveid + "/Items/" + itemid + "/thumbnails/0/large/url";
-            JsonDocument json = await RunTheQuery(httpClient, qqq);
+            var queryUrl = "https://graph.microsoft.com/v1.0/drives/" + driveid + "/Items/" + itemid + "/thumbnails/0/large/url";
+            JsonDocument json = await RunTheQuery(httpClient, queryUrl);
             JsonElement root = json.RootElement;
             JsonElement error;
             if (root.TryGetProperty("error", out error))
@@ -1098,8 +1098,8 @@ namespace NorviRen.Net.Http
             SetAccessTokenOnClient(httpClient, sysGraphApi);
             var driveid = SysGraphAPIResultRow.Properties["DriveId"].GetValue<string>();
             var itemid = SysGraphAPIResultRow.Properties["ItemId"].GetValue<string>();
-            var qqq = "https://graph.microsoft.com/v1.0/drives/" + driveid + "/Items/" + itemid + "/permissions";
-            JsonDocument json = await RunTheQuery(httpClient, qqq);
+            var queryUrl = "https://graph.microsoft.com/v1.0/drives/" + driveid + "/Items/" + itemid + "/permissions";
+            JsonDocument json = await RunTheQuery(httpClient, queryUrl);
             JsonElement root = json.RootElement;
             JsonElement error;
             if (root.TryGetProperty("error", out error))
@@ -1135,7 +1135,7 @@ namespace NorviRen.Net.Http
             SetAccessTokenOnClient(httpClient, sysGraphApi);
             var driveid = SysGraphAPIResultRow.Properties["DriveId"].GetValue<string>();
             var itemid = SysGraphAPIResultRow.Properties["ItemId"].GetValue<string>();
-            var qqq = "https://graph.microsoft.com/v1.0/drives/" + driveid + "/Items/" + itemid + "/invite";
+            var queryUrl = "https://graph.microsoft.com/v1.0/drives/" + driveid + "/Items/" + itemid + "/invite";
 
             var invite = new
             {
@@ -1146,7 +1146,7 @@ namespace NorviRen.Net.Http
                 roles = new[] { ((writeaccess) ? "write" : "read") }
             };
             string query = JsonConvert.SerializeObject(invite);
-            var request = new HttpRequestMessage(HttpMethod.Post, qqq);
+            var request = new HttpRequestMessage(HttpMethod.Post, queryUrl);
             request.Content = new StringContent(query, Encoding.UTF8, "application/json");//CONTENT-TYPE header
             HttpResponseMessage response = await httpClient.SendAsync(request);
             string content = await response.Content.ReadAsStringAsync();
@@ -1176,14 +1176,14 @@ namespace NorviRen.Net.Http
             SetAccessTokenOnClient(httpClient, sysGraphApi);
             var driveid = SysGraphAPIResultRow.Properties["DriveId"].GetValue<string>();
             var itemid = SysGraphAPIResultRow.Properties["ItemId"].GetValue<string>();
-            var qqq = "https://graph.microsoft.com/v1.0/drives/" + driveid + "/Items/" + itemid + "/listItem/fields";
+            var queryUrl = "https://graph.microsoft.com/v1.0/drives/" + driveid + "/Items/" + itemid + "/listItem/fields";
 
             var fieldBody = new Newtonsoft.Json.Linq.JObject
             {
                 [name] = value
             };
             string query = JsonConvert.SerializeObject(fieldBody);
-            var request = new HttpRequestMessage( new HttpMethod("PATCH"), qqq);
+            var request = new HttpRequestMessage( new HttpMethod("PATCH"), queryUrl);
             request.Content = new StringContent(query, Encoding.UTF8, "application/json");//CONTENT-TYPE header
 
             HttpResponseMessage response = await httpClient.SendAsync(request);
@@ -1233,8 +1233,8 @@ namespace NorviRen.Net.Http
             var driveid = SysGraphAPIResultRow.Properties["DriveId"].GetValue<string>();
             var itemid = SysGraphAPIResultRow.Properties["ItemId"].GetValue<string>();
 
-            var qqq = "https://graph.microsoft.com/v1.0/drives/" + driveid + "/Items/" + itemid + "?$expand=listItem($expand=fields)";
-            JsonDocument json = await RunTheQuery(httpClient, qqq);
+            var queryUrl = "https://graph.microsoft.com/v1.0/drives/" + driveid + "/Items/" + itemid + "?$expand=listItem($expand=fields)";
+            JsonDocument json = await RunTheQuery(httpClient, queryUrl);
             JsonElement root = json.RootElement;
             JsonElement error;
             if (root.TryGetProperty("error", out error))
@@ -1282,9 +1282,9 @@ namespace NorviRen.Net.Http
             }
             // The id is taken as object so the string "root" and item ids pass through alike. A
             // null id leaves that path segment empty.
-            string qqq = "https://graph.microsoft.com/v1.0/drives/" + parentdrive + "/Items/" + id?.ToString() + "/children?$expand=listItem($expand=fields)";
+            string queryUrl = "https://graph.microsoft.com/v1.0/drives/" + parentdrive + "/Items/" + id?.ToString() + "/children?$expand=listItem($expand=fields)";
 
-            JsonDocument json = await RunTheQuery(httpClient, qqq);
+            JsonDocument json = await RunTheQuery(httpClient, queryUrl);
             JsonElement root = json.RootElement;
             JsonElement error;
             if (root.TryGetProperty("error", out error))
@@ -1320,8 +1320,8 @@ namespace NorviRen.Net.Http
                 return 1;
             }
 
-            var qqq = "https://graph.microsoft.com/v1.0/drives/" + driveid + "/Items/" + itemid + "?$expand=listItem($expand=fields)";
-            JsonDocument json = await RunTheQuery(httpClient, qqq);
+            var queryUrl = "https://graph.microsoft.com/v1.0/drives/" + driveid + "/Items/" + itemid + "?$expand=listItem($expand=fields)";
+            JsonDocument json = await RunTheQuery(httpClient, queryUrl);
             JsonElement root = json.RootElement;
             if (root.TryGetProperty("error", out JsonElement error))
             {

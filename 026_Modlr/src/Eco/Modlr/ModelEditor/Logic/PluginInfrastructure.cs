@@ -341,8 +341,8 @@ namespace Eco.Modlr.ModelEditor.Logic
                 // tried, with its name put in place of "Eco.Handles" in the path.
                 if (assemblyName_wantedt.Version != typeof(EcoSpace).Assembly.GetName().Version)
                 {
-                    var jjj = AppDomain.CurrentDomain.GetAssemblies();
-                    foreach (Assembly a in jjj)
+                    var loadedAssemblies = AppDomain.CurrentDomain.GetAssemblies();
+                    foreach (Assembly a in loadedAssemblies)
                     {
                         if (a.GetName().Name == assemblyName_wantedt.Name)
                         {
