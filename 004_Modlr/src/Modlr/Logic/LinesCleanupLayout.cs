@@ -238,7 +238,7 @@ namespace Modlr.Logic
                         // The nudge pushes the point diagonally outward from its corner; with a
                         // grid of 5, the first plan using a corner moves 10 and the second moves
                         // 15 on each axis.
-                        double nudge = (nr * gridSize + (2.0*gridSize));
+                        double nudge = (nr*gridSize + (2.0*gridSize));
                         if (normp.TypeOfPoint == TypeOfPoint.bottomleft)
                         {
                             newViaPoint.x = newViaPoint.x - nudge;

@@ -158,7 +158,7 @@ namespace Modlr.Logic
             // Expands in ten steps, from 10% to 100% of the padded size, so small overlaps are
             // resolved first and boxes shift gradually.
             for (var testlevel = 1; testlevel <= level; testlevel++) {
-                double percent = testlevel / (double)level;
+                double percent = testlevel/(double)level;
 
                 bool ck;
                 Expand(sortedArea, percent, out ck);

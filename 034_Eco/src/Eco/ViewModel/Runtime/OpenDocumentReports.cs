@@ -152,7 +152,7 @@ namespace Eco.ViewModel.Runtime
                 var reportDirectoryNameElement = vmWithDataXDoc.Root.Element(("ReportDirectoryName"));
                 reportDirectoryName = "";
                 if(reportDirectoryNameElement != null &&reportDirectoryNameElement.Value!= null)
-                    reportDirectoryName =reportDirectoryNameElement .Value;
+                    reportDirectoryName =reportDirectoryNameElement.Value;
 
                 bool istemplatehtml = false;
 

@@ -479,7 +479,7 @@ namespace Eco.ViewModel.Runtime
     /// <returns></returns>
     public static bool HasViewModel(string name)
     {
-      return HasViewModel(name, null);
+      return HasViewModel(name,null);
     }
     /// <summary>
     /// Return true if a ViewModel with the Name or RuntimeName is in the list

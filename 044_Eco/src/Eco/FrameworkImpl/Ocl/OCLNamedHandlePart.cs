@@ -65,7 +65,7 @@ SOAPAction - the SOAPAction header attribute value ")]
 				// The service is cast to IViewModelReferenceService_net45Part because SoapCall is
 				// reached through that interface. A service that does not implement it makes this
 				// explicit cast throw InvalidCastException.
-				System.String res= EcoServiceHelper.GetEcoService<Eco.Services.IViewModelReferenceService>(sourcevalue.ServiceProvider).SoapCall((Eco.UmlRt.ViewModelReferenceType)sourcevalue.AsObject, parm_1_targeturl.GetValue<System.String>(), parm_2_action.GetValue<System.String>(), parm_3_actionNamespace.GetValue<System.String>(), parm_4_user.GetValue<System.String>(), parm_5_pwd.GetValue<System.String>(), parm_6_nestingwithparams.GetValue<System.String>(), parm_7_passwordDigest.GetValue<System.Boolean>(), parm_8_soapAction.GetValue<System.String>());
+				System.String res=EcoServiceHelper.GetEcoService<Eco.Services.IViewModelReferenceService>(sourcevalue.ServiceProvider).SoapCall((Eco.UmlRt.ViewModelReferenceType)sourcevalue.AsObject, parm_1_targeturl.GetValue<System.String>(), parm_2_action.GetValue<System.String>(), parm_3_actionNamespace.GetValue<System.String>(), parm_4_user.GetValue<System.String>(), parm_5_pwd.GetValue<System.String>(), parm_6_nestingwithparams.GetValue<System.String>(), parm_7_passwordDigest.GetValue<System.Boolean>(), parm_8_soapAction.GetValue<System.String>());
 				result.AsObject=res;
 			}
 			__Params.Result.SetReferenceElement(result);
@@ -102,7 +102,7 @@ SOAPAction - the SOAPAction header attribute value ")]
 
 				// This uses the same cast as SoapCall. All the RemoteTurnkey operations are
 				// reached only through IViewModelReferenceService_net45Part.
-				System.String resString= EcoServiceHelper.GetEcoService<Eco.Services.IViewModelReferenceService>(sourcevalue.ServiceProvider).RemoteTurnkeyConnectGetSessionKey((Eco.UmlRt.ViewModelReferenceType)sourcevalue.AsObject,targetrul,user,pwd);
+				System.String resString=EcoServiceHelper.GetEcoService<Eco.Services.IViewModelReferenceService>(sourcevalue.ServiceProvider).RemoteTurnkeyConnectGetSessionKey((Eco.UmlRt.ViewModelReferenceType)sourcevalue.AsObject,targetrul,user,pwd);
 				result.AsObject=resString;
 			}
 			__Params.Result.SetReferenceElement(result);
@@ -135,7 +135,7 @@ SOAPAction - the SOAPAction header attribute value ")]
 				string vmclassid = __Params.Values[2].Element.AsObject as string;
 				string action = __Params.Values[3].Element.AsObject as string;
 
-				System.String resString= EcoServiceHelper.GetEcoService<Eco.Services.IViewModelReferenceService>(sourcevalue.ServiceProvider).RemoteTurnkeyExecuteAction((Eco.UmlRt.ViewModelReferenceType)sourcevalue.AsObject,sessionid,vmclassid,action);
+				System.String resString=EcoServiceHelper.GetEcoService<Eco.Services.IViewModelReferenceService>(sourcevalue.ServiceProvider).RemoteTurnkeyExecuteAction((Eco.UmlRt.ViewModelReferenceType)sourcevalue.AsObject,sessionid,vmclassid,action);
 				result.AsObject=resString;
 			}
 			__Params.Result.SetReferenceElement(result);
@@ -169,7 +169,7 @@ SOAPAction - the SOAPAction header attribute value ")]
 				string vmclassid = __Params.Values[2].Element.AsObject as string;
 				string column = __Params.Values[3].Element.AsObject as string;
 
-				System.String resString= EcoServiceHelper.GetEcoService<Eco.Services.IViewModelReferenceService>(sourcevalue.ServiceProvider).RemoteTurnkeyGetStringValue((Eco.UmlRt.ViewModelReferenceType)sourcevalue.AsObject,sessionid,vmclassid,column);
+				System.String resString=EcoServiceHelper.GetEcoService<Eco.Services.IViewModelReferenceService>(sourcevalue.ServiceProvider).RemoteTurnkeyGetStringValue((Eco.UmlRt.ViewModelReferenceType)sourcevalue.AsObject,sessionid,vmclassid,column);
 				result.AsObject=resString;
 			}
 			__Params.Result.SetReferenceElement(result);
@@ -235,7 +235,7 @@ SOAPAction - the SOAPAction header attribute value ")]
 				string column = __Params.Values[3].Element.AsObject as string;
 				string value = __Params.Values[4].Element.AsObject as string;
 
-				System.String resString= EcoServiceHelper.GetEcoService<Eco.Services.IViewModelReferenceService>(sourcevalue.ServiceProvider).RemoteTurnkeySetStringValue((Eco.UmlRt.ViewModelReferenceType)sourcevalue.AsObject,sessionid,vmclassid,column,value);
+				System.String resString=EcoServiceHelper.GetEcoService<Eco.Services.IViewModelReferenceService>(sourcevalue.ServiceProvider).RemoteTurnkeySetStringValue((Eco.UmlRt.ViewModelReferenceType)sourcevalue.AsObject,sessionid,vmclassid,column,value);
 				result.AsObject=resString;
 			}
 			__Params.Result.SetReferenceElement(result);
@@ -269,7 +269,7 @@ SOAPAction - the SOAPAction header attribute value ")]
 				string column = __Params.Values[3].Element.AsObject as string;
 				byte[] value = __Params.Values[4].Element.AsObject as byte[];
 
-				System.String resString= EcoServiceHelper.GetEcoService<Eco.Services.IViewModelReferenceService>(sourcevalue.ServiceProvider).RemoteTurnkeySetByteArray((Eco.UmlRt.ViewModelReferenceType)sourcevalue.AsObject,sessionid,vmclassid,column,value);
+				System.String resString=EcoServiceHelper.GetEcoService<Eco.Services.IViewModelReferenceService>(sourcevalue.ServiceProvider).RemoteTurnkeySetByteArray((Eco.UmlRt.ViewModelReferenceType)sourcevalue.AsObject,sessionid,vmclassid,column,value);
 				result.AsObject=resString;
 			}
 			__Params.Result.SetReferenceElement(result);
@@ -296,7 +296,7 @@ SOAPAction - the SOAPAction header attribute value ")]
 			{
 				string sessionid = __Params.Values[1].Element.AsObject as string;
 
-				System.String resString= EcoServiceHelper.GetEcoService<Eco.Services.IViewModelReferenceService>(sourcevalue.ServiceProvider).RemoteTurnkeyCloseSession((Eco.UmlRt.ViewModelReferenceType)sourcevalue.AsObject,sessionid);
+				System.String resString=EcoServiceHelper.GetEcoService<Eco.Services.IViewModelReferenceService>(sourcevalue.ServiceProvider).RemoteTurnkeyCloseSession((Eco.UmlRt.ViewModelReferenceType)sourcevalue.AsObject,sessionid);
 				result.AsObject=resString;
 			}
 			__Params.Result.SetReferenceElement(result);
@@ -327,7 +327,7 @@ SOAPAction - the SOAPAction header attribute value ")]
 			{
 				string columnName = __Params.Values[1].Element.AsObject as string;
 
-				System.String resString= EcoServiceHelper.GetEcoService<Eco.Services.IViewModelReferenceService>(sourcevalue.ServiceProvider).GetGridAsTabSepData((Eco.UmlRt.ViewModelReferenceType)sourcevalue.AsObject,columnName);
+				System.String resString=EcoServiceHelper.GetEcoService<Eco.Services.IViewModelReferenceService>(sourcevalue.ServiceProvider).GetGridAsTabSepData((Eco.UmlRt.ViewModelReferenceType)sourcevalue.AsObject,columnName);
 				result.AsObject=resString;
 			}
 			__Params.Result.SetReferenceElement(result);
