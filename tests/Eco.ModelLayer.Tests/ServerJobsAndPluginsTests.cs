@@ -18,13 +18,20 @@ namespace Eco.ModelLayer.Tests
             var es = ModelBuilder.NewSpace();
             ModelBuilder.BuildModel(es);
             var span = es.AllInstances<Span>().Single();
-            new CriteriaForServerSideExecute(es) { Span = span, Interval = 60, MaxAnswers = 10, PSOcl = "Person.allInstances" };
+            var criteria = new CriteriaForServerSideExecute(es) { Span = span, Interval = 60, MaxAnswers = 10, PSOcl = "Person.allInstances" };
             var defs = Eco.Modlr.ModelEditor.NoUI.ModlrLogicNoUI.CreateListOfServerSideJobDefinition(es);
             var d = Assert.Single(defs);
             Assert.Equal("PersonView", d.ViewModelName);
             Assert.Equal("Person.allInstances", d.SelectOcl);
             Assert.Equal(60, d.Interval);
             Assert.Equal(10, d.MaxItemsPerBatch);
+
+            // Left empty, they take the model's initial values.
+            criteria.Interval = null;
+            criteria.MaxAnswers = null;
+            d = Assert.Single(Eco.Modlr.ModelEditor.NoUI.ModlrLogicNoUI.CreateListOfServerSideJobDefinition(es));
+            Assert.Equal(20, d.Interval);
+            Assert.Equal(-1, d.MaxItemsPerBatch);
         }
 
         /// <summary>

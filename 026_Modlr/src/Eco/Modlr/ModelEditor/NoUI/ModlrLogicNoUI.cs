@@ -43,10 +43,9 @@ namespace Eco.Modlr.ModelEditor.NoUI
       foreach (var Sp in spanList)
       {
         DefArr[I] = new AppCompleteGeneric.ServerSideJobDefinition();
-        // Interval and MaxAnswers are read with .Value, so a view model with an empty one of these
-        // throws here.
-        DefArr[I].Interval = Sp.CriteriaForServerSideExecute.Interval.Value;
-        DefArr[I].MaxItemsPerBatch = Sp.CriteriaForServerSideExecute.MaxAnswers.Value;
+        // An empty Interval or MaxAnswers takes the model's initial value: 20 seconds, and -1 for no maximum.
+        DefArr[I].Interval = Sp.CriteriaForServerSideExecute.Interval ?? 20;
+        DefArr[I].MaxItemsPerBatch = Sp.CriteriaForServerSideExecute.MaxAnswers ?? -1;
         DefArr[I].SelectOcl = Sp.CriteriaForServerSideExecute.PSOcl;
         DefArr[I].ViewModelName = Sp.Name;
         DefArr[I].PreEAL = Sp.CriteriaForServerSideExecute.PreEAL;
