@@ -51,13 +51,21 @@ namespace TelmeVan
     [GeneratedCode("ECO", "7.2.0.0")]
     public override void set_MemberByIndex(int index, object value)
     {
-      base.set_MemberByIndex(index, value);
+      switch (index)
+      {
+        case Eco_LoopbackIndices.App: this.App = (TelmeVan.App)value; break;
+        default: base.set_MemberByIndex(index, value); break;
+      }
     }
     
     [GeneratedCode("ECO", "7.2.0.0")]
     public override object get_MemberByIndex(int index)
     {
-      return base.get_MemberByIndex(index);
+      switch (index)
+      {
+        case Eco_LoopbackIndices.App: return App;
+        default: return base.get_MemberByIndex(index);
+      }
     }
     
     [Eco.UmlCodeAttributes.UmlElementAttribute("AssociationEnd", Id="5d2a51e0-4d8f-40cb-8b7b-3aab912df3b2", Index=20), 

@@ -217,5 +217,17 @@ namespace Eco.ModelLayer.Tests
             Assert.Contains("Expression name \"div\" in \"Book.div\" is a reserved word in OCL", log.ToString());
             Assert.Contains("Association \"PersonBook\" has two ends that are aggregated", log.ToString());
         }
+
+        /// <summary>An app part's owning app is set and read through its loopback index, as through the property.</summary>
+        [Fact]
+        public void AppPartKeepsItsAppByIndex()
+        {
+            var es = ModelBuilder.NewSpace();
+            var app = new App(es);
+            var part = new AppPart(es);
+            part.set_MemberByIndex(AppPart.Eco_LoopbackIndices.App, app);
+            Assert.Same(app, part.get_MemberByIndex(AppPart.Eco_LoopbackIndices.App));
+            Assert.Contains(part, app.AppParts);
+        }
     }
 }
