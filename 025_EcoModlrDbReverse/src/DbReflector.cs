@@ -503,7 +503,7 @@ namespace Eco.Modlr.DbReverse
     {
       col.SqlType = (string)row[this.ColumnDataTypeString];
       col.Scale = GetInt(row, this.ColumnNumericScale, -1);
-      col.Precision = GetInt(row, this.ColumnNumericScale, -1);
+      col.Precision = GetInt(row, this.ColumnNumericPrecision, -1);
       col.CharacterLength = GetInt(row, this.ColumnCharLength, -1);
       col.IsNullable = (string)row["IS_NULLABLE"] == "YES";
     }
@@ -675,6 +675,14 @@ namespace Eco.Modlr.DbReverse
       get
       {
         return "NUMERIC_SCALE";
+      }
+    }
+
+    protected virtual string ColumnNumericPrecision
+    {
+      get
+      {
+        return "NUMERIC_PRECISION";
       }
     }
 

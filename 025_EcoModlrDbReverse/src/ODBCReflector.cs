@@ -40,6 +40,10 @@ namespace Eco.Modlr.DbReverse
         {
             get { return "DECIMAL_DIGITS"; }
         }
+        protected override string ColumnNumericPrecision
+        {
+            get { return "COLUMN_SIZE"; }
+        }
         protected override string ColumnCharLength
         {
             get { return "COLUMN_SIZE"; }

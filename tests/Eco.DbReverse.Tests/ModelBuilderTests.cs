@@ -59,7 +59,7 @@ namespace Eco.DbReverse.Tests
         Assert.Equal("40", Tv(owner.Feature.Single(f => f.Name == "name"), "Eco.Length"));
         Assert.Equal("id", Tv(owner, "Eco.PrimaryKey"));
         // the foreign key column is the association's end, not an attribute
-        Assert.Equal(new[] { "id", "title" }, classes["rev_item"].Feature.Select(f => f.Name).OrderBy(n => n));
+        Assert.Equal(new[] { "id", "price", "title" }, classes["rev_item"].Feature.Select(f => f.Name).OrderBy(n => n));
         Association fkAssociation = package.OwnedElement.OfType<Association>().Single(a => a.Class == null);
         Assert.Equal(new[] { " 0..* rev_item", "owner_id 1 rev_owner" }, fkAssociation.AssociationEnd.Select(Describe).OrderBy(d => d));
         Assert.Equal("rev_fk_item_owner", Tv(fkAssociation.AssociationEnd.Single(e => e.Name == ""), "DbReverse.FK"));

@@ -32,7 +32,7 @@ namespace Eco.DbReverse.Tests
 
     internal const string MySqlTables = DropTables + @";
       CREATE TABLE rev_owner (id INT NOT NULL AUTO_INCREMENT PRIMARY KEY, name VARCHAR(40) NOT NULL) ENGINE=InnoDB;
-      CREATE TABLE rev_item (id INT NOT NULL PRIMARY KEY, title VARCHAR(60) NULL, owner_id INT NOT NULL,
+      CREATE TABLE rev_item (id INT NOT NULL PRIMARY KEY, title VARCHAR(60) NULL, price DECIMAL(10,2) NULL, owner_id INT NOT NULL,
         CONSTRAINT rev_fk_item_owner FOREIGN KEY (owner_id) REFERENCES rev_owner (id),
         CONSTRAINT rev_fk_item_owner2 FOREIGN KEY (owner_id) REFERENCES rev_owner (id)) ENGINE=InnoDB;
       CREATE INDEX rev_ix_item_title ON rev_item (title);
@@ -128,9 +128,11 @@ namespace Eco.DbReverse.Tests
         link.ForeignKeys.Select(Describe).OrderBy(d => d));
     }
 
-    /// <summary>MariaDB's indexes, alike through MySql.Data and ODBC: the link table's two-column key, the title index.</summary>
+    /// <summary>MariaDB's indexes, alike through MySql.Data and ODBC: the link table's two-column key, the title index (and the price column's precision and scale).</summary>
     static void AssertMariaDbIndexes(Database db)
     {
+      Column price = ColumnNamed(TableNamed(db, "rev_item"), "price");
+      Assert.Equal((10, 2), (price.Precision, price.Scale));
       Assert.Equal(new[] { "item_id", "owner_id" },
         TableNamed(db, "rev_owner_item").PrimaryKey.Columns.Select(c => c.Name).OrderBy(n => n));
       Index titleIndex = TableNamed(db, "rev_item").Indexes.Single(i => i.Name == "rev_ix_item_title");
