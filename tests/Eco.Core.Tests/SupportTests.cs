@@ -59,6 +59,7 @@ namespace Eco.Core.Tests
       Assert.Equal(values, CommaTextSupport.CommaTextToStringCollection(text));
       Assert.Equal(new[] { "a", "", "b" }, CommaTextSupport.CommaTextToStringCollection("a,,b"));
       Assert.Equal(new[] { "ab", "" }, CommaTextSupport.CommaTextToStringCollection("a b,"));
+      Assert.Equal(new[] { "", "a" }, CommaTextSupport.CommaTextToStringCollection(CommaTextSupport.StringCollectionToCommaText(new[] { "", "a" })));
       Assert.Empty(CommaTextSupport.CommaTextToStringCollection(""));
     }
 

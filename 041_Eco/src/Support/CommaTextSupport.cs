@@ -14,7 +14,7 @@ namespace Eco.Support
     private const char Space = ' ';
 
     /// <summary>
-    /// Values containing a comma, space or quote are quoted on output.
+    /// Values containing a comma, space or quote, and empty values, are quoted on output.
     /// </summary>
     private static char[] ForceQuoteChars = new [] { Delimiter, Space, QuoteChar };
 
@@ -44,7 +44,7 @@ namespace Eco.Support
           result.Append(Delimiter);
 
         // A null entry throws here.
-        if (str.IndexOfAny(ForceQuoteChars) == -1)
+        if (str.Length > 0 && str.IndexOfAny(ForceQuoteChars) == -1)
           result.Append(str);
         else
         {
