@@ -10,10 +10,6 @@ namespace Eco.UmlRt
   [Serializable]
   public struct Encoding
   {
-    /// <summary>
-    /// The wrapped encoding is not written when the struct is serialized.
-    /// </summary>
-    [NonSerialized]
     private System.Text.Encoding _value;
 
     public Encoding(System.Text.Encoding enc)
