@@ -94,6 +94,18 @@ namespace Eco.Core.Tests
     }
 
     [Fact]
+    public void ObjectListMovesAnElementToTheGivenIndex()
+    {
+      IObjectList list = space.GetEcoService<IVariableFactoryService>().CreateUntypedObjectList(false);
+      foreach (string name in new[] { "a", "b", "c" })
+        list.Add(new Person(space) { Name = name }.AsIObject());
+      var movable = (Eco.ObjectRepresentation.Impl.ElementCollectionImpl)list;
+      movable.Move(0, 1);
+      movable.Move(1, 2);
+      Assert.Equal(new[] { "b", "c", "a" }, list.Cast<IObject>().Select(o => ((Person)o.AsObject).Name));
+    }
+
+    [Fact]
     public void SerializedSpaceComesBackWithItsUnsavedObjects()
     {
       var ann = new Person(space) { Name = "Ann" };

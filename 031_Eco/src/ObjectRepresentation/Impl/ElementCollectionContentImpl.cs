@@ -355,10 +355,7 @@ namespace Eco.ObjectRepresentation.Impl
 		{
 			object o = List[fromPos];
 			List.RemoveAt(fromPos);
-			// After removal, positions past fromPos shift down by one. toPos is adjusted so the
-			// element ends up just before the element originally at toPos.
-			if (toPos > fromPos)
-				toPos--;
+			// The element ends up at index toPos, so Move(0, 1) swaps the first two.
 			List.Insert(toPos,o);
 		}
 	    
