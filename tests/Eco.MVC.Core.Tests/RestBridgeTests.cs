@@ -33,6 +33,13 @@ namespace Eco.MVC.Core.Tests
       Assert.Contains(">Ann<", (string)eval("selfVM.RestPost('" + site.BaseAddress + "Home/Index','','','')"));
       Assert.StartsWith("{\"Name\":\"Ann\"", (string)eval("selfVM.ViewModelAsJSon('PersonView', self)"));
       Assert.Equal("Jim", ((Person)eval("selfVM.JSonToObjects(Person, '{\"Name\":\"Jim\"}')")).Name);
+
+      // A parameter value with markup characters is sent as text in a valid envelope.
+      ViewModelDefinitionsInApplication.InjectViewModelWithName("NameParams", ViewModelRTCreator.LoadFromXmlString("<Span Name='NameParams' id='NameParams'>" +
+        "<Class><Class Name='Person' /></Class><OwnedColumns><Column Name='Name' id='NPName' Expression='self.Name' IsAction='False' /></OwnedColumns></Span>"), typeof(WebApp.WebAppEcoSpace));
+      vars = space.GetEcoService<IVariableFactoryService>().CreateVariableList("selfVM", new ViewModelReferenceType(ViewModelHelper.CreateFromViewModel("NameParams", space, ann).ViewModelClass.ViewModel));
+      ann.Name = "Ann & <Co>";
+      Assert.StartsWith("<", (string)eval("selfVM.SoapCall('" + site.BaseAddress + "Home/Index','Find','urn:x','','','NameParams',false,'')"));
     }
   }
 }

@@ -955,7 +955,7 @@ namespace NorviRen.Net.Http
                         var txt = "";
                         if (vro.AsObject != null)
                         {
-                            txt = vro.AsObject.ToString();
+                            txt = System.Security.SecurityElement.Escape(vro.AsObject.ToString());
                         }
                         txt = "<" + prefix + runtimeName + namespc + ">" + txt + "</" + prefix + runtimeName + ">";
                         parametersForSoapCall.Append(txt);
