@@ -468,7 +468,7 @@ namespace Eco.MVC
                         {
                             string setfilename = Uri.UnescapeDataString(parts[3]);
                             if (!String.IsNullOrEmpty(setfilename))
-                                Response.Headers.Add("Content-Disposition", "attachment; filename=\"" + setfilename + "\"");
+                                Response.Headers.Add("Content-Disposition", new System.Net.Mime.ContentDisposition { FileName = setfilename }.ToString());
                         }
                     }
                     if (stringdata != null)

@@ -220,6 +220,23 @@ namespace Eco.MVC.Core.Tests
       Assert.Contains("<table", page); // the result grid
     }
 
+    /// <summary>GetImage serves an object's bytes with the content type and the download name that its URL gives.</summary>
+    [Fact]
+    public void GetImageServesBytesUnderTheTypeAndNameOfItsUrl()
+    {
+      var space = new WebApp.WebAppEcoSpace();
+      space.Active = true;
+      var attachment = new WebApp.Attachment(space) { Title = "Report", Data = new byte[] { 1, 2, 3 } };
+      space.GetEcoService<Eco.Services.IPersistenceService>().UpdateDatabaseWithList(space.GetEcoService<Eco.Services.IDirtyListService>().AllDirtyObjects());
+      string id = space.ExternalIds.IdForObject(attachment);
+      space.Active = false;
+
+      var got = site.Browser().GetAsync("/Home/GetImage?img=" + System.Uri.EscapeDataString(id + "-Data-application%2Fpdf-" + System.Uri.EscapeDataString("Rapport \"Q1\" å.pdf"))).Result;
+      Assert.Equal(new byte[] { 1, 2, 3 }, got.Content.ReadAsByteArrayAsync().Result);
+      Assert.Equal("application/pdf", got.Content.Headers.ContentType.MediaType);
+      Assert.Equal("Rapport \"Q1\" å.pdf", got.Content.Headers.ContentDisposition.FileName);
+    }
+
     static string SiteActions()
     {
       using (var reader = new System.IO.StreamReader(typeof(WebApp.WebAppEcoSpace).Assembly.GetManifestResourceStream("WebApp.WebApp.actions")))

@@ -441,7 +441,7 @@ public class EcoController<ESType> : Controller, IResultFilter where ESType : De
                         var filename = Uri.UnescapeDataString(parts[3]);
 
                         if (!string.IsNullOrEmpty(filename))
-                            Response.Headers.Add("Content-Disposition", "attachment; filename=\"" + filename + "\"");
+                            Response.Headers.Add("Content-Disposition", new System.Net.Mime.ContentDisposition { FileName = filename }.ToString());
                     }
                 }
 
