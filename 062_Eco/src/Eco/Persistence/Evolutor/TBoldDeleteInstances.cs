@@ -27,10 +27,10 @@ namespace Eco.Persistence.Evolutor
 				string prefix = " WHERE ";
 				foreach (DiscriminatorImplementation di in Alias.Discriminators)
 				{
-					s.Append(prefix);
 					DiscriminatorValue dv = ClassDef.GetValueForDiscriminator(di.Discriminator);
 					if (dv != null)
 					{
+						s.Append(prefix);
 						// A non-final value marks the filter as fully discriminated; if every
 						// value is final, a warning comment is written.
 						allFullyDiscriminated = allFullyDiscriminated || !dv.IsFinal;
