@@ -349,7 +349,7 @@ namespace NorviRen.Net.Http
             // Single quotes are doubled to escape them inside the OData string literal. For
             // example, O'Neil becomes 'O''Neil'. An empty or null prefix lists all users.
             if (!string.IsNullOrEmpty(startingWith))
-                query = query + $"?$filter = startswith(userPrincipalName, '{startingWith.Replace("'", "''")}')";
+                query = query + "?$filter=" + Uri.EscapeDataString($"startswith(userPrincipalName, '{startingWith.Replace("'", "''")}')");
             // Next pages use the link as given, since it already holds the filter.
             if (isNextPage)
                 query = nextpageurl;
