@@ -130,9 +130,9 @@ namespace Eco.Modlr.DbReverse
     protected Index EnsuredIndex(Table table, string indexName)
     {
       indexName = indexName.Trim();
-      // Indexes and columns are keyed by table name without schema, so equal table names in two
-      // schemas share entries.
-      string indexName2 = table.Name + "." + indexName;
+      // Indexes and columns are keyed by the table's full name, as tables are, so equal table
+      // names in two schemas keep their own entries.
+      string indexName2 = GenerateFullTableName(table.Schema.Name, table.Name) + "." + indexName;
       if (indices.ContainsKey(indexName2))
         return indices[indexName2];
       Index index = new Index(sp);
@@ -142,9 +142,9 @@ namespace Eco.Modlr.DbReverse
       return index;
     }
 
-    protected Column GetColumn(string tableName, string columnName)
+    protected Column GetColumn(Table table, string columnName)
     {
-      string name = tableName + "." + columnName.Trim();
+      string name = GenerateFullTableName(table.Schema.Name, table.Name) + "." + columnName.Trim();
       if (columns.ContainsKey(name))
         return columns[name];
       else
@@ -301,7 +301,7 @@ namespace Eco.Modlr.DbReverse
             Table t = GetEnsuredTable(GetString(row, "table_schema", ""), GetString(row, "table_name"));
             if (t != null)
             {
-              Column col = GetColumn(t.Name, GetString(row, "column_name"));
+              Column col = GetColumn(t, GetString(row, "column_name"));
               if (col != null)
               {
                 Index i = EnsuredIndex(t, GetString(row, "index_name"));
@@ -341,8 +341,8 @@ namespace Eco.Modlr.DbReverse
             {
               ForeignKey fk = EnsuredFK(GetString(row, "foreign_key_name"));
               fk.Table = fromTable;
-              Column sourceColumn = GetColumn(fk.Table.Name, GetString(row, "column_name"));
-              Column targetColumn = GetColumn(targetTable.Name, GetString(row, "reference_column_name"));
+              Column sourceColumn = GetColumn(fk.Table, GetString(row, "column_name"));
+              Column targetColumn = GetColumn(targetTable, GetString(row, "reference_column_name"));
               if (sourceColumn != null && targetColumn != null)
               {
 
@@ -390,7 +390,7 @@ namespace Eco.Modlr.DbReverse
         if (t != null)
         {
           Index i = EnsuredIndex(t, GetString(row, "INDEX_NAME"));
-          Column col = GetColumn(t.Name, GetString(row, "COLUMN_NAME"));
+          Column col = GetColumn(t, GetString(row, "COLUMN_NAME"));
           if (col != null)
             i.Columns.Add(col);
         }
@@ -448,7 +448,7 @@ namespace Eco.Modlr.DbReverse
 
     protected virtual void ExtractSystemTableInfo(DataRow row, Table table)
     {
-      string tt = (string)row["TABLE_TYPE"];
+      string tt = GetString(row, "TABLE_TYPE", "");
       table.SystemTable = tt == "SystemTable";
     }
 
@@ -477,7 +477,7 @@ namespace Eco.Modlr.DbReverse
 
           // Must use the same "table.column" key that GetColumn builds, otherwise indexes and
           // foreign keys cannot find the column.
-          columns[targetTable.Name + "." + col.Name] = col;
+          columns[GenerateFullTableName(targetTable.Schema.Name, targetTable.Name) + "." + col.Name] = col;
         }
       }
       StringBuilder errors = new StringBuilder();

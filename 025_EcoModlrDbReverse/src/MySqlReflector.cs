@@ -86,7 +86,7 @@ namespace Eco.Modlr.DbReverse
                   KCU.Referenced_Table_Name as reference_table_name,
                   KCU.Referenced_Column_Name as reference_column_name
                 FROM INFORMATION_SCHEMA.TABLE_CONSTRAINTS TC 
-                JOIN INFORMATION_SCHEMA.KEY_COLUMN_USAGE KCU on KCU.Constraint_Name = TC.constraint_name 
+                JOIN INFORMATION_SCHEMA.KEY_COLUMN_USAGE KCU on KCU.Constraint_Name = TC.constraint_name and KCU.Constraint_Schema = TC.Constraint_Schema 
                 WHERE constraint_type = 'FOREIGN KEY'
                   and TC.Constraint_Schema = '{0}' 
                 ORDER BY TC.constraint_name, ordinal_position

@@ -110,8 +110,8 @@ namespace Eco.Modlr.DbReverse
                             ForeignKey fk = EnsuredFK(GetString(row, "foreign_key_name"));
                             fk.Table = myTable;
 
-                            Column sCol = GetColumn(fk.Table.Name, GetString(row, "column_name"));
-                            Column tCol = GetColumn(refTable.Name, GetString(row, "reference_column_name"));
+                            Column sCol = GetColumn(fk.Table, GetString(row, "column_name"));
+                            Column tCol = GetColumn(refTable, GetString(row, "reference_column_name"));
 
                             // Source and target columns are added only as a pair, so the two lists
                             // stay aligned by position.
@@ -143,7 +143,7 @@ namespace Eco.Modlr.DbReverse
                     Index i = EnsuredIndex(t, GetString(row, "INDEX_NAME"));
                     i.PrimaryKey = DeterminePrimaryKey(row);
                     i.Unique = DetermineUniqueness(row);
-                    Column col = GetColumn(t.Name, GetString(row, "COLUMN_NAME"));
+                    Column col = GetColumn(t, GetString(row, "COLUMN_NAME"));
                     if (col != null)
                         i.Columns.Add(col);
                 }

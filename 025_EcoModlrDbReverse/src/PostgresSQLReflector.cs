@@ -125,7 +125,7 @@ namespace Eco.Modlr.DbReverse
                             // The column is taken from the constraint definition text, e.g.
                             // "PRIMARY KEY (id)" gives "id". A composite key such as "(a, b)"
                             // gives "a, b", matches no column, and no index is made.
-                            var column = GetColumn(tbl.Name, GetString(row, "complexColumnName").Replace("PRIMARY KEY (", "").Replace(")", "").Trim());
+                            var column = GetColumn(tbl, GetString(row, "complexColumnName").Replace("PRIMARY KEY (", "").Replace(")", "").Trim());
                             if(column != null)
                             {
                                 var ind = EnsuredIndex(tbl, indexName);

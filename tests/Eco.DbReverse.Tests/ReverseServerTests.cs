@@ -141,10 +141,13 @@ namespace Eco.DbReverse.Tests
       Assert.True(TableNamed(db, "rev_owner").PrimaryKey.Unique);
     }
 
+    /// <summary>Beside another database on the server whose foreign key has the same name on other columns (not read).</summary>
     [Fact]
     public void ReverseDbStep1_reads_the_tables_of_a_MariaDB_database()
     {
       using (MySqlTablesCreated())
+      using (new RevTables(() => new MySqlConnection(OtherMySqlConnectionString), DropTables + @"; CREATE TABLE rev_owner (id INT NOT NULL PRIMARY KEY) ENGINE=InnoDB;
+        CREATE TABLE rev_item (id INT NOT NULL PRIMARY KEY, CONSTRAINT rev_fk_item_owner FOREIGN KEY (id) REFERENCES rev_owner (id)) ENGINE=InnoDB"))
       {
         var reflector = new MySqlReflector();
         var progress = new RecordingProgressBar();
@@ -174,6 +177,24 @@ namespace Eco.DbReverse.Tests
 
         AssertKeysAndForeignKeys(reflector.Database);
         Assert.Equal("public", TableNamed(reflector.Database, "rev_owner").Schema.Name);
+      }
+    }
+
+    /// <summary>A table named as one in public, in a second schema: each keeps its own columns, keys and indexes.</summary>
+    [Fact]
+    public void ReverseDbStep1_keeps_the_columns_of_same_named_tables_in_two_PostgreSQL_schemas_apart()
+    {
+      using (new RevTables(() => new NpgsqlConnection(PgConnectionString), PgTables))
+      using (new RevTables(() => new NpgsqlConnection(PgConnectionString + ";Search Path=rev_schema"),
+        "CREATE SCHEMA IF NOT EXISTS rev_schema; " + DropTables + "; CREATE TABLE rev_item (id INT NOT NULL PRIMARY KEY, note VARCHAR(10))"))
+      {
+        var reflector = new PostgresSQLReflector();
+        reflector.ReverseDbStep1(PgConnectionString, null, new RecordingProgressBar());
+
+        Table[] items = reflector.Database.Schemas.SelectMany(s => s.Tables).Where(t => t.Name == "rev_item").ToArray();
+        Assert.Equal(2, items.Length);
+        Assert.All(items, t => Assert.All(t.Indexes.SelectMany(i => i.Columns).Concat(t.ForeignKeys.SelectMany(fk => fk.SourceColumns)),
+          c => Assert.Same(t, c.Table)));
       }
     }
 
