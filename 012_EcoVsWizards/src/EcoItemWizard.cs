@@ -35,22 +35,22 @@ namespace Eco.VsWizards
             {
                 var s = tl.CreateEditPoint(tl.StartPoint);
                 var content = s.GetText(tl.EndPoint);
-                // The old text is deleted before the new text is inserted, so an exception from
-                // the expander leaves the document empty, and it is still saved on close.
-                s.Delete(tl.EndPoint);
 
                 var te = new TemplateExpander("");
                 var dictionary = new Dictionary<string, string>();
                 // The dictionary passed in second place is always empty here; only the caller's
                 // variables feed the expansion.
                 var newcon = te.ExpandContents(content, dictionary, variables, projectItem.Name);
+                // The old text is deleted only once the expansion has succeeded, so an exception
+                // from the expander leaves the document as it was.
+                s.Delete(tl.EndPoint);
                 s.Insert(newcon);
             }
             catch (System.Exception e)
             {
                 System.Diagnostics.Trace.WriteLine("Exception in ExpandProjectItem " + projectItem.Name + " " +e.Message);
             }
-            // Saves on close, so the expanded text is written to disk even when expansion failed.
+            // Saves on close; when expansion failed the original text is still there.
             w.Close(vsSaveChanges.vsSaveChangesYes);
             return;
         }
