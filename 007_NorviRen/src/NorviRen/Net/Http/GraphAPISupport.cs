@@ -850,11 +850,11 @@ namespace NorviRen.Net.Http
                 // "2.0" and "0.5" is raised to 1, giving "1.0". Math.Round rounds halves to even,
                 // so "2.5" also gives "2.0". Text that does not parse as a number is compared as
                 // given.
-                if (double.TryParse(version, out versionasnumber))
+                if (double.TryParse(version, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out versionasnumber))
                 {
                     if (versionasnumber < 1)
                         versionasnumber = 1;
-                    version = Math.Round(versionasnumber).ToString() + ".0";
+                    version = Math.Round(versionasnumber).ToString(System.Globalization.CultureInfo.InvariantCulture) + ".0";
                 }
                 // No content URL is built when the requested version equals the latest one, so the
                 // row keeps the normal web URL.
@@ -1259,9 +1259,9 @@ namespace NorviRen.Net.Http
                         parentid="root";
                     }
                 }
-                // ClearCurrentAndFillWith is not awaited, so the method returns 1 before the rows
-                // are replaced. Errors from the listing appear only in StatusFromLastOp.
-                ClearCurrentAndFillWith(httpClient, sysGraphApi, driveid, parentid, infoToDecernIfWeNeedNewAccessToken);
+                // The rows are replaced before the method returns 1. Errors that the service
+                // reports appear in StatusFromLastOp.
+                await ClearCurrentAndFillWith(httpClient, sysGraphApi, driveid, parentid, infoToDecernIfWeNeedNewAccessToken);
                 return 1;
             }
             return 0;
@@ -1273,7 +1273,7 @@ namespace NorviRen.Net.Http
         /// rows are deleted before the request is sent, so the list stays empty when the listing
         /// fails.
         /// </summary>
-        private static async void ClearCurrentAndFillWith(HttpClient httpClient, Eco.ObjectRepresentation.IObject sysGraphApi, string parentdrive, object id, InfoToDecernIfWeNeedNewAccessToken infoToDecernIfWeNeedNewAccessToken)
+        private static async Task ClearCurrentAndFillWith(HttpClient httpClient, Eco.ObjectRepresentation.IObject sysGraphApi, string parentdrive, object id, InfoToDecernIfWeNeedNewAccessToken infoToDecernIfWeNeedNewAccessToken)
         {
             // A snapshot is taken because deleting rows changes the live list.
             foreach (var kid in (sysGraphApi.Properties["SysGraphAPIResultRows"] as IObjectList).ToArray())
@@ -1305,8 +1305,8 @@ namespace NorviRen.Net.Http
 
         /// <summary>
         /// Opens a folder row by listing its children in place of the current rows. A row not
-        /// marked as a folder is checked against the service first. It returns 1 when a listing was
-        /// started, 0 for a plain file, and -1 on a service error.
+        /// marked as a folder is checked against the service first. It returns 1 when the folder was
+        /// listed, 0 for a plain file, and -1 on a service error.
         /// </summary>
         public static async Task<int> NavigateDownInFolder(HttpClient httpClient, Eco.ObjectRepresentation.IObject SysGraphAPIResultRow, InfoToDecernIfWeNeedNewAccessToken infoToDecernIfWeNeedNewAccessToken)
         {
@@ -1316,7 +1316,7 @@ namespace NorviRen.Net.Http
             var itemid = SysGraphAPIResultRow.Properties["ItemId"].GetValue<string>();
             if (SysGraphAPIResultRow.Properties["IsFolder"].GetValue<bool>())
             {
-                ClearCurrentAndFillWith(httpClient, sysGraphApi, driveid, itemid, infoToDecernIfWeNeedNewAccessToken);
+                await ClearCurrentAndFillWith(httpClient, sysGraphApi, driveid, itemid, infoToDecernIfWeNeedNewAccessToken);
                 return 1;
             }
 
@@ -1335,7 +1335,7 @@ namespace NorviRen.Net.Http
             JsonElement folder;
             if (root.TryGetProperty("folder", out folder))
             {
-                ClearCurrentAndFillWith(httpClient, sysGraphApi, driveid, itemid, infoToDecernIfWeNeedNewAccessToken);
+                await ClearCurrentAndFillWith(httpClient, sysGraphApi, driveid, itemid, infoToDecernIfWeNeedNewAccessToken);
                 return 1;
             }
             return 0;
@@ -1478,11 +1478,13 @@ namespace NorviRen.Net.Http
         {
             SetAccessTokenOnClient(httpClient, sysGraphApi);
             // Folder's metadata
-            var folderMetadata = new
+            // The row made below carries the requested name, so a name that is taken fails the
+            // request rather than being renamed by Graph.
+            var folderMetadata = new System.Collections.Generic.Dictionary<string, object>
             {
-                name = foldername,
-                folder = new { },
-                @microsoft_graph_conflictBehavior = "folder"
+                ["name"] = foldername,
+                ["folder"] = new { },
+                ["@microsoft.graph.conflictBehavior"] = "fail"
             };
 
             var content = new StringContent(JsonConvert.SerializeObject(folderMetadata), Encoding.UTF8, "application/json");
