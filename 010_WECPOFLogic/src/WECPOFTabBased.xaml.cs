@@ -101,6 +101,10 @@ namespace WECPOFLogic
             ViewModelWPFUserControl.IconFontFamilyResourceName = "materialdesigniconsfont";
             ViewModelWPFUserControl.IconFontIconNameResolverInstall(WECPOFTabBased.IconNameResolver);
 
+            // handledEventsToo=true means the handler runs even when another handler has already
+            // marked the event handled. A class handler is registered once for the type, and it
+            // hands the event to the instance that raised it.
+            EventManager.RegisterClassHandler(typeof(WECPOFTabBased),Keyboard.LostKeyboardFocusEvent, new KeyboardFocusChangedEventHandler((s, e) => ((WECPOFTabBased)s).GlobalLostKeyboardFocus(s, e)),true);
         }
 
         /// <summary>
@@ -146,10 +150,6 @@ namespace WECPOFLogic
             this.MainTabControl1.AllowDrop = true;
             this.MainTabControl1.DragOver += new DragEventHandler(tabControl1_DragOver);
             this.MainTabControl1.Drop += new DragEventHandler(tabControl1_Drop);
-
-            // handledEventsToo=true means the handler runs even when another handler has already
-            // marked the event handled.
-            EventManager.RegisterClassHandler(typeof(WECPOFTabBased),Keyboard.LostKeyboardFocusEvent, new KeyboardFocusChangedEventHandler(GlobalLostKeyboardFocus),true);
 
         }
         
@@ -1564,6 +1564,12 @@ namespace WECPOFLogic
                     {
                         _menuHandling.LeaveModality();
                         wecpoftb.ViewThatStartedModality.UpdateHeaderText(false);
+                        // The modal's environment is done with; its handlers leave the space's
+                        // services, so it is not kept alive or asked again.
+                        wecpoftb.UseBusinessDeleteRules = false;
+                        _menuHandling.EcoSpace.GetAsyncSupportService().AsyncQueueHasFormedEvent -= new EventHandler(wecpoftb.WECPOFTabBased_AsyncQueuHasFormedEvent);
+                        _menuHandling.EcoSpace.GetAsyncSupportService().AsyncQueueDissolvedEvent -= new EventHandler(wecpoftb.WECPOFTabBased_AsyncQueuDissolvedEvent);
+                        _menuHandling.EcoSpace.GetAsyncSupportService().AsyncExceptionsEvent -= new EventHandler(wecpoftb.WECPOFTabBased_AsyncExceptionsEvent);
                     }
                 });
             }
