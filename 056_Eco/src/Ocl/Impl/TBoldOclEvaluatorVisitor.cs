@@ -962,7 +962,9 @@ namespace Eco.Ocl.Impl
             {
             }
 
-            Dictionary<IElementCollection, OneElementListDictionary> _dictargs0ofcontentkeyedonargs1 = new Dictionary<IElementCollection, OneElementListDictionary>();
+            // Keyed weakly, so an index for a list that was built fresh by one evaluation goes
+            // with that list instead of staying for the life of the node.
+            System.Runtime.CompilerServices.ConditionalWeakTable<IElementCollection, OneElementListDictionary> _dictargs0ofcontentkeyedonargs1 = new System.Runtime.CompilerServices.ConditionalWeakTable<IElementCollection, OneElementListDictionary>();
             public IElementCollection EnsureDictForAndGetValue(TBoldOclIteration N, IElement elementForLookupKey, OclSupport Help, bool sideeffectsAllowed, SubscriberPair mainExpressionSubscribers)
             {
                 IElementCollection dictionaryforthislist = N.Args[0].Element.GetAsCollection();
@@ -971,11 +973,11 @@ namespace Eco.Ocl.Impl
                 // relies on the entry's own lock.
                 lock (_dictargs0ofcontentkeyedonargs1)
                 {
-                    if (!_dictargs0ofcontentkeyedonargs1.ContainsKey(dictionaryforthislist))
+                    if (!_dictargs0ofcontentkeyedonargs1.TryGetValue(dictionaryforthislist, out mydict))
                     {
                         _dictargs0ofcontentkeyedonargs1.Add(dictionaryforthislist, new OneElementListDictionary(dictionaryforthislist, Help,sideeffectsAllowed));
                     }
-                    mydict = _dictargs0ofcontentkeyedonargs1[dictionaryforthislist];
+                    _dictargs0ofcontentkeyedonargs1.TryGetValue(dictionaryforthislist, out mydict);
                 }
                 var retval = mydict.GetResultForKey(N, elementForLookupKey);
                 // Each lookup subscribes the outer expression to the signal element, so a rebuild
