@@ -210,11 +210,11 @@ namespace NorviRen.Turnkey.ClientCSharp
             TheClientSingleton.GetClientSingleton().NavigateToUrl(url, newtab, force);
         }
 
-        public  void SendResetToServer(ViewData viewData)
+        public async Task SendResetToServer(ViewData viewData)
         {
             NewBrowserReload();
-            // Blocks the caller until the view reopens with a server reset.
-            OpenView(viewData, true).Wait();
+            // Completes when the view has reopened with a server reset.
+            await OpenView(viewData, true);
         }
 
         private void NewBrowserReload()
