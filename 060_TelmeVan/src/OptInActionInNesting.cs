@@ -10,7 +10,7 @@ namespace TelmeVan
 	/// Link object whose state lives entirely in eco_Content; both ends are optional (0..1), so
 	/// either may be null.
 	/// </summary>
-	[global::Eco.UmlCodeAttributes.UmlElementAttribute(Id = "75621713-d0c4-470e-901e-7531de8b4884")]
+	[global::Eco.UmlCodeAttributes.UmlElementAttribute(Id = "8e525c54-1bb3-4e38-843f-69e9f75cce0d")]
 	public class OptInActionInNesting: Eco.ObjectImplementation.ILoopBack2, Eco.ObjectRepresentation.IObjectProvider, System.ComponentModel.INotifyPropertyChanged
 	{
 		protected Eco.ObjectImplementation.IContent eco_Content;
@@ -132,7 +132,7 @@ namespace TelmeVan
 		/// </summary>
 		[global::Eco.UmlCodeAttributes.UmlMetaAttribute("multiplicity", "0..1")]
 		[global::Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::ExtendedModelLayerPackage.OptInActionInNestingOptInActionInNestingNestingNesting), Index = 0)]
-		[global::Eco.UmlCodeAttributes.UmlElementAttribute("AssociationEnd", Id = "1815bcf3-6824-4f98-9734-e688c01b27ba", Index = 0)]
+		[global::Eco.UmlCodeAttributes.UmlElementAttribute("AssociationEnd", Id = "71501a86-af2f-4b6b-87cc-b9c0f4c453b9", Index = 0)]
 		public Nesting Nesting
 		{
 			get
@@ -154,7 +154,7 @@ namespace TelmeVan
 		/// </summary>
 		[global::Eco.UmlCodeAttributes.UmlMetaAttribute("multiplicity", "0..1")]
 		[global::Eco.UmlCodeAttributes.UmlMetaAttribute("association", typeof(global::ExtendedModelLayerPackage.OptInActionInNestingOptInActionInNestingAbstractActionAbstractAction), Index = 0)]
-		[global::Eco.UmlCodeAttributes.UmlElementAttribute("AssociationEnd", Id = "221f70b6-f8be-4a08-8cea-161fc48aaf22", Index = 1)]
+		[global::Eco.UmlCodeAttributes.UmlElementAttribute("AssociationEnd", Id = "3b548a22-9455-4d96-b763-b3eb6a4b2bc0", Index = 1)]
 		public AbstractAction AbstractAction
 		{
 			get
