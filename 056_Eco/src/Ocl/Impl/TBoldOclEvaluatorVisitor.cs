@@ -973,11 +973,7 @@ namespace Eco.Ocl.Impl
                 // relies on the entry's own lock.
                 lock (_dictargs0ofcontentkeyedonargs1)
                 {
-                    if (!_dictargs0ofcontentkeyedonargs1.TryGetValue(dictionaryforthislist, out mydict))
-                    {
-                        _dictargs0ofcontentkeyedonargs1.Add(dictionaryforthislist, new OneElementListDictionary(dictionaryforthislist, Help,sideeffectsAllowed));
-                    }
-                    _dictargs0ofcontentkeyedonargs1.TryGetValue(dictionaryforthislist, out mydict);
+                    mydict = _dictargs0ofcontentkeyedonargs1.GetValue(dictionaryforthislist, list => new OneElementListDictionary(list, Help, sideeffectsAllowed));
                 }
                 var retval = mydict.GetResultForKey(N, elementForLookupKey);
                 // Each lookup subscribes the outer expression to the signal element, so a rebuild
